@@ -1,0 +1,518 @@
+namespace IxtaVo.SolviMex {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    /// <summary>
+    /// Dettaglio del carrello utente (Contiene il dettaglio dei
+    /// prodotti nel carrello utente)
+    /// </summary>
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="Carrello2Dett", Namespace="http://schemas.datacontract.org/2004/07/WcfJalretix")]
+    [System.SerializableAttribute()]
+    public partial class Carrello2Dett : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int IDCarrello2DettField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int IDCarrello2Field;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int IdFotoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int NumCopieField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int iCroppingField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string ScriptFormatoField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int NumeroFogliProdottoField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int IndexPaginaField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int StatoField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int SizeFileField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int iPixelField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int IdFormatoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int TipologiaBoxField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int tagIdentificativoOrdineField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string pathFotoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<decimal> PrezzoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<decimal> PrezzoScontatoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<double> ScontoField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string NomeFileField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> IdAlbumField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> IdPackField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> IdDettPackField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<short> QualitaField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> IDDettFormatoGadgetsField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<short> BordiBianchiField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> PixelWidthField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> PixelHeightField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> IDFdglField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Nullable<int> ParentField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int TipoInvioField;
+
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int IDCarrello2Dett {
+            get {
+                return this.IDCarrello2DettField;
+            }
+            set {
+                if ((this.IDCarrello2DettField.Equals(value) != true)) {
+                    this.IDCarrello2DettField = value;
+                    this.RaisePropertyChanged("IDCarrello2Dett");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=1)]
+        public int IDCarrello2 {
+            get {
+                return this.IDCarrello2Field;
+            }
+            set {
+                if ((this.IDCarrello2Field.Equals(value) != true)) {
+                    this.IDCarrello2Field = value;
+                    this.RaisePropertyChanged("IDCarrello2");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=2)]
+        public int IdFoto {
+            get {
+                return this.IdFotoField;
+            }
+            set {
+                if ((this.IdFotoField.Equals(value) != true)) {
+                    this.IdFotoField = value;
+                    this.RaisePropertyChanged("IdFoto");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=3)]
+        public int NumCopie {
+            get {
+                return this.NumCopieField;
+            }
+            set {
+                if ((this.NumCopieField.Equals(value) != true)) {
+                    this.NumCopieField = value;
+                    this.RaisePropertyChanged("NumCopie");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=4)]
+        public int iCropping {
+            get {
+                return this.iCroppingField;
+            }
+            set {
+                if ((this.iCroppingField.Equals(value) != true)) {
+                    this.iCroppingField = value;
+                    this.RaisePropertyChanged("iCropping");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=5)]
+        public string ScriptFormato {
+            get {
+                return this.ScriptFormatoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.ScriptFormatoField, value) != true)) {
+                    this.ScriptFormatoField = value;
+                    this.RaisePropertyChanged("ScriptFormato");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=6)]
+        public int NumeroFogliProdotto {
+            get {
+                return this.NumeroFogliProdottoField;
+            }
+            set {
+                if ((this.NumeroFogliProdottoField.Equals(value) != true)) {
+                    this.NumeroFogliProdottoField = value;
+                    this.RaisePropertyChanged("NumeroFogliProdotto");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=7)]
+        public int IndexPagina {
+            get {
+                return this.IndexPaginaField;
+            }
+            set {
+                if ((this.IndexPaginaField.Equals(value) != true)) {
+                    this.IndexPaginaField = value;
+                    this.RaisePropertyChanged("IndexPagina");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=8)]
+        public int Stato {
+            get {
+                return this.StatoField;
+            }
+            set {
+                if ((this.StatoField.Equals(value) != true)) {
+                    this.StatoField = value;
+                    this.RaisePropertyChanged("Stato");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=9)]
+        public int SizeFile {
+            get {
+                return this.SizeFileField;
+            }
+            set {
+                if ((this.SizeFileField.Equals(value) != true)) {
+                    this.SizeFileField = value;
+                    this.RaisePropertyChanged("SizeFile");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=10)]
+        public int iPixel {
+            get {
+                return this.iPixelField;
+            }
+            set {
+                if ((this.iPixelField.Equals(value) != true)) {
+                    this.iPixelField = value;
+                    this.RaisePropertyChanged("iPixel");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=11)]
+        public int IdFormato {
+            get {
+                return this.IdFormatoField;
+            }
+            set {
+                if ((this.IdFormatoField.Equals(value) != true)) {
+                    this.IdFormatoField = value;
+                    this.RaisePropertyChanged("IdFormato");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=12)]
+        public int TipologiaBox {
+            get {
+                return this.TipologiaBoxField;
+            }
+            set {
+                if ((this.TipologiaBoxField.Equals(value) != true)) {
+                    this.TipologiaBoxField = value;
+                    this.RaisePropertyChanged("TipologiaBox");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=13)]
+        public int tagIdentificativoOrdine {
+            get {
+                return this.tagIdentificativoOrdineField;
+            }
+            set {
+                if ((this.tagIdentificativoOrdineField.Equals(value) != true)) {
+                    this.tagIdentificativoOrdineField = value;
+                    this.RaisePropertyChanged("tagIdentificativoOrdine");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=14)]
+        public string pathFoto {
+            get {
+                return this.pathFotoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.pathFotoField, value) != true)) {
+                    this.pathFotoField = value;
+                    this.RaisePropertyChanged("pathFoto");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=15)]
+        public System.Nullable<decimal> Prezzo {
+            get {
+                return this.PrezzoField;
+            }
+            set {
+                if ((this.PrezzoField.Equals(value) != true)) {
+                    this.PrezzoField = value;
+                    this.RaisePropertyChanged("Prezzo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=16)]
+        public System.Nullable<decimal> PrezzoScontato {
+            get {
+                return this.PrezzoScontatoField;
+            }
+            set {
+                if ((this.PrezzoScontatoField.Equals(value) != true)) {
+                    this.PrezzoScontatoField = value;
+                    this.RaisePropertyChanged("PrezzoScontato");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=17)]
+        public System.Nullable<double> Sconto {
+            get {
+                return this.ScontoField;
+            }
+            set {
+                if ((this.ScontoField.Equals(value) != true)) {
+                    this.ScontoField = value;
+                    this.RaisePropertyChanged("Sconto");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=18)]
+        public string NomeFile {
+            get {
+                return this.NomeFileField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.NomeFileField, value) != true)) {
+                    this.NomeFileField = value;
+                    this.RaisePropertyChanged("NomeFile");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=19)]
+        public System.Nullable<int> IdAlbum {
+            get {
+                return this.IdAlbumField;
+            }
+            set {
+                if ((this.IdAlbumField.Equals(value) != true)) {
+                    this.IdAlbumField = value;
+                    this.RaisePropertyChanged("IdAlbum");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=20)]
+        public System.Nullable<int> IdPack {
+            get {
+                return this.IdPackField;
+            }
+            set {
+                if ((this.IdPackField.Equals(value) != true)) {
+                    this.IdPackField = value;
+                    this.RaisePropertyChanged("IdPack");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=21)]
+        public System.Nullable<int> IdDettPack {
+            get {
+                return this.IdDettPackField;
+            }
+            set {
+                if ((this.IdDettPackField.Equals(value) != true)) {
+                    this.IdDettPackField = value;
+                    this.RaisePropertyChanged("IdDettPack");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=22)]
+        public System.Nullable<short> Qualita {
+            get {
+                return this.QualitaField;
+            }
+            set {
+                if ((this.QualitaField.Equals(value) != true)) {
+                    this.QualitaField = value;
+                    this.RaisePropertyChanged("Qualita");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=23)]
+        public System.Nullable<int> IDDettFormatoGadgets {
+            get {
+                return this.IDDettFormatoGadgetsField;
+            }
+            set {
+                if ((this.IDDettFormatoGadgetsField.Equals(value) != true)) {
+                    this.IDDettFormatoGadgetsField = value;
+                    this.RaisePropertyChanged("IDDettFormatoGadgets");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=24)]
+        public System.Nullable<short> BordiBianchi {
+            get {
+                return this.BordiBianchiField;
+            }
+            set {
+                if ((this.BordiBianchiField.Equals(value) != true)) {
+                    this.BordiBianchiField = value;
+                    this.RaisePropertyChanged("BordiBianchi");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=25)]
+        public System.Nullable<int> PixelWidth {
+            get {
+                return this.PixelWidthField;
+            }
+            set {
+                if ((this.PixelWidthField.Equals(value) != true)) {
+                    this.PixelWidthField = value;
+                    this.RaisePropertyChanged("PixelWidth");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=26)]
+        public System.Nullable<int> PixelHeight {
+            get {
+                return this.PixelHeightField;
+            }
+            set {
+                if ((this.PixelHeightField.Equals(value) != true)) {
+                    this.PixelHeightField = value;
+                    this.RaisePropertyChanged("PixelHeight");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=27)]
+        public System.Nullable<int> IDFdgl {
+            get {
+                return this.IDFdglField;
+            }
+            set {
+                if ((this.IDFdglField.Equals(value) != true)) {
+                    this.IDFdglField = value;
+                    this.RaisePropertyChanged("IDFdgl");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=28)]
+        public System.Nullable<int> Parent {
+            get {
+                return this.ParentField;
+            }
+            set {
+                if ((this.ParentField.Equals(value) != true)) {
+                    this.ParentField = value;
+                    this.RaisePropertyChanged("Parent");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=29)]
+        public int TipoInvio {
+            get {
+                return this.TipoInvioField;
+            }
+            set {
+                if ((this.TipoInvioField.Equals(value) != true)) {
+                    this.TipoInvioField = value;
+                    this.RaisePropertyChanged("TipoInvio");
+                }
+            }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

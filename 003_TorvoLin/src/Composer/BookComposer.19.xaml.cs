@@ -1,0 +1,595 @@
+using CommonData;
+using CommonData.StoreElement;
+using FolderBrowser;
+using GarbeRel;
+using TorvoLin.GraficheElement;
+using TorvoLin.ViewModel;
+using MiniatureLibrary;
+using MiniatureLibrary.Miniatura;
+using CalroBex;
+using CalroBex.LayoutElement;
+using CalroBex.LibriElement;
+using CalroBex.StoreElement;
+using ShaderEffectLibrary;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Threading;
+
+namespace TorvoLin.Composer
+{
+	public partial class BookComposer : Window, IDisposable, IComponentConnector, IStyleConnector
+	{
+		private void caricalayoutsync(string NomeFile, bool addfoto = false, string pathFoto = "", bool eliminafoto = true)
+		{
+			lock (this)
+			{
+				System.Windows.Controls.TextBox textBox = xmalTextBox;
+				string text = textBox.Text;
+				string str = "caricalayoutsync ";
+				int pageIndex = PageIndex;
+				textBox.Text = text + str + pageIndex.ToString() + "\n";
+				LayOutManager layOutManager = new LayOutManager();
+				layOutManager.LoadDataFromPath(Path.GetDirectoryName(NomeFile));
+				// A non-empty photo path always switches on photo insertion, whatever value
+				// addfoto was given.
+				if (pathFoto != "")
+				{
+					addfoto = true;
+				}
+				LY selLayout = layOutManager.GetFromPath(NomeFile);
+				if (selLayout != null)
+				{
+					// The page is rebuilt later on the dispatcher, not inside the lock, so
+					// PageIndex is checked again when the delegate runs because the book may have
+					// shrunk in the meantime.
+					autocomposizioneToken.MainDispatcherOperation.Add(Dispatcher.BeginInvoke(new Action(delegate
+					{
+						if (PageIndex < Libro.Pagine.Count)
+						{
+							PManager.Modified = true;
+							// Reset to -100 together with Modified so the page is treated as not
+							// yet finalized.
+							PManager.LastIDFinalize = -100L;
+							// Backgrounds and elements are cleared before the layout is loaded;
+							// with eliminafoto false the new layout is stacked on top of the
+							// existing content.
+							if (eliminafoto)
+							{
+								EliminaAllSfondi();
+								PManager.EliminaAllElementi(true);
+							}
+							System.Windows.Controls.TextBox textBox2 = xmalTextBox;
+							textBox2.Text = textBox2.Text + "selLayout.CaricaGrafica " + PageIndex.ToString() + "\n";
+							if (Libro.Pagine[PageIndex].Tipo == BaseType.Copertina && FrameWithLayout)
+							{
+								// Cover frame is the sheet size plus 0.5 cm on each axis,
+								// converted from centimetres to pixels at DPIBase. At 96 DPI a 30
+								// cm width gives (30 + 0.5) * 96 / 2.54 ≈ 1152.8 px.
+								double num = (((PageBase)Libro.Copertina).Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
+								double num2 = (((PageBase)Libro.Copertina).Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
+								double num3 = ((PageBase)Libro.Copertina).Modello.SuperficieCM.Width * DPIBase / 2.54;
+								double num4 = ((PageBase)Libro.Copertina).Modello.SuperficieCM.Height * DPIBase / 2.54;
+								// Centre the frame on the printable surface: the offset is half
+								// the difference between surface and frame, and it is negative
+								// when the frame is larger than the surface.
+								GarbeRel.HaltoSegnaPosto haltoSegnaPosto = PManager.AggiungiSegnaposto(new System.Windows.Point((num3 - num) / 2.0, (num4 - num2) / 2.0), new System.Windows.Size(num, num2));
+								if (FrameBlackAndWhite)
+								{
+									haltoSegnaPosto.NomeEffect = "Monocromatico";
+									haltoSegnaPosto.MediaEffect = new Monocromatico();
+								}
+								if (TextTitle != null)
+								{
+									GarbeRel.HaltoElement haltoElement = PManager.AggiungiTextPath(ElementManager.TextTitleDefault, TextTitle.GetLocationPixel(DPIBase), HaltoElementType.HaltoTextSagoma, 1.0, new FontFamily("Arial"), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutHeight, DPIBase), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutWidth, DPIBase), TextTitle.GetBrush(TextTitle.TypeBrush.OutColor), TextTitle.GetBrush(TextTitle.TypeBrush.FillColor), AlignmentX.Center);
+									haltoElement.ImpostaHW(TextTitle.GetValorePixel(TextTitle.TypeDimension.OutHeight, DPIBase), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutWidth, DPIBase));
+									haltoElement.SetManager(PManager);
+								}
+							}
+							else
+							{
+								// This branch converts centimetres at a fixed 96 DPI, while the
+								// cover branch uses DPIBase.
+								selLayout.CaricaGrafica(PManager, Utility.SizeSafe((double)Libro.Pagine[PageIndex].Modello.SuperficieCM.Width * 96.0 / 2.54, (double)Libro.Pagine[PageIndex].Modello.SuperficieCM.Height * 96.0 / 2.54));
+							}
+							if (pathFoto == "" && addfoto)
+							{
+								int count = ((FotosVM)Fotos.DataContext).Fotos.Count;
+								// The dialog appears only when some placeholders stay empty and
+								// countNo is zero. Its return after a successful refill skips
+								// nothing further, because it is the last step of the delegate.
+								if (AddElementiPerSegnapostiVuoti() > 0 && countNo == 0)
+								{
+									if (System.Windows.MessageBox.Show("Hai messo la spunta ad \"Inserisci le foto in automatico\"" + Environment.NewLine + "Hai già usato tutte le foto della tua lista." + Environment.NewLine + "Vuoi aggiungere altre foto adesso?", "Aggiungi foto", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+									{
+										OpenAddFoto();
+										if (count < ((FotosVM)Fotos.DataContext).Fotos.Count)
+										{
+											AddElementiPerSegnapostiVuoti();
+											return;
+										}
+										System.Windows.MessageBox.Show("Non hai aggiunto nuove foto");
+									}
+									else
+									{
+										ResetHelpFotoLock(lockTypeToken: true);
+									}
+								}
+							}
+						}
+					})));
+					// The first test always holds once the list has an entry, so this only guards
+					// against an empty list; the operation just added is the last one.
+					if (autocomposizioneToken.MainDispatcherOperation.Count - 1 < autocomposizioneToken.MainDispatcherOperation.Count && autocomposizioneToken.MainDispatcherOperation.Count - 1 >= 0)
+					{
+						autocomposizioneToken.MainDispatcherOperation[autocomposizioneToken.MainDispatcherOperation.Count - 1].Priority = DispatcherPriority.Background;
+						autocomposizioneToken.MainDispatcherOperation[autocomposizioneToken.MainDispatcherOperation.Count - 1].Completed += taskDisp_Completed;
+					}
+					return;
+				}
+				System.Windows.Controls.TextBox textBox3 = xmalTextBox;
+				System.Windows.Controls.TextBox textBox4 = textBox3;
+				string[] obj = new string[5]
+				{
+					textBox3.Text,
+					"sellayout == null ",
+					NomeFile,
+					null,
+					null
+				};
+				int num5 = 3;
+				int pageIndex3 = PageIndex;
+				obj[num5] = pageIndex3.ToString();
+				obj[4] = "\n";
+				textBox4.Text = string.Concat(obj);
+				// When no layout matches, the next queued page is taken from the front of the list
+				// and processed instead. This indexes [0] without checking, so the queue must not
+				// be empty here.
+				int item = autocomposizioneToken.PageAutocomposizione[0];
+				autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
+				Miniature.SelezionaMiniatura(item);
+				if (cbTemiAuto.IsChecked.Value)
+				{
+					SetPageAuto(true);
+				}
+				if (cbFotoInsLock.IsChecked.Value)
+				{
+					SetPageFotoLock(true);
+				}
+			}
+		}
+
+		private void bannAC_Click(object sender, RoutedEventArgs e)
+		{
+			cbTemiAuto.IsChecked = false;
+			brdProgress.Visibility = System.Windows.Visibility.Collapsed;
+		}
+
+		private void bopenPDF_Click(object sender, RoutedEventArgs e)
+		{
+			pbProgressPDF.Maximum = Libro.Pagine.Count;
+			pbProgressPDF.Value = 0.0;
+			brdPDFSave.Visibility = ((brdPDFSave.IsVisible ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible));
+		}
+
+		/// <summary>
+		/// Runs when a queued layout operation completes. It applies the background, dropped photo
+		/// and effects, then either moves to the next queued page or ends automatic composition.
+		/// The cursor and graphics list are always restored in finally, even after an error.
+		/// </summary>
+		private void taskDisp_Completed(object sender, System.EventArgs e)
+		{
+			try
+			{
+				lock (this)
+				{
+					System.Windows.Controls.TextBox textBox = xmalTextBox;
+					string text = textBox.Text;
+					string str = "taskDisp_Completed ";
+					int pageIndex = PageIndex;
+					textBox.Text = text + str + pageIndex.ToString() + "\n";
+					// Drop the finished operation so the token only lists operations that are
+					// still pending.
+					autocomposizioneToken.MainDispatcherOperation.Remove((System.Windows.Threading.DispatcherOperation)sender);
+					if (!cbTemiAuto.IsChecked.Value)
+					{
+						// Without automatic themes the graphic ID is only recorded on the page.
+						// With them the graphic is applied as a page-fitting background.
+						Libro.Pagine[PageIndex].IDGraficaBRIVOBEXTop = autocomposizioneToken.CurrentGraficaWithImage.IDGrafica;
+					}
+					else
+					{
+						Dictionary<string, List<object>> dictionary = new Dictionary<string, List<object>>();
+						dictionary.Add("py:GraficheImage", new List<object>
+						{
+							autocomposizioneToken.CurrentGraficaWithImage.IDGrafica.ToString() + NodoManager.Separatore + Path.Combine(FileTypeInfo.GetDirectory(autocomposizioneToken.CurrentGraficaWithImage.GraficaInfo.TipoFile, TipoFileDownload.Normale), autocomposizioneToken.CurrentGraficaWithImage.GraficaInfo.NomeFile),
+							autocomposizioneToken.CurrentGraficaWithImage
+						});
+						RSfondo.Layout = GraficheLayout.FittingPage;
+						ApplicaSfondo(dictionary);
+					}
+					if (autocomposizioneToken.DragPathFoto != "")
+					{
+						PhotoBrowser photoBrowser = ((FotosVM)tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == autocomposizioneToken.DragPathFoto).FirstOrDefault();
+						if (photoBrowser != null)
+						{
+							photoBrowser.SetUsed(1, Libro.NascondiFotoUsate);
+							PManager.AggiungiElemento(autocomposizioneToken.DragPathFoto, default(System.Windows.Point), HaltoElementType.HaltoShapeImage, photoBrowser.KeyFile).TestoQRCode = photoBrowser.TestoQRCode;
+						}
+					}
+					if (autocomposizioneToken.LoadFotoInSegnaposto || cbFotoInsLock.IsChecked.Value || cbTemiAuto.IsChecked.Value)
+					{
+						PManager.LoadImgToSegnaposto(false);
+					}
+					// With no effect chosen the empty effect flag is set. When several flags are
+					// set, the effects are applied in the order border, shadow, then both.
+					if (!lyModel.OmbraEffect && !lyModel.BordoEffect && !lyModel.BordoOmbraEffect)
+					{
+						lyModel.VuotoEffect = true;
+					}
+					if (lyModel.BordoEffect)
+					{
+						PManager.ApplicaEffettoDesign(((EffectVM)brdEffect.DataContext).TopEffect.Where((InfoTopEffect x) => x.DisplayName == "Bordino bianco").FirstOrDefault());
+					}
+					if (lyModel.OmbraEffect)
+					{
+						PManager.ApplicaEffettoDesign(((EffectVM)brdEffect.DataContext).TopEffect.Where((InfoTopEffect x) => x.DisplayName == "Ombra").FirstOrDefault());
+					}
+					if (lyModel.BordoOmbraEffect)
+					{
+						PManager.ApplicaEffettoDesign(((EffectVM)brdEffect.DataContext).TopEffect.Where((InfoTopEffect x) => x.DisplayName == "Ombra + bordino").FirstOrDefault());
+					}
+					// Runs after photos are placed into placeholders, so only photos still left
+					// without a frame are removed.
+					PManager.EliminaFotoSenzaSegnaposto();
+					System.Windows.Controls.TextBox textBox2 = xmalTextBox;
+					System.Windows.Controls.TextBox textBox3 = textBox2;
+					string[] obj = new string[8]
+					{
+						textBox2.Text,
+						"fatto tutto",
+						null,
+						null,
+						null,
+						null,
+						null,
+						null
+					};
+					int num = 2;
+					int pageIndex2 = PageIndex;
+					obj[num] = pageIndex2.ToString();
+					obj[3] = " brdFotoLockHelp.IsVisible = ";
+					obj[4] = brdFotoLockHelp.IsVisible.ToString();
+					obj[5] = " cbTemiAuto.IsChecked = ";
+					int num2 = 6;
+					bool isChecked = cbTemiAuto.IsChecked.Value;
+					obj[num2] = isChecked.ToString();
+					obj[7] = "\n";
+					textBox3.Text = string.Concat(obj);
+					// A help panel that is visible or automatic themes that are checked mean a
+					// multi-page run is in progress, so progress advances by one step per finished
+					// page.
+					if (brdFotoLockHelp.IsVisible || cbTemiAuto.IsChecked.Value)
+					{
+						autocomposizioneToken.LoadFotoInSegnaposto = true;
+						pbProgressExt.PerformStep();
+						pbProgress.PerformStep();
+						// Queue empty: stop automatic mode, give input back to the window and
+						// restore the final composition type to Default.
+						if (autocomposizioneToken.PageAutocomposizione.Count == 0)
+						{
+							ResetHelpFotoLock(lockTypeToken: true);
+							textBox2 = xmalTextBox;
+							System.Windows.Controls.TextBox textBox4 = textBox2;
+							string[] obj2 = new string[8]
+							{
+								textBox2.Text,
+								"Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = ",
+								null,
+								null,
+								null,
+								null,
+								null,
+								null
+							};
+							int num3 = 2;
+							int pageIndex3 = PageIndex;
+							obj2[num3] = pageIndex3.ToString();
+							obj2[3] = " brdFotoLockHelp.IsVisible = ";
+							obj2[4] = brdFotoLockHelp.IsVisible.ToString();
+							obj2[5] = " cbTemiAuto.IsChecked = ";
+							int num4 = 6;
+							bool isChecked2 = cbTemiAuto.IsChecked.Value;
+							obj2[num4] = isChecked2.ToString();
+							obj2[7] = "\n";
+							textBox4.Text = string.Concat(obj2);
+							autocomposizioneToken.LoadFotoInSegnaposto = false;
+							cbFotoInsLock.IsChecked = false;
+							cbTemiAuto.IsChecked = false;
+							IsHitTestVisible = true;
+							BCompoaser.IsChecked = false;
+							if (PManager.InfoTipoComposizione.TipoComposizione == TipiComposizione.CompFinale)
+							{
+								txtTipoComp.Text = " Classica ";
+								PManager.InfoTipoComposizione.TipoComposizione = TipiComposizione.Default;
+								PManager.InfoTipoComposizione.BrushSfondo = null;
+								PManager.InfoTipoComposizioneBK.TipoComposizione = PManager.InfoTipoComposizione.TipoComposizione;
+								PManager.InfoTipoComposizioneBK.BrushSfondo = PManager.InfoTipoComposizione.BrushSfondo;
+								ly_bordoombra.IsChecked = false;
+								ly_ombra.IsChecked = false;
+								ly_bordo.IsChecked = false;
+							}
+							return;
+						}
+						else if (autocomposizioneToken.PageAutocomposizione.Count > 0)
+						{
+							System.Windows.Controls.TextBox textBox5 = xmalTextBox;
+							string text2 = textBox5.Text;
+							string str2 = "taskDisp_Completed devo andare avanti";
+							int pageIndex4 = PageIndex;
+							textBox5.Text = text2 + str2 + pageIndex4.ToString() + "\n";
+							int item = autocomposizioneToken.PageAutocomposizione[0];
+							autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
+							Miniature.SelezionaMiniatura(item);
+							if (cbTemiAuto.IsChecked.Value)
+							{
+								SetPageAuto(true);
+							}
+							if (cbFotoInsLock.IsChecked.Value)
+							{
+								SetPageFotoLock(true);
+							}
+						}
+						else
+						{
+							textBox2 = xmalTextBox;
+							System.Windows.Controls.TextBox textBox6 = textBox2;
+							string[] obj3 = new string[8]
+							{
+								textBox2.Text,
+								"Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = ",
+								null,
+								null,
+								null,
+								null,
+								null,
+								null
+							};
+							int num5 = 2;
+							int pageIndex5 = PageIndex;
+							obj3[num5] = pageIndex5.ToString();
+							obj3[3] = " brdFotoLockHelp.IsVisible = ";
+							obj3[4] = brdFotoLockHelp.IsVisible.ToString();
+							obj3[5] = " cbTemiAuto.IsChecked = ";
+							int num6 = 6;
+							bool isChecked3 = cbTemiAuto.IsChecked.Value;
+							obj3[num6] = isChecked3.ToString();
+							obj3[7] = "\n";
+							textBox6.Text = string.Concat(obj3);
+							autocomposizioneToken.LoadFotoInSegnaposto = false;
+							cbFotoInsLock.IsChecked = false;
+							cbTemiAuto.IsChecked = false;
+							pbProgress.Visualizza(System.Windows.Visibility.Collapsed);
+							IsHitTestVisible = true;
+						}
+					}
+					else
+					{
+						textBox2 = xmalTextBox;
+						System.Windows.Controls.TextBox textBox7 = textBox2;
+						string[] obj4 = new string[8]
+						{
+							textBox2.Text,
+							"Finito",
+							null,
+							null,
+							null,
+							null,
+							null,
+							null
+						};
+						int num7 = 2;
+						int pageIndex6 = PageIndex;
+						obj4[num7] = pageIndex6.ToString();
+						obj4[3] = " brdFotoLockHelp.IsVisible = ";
+						obj4[4] = brdFotoLockHelp.IsVisible.ToString();
+						obj4[5] = " cbTemiAuto.IsChecked = ";
+						int num8 = 6;
+						bool isChecked4 = cbTemiAuto.IsChecked.Value;
+						obj4[num8] = isChecked4.ToString();
+						obj4[7] = "\n";
+						textBox7.Text = string.Concat(obj4);
+						autocomposizioneToken.LoadFotoInSegnaposto = false;
+						cbFotoInsLock.IsChecked = false;
+						cbTemiAuto.IsChecked = false;
+						pbProgress.Visualizza(System.Windows.Visibility.Collapsed);
+						IsHitTestVisible = true;
+					}
+					if (autocomposizioneToken.DragPathFoto != "")
+					{
+						RefreshPagina(PageIndex);
+					}
+					// Cleared on every path that reaches this point, so a dropped photo is applied
+					// to one page only. The early return above leaves it set.
+					autocomposizioneToken.DragPathFoto = "";
+				}
+			}
+			catch (System.Exception ex)
+			{
+				System.Windows.MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				Mouse.OverrideCursor = null;
+				LBGraficheLock.IsHitTestVisible = true;
+			}
+		}
+
+		/// <summary>
+		/// Places one photo per page in order, starting from the first photo, and stops when either
+		/// the pages or the photos run out. It reads Fotos[0] before any check, so the photo list
+		/// must not be empty.
+		/// </summary>
+		private void autoComposizione()
+		{
+			int index = 0;
+			Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+			try
+			{
+				for (int i = 0; i < Libro.Pagine.Count; i++)
+				{
+					((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Clear();
+					setDimensionBook(i);
+					PhotoBrowser photoBrowser = ((FotosVM)LBFotos.DataContext).Fotos[index];
+					GarbeRel.HaltoElement haltoElement = PManager.AggiungiElemento(photoBrowser.FullPath, default(System.Windows.Point), HaltoElementType.HaltoFreeImageHalto, "");
+					photoBrowser.SetUsed(1, Libro.NascondiFotoUsate);
+					haltoElement.TestoQRCode = photoBrowser.TestoQRCode;
+					haltoElement.Adatta("");
+					FinalizePagina(i, lockPageError: false);
+					index++;
+					if (index >= ((FotosVM)LBFotos.DataContext).Fotos.Count)
+					{
+						break;
+					}
+				}
+			}
+			finally
+			{
+				Mouse.OverrideCursor = null;
+			}
+			// Page 0 is stepped past before reloading, so the editor does not end up showing the
+			// cover.
+			if (PageIndex == 0)
+			{
+				GoToPage(PageDirection.Avanti);
+			}
+			LoadPage(Libro.Pagine[PageIndex].XAML, PageIndex);
+		}
+
+		/// <summary>
+		/// Inserts a blank page after Index, or two in front/back mode. The limit is the ordered
+		/// page count plus one for a leading cover or FaceOff and one more for a FaceOff in second
+		/// position. Errors are traced and swallowed.
+		/// </summary>
+		private void AddPage(int Index, bool Next)
+		{
+			try
+			{
+				int num = 1;
+				if (showfronteretro)
+				{
+					num = 2;
+				}
+				for (int i = 0; i < num; i++)
+				{
+					lockMenuTab = true;
+					double num2 = (double)Libro.pagineTotali;
+					if (Libro.Pagine[0] is Copertina || Libro.Pagine[0] is FaceOff)
+					{
+						num2 += 1.0;
+					}
+					if (Libro.Pagine.Count > 1 && Libro.Pagine[1] is FaceOff)
+					{
+						num2 += 1.0;
+					}
+					// Adding one more page would go over the limit, so the method stops. The
+					// message is shown only when Next is set.
+					if ((double)(Libro.Pagine.Count + 1) > num2)
+					{
+						AggiornaStatoIndicatori(lockTypeToken: false);
+						if (Next)
+						{
+							System.Windows.MessageBox.Show("Hai raggiunto il numero massimo di pagine disponibile");
+						}
+						return;
+					}
+					else
+					{
+						// Insertion never goes before the cover or between a FaceOff and the page
+						// after it.
+						if (Index == 0 && Libro.Pagine[0] is Copertina)
+						{
+							Index = 1;
+						}
+						if (Libro.Pagine[Index] is FaceOff)
+						{
+							Index++;
+						}
+						int num3 = Index;
+						num3++;
+						if (PManager != null)
+						{
+							PManager.Modified = true;
+							PManager.LastIDFinalize = -100L;
+						}
+						if (num3 >= Libro.Pagine.Count)
+						{
+							Libro.Pagine.Add(new CalroBex.LibriElement.Page());
+						}
+						else
+						{
+							Libro.Pagine.Insert(num3, new CalroBex.LibriElement.Page());
+						}
+						// The new page copies the model of the first content page, past any cover
+						// and FaceOff, so every inner page shares its size.
+						int num4 = 0;
+						if (Libro.Pagine[num4] is Copertina)
+						{
+							num4++;
+						}
+						if (Libro.Pagine[num4] is FaceOff)
+						{
+							num4++;
+						}
+						Libro.Pagine[num3].Modello = Libro.Pagine[num4].Modello.Clone();
+						Libro.Pagine[num3].XAML = XamlCanvasVuoto;
+						// These three settings go to the page at Index, not to the new page at
+						// num3.
+						Libro.Pagine[Index].IgnoraLogoCoverInfoAggiuntive = App.IsBrivobex;
+						Libro.Pagine[Index].PageStato = IStatoPage.Compositore;
+						Libro.Pagine[Index].NomePagina = Guid.NewGuid().ToString();
+						System.Windows.Controls.Canvas canvas = new System.Windows.Controls.Canvas();
+						canvas.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
+						canvas.ClipToBounds = true;
+						// Measuring and arranging are skipped when a NaN size is given, leaving
+						// the thumbnail canvas unsized.
+						if (!double.IsNaN((double)Libro.Pagine[num3].Modello.SuperficieCM.Width) && !double.IsNaN((double)Libro.Pagine[num3].Modello.SuperficieCM.Height))
+						{
+							canvas.Measure(Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54));
+							canvas.Arrange(new System.Windows.Rect(Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54)));
+						}
+						MiniatureLibrary.Miniatura.ITipoMiniatura type = ITipoMiniatura.SecondaWithLockEffect;
+						// Gallery and no-divider orders show plain pages with no index, and book
+						// orders show no lock effect.
+						if (OrdineLibro.Info.DivisorePagine == IDivisorePagine.OrderGallery || OrdineLibro.Info.DivisorePagine == IDivisorePagine.Nessuno)
+						{
+							type = ITipoMiniatura.JustPage;
+							Miniature.VisualizzaIndex = System.Windows.Visibility.Collapsed;
+						}
+						if (OrdineLibro.Info.DivisorePagine == IDivisorePagine.OrderBook)
+						{
+							type = ITipoMiniatura.SenzaLockEffect;
+						}
+						Miniature.InsertMiniatura(num3, canvas, type, Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54));
+						AggiornaStatoIndicatori(lockTypeToken: false);
+						brdFineLibro.Visibility = System.Windows.Visibility.Collapsed;
+						GoToPage(PageDirection.Avanti);
+					}
+				}
+			}
+			catch (System.Exception ex)
+			{
+				lockMenuTab = false;
+				Trace.TraceError("012: Errore su AddPage");
+				Trace.Write(ex);
+			}
+		}
+	}
+}

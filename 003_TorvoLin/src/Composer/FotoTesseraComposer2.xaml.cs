@@ -1,0 +1,1043 @@
+using EsploraFoto;
+using TorteNex;
+using GarbeRel;
+using RenteTor;
+using ImageUtility;
+using MiniatureLibrary;
+using CalroBex;
+using CalroBex.LibriElement;
+using CalroBex.StoreElement;
+using ShaderEffectLibrary;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+namespace TorvoLin.Composer
+{
+  public partial class FotoTesseraComposer2 : UserControl
+  {
+    public event FotoTesseraComposer2.ClickHandler ChiudiClick;
+    public event FotoTesseraComposer2.ClickHandler CarrelloClick;
+    private List<FotoElement> FotoLoaded = new List<FotoElement>();
+    private List<H5FileInfo> FotoLoadedCarrello = new List<H5FileInfo>();
+    private List<string> fotodoppie = new List<string>();
+    private Point startPoint = new Point(0.0, 0.0);
+    private int inizio;
+    private int fine;
+    private System.Drawing.SizeF szFormatoExt;
+    private Size originalSize;
+    private Rect _Result = new Rect(0.0, 0.0, 1.0, 1.0);
+    private Rect _ResultOK = new Rect(0.0, 0.0, 1.0, 1.0);
+    private double offset;
+    private ProductInfo FormatoMigliore;
+    private bool notask;
+    private bool isMouseDown;
+    private double ratio = 7.0 / 9.0;
+    private double mpx = 219712.93942587884;
+    private GarbeRel.ElementManager Manager;
+    private List<HaltoElement> ls = new List<HaltoElement>();
+    private CalroBex.LibriElement.Libro Libro;
+    private int DPIBase = 96;
+    private MiniatureControl mnmanager = new MiniatureControl();
+
+    public FotoTesseraComposer2()
+    {
+      InitializeComponent();
+      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+        return;
+      DataContext = (object) new ViewModel.FotosVM();
+      GLoad.Visibility = Visibility.Collapsed;
+      BLoad.Visibility = Visibility.Collapsed;
+    }
+
+    /// <summary>
+    /// Opens the PC picker, limited to exactly one photo. If nothing is picked and the list is
+    /// empty, the control closes through ChiudiClick. If photos are already present, the current
+    /// state is kept.
+    /// </summary>
+    private void OpenAddFoto()
+    {
+      this.grdFoto.Visibility = Visibility.Hidden;
+      this.brdquality.Visibility = Visibility.Collapsed;
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+      FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
+      fotoModelProperty.NumFotoCount = 1;
+      fotoModelProperty.LockNumFotoCount = true;
+      List<string> list = EsploraFoto.MainExploraFoto.SelezionaFotoFromPC((Window) App.h5Main, fotoModelProperty).ToList<string>();
+      this.txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
+      if (list.Count > 0)
+      {
+        LoadFoto loadFoto = new LoadFoto(list, false);
+        this.GLoad.Visibility = Visibility.Collapsed;
+        this.BLoad.Visibility = Visibility.Visible;
+        // This is a modal load. The dark overlay stays up until ArrangeFototessera hides it.
+        loadFoto.ShowDialog();
+        this.FotoLoaded = loadFoto.FotoLoaded;
+        this.inizio = 0;
+        this.fine = 1;
+        this.pgFoto.Text = "";
+        Mouse.OverrideCursor = Cursors.Wait;
+        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFoto()));
+      }
+      else
+      {
+        if (((ViewModel.FotosVM) this.DataContext).FotoPrint.Count != 0)
+          return;
+        ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+        ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+        this.txtTitolo.Text = "";
+        if (this.ChiudiClick == null)
+          return;
+        this.ChiudiClick((object) null, (RoutedEventArgs) null);
+      }
+    }
+
+    /// <summary>
+    /// Adds loaded photos in batches of 50, one batch per Background dispatcher pass, so the
+    /// progress text can repaint between batches. Example: fine 120 gives passes 0-49, 50-99 and
+    /// 100-119. The percentage shown is the start of the batch.
+    /// </summary>
+    private void AddFoto()
+    {
+      if (this.inizio < this.fine)
+      {
+        double num = (double) this.fine - (double) this.inizio;
+        if (num > 50.0)
+          num = (double) (this.inizio + 50);
+        else
+          num = (double) this.fine;
+        for (int i = this.inizio; (double) i < num; ++i)
+        {
+          // originalSize ends up as the last photo processed. ArrangeFototessera relies on this,
+          // since only one photo is picked.
+          this.originalSize = FolderBrowser.ImageHelper.GetDimensions(this.FotoLoaded[i].FullPath, 0);
+          this.szFormatoExt = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(0.0), new double?(0.0), true);
+          // A path already in the list is not added again and is recorded in fotodoppie.
+          if (((ViewModel.FotosVM) this.DataContext).FotoPrint.Where<ViewModel.PhotoPrint>((Func<ViewModel.PhotoPrint, bool>) (x => x.FullPath == this.FotoLoaded[i].FullPath)).FirstOrDefault<ViewModel.PhotoPrint>() == null)
+            ((ViewModel.FotosVM) this.DataContext).FotoPrint.Add(new ViewModel.PhotoPrint()
+            {
+              WidthFormato = (double) this.szFormatoExt.Width,
+              HeightFormato = (double) this.szFormatoExt.Height,
+              FullPath = this.FotoLoaded[i].FullPath,
+              ShowPath = this.FotoLoaded[i].PathShow
+            });
+          else
+            this.fotodoppie.Add(this.FotoLoaded[i].FullPath);
+        }
+        this.pgFoto.Text = ((double) this.inizio / (double) this.fine).ToString("p0");
+        this.GLoad.Visibility = Visibility.Visible;
+        this.inizio += 50;
+        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFoto()));
+      }
+      else
+      {
+        this.offset = -10.0;
+        this.ArrangeFototessera();
+      }
+    }
+
+    /// <summary>
+    /// Lays out the crop editor and the print sheet for the current photo. originalSize must
+    /// already hold the pixel size of that photo, because the quality warning and every later
+    /// resize check are measured against it.
+    /// </summary>
+    private void ArrangeFototessera(bool dacarrello = false)
+    {
+      this.offset = -10.0;
+      this.brdbadquality.Visibility = Visibility.Collapsed;
+      if (this.originalSize.Width * this.originalSize.Height < this.mpx)
+        this.brdbadquality.Visibility = Visibility.Visible;
+      this.txtTitolo.Text = ((ViewModel.FotosVM) this.DataContext).TotFoto.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
+      ((ViewModel.FotosVM) this.DataContext).Notifica("FotoBordoBianco");
+      ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+      this.BLoad.Visibility = Visibility.Collapsed;
+      Mouse.OverrideCursor = (Cursor) null;
+      ((ViewModel.FotosVM) this.DataContext).SelectedPhoto = ((ViewModel.FotosVM) this.DataContext).FotoPrint[0];
+      this.grdFoto.Visibility = Visibility.Visible;
+      // The preview is fitted into at most 420 wide by the grid height minus 60. Image, frame and
+      // overlay borders all get this same size, so a border thickness in DIPs converts directly to
+      // a fraction of the photo.
+      System.Drawing.SizeF szWH = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) (this.originalSize.Width / this.originalSize.Height), 1f), new double?((double) 420), new double?(this.grdFoto.ActualHeight - 60.0), true);
+      double height = (double) szWH.Height;
+      double num1 = (double) szWH.Width;
+      this.imOri.Width = num1;
+      this.imOri.Height = height;
+      this.brInquadra.Width = num1;
+      this.brInquadra.Height = height;
+      this.brdCrop.Width = num1;
+      this.brdCrop.Height = height;
+      this.imOri.MaxWidth = num1;
+      this.imOri.MaxHeight = height;
+      this.brInquadra.MaxWidth = num1;
+      this.brInquadra.MaxHeight = height;
+      this.brdCrop.MaxWidth = num1;
+      this.brdCrop.MaxHeight = height;
+      this.brdShow.MaxWidth = num1;
+      this.brdShow.MaxHeight = height;
+      ((FrameworkElement)this.imOri.Parent).MaxWidth = num1;
+      ((FrameworkElement)this.imOri.Parent).MaxHeight = height;
+      this.ratio = 7.0 / 9.0;
+      System.Drawing.SizeF sizeF = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(num1), new double?(height), true);
+      // The initial frame is the largest centred 7:9 box. Example: a 420x315 preview fits a
+      // 245x315 box, so left and right are 87.5 each and top and bottom are 0.
+      this.brdCrop.BorderThickness = new Thickness(Math.Max(num1 - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0, Math.Max(num1 - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0);
+      // When the control is reopened from the cart, the saved frame is restored from info.py. That
+      // file is an XML-serialized Thickness, not Python. A file that does not deserialize is
+      // ignored, and the centred frame is kept.
+      if (dacarrello && File.Exists(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
+      {
+        XmlSerializer xmlSerializer = new XmlSerializer(typeof (Thickness));
+        using (StreamReader streamReader = new StreamReader(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
+        {
+          try
+          {
+            this.brdCrop.BorderThickness = (Thickness) xmlSerializer.Deserialize((TextReader) streamReader);
+          }
+          catch
+          {
+          }
+        }
+      }
+      // This call also sets _Result and _ResultOK and places the handles, so it must come before
+      // the photo elements get their crop.
+      this.RefreshCrop(this.brdCrop.BorderThickness.Left, this.brdCrop.BorderThickness.Top, this.brdCrop.BorderThickness.Right, this.brdCrop.BorderThickness.Bottom);
+      this.CreaFotoTessera();
+      // The restored crop can only be applied after CreaFotoTessera, because ls is filled there.
+      if (dacarrello && File.Exists(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
+      {
+        foreach (HaltoElement haltoElement in this.ls)
+        {
+          haltoElement.RectCrop = this._ResultOK;
+          haltoElement.ArrangeRitaglia();
+        }
+      }
+      // This may discard the six elements and rebuild ls from the product's locked-element
+      // settings.
+      this.ElaboraLayout();
+    }
+
+    /// <summary>
+    /// Rebuilds the editor from the cart copy saved as "0000" in the order folder.
+    /// ArrangeFototessera(true) then restores the saved frame.
+    /// </summary>
+    private void AddFotoCarrello()
+    {
+      this.txtTitolo.Text = ((ViewModel.FotosVM) this.DataContext).TotFoto.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
+      this.BLoad.Visibility = Visibility.Collapsed;
+      Mouse.OverrideCursor = (Cursor) null;
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+      string path = Path.Combine(App.ActiveOrdine.DirectoryBase, "0000");
+      this.originalSize = FolderBrowser.ImageHelper.GetDimensions(path, 0);
+      this.szFormatoExt = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(0.0), new double?(0.0), true);
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Add(new ViewModel.PhotoPrint()
+      {
+        WidthFormato = (double) this.szFormatoExt.Width,
+        HeightFormato = (double) this.szFormatoExt.Height,
+        FullPath = path,
+        ShowPath = path
+      });
+      this.offset = -20.0;
+      this.ArrangeFototessera(true);
+    }
+
+    private void BAddFoto_Click(object sender, RoutedEventArgs e)
+    {
+      this.OpenAddFoto();
+    }
+
+    /// <summary>
+    /// Tag 0 and 1 change copies, 2 removes the photo, and 3 recrops all photos that exist and have
+    /// a known pixel size. Only entries whose crop changed are reloaded.
+    /// </summary>
+    private void baddmin_Click(object sender, RoutedEventArgs e)
+    {
+      if (((FrameworkElement) sender).Tag.ToString() == "0")
+      {
+        ViewModel.PhotoPrint dataContext = (ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext;
+        dataContext.Copie = dataContext.Copie + 1;
+      }
+      if (((FrameworkElement) sender).Tag.ToString() == "1")
+      {
+        ViewModel.PhotoPrint dataContext = (ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext;
+        dataContext.Copie = dataContext.Copie - 1;
+      }
+      if (((FrameworkElement) sender).Tag.ToString() == "2")
+        ((ViewModel.FotosVM) this.DataContext).FotoPrint.Remove((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext);
+      if (((FrameworkElement) sender).Tag.ToString() == "3")
+      {
+        CommonData.Utility.SizeSafe(((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).WidthPXReali, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).HeightPXReali);
+        string fullPath = ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).FullPath;
+        List<Size> srcListSize = new List<Size>();
+        List<string> stringList = new List<string>();
+        List<Rect> initialCrop = new List<Rect>();
+        foreach (ViewModel.PhotoPrint photoPrint in (Collection<ViewModel.PhotoPrint>) ((ViewModel.FotosVM) this.DataContext).FotoPrint)
+        {
+          if (File.Exists(photoPrint.FullPath) && photoPrint.WidthPXReali * photoPrint.HeightPXReali > 0.0)
+          {
+            srcListSize.Add(CommonData.Utility.SizeSafe(photoPrint.WidthPXReali, photoPrint.HeightPXReali));
+            stringList.Add(photoPrint.FullPath);
+            initialCrop.Add(photoPrint.RCrop);
+          }
+        }
+        if (stringList.Count > 0)
+        {
+          List<Rect> rectList1 = H5Main.CropFoto(srcListSize, stringList, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, (double) App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((ViewModel.FotosVM) this.DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext), initialCrop, false);
+          for (int index = 0; index < rectList1.Count; ++index)
+          {
+            if (((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop != rectList1[index])
+            {
+              ((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop = rectList1[index];
+              ((ViewModel.FotosVM) this.DataContext).FotoPrint[index].LoadImage();
+            }
+          }
+        }
+      }
+      TextBlock txtTitolo = this.txtTitolo;
+      int num = ((ViewModel.FotosVM) this.DataContext).TotFoto;
+      string str = num.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
+      txtTitolo.Text = str;
+      ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+      ((ViewModel.FotosVM) this.DataContext).Notifica("FotoBordoBianco");
+    }
+
+    /// <summary>
+    /// Refuses to order when the whole photo is below mpx pixels. Otherwise it replaces the order
+    /// files with one rendered sheet.
+    /// </summary>
+    private void clickCarrello(object sender, RoutedEventArgs e)
+    {
+      if (this.brdbadquality.IsVisible)
+      {
+        MessageBox.Show("Questa foto non può essere usata non soddisfa i requisiti di qualità");
+      }
+      else
+      {
+        int numCopie = 1;
+        // The copy count is carried over only when the order held exactly one file, before the
+        // list is cleared.
+        if (App.ActiveOrdine.Files.Count == 1)
+          numCopie = ((CommonData.FileTransferInfo) App.ActiveOrdine.Files[0]).NumCopie;
+        App.ActiveOrdine.Files.Clear();
+        if (((ViewModel.FotosVM) this.DataContext).SelectedPhoto == null)
+          return;
+        string path1 = Path.Combine(App.ActiveOrdine.DirectoryBase, "0000");
+        // The source is copied to "0000" so the cart can reopen it later. When editing from the
+        // cart, the source already is that file.
+        if (path1 != ((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath)
+          File.Copy(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, path1, true);
+        XmlSerializer xmlSerializer = new XmlSerializer(typeof (Thickness));
+        using (StreamWriter streamWriter = new StreamWriter(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
+          xmlSerializer.Serialize((TextWriter) streamWriter, (object) this.brdCrop.BorderThickness);
+        string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
+        // The sheet is rendered at 300 dpi.
+        DrawManager.CanvasToImageFile(str, (Canvas) this.brdCanvas.Child, CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.Height), CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.ActualHeight), 0, DrawManager.PageArea.Sigle, 300, 0, false, false);
+        App.ActiveOrdine.Files.Add(new H5FileInfo()
+        {
+          PixelWidth = this.brdCanvas.ActualWidth * 300.0 / 96.0,
+          PixelHeight = this.brdCanvas.ActualHeight * 300.0 / 96.0,
+          PixelResizeWidth = this.brdCanvas.ActualWidth * 300.0 / 96.0,
+          PixelResizeHeight = this.brdCanvas.ActualHeight * 300.0 / 96.0,
+          PixResize = (double) App.ActiveOrdine.NodoFormato.PixResize,
+          FileName = str,
+          FileShow = str,
+          AreaCrop = new Rect(0.0, 0.0, 1.0, 1.0),
+          NumCopie = numCopie
+        });
+        App.ActiveOrdine.NumeroCopie = 1;
+        ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+        ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+        this.txtTitolo.Text = "";
+        // saveLibro reads brdCanvas and the elements, so it must run while they are still
+        // populated.
+        this.saveLibro();
+        if (this.CarrelloClick == null)
+          return;
+        this.CarrelloClick(sender, e);
+      }
+    }
+
+    private void BAddCarrello_Click(object sender, RoutedEventArgs e)
+    {
+      this.clickCarrello(sender, e);
+    }
+
+    private void BChiudi_Click(object sender, RoutedEventArgs e)
+    {
+      if (MessageBox.Show("Il tuo ordine non sarà aggiunto al carrello continuare?", "Conferma", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+        return;
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+      ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+      this.txtTitolo.Text = "";
+      if (this.ChiudiClick == null)
+        return;
+      this.ChiudiClick(sender, e);
+    }
+
+    /// <summary>
+    /// Renders the product thumbnail to PathImmagineCopertina, then writes COPA and COPP. The cover
+    /// type decides whether these are split by spine or right area or written as a single page.
+    /// </summary>
+    private void CreaMiniaturaCopertina(ProductInfo info, string MiniatureFolder)
+    {
+      Image image = new Image();
+      image.Source = (ImageSource) this.mnmanager.MiniaturaImage(0);
+      Canvas child = new Canvas();
+      Border border1 = new Border();
+      border1.BorderBrush = (Brush) new SolidColorBrush(Colors.DimGray);
+      border1.BorderThickness = new Thickness(2.0);
+      Border element1 = border1;
+      element1.Width = CommonData.Utility.DimSafe((double) (((BitmapSource) image.Source).PixelWidth / 2));
+      element1.Height = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelHeight);
+      element1.InvalidateArrange();
+      element1.UpdateLayout();
+      Border border2 = new Border();
+      border2.BorderBrush = (Brush) new SolidColorBrush(Colors.DimGray);
+      border2.BorderThickness = new Thickness(0.0, 2.0, 2.0, 2.0);
+      Border element2 = border2;
+      element2.Width = CommonData.Utility.DimSafe((double) (((BitmapSource) image.Source).PixelWidth / 2));
+      element2.Height = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelHeight);
+      Canvas.SetLeft((UIElement) element2, element2.Width);
+      element2.InvalidateArrange();
+      element2.UpdateLayout();
+      child.Children.Add((UIElement) image);
+      DrawManager.CanvasToImageFile(App.ActiveOrdine.PathImmagineCopertina, child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+      if (this.Libro.Property.TipoCopertina.ToLower() == "fixed")
+      {
+        if ((double) this.Libro.Copertina.DorsoCM.Width == 0.0)
+        {
+          child.Children.Add((UIElement) element1);
+          element1.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+          child.Children.Clear();
+          element2.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
+          child.Children.Add((UIElement) element2);
+          Canvas.SetLeft((UIElement) element2, element2.Width);
+          element2.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+        }
+        else
+        {
+          child.Children.Add((UIElement) element1);
+          child.Children.Add((UIElement) element2);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
+        }
+      }
+      else
+      {
+        bool flag = info.Tags.Contains("Photocard");
+        if (this.Libro.pagineObbligatorie > 1 && !this.Libro.IsCalendario && !flag)
+        {
+          child.Children.Add((UIElement) element1);
+          child.Children.Add((UIElement) element2);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
+        }
+        else
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+      }
+    }
+
+    /// <summary>
+    /// Saves the page XAML, the thumbnails and the book XML. It then marks the order modified and
+    /// hidden from the list and copies the page counts.
+    /// </summary>
+    private void saveLibro()
+    {
+      string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "Miniature");
+      this.Manager.BeginFinalizeElements("Fototessera", (ObservableCollection<FolderBrowser.PhotoBrowser>) null);
+      this.Libro.Pagine[0].PageStato = IStatoPage.Perfetta;
+      this.mnmanager.SetMiniatura(0, (FrameworkElement) this.brdCanvas.Child, MiniatureLibrary.Miniatura.ITipoMiniatura.Prodotto, CommonData.Utility.SizeSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[0].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54), this.Libro.Pagine[0].DesMese, ModePage.Normal, new List<FrameworkElement>()
+      {
+        this.maskCopertina.IsVisible ? (FrameworkElement) this.maskCopertina : (FrameworkElement) null
+      }, this.Libro.Property.IsBlackWhite ? (Effect) new ShaderEffectLibrary.Monocromatico() : (Effect) null);
+      this.Manager.EndFinalizeElements();
+      string xaml = XamlWriter.Save(this.brdCanvas.Child);
+      this.Libro.Pagine[0].XAML = xaml;
+      this.Libro.Pagine[0].Width = CommonData.Utility.DimSafe(this.brdCanvas.ActualWidth);
+      this.Libro.Pagine[0].Height = CommonData.Utility.DimSafe(this.brdCanvas.ActualHeight);
+      if (!Directory.Exists(str))
+        Directory.CreateDirectory(str);
+      this.mnmanager.SaveIntoFile(Path.Combine(str, "_min.xps"));
+      LibroManager.SaveXML(((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName, this.Libro);
+      // Keeps the last revisions by copying rev2 to rev3 and then rev1 to rev2. Going downwards
+      // ensures each file is copied before it is overwritten.
+      for (int index = 3; index > 1; --index)
+      {
+        string str1 = ((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName.Replace(".xml", "") + "rev" + (object) index + ".xml";
+        string path1 = ((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName.Replace(".xml", "") + "rev" + (object) (index - 1) + ".xml";
+        if (File.Exists(path1))
+          new FileInfo(path1).CopyTo(str1, true);
+      }
+      ProductInfo formato = App.storeViewModel.GetFormato(CommonData.SilverFormatiFallBack.GetIDFormato(this.Libro.Formato), App.ActiveOrdine.Info.Index);
+      this.CreaMiniaturaCopertina(formato, str);
+      App.ActiveOrdine.PathMiniaturaCopertina = App.ActiveOrdine.PathImmagineCopertina;
+      App.ActiveOrdine.Modificato = true;
+      App.ActiveOrdine.VisibileInLista = false;
+      App.ActiveOrdine.NumeroPagineLibro = this.Libro.PagineCompilate;
+      App.ActiveOrdine.NumeroPagineCompilate = this.Libro.NumeroPagineCompilate();
+      App.ActiveOrdine.IsCopertinaCompilata = this.Libro.IsCopertinaCompilata;
+      App.ActiveOrdine.CopertinaPresenteCompilata = this.Libro.CopertinaPresenteCompilata();
+    }
+
+    /// <summary>
+    /// The sheet is cleared on every show and hide. On show, an empty order opens the picker, and a
+    /// non-empty one is rebuilt from the cart. Both are queued so they run after the control is
+    /// laid out.
+    /// </summary>
+    private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+    {
+      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+        return;
+      ((Panel) this.brdCanvas.Child).Children.Clear();
+      this.grdFoto.Visibility = Visibility.Hidden;
+      if (this.IsVisible)
+      {
+        if (App.ActiveOrdine.Files.Count == 0)
+        {
+          this.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.OpenAddFoto()));
+        }
+        else
+        {
+          ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+          ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+          this.txtTitolo.Text = "";
+          this.GLoad.Visibility = Visibility.Collapsed;
+          this.BLoad.Visibility = Visibility.Visible;
+          this.txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
+          this.FotoLoadedCarrello = App.ActiveOrdine.Files;
+          this.inizio = 0;
+          this.fine = this.FotoLoadedCarrello.Count;
+          this.pgFoto.Text = "";
+          Mouse.OverrideCursor = Cursors.Wait;
+          this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFotoCarrello()));
+        }
+        if (App.storeViewModel.AllFormati == null)
+          App.storeViewModel.LoadFormati(false, false);
+        // The " (Consigliato)" suffix is removed first so that repeated shows do not stack it on
+        // the same product.
+        if (this.FormatoMigliore != null)
+          this.FormatoMigliore.Nome = this.FormatoMigliore.Nome.Replace(" (Consigliato)", "");
+        if (App.ActiveOrdine.NodoFormato == null)
+          App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo) App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+        if (!App.LinkFormati.ContainsKey(App.ActiveOrdine.NodoFormato.Formato))
+          return;
+        this.FormatoMigliore = App.storeViewModel.AllFormati.Where<ProductInfo>((Func<ProductInfo, bool>) (x => x.NodoFormato.Formato == App.LinkFormati[App.ActiveOrdine.NodoFormato.Formato])).FirstOrDefault<ProductInfo>();
+        if (this.FormatoMigliore == null)
+          return;
+        this.FormatoMigliore.Nome += " (Consigliato)";
+      }
+    }
+
+    private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+    {
+      if (e.ClickCount != 2)
+        return;
+      Size size = CommonData.Utility.SizeSafe(((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).WidthPXReali, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).HeightPXReali);
+      string fullPath = ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).FullPath;
+      // Double-click recrop is disabled when App.IsBrivobex is set.
+      if (App.IsBrivobex)
+        return;
+      ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RCrop = H5Main.CropFoto(size, fullPath, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, (double) App.ActiveOrdine.NodoFormato.PixYellow, false, true, true);
+    }
+
+    private void Copie_KeyUp(object sender, KeyEventArgs e)
+    {
+      ((ViewModel.FotosVM) this.DataContext).Notifica("FotoBordoBianco");
+      ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+    }
+
+    private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+    {
+      if (((FrameworkElement) sender).IsLoaded)
+        ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
+      this.txtTitolo.Text = ((ViewModel.FotosVM) this.DataContext).TotFoto.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
+    }
+
+    private void listPhoto_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+    }
+
+    private void brdShow_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+    {
+      this.brdCrop.Cursor = App.openHand;
+      Mouse.Capture((IInputElement) sender);
+      this.startPoint = e.GetPosition((IInputElement) this.brInquadra);
+    }
+
+    private void brdShow_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+    {
+      this.brdCrop.Cursor = Cursors.Arrow;
+      Mouse.Capture((IInputElement) null);
+    }
+
+    /// <summary>
+    /// Drags the whole frame. The same delta is added to one side and taken from the opposite side,
+    /// so the frame size never changes. A step that would push any side below 0 is dropped for that
+    /// axis only. Example: right 10 and dx +15 would give -5, so the X move is skipped.
+    /// </summary>
+    private void brdShow_MouseMove(object sender, MouseEventArgs e)
+    {
+      if (Mouse.Captured != sender)
+        return;
+      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      double num1 = position.X - this.startPoint.X;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      double num2 = position.Y - this.startPoint.Y;
+      double left = this.brdCrop.BorderThickness.Left;
+      double right = this.brdCrop.BorderThickness.Right;
+      double top = this.brdCrop.BorderThickness.Top;
+      double bottom = this.brdCrop.BorderThickness.Bottom;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = position;
+      if (num1 > 0.0)
+      {
+        if (right - num1 >= 0.0)
+        {
+          right -= num1;
+          left += num1;
+        }
+      }
+      else if (left + num1 >= 0.0)
+      {
+        right -= num1;
+        left += num1;
+      }
+      if (num2 > 0.0)
+      {
+        if (bottom - num2 >= 0.0)
+        {
+          bottom -= num2;
+          top += num2;
+        }
+      }
+      else if (top + num2 >= 0.0)
+      {
+        bottom -= num2;
+        top += num2;
+      }
+      this.RefreshCrop(left, top, right, bottom);
+    }
+
+    /// <summary>
+    /// Stores the crop as four edge fractions of the frame: left/W, top/H, right/W, bottom/H.
+    /// _ResultOK keeps left and top and uses 1 minus the right and bottom fractions as its size.
+    /// Negative edges are clamped to 0. Used for moves, which keep the frame size, so no quality
+    /// check is done here.
+    /// </summary>
+    private bool RefreshCrop(double l, double t, double r, double b)
+    {
+      l = Math.Max(l, 0.0);
+      r = Math.Max(r, 0.0);
+      t = Math.Max(t, 0.0);
+      b = Math.Max(b, 0.0);
+      Rect rect = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
+      this._Result = rect;
+      this._ResultOK = new Rect(this._Result.Left, this._Result.Top, 1.0 - this._Result.Width, 1.0 - this._Result.Height);
+      try
+      {
+        this.brdCrop.BorderThickness = new Thickness(l, t, r, b);
+        // The handles are 20x20, so -10 centres each one on its corner. The bottom handles use
+        // offset instead of -10.
+        this.TopLeft.Margin = new Thickness(-10.0 + this.brdCrop.BorderThickness.Left, -10.0 + this.brdCrop.BorderThickness.Top, 0.0, 0.0);
+        this.TopRight.Margin = new Thickness(0.0, -10.0 + this.brdCrop.BorderThickness.Top, -10.0 + this.brdCrop.BorderThickness.Right, 0.0);
+        this.BottomLeft.Margin = new Thickness(-10.0 + this.brdCrop.BorderThickness.Left, 0.0, 0.0, this.offset + this.brdCrop.BorderThickness.Bottom);
+        this.BottomRight.Margin = new Thickness(0.0, 0.0, -10.0 + this.brdCrop.BorderThickness.Right, this.offset + this.brdCrop.BorderThickness.Bottom);
+        ((Border) this.brdCrop.Child).BorderThickness = new Thickness(Math.Round(this.brdCrop.BorderThickness.Left) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Top) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Right) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Bottom) > 0.0 ? 1.0 : 0.0);
+        return true;
+      }
+      catch
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Same as RefreshCrop, but first checks that the cropped area still has at least mpx source
+    /// pixels. If not, nothing is changed, the "too small" banner is shown (unless the
+    /// bad-resolution banner already is), and false is returned. Corner handlers stop when it
+    /// returns false.
+    /// </summary>
+    private bool RefreshCropResize(double l, double t, double r, double b)
+    {
+      l = Math.Max(l, 0.0);
+      r = Math.Max(r, 0.0);
+      t = Math.Max(t, 0.0);
+      b = Math.Max(b, 0.0);
+      Rect rect = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
+      // Kept source width = width minus the left and right cut, truncated. Example: 2000 px wide
+      // with left 0.1 and right 0.2 gives 2000 - (200 + 400) = 1400.
+      double num1 = (double) (int) ((double) this.originalSize.Width - ((double) this.originalSize.Width * rect.Left + (double) this.originalSize.Width * rect.Width));
+      double num2 = (double) (int) ((double) this.originalSize.Height - ((double) this.originalSize.Height * rect.Top + (double) this.originalSize.Height * rect.Height));
+      if (num1 * num2 < this.mpx)
+      {
+        if (!this.brdbadquality.IsVisible)
+          this.brdquality.Visibility = Visibility.Visible;
+        return false;
+      }
+      this.brdquality.Visibility = Visibility.Collapsed;
+      this._Result = rect;
+      this._ResultOK = new Rect(this._Result.Left, this._Result.Top, 1.0 - this._Result.Width, 1.0 - this._Result.Height);
+      this.brdCrop.BorderThickness = new Thickness(l, t, r, b);
+      this.TopLeft.Margin = new Thickness(-10.0 + this.brdCrop.BorderThickness.Left, -10.0 + this.brdCrop.BorderThickness.Top, 0.0, 0.0);
+      this.TopRight.Margin = new Thickness(0.0, -10.0 + this.brdCrop.BorderThickness.Top, -10.0 + this.brdCrop.BorderThickness.Right, 0.0);
+      this.BottomLeft.Margin = new Thickness(-10.0 + this.brdCrop.BorderThickness.Left, 0.0, 0.0, this.offset + this.brdCrop.BorderThickness.Bottom);
+      this.BottomRight.Margin = new Thickness(0.0, 0.0, -10.0 + this.brdCrop.BorderThickness.Right, this.offset + this.brdCrop.BorderThickness.Bottom);
+      ((Border) this.brdCrop.Child).BorderThickness = new Thickness(Math.Round(this.brdCrop.BorderThickness.Left) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Top) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Right) > 0.0 ? 1.0 : 0.0, Math.Round(this.brdCrop.BorderThickness.Bottom) > 0.0 ? 1.0 : 0.0);
+      return true;
+    }
+
+    /// <summary>
+    /// Top-left resize in two passes. The X delta moves left and changes top by dx/ratio. The Y
+    /// delta then moves top and changes left by dy*ratio. This keeps the 7:9 ratio, for example dx
+    /// 7 gives a top change of 9. If the first pass is rejected, the second is skipped. Deltas are
+    /// rounded to whole DIPs, and startPoint is advanced before any early return.
+    /// </summary>
+    private void TopLeft_MouseMove(object sender, MouseEventArgs e)
+    {
+      if (Mouse.Captured != sender)
+        return;
+      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      double num1 = Math.Round(position.X - this.startPoint.X, 0);
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = position;
+      double left = this.brdCrop.BorderThickness.Left;
+      double right = this.brdCrop.BorderThickness.Right;
+      double top = this.brdCrop.BorderThickness.Top;
+      double bottom = this.brdCrop.BorderThickness.Bottom;
+      double num3 = left + num1;
+      double num4 = 0.0;
+      if (num3 < num4)
+        return;
+      if (this.ratio != 0.0)
+        top += num1 / this.ratio;
+      double num5 = 0.0;
+      if (top < num5 || !this.RefreshCropResize(num3, top, right, bottom))
+        return;
+      double num6 = this.brdCrop.BorderThickness.Left;
+      double num7 = this.brdCrop.BorderThickness.Right;
+      double num8 = this.brdCrop.BorderThickness.Top;
+      double num9 = this.brdCrop.BorderThickness.Bottom;
+      double num10 = num8 + num2;
+      double num11 = 0.0;
+      if (num10 < num11)
+        return;
+      if (this.ratio != 0.0)
+        num6 += num2 * this.ratio;
+      double num12 = 0.0;
+      if (num6 < num12)
+        return;
+      double num13 = Math.Max(num6, 0.0);
+      this.RefreshCropResize(num13, num10, num7, num9);
+    }
+
+    /// <summary>
+    /// Top-right mirror of TopLeft. X is negated because moving right shrinks the right border.
+    /// </summary>
+    private void TopRight_MouseMove(object sender, MouseEventArgs e)
+    {
+      if (Mouse.Captured != sender)
+        return;
+      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = position;
+      double left = this.brdCrop.BorderThickness.Left;
+      double right = this.brdCrop.BorderThickness.Right;
+      double top = this.brdCrop.BorderThickness.Top;
+      double bottom = this.brdCrop.BorderThickness.Bottom;
+      double num3 = right + num1;
+      double num4 = 0.0;
+      if (num3 < num4)
+        return;
+      if (this.ratio != 0.0)
+        top += num1 / this.ratio;
+      double num5 = 0.0;
+      if (top < num5 || !this.RefreshCropResize(left, top, num3, bottom))
+        return;
+      double num6 = this.brdCrop.BorderThickness.Left;
+      double num7 = this.brdCrop.BorderThickness.Right;
+      double num8 = this.brdCrop.BorderThickness.Top;
+      double num9 = this.brdCrop.BorderThickness.Bottom;
+      double num10 = num8 + num2;
+      double num11 = 0.0;
+      if (num10 < num11)
+        return;
+      if (this.ratio != 0.0)
+        num7 += num2 * this.ratio;
+      double num12 = 0.0;
+      if (num7 < num12)
+        return;
+      double num13 = Math.Max(num7, 0.0);
+      this.RefreshCropResize(num6, num10, num13, num9);
+    }
+
+    /// <summary>
+    /// Bottom-left corner: only the Y delta is applied, negated because moving down shrinks the
+    /// bottom border. Left changes by dy*ratio to keep 7:9.
+    /// </summary>
+    private void BottomLeft_MouseMove(object sender, MouseEventArgs e)
+    {
+      if (Mouse.Captured != sender)
+        return;
+      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      double num1 = Math.Round(position.X - this.startPoint.X, 0);
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = position;
+      double num3 = this.brdCrop.BorderThickness.Left;
+      double right = this.brdCrop.BorderThickness.Right;
+      double top = this.brdCrop.BorderThickness.Top;
+      double num4 = this.brdCrop.BorderThickness.Bottom + num2;
+      double num5 = 0.0;
+      if (num4 < num5)
+        return;
+      if (this.ratio != 0.0)
+        num3 += num2 * this.ratio;
+      double num6 = 0.0;
+      if (num3 < num6)
+        return;
+      double num7 = Math.Max(num3, 0.0);
+      this.RefreshCropResize(num7, top, right, num4);
+    }
+
+    /// <summary>
+    /// Bottom-right corner: both deltas are negated because moving right or down shrinks those
+    /// borders. There are two passes, as in TopLeft.
+    /// </summary>
+    private void BottomRight_MouseMove(object sender, MouseEventArgs e)
+    {
+      if (Mouse.Captured != sender)
+        return;
+      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
+      position = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = position;
+      double left = this.brdCrop.BorderThickness.Left;
+      double right = this.brdCrop.BorderThickness.Right;
+      double top = this.brdCrop.BorderThickness.Top;
+      double bottom = this.brdCrop.BorderThickness.Bottom;
+      double num3 = right + num1;
+      double num4 = 0.0;
+      if (num3 < num4)
+        return;
+      if (this.ratio != 0.0)
+        bottom += num1 / this.ratio;
+      double num5 = 0.0;
+      if (bottom < num5 || !this.RefreshCropResize(left, top, num3, bottom))
+        return;
+      double num6 = this.brdCrop.BorderThickness.Left;
+      double num7 = this.brdCrop.BorderThickness.Right;
+      double num8 = this.brdCrop.BorderThickness.Top;
+      double num9 = this.brdCrop.BorderThickness.Bottom;
+      double num10 = num9 + num2;
+      double num11 = 0.0;
+      if (num10 < num11)
+        return;
+      if (this.ratio != 0.0)
+        num7 += num2 * this.ratio;
+      double num12 = 0.0;
+      if (num7 < num12)
+        return;
+      double num13 = Math.Max(num7, 0.0);
+      this.RefreshCropResize(num6, num8, num13, num10);
+    }
+
+    /// <summary>
+    /// Applies the current frame to every element on the sheet.
+    /// </summary>
+    private void BElaboraFoto_Click(object sender, RoutedEventArgs e)
+    {
+      foreach (HaltoElement haltoElement in this.ls)
+      {
+        haltoElement.RectCrop = this._ResultOK;
+        haltoElement.ArrangeRitaglia();
+      }
+    }
+
+    /// <summary>
+    /// Creates the book for the order and sizes the canvas from page 0 in cm at DPIBase (cm * 96 /
+    /// 2.54). The element manager is created only once and is reused on later calls.
+    /// </summary>
+    public void InitComposer()
+    {
+      if (App.ActiveOrdine.NodoFormato == null)
+        App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo) App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+      this.Libro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, App.ActiveOrdine.IDFormato, App.IsBrivobex, App.ActiveOrdine.RuotaMisure, App.ActiveOrdine.Copertina, null);
+      foreach (PageBase pagina in this.Libro.Pagine)
+        pagina.NomePagina = Guid.NewGuid().ToString();
+      string nomeSfondo = ".PaginaSingola";
+      this.brdCanvas.Width = CommonData.Utility.DimSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54);
+      this.brdCanvas.Height = CommonData.Utility.DimSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54);
+      Size size1 = CommonData.Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height);
+      Size size2 = CommonData.Utility.SizeSafe(this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54);
+      this.mnmanager.LoadMiniatureVuote(this.Libro.Pagine.Count, (FrameworkElement) this.brdCanvas.Child, new string[1]
+      {
+        this.Libro.Pagine.Count.ToString() + nomeSfondo
+      }, size1, size2);
+      if (this.Manager != null)
+        return;
+      this.Manager = new GarbeRel.ElementManager(TipiComposizione.Composer);
+      GarbeRel.ElementManager.PathActiveOrdine = App.ActiveOrdine.DirectoryBase;
+      this.Manager.CVSParent = (Canvas) this.brdCanvas.Child;
+      this.Manager.EliminaAllElementi(true);
+      this.Manager.ResetLayOut(false, false);
+    }
+
+    /// <summary>
+    /// Places six 3.5x4.5 cm slots (132.28 x 170.08 DIP at 96/2.54 per cm) in 2 columns by 3 rows.
+    /// The sheet keeps a 1 cm margin left and right (75.59 total) and 0.5 cm top and bottom (37.80
+    /// total). Each slot is centred in its cell.
+    /// </summary>
+    private void CreaFotoTessera()
+    {
+      if (this.Manager == null)
+      {
+        this.Manager = new GarbeRel.ElementManager(TipiComposizione.Composer);
+        GarbeRel.ElementManager.PathActiveOrdine = App.ActiveOrdine.DirectoryBase;
+        this.Manager.CVSParent = (Canvas) this.brdCanvas.Child;
+      }
+      if (this.Libro == null)
+        ((Panel) this.brdCanvas.Child).Children.Clear();
+      double val1 = 132.28346456692913;
+      double val1_1 = 170.07874015748033;
+      double num1 = 75.59055118110236;
+      double num2 = 37.79527559055118;
+      // Example: a 10 cm wide sheet is 377.95 DIP, so each column is 151.18 and a slot sits 9.45
+      // in from its cell's left edge.
+      double num3 = (this.brdCanvas.ActualWidth - num1) / 2.0;
+      double num4 = (this.brdCanvas.ActualHeight - num2) / 3.0;
+      for (int index1 = 0; index1 < 3; ++index1)
+      {
+        for (int index2 = 0; index2 < 2; ++index2)
+        {
+          // Every slot gets the same photo. The element start point is overwritten when the image
+          // is loaded into the placeholder.
+          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, new Point(100.0, 100.0), HaltoElementType.Foto, ""));
+          this.Manager.AggiungiSegnaposto(new Point((num1 / 2.0 + (double) index2 * num3 + (num3 - val1) / 2.0), (num2 / 2.0 + (double) index1 * num4 + (num4 - val1_1) / 2.0)), CommonData.Utility.SizeSafe(val1, val1_1));
+        }
+      }
+      this.Manager.LoadImgToSegnaposto(false);
+      if (this.Manager.SelectedElement != null && this.Manager.SelectedElement.Count >= 1)
+        this.Manager.SelectedElement[0].IsSelected = false;
+      // The swap icon is hidden so it cannot show on the sheet or in the rendered file.
+      foreach (HaltoElement haltoElement in this.ls)
+        haltoElement.GetImgSwap().Visibility = Visibility.Collapsed;
+    }
+
+    /// <summary>
+    /// Runs only when the product defines a locked element with non-zero MaxFoto and RepeatFoto. It
+    /// then replaces the six slots with MaxFoto x RepeatFoto elements of the first photo. If photos
+    /// remain after the clear, ls stays empty.
+    /// </summary>
+    private void ElaboraLayout()
+    {
+      if (this.Libro.Property.ElementoBloccato == null || this.Libro.Property.ElementoBloccato.MaxFoto == 0 || this.Libro.Property.ElementoBloccato.RepeatFoto == 0)
+        return;
+      this.Manager.EliminaAllHaltoElement();
+      this.ls.Clear();
+      if (this.Manager.CountFoto(false).Count != 0)
+        return;
+      for (int index1 = 0; index1 < this.Libro.Property.ElementoBloccato.MaxFoto; ++index1)
+      {
+        for (int index2 = 0; index2 < this.Libro.Property.ElementoBloccato.RepeatFoto; ++index2)
+          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).FotoPrint[0].FullPath, new Point(20.0, 20.0), HaltoElementType.Foto, "", true));
+      }
+      this.Manager.LoadImgToSegnaposto(false);
+    }
+
+    /// <summary>
+    /// Rotated copies are stored as Service/FotoRuotate/&lt;angle&gt;/&lt;name&gt;. The parent
+    /// folder name of the current file is read as its angle, so rotating again adds to it: a file
+    /// in "90" goes to "180", and 270 wraps to 0. A parent that is not a number counts as 0. An
+    /// existing copy for that angle is reused without re-rendering.
+    /// </summary>
+    private string RotateAndSaveImage()
+    {
+      string path1 = ((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath;
+      string[] strArray = new FileInfo(path1).FullName.Split('\\');
+      int num = 90;
+      if (strArray.Length > 2)
+      {
+        for (int index = strArray.Length - 2; index < strArray.Length - 1; ++index)
+        {
+          int result = 0;
+          int.TryParse(strArray[index], out result);
+          num += result;
+        }
+      }
+      if (num >= 360)
+        num -= 360;
+      string path2 = Path.Combine(App.ActiveOrdine.DirectoryBase, "Service");
+      if (!Directory.Exists(path2))
+        Directory.CreateDirectory(path2);
+      string path1_1 = Path.Combine(path2, "FotoRuotate");
+      if (!Directory.Exists(path1_1))
+        Directory.CreateDirectory(path1_1);
+      string path = Path.Combine(path1_1, num.ToString());
+      if (!Directory.Exists(path))
+        Directory.CreateDirectory(path);
+      string str = Path.Combine(path, strArray[strArray.Length - 1]);
+      if (!File.Exists(str))
+      {
+        using (System.Drawing.Image image = System.Drawing.Image.FromFile(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath))
+        {
+          System.Drawing.Imaging.ImageFormat format = System.Drawing.Imaging.ImageFormat.Jpeg;
+          // The saved format follows the extension so the copy stays readable under its name. Any
+          // other extension is written as JPEG.
+          if (Path.GetExtension(str).ToLower() == ".png")
+            format = System.Drawing.Imaging.ImageFormat.Png;
+          if (Path.GetExtension(str).ToLower() == ".gif")
+            format = System.Drawing.Imaging.ImageFormat.Gif;
+          if (Path.GetExtension(str).ToLower() == ".tif")
+            format = System.Drawing.Imaging.ImageFormat.Tiff;
+          if (Path.GetExtension(str).ToLower() == ".tiff")
+            format = System.Drawing.Imaging.ImageFormat.Tiff;
+          image.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+          image.Save(str, format);
+        }
+      }
+      return str;
+    }
+
+    /// <summary>
+    /// Rotation replaces the list with the rotated copy and rebuilds the editor. The crop frame is
+    /// reset to the centred default.
+    /// </summary>
+    private void RuotaFoto_Click(object sender, RoutedEventArgs e)
+    {
+      string path = this.RotateAndSaveImage();
+      this.originalSize = FolderBrowser.ImageHelper.GetDimensions(path, 0);
+      this.szFormatoExt = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(0.0), new double?(0.0), true);
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
+      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Add(new ViewModel.PhotoPrint()
+      {
+        WidthFormato = (double) this.szFormatoExt.Width,
+        HeightFormato = (double) this.szFormatoExt.Height,
+        FullPath = path,
+        ShowPath = path
+      });
+      this.ArrangeFototessera();
+    }
+
+    public delegate void ClickHandler(object sender, RoutedEventArgs e);
+  }
+}

@@ -1,0 +1,6 @@
+namespace TorvoLin
+{
+    public partial class H5Main
+    {
+    }
+}

@@ -1,0 +1,121 @@
+using System.Xml.Serialization;
+using System.IO;
+
+namespace TorvoLin.Manager
+{
+    /// <summary>
+    /// Loads and saves the theme list. In memory the image paths are absolute; on disk they are
+    /// file names relative to a folder per theme next to the XML file.
+    /// </summary>
+    public class ThemesManager: ThemeViewModel
+    {
+        public string FilePath { get; set; }
+        public Themes Temi { get { return temi; } }
+        Themes temi = new Themes();
+        private Theme _SelectedTema = new Theme();
+        private string _SelectedImageTema;
+        public Theme SelectedTema
+        {
+            get { return _SelectedTema; }
+            set { _SelectedTema = value; RaisePropertyChangedEvent("SelectedTema"); }
+        }
+        public string SelectedImageTema
+        {
+            get { return _SelectedImageTema; }
+            set { _SelectedImageTema = value; RaisePropertyChangedEvent("SelectedImageTema"); }
+        }
+
+        public ThemesManager(string FilePath)
+        {
+            this.FilePath = FilePath;
+            temi = InitListaTemi(this.FilePath);
+        }
+
+        public void LoadTheme() {
+            // This replaces the collection without raising a change notification for Temi, so
+            // bindings keep the old instance.
+            temi = InitListaTemi(FilePath);
+        }
+
+        public void Save()
+        {
+            SerializeTemi(FilePath, Temi);
+        }
+            
+
+        private static Themes InitListaTemi(string FilePath)
+        {
+            Themes themes = DeserializeTemi(FilePath);
+            if (themes == null)
+                themes = new Themes();
+            return themes;
+        }
+
+        private static Themes DeserializeTemi(string FilePath)
+        {
+            Themes ts = null;
+
+            // A missing file gives null, which InitListaTemi turns into an empty list.
+            if (!File.Exists(FilePath))
+                return null;
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Themes));
+            using (StreamReader sr = new StreamReader(FilePath))
+            {
+                ts = (Themes)xmlSerializer.Deserialize(sr);
+                sr.Close();
+                sr.Dispose();
+            }
+			
+            string path = Path.GetDirectoryName(FilePath);
+            foreach (Theme t in ts)
+            {
+                string newPath=Path.Combine(path, t.Name);
+                t.PathImage = Path.Combine(newPath, t.PathImage);
+                foreach (PageTheme p in t.ListaPagine)
+                {
+                    string bkPath = Path.Combine(newPath, "BackGround");
+                    string exPath = Path.Combine(newPath, "Example");
+                    string layPath = Path.Combine(newPath, "Layout");
+                    p.Background = Path.Combine(bkPath, p.Background);
+                    p.Example = Path.Combine(exPath, p.Example);
+                    // The bare layout name is kept before it is made absolute.
+                    p.LayoutName = p.Layout;
+                    p.Layout = Path.Combine(layPath, p.Layout);
+                }
+
+            }
+                return ts;
+        }
+
+        /// <summary>
+        /// This strips the paths from the live objects before writing. After Save, the in-memory
+        /// themes hold bare file names until they are loaded again.
+        /// </summary>
+        private static void SerializeTemi(string filePath, Themes temi)
+        {
+            foreach (Theme t in temi)
+            {
+                t.PathImage = Path.GetFileName(t.PathImage);
+                foreach (PageTheme p in t.ListaPagine)
+                {
+                    p.Background = Path.GetFileName(p.Background);
+                    p.Example = Path.GetFileName(p.Example);
+                    p.Layout = Path.GetFileName(p.Layout);
+                }
+            }
+
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Themes));
+            using (StreamWriter sw = new StreamWriter(filePath))
+            {
+                xmlSerializer.Serialize(sw, temi);
+                sw.Close();
+                sw.Dispose();
+            }
+
+
+        }
+
+    }
+
+  
+}

@@ -1,0 +1,180 @@
+using EffectLibrary.WPFPhotobookPreview;
+using EffectLibrary3D.WPFAlbumPreview;
+using Ionic.Zip;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Shapes;
+using WPFPrintControl;
+using TorvoLin;
+using WPFLib;
+using TorvoLin.FotoCalendarioA3Library;
+using System.Windows.Threading;
+using System.Web;
+using PhotobookDesignCloud;
+using TorvoLin.CommonData.StoreElement;
+using BusyStateBehavioursLibrary;
+using WPFCustomControl;
+using CommonData;
+using PatternGenerator;
+using InfoApiLibrary_CS;
+using System.Printing;
+using System.Drawing.Imaging;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using UploadFile;
+using FrontOffice_Service_v1.Photobook;
+using FrontOffice_Service_v1.Gadget;
+using FrontOffice_Service_v1;
+using IxtaVo;
+using SbookManager;
+using System.Runtime.Serialization.Json;
+using ColorComboLibrary;
+using log4net;
+using InstagramApiSharp.Logger;
+using ToolBoxLib;
+using TorvoLin.Dialog;
+using TorvoLin.HaltoGraphicObject;
+using GraphicLib;
+using PaginaCopertinaJson;
+using Microsoft.Expression.Interactivity.Layout;
+using PresentazioneSocietaLibrary;
+using TallComponents.PDF.Rasterizer;
+using GarbeRel;
+using System.Drawing;
+using Ellipse = System.Windows.Shapes.Ellipse;
+using Rectangle = System.Windows.Shapes.Rectangle;
+
+
+using BusyStateBehaviour;
+using EffectLibrary.PhotoBookAIComposition;
+using APIGateway_v1;
+using yechiam.Extensions;
+using PageChangedNamespace;
+using WinNativeDialogsLibrary;
+using SpecialEditionLibrary;
+using PSDManager;
+using SpecialEdition.Model;
+using EffectLibrary.WPFAlbumPreview;
+using static System.Net.Mime.MediaTypeNames;
+using static TorvoLin.TessarmigDownload;
+using FrontOffice_Service_v1.Design;
+using System.Xml.Serialization;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+
+
+namespace TorvoLin.Store2
+{
+    /// <summary>
+
+    /// Logica di interazione per StoreFotolibri.xaml
+
+    /// </summary>
+
+    public partial class StoreFotolibri : System.Windows.Controls.Page
+
+    {
+
+        Frame StoreFrame;
+
+
+        /// <summary>
+        /// tagstore chooses which category list fills the list box; only tagDesign swaps in the
+        /// design categories and header.
+        /// </summary>
+        public StoreFotolibri(Frame storeFrame, TagStoreCat tagstore)
+        {
+
+            InitializeComponent();
+            this.DataContext = App.storeViewModel;
+            App.storeViewModel.LoadStoreFotolibri();
+            StoreFrame = storeFrame;
+
+            
+
+            if (tagstore == TagStoreCat.tagDesign)
+            {
+                lbStoreFotolibri.ItemsSource = App.storeViewModel.ListaCatStoreDesign;
+                LblIntestazione.Content = "Design";
+            }
+
+
+            // Registers this page so the navigator can reach it later, since a click only selects
+            // the category and MostraStoreFotoLibro does the navigation.
+            App.NavigatoreVM.StorePage = this;
+        }
+
+
+
+        private void Border_MouseLeftButtonDown(object sender, RoutedEventArgs e)
+        {
+            // The selection is kept in a field and the breadcrumb updated; nothing navigates until
+            // MostraStoreFotoLibro is called.
+            storeFotoLib = (StoreFotolibriDM)((FrameworkElement)sender).DataContext;
+            App.NavigatoreVM.AddNodo(storeFotoLib.Titolo);
+
+        }
+        private StoreFotolibriDM storeFotoLib;
+        public void MostraStoreFotoLibro()
+        {
+            // Returns without doing anything when no category has been clicked yet.
+            if ( storeFotoLib == null)
+            {
+                return;
+            }
+           
+                // LoCreamoNoi is copied to the view model before every branch, so each target page
+                // reads the value for this category.
+                App.storeViewModel.LoCreamoNoi = storeFotoLib.LoCreamoNoi;
+                //INCARTHA 
+                if (storeFotoLib.TagCategoriaStore == "Incartha")
+                {
+
+                    StoreIncartha storeincartha = new StoreIncartha(StoreFrame);
+                    StoreFrame.Navigate(storeincartha);
+                }
+                else
+                if (storeFotoLib.TagCategoriaStore == "Design")
+                {
+
+                    StoreDesign auto = new StoreDesign(StoreFrame, storeFotoLib.TagDettaglio);
+                    // The design store is shown only when it reports DesignOk, so a failed design
+                    // load leaves the user on this page.
+                    if (auto.DesignOk)
+                        StoreFrame.Navigate(auto);
+
+                }
+                else
+                {
+                    //Qui passo anche il Tag essendo quella di Merciologia che è gestita dal backoffice
+                    ProductInfoList info = new ProductInfoList(StoreFrame, storeFotoLib, CommonData.StoreVisualization.Default);
+                    StoreFrame.Navigate(info);
+                }
+            
+        }
+
+        private void LblSceltaConsiglio_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            Label lbl = (Label)sender;
+            // The label's Tag is the catalogue tag and its Content the title; either one being
+            // null throws.
+            ProductInfoList info = new ProductInfoList(StoreFrame, lbl.Tag.ToString(), lbl.Content.ToString(), CommonData.StoreVisualization.Default);
+            StoreFrame.Navigate(info);
+
+        }
+
+        private void imgBack_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (StoreFrame.CanGoBack)
+            {
+                App.NavigatoreVM.RemoveLastNodo();
+                StoreFrame.GoBack();
+            }
+        }
+
+
+    }
+}
