@@ -11,7 +11,8 @@ namespace BRTPudoSelect
     #region Manager
     public class BRTPudoManager
     {
-        private static string BaseUrl = "https://api.brt.it";
+        // appSettings "BRTPudoBaseUrl" can point the client at another server (e.g. a local test one).
+        private static string BaseUrl => System.Configuration.ConfigurationManager.AppSettings["BRTPudoBaseUrl"] ?? "https://api.brt.it";
         private static string API_Token = "YOUR_API_TOKEN";
         private static string MessageLog { get; set; }
 

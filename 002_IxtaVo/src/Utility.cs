@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
-using System.Net.NetworkInformation;
 using System.Net;
 using IxtaVo.SolviMex;
 using System.Windows.Forms;

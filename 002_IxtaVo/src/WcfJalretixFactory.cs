@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.ServiceModel.Configuration;
-using System.Windows.Forms;
 
 namespace IxtaVo
 {
@@ -103,8 +102,11 @@ namespace IxtaVo
                     }
                     catch (Exception)
                     {
-                        serv = elencowshttp[r.Next(elencowshttp.Count)];
-                        elencowshttp.Remove(serv);
+                        if (elencowshttp.Count > 0)
+                        {
+                            serv = elencowshttp[r.Next(elencowshttp.Count)];
+                            elencowshttp.Remove(serv);
+                        }
                     }
                     
                 }

@@ -86,11 +86,76 @@ namespace GarbeRel
         TextPathDorso = 19,//    010011, 
         WeekElement = 21,
         NoteElement = 23,
-        TextPathTitle= 25
+        TextPathTitle= 25,
+        // Other names the callers use for the kinds above.
+        Image = Foto,
+        image = Foto,
+        IMMAGINE = Foto,
+        Immagine = Foto,
+        foto = Foto,
+        Photo = Foto,
+        PhotoElement = Foto,
+        ImageElement = Foto,
+        Testo = Text,
+        text = Text,
+        TextElement = Text,
+        Calendario = Datario,
+        Calendar = Datario,
+        DatarioCalendario = Datario,
+        testodorso = TextPathDorso,
+        DorsoText = TextPathDorso,
+        testotitolo = TextPathTitle,
+        TextTitle = TextPathTitle,
+        Agenda = WeekElement,
+        NOT = NoteElement,
+        // Further kinds the callers name; each keeps a value of its own.
+        TextPathInferiore = 27,
+        TextPathGiustifica = 29,
+        TextPathFronte = 31,
+        TextPath7 = 33,
+        PDFSoloColore = 35,
+        Adesivo = 37,
+        CasellaTesto = 39,
+        Contenidore = 41,
+        Empty = 43,
+        FotoCorrente = 45,
+        FotoMask = 47,
+        FotoVista = 49,
+        FrameUtili = 51,
+        FullImage = 53,
+        HaltoFreeImageHalto = 55,
+        HaltoShapeImage = 57,
+        HaltoTextSagoma = 59,
+        ImageBackGround = 61,
+        MultiFoto = 63,
+        Ombreggiatura = 65,
+        PageNotes = 67,
+        PagePhoto = 69,
+        PathGeometry = 71,
+        PhotoUgc = 73,
+        Print = 75,
+        RichText = 77,
+        SEGNAPOSTO = 79,
+        SegnaPosto = 81,
+        Segnaposto = 83,
+        TestoPath = 85,
+        TextPath = 87,
+        UserText = 89,
+        WE_FACEOFF = 91,
+        WE_PAGINA = 93,
+        ZentazoEllisse = 95,
+        ZentazoLinea = 97,
+        ZentazoLogo = 99,
+        ZentazoLogoTesto = 101,
+        ZentazoRettangolo = 103,
+        ZentazoTesto = 105,
+        htAnniversari = 107,
+        htDate = 109,
+        htPhoto = 111
     }
 
-    public enum ZentazoElementHAlign { Centro, Sinistra, Destra, None }
-    public enum ZentazoElementVAlign { Centro, Alto, Basso, None }
+    public enum ZentazoElementHAlign { Centro, Sinistra, Destra, None, Center = Centro, Left = Sinistra, Right = Destra }
+    public enum ZentazoElementVAlign { Centro, Alto, Basso, None, Center = Centro, Top = Alto, Bottom = Basso }
 
     public enum DragInfoType { None, Foto = 1, FotoMagic = 3 }
 
@@ -102,13 +167,16 @@ namespace GarbeRel
 
     public enum IActionExecute { Selected, FotoAdd, TextAdd, Delete, TextDoubleClick }
 
+#if false // ITipoEffetto is built once, in EffectLibrary beside EffectViewItem (whose Family it types), with the same members and values plus Correzione_Immagini, Grafici, Tutti.
     public enum ITipoEffetto { Viraggi , Speciali , All }
+#endif
 
     public enum TipoNotazione{ Estesa , Breve , Minima }
 
-    public enum Active { On, Off }
+    public enum Active { On, Off, Normal, Preview }
 
-    public enum TipiComposizione { Smart=0, Classica=1, Auto=2, None=3}
+    public enum TipiComposizione { Smart=0, Classica=1, Auto=2, None=3,
+        Automatica=4, BoxToPath=5, CalendarioClassico=6, Catalogo=7, Classico=8, CompFinale=9, Compatta=10, Composer=11, Default=12, EasyComposer=13, Faceoff=14, FotoDiCopertina=15, HeroesFotoAction=16, Layout=17, Libera=18, Libero=19, Libro=20, LibroFotografico=21, LibroPag=22, LibroSingolo=23, NormaleAuto=24, Personalizzata=25, Pocket=26, PrintAPage=27, QuadroPag=28, SinglePage=29, SingolaDoppiaMulti=30, SlidingBoxPag=31, Standard=32, Tema=33, Utente=34, WEB=35, YesFull=36, YesLite=37 }
 
     public enum ElementAlign
     {
@@ -120,6 +188,10 @@ namespace GarbeRel
         CentroOrizzontale,
         Centro,
         CentroSinistra,
-        CentroDestra
+        CentroDestra,
+        Left = Sinistra,
+        Right = Destra,
+        Center = Centro,
+        CenterVertical = CentroVericale
     }
 }

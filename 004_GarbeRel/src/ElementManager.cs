@@ -8,7 +8,6 @@ using System.Windows.Media;
 using CommonData;
 using System.Windows.Media.Effects;
 using System.IO;
-using CommonData.Graphics;
 using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
@@ -1480,7 +1479,7 @@ namespace GarbeRel
             Element.AggiornaDatario();
         }
 
-        public void EliminaEffetto(string nome)
+        public void EliminaEffetto(string nome = "")
         {
             if (SelectedElement.Count == 0) { return; }
             for (int i = 0; i < SelectedElement.Count; i++)
@@ -2772,13 +2771,13 @@ namespace GarbeRel
                     // leaves the element without a mask.
                     if (((ZentazoElement)c).IdMaschera != 0)
                     {
-                        sync.GetGraficaPath(((ZentazoElement)c).IdMaschera, ref path, ref pathMk);
+                        sync.GetGraficaPath(((ZentazoElement)c).IdMaschera, out path, out pathMk);
                         ((ZentazoElement)c).PathMaschera = "";
                         if (pathMk != "") { ((ZentazoElement)c).PathMaschera = pathMk; }
                     }
                     if (((ZentazoElement)c).IdGrafica != 0)
                     {
-                        sync.GetGraficaPath(((ZentazoElement)c).IdGrafica, ref path, ref pathMk);
+                        sync.GetGraficaPath(((ZentazoElement)c).IdGrafica, out path, out pathMk);
                         ((ZentazoElement)c).PathCornice = "";
                         if (path != "") { ((ZentazoElement)c).PathCornice = path; }
                         if (pathMk != "") { ((ZentazoElement)c).PathMaschera = pathMk; }
@@ -2787,7 +2786,7 @@ namespace GarbeRel
                     {
                         path = "";
                         pathMk = "";
-                        sync.GetGraficaPath(((ZentazoElement)c).IdClipArt, ref path, ref pathMk);                        
+                        sync.GetGraficaPath(((ZentazoElement)c).IdClipArt, out path, out pathMk);                        
                         if (path != "") { ((ZentazoElement)c).PathSource = path; }
                         ((ZentazoElement)c).ImpostaSource(false);
                     }
@@ -3089,7 +3088,7 @@ namespace GarbeRel
         /// "~web:Conversion" sources skip InitElement. Calendar, week and note elements take their
         /// parameters from the ';'-separated FilePath.
         /// </summary>
-        public ZentazoElement AggiungiElemento(String FilePath, Point Position, ZentazoElementType Type, String key)
+        public ZentazoElement AggiungiElemento(String FilePath, Point Position, ZentazoElementType Type, String key = "")
         {
             string Dati = "";
             if (key == null) { key = ""; }
@@ -3549,7 +3548,7 @@ namespace GarbeRel
                 {
                     if(Panel.GetZIndex((ZentazoSegnaPosto)c) < -1073741824)
                     { Panel.SetZIndex((ZentazoSegnaPosto)c, -10000 + NumChild); }
-                    ((ZentazoSegnaPosto)c).Content.IsHitTestVisible = true;
+                    ((UIElement)((ZentazoSegnaPosto)c).Content).IsHitTestVisible = true;
                 }
             }
         }
@@ -3618,14 +3617,14 @@ namespace GarbeRel
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdMaschera, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdMaschera, out _path_, out _pathmaschera_);
                         if (_pathmaschera_ != "") { ((ZentazoElement)c).PathMaschera = _pathmaschera_; }
                     }
                     if (((ZentazoElement)c).IdGrafica != 0)
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdGrafica, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdGrafica, out _path_, out _pathmaschera_);
                         if (_path_ != "") { ((ZentazoElement)c).PathCornice = _path_; }
                         if (_pathmaschera_ != "") { ((ZentazoElement)c).PathMaschera = _pathmaschera_; }
                     }
@@ -3633,7 +3632,7 @@ namespace GarbeRel
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdClipArt, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdClipArt, out _path_, out _pathmaschera_);
                         if (_path_ != "") { ((ZentazoElement)c).PathSource = _path_; }
                     }
 
@@ -3663,7 +3662,7 @@ namespace GarbeRel
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdMaschera, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdMaschera, out _path_, out _pathmaschera_);
                         if (_pathmaschera_ != "") { ((ZentazoElement)c).PathMaschera = _pathmaschera_; } else if (_path_ != "") { ((ZentazoElement)c).PathMaschera = _path_; }
                         ((ZentazoElement)c).PathShow = "";
                     }
@@ -3671,7 +3670,7 @@ namespace GarbeRel
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdGrafica, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdGrafica, out _path_, out _pathmaschera_);
                         if (_path_ != "") { ((ZentazoElement)c).PathCornice = _path_; }
                         if (_pathmaschera_ != "") { ((ZentazoElement)c).PathMaschera = _pathmaschera_; }
                         ((ZentazoElement)c).PathShow = "";
@@ -3680,7 +3679,7 @@ namespace GarbeRel
                     {
                         string _path_ = "";
                         string _pathmaschera_ = "";
-                        syncManager.GetGraficaPath(((ZentazoElement)c).IdClipArt, ref _path_, ref _pathmaschera_);
+                        syncManager.GetGraficaPath(((ZentazoElement)c).IdClipArt, out _path_, out _pathmaschera_);
                         if (_path_ != "") { ((ZentazoElement)c).PathSource = _path_; }
                         ((ZentazoElement)c).PathShow = "";
                     }

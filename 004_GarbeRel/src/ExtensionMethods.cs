@@ -16,5 +16,13 @@ namespace GarbeRel
         {
             uiElement.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
         }
+
+        /// <summary>
+        /// Every visual descendant of type T (CommonData.Utility.FindVisualChildren as an extension).
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<T> FindVisualChildren<T>(this DependencyObject depObj) where T : DependencyObject
+        {
+            return CommonData.Utility.FindVisualChildren<T>(depObj);
+        }
     }
 }

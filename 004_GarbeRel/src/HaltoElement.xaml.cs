@@ -12,7 +12,6 @@ using System.IO.Compression;
 
 using System.Windows.Media.Effects;
 
-using ExifMetadata;
 using CommonData;
 using FolderBrowser;
 
@@ -22,16 +21,13 @@ using System.Diagnostics;
 using System.Windows.Interop;
 using System.Runtime.InteropServices;
 using ShaderEffectLibrary;
-using TransActionType = CommonData.TransActionType;
-using CommonData.Undo;
-using CommonData.Core;
 using System.Windows.Controls.Primitives;
 namespace GarbeRel
 {
     /// <summary>
     /// Interaction logic for HaltoElement.xaml
     /// </summary>
-    public partial class HaltoElement : UserControl
+    public partial class ZentazoElement : UserControl
     {
         /// <summary>
         /// Loads the element's content for the given output resolution. DPI equal to DPIBase is the
@@ -70,7 +66,7 @@ namespace GarbeRel
             // Photos and PDFs are excluded because their files may still be found in the order or
             // loose-photo folders further down. Other types with a missing file fall into the
             // empty-source branch.
-            if (TypeElement != HaltoElementType.Foto && TypeElement != HaltoElementType.PDF && PathSource != "" && !File.Exists(PathSource))
+            if (TypeElement != ZentazoElementType.Foto && TypeElement != ZentazoElementType.PDF && PathSource != "" && !File.Exists(PathSource))
             {
                 PathSource = "";
             }
@@ -84,8 +80,8 @@ namespace GarbeRel
                     CorniceUp.Visibility = System.Windows.Visibility.Collapsed;
                 }
 
-                if (TypeElement == HaltoElementType.Text || TypeElement == HaltoElementType.TextPathDorso || TypeElement == HaltoElementType.TextPathTitle || TypeElement == HaltoElementType.TextPathInfo ||
-                    TypeElement == HaltoElementType.Datario || TypeElement == HaltoElementType.WeekElement || TypeElement == HaltoElementType.NoteElement)
+                if (TypeElement == ZentazoElementType.Text || TypeElement == ZentazoElementType.TextPathDorso || TypeElement == ZentazoElementType.TextPathTitle || TypeElement == ZentazoElementType.TextPathInfo ||
+                    TypeElement == ZentazoElementType.Datario || TypeElement == ZentazoElementType.WeekElement || TypeElement == ZentazoElementType.NoteElement)
                 {
 
                     // Text-like elements are positioned and scaled through a RenderTransform
@@ -111,14 +107,14 @@ namespace GarbeRel
                     if (pathMaschera != "")
                     {
                         ElementoImage.OpacityMask = createImage(pathMaschera);
-                        if (TypeElement == HaltoElementType.Datario)
+                        if (TypeElement == ZentazoElementType.Datario)
                             Datario.OpacityMask = createImage(pathMaschera);
                     }
                     // Fonts must be loaded before the text, calendar and note controls below are
                     // measured.
                     FontManager.LoadData();
 
-                    if (TypeElement == HaltoElementType.Text)
+                    if (TypeElement == ZentazoElementType.Text)
                     {
                         // A colour-adjustment shader on a text element's container is removed.
                         if (((FrameworkElement)ElementoImage.Parent).Effect is RegolazioneColore)
@@ -132,7 +128,7 @@ namespace GarbeRel
                                 TextDecoretor.Visibility = Visibility.Collapsed;
                         }
                     }
-                    if (TypeElement == HaltoElementType.Datario)
+                    if (TypeElement == ZentazoElementType.Datario)
                     {
                         if (TextDecoretor != null && TextDecoretor.Visibility == Visibility.Visible)
                             TextDecoretor.Visibility = Visibility.Collapsed;
@@ -179,7 +175,7 @@ namespace GarbeRel
                             }
                         }
                     }
-                    if (TypeElement == HaltoElementType.NoteElement)
+                    if (TypeElement == ZentazoElementType.NoteElement)
                     {
                         NoteElement.GetBorder().Background = SetNoteElement(InfoNote.IdType,InfoNote.DimNote,InfoNote.TemaNota,InfoNote.DesNota);
                         NoteElement.Width = Utility.DimSafe(WidthContent);
@@ -187,7 +183,7 @@ namespace GarbeRel
                         Measure(Utility.SizeSafe(WidthContent, HeightContent));
                         Arrange(new Rect(Utility.SizeSafe(WidthContent, HeightContent)));
                     }
-                    if (TypeElement == HaltoElementType.TextPathInfo || TypeElement == HaltoElementType.TextPathDorso || TypeElement == HaltoElementType.TextPathTitle)
+                    if (TypeElement == ZentazoElementType.TextPathInfo || TypeElement == ZentazoElementType.TextPathDorso || TypeElement == ZentazoElementType.TextPathTitle)
                     {
                         // The first attempt paints the brush on the inner Border child. If the
                         // Content or its child is not the expected Border, the catch paints on the
@@ -254,7 +250,7 @@ namespace GarbeRel
                             Arrange(new Rect(Utility.SizeSafe(WidthContent, HeightContent)));
                         }
                     }
-                    if (TypeElement == HaltoElementType.TextPathDorso)
+                    if (TypeElement == ZentazoElementType.TextPathDorso)
                     {
                         var txtPath = GetElementoTextPath();
                         // Dorso and title paths that still hold the default placeholder text are
@@ -262,13 +258,13 @@ namespace GarbeRel
                         if (txtPath.Text == ElementManager.TextInfoDefault || txtPath.Text == ElementManager.TextInfoDefault2)
                             Visibility = Visibility.Collapsed;
                     }
-                    if (TypeElement == HaltoElementType.TextPathTitle)
+                    if (TypeElement == ZentazoElementType.TextPathTitle)
                     {
                         var txtPath = GetElementoTextPath();
                         if (txtPath.Text == ElementManager.TextTitleDefault || txtPath.Text == ElementManager.TextTitleDefault2)
                             Visibility = Visibility.Collapsed;
                     }
-                    if (TypeElement == HaltoElementType.WeekElement)
+                    if (TypeElement == ZentazoElementType.WeekElement)
                     {
                         WeekElement.AllineaTesto();
                     }
@@ -280,7 +276,7 @@ namespace GarbeRel
                     // cm at the current DPI and kept centred. For example at 300 DPI the margin is
                     // 0.30 × 300 / 2.54 ≈ 35.4 px, so the position shifts by about 17.7 px on each
                     // axis.
-                    if (File.Exists(CommonData.HaltoPath.CombinaPathTemp("txtallargato")) && TypeElement == HaltoElementType.Text)
+                    if (File.Exists(CommonData.HaltoPath.CombinaPathTemp("txtallargato")) && TypeElement == ZentazoElementType.Text)
                     {
                         var maggiorazione = (0.30 * ( DPI )) / 2.54;
                         Width = Utility.DimSafe(WidthContent +   maggiorazione);
@@ -325,7 +321,7 @@ namespace GarbeRel
                     string path = Path.Combine(ElementManager.PathActiveOrdine, Path.GetFileName(PathSource));
                     string pathShow = Path.Combine(ElementManager.PathActiveOrdine, Path.GetFileName(PathShow));
 
-                    if (TypeElement == HaltoElementType.PDF)
+                    if (TypeElement == ZentazoElementType.PDF)
                     {
                         // For a PDF the path is taken from the "PDF" segment onward instead of the
                         // bare file name. A path without "PDF" makes IndexOf return -1 and
@@ -610,7 +606,7 @@ namespace GarbeRel
                         deltaX /= 2;
                     }
                 }
-                else if (TypeElement == HaltoElementType.Foto)
+                else if (TypeElement == ZentazoElementType.Foto)
                 {
                     // Cropped photos larger than their source pixels are shrunk to the source size
                     // when CheckDimensione is set, so they are never upscaled.

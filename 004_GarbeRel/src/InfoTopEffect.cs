@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Xml.Serialization;
-using Inlet;
 
 namespace GarbeRel
 {

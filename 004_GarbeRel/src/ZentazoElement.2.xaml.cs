@@ -18,7 +18,6 @@ using FxTool;
 using CommonData;
 using ExifManager;
 using ShaderEffectLibrary;
-using ImageMagick;
 
 namespace GarbeRel
 {

@@ -11,7 +11,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Media;
 using System.Windows.Threading;
-using Exif;
 using CommonData;
 using System.Xml.Serialization;
 
@@ -138,7 +137,7 @@ namespace GarbeRel
                         wNew = width;
                         hNew = height;
 
-                        if (LockLayout != CommonData.LockType.Inner)
+                        if (LockLayout != LockType.Inner)
                         {
                             Size SizeImage = FolderBrowser.ImageHelper.GetDimensions(FileName, IdClipArt);
 
@@ -176,7 +175,7 @@ namespace GarbeRel
                             // In the Inner layout the source rectangle is the visible window
                             // (offset XPxShow/YPxShow) converted into image pixels with the same
                             // factors used for wNew and hNew.
-                            if (LockLayout == CommonData.LockType.Inner)
+                            if (LockLayout == LockType.Inner)
                             {
                                 System.Drawing.Rectangle recIn = new System.Drawing.Rectangle(
                                     0,
@@ -811,7 +810,7 @@ namespace GarbeRel
             // uniform factor. Example: 4000x3000 with max 400x400 gives min(0.1, 0.133) = 0.1, so
             // 400x300. If both limits are null or the size is zero, nothing changes.
             Size sizeElem = Utility.SizeSafe(WidthPxReali, HeightPxReali);
-            if (LockLayout == CommonData.LockType.Outer)
+            if (LockLayout == LockType.Outer)
             {//il layout si aggancia al file e lo lascia fisso
                 if (maxWidth == null && maxHeight == null) return;
                 if (sizeElem.Height == 0 || sizeElem.Width == 0) return;

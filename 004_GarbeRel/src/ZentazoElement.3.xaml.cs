@@ -1,6 +1,4 @@
 using CommonData;
-using CommonData.ReplaceColor;
-using ExifMetadata;
 using FolderBrowser;
 using FxTool;
 using FxTool.DataModel;
@@ -117,7 +115,7 @@ namespace GarbeRel
 		/// <summary>
 		/// The name argument is ignored. This returns whatever effect is on the image, or null.
 		/// </summary>
-		public Effect GetEffetto(string effect)
+		public Effect GetEffetto(string effect = "")
 		{
 			if (this.ElementoImage.Effect != null)
 				return this.ElementoImage.Effect;
@@ -683,7 +681,7 @@ namespace GarbeRel
                 TBottomRight.Visibility = Visibility.Hidden;
             }
             TOpzioni.Visibility = visibility;
-            if (TaglioMargini == TypeTaglio.Nessuno)
+            if (TaglioMargini == TypeTaglio.None)
                 TTaglio.Visibility = Visibility.Hidden;
             else
             {

@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Effects;
 using FolderBrowser;
 
-using GarbeRel.BaseElement;
 using System.IO;
 using ShaderEffectLibrary;
 using FxTool.DataModel;

@@ -13,9 +13,7 @@ using System.Windows.Resources;
 using System.IO;
 using ShaderEffectLibrary;
 using System.Windows.Threading;
-using ImageMagick;
 using CommonData;
-using FxTool.IPEWrapper;
 
 namespace GarbeRel
 {
@@ -728,7 +726,7 @@ namespace GarbeRel
             // events no longer reach it.
             grid.Children.Remove(brdUp);
         }
-        public void InitElement(bool onCreate)
+        public void InitElement(bool onCreate = true)
         {
             // Must run before anything else because every later lookup goes through grid and
             // brdUp.

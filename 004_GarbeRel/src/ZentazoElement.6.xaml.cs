@@ -12,8 +12,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using ExifMetadata;
-using CursorHelper;
 namespace GarbeRel
 {
     public partial class ZentazoElement : UserControl , IComponentConnector  
@@ -347,7 +345,7 @@ namespace GarbeRel
         /// effects, border and z-order. Position is an optional "x;y" string for the crop offset.
         /// When given, it replaces the centred offset.
         /// </summary>
-        public void CopyFromSegnaPosto(ZentazoSegnaPosto SP, bool ruota, string Position = "")
+        public void CopyFromSegnaPosto(ZentazoSegnaPosto SP, bool ruota = true, string Position = "")
         {
             this.LockLayout = LockType.Inner ;
              
@@ -527,7 +525,7 @@ namespace GarbeRel
         /// and text-path elements do not move. Other keys do nothing. The grid is shown while
         /// arrows are used.
         /// </summary>
-        public void Sposta(Key k, int value)
+        public void Sposta(Key k, int value = 1)
         {
             double x = 0, y = 0;
             if (this.LockLayout == LockType.Inner ) return;
@@ -598,7 +596,7 @@ namespace GarbeRel
         /// visibile flag is shared across the loop, so once one item hides the info, the items
         /// after it hide it too.
         /// </summary>
-        public void ShowInfo(bool visibile)
+        public void ShowInfo(bool visibile = true)
         {
 
             foreach (ZentazoElement item in this.Manager.SelectedElement)
@@ -770,7 +768,7 @@ namespace GarbeRel
         /// Right drive the width, and Up and Down drive the height. A zero ratio gives equal steps
         /// on both sides. No lower limit is checked, so sizes can go negative.
         /// </summary>
-        public void Ridimensiona(Key k, int value)
+        public void Ridimensiona(Key k, int value = 1)
         {
             if (this.TypeElement == ZentazoElementType.TextPathTitle) return;
             double dX = 0, dY = 0;

@@ -12,7 +12,6 @@ using System.Windows.Shapes;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Animation;
 using CommonData;
-using ZentazoStudio.Controls.Effect;
 using System.Windows.Threading;
 using System.IO;
 using GarbeRel;

@@ -1,7 +1,6 @@
 namespace GarbeRel
 {
     using CommonData;
-    using CommonData.Engine;
     using FolderBrowser;
     using FxTool;
     using FxTool.DataModel;

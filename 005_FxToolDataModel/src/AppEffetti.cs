@@ -217,6 +217,23 @@ namespace FxTool.DataModel {
 		catViraggi,
 		catSpeciali,
 		catReset,
+
+		// Names the callers use: the effects bar (TopTen, Viraggi, Speciali) filters the list built
+		// with Normale, BiancoeNero and Astratto, so each pair is one category.
+		TopTen = catTopTen,
+		Normale = catTopTen,
+		Viraggi = catViraggi,
+		BiancoeNero = catViraggi,
+		Speciali = catSpeciali,
+		Astratto = catSpeciali,
+		Reset = catReset,
+
+		// Start categories of the composers' effect lists.
+		Standard = 4,
+		PROOT,
+		None,
+		ND,
+		FotoQuadro,
 	}
 
 	public enum TagFxApp {
@@ -288,6 +305,84 @@ namespace FxTool.DataModel {
 		mf_Onde,
 		mf_Gocce,
 		mf_FotoBlock,//111
+
+		// Names the callers use for the members above; each keeps the number of its member, so
+		// stored values and the first name written stay as they were.
+		NoEffect = Nulla,
+		Nessuno = Nulla,
+		None = Nulla,
+		Nothing = Nulla,
+		ND = Nulla,
+
+		Monocromatico = fx_BN,
+		B_N = fx_BN,
+		SepiaEffect = fx_Seppia,
+		Crop = fx_Ritaglia,
+		AppDefaultCrop3 = fx_Ritaglia,
+		Incarnato = fx_incarnato,
+		Luminosita = fx_schiarisci,
+		RGB = fx_RGB,
+		Ombra = fx_scurisci,	// the catalogue's "Scurisci" effect; the shadow frame is Shadow
+		Tonalita = fx_tonalita,
+		BordoBianco = fx_BordinoBianco,
+		AppCornFrame15 = fx_BordinoBianco,
+		Shadow = fx_Ombra,
+		AppDefault16 = fx_Ombra,
+		Polaroid = fx_Polaroid,
+		AppPola17 = fx_Polaroid,
+		BordoGrigio = fx_BordinoGrigio,
+		AppLineSilver18 = fx_BordinoGrigio,
+		PolaPlus = fx_PolaPlus,
+		AppPolaPlus19 = fx_PolaPlus,
+		MyPhotoInfo = fx_FotoInfo,
+		AppFotoInfo20 = fx_FotoInfo,
+		Pellicola = fx_PellicolaVecchia,
+		Puzzle = fx_Puzzle,
+		FascioLuminoso = fx_FascioLuminoso,
+		SpecialShadow = fx_Riflesso,
+		AppRiflesso24 = fx_Riflesso,
+		ShadowBorder = fx_OmbraBordo,
+		AppShadowBordo25 = fx_OmbraBordo,
+		BAndNEffBorder = fx_BN_Bordo,
+		AppBN26 = fx_BN_Bordo,
+		Bande = fx_Bande,
+		Carboncino = fx_Carboncino,
+		Congelato = fx_Congelato,
+		Matita = fx_Matita,
+		Pioggia = fx_Pioggia,
+		Rilievo = fx_Rilievo,
+		Vetro = fx_Vetro,
+		Fumetto = fx_Fumetto,
+		MatitaPlus = fx_Graffiti,
+		Regolazione = fx_RegolazioneColore,
+		Reset = fx_Reset,
+		AppBrush46 = fx_Reset,
+
+		CoverFlow = mf_CoverFlow,
+		FotoApp = mf_FotoApp,
+		Sparigliate = mf_Sparigliate,
+		MuroDiFoto = mf_MuroDiFoto,
+		IconeMaxiFoto = mf_MuroDiFoto,
+		Foto2x2 = mf_Foto2x2,
+		FotoBandiere = mf_FotoBandiere,
+		tagWarpUno = mf_FotoBandiere,
+		Sparse = mf_Sparse,
+		IconePaesaggi = mf_Sparse,
+		BlackWall = mf_BlackWall,
+		bWall = mf_BlackWall,
+		Sfere = mf_Sfere,
+		tagWarpDue = mf_Sfere,
+		Onde = mf_Onde,
+		tagWarpTre = mf_Onde,
+		Gocce = mf_Gocce,
+		tagWarpQuattro = mf_Gocce,
+		FotoBlock = mf_FotoBlock,
+
+		// Tags with no member above.
+		Action = 112,
+		RuotaImmagine,
+		tagStormPhoto,
+		tagUbriacheFoto,
 	}
 
 
@@ -299,5 +394,28 @@ namespace FxTool.DataModel {
 		Maschere,
 		MultiFoto,
 		DiTendenza,
+
+		// Names the callers use for the members above.
+		no_selezionato = Nulla,
+		effetti = Effetti,
+		cornici = Cornici,
+		filtri = Filtri,
+		Filtro = Filtri,
+		maschere = Maschere,
+		Tendenza = DiTendenza,
+		di_tendenza = DiTendenza,
+
+		// Reset scopes of an element and panels with no member above.
+		Default = 7,
+		Elemento,
+		UnTaggeabile,
+		Principale,
+		Abbellimenti,
+		Nessuna_Forme,
+		TUTTO,
+		EffettiFoto,
+		SegnaPosto,
+		FotoQuadro,
+		MagicEffect,
 	}
 }

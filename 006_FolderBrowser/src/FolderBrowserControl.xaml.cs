@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.IO.Compression;
 using System.Drawing.Imaging;
-using PyInfoData;
 
 namespace FolderBrowser
 {
@@ -55,7 +54,7 @@ namespace FolderBrowser
             FolderBrowserControl.ImageDefault.BeginInit();
             // Decodes at 96 pixels high, not full size, to keep the placeholder small in memory.
             FolderBrowserControl.ImageDefault.DecodePixelHeight = 96;
-            FolderBrowserControl.ImageDefault.UriSource = new Uri("pack://application:,,,/FolderBrowser;component/Images/thumbnail_64.png");
+            FolderBrowserControl.ImageDefault.UriSource = new Uri("pack://application:,,,/WPFFolderBrowser;component/Images/thumbnail_64.png");
             FolderBrowserControl.ImageDefault.CacheOption = BitmapCacheOption.OnLoad;
             FolderBrowserControl.ImageDefault.CreateOptions = BitmapCreateOptions.DelayCreation | BitmapCreateOptions.IgnoreColorProfile;
             FolderBrowserControl.ImageDefault.EndInit();

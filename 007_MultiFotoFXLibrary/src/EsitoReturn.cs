@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using FxTool.Logger;
 using System.Windows.Markup;
 
 namespace MultiFotoFXLibrary

@@ -1,5 +1,6 @@
 using ShaderEffectLibrary;
 using System.Collections.Generic;
+using GarbeRel;
 using EffectLibrary;
 using System.Windows;
 

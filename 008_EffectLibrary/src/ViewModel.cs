@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GarbeRel;
 
 namespace EffectLibrary
 {

@@ -11,8 +11,7 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.ComponentModel;
 using ShaderEffectLibrary.EffectFiles;
-using Microsoft.Windows.ColorPickerLib;
-using Microsoft.Windows.ColorPickerLib.Controls;
+using GarbeRel;
 using System.Windows.Shapes;
 using System.Windows.Media.Animation;
 

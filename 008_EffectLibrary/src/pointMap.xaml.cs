@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.Windows.Shapes;
-using ShaderEffectLibrary;
 
 namespace EffectLibrary
 {

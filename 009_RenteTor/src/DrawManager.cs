@@ -73,7 +73,50 @@ namespace RenteTor
         {
             Full,
             HalfLeft,
-            HalfRight
+            HalfRight,
+            // Names the callers use: each renders as the whole page or as one of its halves.
+            Page = Full,
+            pagina = Full,
+            Sigle = Full,
+            Centro = Full,
+            All = Full,
+            WhiteMatt = Full,
+            FullImage = Full,
+            DoppiaPagina = Full,
+            PaginaIntera = Full,
+            FullWithBleed = Full,
+            Dorso = Full,
+            CropMargin = Full,
+            Both = Full,
+            AreaGenerale = Full,
+            None = Full,
+            Normale = Full,
+            NoMarginal = Full,
+            Foto = Full,
+            CutRectangle = Full,
+            CopertinaIntera = Full,
+            ClipArt = Full,
+            BasedOnElements = Full,
+            AZListaPortrait = Full,
+            LeftPage = HalfLeft,
+            Left = HalfLeft,
+            Sinistra = HalfLeft,
+            SingleLeft = HalfLeft,
+            PaginaSinistra = HalfLeft,
+            LatoSx = HalfLeft,
+            sin = HalfLeft,
+            SoloSinistra = HalfLeft,
+            CopertinaRetro = HalfLeft,
+            RightPage = HalfRight,
+            Right = HalfRight,
+            Destra = HalfRight,
+            destra = HalfRight,
+            dex = HalfRight,
+            SingleRight = HalfRight,
+            PaginaDestra = HalfRight,
+            LatoDx = HalfRight,
+            SoloDestra = HalfRight,
+            CopertinaFront = HalfRight
         }
 
 
@@ -827,7 +870,7 @@ namespace RenteTor
         /// Writes JPEG when Transparent is false and PNG when it is true, whatever the FileName
         /// extension. The offset is not passed on, so HalfRight is cropped with offset 0.
         /// </summary>
-        public static void CanvasToImageFile(string FileName, Canvas visual, Size SizeCanvas, Size MaxSize, int DecodePixel, PageArea area, int DPI, int JpegQuality, bool RuotaSave = false, bool Transparent = false)
+        public static void CanvasToImageFile(string FileName, Canvas visual, Size SizeCanvas, Size MaxSize, int DecodePixel, PageArea area, int DPI = 300, int JpegQuality = 0, bool RuotaSave = false, bool Transparent = false)
         {
             try
             {

@@ -36,6 +36,12 @@ namespace PatternGenerator
         FontFamily fontFamilyAllura = null;
 
         /// <summary>
+        /// Keeps every private collection alive: a FontFamily taken from one stops working once
+        /// the collection is finalized.
+        /// </summary>
+        static readonly List<PrivateFontCollection> fontCollections = new List<PrivateFontCollection>();
+
+        /// <summary>
         /// Il metodo carica i giusti stream per la scr=itura del font
         /// </summary>
         private static FontFamily LoadFonts(byte[] font, string name)
@@ -49,6 +55,7 @@ namespace PatternGenerator
             IntPtr mem = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(font.Length);
             System.Runtime.InteropServices.Marshal.Copy(font, 0, mem, font.Length);
             pfc.AddMemoryFont(mem, font.Length);
+            fontCollections.Add(pfc);
 
 
             // The name must match the family name stored inside the font data, otherwise the

@@ -24,11 +24,10 @@ namespace PatternGenerator
             {
                 if (imageHightResolution != null && imageLowResolution == null)
                 {
-                    // The thumbnail is scaled from 300 dpi to 72 dpi. Integer division truncates
-                    // first, so 1181 px becomes (1181 / 300) * 72 = 216 px. An image smaller than
-                    // 300 px gives a zero size.
-                    var thmbWidth = (imageHightResolution.Width / 300) * 72;
-                    var thmbHeight = (imageHightResolution.Height / 300) * 72;
+                    // The thumbnail is scaled from 300 dpi to 72 dpi, multiplying before the
+                    // integer division, so 1181 px becomes 1181 * 72 / 300 = 283 px.
+                    var thmbWidth = imageHightResolution.Width * 72 / 300;
+                    var thmbHeight = imageHightResolution.Height * 72 / 300;
                     // The result is cached. Replacing ImageHightResolution afterwards does not
                     // refresh the thumbnail.
                     imageLowResolution = imageHightResolution.GetThumbnailImage(thmbWidth, thmbHeight, () => false, IntPtr.Zero);

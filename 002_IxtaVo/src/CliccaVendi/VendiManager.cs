@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using CommonData;
 using System.ComponentModel;
-using System.Windows.Forms;
 
 namespace IxtaVo.CliccaVendi
 {

@@ -1,5 +1,3 @@
-using IxtaVo.SolviMex;
-
 namespace IxtaVo.CliccaVendi
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using FxTool.DataModel;
-using FxTool.Logger;
 using MultiFotoFXLibrary.Function;
 using System;
 using System.Collections.Generic;

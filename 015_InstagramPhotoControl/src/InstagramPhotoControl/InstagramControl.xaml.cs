@@ -145,6 +145,8 @@ namespace InstagramPhotoControl
 
         public void ImportaFotoSelezionate()
         {
+            InstagramVM.InstagramMng.DownloadCompleted -= FacebookMng_DownloadCompleted;
+            InstagramVM.InstagramMng.DownloadCompleted += FacebookMng_DownloadCompleted;
             InstagramVM.DownloadSelectedFoto(progressBar1, progressBar2);
 
         }

@@ -62,6 +62,7 @@ namespace FileTransfer
                         // Ping is the reachability test. Any exception counts as an unreachable
                         // endpoint.
                         service2.Ping();
+                        break;
                     }
                     catch (Exception ex)
                     {

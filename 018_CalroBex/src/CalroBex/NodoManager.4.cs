@@ -7,8 +7,6 @@ using CommonData;
 using CommonData.NodoElements;
 using CommonData.StoreElement;
 using System.Collections.ObjectModel;
-using System.Management;
-using PyInfoData;
 namespace CalroBex
 {
     public partial class NodoManager : TreeView, INodoManager<NodoManager>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.IO;
-using PyInfoData;
 using System.Diagnostics;
 using System.Windows;
 
@@ -476,7 +475,7 @@ namespace CalroBex
             return layout.OrderBy(x => x.Priorita);
         }
 
-        public List<StoreElement.GruppoCategoria> GetCategorieSilver(string NodoName)
+        public List<CommonData.StoreElement.GruppoCategoria> GetCategorieSilver(string NodoName)
         {
             List<string> nodi = new List<string>();
             if (NodoName.Contains(Separatore))
@@ -486,10 +485,10 @@ namespace CalroBex
                 nodi.Add(NodoName);
             TreeNode[] tnn = Nodes.Find("Root", true);
             if (tnn.Length == 0)
-                return new List<StoreElement.GruppoCategoria>();
+                return new List<CommonData.StoreElement.GruppoCategoria>();
             foreach (string st in nodi)
                 tnn = tnn[0].Nodes.Find(st, false);
-            List<StoreElement.GruppoCategoria> layout = new List<StoreElement.GruppoCategoria>();
+            List<CommonData.StoreElement.GruppoCategoria> layout = new List<CommonData.StoreElement.GruppoCategoria>();
             foreach (Nodo tn in tnn[0].Nodes)
             {
                 // Any node named "Disabilitato" hides the whole group, whatever its value.
@@ -498,7 +497,7 @@ namespace CalroBex
                     string TagNew = "";
                     if (tn.Nodes.FindChildByName("TagExtra") != null)
                         TagNew = ((NodoValueString)tn.Nodes.FindChildByName("TagExtra")).Valore;
-                    StoreElement.GruppoCategoria gc = new StoreElement.GruppoCategoria()
+                    CommonData.StoreElement.GruppoCategoria gc = new CommonData.StoreElement.GruppoCategoria()
                     {
                         Titolo = ((NodoValueString)tn.Nodes.FindChildByName("Nome")).Valore,
                         Sezione = ((NodoValueString)tn.Nodes.FindChildByName("Categoria")).Valore,

@@ -10,5 +10,8 @@ namespace CalroBex
         Dx = 1,
         Up = 0,
         Down = 2,
+        // Other names for the same positions (the price list gives the number).
+        Sopra = Up,
+        Sotto = Down
     }
 }

@@ -1,6 +1,8 @@
 namespace CalroBex
 {
+#if DUPLICATE_FILENAMEIMAGEEDITORDELEGATE // built from Commongroup.cs, beside FileNameImageEditor
     public delegate void FileNameImageEditorDelegate(FileNameImageEvent e);
+#endif
 
     /// <summary>
     /// Stored node kinds; the numbers must stay stable.
@@ -15,7 +17,14 @@ namespace CalroBex
         ValueCopertinaInfo = 5,
         ValuePaginaInfo = 6,
         Synkable = 7,
-        ValueGraficaInfo = 8
+        ValueGraficaInfo = 8,
+        // Other names the price lists and the callers give the same kinds. CreateNode builds a
+        // plain Nodo (TipoNodo Base) for every container, so the container names are Base.
+        Node = Base,
+        Folder = Base,
+        array = Base,
+        nodeGraficaInfo = ValueGraficaInfo,
+        tpElementoSinkable = Synkable
     }
 
 
@@ -46,6 +55,13 @@ namespace CalroBex
     public enum ModelliType
     {
         Copertina,
-        Pagina
+        Pagina,
+        Composer = 2,
+        Copertine = 3,
+        Cover = 4,
+        PaginaInterna = 5,
+        Template = 6,
+        // Same name, other spelling.
+        pagina = Pagina
     }
 }

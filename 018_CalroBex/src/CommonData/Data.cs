@@ -5,7 +5,7 @@ using System.Windows.Media;
 using System.Windows.Interop;
 using System.IO;
 using System.Net;
-using BookFormats;
+using static CommonData.BookFormats;
 using System.Windows.Media.TextFormatting;
 using System.Linq;
 
@@ -922,6 +922,8 @@ namespace CommonData
                 /* Read the Full Response Stream */
                 try { fileInfo = ftpReader.ReadToEnd(); }
                 catch (Exception ex) { Console.WriteLine(ex.ToString()); }
+                // FtpWebRequest answers MDTM in LastModified and leaves the stream empty.
+                if (string.IsNullOrEmpty(fileInfo)) fileInfo = ftpResponse.LastModified.ToString("yyyyMMddHHmmss");
 
                 /* Resource Cleanup */
                 ftpReader.Close();
@@ -980,6 +982,8 @@ namespace CommonData
                     }
                 }
                 catch (Exception ex) { Console.WriteLine(ex.ToString()); }
+                // FtpWebRequest answers SIZE in ContentLength and leaves the stream empty.
+                if (string.IsNullOrEmpty(fileInfo)) fileInfo = ftpResponse.ContentLength.ToString();
 
                 /* Resource Cleanup */
                 ftpReader.Close();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing.Imaging;
-using CytaBexData;
 
 namespace CommonData
 {
@@ -13,6 +12,46 @@ namespace CommonData
         Sinistra = 3,
         Full = 5,
         None = 0,
+        Adatta = 6,
+        AdattaInterno = 7,
+        B = 8,
+        BORDER = 9,
+        Detach = 10,
+        Drappeggiato = 11,
+        DxCent = 12,
+        FittingPage = 13,
+        LeftLayout = 14,
+        LeftPage = 15,
+        MOSAICO = 16,
+        Nessuno = 17,
+        NoBordo = 18,
+        NonAssegnato = 19,
+        Orizzontale = 20,
+        PageBackground = 21,
+        paginaDestra = 22,
+        paginaDoppia = 23,
+        paginaSinistra = 24,
+        PD = 25,
+        PE = 26,
+        Personale = 27,
+        Pieno = 28,
+        PN = 29,
+        Posiziona = 30,
+        RettangoloSfondo = 31,
+        Riempi = 32,
+        RightLayout = 33,
+        RightPage = 34,
+        Scalato = 35,
+        ScaleToFill = 36,
+        SfondoRapportoPagina = 37,
+        Stretch = 38,
+        Stretched = 39,
+        stretchUniformToFill = 40,
+        SxCent = 41,
+        TUTTA = 42,
+        tuttaPag = 43,
+        Uniform = 44,
+        Fill = 45
     }
     public interface ISyncManager
     {

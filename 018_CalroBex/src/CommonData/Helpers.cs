@@ -16,7 +16,11 @@ namespace CommonData
 		Png = 2,
 		Gif = 3,
         Tif = 4,
-        All =		7
+        All =		7,
+        // Masks the photo browser is opened with: every image kind.
+        ImagesTEST = All,
+        Main = All,
+        Prints = All
 	}
 
 	public enum tagTipoNucleo
@@ -35,7 +39,18 @@ namespace CommonData
 		Croppato		=	21,
 		InvioPerPubblicazione	=	1,
 		InvioPerOrdine =0,
-        Rapporto=22
+        Rapporto=22,
+        Automatico = 23,
+        Crop = 24,
+        LabApp = 25,
+        LabCorso = 26,
+        LabNegozio = 27,
+        Nessuno = 28,
+        Ordine = 29,
+        Pubblicazione = 30,
+        Rettangolo = 31,
+        Secondaria = 32,
+        SoloFoto = 33
 	}
 
 	public enum CopertinaTypes
@@ -44,14 +59,24 @@ namespace CommonData
         SoloFronte,
 		Alette,
         Rivista,
-        Nessuna
+        Nessuna,
+        Azzurra = 5,
+        conDorso = 6,
+        Fustella = 7,
+        LibroSenzaCopertina = 8,
+        NoCopertina = 9,
+        SoloApertura = 10,
+        Unica = 11,
+        // Same name, other spelling.
+        No_Copertina = NoCopertina
 	}
 
 	public enum tagTipoCopertina
 	{
 		tcNessuna =	0,
 		tcCartoncino =	1,
-		tcFotografica =	2
+		tcFotografica =	2,
+		Default = 3
 	}
 
 	public enum tagTipologiaComponente
@@ -89,7 +114,34 @@ namespace CommonData
         /// </summary>
         ftGraficaEncrypt = -299,
         ftDesign= -300,
-        ftListino= -100
+        ftListino= -100,
+        Address = 11,
+        album = 12,
+        Altro = 13,
+        CommonDate = 14,
+        ComuniItalia = 15,
+        DownloadDesign = 16,
+        Fiaba = 17,
+        Files = 18,
+        GraficaPreview = 19,
+        GraficaTop = 20,
+        Grafiche = 21,
+        GraficheElement = 22,
+        Graphic = 23,
+        HttpResorce = 24,
+        image = 25,
+        Layout = 26,
+        LibraryFrame = 27,
+        Listino = 28,
+        ListinoGrafiche = 29,
+        LocalFile = 30,
+        LocalFileMask = 31,
+        PngTrasparenza = 32,
+        Redresso = 33,
+        Sfondi = 34,
+        StoreImage = 35,
+        TipoImageObject = 36,
+        Url = 37
 	}
 
 	public enum TipoFormato
@@ -97,14 +149,41 @@ namespace CommonData
         Gadget,
 		Foto,
 		Libro,
-		Ibrido
+		Ibrido,
+		Accessorio = 4,
+		Altro = 5,
+		Calendario = 6,
+		Easyprint = 7,
+		FormatBreveLong = 8,
+		Fotoquadro = 9,
+		Generico = 10,
+		Lab_Mobilis = 11,
+		LibroFisico = 12,
+		LIBROFOTORACCONTO = 13,
+		Mensile = 14,
+		Pack = 15,
+		PageBook = 16,
+		Pdf = 17,
+		Polaroid = 18,
+		Print = 19,
+		Rivista = 20,
+		Salvadanaio = 21,
+		Stampa = 22,
+		Standard = 23,
+		Wall = 24,
+		// Other names for the same kind (the price list gives the number).
+		Book = Libro,
+		Fotolibro = Libro
 	}
 
 	public enum TipoInserto
 	{
 		Nessuno,
 		Tasto,
-		TastoPromo
+		TastoPromo,
+		FALSE,
+		NONE,
+		NonPresente
 	}
 
 	public enum Tipologia
@@ -124,7 +203,19 @@ namespace CommonData
 		PDF				  = 70,
 		Font              = 80,
 		Grafica           = 90,
-		PreFlight         = 100
+		PreFlight         = 100,
+		Adobe = 110,
+		CopertinaLibro = 120,
+		FacebookImage = 130,
+		Foto = 140,
+		GraficaLibro = 150,
+		HeadingFonts = 160,
+		InstagramImage = 170,
+		License = 180,
+		OriginalFile = 190,
+		Photo = 200,
+		PrintingDirectorConfirmationTemplate = 210,
+		PrintingDirectorFavoriteOrder = 220
 	}
 
     public enum TipoImmagineCopertina
@@ -144,7 +235,26 @@ namespace CommonData
         Fotografico,
         Professionale,
         Griffe,
-        Standard
+        Standard,
+        Animato_Sfoliato = 6,
+        FaceOffGriffe = 7,
+        FaceOffPro = 8,
+        FaceOffSingolo = 9,
+        Gadget = 10,
+        GiftBox = 11,
+        No = 12,
+        No_FaceOff = 13,
+        No_FaceOffPro = 14,
+        None = 15,
+        NonPresente = 16,
+        NoPers = 17,
+        PagineIniziali = 18,
+        Pro = 19,
+        SplitBook = 20,
+        Supporto = 21,
+        Wizard = 22,
+        // Same name, other spelling.
+        NO = No
 	}
 
 	public enum TipoFriends
@@ -152,13 +262,27 @@ namespace CommonData
         Nessuno,
         Amatoriale,
         Prof30x30,
-        Prof30x40
+        Prof30x40,
+        Free,
+        Friend,
+        FriendProfessional30x30,
+        FriendProfessional30x40,
+        FriendsBook3030Pro,
+        FriendsBook3040Pro,
+        FriendsBookPocket,
+        Prof20,
+        Prof25,
+        Professionale30x30,
+        Professionale30x40
 	}
 
 	public enum TipoFileFoto
 	{
 		Foto = 0,
-		Altro = 1
+		Altro = 1,
+		File = 2,
+		Immagine = 3,
+		Video = 4
 	}
 
 	public enum IHasAccessori
@@ -175,7 +299,65 @@ namespace CommonData
         Normale = 2,
         LineaOrizzontale = 3,
         Spirale = 4,
-        Dorso = 5
+        Dorso = 5,
+        _2892 = 6,
+        Automatico = 7,
+        BrevettoPhone = 8,
+        Buffer = 9,
+        Cofanetto = 10,
+        Contiguo = 11,
+        CopertineStampaUnica = 12,
+        Destra = 13,
+        Dispari2Dispari_2_3 = 14,
+        Dispari2Dispari_2_3_capovolti = 15,
+        Dispari2Dispari_2_3_uniti_capovolti = 16,
+        DivisorePagina = 17,
+        Doppia = 18,
+        DoppiaCopertina = 19,
+        DueAlbumInUno = 20,
+        DueFogliPerFoglio = 21,
+        DynamicLeft = 22,
+        DynamicRight = 23,
+        Eight = 24,
+        Fixed = 25,
+        Fotoproc = 26,
+        Fronte = 27,
+        FronteRetro = 28,
+        MargineInterno = 29,
+        Media = 30,
+        MediaGrande = 31,
+        NastroColorato = 32,
+        Nessuno = 33,
+        NoDivisore = 34,
+        NoDivisorePagine = 35,
+        NoLinea = 36,
+        NoNoNo = 37,
+        OrderBook = 38,
+        OrderGallery = 39,
+        PaginaDoppiaDellaPiegaLinea = 40,
+        PaginaSingola = 41,
+        PaginaSingolaTagliata = 42,
+        Personalizzato = 43,
+        PhotoBook = 44,
+        PrimaPagina = 45,
+        QueryRetro = 46,
+        Retro = 47,
+        Rilegatura = 48,
+        SI = 49,
+        Singola = 50,
+        SingolaConIndex = 51,
+        SingolaPagina = 52,
+        Sinistra = 53,
+        Six = 54,
+        Statico = 55,
+        TagliaPagine = 56,
+        ToePrimaPagina = 57,
+        ToePrimaUltimaPagina = 58,
+        Trasparente = 59,
+        Twelve = 60,
+        UnFoglio = 61,
+        Verticale = 62,
+        VerticalePiatto = 63
     }
 
     public enum CodBarrePos
@@ -199,7 +381,27 @@ namespace CommonData
         LoCreamoNoiComposer = 3,
         Sequenziatore = 4,
         Composer = 5,
-        ItuoiLibri = 6
+        ItuoiLibri = 6,
+        Art = 7,
+        CopertinaValigia = 8,
+        CopertineDaCarrello = 9,
+        Fotoquadro = 10,
+        FromPocket = 11,
+        FromPreview = 12,
+        Libro = 13,
+        LoCreiamoNoi = 14,
+        Modelli = 15,
+        Negozio = 16,
+        NonSpecificato = 17,
+        NuovoOrdine = 18,
+        Ordine = 19,
+        Pocket = 20,
+        QuadernoMagicoIndividuale = 21,
+        Scatola = 22,
+        SelectionJob = 23,
+        Standard = 24,
+        WanadooAlbumCopertinaIEN = 25,
+        WanadooAlbumScatola = 26
     }
 
     public enum StoreEnum
@@ -218,21 +420,78 @@ namespace CommonData
     public enum StoreVisualization
     {
         Thumb = 0,
-        Details = 1
+        Details = 1,
+        Default = 2,
+        Formati = 3,
+        Foto = 4,
+        Fotolibro = 5,
+        Libro = 6,
+        Lista = 7,
+        Miniature = 8,
+        MutipleFormat = 9,
+        Prodotti = 10,
+        Singole = 11
     }
 
     public enum TipoComposer
     {
         Silver = 0,
         SwEsterno = 1,
-        FacciamoNoi = 2
+        FacciamoNoi = 2,
+        CreamoNoi = 3,
+        CreatoPerTe = 4,
+        Donna = 5,
+        EasyComposer = 6,
+        Editoria = 7,
+        FlussoCircolare = 8,
+        FlussoCopertina = 9,
+        FotoLibro = 10,
+        NessunComposer = 11,
+        Nessuno = 12,
+        None = 13,
+        Normale = 14,
+        NoScatola = 15,
+        NUOVO = 16,
+        ScatolaComposer = 17,
+        x1 = 18,
+        // Same name, other spelling.
+        NONE = None
     }
 
     public enum TipoFileDownload
     {
         TabellaSync = 0,
         TabellaFoto = 1,
-        Locale = 2
+        Locale = 2,
+        AGraficheDownload = 3,
+        Asincrono = 4,
+        Default = 5,
+        DownloadFotoOrdine = 6,
+        File = 7,
+        Files = 8,
+        FileText = 9,
+        Foto = 10,
+        Grafiche = 11,
+        GraficheInterne = 12,
+        GrafichePreview = 13,
+        Grande = 14,
+        ImagesGrafiche = 15,
+        LowRes = 16,
+        Master = 17,
+        Miniatura = 18,
+        None = 19,
+        Normale = 20,
+        Online = 21,
+        Original = 22,
+        Originale = 23,
+        PackageLocale = 24,
+        PrintableFile = 25,
+        RemoteFile = 26,
+        Renders = 27,
+        Server = 28,
+        ServerData = 29,
+        Thumb = 30,
+        WWW = 31
     }
   
 }

@@ -44,7 +44,15 @@ namespace FileTransfer.Download
             {
                 Task.Factory.StartNew(() =>
                     {
-                        this.Download(fileToDownload);
+                        // A failure here is reported as a completion too, so callers never wait forever.
+                        try
+                        {
+                            this.Download(fileToDownload);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.TraceError("Errore download file: " + ex.Message);
+                        }
                         if (this.DownloadComplete != null)
                             this.DownloadComplete(this, new DownloadFileCompleteEventArgs(fileToDownload.Clone()));
 
@@ -83,7 +91,15 @@ namespace FileTransfer.Download
             {
                 Task.Factory.StartNew(() =>
                     {
-                        this.Download(fileToDownload, true);
+                        // A failure here is reported as a completion too, so callers never wait forever.
+                        try
+                        {
+                            this.Download(fileToDownload, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.TraceError("Errore download file: " + ex.Message);
+                        }
                         if (this.DownloadComplete != null)
                             this.DownloadComplete(this, new DownloadFileCompleteEventArgs(fileToDownload.Clone()));
 

@@ -18,6 +18,14 @@ namespace CalroBex.LibriElement
             Classico,
             PrimaDedica,
             Griffe,
+            DesignEffect,
+            Destro_Sfoliato,
+            FaceoffPrimaDedica,
+            JalreTix,
+            Personalizzato,
+            Sticker,
+            Unico,
+            Wt_Guanciale
         };
 
         public FaceOff()

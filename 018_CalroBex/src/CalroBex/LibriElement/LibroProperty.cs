@@ -116,5 +116,7 @@ namespace CalroBex.LibriElement
         public float AlettePosition { get; set; }
     }
 
+#if DUPLICATE_ICOPERTINAACTION // built from StorePreFlight.cs (the file of this namespace's enums)
     public enum ICopertinaAction { Scelta, Personalizzabile, Senza }
+#endif
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MyCommonCreativity;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using CalroBex.StoreElement;

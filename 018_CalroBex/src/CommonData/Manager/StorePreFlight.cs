@@ -422,7 +422,8 @@ namespace CommonData.Manager
         Foto = 1,
         Testo = 2,
         Datario = 3,
-        MultiFoto = 4
+        MultiFoto = 4,
+        Data = 5
     }
 
     public enum PreFlightMessageType

@@ -155,11 +155,26 @@ namespace CommonData.StoreElement
     {
         public enum TypeBrush
         {
-            BackGround, Foreground
+            BackGround, Foreground,
+            Border,
+            Color,
+            ColorBorder,
+            Fill,
+            FillColor,
+            OutColor,
+            Stroke
         }
         public enum TypeDimension
         {
-            X, Y, W, H
+            X, Y, W, H,
+            Bord,
+            FontHeight,
+            FontSize,
+            HorizontalSize,
+            OutHeight,
+            OutWidth,
+            StrokeThickness,
+            VerticalSize
         }
         public string BackGraundHex { get; set; }
         public string ForeGraundHex { get; set; }

@@ -16,6 +16,16 @@ namespace CommonData.StoreElement
         CofanettoLucido = 2,
         CofanettoSatinato = 3,
         FotoMillePunti = 4,
-        CofanettoMillePunti = 5
+        CofanettoMillePunti = 5,
+        Cof = 6,
+        CofanettoGiclee = 7,
+        CofMil = 8,
+        CofSat = 9,
+        Foto = 10,
+        FotoMil = 11,
+        FotoSat = 12,
+        FotoStandard = 13,
+        StandardSatinato = 14,
+        TNT = 15
     }
 }

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Threading;
 
-namespace TorvoLin
+namespace GarbeRel
 {
     /// <summary>
     /// A Shape whose outline is the text turned into geometry, so Fill and Stroke paint the letters

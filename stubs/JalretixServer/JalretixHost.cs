@@ -1,0 +1,53 @@
+// Stand-in for the order/account service IWcfJalretix: hosts JalretixService over basicHttpBinding, on a loopback address only.
+using System;
+using System.Net;
+using System.ServiceModel;
+
+namespace JalretixServer
+{
+    public class JalretixHost : IDisposable
+    {
+        private ServiceHost host;
+
+        public JalretixHost(string address, string dataFile)
+        {
+            Address = new Uri(address);
+            if (!IPAddress.IsLoopback(IPAddress.Parse(Address.Host)))
+                throw new ArgumentException("The stand-in listens on 127.0.0.1 only: " + address);
+            Store = JalretixStore.Load(dataFile);
+        }
+
+        public Uri Address { get; private set; }
+
+        public JalretixStore Store { get; private set; }
+
+        public void Start()
+        {
+            BasicHttpBinding binding = new BasicHttpBinding
+            {
+                MaxReceivedMessageSize = 16 * 1024 * 1024,
+                MaxBufferSize = 16 * 1024 * 1024,
+            };
+            binding.ReaderQuotas.MaxArrayLength = 16 * 1024 * 1024;
+            binding.ReaderQuotas.MaxStringContentLength = 16 * 1024 * 1024;
+            host = new ServiceHost(new JalretixService(Store), Address);
+            host.AddServiceEndpoint(typeof(IJalretixService), binding, "");
+            host.Open();
+        }
+
+        public void Dispose()
+        {
+            if (host == null)
+                return;
+            try
+            {
+                host.Close();
+            }
+            catch
+            {
+                host.Abort();
+            }
+            host = null;
+        }
+    }
+}

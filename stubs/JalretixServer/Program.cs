@@ -1,0 +1,30 @@
+// Stand-in for the order/account service IWcfJalretix: console host.
+// Usage: JalretixServer.exe [address] [data file]
+//   address: default http://127.0.0.1:8733/WcfJalretix/ (loopback only); data file: default JalretixData.xml beside the program.
+// Ctrl+C stops it.
+using System;
+using System.IO;
+using System.Threading;
+
+namespace JalretixServer
+{
+    public static class Program
+    {
+        public const string DefaultAddress = "http://127.0.0.1:8733/WcfJalretix/";
+
+        public static int Main(string[] args)
+        {
+            string address = args.Length > 0 ? args[0] : DefaultAddress;
+            string data = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml");
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            using (JalretixHost host = new JalretixHost(address, data))
+            {
+                host.Start();
+                Console.WriteLine("IWcfJalretix stand-in listening on " + host.Address);
+                stop.WaitOne();
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using CommonData;
+using FileTransfer.Download;
+using Xunit;
+
+namespace FileTransfer.Tests
+{
+    [Collection("FileService")]
+    public class DownloadTests
+    {
+        private const string Listino = "<ArrayOfNodoXml><NodoXml><IDNodo>1</IDNodo><Name>Versione</Name><Valore>12</Valore></NodoXml></ArrayOfNodoXml>";
+        private const string Comuni = "<ComuniItalia version=\"3\"><Comune>Roma</Comune></ComuniItalia>";
+
+        private static FileDownloadInfo Scarica(FileDownloadInfo file)
+        {
+            FileDownloadInfo scaricato = null;
+            using (var fine = new ManualResetEventSlim())
+            {
+                var downloader = new SingleDownloader();
+                downloader.DownloadComplete += (s, e) => { scaricato = e.DownloadedFile; fine.Set(); };
+                downloader.DownloadFile(file);
+                FileServer.Wait(fine);
+            }
+            return scaricato;
+        }
+
+        [Fact]
+        public void ThePriceListComesZippedAndIsUnzippedIntoTheBaseFolder()
+        {
+            using (var server = new FileServer())
+            {
+                File.WriteAllText(Path.Combine(server.FilesDir, "listino.xml"), Listino);
+
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = -100, NomeFile = "listino.xml", TipoFile = SyncFileType.Listino, User = "mario" });
+
+                string atteso = Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.Listino, TipoFileDownload.TabellaSync), "listino.xml");
+                Assert.Equal(-100, scaricato.IDFile);
+                Assert.Equal(atteso, scaricato.NomeFile);
+                Assert.Equal(Listino, File.ReadAllText(atteso));
+            }
+        }
+
+        [Fact]
+        public void ASyncFileLandsInTheFolderOfItsType()
+        {
+            using (var server = new FileServer())
+            {
+                byte[] contenuto = { 1, 2, 3, 4, 5 };
+                File.WriteAllBytes(Path.Combine(server.FilesDir, "57.png"), contenuto);
+
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = 57, NomeFile = "57.png", TipoFile = SyncFileType.ftGrafica });
+
+                string atteso = Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.ftGrafica, TipoFileDownload.TabellaSync), "57.png");
+                Assert.Equal(atteso, scaricato.NomeFile);
+                Assert.Equal(contenuto, File.ReadAllBytes(atteso));
+            }
+        }
+
+        /// <summary>
+        /// The program's managers wait for the completion of their file: a failed download still
+        /// completes, with no local file.
+        /// </summary>
+        [Fact]
+        public void AFileTheServerLacksStillCompletes()
+        {
+            using (var server = new FileServer())
+            {
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = 58, NomeFile = "58.png", TipoFile = SyncFileType.ftGrafica });
+
+                Assert.Equal(58, scaricato.IDFile);
+                Assert.False(File.Exists(Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.ftGrafica, TipoFileDownload.TabellaSync), "58.png")));
+            }
+        }
+
+        [Fact]
+        public void TheProgramsDownloaderFetchesItsQueueInOrder()
+        {
+            using (var server = new FileServer())
+            {
+                File.WriteAllText(Path.Combine(server.FilesDir, "listino.xml"), Listino);
+                File.WriteAllText(Path.Combine(server.FilesDir, "ComuniItalia.xml"), Comuni);
+                // Made with no synchronization context (as off the UI thread): events come on the worker.
+                var contesto = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                var download = new Downloader(true);
+                SynchronizationContext.SetSynchronizationContext(contesto);
+                var completati = new List<FileDownloadInfo>();
+                var progress = new List<int>();
+                using (var fine = new ManualResetEventSlim())
+                {
+                    download.DownloadProgress += (s, e) => progress.Add(e.ProgressPercentange);
+                    download.DownloadComplete += (s, e) => { completati.Add(e.DownloadedFile); if (completati.Count == 2) fine.Set(); };
+                    download.Add(new FileDownloadInfo { IDFile = -100, NomeFile = "listino.xml", TipoFile = SyncFileType.Listino });
+                    download.Add(new FileDownloadInfo { IDFile = -250, NomeFile = "ComuniItalia.xml", TipoFile = SyncFileType.ComuniItalia });
+                    FileServer.Wait(fine);
+                }
+
+                Assert.Equal(new[] { -100, -250 }, completati.ConvertAll(f => f.IDFile));
+                Assert.Equal(new[] { 0, 100, 0, 100 }, progress);
+                Assert.Equal(Comuni, File.ReadAllText(completati[1].NomeFile));
+                Assert.Equal(Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.ComuniItalia, TipoFileDownload.TabellaSync), "ComuniItalia.xml"), completati[1].NomeFile);
+
+                // The blocking form answers the local path.
+                File.WriteAllBytes(Path.Combine(server.FilesDir, "9.png"), new byte[] { 9 });
+                string path = download.DownloadFile(new FileDownloadInfo { IDFile = 9, NomeFile = "9.png", TipoFile = SyncFileType.ftImage });
+                Assert.Equal(new byte[] { 9 }, File.ReadAllBytes(path));
+            }
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.ServiceModel.Configuration;
+using System.Threading.Tasks;
+using IxtaVo.SolviMex;
+using JalretixServer;
+using Xunit;
+
+// The tests share one stand-in and its state; the no-endpoint tests need it stopped: one collection at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IxtaVo.Tests
+{
+    /// <summary>
+    /// Starts the JalretixServer stand-in at the address of the App.config endpoint "WSHttpBinding_IWcfJalretix" and stops it after the
+    /// collection. The other endpoint of App.config has nothing listening, so each call may go through the factory's retry.
+    /// </summary>
+    public class JalretixFixture : IDisposable
+    {
+        public const string LiveEndpoint = "WSHttpBinding_IWcfJalretix";
+        public const string DeadEndpoint = "WSHttpBinding_IWcfJalretix2";
+
+        public JalretixFixture()
+        {
+            MonoPresentationCore.Ensure();
+            Host = new JalretixHost(EndpointAddress(LiveEndpoint), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"));
+            Host.Start();
+        }
+
+        public JalretixHost Host { get; private set; }
+
+        public JalretixStore Store { get { return Host.Store; } }
+
+        public static string EndpointAddress(string name)
+        {
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            return client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == name).Address.ToString();
+        }
+
+        public void Dispose()
+        {
+            Host.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Jalretix")]
+    public class JalretixCollection : ICollectionFixture<JalretixFixture>
+    {
+    }
+
+    public static class Utenti
+    {
+        public static DatiUtente Mario()
+        {
+            return new DatiUtente { IDUtente = 92, User = "mario.rossi@example.com", Password = "pw-mario", EmailGoogle = "", NominativoGoogle = "" };
+        }
+
+        public static DatiUtente Anna()
+        {
+            return new DatiUtente { IDUtente = 93, User = "anna.bianchi@example.com", Password = "pw-anna", EmailGoogle = "", NominativoGoogle = "" };
+        }
+    }
+
+    public static class Attesa
+    {
+        /// <summary>Starts an operation that reports through an event and waits (without blocking the test thread) for its arguments.</summary>
+        public static async Task<T> Evento<T>(Action<EventHandler<T>> avvia) where T : EventArgs
+        {
+            TaskCompletionSource<T> tcs = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            avvia((s, e) => tcs.TrySetResult(e));
+            Task fine = await Task.WhenAny(tcs.Task, Task.Delay(TimeSpan.FromSeconds(60)));
+            Assert.True(fine == tcs.Task, "No completion within 60 s");
+            return tcs.Task.Result;
+        }
+
+        public static async Task Condizione(Func<bool> condizione)
+        {
+            for (int i = 0; i < 600 && !condizione(); i++)
+                await Task.Delay(100);
+            Assert.True(condizione(), "Condition not met within 60 s");
+        }
+    }
+
+    /// <summary>
+    /// Under Mono there is no PresentationCore, and CommonData.Utility (whose WCFVersion the factory writes) has static
+    /// List&lt;System.Windows.Media.FontFamily&gt; fields, so the class could not initialise. This gives Mono an empty
+    /// FontFamily type for those lists; no WPF code runs. On .NET Framework the real assembly loads and this does nothing.
+    /// </summary>
+    public static class MonoPresentationCore
+    {
+        private static Assembly sostituto;
+
+        public static void Ensure()
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+            lock (typeof(MonoPresentationCore))
+            {
+                if (sostituto != null)
+                    return;
+                AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+                ab.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.FontFamily", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                sostituto = ab;
+                AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationCore,") ? sostituto : null;
+            }
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CommonData;
+using IxtaVo.Ordine;
+using IxtaVo.SolviMex;
+using JalretixServer;
+using DatiUtente = IxtaVo.SolviMex.DatiUtente;
+using Xunit;
+
+namespace IxtaVo.Tests
+{
+    [Collection("Jalretix")]
+    public class OrderTests
+    {
+        private readonly JalretixFixture server;
+
+        public OrderTests(JalretixFixture server)
+        {
+            this.server = server;
+        }
+
+        /// <summary>A 45-page book (page 7 without a photo id) with cover, cover colour and initials.</summary>
+        private static OrdineInfo Libro()
+        {
+            OrdineInfo o = new OrdineInfo
+            {
+                IDFormato = 2369,
+                NumeroCopie = 2,
+                NumeroPagineLibro = 45,
+                Parent = 10,
+                IDFormatoCopertina = 2400,
+                IDColoreCopertina = 2401,
+                ScriptDedica = "dedica",
+                IDFIniziali = 2402,
+                ScriptIniziali = "MR",
+                IDSubDettOrdine = 77,
+                Files = new List<FileTransferInfo>(),
+            };
+            for (int i = 0; i < 45; i++)
+            {
+                o.Files.Add(new FileTransferInfo
+                {
+                    FileName = "/tmp/libro/pagina" + i + ".jpg",
+                    IDFoto = i == 7 ? 0 : 1000 + i,
+                    NumCopie = 1,
+                    PixelWidth = 3000,
+                    PixelHeight = 2000,
+                    TipoInvio = i == 0 ? tagTipoInvio.LabApp : tagTipoInvio.Normale,
+                });
+            }
+            return o;
+        }
+
+        private static Task<Ordine.EsitoOrdine> Ordina(List<OrdineInfo> ordini, DatiUtente utente, int correzione)
+        {
+            OrdinaManager manager = new OrdinaManager();
+            return Attesa.Evento<Ordine.EsitoOrdine>(h =>
+            {
+                manager.OrdineComplete += h;
+                manager.EffettuaOrdine(ordini, utente, new DatiPagamento { IDTipoSpedizione = 1, TipoPagamento = "carta" }, correzione);
+            });
+        }
+
+        [Fact]
+        public async Task EffettuaOrdine_SendsTheCartAndPlacesTheOrder()
+        {
+            OrdineInfo libro = Libro();
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 0);
+
+            Assert.Equal(1, esito.Esito);
+            OrdineWeb ordine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine);
+            Assert.Equal(92, ordine.IDUtente);
+            Assert.Equal(241, ordine.ClientVersion);
+            Assert.Equal(0, ordine.Correzione);
+            // Pages without a photo id are dropped; the others keep their index and share the book's Parent.
+            List<Carrello2Dett> pagine = ordine.Righe.Where(r => r.Parent == 10).ToList();
+            Assert.Equal(44, pagine.Count);
+            Assert.DoesNotContain(pagine, r => r.IndexPagina == 7);
+            Assert.Equal("pagina44.jpg", pagine.Last().NomeFile);
+            Assert.All(pagine, r => Assert.Equal(2369, r.IdFormato));
+            // Cover, cover colour (with the dedication) and initials take the next Parent slots.
+            Assert.Equal(new[] { 2400 }, ordine.Righe.Where(r => r.Parent == 11).Select(r => r.IdFormato));
+            Carrello2Dett colore = ordine.Righe.Single(r => r.Parent == 12);
+            Assert.Equal(2401, colore.IdFormato);
+            Assert.Equal("dedica", colore.ScriptFormato);
+            Assert.Equal("MR", ordine.Righe.Single(r => r.Parent == 13).ScriptFormato);
+            Assert.Equal(4, ordine.Dettagli.Count);
+        }
+
+        [Fact]
+        public async Task EffettuaOrdine_SendsOnlyTheLabSendTypesAndTheSubDetailOnce()
+        {
+            OrdineInfo libro = Libro();
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 1);
+
+            List<Carrello2Dett> pagine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine).Righe.Where(r => r.Parent == 10).ToList();
+            Assert.Equal((int)tagTipoInvio.LabApp, pagine[0].TipoInvio);
+            Assert.All(pagine.Skip(1), r => Assert.Equal(-1, r.TipoInvio));
+            Assert.Equal(77, pagine[0].IDDettFormatoGadgets);
+            Assert.All(pagine.Skip(1), r => Assert.Equal(0, r.IDDettFormatoGadgets ?? 0));
+            Assert.Equal(0, libro.IDSubDettOrdine);
+        }
+
+        [Fact]
+        public async Task EffettuaOrdine_WhenTheServiceRefusesTheCart_ReportsError()
+        {
+            DatiUtente sbagliato = Utenti.Mario();
+            sbagliato.Password = "sbagliata";
+            int ordini = server.Store.Ordini.Count;
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { Libro() }, sbagliato, 0);
+
+            Assert.Equal(-1, esito.Esito);
+            Assert.Equal(ordini, server.Store.Ordini.Count);
+        }
+
+        [Fact]
+        public async Task ModificaOrdine_ReplacesThePhotosOfAnOrderLine()
+        {
+            Ordine.EsitoOrdine piazzato = await Ordina(new List<OrdineInfo> { Libro() }, Utenti.Mario(), 0);
+            int idDett = server.Store.Ordini.Single(o => o.IDOrdine == piazzato.IDOrdine).Dettagli[0].IDDettOrdine;
+            OrdineInfo modifica = new OrdineInfo
+            {
+                IDOrdine = piazzato.IDOrdine,
+                IDDettOrdine = idDett,
+                IDFormato = 2369,
+                NumeroPagineLibro = 2,
+                CancellaFiles = true,
+                Files = new List<FileTransferInfo>
+                {
+                    new FileTransferInfo { FileName = "/tmp/nuove/a.jpg", IDFoto = 2001, NumCopie = 1, PixelWidth = 800, PixelHeight = 600 },
+                    new FileTransferInfo { FileName = "/tmp/nuove/b.xcpl", IDFoto = 2002, NumCopie = 1 },
+                },
+            };
+            OrdinaManager manager = new OrdinaManager();
+
+            Ordine.EsitoOrdine esito = await Attesa.Evento<Ordine.EsitoOrdine>(h =>
+            {
+                manager.OrdineComplete += h;
+                manager.ModificaOrdine(new List<OrdineInfo> { modifica }, Utenti.Mario());
+            });
+
+            Assert.Equal(1, esito.Esito);
+            Assert.Equal(piazzato.IDOrdine, esito.IDOrdine);
+            GetListSubDettOrdineCompletedEventArgs lista = await Attesa.Evento<GetListSubDettOrdineCompletedEventArgs>(h =>
+                Utility.GetListaSubDettordiniAsync(Utenti.Mario(), piazzato.IDOrdine, idDett, h));
+            Assert.Equal(new[] { "a.jpg", "b.xcpl" }, lista.Result.Select(f => f.NomeFoto).ToArray());
+            EsitoInfoDettOrdine info = Utility.GetEsitoInfoDettOrdine(Utenti.Mario(), piazzato.IDOrdine, idDett);
+            Assert.Equal(2, info.iNumeroPagine);
+            Assert.True(info.bEseguiCheck);
+        }
+    }
+}
