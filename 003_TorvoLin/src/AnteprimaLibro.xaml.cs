@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
-using BookControls;
 using System.Windows.Threading;
 using TorvoLin.Manager;
 using RenteTor;

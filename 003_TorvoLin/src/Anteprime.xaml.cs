@@ -1,9 +1,7 @@
 using ImageUtility;
-using Microsoft.Expression.Media.Effects;
 using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.VisualElement;
-using Resources;
 using System;
 using System.Windows;
 using System.Windows.Controls;

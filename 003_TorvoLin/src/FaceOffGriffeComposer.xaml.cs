@@ -18,7 +18,7 @@ namespace TorvoLin
     /// </summary>
     public partial class FaceOffGriffeComposer : UserControl
     {
-        HaltoElement txt;
+        ZentazoElement txt;
         CalroBex.LibriElement.FaceOff faceoff { get; set; }
         Canvas faceOffCVS { get; set; }
         void SetFaceOff(CalroBex.LibriElement.FaceOff faceoff, Canvas cvs)
@@ -33,9 +33,9 @@ namespace TorvoLin
             // text.
             foreach (var it in faceOffCVS.Children)
             {
-                if (it is HaltoElement && ((HaltoElement)it).TypeElement == HaltoElementType.Text && ((Control)((HaltoElement)it)).Background == null)
+                if (it is ZentazoElement && ((ZentazoElement)it).TypeElement == ZentazoElementType.Text && ((Control)((ZentazoElement)it)).Background == null)
                 {
-                    this.txt = (HaltoElement)it;
+                    this.txt = (ZentazoElement)it;
                 }
             }
 

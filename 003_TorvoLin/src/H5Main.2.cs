@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using TorvoLin.Manager;
-using TorvoLin.Win;
 using CalroBex.StoreElement;
 
 namespace TorvoLin

@@ -1,7 +1,6 @@
 using CommonData;
 using Expression.Blend.DataStore.DataStore;
 using TorteNex;
-using ZentazoDataLibrary;
 using TorvoLin.Manager;
 using Microsoft.Win32;
 using MiniatureLibrary;

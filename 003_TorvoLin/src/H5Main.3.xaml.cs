@@ -15,7 +15,6 @@ using CommonData;
 using TorteNex;
 using CalroBex;
 using CalroBex.StoreElement;
-using wyDay.Controls;
 using System.Xml.Serialization;
 using CalroBex.LibriElement;
 using System.Xml.Linq;
@@ -28,8 +27,6 @@ using System.Printing;
 using System.Collections.Concurrent;
 using System.Windows.Documents;
 using MultiFotoFXLibrary;
-using MultiFotoFXLibrary.Shapes2016;
-using TorvoLin.JalvaLio;
 
 namespace TorvoLin
 {

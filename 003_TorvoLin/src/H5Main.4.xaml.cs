@@ -6,7 +6,6 @@ namespace TorvoLin
     using TorvoLin.Manager;
     using CommonData.Manager;
     using CalroBex;
-    using PyXmlTranslator.Linq;
     using System;
     using CalroBex.StoreElement;
     using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.IO;
 using System.Windows.Input;
 using CommonData;
 using TorvoLin.Manager;
-using TorvoLin.Win;
 using CalroBex.StoreElement;
 
 namespace TorvoLin

@@ -19,7 +19,6 @@ using TorvoLin.Manager;
 using System.Diagnostics;
 using System.Windows.Threading;
 using TorvoLin.GraficheElement;
-using TorvoLin.SkyDrive;
 using System.Threading.Tasks;
 using Ionic.Zip;
 using System.Windows.Media.Animation;
@@ -105,17 +104,17 @@ namespace TorvoLin
             for (int i = 0; i < lib.Pagine.Count; i++)
             {
                 // Each page is loaded with its background so that GraficaSfondo children are
-                // visited as well as the HaltoElement children.
+                // visited as well as the ZentazoElement children.
                 PageBase _page = LibriElement.PageBaseManager.LoadPageConSfondo(lib.Pagine[i]);
                 foreach (FrameworkElement fr in _page.Children)
                 {
-                    if (fr is HaltoElement)
+                    if (fr is ZentazoElement)
                     {
                         
-                        HaltoElement hl = (HaltoElement)fr;
+                        ZentazoElement hl = (ZentazoElement)fr;
                         // Only real photos are relinked; a photo-type element that carries a
                         // clipart id is left out of this step.
-                        if (hl.TypeElement == HaltoElementType.Foto
+                        if (hl.TypeElement == ZentazoElementType.Foto
                             && hl.IdClipArt == 0)
                         {
                             // A photo outside the project folder is redirected to the copy in the
@@ -188,7 +187,7 @@ namespace TorvoLin
 
                         #region recupero font usati
                         //controllo font
-                        if (hl.TypeElement == HaltoElementType.Testo)
+                        if (hl.TypeElement == ZentazoElementType.Testo)
                             hl.EstraiFont(ref fonts);
                         #endregion
 

@@ -10,7 +10,7 @@ using CommonData;
 using TorvoLin.ViewModel;
 using Ionic.Zip;
 using Ionic.Zlib;
-using MiniatureLibrary.Miniatura;
+using static MiniatureLibrary.Miniatura;
 using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;

@@ -16,25 +16,17 @@ namespace TorvoLin
     using CommonData.NodoElements;
     using EffectLibrary;
     using EsploraFoto;
-    using ExifMetadata;
     using FileTransfer;
     using TorteNex;
-    using TorvoLin.Extentions.WindowsHelper;
     using TorvoLin.Manager;
-    using TorvoLin.Manager.RequestManager;
-    using TorvoLin.Manager.ViewModels;
     using TorvoLin.MyUserControl;
     using TorvoLin.Properties;
     using CalroBex;
     using CalroBex.StoreElement;
-    using RibbonControlsLibrary;
-    using WPFControlsLibrary;
 
     using TorvoLin.ViewModel;
     using TorvoLin.Store2;
     using ImageUtility;
-    using TorvoLin.Store.ViewModels;
-    using TorvoLin.SchedaUtente.ViewModels;
 
     /// <summary>
     /// Interaction logic for H5Main.xaml

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using ZentazoBook;
 using System.Windows.Threading;
 using CommonData;
 using System.Timers;

@@ -12,25 +12,11 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using CommonData;
-using TorvoLin.Anagrafica;
-using TorvoLin.Elenco;
-using TorvoLin.EsploraFoto;
-using TorvoLin.Image3D;
 using TorteNex;
-using TorvoLin.Import;
-using TorvoLin.LayoutStudioLibro;
 using TorvoLin.LibriElement;
-using TorvoLin.Libro;
 using TorvoLin.Manager;
-using TorvoLin.Notifiche;
-using TorvoLin.Pacchetta;
-using TorvoLin.Publish;
-using TorvoLin.Riserva;
 using TorvoLin.Store2;
 using TorvoLin.Store2.Services;
-using TorvoLin.WizardDesigner;
-using TorvoLin.WizardDesigner.Fiaba;
-using TorvoLin.WizardDesigner.Inizio;
 using ImageUtility;
 using Microsoft.Win32;
 using PatternGenerator;
@@ -165,10 +151,10 @@ namespace TorvoLin
                         H5Page h5p = PageBaseManager.LoadPage(pb, sm);
                         foreach (object o in h5p.Children)
                         {
-                            if (o is GarbeRel.HaltoElement)
+                            if (o is GarbeRel.ZentazoElement)
                             {
-                                HaltoElement he = (HaltoElement)o;
-                                if (he.TypeElement == GarbeRel.HaltoElementType.ImageElement)
+                                ZentazoElement he = (ZentazoElement)o;
+                                if (he.TypeElement == GarbeRel.ZentazoElementType.ImageElement)
                                 {
                                     String wppath = System.IO.Path.Combine(strDirPath, new FileInfo(he.PathSource).Name);
                                     // Images are copied flat into the backup folder by file name,

@@ -14,7 +14,6 @@ using System.Threading;
 using System.Timers;
 using LinqToVisualTree;
 using CalroBex.VisualElement;
-using GarbeRel.WinTextBox;
 using CalroBex.LayoutElement;
 using System.Windows.Xps.Packaging;
 using System.Security.Permissions;

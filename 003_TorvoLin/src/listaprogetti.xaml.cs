@@ -2,7 +2,6 @@
 
 namespace TorvoLin {
     using TorvoLin.MyUserControl;
-    using Microsoft.Expression.Media.Effects;
     using System;
     using System.Windows;
     using System.Windows.Controls;

@@ -5,7 +5,6 @@ using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using PartyPix;
 using CommonData;
 using System.IO;
 using System.Windows.Media;
@@ -15,7 +14,6 @@ using System.Threading.Tasks;
 using CalroBex;
 using TorvoLin.Composer;
 using System.Windows.Media.Animation;
-using PartyPix.PartyPixExtension;
 
 namespace TorvoLin
 {

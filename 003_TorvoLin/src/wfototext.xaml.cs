@@ -1,10 +1,6 @@
-using ExifMetadata;
 using FolderBrowser;
 using GarbeRel;
-using TorvoLin.MainCode;
-using TorvoLin.Metadata;
 using TorvoLin.ViewModel;
-using TorvoLin.Vistor;
 using MiniatureLibrary;
 using ShaderEffectLibrary;
 using System;

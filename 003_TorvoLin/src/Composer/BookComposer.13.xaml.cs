@@ -13,36 +13,21 @@ using System.Windows.Threading;
 using System.IO;
 
 using CommonData;
-using CommonData.ContactInfoService;
-using FileTransfer.Meta;
 using FileTransfer.Upload;
 using CalroBex.LibriElement;
 using MiniatureLibrary;
-using HP.Halto.BusyBox;
-using MultiFotoFxLibrary;
 using FileTransfer;
 using TorvoLin.Manager;
-using CommonData.Metadata;
-using CommonData.WareHouse;
 using ShaderEffectLibrary;
-using FileTransfer.Downloader;
-using FileTransfer.Downloader.Progress;
 using CalroBex.StoreElement;
 using FileTransfer.Download;
-using WcfPhotoServerInterface;
 using System.Windows.Resources;
 using System.Windows.Xps.Serialization;
 using CalroBex;
-using ExifMetadata;
 using System.Windows.Shapes;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using Gma.QrCodeNet.Encoding.Windows.Render;
-using Gma.QrCodeNet.Encoding;
 using ImageUtility;
-using Controls.WPFControlsLibrary.ContainerElements;
-using Controls.WPFControlsLibrary.ContainerElements.Items;
-using Pdf2Image;
 using GarbeRel;
 
 #endregion

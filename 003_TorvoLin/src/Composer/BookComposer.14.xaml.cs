@@ -10,24 +10,16 @@ using CalroBex.StoreElement;
 using System.IO;
 using System.Windows.Threading;
 using TorvoLin.Threading;
-using CalroBex.ViewModel;
-using PyCommonSession;
 using TorvoLin.ViewModel;
 using TorvoLin.Composer;
-using PyWcfInterface;
-using FotoMapsLibrary;
 using System.Xml.Serialization;
 using System.Diagnostics;
-using PyWcfInterface.Data;
 using CommonData;
 using System.Windows.Markup;
 using System.Windows.Controls.Primitives;
 using FolderBrowser;
-using TSC.FullScreen;
 using TorteNex;
-using MessageRibbon;
 using ShaderEffectLibrary;
-using CPManager;
 using RenteTor;
 using Ionic.Zip;
 using IxtaVo;
@@ -35,7 +27,6 @@ using TorvoLin.GraficheElement;
 using GarbeRel;
 using ImageUtility;
 using TorvoLin.Manager;
-using Graphic;
 
 namespace TorvoLin.Composer
 {

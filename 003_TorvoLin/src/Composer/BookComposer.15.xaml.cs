@@ -20,11 +20,8 @@ using System.Windows.Interop;
 
 
 using RenteTor;
-using RenteTor.DisegnaPagine;
 using CalroBex;
 using CommonData;
-using CollageMaker;
-using CatPhotoQuality;
 using System.Windows.Shell;
 using TorvoLin.ViewModel;
 using CommandManager = System.Windows.Input.CommandManager;
@@ -35,14 +32,8 @@ using Image = System.Windows.Controls.Image;
 using Path = System.IO.Path;
 using Brushes = System.Windows.Media.Brushes;
 using Utility = CommonData.Utility;
-using TorvoLin.MyCommunicationInterface;
 using System.Windows.Media.Effects;
 using TorvoLin.MyUserControl;
-using TorvoLin.Videofiles;
-using TorvoLin.VideoFiles;
-using TorvoLin.EffectsGraphicEditor;
-using TorvoLin.VM;
-using TorvoLin.UserControls;
 
 namespace TorvoLin.Composer
 {

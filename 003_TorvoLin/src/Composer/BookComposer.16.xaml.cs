@@ -1,11 +1,6 @@
 using CommonData;
 using EffectLibrary;
-using RenteTor.DataTransfer;
-using RenteTor.FileIO;
-using RenteTor.RemotingServer;
-using MiniaturePagineLibrary;
 using Newtonsoft.Json;
-using PhotoLoader;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -121,7 +116,7 @@ namespace TorvoLin.Composer
                 GarbeRel.ElementManager.TextInfo.Allineamento = TextAlignment.Center;
             }
 
-            GarbeRel.HaltoElement elem = this.PManager.AggiungiElemento("", new Point(40, 40), GarbeRel.HaltoElementType.TextElement, "");
+            GarbeRel.ZentazoElement elem = this.PManager.AggiungiElemento("", new Point(40, 40), GarbeRel.ZentazoElementType.TextElement, "");
             elem.IsSelected = true;
             // When the back page is shown on the left, the new text is placed 40 units from the
             // right edge instead of the left.
@@ -147,8 +142,8 @@ namespace TorvoLin.Composer
             if (IsGadgetComposer)
             {
                // Gadget text is aligned centred at the bottom of the full canvas rectangle.
-               elem.Allinea((GarbeRel.HaltoElementHAlign)GarbeRel.HaltoElementHAlign.Center, (GarbeRel.HaltoElementVAlign)
-                (GarbeRel.HaltoElementVAlign.Bottom), new System.Windows.Rect(new Point(0, 0), Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height)));
+               elem.Allinea((GarbeRel.ZentazoElementHAlign)GarbeRel.ZentazoElementHAlign.Center, (GarbeRel.ZentazoElementVAlign)
+                (GarbeRel.ZentazoElementVAlign.Bottom), new System.Windows.Rect(new Point(0, 0), Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height)));
             }
             // Applies bold, italic and underline from the stored font after the toolbar buttons
             // reflect them.
@@ -158,7 +153,7 @@ namespace TorvoLin.Composer
         {
             // At least one photo must be in the selection. The dialog itself receives the whole
             // manager.
-            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.HaltoElementType.ImageElement).ToList().Count == 0)
+            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.ZentazoElementType.ImageElement).ToList().Count == 0)
             {
                 System.Windows.MessageBox.Show("Seleziona almeno una foto");
                 return;
@@ -167,7 +162,7 @@ namespace TorvoLin.Composer
         }
         private void GradientCommandExecuted(object sender, RoutedEventArgs e)
         {
-            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.HaltoElementType.ImageElement).ToList().Count == 0)
+            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.ZentazoElementType.ImageElement).ToList().Count == 0)
             {
                 System.Windows.MessageBox.Show("Seleziona almeno una foto");
                 return;
@@ -176,7 +171,7 @@ namespace TorvoLin.Composer
         }
         private void RegolaCommandExecuted(object sender, RoutedEventArgs e)
         {
-            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.HaltoElementType.ImageElement).ToList().Count == 0)
+            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.ZentazoElementType.ImageElement).ToList().Count == 0)
             {
                 System.Windows.MessageBox.Show("Seleziona una foto");
                 return;
@@ -188,7 +183,7 @@ namespace TorvoLin.Composer
         }
         private void ResetRegolaCommandExecuted(object sender, RoutedEventArgs e)
         {
-            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.HaltoElementType.ImageElement).ToList().Count == 0)
+            if (this.PManager.SelectedElement.Where(x => x.TypeElement == GarbeRel.ZentazoElementType.ImageElement).ToList().Count == 0)
             {
                 System.Windows.MessageBox.Show("Seleziona una foto");
                 return;
@@ -364,9 +359,9 @@ namespace TorvoLin.Composer
             // compiled.
             if (wizardagenda > 0)
             {
-                List<GarbeRel.HaltoElementType> list = new List<GarbeRel.HaltoElementType>();
-                list.Add(GarbeRel.HaltoElementType.PageNotes);
-                list.Add(GarbeRel.HaltoElementType.Calendario);
+                List<GarbeRel.ZentazoElementType> list = new List<GarbeRel.ZentazoElementType>();
+                list.Add(GarbeRel.ZentazoElementType.PageNotes);
+                list.Add(GarbeRel.ZentazoElementType.Calendario);
                 if (this.PManager.IsWizardCompiled(list))
                 {
                     System.Windows.MessageBox.Show("Funzione non attiva per questo prodotto");

@@ -10,20 +10,16 @@ using System.Windows.Shapes;
 using CalroBex;
 using CalroBex.LibriElement;
 using GarbeRel;
-using TallComponents.PDF.Rasterizer;
 using System.IO;
-using TallComponents.PDF.Rasterizer.IO;
 using TorvoLin.ViewModel;
 using Stream = System.IO.Stream;
 using System.Threading.Tasks;
 using ImageUtility;
 using System.Windows.Media.Animation;
-using WPFSpark;
 using MiniatureLibrary;
 using TorvoLin.Manager;
 using System.Diagnostics;
 using TorvoLin.GraficheElement;
-using WPFBookControls;
 namespace TorvoLin.Composer
 {
     public partial class BookComposer : Window
@@ -336,7 +332,7 @@ namespace TorvoLin.Composer
                             // The clip payload is a single string with two parts joined by 'æ':
                             // the part after it is passed as the first argument and the part
                             // before it as the fourth.
-                            PManager.AggiungiElementoClipArt(dati["py:Clip"][0].ToString().Split('æ')[1], e.GetPosition(brdCanvas.Child), HaltoElementType.Image, dati["py:Clip"][0].ToString().Split('æ')[0], "");
+                            PManager.AggiungiElementoClipArt(dati["py:Clip"][0].ToString().Split('æ')[1], e.GetPosition(brdCanvas.Child), ZentazoElementType.Image, dati["py:Clip"][0].ToString().Split('æ')[0], "");
                         }
                         catch
                         {

@@ -5,7 +5,7 @@ using GarbeRel;
 using TorvoLin.GraficheElement;
 using TorvoLin.ViewModel;
 using MiniatureLibrary;
-using MiniatureLibrary.Miniatura;
+using static MiniatureLibrary.Miniatura;
 using CalroBex;
 using CalroBex.LayoutElement;
 using CalroBex.LibriElement;
@@ -80,7 +80,7 @@ namespace TorvoLin.Composer
 								// Centre the frame on the printable surface: the offset is half
 								// the difference between surface and frame, and it is negative
 								// when the frame is larger than the surface.
-								GarbeRel.HaltoSegnaPosto haltoSegnaPosto = PManager.AggiungiSegnaposto(new System.Windows.Point((num3 - num) / 2.0, (num4 - num2) / 2.0), new System.Windows.Size(num, num2));
+								GarbeRel.ZentazoSegnaPosto haltoSegnaPosto = PManager.AggiungiSegnaposto(new System.Windows.Point((num3 - num) / 2.0, (num4 - num2) / 2.0), new System.Windows.Size(num, num2));
 								if (FrameBlackAndWhite)
 								{
 									haltoSegnaPosto.NomeEffect = "Monocromatico";
@@ -88,7 +88,7 @@ namespace TorvoLin.Composer
 								}
 								if (TextTitle != null)
 								{
-									GarbeRel.HaltoElement haltoElement = PManager.AggiungiTextPath(ElementManager.TextTitleDefault, TextTitle.GetLocationPixel(DPIBase), HaltoElementType.HaltoTextSagoma, 1.0, new FontFamily("Arial"), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutHeight, DPIBase), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutWidth, DPIBase), TextTitle.GetBrush(TextTitle.TypeBrush.OutColor), TextTitle.GetBrush(TextTitle.TypeBrush.FillColor), AlignmentX.Center);
+									GarbeRel.ZentazoElement haltoElement = PManager.AggiungiTextPath(ElementManager.TextTitleDefault, TextTitle.GetLocationPixel(DPIBase), ZentazoElementType.HaltoTextSagoma, 1.0, new FontFamily("Arial"), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutHeight, DPIBase), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutWidth, DPIBase), TextTitle.GetBrush(TextTitle.TypeBrush.OutColor), TextTitle.GetBrush(TextTitle.TypeBrush.FillColor), AlignmentX.Center);
 									haltoElement.ImpostaHW(TextTitle.GetValorePixel(TextTitle.TypeDimension.OutHeight, DPIBase), TextTitle.GetValorePixel(TextTitle.TypeDimension.OutWidth, DPIBase));
 									haltoElement.SetManager(PManager);
 								}
@@ -221,7 +221,7 @@ namespace TorvoLin.Composer
 						if (photoBrowser != null)
 						{
 							photoBrowser.SetUsed(1, Libro.NascondiFotoUsate);
-							PManager.AggiungiElemento(autocomposizioneToken.DragPathFoto, default(System.Windows.Point), HaltoElementType.HaltoShapeImage, photoBrowser.KeyFile).TestoQRCode = photoBrowser.TestoQRCode;
+							PManager.AggiungiElemento(autocomposizioneToken.DragPathFoto, default(System.Windows.Point), ZentazoElementType.HaltoShapeImage, photoBrowser.KeyFile).TestoQRCode = photoBrowser.TestoQRCode;
 						}
 					}
 					if (autocomposizioneToken.LoadFotoInSegnaposto || cbFotoInsLock.IsChecked.Value || cbTemiAuto.IsChecked.Value)
@@ -448,7 +448,7 @@ namespace TorvoLin.Composer
 					((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Clear();
 					setDimensionBook(i);
 					PhotoBrowser photoBrowser = ((FotosVM)LBFotos.DataContext).Fotos[index];
-					GarbeRel.HaltoElement haltoElement = PManager.AggiungiElemento(photoBrowser.FullPath, default(System.Windows.Point), HaltoElementType.HaltoFreeImageHalto, "");
+					GarbeRel.ZentazoElement haltoElement = PManager.AggiungiElemento(photoBrowser.FullPath, default(System.Windows.Point), ZentazoElementType.HaltoFreeImageHalto, "");
 					photoBrowser.SetUsed(1, Libro.NascondiFotoUsate);
 					haltoElement.TestoQRCode = photoBrowser.TestoQRCode;
 					haltoElement.Adatta("");

@@ -59,7 +59,7 @@ namespace TorvoLin.Composer
                 List<string[]> fotoASCivili = PManager.EliminaAll(false);
                 // Measures the fitted text within the target box; the loop only ever shrinks, so a
                 // larger start size lets long and short texts both reach a fitting size.
-                List<GarbeRel.HaltoElement> txtList = new List<GarbeRel.HaltoElement>();
+                List<GarbeRel.ZentazoElement> txtList = new List<GarbeRel.ZentazoElement>();
 
 
                 pbProgressExt.Value = 0;
@@ -164,7 +164,7 @@ namespace TorvoLin.Composer
                             double ratioXML = 96d / p.Modello.DPI;
 
 
-                            GarbeRel.HaltoSegnaPosto seg = PManager.AggiungiSegnaposto(new System.Windows.Point(box.XBox * ratioXML, box.YBox * ratioXML), new System.Windows.Size(box.WidthBox * ratioXML, box.HeightBox * ratioXML));
+                            GarbeRel.ZentazoSegnaPosto seg = PManager.AggiungiSegnaposto(new System.Windows.Point(box.XBox * ratioXML, box.YBox * ratioXML), new System.Windows.Size(box.WidthBox * ratioXML, box.HeightBox * ratioXML));
                             System.Windows.Controls.Panel.SetZIndex(seg, zIndex);
 
                             if (!String.IsNullOrEmpty(box.BlendImage))
@@ -274,7 +274,7 @@ namespace TorvoLin.Composer
                                 { }
                         }
 
-                            GarbeRel.HaltoElement ele = PManager.AggiungiElemento("", new System.Windows.Point(boxText.XText * ratioXML, boxText.YText * ratioXML), GarbeRel.HaltoElementType.Testo, "");
+                            GarbeRel.ZentazoElement ele = PManager.AggiungiElemento("", new System.Windows.Point(boxText.XText * ratioXML, boxText.YText * ratioXML), GarbeRel.ZentazoElementType.Testo, "");
                             ele.WidthContent = boxText.WidthText * ratioXML;
                             ele.HeightContent = boxText.HeightText * ratioXML;
                             // Text boxes get z-index 1000 and photos 100, so text always stays
@@ -374,7 +374,7 @@ namespace TorvoLin.Composer
                             currentFoto.SetUsed(1, this.Libro.NascondiFotoUsate);
                         }
 
-                        Panel.SetZIndex(PManager.AggiungiElemento(valore[1], new System.Windows.Point(0, 0), GarbeRel.HaltoElementType.Immagine, currentFoto != null ? currentFoto.KeyFile : ""), zIndex + 100);
+                        Panel.SetZIndex(PManager.AggiungiElemento(valore[1], new System.Windows.Point(0, 0), GarbeRel.ZentazoElementType.Immagine, currentFoto != null ? currentFoto.KeyFile : ""), zIndex + 100);
                         photoRemaining--;
                     }
 

@@ -9,22 +9,15 @@ using System.Windows.Controls;
 using System.Diagnostics.Contracts;
 using System.Windows.Threading;
 using CalroBex.LibriElement;
-using PyFilterCSharp;
-using CropImage;
-using TorvoLin.Common;
 using TorvoLin.LibriElement;
-using TorvoLin.XamlElement;
 using CalroBex.StoreElement;
 using CommonData;
 using CalroBex;
-using PyBackgroundWorkerEF;
 using RenteTor;
 using TorvoLin.MyUserControl;
 using System.Drawing.Imaging;
 using System.Drawing;
-using TorvoLin.BlurTool;
 using PyInfoData;
-using PhotoLoader;
 using GarbeRel;
 
 namespace TorvoLin.Composer

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using CalroBex.AreaImageFilters;
 using FolderBrowser;
 using FxTool;
 using FxTool.DataModel;
@@ -20,11 +19,8 @@ using MiniatureLibrary;
 using TorvoLin.Server;
 using CalroBex.LayoutElement;
 using CalroBex.LibriElement;
-using CalroBex.LayoutH5;
 using Path = System.IO.Path;
-using GarbeRel.Behaviour;
 using TorvoLin.ViewModel;
-using TorvoLin.ModelData;
 using TorvoLin.Manager;
 using TorteNex;
 
@@ -34,7 +30,7 @@ namespace TorvoLin.Composer
     {
         #region Act on element
 
-        void PManager_OnPersonalizzaBordoClick(HaltoElement el, object option)
+        void PManager_OnPersonalizzaBordoClick(ZentazoElement el, object option)
         {
             el.IsSelected = true;
             wbordercontrol.ShowBorderControl(this, PManager);
@@ -108,7 +104,7 @@ namespace TorvoLin.Composer
             // This assumes fotoAdd was found, either already present or added just above.
             if (foto != null)
             {
-                HaltoElement h = PManager.SelectedElement.Where(x => x.KeyFile == foto.KeyFile).FirstOrDefault();
+                ZentazoElement h = PManager.SelectedElement.Where(x => x.KeyFile == foto.KeyFile).FirstOrDefault();
                 if (h != null)
                 {
                     h.KeyFile = fotoAdd.KeyFile;
@@ -119,7 +115,7 @@ namespace TorvoLin.Composer
             AggiornaStatoFoto(f2, 1);
         }
 
-        private void PManager_OnPersonalizzaCalendarioClick(HaltoElement el, object option)
+        private void PManager_OnPersonalizzaCalendarioClick(ZentazoElement el, object option)
         {
             if (CalendarioOptionCommand.Visibility == Visibility.Visible)
             {
@@ -159,7 +155,7 @@ namespace TorvoLin.Composer
             CalendarioToolCommand.Visibility = Visibility.Visible;
         }
 
-        private void PManager_OnPersonalizzaDayCalendarioClick(HaltoElement el, object option)
+        private void PManager_OnPersonalizzaDayCalendarioClick(ZentazoElement el, object option)
         {
             el.IsSelected = true;
             var dt = el.GetDatario();
@@ -173,7 +169,7 @@ namespace TorvoLin.Composer
             DayCalendarToolCommand.Visibility = Visibility.Visible;
         }
 
-        private void PManager_OnRitagliaElement(HaltoElement el, object option)
+        private void PManager_OnRitagliaElement(ZentazoElement el, object option)
         {
             if (option == null)
             {
@@ -235,17 +231,17 @@ namespace TorvoLin.Composer
 
         }
 
-        private void PManager_OnActionExecute(HaltoElement el, IActionExecute ActionExecute)
+        private void PManager_OnActionExecute(ZentazoElement el, IActionExecute ActionExecute)
         {
             if (ActionExecute == IActionExecute.TextStyle)
             {
-                if (el.TypeElement == HaltoElementType.testodorso)
+                if (el.TypeElement == ZentazoElementType.testodorso)
                 {
                     ShowDorsoComposer();
                     return;
                 }
 
-                if (el.TypeElement == HaltoElementType.testotitolo)
+                if (el.TypeElement == ZentazoElementType.testotitolo)
                 {
                     ShowTitleComposer();
                     return;
@@ -262,7 +258,7 @@ namespace TorvoLin.Composer
         /// The effect selection is cleared first, so a deselect or a null element leaves no effect
         /// marked.
         /// </summary>
-        private void PManager_OnSelectedElement(HaltoElement el, List<string> ListaEffetti)
+        private void PManager_OnSelectedElement(ZentazoElement el, List<string> ListaEffetti)
         {
 
             FXAPPTool.SetSelectedEffect(TagFxApp.None, 0, 0);
@@ -286,7 +282,7 @@ namespace TorvoLin.Composer
 
                         // The st1 and st2 panels are collapsed for photo elements and shown for
                         // every other element type.
-                        if (el.TypeElement == HaltoElementType.foto)
+                        if (el.TypeElement == ZentazoElementType.foto)
                         {
                             v = Visibility.Collapsed;
                         }
@@ -598,7 +594,7 @@ namespace TorvoLin.Composer
                 {
                     MessageBox.Show("Attenzione per questa pagina non puoi aggiungere altre foto");
                     DeleteLastElement();
-                    ElementManager.LastHaltoElement = null;
+                    ElementManager.LastZentazoElement = null;
                 }
             }
         }
@@ -698,7 +694,7 @@ namespace TorvoLin.Composer
                 // A double-click places the photo at (20,20) and counts it as used even when
                 // adding returns null.
                 if (!(e.OriginalSource is PhotoBrowser)) return;
-                HaltoElement el = PManager.AggiungiElemento(((PhotoBrowser)e.OriginalSource).FullPath, new Point(20, 20), HaltoElementType.foto, ((PhotoBrowser)e.OriginalSource).KeyFile, true);
+                ZentazoElement el = PManager.AggiungiElemento(((PhotoBrowser)e.OriginalSource).FullPath, new Point(20, 20), ZentazoElementType.foto, ((PhotoBrowser)e.OriginalSource).KeyFile, true);
                 if (el != null)
                 {
                     el.KeyFile = ((PhotoBrowser)e.OriginalSource).KeyFile;

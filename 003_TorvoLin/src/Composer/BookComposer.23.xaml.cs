@@ -15,7 +15,6 @@ using System.Xml;
 using CommonData;
 using TorvoLin.MyUserControl;
 using TorvoLin.ViewModel;
-using Microsoft.Windows.Controls.Ribbon;
 using CalroBex.LayoutElement;
 
 namespace TorvoLin.Composer
@@ -628,10 +627,10 @@ namespace TorvoLin.Composer
                                 // shorten the text by 26, giving 26 / 13 = 2.
                                 newL.NumBoxImmagine = (content.Length - content.Replace(":RectToImage ", "").Length) / (":RectToImage ".Length);
                                 newL.NumBoxTesto = (content.Length - content.Replace(":ElementoTesto ", "").Length) / (":ElementoTesto ".Length);
-                                // If HaltoSegnaPosto placeholders are present, their count
+                                // If ZentazoSegnaPosto placeholders are present, their count
                                 // replaces the RectToImage count as the number of image boxes.
-                                if(content.Contains(":HaltoSegnaPosto"))
-                                    newL.NumBoxImmagine = (content.Length - content.Replace(":HaltoSegnaPosto ", "").Length) / (":HaltoSegnaPosto ".Length);
+                                if(content.Contains(":ZentazoSegnaPosto"))
+                                    newL.NumBoxImmagine = (content.Length - content.Replace(":ZentazoSegnaPosto ", "").Length) / (":ZentazoSegnaPosto ".Length);
                             }
                         }
                     }

@@ -1,23 +1,12 @@
 using CommonData;
 using FolderBrowser;
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Render;
-using TorvoLin.Anteprima_2;
-using TorvoLin.Download;
-using TorvoLin.Esplora;
-using TorvoLin.GraficheColori;
 using TorvoLin.GraficheElement;
 using TorvoLin.Manager;
-using TorvoLin.Model;
-using TorvoLin.ParolaBabyClub;
 using TorvoLin.ViewModel;
 using GarbeRel;
 using ImageMagick;
 using CalroBex;
 using CalroBex.LibriElement;
-using CalroBex.LibriElement.Lavorazioni;
-using PhotoLoader;
-using SplitContainer;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -48,11 +37,11 @@ namespace TorvoLin.Composer
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 List<TorvoLin.GraficheElement.GraficaSfondo> ListSfondo = new List<GraficaSfondo>();
-                List<HaltoElement> ListTesto = new List<HaltoElement>();
-                List<HaltoElement> ListFoto = new List<HaltoElement>();
-                List<HaltoElement> ListClipArt = new List<HaltoElement>();
-                List<HaltoElement> ListMF = new List<HaltoElement>();
-                List<HaltoElement> ListGeneric = new List<HaltoElement>();
+                List<ZentazoElement> ListTesto = new List<ZentazoElement>();
+                List<ZentazoElement> ListFoto = new List<ZentazoElement>();
+                List<ZentazoElement> ListClipArt = new List<ZentazoElement>();
+                List<ZentazoElement> ListMF = new List<ZentazoElement>();
+                List<ZentazoElement> ListGeneric = new List<ZentazoElement>();
                 Step = "1";
                 // Sorts the current canvas children into buckets before the page is reset.
                 // Stickers and containers share the clip-art bucket, empty text boxes are dropped,
@@ -62,29 +51,29 @@ namespace TorvoLin.Composer
                 {
                     if (obj is GraficaSfondo)
                         ListSfondo.Add((GraficaSfondo)obj);
-                    if (obj is HaltoElement)
+                    if (obj is ZentazoElement)
                     {
-                        if ((obj as HaltoElement).TypeElement == HaltoElementType.CasellaTesto &&
-                            !(obj as HaltoElement).TestoAssente())
-                            ListTesto.Add((HaltoElement)obj);
-                        if ((obj as HaltoElement).TypeElement == HaltoElementType.Adesivo)
+                        if ((obj as ZentazoElement).TypeElement == ZentazoElementType.CasellaTesto &&
+                            !(obj as ZentazoElement).TestoAssente())
+                            ListTesto.Add((ZentazoElement)obj);
+                        if ((obj as ZentazoElement).TypeElement == ZentazoElementType.Adesivo)
                         {
-                            ListClipArt.Add((obj as HaltoElement));
+                            ListClipArt.Add((obj as ZentazoElement));
                         }
-                        if ((obj as HaltoElement).TypeElement == HaltoElementType.Contenidore)
+                        if ((obj as ZentazoElement).TypeElement == ZentazoElementType.Contenidore)
                         {
-                            ListClipArt.Add((obj as HaltoElement));
+                            ListClipArt.Add((obj as ZentazoElement));
                         }
-                        if ((obj as HaltoElement).TypeElement == HaltoElementType.Foto)
+                        if ((obj as ZentazoElement).TypeElement == ZentazoElementType.Foto)
                         {
-                            if ((obj as HaltoElement).IsMultiFoto)
-                                ListMF.Add((obj as HaltoElement));
+                            if ((obj as ZentazoElement).IsMultiFoto)
+                                ListMF.Add((obj as ZentazoElement));
                             else
                             {
-                                if ((obj as HaltoElement).IdClipArt != 0)
-                                    ListFoto.Add((obj as HaltoElement));
+                                if ((obj as ZentazoElement).IdClipArt != 0)
+                                    ListFoto.Add((obj as ZentazoElement));
                                 else
-                                    ListGeneric.Add((obj as HaltoElement));
+                                    ListGeneric.Add((obj as ZentazoElement));
                             }
                         }
                     }
@@ -110,7 +99,7 @@ namespace TorvoLin.Composer
                 foreach (string item in ImgsUsed)
                 {
                     FolderBrowser.PhotoBrowser pb = (((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Where(x => x.FullPath == item).FirstOrDefault());
-                    HaltoElement he = PManager.AggiungiElemento(item, new Point(0, 0), HaltoElementType.Foto, pb != null ? pb.KeyFile : null);
+                    ZentazoElement he = PManager.AggiungiElemento(item, new Point(0, 0), ZentazoElementType.Foto, pb != null ? pb.KeyFile : null);
                     // Each used image takes the frame, mask and graphic id of the first remaining
                     // generic photo slot, and that slot is then removed. With more used images
                     // than generic slots, ListGeneric[0] throws and the error box reports step 5.
@@ -161,20 +150,20 @@ namespace TorvoLin.Composer
                     ((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Add(item);
                 }
 
-                foreach (HaltoElement item in ListTesto)
+                foreach (ZentazoElement item in ListTesto)
                 {
                     ((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Add(item);
                 }
 
-                foreach (HaltoElement item in ListMF)
+                foreach (ZentazoElement item in ListMF)
                 {
                     ((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Add(item);
                 }
-                foreach (HaltoElement item in ListFoto)
+                foreach (ZentazoElement item in ListFoto)
                 {
                     ((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Add(item);
                 }
-                foreach (HaltoElement item in ListClipArt)
+                foreach (ZentazoElement item in ListClipArt)
                 {
                     ((System.Windows.Controls.Canvas)brdCanvas.Child).Children.Add(item);
                 }
@@ -280,7 +269,7 @@ namespace TorvoLin.Composer
             // background of the element depends on a selection.
             if (PManager.SelectedElement.Count == 0)
                 return;
-            GarbeRel.HaltoElement el = PManager.SelectedElement[0];
+            GarbeRel.ZentazoElement el = PManager.SelectedElement[0];
             if (el != null)
             {
                 // The target button's name decides what the colour is for: font colour, highlight
@@ -529,16 +518,16 @@ namespace TorvoLin.Composer
 
         private void CasellaDiTesto_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            GarbeRel.HaltoElement h = null;
+            GarbeRel.ZentazoElement h = null;
             // On page index 1 the new text box is placed 20 px past the horizontal centre of the
             // canvas instead of at the left edge.
             if (PageIndex != 1)
             {
-                h = PManager.AggiungiElemento("", new Point(20, 20), HaltoElementType.CasellaTesto, "");
+                h = PManager.AggiungiElemento("", new Point(20, 20), ZentazoElementType.CasellaTesto, "");
             }
             else
             {
-                h = PManager.AggiungiElemento("", new Point((brdCanvas.ActualWidth / 2) + 20, 20), HaltoElementType.CasellaTesto, "");
+                h = PManager.AggiungiElemento("", new Point((brdCanvas.ActualWidth / 2) + 20, 20), ZentazoElementType.CasellaTesto, "");
             }
             FontFamily fam = (FontFamily)FontCombo.SelectedItem;
             double size = 12;
@@ -575,7 +564,7 @@ namespace TorvoLin.Composer
 
             if (PManager.SelectedElement.Count == 0)
                 return;
-            HaltoElement el = PManager.SelectedElement[0] as HaltoElement;
+            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
             if (el != null)
             {
                 el.UpdateText(TextElement.FontWeightProperty, bbold.IsChecked == true ? FontWeights.Bold : FontWeights.Normal);
@@ -598,7 +587,7 @@ namespace TorvoLin.Composer
                 tmpAlign = TextAlignment.Justify;
             if (PManager.SelectedElement.Count == 0)
                 return;
-            HaltoElement h = PManager.SelectedElement[0] as HaltoElement;
+            ZentazoElement h = PManager.SelectedElement[0] as ZentazoElement;
             if (h != null)
                 h.UpdateText(Block.TextAlignmentProperty, tmpAlign);
         }
@@ -620,7 +609,7 @@ namespace TorvoLin.Composer
                 bNumbers.IsChecked = false;
                 return;
             }
-            HaltoElement el = PManager.SelectedElement[0] as HaltoElement;
+            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
             // The item's Tag selects the numbering style: 0 to 4 are decimal, lower and upper
             // latin, lower and upper roman; 5 or any other value removes the markers.
             int i = Convert.ToInt32((sender as FrameworkElement).Tag);
@@ -665,7 +654,7 @@ namespace TorvoLin.Composer
                 bBullets.IsChecked = false;
                 return;
             }
-            HaltoElement el = PManager.SelectedElement[0] as HaltoElement;
+            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
             // The item's Tag selects the bullet: 0 disc, 1 box, 2 circle, 3 square; 4 or any other
             // value removes the bullets.
             int i = Convert.ToInt32((sender as FrameworkElement).Tag);
@@ -714,7 +703,7 @@ namespace TorvoLin.Composer
                     GarbeRel.ElementManager.SetStoredFont(TextElement.FontFamilyProperty, fam);
                     if (PManager.SelectedElement.Count == 0)
                         return;
-                    HaltoElement el = PManager.SelectedElement[0] as HaltoElement;
+                    ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
                     if (el != null)
                         el.UpdateText(TextElement.FontFamilyProperty, fam);
                 }
@@ -733,7 +722,7 @@ namespace TorvoLin.Composer
             if (PManager.SelectedElement.Count == 0)
                 return;
 
-            HaltoElement el = PManager.SelectedElement[0] as HaltoElement;
+            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
             if (el != null)
                 el.UpdateText(TextElement.FontSizeProperty, size / PManager.ZoomFactor);
         }

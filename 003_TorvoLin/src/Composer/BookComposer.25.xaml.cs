@@ -1,33 +1,15 @@
 using CommonData;
-using CommonData.Exceptions;
-using CommonData.MultiFoto;
-using CommonData.StoreFront;
-using CommonData.Tessile;
-using CommonData.Theme;
-using CommonData.Tipi;
-using CommonData.Vm;
 using FileTransfer;
-using ExifMetadata.Model;
 using FxTool;
 using TorteNex;
-using TorvoLin.Wcf;
 using GarbeRel;
 using ImageUtility;
 using MiniatureLibrary;
-using MultiFotoFxLibrary.Wcf;
-using MultiFotoSchema.Stampa;
 using Newtonsoft.Json;
-using CalroBex.Adapter;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using PyFilterCSharp;
 using PyInfoData;
-using PyInfoData.LibriElement;
-using PyInfoData.LibriElement.InfoStampa;
-using PyInfoData.StoreElement;
 using PyXmlTranslator;
-using PyXmlTranslator.Collage;
-using SplitContainer;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -69,8 +51,8 @@ namespace TorvoLin.Composer
                 return;
             if (PManager.SelectedElement.Count == 0)
                 return;
-            HaltoElement he = PManager.SelectedElement[0];
-            if (he.TypeElement != HaltoElementType.Testo)
+            ZentazoElement he = PManager.SelectedElement[0];
+            if (he.TypeElement != ZentazoElementType.Testo)
                 return;
 
             if (he != null)
@@ -369,7 +351,7 @@ namespace TorvoLin.Composer
                 if (PManager.SelectedElement.Count == 0)
                     return;
 
-                HaltoElement he = PManager.SelectedElement[0];
+                ZentazoElement he = PManager.SelectedElement[0];
 
 
                 if (he != null)

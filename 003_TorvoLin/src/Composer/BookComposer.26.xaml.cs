@@ -1,15 +1,11 @@
 using CommonData;
 using TorvoLin.GraficheElement;
-using TorvoLin.ImpaginatoreLibri.Deserializer;
 using TorvoLin.Manager;
-using TorvoLin.MyResource;
 using TorvoLin.MyUserControl;
-using TorvoLin.Resources.Resources;
 using GarbeRel;
 using MiniatureLibrary;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using PhotoLoader;
 using ShaderEffectLibrary;
 using System;
 using System.Collections.Generic;
@@ -239,7 +235,7 @@ namespace TorvoLin.Composer {
                     double posx = 2d * DPIBase / 2.54;
                     if (isright)
                         posx = this.brdCanvas.Width - (2 * DPIBase / 2.54 + 11 * DPIBase / 2.54);//segnaposto
-                    HaltoElement h = PManager.AggiungiElemento("", new Point(posx, brdCanvas.Height - 11.5 * DPIBase / 2.54), GarbeRel.HaltoElementType.text, "");
+                    ZentazoElement h = PManager.AggiungiElemento("", new Point(posx, brdCanvas.Height - 11.5 * DPIBase / 2.54), GarbeRel.ZentazoElementType.text, "");
                     if (Libro.Property.HasFaceOffPers != TipoFaceOff.Griffe)
                         h.ResizeElemento(Utility.SizeSafe(11d * DPIBase / 2.54, 8 * DPIBase / 2.54), new Point(posx, Libro.Pagine[PageIndex].Modello.SuperficieCM.Height * DPIBase / 2.54 - 9.5 * DPIBase / 2.54)); //segnaposto
                     else
@@ -272,7 +268,7 @@ namespace TorvoLin.Composer {
                     posx = 2d * DPIBase / 2.54;
                     if (isright)
                         posx = this.brdCanvas.Width - (2 * DPIBase / 2.54 + 11 * DPIBase / 2.54);//segnaposto
-                    h = PManager.AggiungiElemento("", new Point(posx, brdCanvas.Height - 6 * DPIBase / 2.54), GarbeRel.HaltoElementType.text, "");
+                    h = PManager.AggiungiElemento("", new Point(posx, brdCanvas.Height - 6 * DPIBase / 2.54), GarbeRel.ZentazoElementType.text, "");
                     if (Libro.Property.HasFaceOffPers != TipoFaceOff.Griffe)
                         h.ResizeElemento(Utility.SizeSafe(9.5 * DPIBase / 2.54, 3 * DPIBase / 2.54), new Point(posx, Libro.Pagine[PageIndex].Modello.SuperficieCM.Height * DPIBase / 2.54 - 6 * DPIBase / 2.54));//segnaposto
                     else
@@ -471,7 +467,7 @@ namespace TorvoLin.Composer {
 		
 		private void AddSegnaPosto(System.Windows.Point Position, double WidthContent, double HeightContent, double Angle)
 		{
-			GarbeRel.HaltoSegnaPosto hsp = new GarbeRel.HaltoSegnaPosto();
+			GarbeRel.ZentazoSegnaPosto hsp = new GarbeRel.ZentazoSegnaPosto();
 			hsp.Width = Utility.DimSafe(WidthContent);
 			hsp.Height = Utility.DimSafe(HeightContent);
             hsp.Position = Position;
@@ -481,7 +477,7 @@ namespace TorvoLin.Composer {
         
         private void AddSegnaPostoTesto(System.Windows.Point Position, double WidthContent, double HeightContent, double Angle)
         {
-            GarbeRel.HaltoElement h = PManager.AggiungiElemento("", Position, GarbeRel.HaltoElementType.text, "");    
+            GarbeRel.ZentazoElement h = PManager.AggiungiElemento("", Position, GarbeRel.ZentazoElementType.text, "");    
             h.ImpostaHW(WidthContent, HeightContent);
             // Only positive angles rotate; Position is set again after the resize and rotation,
             // which could have moved the element.
@@ -523,7 +519,7 @@ namespace TorvoLin.Composer {
 
             if (((System.Windows.FrameworkElement)sender).DataContext is FolderBrowser.PhotoBrowser)
             {
-                HaltoElement h = PManager.AggiungiElemento(((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).FullPath, new Point(20, 20), HaltoElementType.image, ((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).KeyFile, true);
+                ZentazoElement h = PManager.AggiungiElemento(((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).FullPath, new Point(20, 20), ZentazoElementType.image, ((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).KeyFile, true);
 
                 ((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).SetUsed(1, Libro.NascondiFotoUsate);
                 ((TorvoLin.ViewModel.FotosVM)Fotos.DataContext).Notifica();

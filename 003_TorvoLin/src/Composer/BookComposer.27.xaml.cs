@@ -6,7 +6,6 @@ using System.Linq;
 using System.Security.Policy;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.ToolBars;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
@@ -20,32 +19,22 @@ using System.Threading;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using CommonData;
-using WPFControlsLibrary.Information;
-using WPFControlsLibrary.Popup;
 using FolderBrowser;
 using TorvoLin.ViewModel;
 using GarbeRel;
 using CalroBex;
 
-using BookControls;
 
-using TracEvent;
 using System.Diagnostics;
 
 using TorvoLin.Function;   // Temporaneo
 using TorvoLin.Manager;
-using TorvoLin.Editor;
-using TallComponents.PDF.Rasterizer;
 using System.Windows.Interop;
 using System.Windows.Media.Media3D;
 
 using System.Windows.Resources;
-using TorvoLin.LocalLib;
 using System.Runtime.Serialization.Json;
-using PayPal;
-using TorvoLin.Download;
 using System.Drawing.Printing;
-using CalroBex.Classi.SogliaBlanc;
 using RenteTor;
 namespace TorvoLin.Composer
 {
@@ -212,7 +201,7 @@ namespace TorvoLin.Composer
             // as with a plain click.
             if (effectclick && PManager.SelectedElement != null && PManager.SelectedElement.Count >= 0)
             {
-                foreach (HaltoElement element in PManager.SelectedElement)
+                foreach (ZentazoElement element in PManager.SelectedElement)
                 {
                     element.Effect = null;
                     element.CorniceAttiva = false;

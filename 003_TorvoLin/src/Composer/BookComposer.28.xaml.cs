@@ -1,19 +1,13 @@
 using CommonData;
-using CommonData.Pagine;
 using FolderBrowser;
-using FolderBrowser.Interfaces;
-using FolderBrowser.Utility;
 using FxTool;
-using TorvoLin.Dialog;
 using TorvoLin.GraficheElement;
 using TorvoLin.Manager;
-using TorvoLin.Utility;
 using TorvoLin.ViewModel;
 using GarbeRel;
 using ImageUtility;
 using CalroBex.LayoutElement;
 using CalroBex.LibriElement;
-using CalroBex.NodoElement;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -26,7 +20,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
-using TallComponents.PDF.Rasterizer;
 
 namespace TorvoLin.Composer
 {
@@ -140,27 +133,27 @@ namespace TorvoLin.Composer
             usaBordoEsfondo = false;
             loadAutoIns[0] = false;
             loadAutoIns[1] = false;
-            List<HaltoElement> lsFVChange = new List<HaltoElement>();
-            List<HaltoElement> lsText = new List<HaltoElement>();
-            List<HaltoElement> lsMF = new List<HaltoElement>();
+            List<ZentazoElement> lsFVChange = new List<ZentazoElement>();
+            List<ZentazoElement> lsText = new List<ZentazoElement>();
+            List<ZentazoElement> lsMF = new List<ZentazoElement>();
             // Text with content, multi-photo views and shadows are gathered before ResetPagina
             // clears the page. They are added back after the new layout so they are kept and drawn
             // above its graphics.
             foreach (var item in ((Canvas)brdCanvas.Child).Children)
             {
-                if (item is HaltoElement)
+                if (item is ZentazoElement)
                 {
-                    if (((HaltoElement)item).TypeElement == HaltoElementType.Testo && ((HaltoElement)item).TestoAssente() == false)
+                    if (((ZentazoElement)item).TypeElement == ZentazoElementType.Testo && ((ZentazoElement)item).TestoAssente() == false)
                     {
-                        lsText.Add((HaltoElement)item);
+                        lsText.Add((ZentazoElement)item);
                     }
-                    if (((HaltoElement)item).TypeElement == HaltoElementType.FotoVista && ((HaltoElement)item).IsMultiFoto)
+                    if (((ZentazoElement)item).TypeElement == ZentazoElementType.FotoVista && ((ZentazoElement)item).IsMultiFoto)
                     {
-                        lsMF.Add((HaltoElement)item);
+                        lsMF.Add((ZentazoElement)item);
                     }
-                    if (((HaltoElement)item).TypeElement == HaltoElementType.Ombreggiatura)
+                    if (((ZentazoElement)item).TypeElement == ZentazoElementType.Ombreggiatura)
                     {
-                        lsFVChange.Add((HaltoElement)item);
+                        lsFVChange.Add((ZentazoElement)item);
                     }
                 }
             }
@@ -260,7 +253,7 @@ namespace TorvoLin.Composer
                 {
                     pb.SetUsed(1, Libro.NascondiFotoUsate);
                 }
-                HaltoElement fv = PManager.AggiungiElemento(s, new Point(0, 0), HaltoElementType.FotoVista, pb.KeyFile);
+                ZentazoElement fv = PManager.AggiungiElemento(s, new Point(0, 0), ZentazoElementType.FotoVista, pb.KeyFile);
                 uiAutoIns = null;
                 if (((FrameworkElement)sender).DataContext is Tema)
                 {
@@ -315,15 +308,15 @@ namespace TorvoLin.Composer
             lm.CaricaGrafica(PManager, CommonData.Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.ActualHeight));
             // These go back only after CaricaGrafica; later canvas children draw on top, so adding
             // them earlier would put them under the layout.
-            foreach (HaltoElement hv in lsText)
+            foreach (ZentazoElement hv in lsText)
             {
                 ((Canvas)brdCanvas.Child).Children.Add(hv);
             }
-            foreach (HaltoElement hv in lsFVChange)
+            foreach (ZentazoElement hv in lsFVChange)
             {
                 ((Canvas)brdCanvas.Child).Children.Add(hv);
             }
-            foreach (HaltoElement hv in lsMF)
+            foreach (ZentazoElement hv in lsMF)
             {
                 ((Canvas)brdCanvas.Child).Children.Add(hv);
             }
@@ -400,12 +393,12 @@ namespace TorvoLin.Composer
             tema.NumComb = null;
             foreach (var item in ((Canvas)brdCanvas.Child).Children)
             {
-                if (item is HaltoElement)
+                if (item is ZentazoElement)
                 {
-                    HaltoElement fv = (HaltoElement)item;
-                    if (fv.TypeElement == HaltoElementType.FotoVista)
+                    ZentazoElement fv = (ZentazoElement)item;
+                    if (fv.TypeElement == ZentazoElementType.FotoVista)
                     {
-                        if (fv.TypeElement == HaltoElementType.FotoVista && fv.IsMultiFoto == false)
+                        if (fv.TypeElement == ZentazoElementType.FotoVista && fv.IsMultiFoto == false)
                         {
                             uiAutoIns = tema.GetCornice();
                             if (uiAutoIns != null)

@@ -17,7 +17,6 @@ using TorvoLin.Store2.Services;
 using System.Windows.Ink;
 using FolderBrowser;
 using System.Diagnostics;
-using ZipLibrary;
 using CalroBex.StoreElement;
 using System.Drawing.Printing;
 using System.Xml.Linq;
@@ -27,12 +26,8 @@ using TorvoLin.Manager;
 using CommonData;
 using RenteTor;
 using CommonData.NodoElements;
-using CommonData.BRTPL2.Request;
-using CommonData.BRTPlData;
-using CommonData.BRTRestDtos;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Media.Animation;
-using CommonData.BRTPL2.DB;
 
 namespace TorvoLin.Composer
 {

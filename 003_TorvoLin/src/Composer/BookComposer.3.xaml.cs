@@ -1,18 +1,10 @@
 using CommonData;
-using CommonData.Stampa;
 using GarbeRel;
-using TorvoLin.DesignerHelper;
-using TorvoLin.Dialog;
-using TorvoLin.Drag;
 using TorvoLin.Manager;
-using TorvoLin.Manager.GraficheLock;
 using TorvoLin.ViewModel;
 using ImageUtility;
 using Microsoft.Win32;
-using MiniatureHelper;
 using CalroBex;
-using CalroBex.StoreViewModel;
-using PhotoLoader;
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -24,12 +16,10 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
-using WarpEffectLibrary3D;
 using Bitmap = System.Drawing.Bitmap;
 using Brushes = System.Windows.Media.Brushes;
 using LibriElement = CalroBex.LibriElement;
 using RibbonCommand = Microsoft.Windows.Controls.Ribbon.RibbonCommand;
-using RibbonControlsLibrary;
 
 namespace TorvoLin.Composer
 {

@@ -6,7 +6,6 @@ using ImageUtility;
 using CalroBex.LayoutElement;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using PhotoLoader;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -9,46 +9,28 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.IO;
 using CommonData;
-using PhotoLoader;
-using ZipLibrary;
 using GarbeRel;
 using PatternGenerator;
 using CalroBex.LibriElement;
 using CalroBex.LayoutElement;
 using System.Windows.Ink;
 using System.Windows.Controls.Primitives;
-using WarpEffectLibrary3D;
-using GarbeRel.SerialElement;
 using System.Windows.Media.Effects;
-using Gma.QrCode;
-using AutomaticUpdaterWPF;
-using WarpEffectLibrary2D;
-using MiniatureLibrary.EffectFx;
 using System.Windows.Resources;
-using GarbeRel.Undo;
-using WindowTutorial;
 using System.Xaml;
-using XamlLibrary;
 using ImageUtility;
 using TorvoLin.ViewModel;
-using GarbeRel.StandardStampa;
-using MiniatureLibrary.Miniatura;
-using CalroBex.Image;
+using static MiniatureLibrary.Miniatura;
 
-using Windows;
 
 using Newtonsoft.Json;
 using FolderBrowser;
 using WPFFolderBrowser;
 using Microsoft.Win32;
-using Gma.QrCodeNet.Encoding;
 using CalroBex;
 using RenteTor;
 using MiniatureLibrary;
-using FileListView;
-using PhotoLoader.PhotoCache;
 using PyXmlTranslator;
-using WebServer;
 using System.Windows.Markup.Primitives;
 
 namespace TorvoLin.Composer
@@ -255,7 +237,7 @@ namespace TorvoLin.Composer
                 return;
             }
 
-            if(PManager.SelectedElement[0].TypeElement != HaltoElementType.DatarioCalendario)
+            if(PManager.SelectedElement[0].TypeElement != ZentazoElementType.DatarioCalendario)
             {
                 MessageBox.Show("Datario non selezionato");
                 return;
@@ -300,12 +282,12 @@ namespace TorvoLin.Composer
                 foreach (object o in ((Canvas)brdCanvas.Child).Children)
                 {
 
-                    if (o is HaltoElement && ((HaltoElement)o).TypeElement == HaltoElementType.DatarioCalendario)
+                    if (o is ZentazoElement && ((ZentazoElement)o).TypeElement == ZentazoElementType.DatarioCalendario)
                     {
                         int CurrAnno = AnnoCalendar;
                         // Every block receives AnnoCalendar as its starting year. The year is then
                         // adjusted only if the shifted month runs past December.
-                        int CurrMese = ((HaltoElement)o).GetDatario().MeseCalendario + DiffMese;
+                        int CurrMese = ((ZentazoElement)o).GetDatario().MeseCalendario + DiffMese;
 
 
                         if (DiffMese != 0)
@@ -345,7 +327,7 @@ namespace TorvoLin.Composer
                         }
 
 
-                        ((HaltoElement)o).PersonalizzaCalendario(temadatario, (TipoNotazione)Enum.GetValues(typeof(TipoNotazione)).GetValue(SelNotazione.SelectedIndex), CurrAnno, CurrMese, PManager.SelectedElement[0].GetDatario().ShowAnnoCalendario);
+                        ((ZentazoElement)o).PersonalizzaCalendario(temadatario, (TipoNotazione)Enum.GetValues(typeof(TipoNotazione)).GetValue(SelNotazione.SelectedIndex), CurrAnno, CurrMese, PManager.SelectedElement[0].GetDatario().ShowAnnoCalendario);
 
                     }
                 }

@@ -11,24 +11,17 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Shapes;
-using TallComponents.PDF.Rasterizer;
 using ImageUtility;
 
-using WPFControlsLibrary;
-using PhotoLoader;
 using CalroBex;
 using CalroBex.LibriElement;
 using MultiFotoFXLibrary;
 using FolderBrowser;
-using PrintInfo;
 using MiniatureLibrary;
-using ExpCollapse;
 using TorvoLin.Manager;
 using TorvoLin.ViewModel;
-using RenteTorLib;
 using GarbeRel;
 using EffectLibrary;
-using WPFSpark;
 using System.Printing;
 using System.Windows.Markup;
 using System.Windows.Documents;
@@ -76,7 +69,7 @@ namespace TorvoLin.Composer {
             this.bAlignCenter.IsChecked = true;
 
 
-            GarbeRel.HaltoElement txtdorso = PManager.GetTestoDorso();
+            GarbeRel.ZentazoElement txtdorso = PManager.GetTestoDorso();
 
 
             FontFamily fn = new FontFamily("Arial");
@@ -108,7 +101,7 @@ namespace TorvoLin.Composer {
                 // width, centred, and then rotated by -90 degrees to run along the spine. The
                 // rotation happens only on creation, so an existing spine text keeps its
                 // orientation and only gets its text and size re-applied.
-                txtdorso = PManager.AggiungiTextPath(this.txtDorso.Text, new Point((wPixelPage - hPixelPage) / 2, (hPixelPage - 100) / 2), HaltoElementType.TextPath, 1, fn, hPixelfoglio, wPixelDorso, fillf, bordf, aln);
+                txtdorso = PManager.AggiungiTextPath(this.txtDorso.Text, new Point((wPixelPage - hPixelPage) / 2, (hPixelPage - 100) / 2), ZentazoElementType.TextPath, 1, fn, hPixelfoglio, wPixelDorso, fillf, bordf, aln);
                 txtdorso.ImpostaHW(hPixelfoglio, wPixelDorso);
                 PManager.AlignElement(txtdorso, ElementAlign.Center, new Point(0, 0));
                 txtdorso.RuotaElement(-90);
@@ -127,14 +120,14 @@ namespace TorvoLin.Composer {
         }
 
         private void btnAppTitle_Click(object sender, RoutedEventArgs e) {
-            GarbeRel.HaltoElement txtTit = PManager.GetTextTitle();
+            GarbeRel.ZentazoElement txtTit = PManager.GetTextTitle();
             FontFamily fn = new FontFamily("Arial");
             AlignmentX aln = AlignmentX.Center;
             if (txtTit == null) {
                 // A missing title is created from the stored title position, size and brushes,
                 // converted to pixels at DPIBase. An existing title only gets its text and brushes
                 // re-applied.
-                GarbeRel.HaltoElement txtt = PManager.AggiungiTextPath(this.txtTitle.Text, TextTitle.GetLocationPixel(DPIBase), HaltoElementType.TextTitle, 1, fn, TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.FontHeight, DPIBase), TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.Bord, DPIBase), TextTitle.GetBrush(CommonData.StoreElement.TextTitle.TypeBrush.Fill), TextTitle.GetBrush(CommonData.StoreElement.TextTitle.TypeBrush.Border), aln);
+                GarbeRel.ZentazoElement txtt = PManager.AggiungiTextPath(this.txtTitle.Text, TextTitle.GetLocationPixel(DPIBase), ZentazoElementType.TextTitle, 1, fn, TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.FontHeight, DPIBase), TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.Bord, DPIBase), TextTitle.GetBrush(CommonData.StoreElement.TextTitle.TypeBrush.Fill), TextTitle.GetBrush(CommonData.StoreElement.TextTitle.TypeBrush.Border), aln);
                 txtt.ImpostaHW(TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.FontHeight, DPIBase), TextTitle.GetValorePixel(CommonData.StoreElement.TextTitle.TypeDimension.Bord, DPIBase));
                 txtt.SetManager(PManager);
                 txtTit = txtt;
@@ -364,7 +357,7 @@ namespace TorvoLin.Composer {
                     }
                     // The call runs even when no photo matches the path, and in that case
                     // pFoto.KeyFile is read on a null reference.
-                    PManager.AggiungiElemento(itemf, new System.Windows.Point(0, 0), HaltoElementType.Image, pFoto.KeyFile);
+                    PManager.AggiungiElemento(itemf, new System.Windows.Point(0, 0), ZentazoElementType.Image, pFoto.KeyFile);
                 }
                 PManager.LoadImgToSegnaposto();
                 pbFotoauto.PerformStep(ix);
@@ -541,7 +534,7 @@ namespace TorvoLin.Composer {
                 return;
             }
 
-            if (((FrameworkElement)sender).DataContext is GarbeRel.HaltoElement) {
+            if (((FrameworkElement)sender).DataContext is GarbeRel.ZentazoElement) {
                 // When no manager exists, one is created on the current canvas before deleting. A
                 // hidden smart composer forces BoxToPath.
                 if (PManager == null) {
@@ -552,8 +545,8 @@ namespace TorvoLin.Composer {
                     PManager.CVSParent = (Canvas)brdCanvas.Child;
                 }
                 PManager.AnnullaSelezione();
-                ((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).SetManager(PManager);
-                ((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).IsSelected = true;
+                ((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).SetManager(PManager);
+                ((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).IsSelected = true;
                 PManager.EliminaElementi();
                 ((ExploraVM)tabExplora.DataContext).LoadFromCVS(PManager.CVSParent);
                 PManager.Modified = true;
@@ -563,7 +556,7 @@ namespace TorvoLin.Composer {
             }
         }
         private void DeleteLastElement() {
-            if (GarbeRel.ElementManager.LastHaltoElement == null) {
+            if (GarbeRel.ElementManager.LastZentazoElement == null) {
                 return;
             }
             if (PManager == null) {
@@ -574,8 +567,8 @@ namespace TorvoLin.Composer {
                 PManager.CVSParent = (Canvas)brdCanvas.Child;
             }
             PManager.AnnullaSelezione();
-            GarbeRel.ElementManager.LastHaltoElement.SetManager(PManager);
-            GarbeRel.ElementManager.LastHaltoElement.IsSelected = true;
+            GarbeRel.ElementManager.LastZentazoElement.SetManager(PManager);
+            GarbeRel.ElementManager.LastZentazoElement.IsSelected = true;
             PManager.EliminaElementi();
             PManager.Modified = true;
             PManager.LastIDFinalize = -100;
@@ -583,21 +576,21 @@ namespace TorvoLin.Composer {
         #endregion
         #region "APRI FILE SORGENTE CLIPART"
         void MenuItemAPF_Click(object sender, RoutedEventArgs e) {
-            if (((FrameworkElement)sender).DataContext is GarbeRel.HaltoElement) {
-                if (((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).PathSource != "") {
-                    Clipboard.SetText(((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).PathSource);
-                    if (MessageBox.Show("Apro la cartella di destinazione del file: " + ((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).PathSource, "Conferma", MessageBoxButton.YesNo, MessageBoxImage.Question) == System.Windows.MessageBoxResult.No) {
+            if (((FrameworkElement)sender).DataContext is GarbeRel.ZentazoElement) {
+                if (((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).PathSource != "") {
+                    Clipboard.SetText(((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).PathSource);
+                    if (MessageBox.Show("Apro la cartella di destinazione del file: " + ((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).PathSource, "Conferma", MessageBoxButton.YesNo, MessageBoxImage.Question) == System.Windows.MessageBoxResult.No) {
                         return;
                     }
-                    Process.Start(System.IO.Path.GetDirectoryName(((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).PathSource));
+                    Process.Start(System.IO.Path.GetDirectoryName(((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).PathSource));
 
                 }
             }
         }
         void MenuItemProp_Click(object sender, RoutedEventArgs e) {
-            if (((FrameworkElement)sender).DataContext is GarbeRel.HaltoElement) {
-                if (((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).PathSource != "") {
-                    ((GarbeRel.HaltoElement)((FrameworkElement)sender).DataContext).ShowProprieta();
+            if (((FrameworkElement)sender).DataContext is GarbeRel.ZentazoElement) {
+                if (((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).PathSource != "") {
+                    ((GarbeRel.ZentazoElement)((FrameworkElement)sender).DataContext).ShowProprieta();
                 }
             }
         }
@@ -613,9 +606,9 @@ namespace TorvoLin.Composer {
                 PManager.CVSParent = (Canvas)brdCanvas.Child;
             }
             if (e.AddedItems.Count > 0) {
-                if (e.AddedItems[0] is GarbeRel.HaltoElement) {
-                    ((GarbeRel.HaltoElement)e.AddedItems[0]).SetManager(PManager);
-                    ((GarbeRel.HaltoElement)e.AddedItems[0]).IsSelected = true;
+                if (e.AddedItems[0] is GarbeRel.ZentazoElement) {
+                    ((GarbeRel.ZentazoElement)e.AddedItems[0]).SetManager(PManager);
+                    ((GarbeRel.ZentazoElement)e.AddedItems[0]).IsSelected = true;
                 }
             }
         }

@@ -3,8 +3,6 @@ using GarbeRel;
 using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using PhotoLoader;
-using FacebookPhoto;
 using InstagramPhotoControl;
 using System;
 using System.Collections.Generic;
@@ -25,16 +23,12 @@ using Newtonsoft.Json.Linq;
 using FolderBrowser;
 using WPFFolderBrowser;
 using TorvoLin.Manager;
-using MagickUtility;
 using TorvoLin.ViewModel;
 using TorvoLin.MyUserControl;
-using TorvoLin.Managers.Utils;
-using MiniatureLibrary.Miniatura;
+using static MiniatureLibrary.Miniatura;
 using FxTool.DataModel;
 using FxTool;
-using AFXToolLibrary.CheckApply;
 
-using ucSelectGraficaTop;
 using TorvoLin.GraficheElement;
 using res = TorvoLin.Properties.Resources;
 

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using CommonData;
-using FileListView;
 using FolderBrowser;
 using ImageUtility;
 using CalroBex;
@@ -424,7 +423,7 @@ namespace TorvoLin.Composer
                 {
                     // The element is added at (-100, -100), off the visible page; the placeholder
                     // loading later moves it into place.
-                    this.PManager.AggiungiElemento(phb.FullPath, new Point(-100, -100), GarbeRel.HaltoElementType.PhotoElement, phb.KeyFile);
+                    this.PManager.AggiungiElemento(phb.FullPath, new Point(-100, -100), GarbeRel.ZentazoElementType.PhotoElement, phb.KeyFile);
                     // Marks the photo used so a later pass or another page does not take it again.
                     phb.SetUsed(1, this.Libro.NascondiFotoUsate);
                     numsegnapostoVuoti--;

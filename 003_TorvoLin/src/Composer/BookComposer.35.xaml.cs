@@ -12,7 +12,6 @@ using System.Linq;
 using CalroBex.LibriElement;
 using FolderBrowser;
 using System.Windows.Controls.Primitives;
-using Microsoft.Windows.Controls.Ribbon;
 using System.Xml.Schema;
 using System.IO;
 using CalroBex;
@@ -21,19 +20,13 @@ using System.Drawing.Imaging;
 using System.Windows.Interop;
 using System.Printing;
 using GarbeRel;
-using TorvoLin.ControlBooks;
 using CalroBex.LayoutElement;
 using MO = Microsoft.Expression.Effects;
 using SE = ShaderEffectLibrary;
-using ImgUt;
-using LayoutCtrl.ViewModel;
-using PhotoLoader;
 using FacebookPhotoControl;
-using CursorHelper;
 using TorvoLin.MyUserControl;
 using System.Collections.Concurrent;
 using TorvoLin.GraficheElement;
-using TorvoLin.MyUserControl.BusinessCardComposer;
 using System.Windows.Media.Effects;
 using TorvoLin.ViewModel;
 using myModel = TorvoLin.ViewModel;
@@ -102,7 +95,7 @@ namespace TorvoLin.Composer
                             double h = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
                             double r = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
                             double r1 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                            HaltoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
+                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
 
                             if (FrameBlackAndWhite)
                             {
@@ -119,8 +112,8 @@ namespace TorvoLin.Composer
 
                         if (Libro.Pagine[PageIndex].Tipo == BaseType.Interno && TextTitle != null)
                         {
-                            HaltoElement fx = PManager.AggiungiTextPath(ElementManager.TextTitleDefault, TextTitle.GetLocationPixel(DPIBase)
-                                                                , HaltoElementType.PathGeometry, 1, new FontFamily("Arial"),
+                            ZentazoElement fx = PManager.AggiungiTextPath(ElementManager.TextTitleDefault, TextTitle.GetLocationPixel(DPIBase)
+                                                                , ZentazoElementType.PathGeometry, 1, new FontFamily("Arial"),
                                                                 TextTitle.GetValorePixel(TextTitle.TypeDimension.FontSize, DPIBase),
                                                                 TextTitle.GetValorePixel(TextTitle.TypeDimension.StrokeThickness, DPIBase),
                                                                 TextTitle.GetBrush(TextTitle.TypeBrush.Stroke),
@@ -135,7 +128,7 @@ namespace TorvoLin.Composer
                         {
                             chkSegnaposto.IsChecked = true;
                         }
-                        PManager.AggiungiElemento(foto.FullPath, new Point(0, 0), HaltoElementType.Foto, foto.KeyFile);
+                        PManager.AggiungiElemento(foto.FullPath, new Point(0, 0), ZentazoElementType.Foto, foto.KeyFile);
                         // The placeholder must exist and the photo must be added before the photo
                         // can be loaded into it.
                         PManager.LoadImgToSegnaposto(false);
@@ -175,7 +168,7 @@ namespace TorvoLin.Composer
                             double h = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
                             double r = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
                             double r1 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                            HaltoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
+                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
                             if (FrameBlackAndWhite)
                             {
                                 fSeg1.NomeEffect = "Monocromatico";
@@ -192,7 +185,7 @@ namespace TorvoLin.Composer
                         {
                             chkSegnaposto.IsChecked = true;
                         }
-                        PManager.AggiungiElemento(foto.FullPath, new Point(0, 0), HaltoElementType.Foto, foto.KeyFile);
+                        PManager.AggiungiElemento(foto.FullPath, new Point(0, 0), ZentazoElementType.Foto, foto.KeyFile);
                         PManager.LoadImgToSegnaposto(false);
                     }
                 }

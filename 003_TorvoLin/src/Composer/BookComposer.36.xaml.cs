@@ -21,7 +21,6 @@ using CalroBex.ServerPrinter;
 using CommonData;
 using TorvoLin.ViewModel;
 using TorvoLin.GraficheElement;
-using h5;
 using TorvoLin.Manager;
 using TorvoLin.MyUserControl;
 using CalroBex.StoreElement;

@@ -33,20 +33,13 @@ namespace TorvoLin.Composer
     using TorvoLin.Manager;
     using CalroBex.LibriElement;
     using TorvoLin.ViewModel;
-    using RibbonControlsLibrary;
     using TorvoLin.Properties;
-    using WPFMitsuControls;
-    using TorvoLin.Acquisti;
     using FileTransfer;
     using PyInfoData;
     using System.Windows.Xps.Packaging;
     using System.Windows.Markup;
-    using WPFControlsLibrary;
     using CalroBex;
-    using PhotoLoader;
-    using WPFSpark;
     using CalroBex.StoreElement;
-    using CalroBex.OperatoreElement;
 
 
     /// <summary>

@@ -21,14 +21,10 @@ using System.Windows.Xps.Serialization;
 
 using Microsoft.Win32;
 
-using iTextSharp.text;
-using iTextSharp.text.pdf;
-using iTextSharp.text.xml;
 
 using GarbeRel;
 
 using CommonData;
-using CommonData.CommandData;
 
 using TorvoLin;
 using CalroBex.LibriElement;

@@ -14,26 +14,20 @@ using System.Xml.Linq;
 using System.Windows.Threading;
 
 using CommonData;
-using CommonData.Collections;
 using CommonData.StoreElement;
 using ImageUtility;
-using PhotoLoader;
 using PyInfoData;
 
-using TorvoLin.EntryComposer;
 using TorvoLin.ViewModel;
 using TorvoLin.Manager;
 using CalroBex;
 using CalroBex.StoreElement;
 using CalroBex.LibriElement;
 using MiniatureLibrary;
-using OrderWeb.Manager;
-using GarbeRel.HaltoElementLib;
 using System.Drawing;
 using FileTransfer;
 using ShaderEffectLibrary;
 using GarbeRel;
-using PhotoLoader.Enum;
 using System.Runtime.Remoting;
 using Image = System.Windows.Controls.Image;
 using Size = System.Windows.Size;
@@ -141,10 +135,10 @@ namespace TorvoLin.Composer {
                         {
                             // Each element is finalized before the canvas is cleared, so that
                             // operations still running on it complete first.
-                            if (element is HaltoElement)
+                            if (element is ZentazoElement)
                             {
-                                ((HaltoElement)element).BeginFinalize();
-                                ((HaltoElement)element).EndFinalize();
+                                ((ZentazoElement)element).BeginFinalize();
+                                ((ZentazoElement)element).EndFinalize();
                             }
                         }
 

@@ -13,14 +13,12 @@ using System.IO;
 using System.Xml;
 using MiniatureLibrary;
 using GarbeRel;
-using JalreTix.grafica;
 using Ionic.Zip;
 using System.IO.Packaging;
 using System.Windows.Xps.Packaging;
 using System.Xml.Serialization;
 using System.Xml.Linq;
 using GC = System.GC;
-using HaltoCoreObject;
 using RenteTor;
 using CalroBex;
 using EsploraFoto;
@@ -29,13 +27,10 @@ using TorvoLin.ViewModel;
 using TorvoLin.GraficheElement;
 using System.Windows.Media.Effects;
 using System.Drawing;
-using TallComponents.PDF;
 using System.Windows.Resources;
 using System.Windows.Markup;
-using GarbeRel.ExtObject;
 using CommonData;
 using CalroBex.StoreElement;
-using PhotoLoader;
 using LibriElement = CalroBex.LibriElement;
 namespace TorvoLin.Composer
 {
@@ -305,7 +300,7 @@ namespace TorvoLin.Composer
         }
         /// <summary>
         /// Saves the current page as a personal layout. Background graphics and placeholders are
-        /// stripped out, and each placeholder is rebuilt as a HaltoSegnaPosto that keeps its
+        /// stripped out, and each placeholder is rebuilt as a ZentazoSegnaPosto that keeps its
         /// geometry, frame and mask.
         /// </summary>
         private void baddly_Click(object sender, MouseButtonEventArgs e)
@@ -333,11 +328,11 @@ namespace TorvoLin.Composer
                 {
                     MaskImages.Add(pagina.Children[i]);
                 }
-                if ((brdCanvas.Child as Canvas).Children[i] is HaltoSegnaPosto)
+                if ((brdCanvas.Child as Canvas).Children[i] is ZentazoSegnaPosto)
                 {
                     MaskImages.Add(pagina.Children[i]);
                 }
-                if ((brdCanvas.Child as Canvas).Children[i] is HaltoElement && ((brdCanvas.Child as Canvas).Children[i] as HaltoElement).TypeElement == HaltoElementType.SegnaPosto)
+                if ((brdCanvas.Child as Canvas).Children[i] is ZentazoElement && ((brdCanvas.Child as Canvas).Children[i] as ZentazoElement).TypeElement == ZentazoElementType.SegnaPosto)
                 {
                     MaskImages.Add(pagina.Children[i]);
                 }
@@ -352,14 +347,14 @@ namespace TorvoLin.Composer
 
             for (int i = 0; i < (brdCanvas.Child as Canvas).Children.Count; i++)
             {
-                if ((brdCanvas.Child as Canvas).Children[i] is HaltoElement)
+                if ((brdCanvas.Child as Canvas).Children[i] is ZentazoElement)
                 {
-                    HaltoElement h = (brdCanvas.Child as Canvas).Children[i] as HaltoElement;
+                    ZentazoElement h = (brdCanvas.Child as Canvas).Children[i] as ZentazoElement;
 
 
-                    if (h.TypeElement == HaltoElementType.SegnaPosto)
+                    if (h.TypeElement == ZentazoElementType.SegnaPosto)
                     {
-                        HaltoSegnaPosto hs = new HaltoSegnaPosto
+                        ZentazoSegnaPosto hs = new ZentazoSegnaPosto
                         {
                             Width = h.WidthContent.DimSafe(),
                             Height = h.HeightContent.DimSafe(),

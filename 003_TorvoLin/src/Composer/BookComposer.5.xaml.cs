@@ -7,37 +7,20 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using CommonData;
-using CommonData.Language;
 using CommonData.StoreElement;
-using CommonData.SubscriptionLibrary;
-using CommonData.Checkout;
-using GalleryCreator;
 using GarbeRel;
 using Microsoft.Win32;
-using PhotoLoader;
 using System.Windows.Documents.Serialization;
 using System.Windows.Xps;
-using TallComponents.PDF;
 using System.Windows.Xps.Packaging;
 using System.Windows.Threading;
-using WPFDoubleAnimationUsingPath;
-using WPFMultiMessageBox;
 using CalroBex.LibriElement;
 using WPFFolderBrowser;
-using Microsoft.Windows.Controls.Ribbon;
-using WPFControlsLibrary;
-using Gma.QrCodeNet.Encoding.Windows.Forms;
 using ImageUtility;
 using System.Windows.Ink;
-using GalleryCreator.ViewModel;
-using TorvoLin.CalendarComposer;
-using XAnimatedGifs;
 using TorvoLin.ViewModel;
 using TorvoLin.Manager;
-using Small;
 using Clipboard = System.Windows.Clipboard;
-using TorvoLin.ControlClasses;
-using ShowMessageJalreTix;
 namespace TorvoLin.Composer
 {
     /// <summary>

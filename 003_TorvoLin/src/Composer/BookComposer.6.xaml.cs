@@ -76,10 +76,10 @@ namespace TorvoLin.Composer
                     // dropped.
                     foreach (System.Windows.UIElement element in canvasPage.Children)
                     {
-                        if (element is GarbeRel.HaltoElement)
+                        if (element is GarbeRel.ZentazoElement)
                         {
-                            ((GarbeRel.HaltoElement)element).BeginFinalize();
-                            ((GarbeRel.HaltoElement)element).EndFinalize();
+                            ((GarbeRel.ZentazoElement)element).BeginFinalize();
+                            ((GarbeRel.ZentazoElement)element).EndFinalize();
                         }
                     }
                     canvasPage.Children.Clear();
@@ -144,10 +144,10 @@ namespace TorvoLin.Composer
 
                     foreach (System.Windows.UIElement element in canvasPage.Children)
                     {
-                        if (element is GarbeRel.HaltoElement)
+                        if (element is GarbeRel.ZentazoElement)
                         {
-                            ((GarbeRel.HaltoElement)element).BeginFinalize();
-                            ((GarbeRel.HaltoElement)element).EndFinalize();
+                            ((GarbeRel.ZentazoElement)element).BeginFinalize();
+                            ((GarbeRel.ZentazoElement)element).EndFinalize();
                         }
                     }
                     canvasPage.Children.Clear();
@@ -418,7 +418,7 @@ namespace TorvoLin.Composer
                             ResetPagina(pg, true);
                             // The photo is placed at (50, 50) and then fitted to the page by
                             // Adatta.
-                            GarbeRel.HaltoElement curritem = PManager.AggiungiElemento(((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].FullPath, new System.Windows.Point(50, 50), GarbeRel.HaltoElementType.PagePhoto, ((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].KeyFile);
+                            GarbeRel.ZentazoElement curritem = PManager.AggiungiElemento(((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].FullPath, new System.Windows.Point(50, 50), GarbeRel.ZentazoElementType.PagePhoto, ((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].KeyFile);
                             curritem.Adatta(tag);
                             curritem.TestoQRCode = ((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].TestoQRCode;
                             ((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos[contFoto].SetUsed(1, this.Libro.NascondiFotoUsate);

@@ -155,14 +155,14 @@ namespace TorvoLin.Composer
                 // The page is cleared before photos are added, so earlier content on it is lost.
                 this.ResetPagina(item, aggiornafoto: true);
 
-                HaltoElement ha = null;
+                ZentazoElement ha = null;
                 // The cover takes two consecutive photos on its right half, then reuses the two
                 // held-back last photos on the left half.
                 if (item is Copertina){
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
      
-                    ha.Allinea(HaltoElementHAlign.Left, HaltoElementVAlign.Top, new Rect(item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
 
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
@@ -174,22 +174,22 @@ namespace TorvoLin.Composer
                     // The second photo starts where the first one's content ends, measured from
                     // the middle of the spread.
                     double tmpWidth = item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0 + ha.WidthContent;
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
                    
-                    ha.Allinea(HaltoElementHAlign.Left, HaltoElementVAlign.Top, new Rect(tmpWidth, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(tmpWidth, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     
                     //inversione
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
-                    ha.Allinea(HaltoElementHAlign.Left, HaltoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 2].SetUsed(1, Libro.NascondiFotoUsate);
 
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
-                    ha.Allinea(HaltoElementHAlign.Right, HaltoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54)/2, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Right, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54)/2, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].SetUsed(1, Libro.NascondiFotoUsate);
                 }
                 else
@@ -197,17 +197,17 @@ namespace TorvoLin.Composer
                     // Ordinary pages take two photos: one aligned left in the left half and one
                     // aligned right on the full page; id is bumped between them and again at the
                     // end of the loop.
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
-                    ha.Allinea(HaltoElementHAlign.Left, HaltoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
                   
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     
                     id++;
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
-                    ha.Allinea(HaltoElementHAlign.Right, HaltoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                    ha.Allinea(ZentazoElementHAlign.Right, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                 }
@@ -430,7 +430,7 @@ namespace TorvoLin.Composer
                             break;
 
                         ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
-                        HaltoElement ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(0.0, 0.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                        ZentazoElement ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(0.0, 0.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                         ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                         // Each photo is fitted to its cell with a 1.5 cm margin converted to
                         // device units.
@@ -456,7 +456,7 @@ namespace TorvoLin.Composer
                                 break;
 
                             ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
-                            HaltoElement ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(0.0, 0.0), HaltoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                            ZentazoElement ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(0.0, 0.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                             ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                             ha.DrawInRectElemento(rAreaR[i][j], 1.5 * (DPIBase / 2.54));                           
                             ha.SetNomeFile(this.cbProvTema.SelectedIndex);
@@ -690,7 +690,7 @@ namespace TorvoLin.Composer
         {
             // The element is built from a semicolon-separated string: year, week, theme, the word
             // notazione, 5 and True.
-            HaltoElement he = PManager.AggiungiElemento(Year + ";" + Week + ";" + tema+";notazione;" + 5 + ";True", new Point(0, 0), HaltoElementType.Calendario,"");
+            ZentazoElement he = PManager.AggiungiElemento(Year + ";" + Week + ";" + tema+";notazione;" + 5 + ";True", new Point(0, 0), ZentazoElementType.Calendario,"");
            
             // The planner fills the left half of the inner area at its full height.
             he.WidthContent = this.PManager.AreaInnerVerde.Width/2;

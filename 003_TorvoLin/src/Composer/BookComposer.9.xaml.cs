@@ -14,7 +14,6 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.Windows.Media.Effects;
 using System.Windows.Xps.Serialization;
-using Microsoft.Expression.Drawing.Core;
 using CommonData;
 using FolderBrowser;
 using System.Windows.Ink;
@@ -22,32 +21,24 @@ using System.Windows.Media.Media3D;
 using CalroBex;
 using System.Windows.Forms;
 using System.Windows.Automation;
-using CursorHelper;
 using System.Windows.Threading;
-using PhotoLoader;
 using ImageUtility;
 using System.Data.SqlTypes;
 using GarbeRel;
 using System.Runtime.CompilerServices;
 using TorvoLin.Composer;
-using CommonData.Messaggi;
-using TorvoLin.Initialize;
 using Microsoft.Win32;
 using FileTransfer;
 using CalroBex.LibriElement;
 using System.Configuration.Assemblies;
 using Facebook;
-using TorvoLin.Function;
 using TorvoLin.GraficheElement;
 using System.Security.Cryptography;
-using Instagram;
 using System.Windows.Threading;
 using System.Security.Policy;
 using System.ComponentModel.Composition.Registration;
 using System.Printing;
 using System.Windows.Media.Animation;
-using TorvoLin.Windows;
-using ExifMetadata;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using TorvoLin.Manager;
@@ -218,7 +209,7 @@ namespace TorvoLin.Composer
                                     bs.SetUsed(1, Libro.NascondiFotoUsate);
                                 }
 
-                            GarbeRel.HaltoElement elem = PManager.AggiungiElemento(itemf, new Point(0,0), GarbeRel.HaltoElementType.Immagine, bs.KeyFile);
+                            GarbeRel.ZentazoElement elem = PManager.AggiungiElemento(itemf, new Point(0,0), GarbeRel.ZentazoElementType.Immagine, bs.KeyFile);
                             elem.TestoQRCode = bs.TestoQRCode;
                             GarbeRel.InfoTopEffect effetto = new GarbeRel.InfoTopEffect();
                             effetto.Effect = null;
@@ -348,7 +339,7 @@ namespace TorvoLin.Composer
                             datarioSingolo = true;
 
                         string tipoDatario = "0";
-                        GarbeRel.HaltoElement cal;
+                        GarbeRel.ZentazoElement cal;
                         if (datarioSingolo)
                         {
                             tipoDatario = "0";
@@ -362,7 +353,7 @@ namespace TorvoLin.Composer
                             if (datario != "")
                                 tipoDatario = datario;
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             // The grid fills the width minus 2.5 margins. If the height that
                             // results from its ratio is too tall, the height is capped and the
                             // width shrinks to keep the ratio. The grid is centred horizontally
@@ -464,7 +455,7 @@ namespace TorvoLin.Composer
                                     tipoDatario = "3";
                             }
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = pcalW / 2 - 1.5 * distanzaCalendario;
@@ -476,7 +467,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = pcalW / 2 - 1.5 * distanzaCalendario;
@@ -499,7 +490,7 @@ namespace TorvoLin.Composer
                                     tipoDatario = "3";
                             }
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             // Three squares share the width minus two margins. For example, (3543
                             // − 200) / 3 ≈ 1114 px each. The x positions start at the centre minus
                             // 1.5 squares, so the three sit edge to edge.
@@ -521,7 +512,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = lato;
@@ -533,7 +524,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = lato;
@@ -567,7 +558,7 @@ namespace TorvoLin.Composer
                                 posY = pcalH - distanzaCalendario - lato * riga;
                                 for (int col = 0; col < 3; col++)
                                 {
-                                    cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                                    cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                                     cal.WidthContent = lato;
                                     cal.HeightContent = lato;
                                     cal.setDimDatario();
@@ -639,7 +630,7 @@ namespace TorvoLin.Composer
                                     if (bs != null)
                                     {
                                         bs.SetUsed(1, Libro.NascondiFotoUsate);
-                                        GarbeRel.HaltoElement elem = PManager.AggiungiElemento(itemf, new Point(0, 0), GarbeRel.HaltoElementType.Immagine, bs.KeyFile);
+                                        GarbeRel.ZentazoElement elem = PManager.AggiungiElemento(itemf, new Point(0, 0), GarbeRel.ZentazoElementType.Immagine, bs.KeyFile);
                                         elem.TestoQRCode = bs.TestoQRCode;
                                         GarbeRel.InfoTopEffect bordino = new GarbeRel.InfoTopEffect();
                                         bordino.Colore = Colors.White;
@@ -652,7 +643,7 @@ namespace TorvoLin.Composer
                                 back = new GraficaSfondo(new SolidColorBrush(Colors.Black)) { Layout = GraficheLayout.AdattaInterno, Width = Utility.DimSafe(this.brdCanvas.ActualWidth), Height = Utility.DimSafe(this.brdCanvas.ActualHeight), Reflection = false };
                                 if (back != null)
                                     ((Canvas)e).Children.Add(back);
-                                cal = PManager.AggiungiTextPath(AnnoCalendar.ToString(), new Point(100, 100), GarbeRel.HaltoElementType.TestoPath, 1, getTemaCalendario(TemaCalendario.SelectedIndex), pcalW * 0.4, 226.77165354330708, 1);
+                                cal = PManager.AggiungiTextPath(AnnoCalendar.ToString(), new Point(100, 100), GarbeRel.ZentazoElementType.TestoPath, 1, getTemaCalendario(TemaCalendario.SelectedIndex), pcalW * 0.4, 226.77165354330708, 1);
                                 cal.Position = new Point((pcalW - cal.WidthContent) / 2, pcalH - cal.HeightContent - distanzaCalendario * 4);
                                 cal.InvalidateArrange();
                                 cal.UpdateLayout();
@@ -689,7 +680,7 @@ namespace TorvoLin.Composer
                                     if (bs != null)
                                     {
                                         bs.SetUsed(1, Libro.NascondiFotoUsate);
-                                        GarbeRel.HaltoElement elem = PManager.AggiungiElemento(itemf, new Point(0, 0), GarbeRel.HaltoElementType.Immagine, bs.KeyFile);
+                                        GarbeRel.ZentazoElement elem = PManager.AggiungiElemento(itemf, new Point(0, 0), GarbeRel.ZentazoElementType.Immagine, bs.KeyFile);
                                         elem.TestoQRCode = bs.TestoQRCode;
                                         GarbeRel.InfoTopEffect bordino = new GarbeRel.InfoTopEffect();
                                         bordino.Colore = Colors.White;
@@ -731,7 +722,7 @@ namespace TorvoLin.Composer
                                 {
                                     for (int col = 0; col < colonne; col++)
                                     {
-                                        cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";2;" + tipoDatario + ";True", new Point(100, 100), GarbeRel.HaltoElementType.Calendario, "");
+                                        cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";2;" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
                                         pbProgress.PerformStep();
                                         cal.WidthContent = larghezzaMese;
                                         cal.HeightContent = altezzaMese;

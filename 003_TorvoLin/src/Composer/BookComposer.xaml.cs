@@ -6,31 +6,20 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using H5Element;
 using TorvoLin.Manager;
 using Ionic.Zip;
 using CalroBex.LibriElement;
 using System.Windows.Controls.Primitives;
-using CalroBex.LibriElement.Cornici;
-using CalroBex.LibriElement.Sfondi;
-using Gestionale.Composer;
 using System.Windows.Threading;
 using TorvoLin.ViewModel;
 using CalroBex;
-using CalroBex.LibriElement.Layout;
-using FxTool.ViewModel;
 using GarbeRel;
 using TorteNex;
 using System.Printing;
-using CalroBex.ProdottiPersonalizzati;
-using TorvoLin.Managers;
 using Microsoft.Win32;
-using PyXmlTranslator.InterfaceFacade;
-using CalroBex.LibriElement.h5h;
 using System.Net.NetworkInformation;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Input.StylusPlugIns;
-using CharmsBar;
 using TorvoLin.Composer;
 using System.Net.Http;
 
@@ -143,7 +132,7 @@ namespace TorvoLin.Composer
 
         private void OnPageIndexChanged(int index, int oldindex)
         {
-            GarbeRel.ElementManager.LastHaltoElement = null;
+            GarbeRel.ElementManager.LastZentazoElement = null;
 
             if (imgRitorna.Visibility == Visibility.Visible)
             {

@@ -11,7 +11,6 @@ namespace TorvoLin.Composer {
     using FolderBrowser;
     using TorteNex;
     using TorvoLin.Manager;
-    using TorvoLin.Pages;
     using TorvoLin.ViewModel;
     using GarbeRel;
     using ImageUtility;

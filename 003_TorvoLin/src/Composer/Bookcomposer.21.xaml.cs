@@ -15,20 +15,17 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using CommonData;
 using FolderBrowser;
-using WPFBookControls;
 using CalroBex;
 using CalroBex.LibriElement;
 using TorvoLin.Manager;
 using FxTool.DataModel;
 using FxTool;
 using System.Windows.Automation;
-using WarpEffectLibrary3D;
 using ImageUtility;
 using System.Windows.Automation.Peers;
 using System.Windows.Interop;
 using System.Collections.Concurrent;
 using WPFFolderBrowser;
-using Microsoft.Expression.Media.Effects;
 using PatternGenerator;
 using ImageMagick;
 using TorvoLin.MyUserControl;
@@ -358,7 +355,7 @@ namespace TorvoLin.Composer
                                 for (int j = 0; j < Libro.Property.ElementoBloccato.RepeatFoto; j++)
                                 {
                                     (tabFoto.DataContext as FotosVM).Fotos[i].SetUsed(1, (bool)Libro.NascondiFotoUsate);
-                                    PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[i].FullPath, new Point(20, 20), HaltoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true).TestoQRCode = (tabFoto.DataContext as FotosVM).Fotos[i].TestoQRCode;
+                                    PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[i].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true).TestoQRCode = (tabFoto.DataContext as FotosVM).Fotos[i].TestoQRCode;
                                 }
                             }
 
@@ -394,9 +391,9 @@ namespace TorvoLin.Composer
 
             if (wizardagenda > 0)
             {
-                List<HaltoElementType> types = new List<HaltoElementType>();
-                types.Add(HaltoElementType.htDate);
-                types.Add(HaltoElementType.htAnniversari);
+                List<ZentazoElementType> types = new List<ZentazoElementType>();
+                types.Add(ZentazoElementType.htDate);
+                types.Add(ZentazoElementType.htAnniversari);
                 // The agenda wizard reappears only while date and anniversary elements are not yet
                 // filled in.
                 if (!PManager.IsWizardCompiled(types)) { wizAgenda.Visibility = Visibility.Visible; }
@@ -455,7 +452,7 @@ namespace TorvoLin.Composer
                     if ((tabFoto.DataContext as FotosVM).Fotos.Count == 1 && PManager.CountFoto(false).Count ==0)
                     {
                         (tabFoto.DataContext as FotosVM).Fotos[0].SetUsed(1, (bool)Libro.NascondiFotoUsate);
-                        PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[0].FullPath, new Point(20, 20), HaltoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true);
+                        PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[0].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true);
                         PManager.LoadImgToSegnaposto(false);
                     }
                 }
@@ -760,7 +757,7 @@ namespace TorvoLin.Composer
             PManager.OnInfoMarginiActive += new EventHandler(PManager_OnInfoMarginiActive);
 
             //14/07/2015 se scatta l'oper del click alla lente
-            PManager.OnInfoHaltoElement += new EventHandler(PManager_OnInfoHaltoElement);
+            PManager.OnInfoZentazoElement += new EventHandler(PManager_OnInfoHaltoElement);
 
             //15/09/2015 se scatta l'oper per cambiare il tipo di testo magico
             PManager.OnCambiaTestoMagico += new EventHandler(PManager_OnCambiaTestoMagico);
@@ -887,15 +884,15 @@ namespace TorvoLin.Composer
         //15/09/2015 codice del click pulsante cambia qr
         private void PManager_OnCambiaQRcode(object sender, EventArgs e)
         {
-            qrcodecomposer.InitQRCodeComposer(((HaltoElement)sender).TestoQRCode, ((HaltoElement)sender).PathSource);
+            qrcodecomposer.InitQRCodeComposer(((ZentazoElement)sender).TestoQRCode, ((ZentazoElement)sender).PathSource);
         }
 
         //15/09/2015 codice del click pulsante cambia testo magico
         private void PManager_OnCambiaTestoMagico(object sender, EventArgs e)
         {
-            if (sender is HaltoElement)
+            if (sender is ZentazoElement)
             {
-                OpenTestoMagico((HaltoElement)sender);
+                OpenTestoMagico((ZentazoElement)sender);
             }
         }
 
@@ -949,7 +946,7 @@ namespace TorvoLin.Composer
         /// </summary>        
         private void PManager_OnInfoHaltoElement(object sender, EventArgs e)
         {
-            winfofoto.ShowInfoFoto((HaltoElement)sender);
+            winfofoto.ShowInfoFoto((ZentazoElement)sender);
         }
     }
 }

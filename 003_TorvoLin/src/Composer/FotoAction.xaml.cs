@@ -20,7 +20,7 @@ namespace TorvoLin.Composer
         /// <summary>
         /// The photo itself, added as a locked full-size background element.
         /// </summary>
-        HaltoElement mainElement;
+        ZentazoElement mainElement;
         public event EventHandler FotoActionSave;
         private ViewModel.PhotoPrint Photo;
         /// <summary>
@@ -64,7 +64,7 @@ namespace TorvoLin.Composer
 
 
             ElementManager.PathActiveOrdine = "";
-            FA.mainElement = FA.PManager.AggiungiElemento(Photo.FullPath, new System.Windows.Point(0, 0), HaltoElementType.FullImage, Photo.KeyFile);
+            FA.mainElement = FA.PManager.AggiungiElemento(Photo.FullPath, new System.Windows.Point(0, 0), ZentazoElementType.FullImage, Photo.KeyFile);
             FA.PManager.AreaInner = FA.PManager.AreaInnerRossa = FA.PManager.AreaInnerVerde = new System.Windows.Rect(0, 0, FA.brdCanvas.Width, FA.brdCanvas.Height);
             FA.viewbox.InvalidateArrange();
             FA.viewbox.InvalidateMeasure();
@@ -107,7 +107,7 @@ namespace TorvoLin.Composer
             return FA;
         }
 
-        void PManager_OnRitagliaElement(HaltoElement el, object option) {
+        void PManager_OnRitagliaElement(ZentazoElement el, object option) {
             // When the photo may be rotated and is landscape, the format ratio is inverted so the
             // crop follows the photo's orientation.
             ArrangeRitaglia(el, H5Main.CropFoto(el.GetCropSize, el.PathSource, Photo.HasTagliaRuota && Photo.WidthPXReali > Photo.HeightPXReali ? 1 / Photo.RapportoFormato : Photo.RapportoFormato, (double)App.ActiveOrdine.NodoFormato.PixYellow, false, false, Photo.WidthPXReali < Photo.HeightPXReali));
@@ -117,7 +117,7 @@ namespace TorvoLin.Composer
         /// Applies a crop to el, resizes the canvas to the cropped size, then recomputes the zoom
         /// and work areas.
         /// </summary>
-        void ArrangeRitaglia(HaltoElement el, System.Windows.Rect RectCrop) {
+        void ArrangeRitaglia(ZentazoElement el, System.Windows.Rect RectCrop) {
             this.PManager.QualityFoto = 50;
             // Both rects are rounded to two decimals, so crop values are kept only to 0.01.
             Rect oldRect = new Rect(Math.Round(el.RectCrop.Left,2), Math.Round(el.RectCrop.Top,2), Math.Round(el.RectCrop.Width,2), Math.Round(el.RectCrop.Height,2));
@@ -314,7 +314,7 @@ namespace TorvoLin.Composer
                 GraficaWI = (CommonData.GraficaWithImage)((FrameworkElement)e.OriginalSource).DataContext;
                 if (GraficaWI == null) return;
                 // Clip art is placed at the centre of the canvas.
-                PManager.AggiungiElementoClipArt(System.IO.Path.Combine(CommonData.FileTypeInfo.GetDirectory(GraficaWI.GraficaInfo.TipoFile, CommonData.TipoFileDownload.AGraficheDownload), GraficaWI.GraficaInfo.NomeFile), new Point(brdCanvas.Width / 2, brdCanvas.Height / 2), HaltoElementType.FullImage, ((CommonData.Grafica)GraficaWI).IDGrafica.ToString(), "");
+                PManager.AggiungiElementoClipArt(System.IO.Path.Combine(CommonData.FileTypeInfo.GetDirectory(GraficaWI.GraficaInfo.TipoFile, CommonData.TipoFileDownload.AGraficheDownload), GraficaWI.GraficaInfo.NomeFile), new Point(brdCanvas.Width / 2, brdCanvas.Height / 2), ZentazoElementType.FullImage, ((CommonData.Grafica)GraficaWI).IDGrafica.ToString(), "");
                 brdClipJalretix.Visibility = Visibility.Collapsed;
             }
         }

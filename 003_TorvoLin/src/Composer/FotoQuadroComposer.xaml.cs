@@ -1,11 +1,9 @@
 namespace TorvoLin.Composer
 {
     using CommonData;
-    using CommonData.Stuffs;
     using EsploraFoto;
     using FolderBrowser;
     using FxTool.DataModel;
-    using FxTool.Manager;
     using FxTool.VM;
     using TorvoLin.ViewModel;
     using GarbeRel;
@@ -14,9 +12,7 @@ namespace TorvoLin.Composer
     using MiniatureLibrary;
     using CalroBex;
     using CalroBex.LibriElement;
-    using CalroBex.Brivobex;
     using CalroBex.StoreElement;
-    using PhotoLoader;
     using ShaderEffectLibrary;
     using System;
     using System.Collections.Generic;
@@ -209,12 +205,12 @@ namespace TorvoLin.Composer
             // slot exists.
             Manager.EliminaAllElementi(true);
             Manager.ResetLayOut(false);
-            HaltoSegnaPosto hes = Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(brdCanvas.Width, brdCanvas.Height), name, true);
-            hes.SegnaPostoClick -= new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
-            hes.SegnaPostoClick += new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            ZentazoSegnaPosto hes = Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(brdCanvas.Width, brdCanvas.Height), name, true);
+            hes.SegnaPostoClick -= new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            hes.SegnaPostoClick += new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
             if (((FotosVM)this.DataContext).FotoPrint.Count > 0)
             {
-                this.hel = Manager.AggiungiElemento(((FotosVM)this.DataContext).FotoPrint[0].FullPath, new Point(20, 20), HaltoElementType.FotoCorrente, "", true);
+                this.hel = Manager.AggiungiElemento(((FotosVM)this.DataContext).FotoPrint[0].FullPath, new Point(20, 20), ZentazoElementType.FotoCorrente, "", true);
 
                 this.Manager.LoadImgToSegnaposto();
 
@@ -715,7 +711,7 @@ namespace TorvoLin.Composer
         /// the target ratio, and a value that is not a double throws. The manager is flagged as
         /// modified.
         /// </summary>
-        private void PManager_OnRitagliaElement(HaltoElement el, object option)
+        private void PManager_OnRitagliaElement(ZentazoElement el, object option)
         {
             if (option == null)
             {
@@ -741,12 +737,12 @@ namespace TorvoLin.Composer
 
         public event ClickHandler ScatolaClick;
 
-        private List<HaltoElement> ls = new List<HaltoElement>();
+        private List<ZentazoElement> ls = new List<ZentazoElement>();
 
         ProductInfo formatoProdotto = null;
         CalroBex.StoreElement.Ordine activeOrdine = null;
         CalroBex.LibriElement.Libro Libro = null;
-        HaltoElement hel;
+        ZentazoElement hel;
         private int DPIBase = 96;
 
         private string titleTastoCarello = "Carrello";
@@ -951,10 +947,10 @@ namespace TorvoLin.Composer
             }
 
             string name = "SP_FQ_" + Guid.NewGuid().ToString("N");
-            HaltoSegnaPosto hes = Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(widthPagina, heightPagina), name, true);
+            ZentazoSegnaPosto hes = Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(widthPagina, heightPagina), name, true);
 
-            hes.SegnaPostoClick -= new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
-            hes.SegnaPostoClick += new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            hes.SegnaPostoClick -= new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            hes.SegnaPostoClick += new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
 
             #endregion aggiunta effetti per fotoquadro
 
@@ -1150,7 +1146,7 @@ namespace TorvoLin.Composer
             this.Manager.SelectAll();
             AppEffetti app = (AppEffetti)((FrameworkElement)sender).DataContext;
 
-            foreach (HaltoElement el in Manager.SelectedElement)
+            foreach (ZentazoElement el in Manager.SelectedElement)
             {
                 el.ApplicaEffettoFX(app);
             }
@@ -1293,15 +1289,15 @@ namespace TorvoLin.Composer
             // created here is given. Only the first match is used.
             foreach(var v in ((Canvas)this.brdCanvas.Child).Children)
             {
-                if(v is HaltoElement)
+                if(v is ZentazoElement)
                 {
-                    if((v as HaltoElement).TypeElement == HaltoElementType.FotoCorrente)
+                    if((v as ZentazoElement).TypeElement == ZentazoElementType.FotoCorrente)
                     {
-                        if (!string.IsNullOrEmpty((v as HaltoElement).NomeSegnaposto))
+                        if (!string.IsNullOrEmpty((v as ZentazoElement).NomeSegnaposto))
                         {
-                            if ((v as HaltoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
+                            if ((v as ZentazoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
                             {
-                                this.hel = (v as HaltoElement);
+                                this.hel = (v as ZentazoElement);
                                 break;
                             }
 
@@ -1324,11 +1320,11 @@ namespace TorvoLin.Composer
             hel.ArrangeRitaglia();
             // The new placeholder must keep the "SP_FQ_" prefix, or the lookups above and in
             // BRuotaFoto_Click will not find its photo.
-            HaltoSegnaPosto hes1 = Manager.AggiungiSegnapostoInserisci(new Point(RectX.X, RectX.Y), CommonData.Utility.SizeSafe(RectX.Width, RectX.Height), name, true);
+            ZentazoSegnaPosto hes1 = Manager.AggiungiSegnapostoInserisci(new Point(RectX.X, RectX.Y), CommonData.Utility.SizeSafe(RectX.Width, RectX.Height), name, true);
             // Removing the handler before adding it keeps one click from opening the photo picker
             // twice.
-            hes1.SegnaPostoClick -= new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
-            hes1.SegnaPostoClick += new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            hes1.SegnaPostoClick -= new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+            hes1.SegnaPostoClick += new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
             this.Manager.LoadImgToSegnaposto();
             if (bordo.ToLower() != "")
             {
@@ -1380,15 +1376,15 @@ namespace TorvoLin.Composer
         {
             foreach (var v in ((Canvas)this.brdCanvas.Child).Children)
             {
-                if (v is HaltoElement)
+                if (v is ZentazoElement)
                 {
-                    if ((v as HaltoElement).TypeElement == HaltoElementType.FotoCorrente)
+                    if ((v as ZentazoElement).TypeElement == ZentazoElementType.FotoCorrente)
                     {
-                        if (!string.IsNullOrEmpty((v as HaltoElement).NomeSegnaposto))
+                        if (!string.IsNullOrEmpty((v as ZentazoElement).NomeSegnaposto))
                         {
-                            if ((v as HaltoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
+                            if ((v as ZentazoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
                             {
-                                this.hel = (v as HaltoElement);
+                                this.hel = (v as ZentazoElement);
                                 break;
                             }
 

@@ -16,7 +16,6 @@ using GarbeRel;
 using ShaderEffectLibrary;
 using System.Windows.Media.Effects;
 using MiniatureLibrary;
-using PhotoLoader;
 using CommonData;
 using ImageUtility;
 using CalroBex.StoreElement;
@@ -68,7 +67,7 @@ namespace TorvoLin.Composer
         
         double mpx = 219712.93942587884;
 
-        List<HaltoElement> ls = new List<HaltoElement>();
+        List<ZentazoElement> ls = new List<ZentazoElement>();
 
         bool notask = false;
 
@@ -335,7 +334,7 @@ namespace TorvoLin.Composer
                 // filled ls. Swapping these two steps would leave ls empty here.
                 if (dacarrello && File.Exists(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
                 {
-                        foreach (HaltoElement hh in ls)
+                        foreach (ZentazoElement hh in ls)
                         {
                             hh.RectCrop = _ResultOK;
                             hh.ArrangeRitaglia();
@@ -987,7 +986,7 @@ namespace TorvoLin.Composer
 
                 for (int j = 0; j < 2; j++)
                 {
-                    ls.Add( Manager.AggiungiElemento( ((FotosVM)this.DataContext).SelectedPhoto.FullPath,new Point(100,100), HaltoElementType.Image, ""));
+                    ls.Add( Manager.AggiungiElemento( ((FotosVM)this.DataContext).SelectedPhoto.FullPath,new Point(100,100), ZentazoElementType.Image, ""));
                     // One image element and one placeholder are added per cell, in the same order,
                     // so LoadImgToSegnaposto can pair them.
                     Manager.AggiungiSegnaposto(new Point(paddingtop / 2 + j * spaziow + (spaziow - w) / 2, paddingleft / 2 + i * spazioh + (spazioh - h) / 2), CommonData.Utility.SizeSafe(w, h));
@@ -1003,7 +1002,7 @@ namespace TorvoLin.Composer
 
             }
 
-            foreach (HaltoElement hh in ls)
+            foreach (ZentazoElement hh in ls)
             {
                 hh.GetImgSwap().Visibility = Visibility.Collapsed;
             }
@@ -1013,7 +1012,7 @@ namespace TorvoLin.Composer
         {
             if (Libro.Property.ElementoBloccato != null && Libro.Property.ElementoBloccato.MaxFoto != 0 && Libro.Property.ElementoBloccato.RepeatFoto != 0)
             {
-                Manager.EliminaAllHaltoElement();
+                Manager.EliminaAllZentazoElement();
                 ls.Clear();
 
                 if (Manager.CountFoto(false).Count == 0)
@@ -1022,7 +1021,7 @@ namespace TorvoLin.Composer
                     {
                         for (int r = 0; r < Libro.Property.ElementoBloccato.RepeatFoto; r++)
                         {
-                            ls.Add(Manager.AggiungiElemento(((FotosVM)this.DataContext).FotoPrint[0].FullPath, new Point(20, 20), HaltoElementType.Image, "", true));
+                            ls.Add(Manager.AggiungiElemento(((FotosVM)this.DataContext).FotoPrint[0].FullPath, new Point(20, 20), ZentazoElementType.Image, "", true));
 
                         }
                     }
@@ -1615,7 +1614,7 @@ namespace TorvoLin.Composer
         private void BElaboraFoto_Click(object sender, RoutedEventArgs e)
         {
 
-            foreach (HaltoElement haltoele in ls)
+            foreach (ZentazoElement haltoele in ls)
             {
                 // This applies the current crop to every element on the sheet.
                 haltoele.RectCrop = _ResultOK;

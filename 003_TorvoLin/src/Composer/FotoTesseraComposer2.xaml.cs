@@ -46,7 +46,7 @@ namespace TorvoLin.Composer
     private double ratio = 7.0 / 9.0;
     private double mpx = 219712.93942587884;
     private GarbeRel.ElementManager Manager;
-    private List<HaltoElement> ls = new List<HaltoElement>();
+    private List<ZentazoElement> ls = new List<ZentazoElement>();
     private CalroBex.LibriElement.Libro Libro;
     private int DPIBase = 96;
     private MiniatureControl mnmanager = new MiniatureControl();
@@ -216,7 +216,7 @@ namespace TorvoLin.Composer
       // The restored crop can only be applied after CreaFotoTessera, because ls is filled there.
       if (dacarrello && File.Exists(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
       {
-        foreach (HaltoElement haltoElement in this.ls)
+        foreach (ZentazoElement haltoElement in this.ls)
         {
           haltoElement.RectCrop = this._ResultOK;
           haltoElement.ArrangeRitaglia();
@@ -866,7 +866,7 @@ namespace TorvoLin.Composer
     /// </summary>
     private void BElaboraFoto_Click(object sender, RoutedEventArgs e)
     {
-      foreach (HaltoElement haltoElement in this.ls)
+      foreach (ZentazoElement haltoElement in this.ls)
       {
         haltoElement.RectCrop = this._ResultOK;
         haltoElement.ArrangeRitaglia();
@@ -931,7 +931,7 @@ namespace TorvoLin.Composer
         {
           // Every slot gets the same photo. The element start point is overwritten when the image
           // is loaded into the placeholder.
-          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, new Point(100.0, 100.0), HaltoElementType.Foto, ""));
+          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, new Point(100.0, 100.0), ZentazoElementType.Foto, ""));
           this.Manager.AggiungiSegnaposto(new Point((num1 / 2.0 + (double) index2 * num3 + (num3 - val1) / 2.0), (num2 / 2.0 + (double) index1 * num4 + (num4 - val1_1) / 2.0)), CommonData.Utility.SizeSafe(val1, val1_1));
         }
       }
@@ -939,7 +939,7 @@ namespace TorvoLin.Composer
       if (this.Manager.SelectedElement != null && this.Manager.SelectedElement.Count >= 1)
         this.Manager.SelectedElement[0].IsSelected = false;
       // The swap icon is hidden so it cannot show on the sheet or in the rendered file.
-      foreach (HaltoElement haltoElement in this.ls)
+      foreach (ZentazoElement haltoElement in this.ls)
         haltoElement.GetImgSwap().Visibility = Visibility.Collapsed;
     }
 
@@ -952,14 +952,14 @@ namespace TorvoLin.Composer
     {
       if (this.Libro.Property.ElementoBloccato == null || this.Libro.Property.ElementoBloccato.MaxFoto == 0 || this.Libro.Property.ElementoBloccato.RepeatFoto == 0)
         return;
-      this.Manager.EliminaAllHaltoElement();
+      this.Manager.EliminaAllZentazoElement();
       this.ls.Clear();
       if (this.Manager.CountFoto(false).Count != 0)
         return;
       for (int index1 = 0; index1 < this.Libro.Property.ElementoBloccato.MaxFoto; ++index1)
       {
         for (int index2 = 0; index2 < this.Libro.Property.ElementoBloccato.RepeatFoto; ++index2)
-          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).FotoPrint[0].FullPath, new Point(20.0, 20.0), HaltoElementType.Foto, "", true));
+          this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).FotoPrint[0].FullPath, new Point(20.0, 20.0), ZentazoElementType.Foto, "", true));
       }
       this.Manager.LoadImgToSegnaposto(false);
     }

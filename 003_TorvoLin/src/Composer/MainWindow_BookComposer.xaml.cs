@@ -11,15 +11,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CommonData;
 using FolderBrowser;
-using TorvoLin.Interface.ComandiComuni;
 using TorvoLin.Manager;
 using TorvoLin.MyUserControl;
 using TorvoLin.ViewModel;
 using GarbeRel;
-using GarbeRel.ManagerObject.Front;
 using CalroBex;
-using PhotoLoader;
-using WPFControlsLibrary;
 using Page=GarbeRel.Page;
 
 namespace TorvoLin.Composer
@@ -539,7 +535,7 @@ namespace TorvoLin.Composer
                 // goes through AggiungiMultiFoto.
                 if (fle.IsMultiFoto)
                 {
-                    PManager.AggiungiElemento(fle.FullPath, p, GarbeRel.HaltoElementType.PhotoUgc,
+                    PManager.AggiungiElemento(fle.FullPath, p, GarbeRel.ZentazoElementType.PhotoUgc,
                         fle.KeyFile);
                 }
                 else

@@ -14,11 +14,10 @@ using GarbeRel;
 using RenteTor;
 using ImageUtility;
 using MiniatureLibrary;
-using MiniatureLibrary.Miniatura;
+using static MiniatureLibrary.Miniatura;
 using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using PhotoLoader;
 using ShaderEffectLibrary;
 using System;
 using System.Collections.Generic;
@@ -56,7 +55,7 @@ namespace TorvoLin.Composer
         List<string> fotodoppie = new List<string>();
         double ratio = 7.0 / 9.0;
         ProductInfo FormatoMigliore = null;
-        List<HaltoElement> ls = new List<HaltoElement>();
+        List<ZentazoElement> ls = new List<ZentazoElement>();
         int DPIBase = 96;
         string titleTastoCarello = "Carrello";
         bool notask = false;
@@ -66,7 +65,7 @@ namespace TorvoLin.Composer
         CalroBex.StoreElement.Ordine activeOrdine;
         MiniatureControl mnmanager = new MiniatureControl();
         CalroBex.LibriElement.Libro Libro;
-        HaltoElement hel;
+        ZentazoElement hel;
         private string VBordo = "Nessuno";
 
         public ScatoleComposer()
@@ -238,13 +237,13 @@ namespace TorvoLin.Composer
                 this.Manager.EliminaAllElementi(true);
 
                 this.Manager.ResetLayOut(false, false);
-                HaltoSegnaPosto hes = this.Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(brdCanvas.Width, brdCanvas.Height), nome,true);
-                hes.SegnaPostoClick -= new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
-                hes.SegnaPostoClick += new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+                ZentazoSegnaPosto hes = this.Manager.AggiungiSegnapostoInserisci(new Point(0, 0), CommonData.Utility.SizeSafe(brdCanvas.Width, brdCanvas.Height), nome,true);
+                hes.SegnaPostoClick -= new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+                hes.SegnaPostoClick += new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
 
                 if ((this.DataContext as FotosVM).FotoPrint.Count > 0)
                 {
-                    hel = this.Manager.AggiungiElemento((this.DataContext as FotosVM).FotoPrint[0].FullPath, new Point(20, 20), HaltoElementType.Image);
+                    hel = this.Manager.AggiungiElemento((this.DataContext as FotosVM).FotoPrint[0].FullPath, new Point(20, 20), ZentazoElementType.Image);
 
                     this.Manager.LoadImgToSegnaposto();
                     // The placeholder image stays movable and is flagged face-off whenever a
@@ -681,7 +680,7 @@ namespace TorvoLin.Composer
         /// A null option keeps the photo's own aspect ratio; otherwise the option is cast to double
         /// and used as the crop ratio.
         /// </summary>
-        private void PManager_OnRitagliaElement(HaltoElement el,object option)
+        private void PManager_OnRitagliaElement(ZentazoElement el,object option)
         {
             if (option == null)
             {
@@ -869,24 +868,24 @@ namespace TorvoLin.Composer
                 }
                 // Once one non-empty element has been found, later ones are not collected.
                 if (v == Visibility.Collapsed)
-                    if (item is HaltoElement)
+                    if (item is ZentazoElement)
                     {
-                        if ((item as HaltoElement).TypeElement != HaltoElementType.Empty)
+                        if ((item as ZentazoElement).TypeElement != ZentazoElementType.Empty)
                         {
                             v = Visibility.Visible;
-                            if ((item as HaltoElement).PathSource != "" && File.Exists((item as HaltoElement).PathSource))
+                            if ((item as ZentazoElement).PathSource != "" && File.Exists((item as ZentazoElement).PathSource))
                             {
-                                originalSize = FolderBrowser.ImageHelper.GetDimensions((item as HaltoElement).PathSource, 0);
+                                originalSize = FolderBrowser.ImageHelper.GetDimensions((item as ZentazoElement).PathSource, 0);
                                 szFormatoExt = new SizeF(0.7777778F, 1).ScaleSizeF(0, 0, true);
-                                if ((this.DataContext as FotosVM).FotoPrint.Where(x => x.FullPath == (item as HaltoElement).PathSource).FirstOrDefault() == null)
+                                if ((this.DataContext as FotosVM).FotoPrint.Where(x => x.FullPath == (item as ZentazoElement).PathSource).FirstOrDefault() == null)
                                 {
                                     (this.DataContext as FotosVM).FotoPrint.Add(new PhotoPrint()
                                     {
                                         WidthFormato = szFormatoExt.Width,
                                         HeightFormato = szFormatoExt.Height,
                                        
-                                        FullPath = (item as HaltoElement).PathSource,
-                                        ShowPath = (item as HaltoElement).PathShow
+                                        FullPath = (item as ZentazoElement).PathSource,
+                                        ShowPath = (item as ZentazoElement).PathShow
                                     }
                                     );
                                 }
@@ -1099,15 +1098,15 @@ namespace TorvoLin.Composer
             // the framed photo; every placeholder this control creates uses that prefix.
             foreach (var item in (brdCanvas.Child as Canvas).Children)
             {
-                if (item is HaltoElement)
+                if (item is ZentazoElement)
                 {
-                    if ((item as HaltoElement).TypeElement == HaltoElementType.Image)
+                    if ((item as ZentazoElement).TypeElement == ZentazoElementType.Image)
                     {
-                        if (!string.IsNullOrEmpty((item as HaltoElement).NomeSegnaposto))
+                        if (!string.IsNullOrEmpty((item as ZentazoElement).NomeSegnaposto))
                         {
-                            if ((item as HaltoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
+                            if ((item as ZentazoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
                             {
-                                hel = item as HaltoElement;
+                                hel = item as ZentazoElement;
                                 break;
                             }
                         }
@@ -1130,11 +1129,11 @@ namespace TorvoLin.Composer
                 hel.ArrangeRitaglia();
                 }
                 
-                HaltoSegnaPosto hes = this.Manager.AggiungiSegnapostoInserisci(new Point(rectfoglio.X, rectfoglio.Y), CommonData.Utility.SizeSafe(rectfoglio.Width, rectfoglio.Height), nomeSegnapostoQuadro,true);
+                ZentazoSegnaPosto hes = this.Manager.AggiungiSegnapostoInserisci(new Point(rectfoglio.X, rectfoglio.Y), CommonData.Utility.SizeSafe(rectfoglio.Width, rectfoglio.Height), nomeSegnapostoQuadro,true);
                 // Detaching before attaching keeps exactly one handler on the placeholder even if
                 // this code runs more than once on the same object.
-                hes.SegnaPostoClick -= new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
-                hes.SegnaPostoClick += new HaltoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+                hes.SegnaPostoClick -= new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
+                hes.SegnaPostoClick += new ZentazoSegnaPosto.ClickHandler(hes_SegnaPostoClick);
                
                 this.Manager.LoadImgToSegnaposto();
                 if (bordo.ToLower() != "")
@@ -1184,15 +1183,15 @@ namespace TorvoLin.Composer
         {
             foreach (var item in (brdCanvas.Child as Canvas).Children)
             {
-                if (item is HaltoElement)
+                if (item is ZentazoElement)
                 {
-                    if ((item as HaltoElement).TypeElement == HaltoElementType.Image)
+                    if ((item as ZentazoElement).TypeElement == ZentazoElementType.Image)
                     {
-                        if (!string.IsNullOrEmpty((item as HaltoElement).NomeSegnaposto))
+                        if (!string.IsNullOrEmpty((item as ZentazoElement).NomeSegnaposto))
                         {
-                            if ((item as HaltoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
+                            if ((item as ZentazoElement).NomeSegnaposto.StartsWith("SP_FQ_"))
                             {
-                                hel = item as HaltoElement;
+                                hel = item as ZentazoElement;
                                 break;
                             }
                         }

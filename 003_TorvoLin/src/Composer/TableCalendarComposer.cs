@@ -782,7 +782,7 @@ namespace TorvoLin.Composer
                     // A key is generated once and kept on the photo. Its back and front page
                     // therefore refer to the same key.
                     if (foto.KeyFile == null) { foto.KeyFile = Guid.NewGuid().ToString(); }
-                    var h = em.AggiungiElemento(foto.FullPath, startPosFoto, HaltoElementType.Foto, foto.KeyFile);
+                    var h = em.AggiungiElemento(foto.FullPath, startPosFoto, ZentazoElementType.Foto, foto.KeyFile);
                     h.WidthContent = rFoto.Width;
                     h.HeightContent = rFoto.Height;
                     h.Position = startPosFoto;
@@ -803,7 +803,7 @@ namespace TorvoLin.Composer
                     // year;month;theme;2;1;True. For example, 2025, March, theme 7 gives
                     // "2025;3;7;2;1;True". The parsing belongs to ElementManager, so the field
                     // order must stay as it is.
-                    var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), HaltoElementType.Calendar, "");
+                    var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Calendar, "");
                     datario.WidthContent = 9 * DPIBase / 2.54;
                     datario.HeightContent = 9 * DPIBase / 2.54;
                     datario.setDimDatario();
@@ -1044,7 +1044,7 @@ namespace TorvoLin.Composer
             }
             else
             {
-                var h = em.AggiungiElemento(fotoPrint.FullPath, startPosFoto, HaltoElementType.Foto, fotoPrint.FullPath);
+                var h = em.AggiungiElemento(fotoPrint.FullPath, startPosFoto, ZentazoElementType.Foto, fotoPrint.FullPath);
                 h.WidthContent = rFoto.Width;
                 h.HeightContent = rFoto.Height;
                 h.Position = startPosFoto;
@@ -1067,7 +1067,7 @@ namespace TorvoLin.Composer
                     themeCalendar = 7;
                 }
 
-                var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + pagina.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), HaltoElementType.Calendar, "");
+                var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + pagina.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Calendar, "");
                 datario.WidthContent = 9 * DPIBase / 2.54;
                 datario.HeightContent = 9 * DPIBase / 2.54;
                 datario.setDimDatario();

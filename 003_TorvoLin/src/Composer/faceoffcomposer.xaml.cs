@@ -1,8 +1,4 @@
 using CommonData;
-using Halto;
-using Halto.Serialization.Binary;
-using HaltoCommon;
-using HaltoCommon.Serialization.Binary;
 using TorvoLin.GraficheElement;
 using CalroBex.LibriElement;
 using System;
@@ -22,7 +18,6 @@ using FolderBrowser;
 using TorvoLin.ViewModel;
 using GarbeRel;
 using ImageUtility;
-using Microsoft.Windows.Controls.Ribbon;
 using Utility = CommonData.Utility;
 using System.Text;
 
@@ -61,9 +56,9 @@ namespace TorvoLin.Composer
         private Size sz300 = Utility.SizeSafe(0, 0);
         ObservableCollection<FontFamily> fonts = new ObservableCollection<FontFamily>();
         PhotoBrowser ft;
-        HaltoSegnaPosto sn;
-        HaltoElement txt;
-        HaltoElement foto;
+        ZentazoSegnaPosto sn;
+        ZentazoElement txt;
+        ZentazoElement foto;
         private GraficaWithImage uiGlobale;
         public int IDFormatoFaceOff { get; set; }
 
@@ -155,15 +150,15 @@ namespace TorvoLin.Composer
                 Manager.Modified = false;
                 foreach (var f in faceOffCVS.Children)
                 {
-                    if (f is HaltoElement)
+                    if (f is ZentazoElement)
                     {
-                        if (((HaltoElement)f).TypeElement == HaltoElementType.Segnaposto)
+                        if (((ZentazoElement)f).TypeElement == ZentazoElementType.Segnaposto)
                         {
-                            foto = ((HaltoElement)f);
+                            foto = ((ZentazoElement)f);
                         }
-                        if (((HaltoElement)f).TypeElement == HaltoElementType.Text && ((HaltoElement)f).Background == null)
+                        if (((ZentazoElement)f).TypeElement == ZentazoElementType.Text && ((ZentazoElement)f).Background == null)
                         {
-                            txt = ((HaltoElement)f);
+                            txt = ((ZentazoElement)f);
                         }
                     }
                     if (f is GraficheElement.GraficaSfondo)
@@ -418,7 +413,7 @@ namespace TorvoLin.Composer
         /// <summary>
         /// Accepts only the "fotos" payload from the thumbnail list. Existing placeholder elements
         /// are removed, and the dropped photo is turned into a new element through the last
-        /// HaltoSegnaPosto found on the canvas.
+        /// ZentazoSegnaPosto found on the canvas.
         /// </summary>
         private void ImageDrop_Drop(object sender, DragEventArgs e)
         {
@@ -449,22 +444,22 @@ namespace TorvoLin.Composer
                 // Looks the photo up by full path in the list's view model. ft is null if the path
                 // is not in the list.
                 ft = ((FotosVM)Fotos.DataContext).Fotos.Where(x => x.FullPath == dati["fotos"][0]).FirstOrDefault();
-                List<HaltoElement> het = new List<HaltoElement>();
+                List<ZentazoElement> het = new List<ZentazoElement>();
                 foreach (var fo in FaceOffCVS.Children)
                 {
-                    if (fo is HaltoSegnaPosto)
+                    if (fo is ZentazoSegnaPosto)
                     {
-                        sn = (HaltoSegnaPosto)fo;
+                        sn = (ZentazoSegnaPosto)fo;
                     }
-                    if (fo is HaltoElement)
+                    if (fo is ZentazoElement)
                     {
-                        if (((HaltoElement)fo).TypeElement == HaltoElementType.Segnaposto)
+                        if (((ZentazoElement)fo).TypeElement == ZentazoElementType.Segnaposto)
                         {
-                            het.Add((HaltoElement)fo);
+                            het.Add((ZentazoElement)fo);
                         }
-                        if (((HaltoElement)fo).TypeElement == HaltoElementType.Text && ((HaltoElement)fo).Background == null)
+                        if (((ZentazoElement)fo).TypeElement == ZentazoElementType.Text && ((ZentazoElement)fo).Background == null)
                         {
-                            txt = ((HaltoElement)fo);
+                            txt = ((ZentazoElement)fo);
                         }
                     }
                 }

@@ -9,12 +9,9 @@ using System.Diagnostics;
 using FolderBrowser;
 using GarbeRel;
 using System.IO;
-using PhotoLoader;
-using ExifMetadata;
 using CalroBex.LayoutElement;
 using CalroBex;
 using System.Threading.Tasks;
-using CalroBex.CalendariElement;
 
 namespace TorvoLin.Composer
 {
@@ -228,8 +225,8 @@ namespace TorvoLin.Composer
                         {
                             if (foto.Count <= i)
                                 break;
-                            PManager.AggiungiElemento(foto[i].FullPath, new System.Windows.Point(0, 0), HaltoElementType.Image, foto[i].KeyFile);
-                            ParentManager.AggiungiElemento(foto[i].FullPath, new System.Windows.Point(0, 0), HaltoElementType.Image, foto[i].KeyFile);
+                            PManager.AggiungiElemento(foto[i].FullPath, new System.Windows.Point(0, 0), ZentazoElementType.Image, foto[i].KeyFile);
+                            ParentManager.AggiungiElemento(foto[i].FullPath, new System.Windows.Point(0, 0), ZentazoElementType.Image, foto[i].KeyFile);
                         }
 
                         // Each manager is sized from its own canvas, so the preview and the main

@@ -180,7 +180,7 @@ namespace TorvoLin.Composer
             // (5, 5). All later positions are measured from this area.
             PManager.AreaInnerVerde = new Rect(5, 5, brdCanvas.ActualWidth - 10, brdCanvas.ActualHeight - 10);
 
-            HaltoElement StartHImage;
+            ZentazoElement StartHImage;
             StartHImage = null;
 
             // Resets the layout before anything is added, so each rebuild starts empty.
@@ -190,7 +190,7 @@ namespace TorvoLin.Composer
             // StartHImage stays null.
             if (foto.Count > 0)
             {
-                StartHImage = PManager.AggiungiElemento(foto[0].ShowPath, new Point(0, 0), HaltoElementType.Image, foto[0].KeyFile);
+                StartHImage = PManager.AggiungiElemento(foto[0].ShowPath, new Point(0, 0), ZentazoElementType.Image, foto[0].KeyFile);
 
                 GarbeRel.InfoTopEffect p = new GarbeRel.InfoTopEffect();
                 p.Effect = null;
@@ -281,10 +281,10 @@ namespace TorvoLin.Composer
 
         public void AddAgenda(Int32 Year, Int32 Week)
         {
-            HaltoElement HCAL;
+            ZentazoElement HCAL;
             // The content is a ';'-separated descriptor: year, week, theme index, a "notazione"
             // tag, 5 and True.
-            HCAL = PManager.AggiungiElemento((Year.ToString() + ";" + Week.ToString() + ";" + SelTema.SelectedIndex.ToString() + ";notazione;" + 5 + ";True"), new Point(0d, 0d), HaltoElementType.Agenda);
+            HCAL = PManager.AggiungiElemento((Year.ToString() + ";" + Week.ToString() + ";" + SelTema.SelectedIndex.ToString() + ";notazione;" + 5 + ";True"), new Point(0d, 0d), ZentazoElementType.Agenda);
 
             // The calendar fills the left half of the inner area at full height, e.g. 195 x 290 at
             // (5, 5) for a 390 x 290 area.
@@ -304,8 +304,8 @@ namespace TorvoLin.Composer
             if (SelDimNote.SelectedIndex == 0) FONTSIZE = FONTSIZE * 0.5;
             if (SelDimNote.SelectedIndex == 2) FONTSIZE = FONTSIZE * 2;
 
-            HaltoElement htTesto;
-            htTesto = PManager.AggiungiElemento(IdType + ";" + FONTSIZE + ";" + SelTema.SelectedIndex + ";nota;" + 5 + ";True", new Point(0d, 0d), HaltoElementType.NOT);
+            ZentazoElement htTesto;
+            htTesto = PManager.AggiungiElemento(IdType + ";" + FONTSIZE + ";" + SelTema.SelectedIndex + ";nota;" + 5 + ";True", new Point(0d, 0d), ZentazoElementType.NOT);
 
             // Type 1 puts the notes in the bottom-right quarter, moved right by SpazioNota. For a
             // 390 x 290 area that is a width of 195 minus SpazioNota, a height of 145 and a top of

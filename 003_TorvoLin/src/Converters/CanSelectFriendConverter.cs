@@ -2,7 +2,6 @@ using System;
 using System.Windows.Data;
 using System.Globalization;
 using System.Windows;
-using TorvoLin.ElementLibrary;
 using CommonData.NodoElements;
 
 namespace TorvoLin.Converters

@@ -7,7 +7,6 @@ using GarbeRel;
 using CalroBex.StoreElement;
 using CalroBex.LibriElement;
 using TorvoLin.Manager;
-using TorvoLin.ElementLibrary;
 using CommonData.NodoElements;
 
 namespace TorvoLin.Converters

@@ -1,6 +1,5 @@
 using TorvoLin.Manager;
 using TorvoLin.ViewModel;
-using PyFilterCSharp;
 using Newtonsoft.Json;
 using CalroBex;
 using CalroBex.StoreElement;

@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Globalization;
 using System.Windows.Media.Imaging;
 using CalroBex.StoreElement;
-using TorvoLin.ElementLibrary;
 using CalroBex.LibriElement;
 
 namespace TorvoLin.Converters

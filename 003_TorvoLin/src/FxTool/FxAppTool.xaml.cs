@@ -9,8 +9,6 @@ namespace FxTool
     using Fx = DataModel;
     using System.Windows.Media.Animation;
     using DataModel;
-    using Microsoft.Expression.Effects;
-    using Magick;
     using VM;
     using System.Collections.Generic;
 

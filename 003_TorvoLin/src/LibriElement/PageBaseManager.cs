@@ -432,10 +432,10 @@ namespace TorvoLin.LibriElement
                 if (el is GraficheElement.GraficaSfondo)
                     ((GraficaSfondo)el).InitGrafica(Utility.SizeSafe(Libro.Pagine[Index].Modello.SuperficieCM.Width * DPIBase / 2.54, Libro.Pagine[Index].Modello.SuperficieCM.Height * DPIBase / 2.54));
 
-                if (el is GarbeRel.HaltoElement)
+                if (el is GarbeRel.ZentazoElement)
                 {
-                    if (Panel.GetZIndex((GarbeRel.HaltoElement)el) < 10000)
-                        Panel.SetZIndex((GarbeRel.HaltoElement)el, Panel.GetZIndex((GarbeRel.HaltoElement)el) + 10000);
+                    if (Panel.GetZIndex((GarbeRel.ZentazoElement)el) < 10000)
+                        Panel.SetZIndex((GarbeRel.ZentazoElement)el, Panel.GetZIndex((GarbeRel.ZentazoElement)el) + 10000);
                 }
             }
             return CVSPageContent;
@@ -931,20 +931,20 @@ namespace TorvoLin.LibriElement
 
         public static void GetSfondo(Canvas cvsSource, bool foto, bool testi, bool pdf)
         {
-            List<GarbeRel.HaltoElement> ltElementi = new List<GarbeRel.HaltoElement>();
+            List<GarbeRel.ZentazoElement> ltElementi = new List<GarbeRel.ZentazoElement>();
             foreach (var item in cvsSource.Children)
             {
-                if (item is GarbeRel.HaltoElement)
+                if (item is GarbeRel.ZentazoElement)
                 {
                     if (foto)
-                        if (((GarbeRel.HaltoElement)item).TypeElement == HaltoElementType.Image)
-                            ltElementi.Add((GarbeRel.HaltoElement)item);
+                        if (((GarbeRel.ZentazoElement)item).TypeElement == ZentazoElementType.Image)
+                            ltElementi.Add((GarbeRel.ZentazoElement)item);
                     if (testi)
-                        if (((GarbeRel.HaltoElement)item).TypeElement == HaltoElementType.RichText)
-                            ltElementi.Add((GarbeRel.HaltoElement)item);
+                        if (((GarbeRel.ZentazoElement)item).TypeElement == ZentazoElementType.RichText)
+                            ltElementi.Add((GarbeRel.ZentazoElement)item);
                     if (pdf)
-                        if (((GarbeRel.HaltoElement)item).TypeElement == HaltoElementType.PDF)
-                            ltElementi.Add((GarbeRel.HaltoElement)item);
+                        if (((GarbeRel.ZentazoElement)item).TypeElement == ZentazoElementType.PDF)
+                            ltElementi.Add((GarbeRel.ZentazoElement)item);
                 }
             }
 
@@ -953,7 +953,7 @@ namespace TorvoLin.LibriElement
             {
 
                 faceoff = null;
-                faceoff = ltElementi.Where(x => !x.IsFotoFaceOff && x.TypeElement == HaltoElementType.Image && x.IdClipArt == 0).FirstOrDefault();
+                faceoff = ltElementi.Where(x => !x.IsFotoFaceOff && x.TypeElement == ZentazoElementType.Image && x.IdClipArt == 0).FirstOrDefault();
                 if (faceoff != null)
                 {
                     ltElementi.Remove(faceoff);
@@ -973,13 +973,13 @@ namespace TorvoLin.LibriElement
 
         public static void EstraiFoto(Canvas cvsSource, int dpi, string pathfoto, int quality, bool segnaposto)
         {
-            List<GarbeRel.HaltoElement> ltElementi = new List<GarbeRel.HaltoElement>();
+            List<GarbeRel.ZentazoElement> ltElementi = new List<GarbeRel.ZentazoElement>();
             foreach (var item in cvsSource.Children)
             {
-                if (item is GarbeRel.HaltoElement)
+                if (item is GarbeRel.ZentazoElement)
                 {
-                    if (((GarbeRel.HaltoElement)item).TypeElement == HaltoElementType.Image)
-                        ltElementi.Add((GarbeRel.HaltoElement)item);
+                    if (((GarbeRel.ZentazoElement)item).TypeElement == ZentazoElementType.Image)
+                        ltElementi.Add((GarbeRel.ZentazoElement)item);
                 }
             }
 
@@ -1063,10 +1063,10 @@ namespace TorvoLin.LibriElement
                         ((GraficaSfondo)item).Brush = null;
                     ((GraficaSfondo)item).Dispose();
                 }
-                if (item is GarbeRel.HaltoElement)
+                if (item is GarbeRel.ZentazoElement)
                 {
-                    ((GarbeRel.HaltoElement)item).BeginFinalize();
-                    ((GarbeRel.HaltoElement)item).Dispose();
+                    ((GarbeRel.ZentazoElement)item).BeginFinalize();
+                    ((GarbeRel.ZentazoElement)item).Dispose();
                 }
             }
 
@@ -1173,19 +1173,19 @@ namespace TorvoLin.LibriElement
                     Panel.SetZIndex((UIElement)item, Panel.GetZIndex((UIElement)item) + 100);
 
 
-                    if (item is GarbeRel.HaltoElement)
+                    if (item is GarbeRel.ZentazoElement)
                     {
-                        if (((GarbeRel.HaltoElement)item).TypeElement == HaltoElementType.Image && !((GarbeRel.HaltoElement)item).IsMultiFoto)
+                        if (((GarbeRel.ZentazoElement)item).TypeElement == ZentazoElementType.Image && !((GarbeRel.ZentazoElement)item).IsMultiFoto)
                         {
-                            ((GarbeRel.HaltoElement)item).SetManager(Manager);
-                            if (((GarbeRel.HaltoElement)item).QualityTolerance(Tolerance))
+                            ((GarbeRel.ZentazoElement)item).SetManager(Manager);
+                            if (((GarbeRel.ZentazoElement)item).QualityTolerance(Tolerance))
                             {
                                 OutOfQuality.Add(new Rect()
                                 {
-                                    X = ((GarbeRel.HaltoElement)item).Position.X,
-                                    Y = ((GarbeRel.HaltoElement)item).Position.Y,
-                                    Width = ((GarbeRel.HaltoElement)item).WidthContent,
-                                    Height = ((GarbeRel.HaltoElement)item).HeightContent
+                                    X = ((GarbeRel.ZentazoElement)item).Position.X,
+                                    Y = ((GarbeRel.ZentazoElement)item).Position.Y,
+                                    Width = ((GarbeRel.ZentazoElement)item).WidthContent,
+                                    Height = ((GarbeRel.ZentazoElement)item).HeightContent
                                 });
                             }
                         }
@@ -1352,11 +1352,11 @@ namespace TorvoLin.LibriElement
                 if (el.PathFile.EndsWith(@"images\trasp.png") || el.PathFile.EndsWith("images/trasp.png") || el.PathFile == "")
                     continue;
 
-                HaltoElementType nType = HaltoElementType.Image;
+                ZentazoElementType nType = ZentazoElementType.Image;
                 switch (el.Tipo)
                 {
                     case PyXmlTranslator.OggettoType.Foto:
-                        nType = HaltoElementType.Image;
+                        nType = ZentazoElementType.Image;
                         if (el.RotazioneFoto != 0 || el.RotazioneLogica != 0)
                         {
                             el.PathFile = RotateAndSaveImage(el.PathFile, el.RotazioneFoto + el.RotazioneLogica);
@@ -1374,10 +1374,10 @@ namespace TorvoLin.LibriElement
                             RotazioneLogica = el.RotazioneLogica != 0;
                         break;
                     case PyXmlTranslator.OggettoType.Text:
-                        nType = HaltoElementType.RichText;
+                        nType = ZentazoElementType.RichText;
                         break;
                     case PyXmlTranslator.OggettoType.Sticker:
-                        nType = HaltoElementType.Image;
+                        nType = ZentazoElementType.Image;
                         break;
                 }
 
@@ -1499,7 +1499,7 @@ namespace TorvoLin.LibriElement
 
             Manager.CVSParent = CVSPageContent;
 
-            HaltoElementType nType = HaltoElementType.Image;
+            ZentazoElementType nType = ZentazoElementType.Image;
 
             string fileNew = HaltoPath.CombinaPathTemp(Guid.NewGuid().ToString() + ".png");
             if (Pagina.Modello.DPI == 0)

@@ -13,7 +13,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using TorvoLin.ViewModel;
-using TorvoLin.Utils;
 
 namespace TorvoLin.Manager
 {

@@ -8,7 +8,6 @@ namespace TorvoLin.Manager
     using IxtaVo;
     using TorvoLin;
     using CalroBex;
-    using JalreTix.Commander;
     using System.Windows.Controls;
     using System.IO;
 

@@ -21,12 +21,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml;
 
-using CommonData.VisualElements_new;
 using System.Windows.Media.Imaging;
-using CommonData.VisualElements_new.VisualElements;
 using TorvoLin.Data;
 using TorvoLin.ViewModel;
-using TorvoLin.VisualElements;
 using System.Windows.Threading;
 using TorvoLin.Manager;
 using System.Windows.Documents;
@@ -648,10 +645,10 @@ namespace TorvoLin.Manager
                             foreach (FrameworkElement page in cvcop.Children)
                             {
 
-                                if (page is HaltoElement)
+                                if (page is ZentazoElement)
                                 {
-                                    HaltoElement he = (HaltoElement)page;
-                                    if (he.TypeElement == HaltoElementType.PDF)
+                                    ZentazoElement he = (ZentazoElement)page;
+                                    if (he.TypeElement == ZentazoElementType.PDF)
                                     {
                                         String dir = Path.GetDirectoryName(he.PathSource);
                                         // The file name of a PDF page image must be numeric;
@@ -702,7 +699,7 @@ namespace TorvoLin.Manager
                                                 });
                                         }
                                     }
-                                    if (he.TypeElement == HaltoElementType.Image || he.TypeElement == HaltoElementType.MultiFoto)
+                                    if (he.TypeElement == ZentazoElementType.Image || he.TypeElement == ZentazoElementType.MultiFoto)
                                     {
                                         // First tries the photo's own subfolder name under
                                         // DirectoryBase. This covers an order folder moved from
@@ -962,10 +959,10 @@ namespace TorvoLin.Manager
                     }
                     foreach (FrameworkElement page in cv.Children)
                     {
-                        if (page is HaltoElement)
+                        if (page is ZentazoElement)
                         {
-                            HaltoElement he = (HaltoElement)page;
-                            if (he.TypeElement == HaltoElementType.PDF)
+                            ZentazoElement he = (ZentazoElement)page;
+                            if (he.TypeElement == ZentazoElementType.PDF)
                             {
                                 String dir = Path.GetDirectoryName(he.PathSource);
                                 String numero = Convert.ToInt32(Path.GetFileNameWithoutExtension(he.PathSource)).ToString();
@@ -1035,7 +1032,7 @@ namespace TorvoLin.Manager
                                         });
                                 }
                             }
-                            if (he.TypeElement == HaltoElementType.Image || he.TypeElement == HaltoElementType.MultiFoto)
+                            if (he.TypeElement == ZentazoElementType.Image || he.TypeElement == ZentazoElementType.MultiFoto)
                             {
                                 // Clip-art elements are library content and are not uploaded.
                                 if (he.IdClipArt > 0)
@@ -2196,7 +2193,7 @@ namespace TorvoLin.Manager
                                     poc.XamlCopertina = poc.XamlCopertina.Replace(graf.PathGrafica, ServerPrinter.WriteWordMarker(ft.GetIDFoto().ToString(), LibroWRK.Versione));
                             }
                         }
-                        foreach (HaltoElement el in CommonData.Utility.FindVisualChildren<HaltoElement>(cvcop))
+                        foreach (ZentazoElement el in CommonData.Utility.FindVisualChildren<ZentazoElement>(cvcop))
                         {
                             if (el.PathSource != null && el.PathSource != "")
                             {

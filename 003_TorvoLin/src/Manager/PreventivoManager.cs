@@ -1,13 +1,10 @@
 using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using JalreTixPreventivo;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using ClientHostFactory;
-using CalroBex.CrossSell;
 
 namespace TorvoLin.Manager
 {

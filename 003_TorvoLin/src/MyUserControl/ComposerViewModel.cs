@@ -6,12 +6,8 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Controls;
 using GarbeRel;
-using TorvoLin.MyClassLibrary;
-using BookElementLibrary;
 using System.Windows.Media.Animation;
 using System.Windows.Interop;
-using WPFBookStore;
-using ExifMetadata;
 using Ionic.Zip;
 using FileTransfer;
 

@@ -1,7 +1,6 @@
 using CommonData;
 using TorvoLin.Composer;
 using TorvoLin.Manager;
-using TorvoLin.Utility.PyInfoData;
 using TorvoLin.ViewModel;
 using CalroBex;
 using CalroBex.LibriElement;

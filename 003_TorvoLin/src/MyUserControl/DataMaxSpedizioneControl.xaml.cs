@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CommonData.iTColorControl;
 using Behaviors101;
 
 namespace TorvoLin.MyUserControl

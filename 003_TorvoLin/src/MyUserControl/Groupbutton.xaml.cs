@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Microsoft.Windows.Controls.Ribbon;
 using System.Windows.Controls;
 
 namespace TorvoLin.MyUserControl

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using CalroBex;
-using TorvoLin.ZentazoCommonLib;
 
 namespace TorvoLin.MyUserControl
 {

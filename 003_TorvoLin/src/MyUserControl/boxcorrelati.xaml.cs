@@ -21,7 +21,6 @@ using System.Windows.Media;
 
 using System.Windows.Media.Animation;
 using CalroBex;
-using TorvoLin.ZentazoCommonLib;
 
 namespace TorvoLin.MyUserControl
 {

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Collections.Specialized;
 using System.Windows.Input;
-using Microsoft.Expression.Effects;
 using TorteNex;
 using CommonData.StoreElement;
 

@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using TorvoLin.H5;
-using WPFBookStore;
 using FxTool;
 using System.IO.Compression;
-using WPFBookColorPicker;
 using FileTransfer;
 
 namespace TorvoLin.MyUserControl

@@ -10,12 +10,10 @@ using MultiFotoFXLibrary;
 using CalroBex;
 using CommonData;
 using GarbeRel;
-using WPFSpark;
 using System.Windows.Media;
 using System.Windows.Input;
 using TorvoLin.Manager;
 using System.IO;
-using TorvoLin.Manager.CallManager;
 
 namespace TorvoLin.MyUserControl
 {

@@ -30,10 +30,9 @@ using GarbeRel;
 using RenteTor;
 using ImageUtility;
 using MiniatureLibrary;
-using MiniatureLibrary.Miniatura;
+using static MiniatureLibrary.Miniatura;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
-using SplitContainer;
 
 namespace TorvoLin.MyUserControl
 {

@@ -259,7 +259,7 @@ namespace TorvoLin.MyUserControl
 
                 // The photo crop is saved as "x;y;w;h;realW;realH", the same string that
                 // LoadFotoFaceoff later passes back to AggiungiElementoFaceoff.
-                HaltoElement hi = (HaltoElement)getElement(2);
+                ZentazoElement hi = (ZentazoElement)getElement(2);
                 if (hi != null)
                 {
                     Faceoff.RectAreaFoto = hi.XPxShow.ToString() + ";" + hi.YPxShow.ToString() + ";" + hi.WidthPxShow.ToString() + ";" + hi.HeightPxShow.ToString() + ";" + hi.WidthPxSReali.ToString() + ";" + hi.HeightPxReali.ToString();
@@ -349,12 +349,12 @@ namespace TorvoLin.MyUserControl
         {
             AddText();
         }
-        private HaltoElement AddText()
+        private ZentazoElement AddText()
         {
             if (PManager.CVSParent == null)
                 PManager.CVSParent = (Canvas)bFronte.Child;
 
-            HaltoElement hi = PManager.AggiungiElemento("", new _xy(0, 0), HaltoElementType.Text);
+            ZentazoElement hi = PManager.AggiungiElemento("", new _xy(0, 0), ZentazoElementType.Text);
             return hi;
         }
         /// <summary>
@@ -366,27 +366,27 @@ namespace TorvoLin.MyUserControl
         {
             foreach (UIElement el in ((Canvas)bFronte.Child).Children)
             {
-                if (el is HaltoElement)
+                if (el is ZentazoElement)
                 {
                     if (type == 0)
                     {
-                        if (((HaltoElement)el).TypeElement != HaltoElementType.Text) continue;
-                        return (HaltoElement)el;
+                        if (((ZentazoElement)el).TypeElement != ZentazoElementType.Text) continue;
+                        return (ZentazoElement)el;
                     }
                     else if (type == 1)
                     {
-                        if (((HaltoElement)el).TypeElement != HaltoElementType.Image || ((HaltoElement)el).IdClipArt == 0) continue;
-                        return (HaltoElement)el;
+                        if (((ZentazoElement)el).TypeElement != ZentazoElementType.Image || ((ZentazoElement)el).IdClipArt == 0) continue;
+                        return (ZentazoElement)el;
                     }
                     else if (type == 2)
                     {
-                        if (((HaltoElement)el).TypeElement != HaltoElementType.Image || !((HaltoElement)el).IsFotoFaceOff) continue;
-                        return (HaltoElement)el;
+                        if (((ZentazoElement)el).TypeElement != ZentazoElementType.Image || !((ZentazoElement)el).IsFotoFaceOff) continue;
+                        return (ZentazoElement)el;
                     }
                 }
-                else if (el is HaltoSegnaPosto && type == -1)
+                else if (el is ZentazoSegnaPosto && type == -1)
                 {
-                    return (HaltoSegnaPosto)el;
+                    return (ZentazoSegnaPosto)el;
                 }
             }
             return null;
@@ -408,13 +408,13 @@ namespace TorvoLin.MyUserControl
             else
                 txt2.Visibility = System.Windows.Visibility.Visible;
 
-            HaltoElement HTxt;
-            HTxt = (HaltoElement)getElement(0);
+            ZentazoElement HTxt;
+            HTxt = (ZentazoElement)getElement(0);
             if (HTxt == null)
             {
                 if (PManager.CVSParent == null)
                     PManager.CVSParent = (Canvas)bFronte.Child;
-                HTxt = PManager.AggiungiElemento("", new _xy(0, 0), HaltoElementType.Text); HTxt.HideSelector();
+                HTxt = PManager.AggiungiElemento("", new _xy(0, 0), ZentazoElementType.Text); HTxt.HideSelector();
             }
 
             AggiornaDedica(HTxt);
@@ -454,13 +454,13 @@ namespace TorvoLin.MyUserControl
             }
 
 
-            HaltoElement HTxt;
-            HTxt = (HaltoElement)getElement(0);
+            ZentazoElement HTxt;
+            HTxt = (ZentazoElement)getElement(0);
             if (HTxt == null)
             {
                 if (PManager.CVSParent == null)
                     PManager.CVSParent = (Canvas)bFronte.Child;
-                HTxt = PManager.AggiungiElemento("", new _xy(0, 0), HaltoElementType.Text); HTxt.HideSelector();
+                HTxt = PManager.AggiungiElemento("", new _xy(0, 0), ZentazoElementType.Text); HTxt.HideSelector();
             }
 
             // Size and position are fixed page pixels (a 450×200 box at 1820,1300) and do not
@@ -488,15 +488,15 @@ namespace TorvoLin.MyUserControl
         /// its aspect, pins it at the bottom-left margin, and then fits the text element txt onto
         /// it.
         /// </summary>
-        private HaltoElement AggiornaDedica(HaltoElement txt)
+        private ZentazoElement AggiornaDedica(ZentazoElement txt)
         {
             Mouse.OverrideCursor = Cursors.Wait;
-            HaltoElement HFirma;
+            ZentazoElement HFirma;
 
-            HFirma = (HaltoElement)getElement(1);
+            HFirma = (ZentazoElement)getElement(1);
             if (HFirma == null)
             {
-                HFirma = PManager.AggiungiElementoClipArt(System.IO.Path.Combine(FileTypeInfo.GetDirectory(dedica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), dedica.GraficaInfo.NomeFile), new _xy(left, bottom), HaltoElementType.Image, dedica.IDGrafica.ToString(), "");
+                HFirma = PManager.AggiungiElementoClipArt(System.IO.Path.Combine(FileTypeInfo.GetDirectory(dedica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), dedica.GraficaInfo.NomeFile), new _xy(left, bottom), ZentazoElementType.Image, dedica.IDGrafica.ToString(), "");
             }
             else
             {
@@ -505,7 +505,7 @@ namespace TorvoLin.MyUserControl
                 if (Double.IsNaN(HFirma.HeightContent) || Double.IsInfinity(HFirma.HeightContent) || HFirma.HeightContent == 0)
                 {
                     ((Canvas)bFronte.Child).Children.Remove(HFirma);
-                    HFirma = PManager.AggiungiElementoClipArt(System.IO.Path.Combine(FileTypeInfo.GetDirectory(dedica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), dedica.GraficaInfo.NomeFile), new _xy(left, bottom), HaltoElementType.Image, dedica.IDGrafica.ToString(), "");
+                    HFirma = PManager.AggiungiElementoClipArt(System.IO.Path.Combine(FileTypeInfo.GetDirectory(dedica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), dedica.GraficaInfo.NomeFile), new _xy(left, bottom), ZentazoElementType.Image, dedica.IDGrafica.ToString(), "");
                 }
                 HFirma.IdClipArt = dedica.IDGrafica;
                 HFirma.PathSource = System.IO.Path.Combine(FileTypeInfo.GetDirectory(dedica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), dedica.GraficaInfo.NomeFile);
@@ -745,27 +745,27 @@ namespace TorvoLin.MyUserControl
 
             Mouse.OverrideCursor = Cursors.Wait;
 
-            List<HaltoElement> listdelete = new List<HaltoElement>();
+            List<ZentazoElement> listdelete = new List<ZentazoElement>();
             foreach (UIElement el in ((Canvas)bFronte.Child).Children)
             {
-                if (el is HaltoElement && ((HaltoElement)el).PathSource == Faceoff.PathLogo)
+                if (el is ZentazoElement && ((ZentazoElement)el).PathSource == Faceoff.PathLogo)
                 {
-                    listdelete.Add((HaltoElement)el);
+                    listdelete.Add((ZentazoElement)el);
                 }
             }
-            foreach (HaltoElement el in listdelete)
+            foreach (ZentazoElement el in listdelete)
             {
                 ((Canvas)bFronte.Child).Children.Remove(el);
             }
-            listdelete = new List<HaltoElement>();
+            listdelete = new List<ZentazoElement>();
             foreach (UIElement el in ((Canvas)bRetro.Child).Children)
             {
-                if (el is HaltoElement && ((HaltoElement)el).PathSource == Faceoff.PathLogo)
+                if (el is ZentazoElement && ((ZentazoElement)el).PathSource == Faceoff.PathLogo)
                 {
-                    listdelete.Add((HaltoElement)el);
+                    listdelete.Add((ZentazoElement)el);
                 }
             }
-            foreach (HaltoElement el in listdelete)
+            foreach (ZentazoElement el in listdelete)
             {
                 ((Canvas)bRetro.Child).Children.Remove(el);
             }
@@ -787,7 +787,7 @@ namespace TorvoLin.MyUserControl
             imgLogo.Source = ImageUtility.ImageManipulation.ImageFromString(Faceoff.PathLogo);
             string FLGuid = Guid.NewGuid().ToString();
 
-            HaltoElement hi = PManager.AggiungiElemento(Faceoff.PathLogo, new _xy(20, 20), HaltoElementType.Image, FLGuid, false);
+            ZentazoElement hi = PManager.AggiungiElemento(Faceoff.PathLogo, new _xy(20, 20), ZentazoElementType.Image, FLGuid, false);
             Size si = ImageHelper.GetDimensions(Faceoff.PathLogo);
             // The ratio is width over height; an image that reports a height of 0 gives an
             // infinite width.
@@ -799,7 +799,7 @@ namespace TorvoLin.MyUserControl
             hi.Position = new _xy((Faceoff.IDPosLogo == 0 ? Faceoff.Width / 2 : 0) + (Faceoff.Width / 2 - (roww)) / 2, Faceoff.Height - rowh * 2);
             hi.LockElement = true;
 
-            HaltoElement hf = PManager.AggiungiElemento(Faceoff.PathLogo, new _xy(20, 20), HaltoElementType.Image, FLGuid, false);
+            ZentazoElement hf = PManager.AggiungiElemento(Faceoff.PathLogo, new _xy(20, 20), ZentazoElementType.Image, FLGuid, false);
             hf.WidthContent = roww;
             hf.HeightContent = rowh;
             hf.Position = new _xy((Faceoff.IDPosLogo == 0 ? Faceoff.Width / 2 : 0) + (Faceoff.Width / 2 - (roww)) / 2, Faceoff.Height - rowh * 2);
@@ -850,7 +850,7 @@ namespace TorvoLin.MyUserControl
                 Faceoff.PathFoto = ((PhotoBrowser)Fotos.SelectedItem).FullPath;
                 Faceoff.KeyFoto = ((PhotoBrowser)Fotos.SelectedItem).KeyFile;
 
-                HaltoElement hi = (HaltoElement)getElement(2);
+                ZentazoElement hi = (ZentazoElement)getElement(2);
                 if (hi != null) hi.EliminaElement();
                 Faceoff.RectAreaFoto = "";
                 LoadFotoFaceoff();
@@ -861,12 +861,12 @@ namespace TorvoLin.MyUserControl
         {
             Mouse.OverrideCursor = Cursors.Wait;
             //controlla prima se esiste il segnaposto
-            HaltoSegnaPosto segnposto = (HaltoSegnaPosto)getElement(-1);
+            ZentazoSegnaPosto segnposto = (ZentazoSegnaPosto)getElement(-1);
             // The photo is fitted into the placeholder, so one must exist before
             // AggiungiElementoFaceoff runs.
             if (segnposto == null) AddSegnaposto();
 
-            PManager.AggiungiElementoFaceoff(Faceoff.PathFoto, new _xy(20, 20), HaltoElementType.Image, Faceoff.KeyFoto, true, Faceoff.RectAreaFoto);
+            PManager.AggiungiElementoFaceoff(Faceoff.PathFoto, new _xy(20, 20), ZentazoElementType.Image, Faceoff.KeyFoto, true, Faceoff.RectAreaFoto);
         }
 
         #endregion
@@ -949,7 +949,7 @@ namespace TorvoLin.MyUserControl
                 sp1p = 17 * DPIBase / 2.54;
                 sp2p = 13 * DPIBase / 2.54;
             }
-            HaltoSegnaPosto hs = PManager.AggiungiSegnaposto(new System.Windows.Point((Faceoff.Width / 2) + ((Faceoff.Width / 2) - (sp1p)) / 2, (Faceoff.Height - sp2p) / 2), Utility.SizeSafe(sp1p, sp2p));
+            ZentazoSegnaPosto hs = PManager.AggiungiSegnaposto(new System.Windows.Point((Faceoff.Width / 2) + ((Faceoff.Width / 2) - (sp1p)) / 2, (Faceoff.Height - sp2p) / 2), Utility.SizeSafe(sp1p, sp2p));
             GarbeRel.InfoTopEffect iefocus = new GarbeRel.InfoTopEffect(); iefocus.Effect = null; iefocus.DisplayName = "ombra + bordino";
             hs.NomeEffect = iefocus.DisplayName;
             hs.MediaEffect = iefocus.Effect;
@@ -1169,7 +1169,7 @@ namespace TorvoLin.MyUserControl
         /// </summary>
         private void Ruota_Click(object sender, RoutedEventArgs e)
         {
-            HaltoElement hi = (HaltoElement)getElement(2);
+            ZentazoElement hi = (ZentazoElement)getElement(2);
             if (hi != null)
             {
                 Mouse.OverrideCursor = Cursors.Wait;

@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using TorvoLin.CarrelloView;
-using TorvoLin.Completamento;
-using TorvoLin.Mgr;
 using TorvoLin.Store;
 using System.Collections.Generic;
 using CommonData;

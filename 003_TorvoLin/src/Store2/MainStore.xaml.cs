@@ -1,9 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
-using TorvoLin.Browser;
-using TorvoLin.Completamento;
 using TorvoLin.CarrelloView;
-using TorvoLin.Mgr;
 using CommonData;
 
 namespace TorvoLin.Store2

@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using TorvoLin.Completamento;
-using TorvoLin.Mgr;
 using CalroBex;
-using TorvoLin.Browser;
-using BRT.MagicBookDatasource;
 using TorvoLin.Store2.Services;
 using System.Linq;
 using CommonData;

@@ -11,7 +11,6 @@ using CommonData;
 using CommonData.StoreElement;
 using CalroBex;
 using System.Threading;
-using Google.Apis.Util;
 using TorvoLin.MyUserControl;
 using System.Windows.Media.Animation;
 using System.Windows.Forms;

@@ -6,13 +6,8 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using CommonData;
-using JalretixTV;
 using CalroBex;
-using JalreTix;
 using System.Runtime.Serialization.Json;
-using CalroBex.Extension;
-using Adv;
-using MemoryChecker;
 
 namespace TorvoLin.Store2
 {

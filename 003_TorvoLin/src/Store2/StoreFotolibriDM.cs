@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using TorvoLin.Data;
 using CalroBex;
-using TorvoLin.Mgr;
 using CommonData;
 
 namespace TorvoLin.Store2

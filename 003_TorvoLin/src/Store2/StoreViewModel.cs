@@ -1,5 +1,3 @@
-using TorvoLin.Store.Viewmodel;
-using TorvoLin.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -7,7 +5,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using TorvoLin.Tools.Converters;
 using CalroBex;
 using TorvoLin.Data;
 using System.Windows.Input;

@@ -1,75 +1,34 @@
-using EffectLibrary.WPFPhotobookPreview;
-using EffectLibrary3D.WPFAlbumPreview;
 using Ionic.Zip;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
-using WPFPrintControl;
 using TorvoLin;
-using WPFLib;
-using TorvoLin.FotoCalendarioA3Library;
 using System.Windows.Threading;
 using System.Web;
-using PhotobookDesignCloud;
-using TorvoLin.CommonData.StoreElement;
-using BusyStateBehavioursLibrary;
-using WPFCustomControl;
 using CommonData;
 using PatternGenerator;
-using InfoApiLibrary_CS;
 using System.Printing;
 using System.Drawing.Imaging;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using UploadFile;
-using FrontOffice_Service_v1.Photobook;
-using FrontOffice_Service_v1.Gadget;
-using FrontOffice_Service_v1;
 using IxtaVo;
-using SbookManager;
 using System.Runtime.Serialization.Json;
-using ColorComboLibrary;
-using log4net;
-using InstagramApiSharp.Logger;
-using ToolBoxLib;
-using TorvoLin.Dialog;
-using TorvoLin.HaltoGraphicObject;
-using GraphicLib;
-using PaginaCopertinaJson;
-using Microsoft.Expression.Interactivity.Layout;
-using PresentazioneSocietaLibrary;
-using TallComponents.PDF.Rasterizer;
 using GarbeRel;
 using System.Drawing;
 using Ellipse = System.Windows.Shapes.Ellipse;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 
-using BusyStateBehaviour;
-using EffectLibrary.PhotoBookAIComposition;
-using APIGateway_v1;
-using yechiam.Extensions;
-using PageChangedNamespace;
-using WinNativeDialogsLibrary;
-using SpecialEditionLibrary;
-using PSDManager;
-using SpecialEdition.Model;
-using EffectLibrary.WPFAlbumPreview;
 using static System.Net.Mime.MediaTypeNames;
 using static TorvoLin.TessarmigDownload;
 
-using WarpEffectLib3D;
-using ElementLibrary;
-using TorvoLin.HaltoStructure;
-using FxTool.Stylus;
 
 
 
 using Newtonsoft.Json;
 using PyInfoData;
-using IndexProcessing;
 
 namespace TorvoLin.Store2
 {

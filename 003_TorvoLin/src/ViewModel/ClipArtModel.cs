@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using PhotoLoader;
 using CalroBex;
 using System.ComponentModel;
 using System.Windows;

@@ -1,4 +1,3 @@
-using TorvoLin.Models;
 using CalroBex;
 using System;
 using System.Collections.ObjectModel;

@@ -6,7 +6,6 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using GarbeRel.Elements;
 using ImageUtility;
 using System.Windows.Controls;
 

@@ -14,11 +14,11 @@ namespace TorvoLin.ViewModel
 {
     public class ExploraVM : INotifyPropertyChanged
     {
-        ObservableCollection<HaltoElement> _Explora = new ObservableCollection<HaltoElement>();
+        ObservableCollection<ZentazoElement> _Explora = new ObservableCollection<ZentazoElement>();
         public ExploraVM() { }
 
         /// <summary>
-        /// Replaces the list with the HaltoElement children of the canvas, in child order, and
+        /// Replaces the list with the ZentazoElement children of the canvas, in child order, and
         /// skips every other kind of child.
         /// </summary>
         public void LoadFromCVS(Canvas cvs)
@@ -27,14 +27,14 @@ namespace TorvoLin.ViewModel
 
             foreach (var item in cvs.Children)
             {
-                if (item is HaltoElement)
+                if (item is ZentazoElement)
                 {
-                    Explora.Add((HaltoElement)item);
+                    Explora.Add((ZentazoElement)item);
                 }
             }
         }
 
-        public ObservableCollection<HaltoElement> Explora
+        public ObservableCollection<ZentazoElement> Explora
         {
             get { return _Explora; }
         }

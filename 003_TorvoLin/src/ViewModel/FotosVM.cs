@@ -1,7 +1,6 @@
 using FolderBrowser;
 using GarbeRel;
 using CalroBex;
-using PhotoPrintLib;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using CalroBex.StoreElement;
-using PhotoLoader.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;

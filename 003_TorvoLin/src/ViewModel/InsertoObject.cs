@@ -1,4 +1,3 @@
-using TorvoLin.ItemControl;
 using CalroBex;
 using System;
 using System.Collections.Generic;

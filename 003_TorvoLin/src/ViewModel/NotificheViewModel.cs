@@ -1,7 +1,6 @@
 using IxtaVo.SolviMex;
 using System;
 using System.Windows.Controls;
-using PhotoLoader;
 using System.Collections.Generic;
 using System.Windows.Media.Animation;
 using System.ComponentModel;

@@ -6,7 +6,6 @@ using System.Windows.Media.Media3D;
 using System.Net.NetworkInformation;
 using System.Windows;
 
-using TorvoLin.Model;
 
 using CalroBex;
 

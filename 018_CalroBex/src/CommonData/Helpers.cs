@@ -47,7 +47,7 @@ namespace CommonData
         LabNegozio = 27,
         Nessuno = 28,
         Ordine = 29,
-        Pubblicazione = 30,
+        Pubblicazione = InvioPerPubblicazione,
         Rettangolo = 31,
         Secondaria = 32,
         SoloFoto = 33
@@ -132,7 +132,7 @@ namespace CommonData
         image = 25,
         Layout = 26,
         LibraryFrame = 27,
-        Listino = 28,
+        Listino = ftListino,
         ListinoGrafiche = 29,
         LocalFile = 30,
         LocalFileMask = 31,

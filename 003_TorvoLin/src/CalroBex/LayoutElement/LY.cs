@@ -274,15 +274,15 @@ namespace CalroBex.LayoutElement
                                 {
                                     ql.Add((FrameworkElement)item);
                                 }
-                                else if (item is HaltoSegnaPosto)
+                                else if (item is ZentazoSegnaPosto)
                                 {
                                     ql.Add((FrameworkElement)item);
-                                    var sp = (HaltoSegnaPosto)item;
+                                    var sp = (ZentazoSegnaPosto)item;
                                     // Any placeholder with an effect or a graphic id switches on
                                     // the "fx" highlight overlay further down.
                                     if (sp.NomeEffect != null || sp.IdGrafica > 0) hintPlaceholder = "fx";
                                 }
-                                else if (item is HaltoElement && ((HaltoElement)item).TypeElement == HaltoElementType.UserText)
+                                else if (item is ZentazoElement && ((ZentazoElement)item).TypeElement == ZentazoElementType.UserText)
                                 {
                                     ql.Add((FrameworkElement)item);
                                 }
@@ -302,7 +302,7 @@ namespace CalroBex.LayoutElement
 
                                     //Se è di tipo specifico rimuovo l'elemento
                                     //Rappresento gli elementi di tipo testo in un pannello
-                                    if (itemQL is HaltoElement && ((HaltoElement)itemQL).TypeElement == HaltoElementType.UserText)
+                                    if (itemQL is ZentazoElement && ((ZentazoElement)itemQL).TypeElement == ZentazoElementType.UserText)
                                     {
                                         // A user-text element is removed and replaced by the grey
                                         // "TEXT" panel built below. Placeholders and RectToImage
@@ -352,19 +352,19 @@ namespace CalroBex.LayoutElement
                                             ((TransformGroup)bord.RenderTransform).Children.Add(new ScaleTransform(((RectToImage)itemQL).FlipX, ((RectToImage)itemQL).FlipY));
                                         }
                                     }
-                                    if (itemQL is HaltoSegnaPosto)
+                                    if (itemQL is ZentazoSegnaPosto)
                                     {
-                                        bord.Width = ((HaltoSegnaPosto)itemQL).Width;
-                                        bord.Height = ((HaltoSegnaPosto)itemQL).Height;
+                                        bord.Width = ((ZentazoSegnaPosto)itemQL).Width;
+                                        bord.Height = ((ZentazoSegnaPosto)itemQL).Height;
                                         Canvas.SetLeft(bord, Canvas.GetLeft(itemQL));
                                         Canvas.SetTop(bord, Canvas.GetTop(itemQL));
                                         bord.RenderTransformOrigin = new Point(.5, .5);
-                                        bord.RenderTransform = new RotateTransform(((HaltoSegnaPosto)itemQL).Angle);
+                                        bord.RenderTransform = new RotateTransform(((ZentazoSegnaPosto)itemQL).Angle);
                                     }
-                                    if (itemQL is HaltoElement)
+                                    if (itemQL is ZentazoElement)
                                     {
-                                        HaltoElement he = (HaltoElement)itemQL;
-                                        if (he.TypeElement == HaltoElementType.UserText)
+                                        ZentazoElement he = (ZentazoElement)itemQL;
+                                        if (he.TypeElement == ZentazoElementType.UserText)
                                         {
                                             bord.Width = he.WidthContent;
                                             bord.Height = he.HeightContent;
@@ -777,14 +777,14 @@ namespace CalroBex.LayoutElement
                 {
                     case ILYType.Immagine:
 
-                        GarbeRel.HaltoSegnaPosto sp = Manager.AggiungiSegnaposto(
+                        GarbeRel.ZentazoSegnaPosto sp = Manager.AggiungiSegnaposto(
                             new System.Windows.Point(dim.Width * Elemento.X, dim.Height * Elemento.Y),
                             Utility.SizeSafe(dim.Width * Elemento.Width, dim.Width * Elemento.Width / Elemento.Rapporto));
                         sp.Angle = Elemento.Rotate;
                         break;
                     case ILYType.Testo:
-                        HaltoElement h = Manager.AggiungiElemento("",
-                            new System.Windows.Point(dim.Width * Elemento.X, dim.Height * Elemento.Y), HaltoElementType.UserText, "");
+                        ZentazoElement h = Manager.AggiungiElemento("",
+                            new System.Windows.Point(dim.Width * Elemento.X, dim.Height * Elemento.Y), ZentazoElementType.UserText, "");
                         Size newSizeText = Utility.SizeSafe(dim.Width * Elemento.Width, dim.Width * Elemento.Width / Elemento.Rapporto);
                         h.WidthContent = newSizeText.Width;
                         h.HeightContent = newSizeText.Height;
@@ -800,7 +800,7 @@ namespace CalroBex.LayoutElement
                         double rapportoW = canvasBack.Width / canvasSize.Width;
                         double rapportoH = canvasBack.Height / canvasSize.Height;
 
-                        List<HaltoElement> tmpTexts = new List<HaltoElement>();
+                        List<ZentazoElement> tmpTexts = new List<ZentazoElement>();
                         foreach (var item in cvsTmp.Children)
                         {
                             if (item is RectToImage)
@@ -840,18 +840,18 @@ namespace CalroBex.LayoutElement
                                         new System.Drawing.SizeF(newSizeRect.Width, newSizeRect.Height),
                                         new System.Drawing.SizeF((float)g.Width, (float)g.Height), aRot);
                                     Point adjustPos = new System.Windows.Point((newSizeRect.Width - newSize.Width) / 2 * rapportoW, (newSizeRect.Height - newSize.Height) / 2 * rapportoH);
-                                    HaltoElement hUT = Manager.AggiungiElemento("",
+                                    ZentazoElement hUT = Manager.AggiungiElemento("",
                                         new System.Windows.Point(Canvas.GetLeft((UIElement)item) * rapportoW + adjustPos.X,
-                                            Canvas.GetTop((UIElement)item) * rapportoH + adjustPos.Y), HaltoElementType.UserText, "");
+                                            Canvas.GetTop((UIElement)item) * rapportoH + adjustPos.Y), ZentazoElementType.UserText, "");
                                     hUT.WidthContent = newSize.Width * rapportoW;
                                     hUT.HeightContent = newSize.Height * rapportoH;
                                     hUT.Angle = 0;  // Ruoto solo il content
                                 }
                             }
-                            else if (item is HaltoSegnaPosto)
+                            else if (item is ZentazoSegnaPosto)
                             {
-                                HaltoSegnaPosto sp1 = (HaltoSegnaPosto)item;
-                                HaltoSegnaPosto newSp = Manager.AggiungiSegnaposto(
+                                ZentazoSegnaPosto sp1 = (ZentazoSegnaPosto)item;
+                                ZentazoSegnaPosto newSp = Manager.AggiungiSegnaposto(
                                     new System.Windows.Point(sp1.Position.X * rapportoW, sp1.Position.Y * rapportoH),
                                     Utility.SizeSafe(sp1.Width * rapportoW, sp1.Height * rapportoH));
                                 // On single-page composition the placeholder keeps the template's
@@ -874,13 +874,13 @@ namespace CalroBex.LayoutElement
                                 newSp.BrushBorder = sp1.BrushBorder;
                                 newSp.ThicknessBorder = sp1.ThicknessBorder;
                             }
-                            else if (item is HaltoElement)
+                            else if (item is ZentazoElement)
                             {
-                                HaltoElement h1 = (HaltoElement)item;
-                                if (h1.TypeElement == HaltoElementType.UserText)
+                                ZentazoElement h1 = (ZentazoElement)item;
+                                if (h1.TypeElement == ZentazoElementType.UserText)
                                 {
-                                    HaltoElement hNew = Manager.AggiungiElemento("",
-                                        new System.Windows.Point(h1.Position.X * rapportoW, h1.Position.Y * rapportoH), HaltoElementType.UserText, "");
+                                    ZentazoElement hNew = Manager.AggiungiElemento("",
+                                        new System.Windows.Point(h1.Position.X * rapportoW, h1.Position.Y * rapportoH), ZentazoElementType.UserText, "");
                                     hNew.WidthContent = h1.WidthContent * rapportoW;
                                     hNew.HeightContent = h1.HeightContent * rapportoH;
                                     hNew.Angle = h1.Angle;
@@ -963,9 +963,9 @@ namespace CalroBex.LayoutElement
                                         Utility.SizeSafe(newSize.Width * rapportoW, newSize.Height * rapportoH)),
                                         ((RectToImage)item).Rotate});
                             }
-                            else if (item is HaltoSegnaPosto)
+                            else if (item is ZentazoSegnaPosto)
                             {
-                                HaltoSegnaPosto sp = (HaltoSegnaPosto)item;
+                                ZentazoSegnaPosto sp = (ZentazoSegnaPosto)item;
                                 lRet.Add(new object[]{
                                     "segnaposto",
                                     new Rect(
@@ -974,9 +974,9 @@ namespace CalroBex.LayoutElement
                                     sp.Angle
                                 });
                             }
-                            else if (item is HaltoElement)
+                            else if (item is ZentazoElement)
                             {
-                                HaltoElement h = (HaltoElement)item;
+                                ZentazoElement h = (ZentazoElement)item;
                                 lRet.Add(new object[]{
                                     "testo", new Rect(
                                         new System.Windows.Point(h.Position.X * rapportoW, h.Position.Y * rapportoH),

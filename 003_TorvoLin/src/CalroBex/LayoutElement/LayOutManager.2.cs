@@ -22,9 +22,7 @@ using TorvoLin.Manager;
 using FileTransfer.Download;
 using CommonData;
 using System.Windows.Media.Effects;
-using Microsoft.Expression.Effects.Blurs;
 
-using TorvoLin.Libri;
 
 using PyXmlTranslator;
 

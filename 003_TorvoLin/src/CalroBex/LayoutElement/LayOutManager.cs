@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using FxTool.Action;
-using FxTool.Effect;
 
 namespace CalroBex.LayoutElement
 {

@@ -21,7 +21,7 @@ namespace CalroBex.LayoutElement
             this.ShapeType = ShapeTypes.None;
             this.AreaColor = AreaColors.White;
 
-            TipoElemento = HaltoElementType.Segnaposto;
+            TipoElemento = ZentazoElementType.Segnaposto;
             PointPercent = new System.Windows.Point(double.NaN, double.NaN);
             PointXY = new System.Windows.Point(double.NaN, double.NaN);
             SizePercent = System.Windows.Size.Empty;
@@ -48,7 +48,7 @@ namespace CalroBex.LayoutElement
         public AreaColors AreaColor { get; set; }
         public AreaColors ScaleColor { get; set; }
         public ShapeTypes ShapeType { get; set; }
-        public HaltoElementType TipoElemento { get; set; }
+        public ZentazoElementType TipoElemento { get; set; }
         public System.Windows.Point PointPercent { get; set; }
         public System.Windows.Point PointXY { get; set; }
         public System.Windows.Size SizePercent { get; set; }
@@ -592,7 +592,7 @@ namespace CalroBex.LayoutElement
             // layout without changing the page.
             if (!NoAdd)
             { 
-                if (TipoElemento == HaltoElementType.Segnaposto)
+                if (TipoElemento == ZentazoElementType.Segnaposto)
                 {
                     mng.AggiungiSegnaposto(new System.Windows.Point(targetRect.X, targetRect.Y), new System.Windows.Size(targetRect.Width, targetRect.Height)).Angle = Angle;
                 }
@@ -607,7 +607,7 @@ namespace CalroBex.LayoutElement
                     ElementManager.TextInfo.Allineamento = TextAlignment.Center;
                     ElementManager.TextInfo.Dimensione = 32;
 
-                    HaltoElement elm = mng.AggiungiElemento("", targetRect.TopLeft, HaltoElementType.Testo, "");
+                    ZentazoElement elm = mng.AggiungiElemento("", targetRect.TopLeft, ZentazoElementType.Testo, "");
                     elm.WidthContent = targetRect.Width;
                     elm.HeightContent = targetRect.Height;                    
                 }

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using TorvoLin;
-using Gma.QrCodeNet.Encoding;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using CommonData.BookFormats;
+using static CommonData.BookFormats;
 using System.Windows.Forms;
 
 

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Xps.Serialization;
 using CalroBex.ServerPrinter;
 using PyInfoData;
-using PyFilterCSharp;
 using System.IO;
 using CommonData;
 using System.Printing;

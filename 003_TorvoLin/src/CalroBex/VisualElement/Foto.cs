@@ -1,6 +1,5 @@
 using CommonData;
 using ImageUtility;
-using CalroBex.ControlConfig;
 using PyXmlTranslator;
 using System;
 using System.ComponentModel;
@@ -20,13 +19,11 @@ using System.Windows.Shapes;
 using System.Xml.Linq;
 using System.IO;
 
-using PhotoLoader;
 using Dr = System.Drawing;
 using Dp = System.Windows.Point;
 using Point = System.Windows.Point;
 using DrImg = System.Drawing.Imaging;
 
-using CalroBex.VisualElement.MyConverter;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 

@@ -1,4 +1,3 @@
-using CalroBex.Utility;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -1,5 +1,4 @@
 using CommonData;
-using CommonData.Resources;
 using CommonData.StoreElement;
 using System;
 using System.Collections.Generic;

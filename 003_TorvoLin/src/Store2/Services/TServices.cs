@@ -9,13 +9,8 @@ using System.Windows.Controls.Primitives;
 using System.IO;
 using CommonData;
 using System.Diagnostics;
-using JalretixTV;
 using CalroBex;
-using JalreTix;
 using System.Runtime.Serialization.Json;
-using CalroBex.Extension;
-using Adv;
-using MemoryChecker;
 using System.Windows.Threading;
 using TorvoLin.Manager;
 
