@@ -1,5 +1,6 @@
 using CommonData;
 using CommonData.StoreElement;
+using StoreElement = CommonData.StoreElement;
 using CalroBex;
 using System;
 using System.Collections.Generic;

@@ -9,6 +9,7 @@ using TorvoLin.Manager;
 using CalroBex.StoreElement;
 using Newtonsoft.Json;
 using IxtaVo;
+using SolviMex = IxtaVo.SolviMex;
 using System.Runtime;
 using Behaviors101;
 

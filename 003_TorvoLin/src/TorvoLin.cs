@@ -197,6 +197,15 @@ namespace TorvoLin.MyUserControl
         Ricamo,
         Scatola,
     }
+    /// <summary>
+    /// Event data carrying one value (the comment added in the Facebook/Instagram comment panels).
+    /// </summary>
+    public class EventArgs<T> : EventArgs
+    {
+        private readonly T mValue;
+        public EventArgs(T value) { mValue = value; }
+        public T Value { get { return mValue; } }
+    }
 }
 namespace TorvoLin.MyUserControl.HtmlConverter
 {

@@ -25,7 +25,7 @@ namespace TorvoLin
             // Owner must be set before ShowDialog so CenterOwner in the XAML has a window to
             // center on.
             this.Owner = App.h5Main;
-            txtVer.Text = App.VersioneHalto;
+            txtVer.Text = App.VersioneZentazo;
             txtLis.Text = App.VersioneListino;
             txtGra.Text = App.VersioneGrafiche;
         }

@@ -5,6 +5,7 @@ using WindowStyle = System.Windows.WindowStyle;
 using ResizeMode = System.Windows.ResizeMode;
 using System.Xml.Serialization;
 using IxtaVo;
+using SolviMex = IxtaVo.SolviMex;
 
 namespace TorvoLin
 {
@@ -82,7 +83,7 @@ namespace TorvoLin
             // recorded.
             if (App.MySettings.MioDesignSaved + App.MySettings.MioDesignUsed > 0)
             {
-            IxtaVo.Utility.InviaSegnalazione(new SolviMex.DatiUtente { User = App.MySettings.utenteManager.GetUser(), IDUtente = App.MySettings.utenteManager.GetIDUtente() }, "stat MioDesign", App.MySettings.MioDesignSaved.ToString(), App.MySettings.MioDesignUsed.ToString(), App.VersioneHalto);
+            IxtaVo.Utility.InviaSegnalazione(new SolviMex.DatiUtente { User = App.MySettings.utenteManager.GetUser(), IDUtente = App.MySettings.utenteManager.GetIDUtente() }, "stat MioDesign", App.MySettings.MioDesignSaved.ToString(), App.MySettings.MioDesignUsed.ToString(), App.VersioneZentazo);
             }
                 ShowDialog();
 

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Xml;
 using System.Xml.Serialization;
 using IxtaVo;
+using SolviMex = IxtaVo.SolviMex;
 using System.Text.RegularExpressions;
 
 namespace TorvoLin

@@ -22,7 +22,7 @@ namespace TorvoLin
         static FileTransfer.Download.Downloader Download;
         private string folderdestination = "";
         List<Composer.FotoElement> FotoLoaded = new List<Composer.FotoElement>();
-        List<StoreElement.H5FileInfo> FotoLoadedCarrello = new List<StoreElement.H5FileInfo>();
+        List<CalroBex.StoreElement.H5FileInfo> FotoLoadedCarrello = new List<CalroBex.StoreElement.H5FileInfo>();
         List<string> fotodoppie = new List<string>();
         int inizio, fine;
         System.Drawing.SizeF szFormato;
@@ -155,7 +155,7 @@ namespace TorvoLin
                 lbAlbums.AlternationCount = 2;
                 lbAlbums.ItemTemplate = (DataTemplate)this.FindResource("AlbumTemplate2");
             }
-            PartyPixModel.GetListaEventiAsync(new DatiUtente()
+            PartyPixModel.GetListaEventiAsync(new IxtaVo.SolviMex.DatiUtente()
             {
                 IDUtente = App.MySettings.utenteManager.GetIDUtente(),
                 User = App.MySettings.utenteManager.GetUser(),
@@ -382,7 +382,7 @@ namespace TorvoLin
 
         private void scaricaFoto(FrameworkElement frameworkelement)
         {
-            ((PartyPixModel)DataContext).GetListaFotoAsync(new DatiUtente()
+            ((PartyPixModel)DataContext).GetListaFotoAsync(new IxtaVo.SolviMex.DatiUtente()
             {
                 IDUtente = App.MySettings.utenteManager.GetIDUtente(),
                 User = App.MySettings.utenteManager.GetUser(),

@@ -171,7 +171,7 @@ namespace GarbeRel
     public enum ITipoEffetto { Viraggi , Speciali , All }
 #endif
 
-    public enum TipoNotazione{ Estesa , Breve , Minima }
+    public enum TipoNotazione{ Estesa , Breve , Minima , Anno }
 
     public enum Active { On, Off, Normal, Preview }
 

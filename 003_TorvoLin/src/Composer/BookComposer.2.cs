@@ -26,7 +26,6 @@ namespace TorvoLin.Composer
     /// </summary>
     public partial class BookComposer : System.Windows.Window, System.IDisposable, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
     {
-        private CalroBex.LibriElement.Libro Libro;
 
         /// <summary>
         /// Applica il design

@@ -147,8 +147,6 @@ namespace TorvoLin.Composer
 
         public bool FaceOffOpen = false;
         private bool NonTornareTabPrincipale = false;
-        private wizardfotobiglietti wizTemaBiglietti;
-        private wizardgraficadesign wizTemaDesign;
 
         int coutnre;
 

@@ -196,7 +196,7 @@ namespace TorvoLin.Composer
             var dataContext = ((FrameworkElement)sender).DataContext;
             FxTool.DataModel.AppEffetti efx = (FxTool.DataModel.AppEffetti)dataContext;
             mainElement.ApplicaEffettoFX(efx);
-            FxTool.DataModel.TagFXApp tfxa = efx.tagFxApp;
+            FxTool.DataModel.TagFxApp tfxa = efx.tagFxApp;
         }
 
        

@@ -474,7 +474,7 @@ namespace TorvoLin.Composer
         private void saveLibro()
         {
             string pat = Path.Combine(activeOrdine.DirectoryBase, "Miniature");
-            this.Manager.BeginFinalizeElements("Fototessera");
+            this.Manager.BeginFinalizeElements("Fototessera", null);
 
             Libro.Pagine[0].PageStato = CalroBex.LibriElement.IStatoPage.Compilata;
             // The thumbnail size is the surface in centimetres converted to pixels at DPIBase. For

@@ -15,6 +15,7 @@ using System.Windows.Input;
 using GarbeRel;
 using ShaderEffectLibrary;
 using System.Windows.Media.Effects;
+using PhotoLoader;
 using MiniatureLibrary;
 using CommonData;
 using ImageUtility;

@@ -10,6 +10,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using ImageUtility;
+using PhotoLoader;
 using TorteNex;
 using RenteTor;
 using CommonData;
@@ -20,7 +21,6 @@ using Behaviors101;
 using System.ComponentModel;
 using FxTool.VM;
 using FxTool.DataModel;
-using IxtaVo;
 using TorvoLin.ViewModel;
 using System.Windows.Controls.Primitives;
 
@@ -139,7 +139,7 @@ namespace TorvoLin.Composer
             this.Libro = Libro;
             //Controllo formato di visualizzazione libro
             if (App.ActiveOrdine.NodoFormato == null)
-                App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+                App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
             formatoProdotto = App.storeViewModel.GetFormato(App.ActiveOrdine.IDFormato);
             if (formatoProdotto == null)
             {

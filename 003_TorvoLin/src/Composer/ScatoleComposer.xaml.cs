@@ -165,7 +165,7 @@ namespace TorvoLin.Composer
                 for (int i = inizio; i < maxelementi; i++)
                 {
                     originalSize = FolderBrowser.ImageHelper.GetDimensions(FotoLoaded[i].FullPath, 0);
-                    szFormatoExt = new SizeF(0.7777778F, 1).ScaleSizeF(0, 0, true);
+                    szFormatoExt = ImageGeometry.ScaleSizeF(new SizeF(0.7777778F, 1), 0, 0, true);
                     // A path already in the list is not added twice; it is recorded in fotodoppie
                     // instead.
                     if ((this.DataContext as FotosVM).FotoPrint.Where(x => x.FullPath == FotoLoaded[i].FullPath).FirstOrDefault() == null)
@@ -284,7 +284,7 @@ namespace TorvoLin.Composer
 
             string file = System.IO.Path.Combine(activeOrdine.DirectoryBase,"0000");
             originalSize = FolderBrowser.ImageHelper.GetDimensions(file, 0);
-            szFormatoExt = new SizeF(0.7777778F, 1).ScaleSizeF(0, 0, true);
+            szFormatoExt = ImageGeometry.ScaleSizeF(new SizeF(0.7777778F, 1), 0, 0, true);
             (this.DataContext as FotosVM).FotoPrint.Add(new PhotoPrint()
             {
                 WidthFormato = szFormatoExt.Width,
@@ -685,11 +685,11 @@ namespace TorvoLin.Composer
             if (option == null)
             {
                 el.RectCrop = H5Main.CropFoto(CommonData.Utility.SizeSafe(el.WidthPxReali, el.HeightPxReali),
-                    el.PathSource, el.WidthPxReali / el.HeightPxReali, (el.MegaPixelFoto()), true);
+                    el.PathSource, el.WidthPxReali / el.HeightPxReali, (el.MegaPixelFoto()), true, false, false);
             }
             else
             {
-                el.RectCrop = H5Main.CropFoto(el.GetCropSize, el.PathSource, (double)option, (el.MegaPixelFoto()), false);
+                el.RectCrop = H5Main.CropFoto(el.GetCropSize, el.PathSource, (double)option, (el.MegaPixelFoto()), false, false, false);
             }
             el.ArrangeRitaglia();
             if (Manager != null)
@@ -775,7 +775,7 @@ namespace TorvoLin.Composer
             }
             if (fileLibro == "")
             {
-                Libro = LibroManager.CreateLibro(App.Listino, activeOrdine.IDFormato, App.IsBrivobex, activeOrdine.RuotaMisure, activeOrdine.Copertina);
+                Libro = LibroManager.CreateLibro(App.Listino, activeOrdine.IDFormato, App.IsBrivobex, activeOrdine.RuotaMisure, activeOrdine.Copertina, null);
                 foreach (PageBase pagina in Libro.Pagine)
                 {
                     pagina.NomePagina = System.Guid.NewGuid().ToString();
@@ -876,7 +876,7 @@ namespace TorvoLin.Composer
                             if ((item as ZentazoElement).PathSource != "" && File.Exists((item as ZentazoElement).PathSource))
                             {
                                 originalSize = FolderBrowser.ImageHelper.GetDimensions((item as ZentazoElement).PathSource, 0);
-                                szFormatoExt = new SizeF(0.7777778F, 1).ScaleSizeF(0, 0, true);
+                                szFormatoExt = ImageGeometry.ScaleSizeF(new SizeF(0.7777778F, 1), 0, 0, true);
                                 if ((this.DataContext as FotosVM).FotoPrint.Where(x => x.FullPath == (item as ZentazoElement).PathSource).FirstOrDefault() == null)
                                 {
                                     (this.DataContext as FotosVM).FotoPrint.Add(new PhotoPrint()
@@ -962,7 +962,7 @@ namespace TorvoLin.Composer
             }
             else
             {
-                maskCopertina.Source = fi.NomeFile.ImageFromString();
+                maskCopertina.Source = ImageManipulation.ImageFromString(fi.NomeFile);
             }
             maskCopertina.InvalidateMeasure();
             maskCopertina.InvalidateArrange();

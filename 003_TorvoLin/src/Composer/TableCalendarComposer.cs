@@ -1135,7 +1135,7 @@ namespace TorvoLin.Composer
             {
                 // The book is created fresh on every show. Its page list is what SaveCalendario
                 // and Anteprima fill.
-                Libro = LibroManager.CreateLibro(App.Listino, App.ActiveOrdine.IDFormato, App.IsBrivobex, false, App.ActiveOrdine.Copertina);
+                Libro = LibroManager.CreateLibro(App.Listino, App.ActiveOrdine.IDFormato, App.IsBrivobex, false, App.ActiveOrdine.Copertina, null);
 
                 // No FotoDesk.xml means a new calendar. The order is hidden from the list until
                 // saved, and the photo picker opens after the control has rendered.
@@ -1215,7 +1215,7 @@ namespace TorvoLin.Composer
                 //refresh dei formati per l'abbamento prescelto
                 if (App.storeViewModel.AllFormati == null)
                 {
-                    App.storeViewModel.LoadFormati();
+                    App.storeViewModel.LoadFormati(false);
                 }
 
                 // The " (Consigliato)" suffix is removed from the previous recommended format
@@ -1230,7 +1230,7 @@ namespace TorvoLin.Composer
                 }
 
                 //grafica o colori
-                App.graficheModel.RefreshData("Grafiche");
+                App.graficheModel.RefreshData("Grafiche", true);
                 LBgrafichePY.DataContext = App.graficheModel;
                 treevGrafichePYTable.DataContext = App.graficheModel;
                 App.graficheModel.SetDataImage(((ViewModel.GraficheCategory)treevGrafichePYTable.Items[0]).CategoryPath);
@@ -1248,7 +1248,7 @@ namespace TorvoLin.Composer
 
             if (App.storeViewModel.AllFormati == null)
             {
-                App.storeViewModel.LoadFormati();
+                App.storeViewModel.LoadFormati(false);
             }
 
             foreach (var item in App.storeViewModel.AllFormati.Where(x => x.ItemInfo.FormatoType == TipoFormato.Mensile).ToList())
@@ -1277,7 +1277,7 @@ namespace TorvoLin.Composer
 
             if (App.storeViewModel.AllFormati == null)
             {
-                App.storeViewModel.LoadFormati();
+                App.storeViewModel.LoadFormati(false);
             }
 
             foreach (var item in App.storeViewModel.AllFormati.Where(x => x.ItemInfo.FormatoType == TipoFormato.Mensile && x.NodoFormato.XProp == pxDim && x.NodoFormato.YProp == pyDim).ToList())

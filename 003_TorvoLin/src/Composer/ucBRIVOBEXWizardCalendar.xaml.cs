@@ -9,6 +9,7 @@ using System.Diagnostics;
 using FolderBrowser;
 using GarbeRel;
 using System.IO;
+using PhotoLoader;
 using CalroBex.LayoutElement;
 using CalroBex;
 using System.Threading.Tasks;
@@ -231,13 +232,13 @@ namespace TorvoLin.Composer
 
                         // Each manager is sized from its own canvas, so the preview and the main
                         // composition scale independently.
-                        selLayout.CaricaGrafica(PManager, brdCanvas.ActualWidth.SizeSafe(brdCanvas.ActualHeight));
+                        selLayout.CaricaGrafica(PManager, Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.ActualHeight));
                         PManager.LoadImgToSegnaposto(false);
                         // Only the preview is reset to unmodified; the parent's Modified state is
                         // left as the load sets it.
                         PManager.Modified = false;
 
-                        selLayout.CaricaGrafica(ParentManager, ParentManager.CVSParent.ActualWidth.SizeSafe(ParentManager.CVSParent.ActualHeight));
+                        selLayout.CaricaGrafica(ParentManager, Utility.SizeSafe(ParentManager.CVSParent.ActualWidth, ParentManager.CVSParent.ActualHeight));
                         ParentManager.LoadImgToSegnaposto(false);
 
                     }));

@@ -31,11 +31,11 @@ namespace TorvoLin.Data
                     // A known paper format wins; the size-based unknown format below is only a
                     // fallback when lookup left Formato null.
                     if (p.Property.FormatoCarta != null) {
-                        p.Property.Formato = BookFormats.GetFormato(LibriElement.H5Formati.TorvoLinFormati, p.Property.FormatoCarta);
+                        p.Property.Formato = CommonData.BookFormats.GetFormato(CalroBex.LibriElement.H5Formati.TorvoLinFormati, p.Property.FormatoCarta);
                     }
 
                     if (p.Property.Formato == null) {
-                        p.Property.Formato = BookFormats.GetFormatoSconosciuto(p.PaginaWidth, p.PagineHeight);
+                        p.Property.Formato = CommonData.BookFormats.GetFormatoSconosciuto(p.PaginaWidth, p.PagineHeight);
                     }
 
                     // tagDefault is pipe-separated, so "a|b" adds two tags. Tags is replaced with

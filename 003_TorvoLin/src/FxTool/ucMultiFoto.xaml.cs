@@ -396,7 +396,7 @@ namespace FxTool
                 }
 
 
-                LoadFoto load = new LoadFoto(ListFileCanvasXamlPath, false);
+                TorvoLin.LoadFoto load = new TorvoLin.LoadFoto(ListFileCanvasXamlPath, false);
                 load.ShowDialog();
 
 

@@ -11,9 +11,9 @@ namespace TorvoLin.Manager
     /// Payment data bound to the UI; GetDatiPagamento copies it into a plain DatiPagamento for
     /// sending.
     /// </summary>
-    public class ClientDatiPagamento : SolviMex.DatiPagamento
+    public class ClientDatiPagamento : IxtaVo.SolviMex.DatiPagamento
     {
-        private SolviMex.PUSPudoPoint brtPudoField;
+        private IxtaVo.SolviMex.PUSPudoPoint brtPudoField;
         public string Presso
         {
             get
@@ -63,7 +63,7 @@ namespace TorvoLin.Manager
         [XmlIgnore]
         public bool DisablePudo { get; set; }
         [XmlIgnore]
-        public SolviMex.PUSPudoPoint BRTPudo
+        public IxtaVo.SolviMex.PUSPudoPoint BRTPudo
         {
             get
             {

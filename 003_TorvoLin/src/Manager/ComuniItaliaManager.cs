@@ -49,7 +49,7 @@ namespace TorvoLin.Manager
             int VersioneLocale = 0;
             try
             {
-                VersioneLocale = Utility.GetComuniItaliaVersion();
+                VersioneLocale = FileTransfer.Utility.GetComuniItaliaVersion();
             }
             catch (Exception ex)
             {
@@ -134,7 +134,7 @@ namespace TorvoLin.Manager
             TaskAggiornamentoListino.Start();
         }
 
-        private void Download_DownloadComplete(object sender, Download.DownloadFileCompleteEventArgs e)
+        private void Download_DownloadComplete(object sender, FileTransfer.Download.DownloadFileCompleteEventArgs e)
         {
             // The shared downloader may also report other files; only the municipality download is
             // handled here.
@@ -163,7 +163,7 @@ namespace TorvoLin.Manager
         /// The event args are not used; the list is always reloaded from
         /// ZentazoPath.ComuniItaliaPath.
         /// </summary>
-        private void CaricaComuni(Download.DownloadFileCompleteEventArgs e)
+        private void CaricaComuni(FileTransfer.Download.DownloadFileCompleteEventArgs e)
         {
             App.ComunidItalia = new ComuniItalia(ZentazoPath.ComuniItaliaPath);
             IsComuniItaliaAggiornati = App.ComunidItalia.Count > 0;

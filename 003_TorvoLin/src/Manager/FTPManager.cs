@@ -174,7 +174,7 @@ namespace TorvoLin.Manager
                 
                 // On a failed transfer the method returns without closing the send, even when
                 // endofsend is true.
-                if (ftpClient.UploadFile(PathSave_Folder + "/" + Path.GetFileName(filetoupload), filetoupload, ref filetransfer, ref len))
+                if (ftpClient.UploadFile(PathSave_Folder + "/" + Path.GetFileName(filetoupload), filetoupload, ref filetransfer, out len))
                 {
                     photo.PathSave_Folder = PathSave_Folder;
                     photo.PathSave_Root = PathSave_Root;
@@ -231,7 +231,7 @@ namespace TorvoLin.Manager
                 // The SendData handler is added on every call and never removed, so repeated
                 // uploads raise progress events through each handler added so far.
                 ftpClient.OnSendData += SendData;
-                if (ftpClient.UploadFile(PathSave_Folder + "/" + Path.GetFileName(filetoupload), sm, ref fileTransfered, ref len))
+                if (ftpClient.UploadFile(PathSave_Folder + "/" + Path.GetFileName(filetoupload), sm, ref fileTransfered, out len))
                 {
                     photo.PathSave_Folder = PathSave_Folder;
                     photo.PathSave_Root = PathSave_Root;

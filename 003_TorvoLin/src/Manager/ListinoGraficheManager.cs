@@ -74,7 +74,7 @@ namespace TorvoLin.Manager
             int version = 0;
             try
             {
-                version = Utility.GetListinoGraficheVersion();
+                version = FileTransfer.Utility.GetListinoGraficheVersion();
             }
             catch (Exception e)
             {

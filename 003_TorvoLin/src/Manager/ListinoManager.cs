@@ -41,7 +41,7 @@ namespace TorvoLin.Manager
 
             try
             {
-                ListinoVersion = Utility.GetListinoVersion();
+                ListinoVersion = FileTransfer.Utility.GetListinoVersion();
             }
             catch (Exception ex)
             {
@@ -157,6 +157,14 @@ namespace TorvoLin.Manager
             {
                 App.CarrelloVM.LoadCarrello(true);
             }
+        }
+
+        /// <summary>
+        /// The price list's format nodes are all NodoValueFormatoInfo (the base search matches only those).
+        /// </summary>
+        public new NodoValueFormatoInfo GetNodoByFormato(int IDFormato)
+        {
+            return (NodoValueFormatoInfo)base.GetNodoByFormato(IDFormato);
         }
     }
 }

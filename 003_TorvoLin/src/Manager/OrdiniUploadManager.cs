@@ -11,6 +11,7 @@ using CalroBex.LibriElement;
 using CalroBex.ServerPrinter;
 using CalroBex.StoreElement;
 using CalroBex.VisualElement;
+using ElementoImage = CalroBex.VisualElement.ElementoImage;
 using PyInfoData;
 using System;
 using System.Collections.Generic;
@@ -2914,5 +2915,83 @@ namespace TorvoLin.Manager
         }
         #endregion
 
+        /// <summary>
+        /// The pictures a page holds inside a rich text or a background graphic, listed for the
+        /// upload with their print size.
+        /// </summary>
+        private static class Utility
+        {
+            /// <summary>
+            /// Pictures placed in the text (block or inline containers) that come from a file.
+            /// </summary>
+            public static List<CalroBex.VisualElement.ElementoImage> ListImages(FlowDocument document)
+            {
+                var immagini = new List<CalroBex.VisualElement.ElementoImage>();
+                foreach (Block blocco in document.Blocks)
+                {
+                    if (blocco is BlockUIContainer)
+                        AggiungiImmagine(((BlockUIContainer)blocco).Child, immagini);
+                    else if (blocco is Paragraph)
+                        foreach (Inline elemento in ((Paragraph)blocco).Inlines)
+                            if (elemento is InlineUIContainer)
+                                AggiungiImmagine(((InlineUIContainer)elemento).Child, immagini);
+                }
+                return immagini;
+            }
+
+            private static void AggiungiImmagine(UIElement child, List<CalroBex.VisualElement.ElementoImage> immagini)
+            {
+                var img = child as Image;
+                var bi = img == null ? null : img.Source as BitmapImage;
+                if (bi == null || bi.UriSource == null)
+                    return;
+                var el = img as CalroBex.VisualElement.ElementoImage;
+                if (el == null)
+                    el = new CalroBex.VisualElement.ElementoImage() { Source = bi, Width = img.Width, Height = img.Height };
+                if (string.IsNullOrEmpty(el.FileName))
+                    el.FileName = bi.UriSource.LocalPath;
+                immagini.Add(el);
+            }
+
+            /// <summary>
+            /// The picture of a background graphic at the graphic's size. A file no longer at its
+            /// path is looked for by name in the book's folder; when found there the graphic is
+            /// pointed at it and resize is set, so the caller saves the page again.
+            /// </summary>
+            public static List<CalroBex.VisualElement.ElementoImage> ListImages(GraficaSfondo grafica, string directory, ref bool resize)
+            {
+                var immagini = new List<CalroBex.VisualElement.ElementoImage>();
+                string path = grafica.PathGrafica;
+                if (string.IsNullOrEmpty(path))
+                    return immagini;
+                if (!File.Exists(path))
+                {
+                    string newPath = Path.Combine(directory, Path.GetFileName(path));
+                    if (File.Exists(newPath))
+                    {
+                        grafica.PathGrafica = newPath;
+                        path = newPath;
+                        resize = true;
+                    }
+                }
+                var el = new CalroBex.VisualElement.ElementoImage()
+                {
+                    FileName = path,
+                    Width = double.IsNaN(grafica.Width) ? grafica.ActualWidth : grafica.Width,
+                    Height = double.IsNaN(grafica.Height) ? grafica.ActualHeight : grafica.Height,
+                };
+                if (File.Exists(path))
+                {
+                    using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                    using (System.Drawing.Image image = System.Drawing.Image.FromStream(fs, false, false))
+                    {
+                        el.WidthPxReali = image.PhysicalDimension.Width;
+                        el.HeightPxReali = image.PhysicalDimension.Height;
+                    }
+                }
+                immagini.Add(el);
+                return immagini;
+            }
+        }
     }
 }

@@ -29,12 +29,12 @@ namespace TorvoLin.Manager
                 var v = (NodoValueSinkable)n.Nodes.FindChildByName("GraficaDontCare");
                 if (v != null)
                 {
-                    if (!File.Exists(Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName))) { return false; }
+                    if (!File.Exists(Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName))) { return false; }
                 }
                 v = (NodoValueSinkable)n.Nodes.FindChildByName("MascheraDontCare");
                 if (v != null)
                 {
-                    if (!File.Exists(Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName))) { return false; }
+                    if (!File.Exists(Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName))) { return false; }
                 }
             }
             return true;
@@ -98,14 +98,14 @@ namespace TorvoLin.Manager
                 var v = (NodoValueSinkable)n.Nodes.FindChildByName("GraficaDontCare");
                 if (v != null)
                 {
-                    string percorso = Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName);
+                    string percorso = Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName);
                     daScaricare.Add(v);
                 }
 
                 v = (NodoValueSinkable)n.Nodes.FindChildByName("MascheraDontCare");
                 if (v != null)
                 {
-                    string percorso = Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName);
+                    string percorso = Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName);
                     daScaricare.Add(v);
                 }
             }
@@ -126,12 +126,12 @@ namespace TorvoLin.Manager
                 var v = (NodoValueSinkable)n.Nodes.FindChildByName("GraficaDontCare");
                 if (v != null)
                 {
-                    GraficaPath = Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName);
+                    GraficaPath = Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName);
                 }
                 v = (NodoValueSinkable)n.Nodes.FindChildByName("MascheraDontCare");
                 if (v != null)
                 {
-                    MascheraPath = Path.Combine(FileTypeInfo.GetDirectory(v.FileType, TipoFileDownload.PrintableFile), v.FileName);
+                    MascheraPath = Path.Combine(FileTypeInfo.GetDirectory((SyncFileType)v.FileType, TipoFileDownload.PrintableFile), v.FileName);
                 }
             }
         }

@@ -191,7 +191,7 @@ namespace TorvoLin.Manager
             }
             string err = "";
             string baseaddress = "";
-            var ai = Utility.Authenticate(user, psw, ref err, ref baseaddress, EmailGoogPsw,  NominativoGoogle, segnalaerrore, "");
+            var ai = IxtaVo.Utility.Authenticate(user, psw, out err, out baseaddress, EmailGoogPsw,  NominativoGoogle, segnalaerrore, "");
             if (err == "") //nessun errore
             {
                 loginData.IDUtente = ai.IDUtente;
@@ -289,7 +289,7 @@ namespace TorvoLin.Manager
             var IDUtente = App.MySettings.utenteManager.GetIDUtente();
             if (IDUtente >= 0 && !string.IsNullOrEmpty(user) && !string.IsNullOrEmpty(pwd))
             {
-                var ep  = Utility.AttivaPromozione(IDUtente, seriale, codice, datiUtenteWCF);
+                var ep  = IxtaVo.Utility.AttivaPromozione(IDUtente, seriale, codice, datiUtenteWCF);
                 responsePromozione.CodeEsitoPromo = ep.CodeEsitoPromo;
                 responsePromozione.DescrPromo = ep.DescPromozione;
                 responsePromozione.DEsitoPromo = ep.DescEsitoPromo;

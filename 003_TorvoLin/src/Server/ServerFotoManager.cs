@@ -25,7 +25,7 @@ namespace TorvoLin.Server
         /// </summary>
         public void DownloadFoto(int IDDett, string user, string pwd, string path, string accountgoogle, string nominativogoogle)
         {
-            List<FileTransferClient.DownloadFotoInfo> FotoList = GetFotoDettOrdine(IDDett, user, pwd, accountgoogle, nominativogoogle);
+            List<FileTransfer.FileTransferClient.DownloadFotoInfo> FotoList = GetFotoDettOrdine(IDDett, user, pwd, accountgoogle, nominativogoogle);
             if(!System.IO.Directory.Exists(path))
             {
                 System.IO.Directory.CreateDirectory(path);
@@ -43,11 +43,11 @@ namespace TorvoLin.Server
         /// The server call receives the encrypted password and the account in plain form; the
         /// encrypted account is not used.
         /// </summary>
-        private List<FileTransferClient.DownloadFotoInfo> GetFotoDettOrdine(int IDDett, string user, string pwd, string accountgoogle, string nominativo)
+        private List<FileTransfer.FileTransferClient.DownloadFotoInfo> GetFotoDettOrdine(int IDDett, string user, string pwd, string accountgoogle, string nominativo)
         {
             var newpwd = CryptManager.Encrypt(pwd, "CRYPT_KEY_PLACEHOLDER");
             var newaccountgooglecrypt = CryptManager.Encrypt(accountgoogle, "CRYPT_KEY_PLACEHOLDER");
-            List<FileTransferClient.DownloadFotoInfo> files = Utility.GetDettOrdineFiles(IDDett, user, newpwd, accountgoogle, nominativo);
+            List<FileTransfer.FileTransferClient.DownloadFotoInfo> files = Utility.GetDettOrdineFiles(IDDett, user, newpwd, accountgoogle, nominativo);
             return files;
         }
 
@@ -55,7 +55,7 @@ namespace TorvoLin.Server
         /// Each photo is saved as its id plus the extension from the server, e.g. 57 with ".jpg"
         /// gives 57.jpg.
         /// </summary>
-        public void LoadFromWeb(List<FileTransferClient.DownloadFotoInfo> idFotoList, string user, string pwd, string FilePath,string AccountGoogle,string NominativoGoogle)
+        public void LoadFromWeb(List<FileTransfer.FileTransferClient.DownloadFotoInfo> idFotoList, string user, string pwd, string FilePath,string AccountGoogle,string NominativoGoogle)
         {
            string pwdcrypt = CryptManager.Encrypt(pwd, "CRYPT_KEY_PLACEHOLDER");
             List<CommonData.FileDownloadInfo> nodiSyncable = new List<CommonData.FileDownloadInfo>();

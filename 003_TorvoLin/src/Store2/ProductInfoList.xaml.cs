@@ -43,7 +43,7 @@ namespace TorvoLin.Store2
             // the banner timer first ticks.
             lsGrid.Add(gridAss);
         }
-        public ProductInfoList(Frame storeFrame, string filter, string Intestazione, StoreVisualization visual, TipoComposer tipoComposer, ProvenienzaOrdine Provenienza = ProvenienzaOrdine.Store, int defcopie = 0)
+        public ProductInfoList(Frame storeFrame, string filter, string Intestazione, StoreVisualization visual, TipoComposer tipoComposer = TipoComposer.x1, ProvenienzaOrdine Provenienza = ProvenienzaOrdine.Store, int defcopie = 0)
         {
             App.ActiveOrdine = null;
             this.Provenienza = Provenienza;
@@ -52,7 +52,7 @@ namespace TorvoLin.Store2
             CreateProductInfoList(storeFrame, filter, Intestazione, visual, "", "", tipoComposer);
             lsGrid.Add(gridAss);
         }
-        public ProductInfoList(Frame storeFrame, StoreFotolibriDM storeFLBM, StoreVisualization visual, TipoComposer tipoComposer)
+        public ProductInfoList(Frame storeFrame, StoreFotolibriDM storeFLBM, StoreVisualization visual, TipoComposer tipoComposer = TipoComposer.x1)
         {
             App.ActiveOrdine = null;
             // The "CreatoPerTe" comparison is case-sensitive, while the box-category test below

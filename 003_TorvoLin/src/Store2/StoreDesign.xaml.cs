@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using WPFMitsuControls;
 
 namespace TorvoLin.Store2
 {
@@ -70,7 +71,7 @@ namespace TorvoLin.Store2
             StoreFotolibriDM sfdm = (StoreFotolibriDM)((Border)sender).DataContext;
             App.storeViewModel.LoCreamoNoi = sfdm.LoCreamoNoi;
             ProductInfoList pil = new ProductInfoList(StoreFrame, sfdm, CommonData.StoreVisualization.Lista);
-            App.storeViewModel.FiltraFormatiTag(sfdm.TagDettaglio);
+            App.storeViewModel.FiltraFormatiTag(sfdm.TagDettaglio, "", CommonData.StoreVisualization.Lista);
             StoreFrame.Navigate(pil);
         }
 

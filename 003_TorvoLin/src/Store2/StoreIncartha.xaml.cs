@@ -34,7 +34,7 @@ namespace TorvoLin.Store2
             App.NavigatoreVM.CurrentStoreFrame = StoreFrame;
             App.storeViewModel.LoCreamoNoi = sfdm.LoCreamoNoi;
             ProductInfoList pil = new ProductInfoList(StoreFrame, sfdm, CommonData.StoreVisualization.Lista);
-            App.storeViewModel.FiltraFormatiTag(sfdm.TagDettaglio);
+            App.storeViewModel.FiltraFormatiTag(sfdm.TagDettaglio, "", CommonData.StoreVisualization.Lista);
             StoreFrame.Navigate(pil);
         }
 

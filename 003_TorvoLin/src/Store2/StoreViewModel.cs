@@ -1238,15 +1238,15 @@ namespace TorvoLin.Store2
                 // Price-list sections are read in this order and all go into one list. Only "Foto"
                 // and "FormatiGenitori" pass a tag ("Foto", "Genitori"); the others pass an empty
                 // string.
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Libri", (int)CommonData.FamigliaFormato.Fotolibro, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Foto", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex), "Foto");
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Tipografia", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("GadgetSilver", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("FormatiGenitori", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex), "Genitori");
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Tipografia2", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("GadgetPers", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("LibriPocket", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex), string.Empty);
-                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Gadgets", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex), string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Libri", (int)CommonData.FamigliaFormato.Fotolibro, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Foto", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex) as IEnumerable<ProductInfo>, "Foto");
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Tipografia", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("GadgetSilver", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("FormatiGenitori", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex) as IEnumerable<ProductInfo>, "Genitori");
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Tipografia2", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("GadgetPers", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("LibriPocket", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                allFormati.CaricaDaNodi(App.Listino.GetListaElementi("Gadgets", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
 
 
                 // Theme, link, pack and fable loading each swallow their own errors. A broken
@@ -1259,7 +1259,7 @@ namespace TorvoLin.Store2
                     // GetTemi returns the creato-per-te price and discount through the ref
                     // arguments. Only the values from this first call reach App. The second call
                     // below can overwrite pr and sc, but they are not read again.
-                    temi.CaricaDaNodi(App.Listino.GetTemi("TipografiaæTemiSilver", ref pr, ref sc), "");
+                    temi.CaricaDaNodi(App.Listino.GetTemi("TipografiaæTemiSilver", ref pr, ref sc) as IEnumerable<TemiInfo>, "");
                     App.PrezzoCreatoPerTe = pr;
                     App.ScontoCreatoPerTe = sc;
 
@@ -1270,7 +1270,7 @@ namespace TorvoLin.Store2
                     {
                         temiComposer.Add(item);
                     }
-                    temiComposer.CaricaDaNodi(App.Listino.GetTemi("TipografiaæTemiSilverSpeciali", ref pr, ref sc), "");
+                    temiComposer.CaricaDaNodi(App.Listino.GetTemi("TipografiaæTemiSilverSpeciali", ref pr, ref sc) as IEnumerable<TemiInfo>, "");
 
                 }
                 catch
@@ -1298,15 +1298,15 @@ namespace TorvoLin.Store2
                 // preparation to the catalogue.
                 if (File.Exists(Path.Combine(CommonData.HaltoPath.HaltoFolderBase, "IsDebug")))
                 {
-                    allFormati.CaricaDaNodi(App.Listino.GetListaElementi("TipografiaInUscita", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex), string.Empty);
-                    allFormati.CaricaDaNodi(App.Listino.GetListaElementi("InUscita", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex), string.Empty);
+                    allFormati.CaricaDaNodi(App.Listino.GetListaElementi("TipografiaInUscita", (int)CommonData.FamigliaFormato.Stampati, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
+                    allFormati.CaricaDaNodi(App.Listino.GetListaElementi("InUscita", (int)CommonData.FamigliaFormato.Foto, App.IsBrivobex) as IEnumerable<ProductInfo>, string.Empty);
                 }
                 #region "create packages Link"
                 try
                 {
                     packs.Clear();
-                    packs.CaricaDaNodi(App.Listino.GetPack("EventiAltroæPackages2"), string.Empty);
-                    packs.CaricaDaNodi(App.Listino.GetPack("TipografiaæPackages"), string.Empty);
+                    packs.CaricaDaNodi(App.Listino.GetPack("EventiAltroæPackages2") as IEnumerable<PackInfo>, string.Empty);
+                    packs.CaricaDaNodi(App.Listino.GetPack("TipografiaæPackages") as IEnumerable<PackInfo>, string.Empty);
                 
                     // Packs from both sections are re-inserted in ascending Priorita. The list is
                     // cleared and refilled rather than replaced, so bound views keep the same
@@ -1327,7 +1327,7 @@ namespace TorvoLin.Store2
                 try
                 {
                     fiabeComposer.Clear();
-                    fiabeComposer.CaricaDaNodi(App.Listino.GetFiabe("TipografiaæFiabe"), string.Empty);
+                    fiabeComposer.CaricaDaNodi(App.Listino.GetFiabe("TipografiaæFiabe") as IEnumerable<FiabaInfo>, string.Empty);
                 }
                 catch
                 {
@@ -1417,7 +1417,7 @@ namespace TorvoLin.Store2
                 // "coplays_Wedding" and "lays_Wedding" read "TipografiaæLayoutWebæWedding", so
                 // cover and page layouts share one price-list node and only the box count tells
                 // them apart.
-                LaysWeb.CaricaDaNodi(App.Listino.GetLayoutWeb("TipografiaæLayoutWebæ" + tag.Replace("coplays_", "").Replace("lays_", "")), "");
+                LaysWeb.CaricaDaNodi(App.Listino.GetLayoutWeb("TipografiaæLayoutWebæ" + tag.Replace("coplays_", "").Replace("lays_", "")) as IEnumerable<LayoutWebInfo>, "");
 
                 // Removes one non-matching layout per pass until every remaining layout has
                 // exactly `foto` photo boxes. With boxes 1, 2, 1, 3 and foto = 1, two passes drop
@@ -1448,7 +1448,7 @@ namespace TorvoLin.Store2
         {
             try
             {
-                bannerListv.CaricaDaNodi(App.Listino.GetBannerInfo("TipografiaæBannerSilverCarrello"), string.Empty);
+                bannerListv.CaricaDaNodi(App.Listino.GetBannerInfo("TipografiaæBannerSilverCarrello") as IEnumerable<BannerInfo>, string.Empty);
             }
             catch (Exception)
             {
@@ -1459,7 +1459,7 @@ namespace TorvoLin.Store2
         {
             try
             {
-                bannerList.CaricaDaNodi(App.Listino.GetBannerInfo("TipografiaæBannerSilver"), string.Empty);
+                bannerList.CaricaDaNodi(App.Listino.GetBannerInfo("TipografiaæBannerSilver") as IEnumerable<BannerInfo>, string.Empty);
             }
             catch (Exception)
             {

@@ -21,7 +21,6 @@ using Rectangle = System.Windows.Shapes.Rectangle;
 
 
 using static System.Net.Mime.MediaTypeNames;
-using static TorvoLin.TessarmigDownload;
 using System.Xml.Serialization;
 
 using Newtonsoft.Json;

@@ -22,7 +22,7 @@ using Rectangle = System.Windows.Shapes.Rectangle;
 
 
 using static System.Net.Mime.MediaTypeNames;
-using static TorvoLin.TessarmigDownload;
+using CommonData.StoreElement;
 
 
 

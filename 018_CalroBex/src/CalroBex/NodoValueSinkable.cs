@@ -9,7 +9,7 @@ namespace CalroBex
     /// A node that points to a file. The type tag is Synkable, not Sinkable, and searches must use
     /// that exact spelling.
     /// </summary>
-    public class NodoValueSinkable : CalroBex.Nodo
+    public class NodoValueSinkable : CalroBex.Nodo, ISyncFile
     {
         public NodoValueSinkable()
             : base()
@@ -27,6 +27,8 @@ namespace CalroBex
         [CategoryAttribute("JalreTix.it"), DescriptionAttribute("Indica il FileName del NodoValueSinkable")]
         [Editor(typeof(FileNameImageEditor), typeof(UITypeEditor))]
         public string FileName { get; set; }
+
+        SyncFileType ISyncFile.FileType { get { return (SyncFileType)FileType; } }
     }
 
     /// <summary>

@@ -9,6 +9,14 @@ namespace CommonData
     public class FileTypeInfo
     {
         /// <summary>
+        /// Folder of a sync file type, whatever the kind of download.
+        /// </summary>
+        public static string GetDirectory(SyncFileType FileType)
+        {
+            return GetDirectory(FileType, TipoFileDownload.Default);
+        }
+
+        /// <summary>
         /// Creates each folder on the way if it is missing, so the caller can write into the result
         /// directly. Returns an empty string on any IO failure, so callers must check for it before
         /// combining paths. The tipoFileDownload argument is not read.

@@ -48,6 +48,38 @@ namespace CalroBex.LayoutElement
             // exclusion list in place.
             this.CreateSmartLayout();
         }
-        
+
+        /// <summary>
+        /// Builds the recipes SmartLayoutGenerator looks up by "boxes_variant+page code" (e.g. "3_v2P"):
+        /// for 1 to 15 photo boxes, variant vN lays the boxes row by row on a grid of N columns over
+        /// the green area, the last box of a short row spanning the columns left over. Pages ("P")
+        /// use the whole area, covers ("C", "CD") only the front half. Rapporto 0: any page shape.
+        /// </summary>
+        private void CreateSmartLayout()
+        {
+            foreach (string code in new[] { "P", "C", "CD" })
+            {
+                for (int boxes = 1; boxes <= 15; boxes++)
+                {
+                    for (int cols = 1; cols <= boxes; cols++)
+                    {
+                        int rows = (boxes + cols - 1) / cols;
+                        SmartLayOutList recipe = new SmartLayOutList() { Rapporto = 0 };
+                        for (int i = 0; i < boxes; i++)
+                        {
+                            SmartLayoutElement el = new SmartLayoutElement()
+                            {
+                                AreaColor = SmartLayoutElement.AreaColors.Green,
+                                WorkArea = code == "P" ? SmartLayoutElement.WorkAreas.All : SmartLayoutElement.WorkAreas.Right,
+                                Margin = new Thickness(0.2)
+                            };
+                            el.GridLayout = new SmartGridLayout() { IsEmpty = false, Rows = rows, Cols = cols, IdRows = i / cols, IdCols = i % cols, RowSpan = 1, ColSpan = i == boxes - 1 ? cols - i % cols : 1 };
+                            recipe.Add(el);
+                        }
+                        SmartLayoutList[boxes + "_v" + cols + code] = recipe;
+                    }
+                }
+            }
+        }
     }
 }

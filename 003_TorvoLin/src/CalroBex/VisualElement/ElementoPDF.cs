@@ -6,6 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
+using TallComponents.PDF.Rasterizer.Configuration;
+using TallComponents.PDF.Rasterizer.Diagnostics;
+using TallComponents.PDF.Rasterizer.Fonts;
 using Microsoft.Win32;
 using System.IO;
 

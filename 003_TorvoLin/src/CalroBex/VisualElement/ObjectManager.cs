@@ -15,6 +15,7 @@ using System.IO.Compression;
 using System.Windows.Ink;
 using FrameworkElement = System.Windows.FrameworkElement;
 using MessageBox = System.Windows.MessageBox;
+using TallComponents.PDF.Rasterizer;
 using CalroBex;
 using System.Collections.ObjectModel;
 using CommonData;

@@ -111,7 +111,7 @@ namespace TorvoLin.LaboratorioEffetti.Function
             {
                 nod = nod + "æ" + Categoria;
             }
-            return App.ListinoGrafiche.GetListaGrafiche(nod, "");
+            return (List<GraficaWithImage>)App.ListinoGrafiche.GetListaGrafiche(nod, "");
 
 
         }
