@@ -10,6 +10,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using SizeF = System.Drawing.SizeF;
+using ShaderEffectLibrary;
 
 namespace TorvoLin {
 	/// <summary>

@@ -537,7 +537,7 @@ namespace TorvoLin
         /// </summary>
         void NumericUpDown_ValueChanged(object sender, RoutedEventArgs e)
         {
-            ActiveItem.Ordine.NumeroCopie = (int) ((NumericUpDown)sender).Value;
+            ActiveItem.Ordine.NumeroCopie = (int) ((MyUserControl.NumericUpDown)sender).Value;
             App.ActiveOrdine=ActiveItem.Ordine;
         }
 

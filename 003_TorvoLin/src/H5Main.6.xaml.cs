@@ -420,7 +420,7 @@ namespace TorvoLin
             {
                 return;
             }
-            App.NavigatoreVM.AddPath("Home", "PartyPix");
+            App.NavigatoreVM.AddPath(new string[] { "Home", "PartyPix" });
         }
 
 
@@ -646,7 +646,7 @@ namespace TorvoLin
             {
                 int.TryParse(txtOrdineSync.Text, out idOrdine);
             }
-            DatiUtente DUte = new DatiUtente()
+            IxtaVo.SolviMex.DatiUtente DUte = new IxtaVo.SolviMex.DatiUtente()
             {
                 IDUtente = App.MySettings.utenteManager.GetIDUtente(),
                 User = App.MySettings.utenteManager.GetUser(),

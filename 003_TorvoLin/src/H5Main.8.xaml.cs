@@ -125,7 +125,7 @@ namespace TorvoLin
         {
             if (provenienza == ProvenienzaOrdine.WanadooAlbumCopertinaIEN)
             {
-                App.NavigatoreVM.AddPath("Home", "Progetti", "Copertine");
+                App.NavigatoreVM.AddPath(new string[] { "Home", "Progetti", "Copertine" });
             }
             // For box and IEN cover sources the chooser is laid over the current panel and nothing
             // is hidden. The white background and a z-index one above the saved-books grid make it
@@ -225,7 +225,7 @@ namespace TorvoLin
         /// </summary>
         public void ShowStore(string testo = "Store")
         {
-            App.NavigatoreVM.AddPath("Home", testo);
+            App.NavigatoreVM.AddPath(new string[] { "Home", testo });
         }
         public void MostraMainStore()
         {

@@ -105,7 +105,7 @@ namespace TorvoLin
             {
                 // Each page is loaded with its background so that GraficaSfondo children are
                 // visited as well as the ZentazoElement children.
-                PageBase _page = LibriElement.PageBaseManager.LoadPageConSfondo(lib.Pagine[i]);
+                Canvas _page = LibriElement.PageBaseManager.LoadPageConSfondo(lib.Pagine[i]);
                 foreach (FrameworkElement fr in _page.Children)
                 {
                     if (fr is ZentazoElement)
@@ -861,7 +861,7 @@ namespace TorvoLin
             Mouse.OverrideCursor = null;
 
             if (File.Exists(ord.PathMiniaturaCopertina))
-                ShowLibriSalvati(false);
+                ShowLibriSalvati(false, false);
         }
     }
 }

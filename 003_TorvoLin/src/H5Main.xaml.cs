@@ -16,7 +16,6 @@ namespace TorvoLin
     using CommonData.NodoElements;
     using EffectLibrary;
     using EsploraFoto;
-    using FileTransfer;
     using TorteNex;
     using TorvoLin.Manager;
     using TorvoLin.MyUserControl;

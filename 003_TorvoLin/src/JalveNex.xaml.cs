@@ -148,7 +148,7 @@ namespace TorvoLin
                     // Each page is loaded so that its image elements reveal their source files.
                     foreach (PageBase pb in newLibro.Pagine)
                     {
-                        H5Page h5p = PageBaseManager.LoadPage(pb, sm);
+                        Canvas h5p = PageBaseManager.LoadPage(pb, sm);
                         foreach (object o in h5p.Children)
                         {
                             if (o is GarbeRel.ZentazoElement)
@@ -460,7 +460,7 @@ namespace TorvoLin
                                                                                           fileUsed[Files[0][0]].PixelResizeWidth,
                                                                                           fileUsed[Files[0][0]].PixelResizeHeight,
                                                                                           fileUsed[Files[0][0]].JPGQuality,
-                                                                                          out imSize, fileUsed[Files[0][0]].IsMultifoto))
+                                                                                          ref imSize, fileUsed[Files[0][0]].IsMultifoto))
                         {
                             if (memStream != null)
                             {
@@ -578,7 +578,7 @@ namespace TorvoLin
                                                                                               fileUsed[Files[0][0]].PixelResizeWidth,
                                                                                               fileUsed[Files[0][0]].PixelResizeHeight,
                                                                                               fileUsed[Files[0][0]].JPGQuality,
-                                                                                              out imSize, fileUsed[Files[0][0]].IsMultifoto))
+                                                                                              ref imSize, fileUsed[Files[0][0]].IsMultifoto))
                             {
                                 if (memStream != null)
                                 {

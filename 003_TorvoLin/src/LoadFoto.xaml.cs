@@ -19,6 +19,8 @@ namespace TorvoLin
     public partial class LoadFoto : Window
     {
         private readonly List<string> files;
+        private volatile bool annulla;
+        private bool finito;
 
         public List<FotoElement> FotoLoaded { get; private set; }
 
@@ -57,7 +59,7 @@ namespace TorvoLin
             {
                 thumbDir = null;
             }
-            for (int i = 0; i < files.Count; i++)
+            for (int i = 0; i < files.Count && !annulla; i++)
             {
                 string file = files[i];
                 Dispatcher.Invoke(new Action(() => { txtFile.Text = Path.GetFileName(file); pbLoad.Value = FotoLoaded.Count; }));
@@ -84,7 +86,20 @@ namespace TorvoLin
                 }
                 FotoLoaded.Add(fe);
             }
-            Dispatcher.BeginInvoke(new Action(() => { pbLoad.Value = pbLoad.Maximum; DialogResult = true; }));
+            Dispatcher.BeginInvoke(new Action(() => { finito = true; pbLoad.Value = pbLoad.Maximum; DialogResult = !annulla; }));
+        }
+
+        /// <summary>
+        /// Closing while loading stops after the file in hand; the dialog then closes itself with
+        /// the photos loaded so far.
+        /// </summary>
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (!finito)
+            {
+                annulla = true;
+                e.Cancel = true;
+            }
         }
     }
 }

@@ -7,6 +7,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using RenteTor;
+using TallComponents.PDF.Rasterizer;
+using TallComponents.PDF.Rasterizer.Configuration;
 using System.Windows.Xps.Serialization;
 using System.IO;
 using CalroBex;

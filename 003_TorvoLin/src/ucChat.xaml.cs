@@ -46,7 +46,8 @@ namespace TorvoLin
                     uriChatBase = "https://www.printshop.example";
                     break;
                 case TipoConnessione.Pompeo:
-                    uriChatBase = "http://192.168.13.25/";
+                    // LAN test server: the ChatLanBaseUrl setting of the app.config (this machine by default).
+                    uriChatBase = System.Configuration.ConfigurationManager.AppSettings["ChatLanBaseUrl"] ?? "http://127.0.0.1/";
                     break;
                 case TipoConnessione.ww2:
                     uriChatBase = "http://ww2.printshop.example";

@@ -5,6 +5,8 @@ using System.Windows.Media;
 
 namespace ShaderEffectLibrary
 {
+    public class MonochromeEffect : EffectBase { }
+
     public class Bande : EffectBase { }
 
     public class BandeVorticose : EffectBase { }

@@ -800,7 +800,7 @@ namespace TorvoLin.CarrelloView
                 MessageBox.Show("Prodotto non trovato aggiorna il tuo listino o contatta il nostro servizio clienti ");
                 return;
             }
-            App.storeViewModel.AggiungiCarrello(theprod);
+            App.storeViewModel.AggiungiCarrello(theprod, TipoComposer.EasyComposer);
         }
         #endregion
         private void CambiaFaceoff_Click(object sender, RoutedEventArgs e)
@@ -949,7 +949,7 @@ namespace TorvoLin.CarrelloView
             Libro lib_corrente = LibroManager.ReadFromXML(oldord.FileLibro.FileName);
 
             //caricare il file prima
-            Libro lib = LibroManager.CreateLibro(App.Listino, ord.IDFormato, App.IsBrivobex, oldord.RuotaMisure);
+            Libro lib = LibroManager.CreateLibro(App.Listino, ord.IDFormato, App.IsBrivobex, oldord.RuotaMisure, ord.Copertina, ord.OvveridePages);
             // Fits the old last page's size in cm into the new page's width. The width is passed
             // as both box dimensions, so the fit is bounded by width alone.
             SizeF rapporto = ImageUtility.ImageGeometry.ScaleSizeF(new SizeF((float)lib_corrente.Pagine[lib_corrente.Pagine.Count - 1].Modello.SuperficieCM.Width,
@@ -1341,7 +1341,7 @@ namespace TorvoLin.CarrelloView
             #endregion
 
 
-            Libro lib = LibroManager.CreateLibro(App.Listino, ord.IDFormato, App.IsBrivobex, oldord.RuotaMisure);
+            Libro lib = LibroManager.CreateLibro(App.Listino, ord.IDFormato, App.IsBrivobex, oldord.RuotaMisure, ord.Copertina, ord.OvveridePages);
 
             int countercop = 0;
             if (lib.CopertinaType != CopertinaTypes.Unica)
@@ -1512,7 +1512,7 @@ namespace TorvoLin.CarrelloView
             Ordine ord = (sender as Control).DataContext as Ordine;
             if (ord != null)
             {
-                ord.AssignValigia(null);
+                ord.AssignValigia(null, 0);
             }
         }
 
@@ -1524,7 +1524,7 @@ namespace TorvoLin.CarrelloView
             Ordine ord = (sender as Control).DataContext as Ordine;
             if (ord != null)
             {
-                ord.AssignCornice(null);
+                ord.AssignCornice(null, 0);
             }
         }
 
@@ -1605,12 +1605,12 @@ namespace TorvoLin.CarrelloView
             {
                 if (((carrellobutton)sender).Title.ToString().Contains("mostra"))
                 {
-                    ((Ordine)((FrameworkElement)sender).DataContext).MostraImporti(true);
+                    ((Ordine)((FrameworkElement)sender).DataContext).MostraImporti(true, false);
                     ((carrellobutton)sender).Title = ((carrellobutton)sender).Title.ToString().Replace("mostra", "nascondi");
                 }
                 else
                 {
-                    ((Ordine)((FrameworkElement)sender).DataContext).MostraImporti(false);
+                    ((Ordine)((FrameworkElement)sender).DataContext).MostraImporti(false, false);
                     ((carrellobutton)sender).Title = ((carrellobutton)sender).Title.ToString().Replace("nascondi", "mostra");
                 }
             }
@@ -1626,7 +1626,7 @@ namespace TorvoLin.CarrelloView
             Pocket p = (sender as Control).DataContext as Pocket;
             if (p != null)
             {
-                p.AssignCopertina(null);
+                p.AssignCopertina(null, 0);
             }
         }
 

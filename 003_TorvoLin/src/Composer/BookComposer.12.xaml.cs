@@ -63,6 +63,8 @@ using DFoto = System.Drawing.Image;
 using Path = System.IO.Path;
 using DColor = System.Drawing.Color;
 using Microsoft.Expression.Media;
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer
 {
     /// <summary>

@@ -32,6 +32,8 @@ using GarbeRel;
 
 #endregion
 
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer
 {
     /// <summary>

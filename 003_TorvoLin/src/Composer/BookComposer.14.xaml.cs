@@ -28,6 +28,8 @@ using GarbeRel;
 using ImageUtility;
 using TorvoLin.Manager;
 
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer
 {
     /// <summary>

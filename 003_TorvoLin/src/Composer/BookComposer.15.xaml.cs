@@ -569,44 +569,44 @@ namespace TorvoLin.Composer
                         TipoComposerCopertine typeComposerCoverIEN = TipoComposerCopertine.Full;
                         // Only the exact value "Genitori" selects the Genitori layout; any other
                         // value keeps Full.
-                        if (this.OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
+                        if (OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
                         {
                             typeComposerCoverIEN = TipoComposerCopertine.Genitori;
                         }
-                        this.copertineIENComposer = CopertineIENComposer.CreateCopertineIENComposer(this.OrdineLibro, typeComposerCoverIEN, this.mainGrid);
+                        this.copertineIENComposer = CopertineIENComposer.CreateCopertineIENComposer(OrdineLibro, typeComposerCoverIEN, this.mainGrid);
                         this.copertineIENComposer.CopertineIENComposerClosed += CopertineIENComposer_CopertineIENComposerClosed;
                         return;
                     }
                     else if (OrdineLibro.OrdineCopertinaPersonalizzata.IDFormato == 13890)
                     {
                         TipoComposerCopertine typeComposerCoverRicami = TipoComposerCopertine.Full;
-                        if (this.OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
+                        if (OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
                         {
                             typeComposerCoverRicami = TipoComposerCopertine.Genitori;
                         }
-                        this.copertineRicamiComposer = CopertineRicamiComposer.CreateCopertineRicamiComposer(this.OrdineLibro, typeComposerCoverRicami, this.mainGrid);
+                        this.copertineRicamiComposer = CopertineRicamiComposer.CreateCopertineRicamiComposer(OrdineLibro, typeComposerCoverRicami, this.mainGrid);
                         this.copertineRicamiComposer.CopertineRicamiComposerClosed += this.CopertineRicamiComposer_CopertineRicamiComposerClosed;
                         return;
                     }
                     else if (OrdineLibro.OrdineCopertinaPersonalizzata.IDFormato == 14089)
                     {
                         TipoComposerCopertine typeComposerCoverRicordi = TipoComposerCopertine.Full;
-                        if (this.OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
+                        if (OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
                         {
                             typeComposerCoverRicordi = TipoComposerCopertine.Genitori;
                         }
-                        this.copertineRicordiComposer = CopertineRicordiComposer.CreateCopertineRicordiComposer(this.OrdineLibro, typeComposerCoverRicordi, this.mainGrid);
+                        this.copertineRicordiComposer = CopertineRicordiComposer.CreateCopertineRicordiComposer(OrdineLibro, typeComposerCoverRicordi, this.mainGrid);
                         this.copertineRicordiComposer.CopertineRicordiComposerClosed += CopertineRicordiComposer_CopertineRicordiComposerClosed;
                         return;
                     }
                     else if (OrdineLibro.OrdineCopertinaPersonalizzata.IDFormato == 14316)
                     {
                         TipoComposerCopertine typeComposerCoverFoil = TipoComposerCopertine.Full;
-                        if (this.OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
+                        if (OrdineLibro.OrdineCopertinaPersonalizzata.TipoCopertina == "Genitori")
                         {
                             typeComposerCoverFoil = TipoComposerCopertine.Genitori;
                         }
-                        this.copertineFoilComposer = CopertineFoilComposer.CreateCopertineFoilComposer(this.OrdineLibro, typeComposerCoverFoil, this.mainGrid);
+                        this.copertineFoilComposer = CopertineFoilComposer.CreateCopertineFoilComposer(OrdineLibro, typeComposerCoverFoil, this.mainGrid);
                         this.copertineFoilComposer.CopertineFoilComposerClosed += CopertineFoilComposer_CopertineFoilComposerClosed;
                         return;
                     }

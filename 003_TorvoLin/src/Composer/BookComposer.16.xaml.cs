@@ -167,7 +167,7 @@ namespace TorvoLin.Composer
                 System.Windows.MessageBox.Show("Seleziona almeno una foto");
                 return;
             }
-            this.wgradiente.ShowGradient(this, this.PManager);
+            wgradiente.ShowGradient(this, this.PManager);
         }
         private void RegolaCommandExecuted(object sender, RoutedEventArgs e)
         {
@@ -584,7 +584,7 @@ namespace TorvoLin.Composer
             BitmapImage imgBitmap = RenteTor.DrawManager.CanvasToImage(wCanvas, pageSize, pageSize, 0, pageArea, (int)zoomPreview, 0);
             // The canvas is disposed after rendering to a bitmap, which no longer depends on it.
             TorvoLin.LibriElement.PageBaseManager.Dispose(wCanvas);
-            this.wpreviewfotoquadro.OpenDialog(imgBitmap, pageSize, PageLayout, backgroundColor, fotoInMaschera);
+            wpreviewfotoquadro.OpenDialog(imgBitmap, pageSize, PageLayout, backgroundColor, fotoInMaschera);
 
         }
 

@@ -29,7 +29,7 @@ using System.Windows.Media.Effects;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using CommonData = CommonData;
+using CommonData;
 using Utility = CommonData.Utility;
 using XamlReader = System.Windows.Markup.XamlReader;
 using XamlWriter = System.Windows.Markup.XamlWriter;
@@ -570,11 +570,11 @@ namespace TorvoLin.Composer
             }
             // Web layouts load by the page tag for inner pages and by the cover tag for covers.
             // The check uses PageIndex, not Index.
-            if (!string.IsNullOrEmpty(this.Libro.TagLayoutPage) && this.Libro.Pagine[this.PageIndex].Tipo == TorvoLin.LibriElement.BaseType.Pagina)
+            if (!string.IsNullOrEmpty(this.Libro.TagLayoutPage) && this.Libro.Pagine[this.PageIndex].Tipo == CalroBex.LibriElement.BaseType.Pagina)
             {
                 App.storeViewModel.LoadLaysWeb(this.Libro.TagLayoutPage, 1);
             }
-            else if (!string.IsNullOrEmpty(this.Libro.TagLayoutCover) && this.Libro.Pagine[this.PageIndex].Tipo == TorvoLin.LibriElement.BaseType.Copertina)
+            else if (!string.IsNullOrEmpty(this.Libro.TagLayoutCover) && this.Libro.Pagine[this.PageIndex].Tipo == CalroBex.LibriElement.BaseType.Copertina)
             {
                 App.storeViewModel.LoadLaysWeb(this.Libro.TagLayoutCover, 1);
             }

@@ -4,7 +4,6 @@ using TorvoLin.GraficheElement;
 using TorvoLin.Manager;
 using TorvoLin.ViewModel;
 using GarbeRel;
-using ImageMagick;
 using CalroBex;
 using CalroBex.LibriElement;
 using System;

@@ -27,6 +27,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Xml.Xsl;
 
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer
 {
     public partial class BookComposer : System.Windows.Window

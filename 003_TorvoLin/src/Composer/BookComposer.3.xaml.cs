@@ -100,7 +100,7 @@ namespace TorvoLin.Composer
                     NewEditor.ActualTipoComposizione = TipiComposizione.SlidingBoxPag;
 
 
-                NewEditor.Libro = LibriElement.LibroManager.CreateLibro(App.Listino, NewEditor.FormatoCorrente, App.IsBrivobex, OrdineLibro.RuotaMisure, OrdineLibro.Copertina, OrdineLibro.OvveridePages);
+                NewEditor.Libro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, NewEditor.FormatoCorrente, App.IsBrivobex, OrdineLibro.RuotaMisure, OrdineLibro.Copertina, OrdineLibro.OvveridePages);
                 if (NewEditor.Libro.Property != null)
                 {
                     int startIndex = 0;
@@ -110,7 +110,7 @@ namespace TorvoLin.Composer
                     {
                         // The clone is a separate object, so edits on the appended page do not
                         // change page 0.
-                        LibriElement.PageBase nuovaPagina = CloneManager.XamlClone<LibriElement.PageBase>(NewEditor.Libro.Pagine[0]);
+                        CalroBex.LibriElement.PageBase nuovaPagina = CloneManager.XamlClone<CalroBex.LibriElement.PageBase>(NewEditor.Libro.Pagine[0]);
                         NewEditor.Libro.Pagine.Add(nuovaPagina);
                         startIndex++;
                     }
@@ -121,7 +121,7 @@ namespace TorvoLin.Composer
                         // the cover, or at index 0 when there is no cover.
                         if (NewEditor.Libro.Property.HasFaceOffPers != TipoFaceOff.NoPers && NewEditor.Libro.Property.HasFaceOffPers != TipoFaceOff.PagineIniziali)
                         {
-                            LibriElement.FaceOff faceoff = new LibriElement.FaceOff();
+                            CalroBex.LibriElement.FaceOff faceoff = new CalroBex.LibriElement.FaceOff();
 
                             faceoff.Modello = NewEditor.Libro.Pagine[0].Modello.Clone();
                             NewEditor.Libro.Pagine.Insert(startIndex, faceoff);
@@ -156,7 +156,7 @@ namespace TorvoLin.Composer
                 }
 
 
-                NewEditor.Libro = LibriElement.LibroManager.ReadFromXML(FileFotolibro, false);
+                NewEditor.Libro = CalroBex.LibriElement.LibroManager.ReadFromXML(FileFotolibro, false);
                 if (NewEditor.Libro == null)
                 {
                     MessageBox.Show("Errore nel caricamento del progetto");
@@ -178,7 +178,7 @@ namespace TorvoLin.Composer
                 //Aggiorno i guid delle pagine
                 if (NewEditor.Libro.Versione < 7)
                 {
-                    foreach (LibriElement.PageBase pag in NewEditor.Libro.Pagine)
+                    foreach (CalroBex.LibriElement.PageBase pag in NewEditor.Libro.Pagine)
                     {
                         if (pag.NomePagina == null) pag.NomePagina = "";
                         if (pag.NomePagina == "")
@@ -201,7 +201,7 @@ namespace TorvoLin.Composer
                     if (MessageBox.Show("Pagina", "Pagina o Copertina", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes) ind = 1;
                     if (result == true)
                     {
-                        if (NewEditor.Libro.Pagine[ind] is LibriElement.FaceOff) ind++;
+                        if (NewEditor.Libro.Pagine[ind] is CalroBex.LibriElement.FaceOff) ind++;
                         NewEditor.Libro.Pagine[ind].XAML = File.ReadAllText(dlg.FileName);
                     }
                 }
@@ -253,7 +253,7 @@ namespace TorvoLin.Composer
                 // placeholders are filled in every page, and the book is then locked.
                 if (App.WizardFiabaViewModel.IDFormato == NewEditor.FormatoCorrente)
                 {
-                    foreach (LibriElement.PageBase P in NewEditor.Libro.Pagine)
+                    foreach (CalroBex.LibriElement.PageBase P in NewEditor.Libro.Pagine)
                     {
                         string t = P.XAML;
                         t = t.Replace("#protagonista#", App.WizardFiabaViewModel.Nome);
@@ -264,7 +264,7 @@ namespace TorvoLin.Composer
                         if (NewEditor.Libro.Property.ElementoBloccato == null)
                         {
                             NewEditor.elementobloccatoFiabaVuoto = true;
-                            NewEditor.Libro.Property.ElementoBloccato = new LibriElement.LockElement() { GraficheCategory = "LibroFiabe", LockAll = true, UsePageIndex = true, MaxFoto = 0, RepeatFoto = 0, Rapporto = 2.7 };
+                            NewEditor.Libro.Property.ElementoBloccato = new CalroBex.LibriElement.LockElement() { GraficheCategory = "LibroFiabe", LockAll = true, UsePageIndex = true, MaxFoto = 0, RepeatFoto = 0, Rapporto = 2.7 };
                         }
                         NewEditor.Libro.Property.ElementoBloccato.CodeFiaba = App.WizardFiabaViewModel.CodeFiaba;
                         P.XAML = t;

@@ -559,8 +559,8 @@ namespace TorvoLin.Composer
                 {
                     (this.brdPageCalendar.Child as Canvas).Children.Add(dtr);
                 }
-                int GraficaTopID = this.OrdineLibro.Info.IDGraficaTop;
-                string GraficaTopFileName = this.OrdineLibro.Info.NomeGraficaTop;
+                int GraficaTopID = OrdineLibro.Info.IDGraficaTop;
+                string GraficaTopFileName = OrdineLibro.Info.NomeGraficaTop;
                 // The top graphic is added last so it covers the whole page; it needs both an id
                 // other than zero and a file name.
                 if (OrdineLibro.Info.IDGraficaTop != 0 && !String.IsNullOrEmpty(OrdineLibro.Info.NomeGraficaTop))

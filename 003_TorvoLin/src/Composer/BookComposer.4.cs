@@ -20,6 +20,7 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;
 
 using Microsoft.Win32;
+using iTextSharp.text.pdf;
 
 
 using GarbeRel;
@@ -537,7 +538,7 @@ namespace TorvoLin.Composer
                 return;
 
             var fileList = openDialog.FileNames.ToList();
-            Document pdfClient = new Document();
+            iTextSharp.text.Document pdfClient = new iTextSharp.text.Document();
             if (!pdfClient.IsOpen())
             {
                 // The PDF is always written to OutPut\output.pdf first; the save dialog only

@@ -34,6 +34,8 @@ using Size = System.Windows.Size;
 using Brush = System.Windows.Media.Brush;
 using Path = System.IO.Path;
 
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer {
     /// <summary>
     /// Interaction logic for BookComposer.xaml

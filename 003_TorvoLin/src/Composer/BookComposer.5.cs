@@ -93,7 +93,7 @@ namespace TorvoLin.Composer
             FileInfo filePDF = new FileInfo(Path.Combine(OrdineLibro.DirectoryBase, "listaPDF.xml"));
             filePDF.CopyTo(Path.Combine(ordine.DirectoryBase, "listaPDF.xml"), true);
 
-            LibriElement.Libro libro = LibroManager.CreateLibro(App.Listino, ordine.IDFormato, App.IsBrivobex, false, null, ordine.OvveridePages);
+            CalroBex.LibriElement.Libro libro = LibroManager.CreateLibro(App.Listino, ordine.IDFormato, App.IsBrivobex, false, null, ordine.OvveridePages);
             int pageAdd = 0;
             // When there is a cover, a clone of page 0 is appended at the end. This keeps the page
             // count in line with tototPage, which also counts the cover once.
@@ -174,7 +174,7 @@ namespace TorvoLin.Composer
                     libro.Pagine[index].XAML = vuotaXaml;
                     libro.Pagine[index].Width = sz_page.Width;
                     libro.Pagine[index].Height = sz_page.Height;
-                    libro.Pagine[index].PageStato = LibriElement.IStatoPage.Vuota;
+                    libro.Pagine[index].PageStato = CalroBex.LibriElement.IStatoPage.Vuota;
                     // Each entry is named by its page index, and its comment holds the thumbnail
                     // type. Entries are added in order, so Entries[index] is the entry just added.
                     zip.AddEntry(index.ToString(), App.h5Main.disegnaMiniatura(sz_page));
@@ -287,13 +287,13 @@ namespace TorvoLin.Composer
             foreach (int indiceElem in e.IndexAdded)
             {
                 this.PocketsManager.Pockets[e.IdPocket].IndiciPageBookMaster.Add(Libro.Pagine[indiceElem].NomePagina);
-                ((List<LibriElement.Pocket>)Libro.LibriPockets)[e.IdPocket].IndiciPageBookMaster.Add(Libro.Pagine[indiceElem].NomePagina);
+                ((List<CalroBex.LibriElement.Pocket>)Libro.LibriPockets)[e.IdPocket].IndiciPageBookMaster.Add(Libro.Pagine[indiceElem].NomePagina);
             }
 
             foreach (int indiceElem in e.IndexRemoved)
             {
                 this.PocketsManager.Pockets[e.IdPocket].IndiciPageBookMaster.Remove(Libro.Pagine[indiceElem].NomePagina);
-                ((List<LibriElement.Pocket>)Libro.LibriPockets)[e.IdPocket].IndiciPageBookMaster.Remove(Libro.Pagine[indiceElem].NomePagina);
+                ((List<CalroBex.LibriElement.Pocket>)Libro.LibriPockets)[e.IdPocket].IndiciPageBookMaster.Remove(Libro.Pagine[indiceElem].NomePagina);
             }
 
             this.PManager.Modified = true;
@@ -578,14 +578,14 @@ namespace TorvoLin.Composer
             {
                 // If no photos were picked, the ticket or graphic-design wizard opens, but only
                 // when the book has no photos and its first page is still empty.
-                if (FotosManager.GetFoto(System.IO.Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml")).Count == 0 && Libro.Pagine[0].PageStato == LibriElement.IStatoPage.Vuota)
+                if (FotosManager.GetFoto(System.IO.Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml")).Count == 0 && Libro.Pagine[0].PageStato == CalroBex.LibriElement.IStatoPage.Vuota)
                 {
                     OpenWizardTemaBiglietti();
                 }
             }
             else if (temagraficadesign != "")
             {
-                if (FotosManager.GetFoto(System.IO.Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml")).Count == 0 && Libro.Pagine[0].PageStato == LibriElement.IStatoPage.Vuota)
+                if (FotosManager.GetFoto(System.IO.Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml")).Count == 0 && Libro.Pagine[0].PageStato == CalroBex.LibriElement.IStatoPage.Vuota)
                 {
                     OpenWizardGraficheDesign(true);
                     // Returning here skips the view-model notification below, which the other

@@ -46,6 +46,8 @@ using TorvoLin.ViewModel;
 using Point = System.Windows.Point;
 
 
+using Utility = CommonData.Utility;
+
 namespace TorvoLin.Composer
 {
     /// <summary>

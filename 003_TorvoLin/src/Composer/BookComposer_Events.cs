@@ -255,7 +255,7 @@ namespace TorvoLin.Composer {
                 double ratio;
                 // The aspect ratio uses the last page's surface. For example, 40x20 cm gives 2.
                 ratio = this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Width / this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Height;
-                if (this.Libro.PosPrimaPagina == PosPrimaPagina.Doppia) {
+                if (this.Libro.PosPrimaPagina == CalroBex.PosPrimaPagina.Doppia) {
                     // With a double first page the surface covers two facing pages, so the width
                     // is halved. For example, 40x20 cm gives 1.
                     ratio = this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Width / 2 / this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Height;
@@ -265,7 +265,7 @@ namespace TorvoLin.Composer {
             }
 
             // Mostra gli accessori in automatico se ancora nessuno è selezionato
-            if (this.m_accessori.Visibility == Visibility.Visible && this.OrdineLibro.IDSubDettordine == 0 && this.Libro.Property.QuadroCopertina == null) {
+            if (this.m_accessori.Visibility == Visibility.Visible && OrdineLibro.IDSubDettordine == 0 && this.Libro.Property.QuadroCopertina == null) {
                 this.OpenSceltaAccessorio();
             }
 
@@ -297,34 +297,34 @@ namespace TorvoLin.Composer {
                 if (TemaLibro == null)
                 {
                     this.tabAccessori.Visibility = Visibility.Collapsed;
-                    if (this.OrdineLibro.Info.HasGenitori) {
+                    if (OrdineLibro.Info.HasGenitori) {
                         this.m_genitori.Tag = Visibility.Visible;
                         this.m_genitoria.Tag = Visibility.Visible;
                     }
 
-                    if (this.OrdineLibro.Info.HasPocket || this.OrdineLibro.Info.HasPocketPro) {
+                    if (OrdineLibro.Info.HasPocket || OrdineLibro.Info.HasPocketPro) {
                         this.m_poket.Tag = Visibility.Visible;
                         this.m_poketa.Tag = Visibility.Visible;
                     }
 
-                    if (this.OrdineLibro.CambioCarta) {
+                    if (OrdineLibro.CambioCarta) {
                         this.m_carta.Tag = Visibility.Visible;
                         this.m_cartaa.Tag = Visibility.Visible;
                     }
 
                     try 
                     {
-                        if(this.OrdineLibro.NodoFormato == null)
+                        if(OrdineLibro.NodoFormato == null)
                         {
-                            this.OrdineLibro.NodoFormato = App.Listino.GetNodoByFormato(this.FormatoCorrente);
+                            OrdineLibro.NodoFormato = App.Listino.GetNodoByFormato(this.FormatoCorrente);
                         }
 
                         // Cover variants are offered only outside the griffe wizard, and the
                         // suitcase option only when the format has at least one.
-                        if (this.OrdineLibro.HasVarieCopertine && wizardgriffe == false) {
+                        if (OrdineLibro.HasVarieCopertine && wizardgriffe == false) {
                             this.m_copertina.Tag = Visibility.Visible;
                             this.m_copertinaa.Tag = Visibility.Visible;
-                            if (TorvoLin.ViewModel.CopertineVM.GetValigeCount(this.OrdineLibro.NodoFormato) > 0) {
+                            if (TorvoLin.ViewModel.CopertineVM.GetValigeCount(OrdineLibro.NodoFormato) > 0) {
                                 this.m_valigia.Tag = Visibility.Visible;
                                 this.m_valigiaa.Tag = Visibility.Visible;
                             }
@@ -533,7 +533,7 @@ namespace TorvoLin.Composer {
                     this.Miniature.LoadFromFile(Path.Combine(MiniatureFolder, "_min.xps"), Libro.IsLibroBloccoto, "");
                 }
 
-                if (this.OrdineLibro.Info.LIDGraficaTop != null && this.OrdineLibro.Info.LIDGraficaTop.Count > 0) {
+                if (OrdineLibro.Info.LIDGraficaTop != null && OrdineLibro.Info.LIDGraficaTop.Count > 0) {
                     this.m_FBSfondi.Visibility = Visibility.Visible;
                 }
 
@@ -598,7 +598,7 @@ namespace TorvoLin.Composer {
 
             double dpix = DPIBase;
             Size p = CommonData.Utility.SizeSafe(fn.CVSResult.Width, fn.CVSResult.Height);
-            var DirectoryBase = Path.Combine(this.OrdineLibro.DirectoryBase, "MFFile");
+            var DirectoryBase = Path.Combine(OrdineLibro.DirectoryBase, "MFFile");
             if (!Directory.Exists(DirectoryBase))
             {
                 Directory.CreateDirectory(DirectoryBase);

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using System.Resources;
 using System.Windows.Markup;
 
@@ -11,7 +13,10 @@ namespace TorvoLin.Resource.Language.Default
     [MarkupExtensionReturnType(typeof(string))]
     public class DefaultTextResourceStrings : MarkupExtension
     {
-        private static readonly ResourceManager resourceManager = new ResourceManager(typeof(DefaultTextResourceStrings));
+        private const string ResourcesSuffix = ".resources";
+
+        // The resx is embedded under a name that follows its folder; it is looked up by its file name.
+        private static readonly ResourceManager resourceManager = CreateResourceManager();
 
         public DefaultTextResourceStrings() { }
 
@@ -23,9 +28,18 @@ namespace TorvoLin.Resource.Language.Default
         [ConstructorArgument("key")]
         public string Key { get; set; }
 
+        private static ResourceManager CreateResourceManager()
+        {
+            Assembly assembly = typeof(DefaultTextResourceStrings).Assembly;
+            string name = assembly.GetManifestResourceNames().FirstOrDefault(x => x.EndsWith("." + nameof(DefaultTextResourceStrings) + ResourcesSuffix));
+            if (name == null)
+                return null;
+            return new ResourceManager(name.Substring(0, name.Length - ResourcesSuffix.Length), assembly);
+        }
+
         public static string GetText(string key)
         {
-            return resourceManager.GetString(key) ?? key;
+            return resourceManager?.GetString(key) ?? key;
         }
 
         public override object ProvideValue(System.IServiceProvider serviceProvider)

@@ -26,7 +26,7 @@ namespace TorvoLin.LaboratorioEffetti
 {
     public partial class wmagiceffect : Window, INotifyPropertyChanged
     {
-        private static String rootFileICO = "pack://application:,,,/FxTool;component/";
+        private static String rootFileICO = "pack://application:,,,/TorvoLin;component/";
         private static String pathIcoEffetti = rootFileICO + "icoEffetti/";
 
         private ObservableCollection<AppEffetti> _Effetti = new ObservableCollection<AppEffetti>();

@@ -1373,10 +1373,10 @@ namespace TorvoLin.LibriElement
                         if (!RotazioneLogica)
                             RotazioneLogica = el.RotazioneLogica != 0;
                         break;
-                    case PyXmlTranslator.OggettoType.Text:
+                    case PyXmlTranslator.OggettoType.Testo:
                         nType = ZentazoElementType.RichText;
                         break;
-                    case PyXmlTranslator.OggettoType.Sticker:
+                    case PyXmlTranslator.OggettoType.ClipArt:
                         nType = ZentazoElementType.Image;
                         break;
                 }
@@ -1390,7 +1390,7 @@ namespace TorvoLin.LibriElement
                 var nuovo = Manager.AggiungiElemento("~web:Conversion" + el.PathFile, new Point(el.Layout.Left * lbyDpi, el.Layout.Top * lbyDpi), nType, Guid.NewGuid().ToString());
                 nuovo.WidthContent = el.Layout.Width * lbyDpi;
                 nuovo.HeightContent = el.Layout.Height * lbyDpi;
-                if (el.Fill == PyXmlTranslator.FillType.Adatta)
+                if (el.Fill == PyXmlTranslator.FillType.Uniform)
                 {
                     System.Windows.Size nMsza = FolderBrowser.ImageHelper.GetDimensions(el.PathFile, 0);
                     System.Drawing.SizeF nSza = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float)nMsza.Width, (float)nMsza.Height), nuovo.WidthContent, nuovo.HeightContent, true);
@@ -1399,7 +1399,7 @@ namespace TorvoLin.LibriElement
                     nuovo.WidthContent = nSza.Width;
                     nuovo.HeightContent = nSza.Height;
                 }
-                else if (el.Fill == PyXmlTranslator.FillType.Riempi)
+                else if (el.Fill == PyXmlTranslator.FillType.UniformToFill)
                 {
                     System.Windows.Size nMsza = FolderBrowser.ImageHelper.GetDimensions(el.PathFile, 0);
                     System.Drawing.SizeF nSza = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float)nMsza.Width, (float)nMsza.Height), nuovo.WidthContent, nuovo.HeightContent, false);

@@ -5,13 +5,20 @@ using TorvoLin.ViewModel;
 using CalroBex;
 using CalroBex.StoreElement;
 using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Markup;
 namespace TorvoLin.MyUserControl
 {
+#if SCATOLE_DESIGN_GENERATO
+	public class ScatoleDesignComposer : UserControl, IComponentConnector
+#else
 	public partial class ScatoleDesignComposer : UserControl
+#endif
 	{
 		private TipoComposerCopertine tipoComposer;
 
@@ -24,6 +31,128 @@ namespace TorvoLin.MyUserControl
 		private string nome2BK = "";
 
 		private string datavalue = "";
+#if SCATOLE_DESIGN_GENERATO
+
+		internal BackGround sfondo;
+
+		internal Image imgBack;
+
+		internal TextBlock txtTitolo;
+
+		internal Grid gridMaster;
+
+		internal Border b1;
+
+		internal Grid gridColorCopertine;
+
+		internal Border b2;
+
+		internal TextBlock txtTitoloMD;
+
+		internal Grid b3;
+
+		internal Border brdinserto;
+
+		internal StackPanel stcRiga1;
+
+		internal TextBox txt1;
+
+		internal Grid stcRiga2;
+
+		internal TextBox txt2;
+
+		internal Grid stcRiga3;
+
+		internal TextBox txt3;
+
+		internal Grid stcRiga4;
+
+		internal TextBox txt4;
+
+		internal Grid stcData;
+
+		internal DatePicker d1;
+
+		internal Viewbox viewCopertina;
+
+		internal Grid grRetro;
+
+		internal Grid grDorso;
+
+		internal Grid grFronte;
+
+		internal Image imgClip;
+
+		internal TextBlock txbRiga1;
+
+		internal TextBlock txbRiga2;
+
+		internal TextBlock txbRiga3;
+
+		internal TextBlock txbRiga4;
+
+		internal TextBlock txtCopLato;
+
+		internal TextBlock txtdorso;
+
+		internal TextBlock txtAvviso;
+
+		internal Border brdRiepilogo;
+
+		internal Border brdRiepilogoInserto;
+
+		internal Border bCoordinate;
+
+		internal CheckBox cb1;
+
+		internal TextBox txtYR1;
+
+		internal CheckBox cb2;
+
+		internal TextBox txtYR2;
+
+		internal CheckBox cb3;
+
+		internal TextBox txtYR3;
+
+		internal CheckBox cb4;
+
+		internal TextBox txtYR4;
+
+		internal CheckBox cb5;
+
+		internal TextBox txtFR1;
+
+		internal CheckBox cb6;
+
+		internal TextBox txtFR2;
+
+		internal CheckBox cb7;
+
+		internal TextBox txtFR3;
+
+		internal CheckBox cb8;
+
+		internal TextBox txtFData;
+
+		internal CheckBox cb9;
+
+		internal TextBox txtXClip;
+
+		internal CheckBox cb10;
+
+		internal TextBox txtYClip;
+
+		internal CheckBox cb11;
+
+		internal TextBox txtWClip;
+
+		internal CheckBox cb12;
+
+		internal TextBox txtHClip;
+
+		private bool _contentLoaded;
+#endif
 
 		public event EventHandler ScatoleDesignComposerClosed;
 
@@ -549,5 +678,268 @@ namespace TorvoLin.MyUserControl
 				b3.IsEnabled = true;
 			}
 		}
+#if SCATOLE_DESIGN_GENERATO
+
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		[DebuggerNonUserCode]
+		public void InitializeComponent()
+		{
+			if (!_contentLoaded)
+			{
+				_contentLoaded = true;
+				Uri resourceLocator = new Uri("/TorvoLin;component/myusercontrol/scatoledesigncomposer.xaml", UriKind.Relative);
+				Application.LoadComponent(this, resourceLocator);
+			}
+		}
+
+		[DebuggerNonUserCode]
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		internal Delegate _CreateDelegate(Type delegateType, string handler)
+		{
+			return Delegate.CreateDelegate(delegateType, this, handler);
+		}
+
+		[DebuggerNonUserCode]
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		void IComponentConnector.Connect(int connectionId, object target)
+		{
+			switch (connectionId)
+			{
+			case 1:
+				((ScatoleDesignComposer)target).IsVisibleChanged += UserControl_IsVisibleChanged;
+				break;
+			case 2:
+				sfondo = (BackGround)target;
+				break;
+			case 3:
+				imgBack = (Image)target;
+				imgBack.MouseLeftButtonDown += imgBack_MouseLeftButtonDown;
+				break;
+			case 4:
+				txtTitolo = (TextBlock)target;
+				break;
+			case 5:
+				gridMaster = (Grid)target;
+				break;
+			case 6:
+				b1 = (Border)target;
+				break;
+			case 7:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListView_SelectionChanged;
+				break;
+			case 8:
+				gridColorCopertine = (Grid)target;
+				break;
+			case 9:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListView_SelectionChanged;
+				break;
+			case 10:
+				b2 = (Border)target;
+				break;
+			case 11:
+				txtTitoloMD = (TextBlock)target;
+				break;
+			case 12:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListView_SelectionChanged;
+				break;
+			case 13:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListView_SelectionChanged;
+				break;
+			case 14:
+				b3 = (Grid)target;
+				break;
+			case 15:
+				brdinserto = (Border)target;
+				break;
+			case 16:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListViewClipart_SelectionChanged;
+				break;
+			case 17:
+				((System.Windows.Controls.ListView)target).SelectionChanged += ListViewColor_SelectionChanged;
+				break;
+			case 18:
+				stcRiga1 = (StackPanel)target;
+				break;
+			case 19:
+				txt1 = (TextBox)target;
+				txt1.KeyUp += Txt1_KeyDown;
+				txt1.TextChanged += Txt1_TextChanged;
+				break;
+			case 20:
+				stcRiga2 = (Grid)target;
+				break;
+			case 21:
+				txt2 = (TextBox)target;
+				break;
+			case 22:
+				stcRiga3 = (Grid)target;
+				break;
+			case 23:
+				txt3 = (TextBox)target;
+				break;
+			case 24:
+				stcRiga4 = (Grid)target;
+				break;
+			case 25:
+				txt4 = (TextBox)target;
+				break;
+			case 26:
+				stcData = (Grid)target;
+				break;
+			case 27:
+				d1 = (DatePicker)target;
+				d1.SelectedDateChanged += D1_SelectedDateChanged;
+				break;
+			case 28:
+				((System.Windows.Shapes.Path)target).MouseLeftButtonUp += Path_MouseLeftButtonUp;
+				break;
+			case 29:
+				viewCopertina = (Viewbox)target;
+				break;
+			case 30:
+				grRetro = (Grid)target;
+				break;
+			case 31:
+				grDorso = (Grid)target;
+				break;
+			case 32:
+				grFronte = (Grid)target;
+				break;
+			case 33:
+				imgClip = (Image)target;
+				break;
+			case 34:
+				txbRiga1 = (TextBlock)target;
+				break;
+			case 35:
+				txbRiga2 = (TextBlock)target;
+				break;
+			case 36:
+				txbRiga3 = (TextBlock)target;
+				break;
+			case 37:
+				txbRiga4 = (TextBlock)target;
+				break;
+			case 38:
+				txtCopLato = (TextBlock)target;
+				break;
+			case 39:
+				txtdorso = (TextBlock)target;
+				break;
+			case 40:
+				((System.Windows.Documents.Hyperlink)target).RequestNavigate += Hyperlink_RequestNavigate;
+				break;
+			case 41:
+				txtAvviso = (TextBlock)target;
+				break;
+			case 42:
+				((System.Windows.Controls.Button)target).Click += Reset_Click;
+				break;
+			case 43:
+				((System.Windows.Controls.Button)target).Click += Button_Click;
+				break;
+			case 44:
+				((System.Windows.Controls.Button)target).Click += Aggiungi_Al_Carrello_Click;
+				break;
+			case 45:
+				brdRiepilogo = (Border)target;
+				break;
+			case 46:
+				brdRiepilogoInserto = (Border)target;
+				break;
+			case 47:
+				((System.Windows.Controls.Button)target).Click += Annulla_Click;
+				break;
+			case 48:
+				((System.Windows.Controls.Button)target).Click += Conferma_Click;
+				break;
+			case 49:
+				bCoordinate = (Border)target;
+				break;
+			case 50:
+				cb1 = (CheckBox)target;
+				break;
+			case 51:
+				txtYR1 = (TextBox)target;
+				break;
+			case 52:
+				cb2 = (CheckBox)target;
+				break;
+			case 53:
+				txtYR2 = (TextBox)target;
+				break;
+			case 54:
+				cb3 = (CheckBox)target;
+				break;
+			case 55:
+				txtYR3 = (TextBox)target;
+				break;
+			case 56:
+				cb4 = (CheckBox)target;
+				break;
+			case 57:
+				txtYR4 = (TextBox)target;
+				break;
+			case 58:
+				cb5 = (CheckBox)target;
+				break;
+			case 59:
+				txtFR1 = (TextBox)target;
+				break;
+			case 60:
+				cb6 = (CheckBox)target;
+				break;
+			case 61:
+				txtFR2 = (TextBox)target;
+				break;
+			case 62:
+				cb7 = (CheckBox)target;
+				break;
+			case 63:
+				txtFR3 = (TextBox)target;
+				break;
+			case 64:
+				cb8 = (CheckBox)target;
+				break;
+			case 65:
+				txtFData = (TextBox)target;
+				break;
+			case 66:
+				cb9 = (CheckBox)target;
+				break;
+			case 67:
+				txtXClip = (TextBox)target;
+				break;
+			case 68:
+				cb10 = (CheckBox)target;
+				break;
+			case 69:
+				txtYClip = (TextBox)target;
+				break;
+			case 70:
+				cb11 = (CheckBox)target;
+				break;
+			case 71:
+				txtWClip = (TextBox)target;
+				break;
+			case 72:
+				cb12 = (CheckBox)target;
+				break;
+			case 73:
+				txtHClip = (TextBox)target;
+				break;
+			case 74:
+				((System.Windows.Controls.Button)target).Click += Aumenta_Click;
+				break;
+			case 75:
+				((System.Windows.Controls.Button)target).Click += Aumenta_Click;
+				break;
+			default:
+				_contentLoaded = true;
+				break;
+			}
+		}
+#endif
 	}
 }

@@ -99,7 +99,7 @@ namespace TorvoLin.MyUserControl
         /// Fills the cover description on the order, makes the order the DataContext, attaches to
         /// the parent Grid and shows the panel only when id is 0. Always returns true.
         /// </summary>
-        public bool OpenBoxCorrelati(int id, FrameworkElement Padre, StoreElement.Ordine ord)
+        public bool OpenBoxCorrelati(int id, FrameworkElement Padre, CalroBex.StoreElement.Ordine ord)
         {
             if (ord.Copertina != null)
             {

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Diagnostics;
 using CommonData;
-using IxtaVo;
 using CalroBex;
 using TorvoLin.ViewModel;
 using TorvoLin.Manager;

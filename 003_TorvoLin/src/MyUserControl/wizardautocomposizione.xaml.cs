@@ -441,7 +441,7 @@ namespace TorvoLin.MyUserControl
             if (!Layouts.ContainsKey(numbermedia))
             {
                 //carico tutti i layout di quella pagina
-                lyModel.LoadLayout(((ComposerViewModel)DataContext).PageRatio, 0, 0, LayoutElement.ITypeLy.Pagina, "", numbermedia, false, false);
+                lyModel.LoadLayout(((ComposerViewModel)DataContext).PageRatio, 0, 0, CalroBex.LayoutElement.ITypeLy.Pagina, "", numbermedia, false, false);
                 Layouts.Add(numbermedia, new ObservableCollection<TorvoLin.ViewModel.LayOutElement>());
                 for (int i = 0; i < lyModel.Layouts.Count - 1; i++)
                 {
@@ -463,7 +463,7 @@ namespace TorvoLin.MyUserControl
             // If every reload gives info.xml, this loop never ends.
             while (nomefile=="info.xml")
             {
-                lyModel.LoadLayout(((ComposerViewModel)DataContext).PageRatio, 0, 0, LayoutElement.ITypeLy.Pagina, "", numbermedia, false, false);
+                lyModel.LoadLayout(((ComposerViewModel)DataContext).PageRatio, 0, 0, CalroBex.LayoutElement.ITypeLy.Pagina, "", numbermedia, false, false);
 
                 FileInfo fn = new FileInfo(lyModel.Layouts[ActualLayoutIndex[numbermedia]].PathSource);
                 nomefile = fn.Name.Replace("._5.", ".").Replace("._3.", ".").Replace(fn.Extension, ".xml");

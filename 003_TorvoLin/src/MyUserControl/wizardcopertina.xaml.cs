@@ -33,6 +33,7 @@ using MiniatureLibrary;
 using static MiniatureLibrary.Miniatura;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
+using SplitContainer;
 
 namespace TorvoLin.MyUserControl
 {
@@ -352,7 +353,7 @@ namespace TorvoLin.MyUserControl
 					{
 						Categoria = Categoria,
 						Loading = false,
-						DimThumb = 80.0,
+						DimThumb = 80,
 						FullPath = fotoElement.FullPath,
 						ShowPath = fotoElement.PathShow
 					};
@@ -363,7 +364,7 @@ namespace TorvoLin.MyUserControl
 					{
 						Categoria = Categoria,
 						Loading = false,
-						DimThumb = 80.0,
+						DimThumb = 80,
 						FullPath = fotoElement.FullPath,
 						ShowPath = fotoElement.FullPath
 					};
@@ -1591,7 +1592,7 @@ namespace TorvoLin.MyUserControl
 				}
 				this.bDorso.Background = this.copcol.Color;
 				// Choosing any colour sets the spine id that the save step checks for.
-				this.Ordine.IDSubDettordine = 2350L;
+				this.Ordine.IDSubDettordine = 2350;
 			}
 		}
 
@@ -1642,7 +1643,7 @@ namespace TorvoLin.MyUserControl
 		{
 			if (ElementManager.TextInfo == null)
 			{
-				ElementManager.TextInfo = new InfoTesto();
+				ElementManager.TextInfo = new GarbeRel.InfoTesto();
 			}
 			ElementManager.TextInfo.Allineamento = TextAlignment.Left;
 			// The first default pair, left and 20, is overwritten at once by centre and 28. Sizes

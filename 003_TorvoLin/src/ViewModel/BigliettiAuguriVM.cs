@@ -1,3 +1,4 @@
+using System.Linq;
 using CalroBex;
 
 namespace TorvoLin.ViewModel
@@ -23,7 +24,7 @@ namespace TorvoLin.ViewModel
         public void CaricaListaTemi(string Formato)
         {
             this.TemiBiglietti.Clear();
-            this.TemiBiglietti.CaricaDaNodi(App.ListinoGrafiche.GetTemiBiglietti("GraficheDiServizioEdizioniæTemiBiglietti", Formato), "");
+            this.TemiBiglietti.CaricaDaNodi(App.ListinoGrafiche.GetTemiBiglietti("GraficheDiServizioEdizioniæTemiBiglietti", Formato)?.Cast<TemaBiglietto>(), "");
         }
     }
 }

@@ -128,9 +128,9 @@ namespace TorvoLin.ViewModel
                     }
                 }));
 
-                var downloadNode = (NodoValueSinkable)nodiSyncable[0];
+                var primoNodo = (NodoValueSinkable)nodiSyncable[0];
                 // Kicks off the chain; the handler hooked above must be attached before this call.
-                dwn.RequestAsync(downloadNode.FileName, (SyncFileType)downloadNode.FileType);
+                dwn.RequestAsync(primoNodo.FileName, (SyncFileType)primoNodo.FileType);
             }
             else if (DownloadGraficheCompleted != null)
             {
@@ -242,7 +242,7 @@ namespace TorvoLin.ViewModel
         {
             // Clears pending loader downloads so images from the previous category stop loading.
             PhotoLoader.Loader.ClearDownload();
-            var q = App.ListinoGrafiche.GetListaGrafiche(pathNode, "").ToList();
+            var q = App.ListinoGrafiche.GetListaGrafiche(pathNode, "").Cast<GraficaWithImage>().ToList();
             ObservableCollection<GraficaWithImage> ListOrd = new ObservableCollection<GraficaWithImage>();
             foreach (GraficaWithImage gr in q.OrderByDescending(x => x.IDGrafica).ToList())
             {

@@ -475,18 +475,18 @@ namespace TorvoLin.ViewModel
             this.FormatoLibro = Formato;
             MaterialiCopertine.Clear();
             // The node path is passed as given, with "æ" as its separator character.
-            MaterialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineFoilæMaterialiCopertine", Formato), "");
+            MaterialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineFoilæMaterialiCopertine", Formato)?.Cast<OggettoIEN>(), "");
             if (MaterialiCopertine.Count >= 1)
             { SelectedMaterialeCopertina = MaterialiCopertine[0]; }
 
             MaterialiDorsi.Clear();
-            MaterialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineFoilæMaterialiCopertine", Formato), "");
+            MaterialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineFoilæMaterialiCopertine", Formato)?.Cast<DorsoIEN>(), "");
             if (MaterialiDorsi.Count >= 1)
             { SelectedMaterialeDorso = materialiDorsi[0]; }
 
 
             Cliparts.Clear();
-            Cliparts.CaricaDaNodi(App.ListinoGrafiche.GetClipartCopertineRicordi(@"GraficheCopertineFoil", Formato), "");
+            Cliparts.CaricaDaNodi(App.ListinoGrafiche.GetClipartCopertineRicordi(@"GraficheCopertineFoil", Formato)?.Cast<ClipArtRicordo>(), "");
             if (Cliparts.Count >= 1)
             { SelectedClipArtRicordo = Cliparts[0]; }
 

@@ -520,18 +520,18 @@ namespace TorvoLin.ViewModel
             // Clearing first keeps a reload for a new format from mixing in materials from the
             // previous one.
             materialiCopertine.Clear();
-            materialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato), "");
+            materialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato)?.Cast<OggettoIEN>(), "");
             if(materialiCopertine.Count>=1) SelectedMaterialeCopertina = materialiCopertine[0];
 
             
             materialiDorsi.Clear();
-            materialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato), "");
+            materialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato)?.Cast<DorsoIEN>(), "");
             if(materialiDorsi.Count>=1) SelectedMaterialeDorso = materialiDorsi[0];
 
             ListaMaterialiDorsiIEN temp = new ListaMaterialiDorsiIEN();
             // The thread colours come only from the first style of the first entry returned; an
             // entry without styles makes the index throw.
-            temp.CaricaDaNodi(App.Listino.GetColoriRicami("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato), "");
+            temp.CaricaDaNodi(App.Listino.GetColoriRicami("TipografiaæCopertineRicamiPreziosiæMaterialiCopertine", Formato)?.Cast<DorsoIEN>(), "");
             // When the price list has no thread colours the existing list is kept as it is.
             if (temp.Count > 0)
             {

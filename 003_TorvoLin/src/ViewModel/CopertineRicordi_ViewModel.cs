@@ -241,15 +241,15 @@ namespace TorvoLin.ViewModel
             // Each list is cleared before reloading, and its first entry is selected right away.
             // The lists are filled and selected in order: cover, spine, clipart. FormatoLibro is
             // set first so the Inserto*Selectable checks use the new format.
-            MaterialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineRicordiæMaterialiCopertine", Formato), "");
+            MaterialiCopertine.CaricaDaNodi(App.Listino.GetCopertineIEN("TipografiaæCopertineRicordiæMaterialiCopertine", Formato)?.Cast<OggettoIEN>(), "");
             if (MaterialiCopertine.Count >= 1)
                 SelectedMaterialeCopertina = MaterialiCopertine[0];
             MaterialiDorsi.Clear();
-            MaterialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineRicordiæMaterialiCopertine", Formato), "");
+            MaterialiDorsi.CaricaDaNodi(App.Listino.GetDorsoCopertineRicami("TipografiaæCopertineRicordiæMaterialiCopertine", Formato)?.Cast<DorsoIEN>(), "");
             if (MaterialiDorsi.Count >= 1)
                 SelectedMaterialeDorso = materialiDorsi[0];
             Cliparts.Clear();
-            Cliparts.CaricaDaNodi(App.ListinoGrafiche.GetClipartCopertineRicordi("GraficheCopertineRicordi", Formato), "");
+            Cliparts.CaricaDaNodi(App.ListinoGrafiche.GetClipartCopertineRicordi("GraficheCopertineRicordi", Formato)?.Cast<ClipArtRicordo>(), "");
             if (Cliparts.Count >= 1)
                 SelectedClipArtRicordo = Cliparts[0];
         }

@@ -50,7 +50,7 @@ namespace TorvoLin.ViewModel
             ListaCatGrafiche.Clear();
             // Items are loaded highest Priorita first. Both lists are cleared first, so repeated
             // calls do not pile up entries.
-            ListaGrafiche.CaricaDaNodi(App.ListinoGrafiche.GetGraficheDesign("GraficheDesign", Formato).OrderByDescending(x => x.Priorita), "");
+            ListaGrafiche.CaricaDaNodi(App.ListinoGrafiche.GetGraficheDesign("GraficheDesign", Formato).Cast<GraficaDesign>().OrderByDescending(x => x.Priorita), "");
             // GroupBy keeps the order of first appearance, so categories follow their
             // highest-priority item. For example, A(X, 5), B(Y, 3), C(X, 1) gives X with 2 items,
             // then Y with 1.

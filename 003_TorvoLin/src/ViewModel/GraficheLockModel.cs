@@ -68,8 +68,8 @@ namespace TorvoLin.ViewModel
                     }
                 }));
 
-                var downloadNode = (NodoValueSinkable)nodiSyncable[0];
-                dwn.RequestAsync(downloadNode.FileName, (SyncFileType)downloadNode.FileType);
+                var primoNodo = (NodoValueSinkable)nodiSyncable[0];
+                dwn.RequestAsync(primoNodo.FileName, (SyncFileType)primoNodo.FileType);
             }
             else if (DownloadGraficheCompleted != null)
             {
@@ -84,7 +84,7 @@ namespace TorvoLin.ViewModel
         public void SetDataImage(string pathNode, int tipo = 0, int orderby = 0)
         {
             PhotoLoader.Loader.ClearDownload();
-            var q = App.ListinoGrafiche.GetListaGrafiche(pathNode, "").ToList();
+            var q = App.ListinoGrafiche.GetListaGrafiche(pathNode, "").Cast<GraficaWithImage>().ToList();
             ObservableCollection<GraficaWithImage> ListOrd = new ObservableCollection<GraficaWithImage>();
             if (orderby == 1) q = q.OrderBy(x => x.Nomegrafica).ToList();
             foreach (GraficaWithImage gr in q)
@@ -111,7 +111,7 @@ namespace TorvoLin.ViewModel
             {
                 if (cat.Trim() != "")
                 {
-                    var q = App.ListinoGrafiche.GetListaGrafiche(pathNode + NodoManager.Separatore + cat, "").ToList();
+                    var q = App.ListinoGrafiche.GetListaGrafiche(pathNode + NodoManager.Separatore + cat, "").Cast<GraficaWithImage>().ToList();
                     q = q.OrderByDescending(x => x.IDGrafica).ToList();
                     foreach (GraficaWithImage gr in q)
                     {

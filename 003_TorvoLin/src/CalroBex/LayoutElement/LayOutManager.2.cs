@@ -197,7 +197,7 @@ namespace CalroBex.LayoutElement
         {
             // Rebuilds the canvas from the page XAML and empties it, so each layout starts from
             // the page's canvas settings with no children.
-            mngElement.CVSParent = (Canvas)PageBaseManager.UIFrormXamlString(PageBook.XAML);
+            mngElement.CVSParent = (Canvas)PageBaseManager.UIFrormXamlString(PageBook.XAML, false);
             mngElement.CVSParent.Children.Clear();
             return new LY() { NumBoxImmagine = categoria, IsSmart = true, Tipo = TipoPagina, Rapporto = rapporto, Risvolto = risvolto, DorsoCop = dorso, FileName = item };
         }

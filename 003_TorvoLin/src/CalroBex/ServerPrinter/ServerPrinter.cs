@@ -682,7 +682,7 @@ namespace CalroBex.ServerPrinter
                     if (ui.Children[i].GetType() == typeof(CalroBex.VisualElement.GenericContainer))
                     {
                         var ct = (CalroBex.VisualElement.GenericContainer)ui.Children[i];
-                        if (ct.Type == GenericContainerType.Container)
+                        if (ct.Type == GenericContainerType.Image)
                         {
                             // The container takes its content's size, so the rebuilt image fills
                             // it with Uniform stretch.
@@ -902,7 +902,7 @@ namespace CalroBex.ServerPrinter
                     if (ui.Children[i].GetType() == typeof(CalroBex.VisualElement.GenericContainer))
                     {
                         var ct = (CalroBex.VisualElement.GenericContainer)ui.Children[i];
-                        if (ct.Type == GenericContainerType.Container)
+                        if (ct.Type == GenericContainerType.Image)
                         {
                             ct.Width = ct.ContentElement.Width;
                             ct.Height = ct.ContentElement.Height;
@@ -1786,7 +1786,7 @@ namespace CalroBex.ServerPrinter
 
                 foreach (var p in Libro.Pagine)
                 {
-                    PageBaseManager.LoadPage(p, sync);
+                    TorvoLin.LibriElement.PageBaseManager.LoadPage(p, sync);
                 }
 
                 LibroManager.SaveToXML(fileoutput, Libro);
@@ -1883,7 +1883,7 @@ namespace CalroBex.ServerPrinter
         public static void DrawJPGPagina(Boolean IsServer, PageBase Pagina, List<String> FileName)
         {
             CommonData.BookFormats.Formato f1 = CommonData.BookFormats.GetFormato(CalroBex.LibriElement.H5Formati.TorvoLinFormati, Pagina.Modello.SuperficieCM);
-            var list = TorvoLin.LibriElement.PageBaseManager.LoadPage(Pagina);
+            var list = TorvoLin.LibriElement.PageBaseManager.LoadPage(Pagina, new TorvoLin.Manager.SyncManager());
             // The image area is twice the single-page width, to hold the whole spread. One file
             // name gets the whole spread, two get the left and right halves.
             Size s = new Size(f1.WTS * 2, f1.HTS);

@@ -123,7 +123,7 @@ namespace CalroBex.VisualElement
         public void ShowChild(TypeShow visualizza)
         {
             this.Child = null;
-            if (visualizza == TypeShow.Quadrato)
+            if (visualizza == TypeShow.Miniature)
                 Child = GetBookMark();
             if (visualizza == TypeShow.Pagina)
             {

@@ -36,7 +36,7 @@ namespace CalroBex.VisualElement
         public static bool isErased { get; set; }
 
         public static Dictionary<string, string> OldPathPDF = new Dictionary<string, string>();
-        public static UnDoRedo UndoRedoObject { get; set; }
+        public static UnDoRedo UndoRedoObject { get; set; } = new UnDoRedo();
         public static Size FotoSize { get; set; }
         public enum ObjectAlign { Left, Top, Right, Bottom, CenterVertical, CenterHorizzontal, CenterVerticalHorizzontal, CenterSX, CenterDX, SizeVertical, SizeHorizzontal, SizeAll }
         public enum Oggetti { Foto, CasellaTesto, Rettangolo, Ellisse }
@@ -1093,7 +1093,7 @@ namespace CalroBex.VisualElement
 
             // Only image containers get MenuImg. Every other type ends with no context menu.
             SelectedElement.ContextMenu = null;
-            if (SelectedElement.Type == GenericContainerType.Immagine)
+            if (SelectedElement.Type == GenericContainerType.Image)
             {
                 SelectedElement.ContextMenu = MenuImg;
             }

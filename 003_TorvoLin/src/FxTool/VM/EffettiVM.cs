@@ -22,9 +22,9 @@ namespace FxTool.VM
         /// getFullPath_FileEffetti.
         /// </summary>
         private static string nomeFileXML_Preferiti = "XML_DM.fxdm";
-        private static string rootFileICO 					= "pack://application:,,,/FxTool;component/";			
+        private static string rootFileICO 					= "pack://application:,,,/TorvoLin;component/";			
         private static string pathIcoEffetti 			= rootFileICO 	    + "icoEffetti/";
-        private static string rootFilePNG = "pack://application:,,,/FxTool;component/PngFX/";
+        private static string rootFilePNG = "pack://application:,,,/TorvoLin;component/PngFX/";
         private static string pathCornici = rootFilePNG + "Cornici/";
         private static string pathFiltriPNG = rootFilePNG + "Filtri/";
         private static string pathEffettiPNG = rootFilePNG + "Effetti/";

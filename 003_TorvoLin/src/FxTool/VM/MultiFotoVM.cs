@@ -12,8 +12,8 @@ namespace FxTool.VM
     /// </summary>
     public class MultiFotoVM : INotifyPropertyChanged
     {
-        private static string pathIcoMultiFoto = "/FxTool;component/icoMultiFoto/";
-        private static string pathAnteprimaMultiFoto = "/FxTool;component/PngFX/MultiFoto/";
+        private static string pathIcoMultiFoto = "/TorvoLin;component/icoMultiFoto/";
+        private static string pathAnteprimaMultiFoto = "/TorvoLin;component/PngFX/MultiFoto/";
         private ObservableCollection<AppEffetti> listaMultiFotoDM;
 
         public ObservableCollection<AppEffetti> ListaMultiFotoDM

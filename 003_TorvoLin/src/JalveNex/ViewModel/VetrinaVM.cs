@@ -116,9 +116,9 @@ namespace JalveNex.ViewModel
                 AllFormati = new TorvoLin.Data.ListaProdottiVetrina();
                 // Only "Foto" entries get the "Foto" argument; books and typography pass an empty
                 // string.
-                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Libri", 3, TorvoLin.App.IsBrivobex), "");
-                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Foto", 2, TorvoLin.App.IsBrivobex), "Foto");
-                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Tipografia", 1, TorvoLin.App.IsBrivobex), "");
+                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Libri", 3, TorvoLin.App.IsBrivobex)?.Cast<CalroBex.ProductInfo>(), "");
+                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Foto", 2, TorvoLin.App.IsBrivobex)?.Cast<CalroBex.ProductInfo>(), "Foto");
+                AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("Tipografia", 1, TorvoLin.App.IsBrivobex)?.Cast<CalroBex.ProductInfo>(), "");
                 // Groups are assigned here, before the debug-only typography formats are added
                 // below. Those later items do not go through GetRaggruppamento.
                 foreach (var item in allFormati)
@@ -128,7 +128,7 @@ namespace JalveNex.ViewModel
                 // The extra formats load only when a file named "IsDebug" exists in the base
                 // folder.
                 if (File.Exists(Path.Combine(ZentazoPath.ZentazoFolderBase, "IsDebug")))
-                    AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("TipografiaInUscita", 1, TorvoLin.App.IsBrivobex), "");
+                    AllFormati.CaricaDaNodi(TorvoLin.App.Listino.GetListaElementi("TipografiaInUscita", 1, TorvoLin.App.IsBrivobex)?.Cast<CalroBex.ProductInfo>(), "");
                 //Allestimento  dei formati visulizzati
                 foreach (var item in AllFormati)
                 {
