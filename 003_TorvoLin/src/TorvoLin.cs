@@ -196,6 +196,7 @@ namespace TorvoLin.MyUserControl
         Genitori,
         Ricamo,
         Scatola,
+        Professionale = Full,
     }
     /// <summary>
     /// Event data carrying one value (the comment added in the Facebook/Instagram comment panels).

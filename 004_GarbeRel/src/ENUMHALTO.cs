@@ -157,7 +157,7 @@ namespace GarbeRel
     public enum ZentazoElementHAlign { Centro, Sinistra, Destra, None, Center = Centro, Left = Sinistra, Right = Destra }
     public enum ZentazoElementVAlign { Centro, Alto, Basso, None, Center = Centro, Top = Alto, Bottom = Basso }
 
-    public enum DragInfoType { None, Foto = 1, FotoMagic = 3 }
+    public enum DragInfoType { None, Foto = 1, Album = 2, FotoMagic = 3 }
 
     /// <summary>
     /// This is the order the undo switch handles kinds in; values are implicit, so reordering
@@ -165,7 +165,7 @@ namespace GarbeRel
     /// </summary>
     public enum ActionType { Delete, Move, Resize, Insert, Rotation }
 
-    public enum IActionExecute { Selected, FotoAdd, TextAdd, Delete, TextDoubleClick }
+    public enum IActionExecute { Selected, FotoAdd, TextAdd, Delete, TextDoubleClick, TextStyle }
 
 #if false // ITipoEffetto is built once, in EffectLibrary beside EffectViewItem (whose Family it types), with the same members and values plus Correzione_Immagini, Grafici, Tutti.
     public enum ITipoEffetto { Viraggi , Speciali , All }

@@ -101,11 +101,12 @@ namespace wyDay.Controls
             return ForceCheckForUpdate(false);
         }
 
-        /// <summary>Installs a downloaded update; with none ready it does nothing.</summary>
+        /// <summary>
+        /// Installs a downloaded update. No update is ever downloaded by this stand-in, so there is
+        /// nothing to install.
+        /// </summary>
         public void InstallNow()
         {
-            if (UpdateStepOn != UpdateStepOn.UpdateReadyToInstall && UpdateStepOn != UpdateStepOn.UpdateDownloaded)
-                return;
         }
     }
 }

@@ -15,20 +15,17 @@ using System.Drawing;
 using Point = System.Windows.Point;
 
 using Ionic.Zip;
-using ImageUtility;
 using RenteTor;
 using CalroBex;
 using CalroBex.StoreElement;
 using CalroBex.LibriElement;
 using CommonData;
 using CommonData.NodoElements;
-using MiniatureLibrary;
 
 using TorvoLin.Manager;
 using TorvoLin.ViewModel;
 using TorvoLin.Store2.Services;
 using TorvoLin.MyUserControl;
-using TorvoLin.Composer;
 
 namespace TorvoLin.CarrelloView
 {

@@ -25,8 +25,6 @@ using CommonData;
 using System.Windows.Shell;
 using TorvoLin.ViewModel;
 using CommandManager = System.Windows.Input.CommandManager;
-using Formato = CalroBex.Formato;
-using ModelloCover = CommonData.ModelloCover;
 using FontFamily = System.Windows.Media.FontFamily;
 using Image = System.Windows.Controls.Image;
 using Path = System.IO.Path;

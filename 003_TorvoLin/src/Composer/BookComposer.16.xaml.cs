@@ -1,6 +1,7 @@
 using CommonData;
 using EffectLibrary;
 using Newtonsoft.Json;
+using PhotoLoader;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -158,7 +159,7 @@ namespace TorvoLin.Composer
                 System.Windows.MessageBox.Show("Seleziona almeno una foto");
                 return;
             }
-            this.wbordercontrol.ShowBorderControl(this, this.PManager);
+            wbordercontrol.ShowBorderControl(this, this.PManager);
         }
         private void GradientCommandExecuted(object sender, RoutedEventArgs e)
         {

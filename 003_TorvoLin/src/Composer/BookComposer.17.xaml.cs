@@ -88,11 +88,11 @@ namespace TorvoLin.Composer
             } 
             // The .tmb preview is rendered at 85% of the full size. For a 1000x400 canvas that is
             // 850x340.
-            DrawManager.CanvasToImageFile(showPath, canvas, size, Utility.SizeSafe(size.Width * 0.85, size.Height * 0.85), 0, DrawManager.PageArea.WhiteMatt, (int)num, jpg: true, showAlert: false);
+            DrawManager.CanvasToImageFile(showPath, canvas, size, Utility.SizeSafe(size.Width * 0.85, size.Height * 0.85), 0, DrawManager.PageArea.WhiteMatt, (int)num);
             bool showAlert = true;
             // The full image keeps the original size. Only this second render shows alerts, so a
             // failure is reported once.
-            DrawManager.CanvasToImageFile(text3, canvas, size, oriSize, 0, DrawManager.PageArea.WhiteMatt, 254, jpg: true, showAlert);
+            DrawManager.CanvasToImageFile(text3, canvas, size, oriSize, 0, DrawManager.PageArea.WhiteMatt, 254);
             if (he == null)
             {
                 int count = ((FotosVM)tabFoto.DataContext).Fotos.Count;
@@ -101,7 +101,7 @@ namespace TorvoLin.Composer
                 {
                     IsMultiFoto = true,
                     Loading = false,
-                    DimThumb = 80.0,
+                    DimThumb = 80,
                     FullPath= text3,
                     ShowPath= showPath,
                     KeyFile = "TM~" + text2 + "~" + d.TestoMagicID
@@ -285,7 +285,7 @@ namespace TorvoLin.Composer
             {
                 IsMultiFoto = true,
                 Loading = false,
-                DimThumb = 80.0,
+                DimThumb = 80,
                 FullPath = text3,
                 ShowPath = showPath
             };

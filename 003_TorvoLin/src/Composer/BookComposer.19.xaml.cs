@@ -57,7 +57,7 @@ namespace TorvoLin.Composer
 							PManager.Modified = true;
 							// Reset to -100 together with Modified so the page is treated as not
 							// yet finalized.
-							PManager.LastIDFinalize = -100L;
+							PManager.LastIDFinalize = -100;
 							// Backgrounds and elements are cleared before the layout is loaded;
 							// with eliminafoto false the new layout is stacked on top of the
 							// existing content.
@@ -119,7 +119,7 @@ namespace TorvoLin.Composer
 									}
 									else
 									{
-										ResetHelpFotoLock(lockTypeToken: true);
+										ResetHelpFotoLock(passainanteprima: true);
 									}
 								}
 							}
@@ -285,7 +285,7 @@ namespace TorvoLin.Composer
 						// restore the final composition type to Default.
 						if (autocomposizioneToken.PageAutocomposizione.Count == 0)
 						{
-							ResetHelpFotoLock(lockTypeToken: true);
+							ResetHelpFotoLock(passainanteprima: true);
 							textBox2 = xmalTextBox;
 							System.Windows.Controls.TextBox textBox4 = textBox2;
 							string[] obj2 = new string[8]
@@ -452,7 +452,7 @@ namespace TorvoLin.Composer
 					photoBrowser.SetUsed(1, Libro.NascondiFotoUsate);
 					haltoElement.TestoQRCode = photoBrowser.TestoQRCode;
 					haltoElement.Adatta("");
-					FinalizePagina(i, lockPageError: false);
+					FinalizePagina(i, setdim: false);
 					index++;
 					if (index >= ((FotosVM)LBFotos.DataContext).Fotos.Count)
 					{
@@ -503,7 +503,7 @@ namespace TorvoLin.Composer
 					// message is shown only when Next is set.
 					if ((double)(Libro.Pagine.Count + 1) > num2)
 					{
-						AggiornaStatoIndicatori(lockTypeToken: false);
+						AggiornaStatoIndicatori(imgok: false);
 						if (Next)
 						{
 							System.Windows.MessageBox.Show("Hai raggiunto il numero massimo di pagine disponibile");
@@ -527,7 +527,7 @@ namespace TorvoLin.Composer
 						if (PManager != null)
 						{
 							PManager.Modified = true;
-							PManager.LastIDFinalize = -100L;
+							PManager.LastIDFinalize = -100;
 						}
 						if (num3 >= Libro.Pagine.Count)
 						{
@@ -578,7 +578,7 @@ namespace TorvoLin.Composer
 							type = ITipoMiniatura.SenzaLockEffect;
 						}
 						Miniature.InsertMiniatura(num3, canvas, type, Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54));
-						AggiornaStatoIndicatori(lockTypeToken: false);
+						AggiornaStatoIndicatori(imgok: false);
 						brdFineLibro.Visibility = System.Windows.Visibility.Collapsed;
 						GoToPage(PageDirection.Avanti);
 					}

@@ -501,7 +501,7 @@ namespace TorvoLin.Composer
             // returning false.
             if (e == null) return false; 
 
-            if (e.Tipo == DragInfoType.foto)
+            if (e.Tipo == DragInfoType.Foto)
             {
                 foreach (var item in ((List<object>)e.Info))
                 {

@@ -684,7 +684,7 @@ namespace TorvoLin.Composer
                 return;
             if (tabFoto.DataContext == null)
                 return;
-            FolderBrowser.PhotoBrowser fotoHelp = ((FotosVM)tabFoto.DataContext).FotoForHelp;
+            int fotoHelp = ((FotosVM)tabFoto.DataContext).FotoForHelp;
 
             // In assisted composition outside the calendar wizard, the first web layout takes
             // precedence over the clicked one.

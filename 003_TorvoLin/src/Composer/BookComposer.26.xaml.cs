@@ -54,8 +54,8 @@ namespace TorvoLin.Composer {
                     {
                         fcc = TorvoLin.MyUserControl.wizardfaceoff.OpenWizardFaceoff(this.mainGrid, this.Libro.Pagine[PageIndex] as FaceOff, Libro.Property.ImportoInizialiFaceoff);
                         fcc.DataContext = this.tabFoto.DataContext;
-                        fcc.ApplicaModifiche += new EventHandler(fcc_ApplicaModifiche);
-                        fcc.AnnullaModifiche += new EventHandler(fcc_AnnullaModifiche);
+                        fcc.ApplicaModifiche += new EventHandler(WizardFaceOff_Conferma);
+                        fcc.AnnullaModifiche += new EventHandler(WizardFaceOff_Annulla);
                     }
                     else
                     {

@@ -27,7 +27,6 @@ using CalroBex;
 
 using System.Diagnostics;
 
-using TorvoLin.Function;   // Temporaneo
 using TorvoLin.Manager;
 using System.Windows.Interop;
 using System.Windows.Media.Media3D;

@@ -7,6 +7,7 @@ using TorvoLin.ViewModel;
 using MiniatureLibrary;
 using CalroBex;
 using CalroBex.LibriElement;
+using PhotoLoader;
 using ShaderEffectLibrary;
 using System;
 using System.Collections.Generic;

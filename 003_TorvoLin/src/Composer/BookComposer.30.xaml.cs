@@ -6,6 +6,7 @@ using ImageUtility;
 using CalroBex.LayoutElement;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
+using PhotoLoader;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Shapes;
 using ImageUtility;
 
+using PhotoLoader;
 using CalroBex;
 using CalroBex.LibriElement;
 using MultiFotoFXLibrary;

@@ -103,7 +103,7 @@ namespace TorvoLin.Composer
 
             // The new book is used only as a source of properties; copying them onto the existing
             // Libro keeps every reference to that object valid.
-            CalroBex.LibriElement.Libro newlibro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, info.ItemInfo.IDFormato, App.IsBrivobex);
+            CalroBex.LibriElement.Libro newlibro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, info.ItemInfo.IDFormato, App.IsBrivobex, false, null, null);
             if (info.ItemInfo.FormatoType == TipoFormato.Wall)
                 info.ItemInfo.Titolo = info.ItemInfo.DesBreve;
 
@@ -144,7 +144,7 @@ namespace TorvoLin.Composer
         {
             Mouse.OverrideCursor = Cursors.Wait;
 
-            CalroBex.LibriElement.Libro newlibro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, info.ItemInfo.IDFormato, App.IsBrivobex);
+            CalroBex.LibriElement.Libro newlibro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, info.ItemInfo.IDFormato, App.IsBrivobex, false, null, null);
             if (info.ItemInfo.FormatoType == TipoFormato.Wall)
                 info.ItemInfo.Titolo = info.ItemInfo.DesBreve;
 

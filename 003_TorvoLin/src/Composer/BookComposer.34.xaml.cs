@@ -104,7 +104,7 @@ namespace TorvoLin.Composer
                 }
             }
             else
-            { this.maskCopertina.Source = fdi.NomeFile.ImageFromString(); }
+            { this.maskCopertina.Source = ImageUtility.ImageManipulation.ImageFromString(fdi.NomeFile); }
             this.maskCopertina.InvalidateMeasure();
             this.maskCopertina.InvalidateArrange();
             this.maskCopertina.Visibility = System.Windows.Visibility.Visible;
@@ -138,7 +138,7 @@ namespace TorvoLin.Composer
                 }
             }
             else
-            { this.maskCopertina.Source = fdi.NomeFile.ImageFromString(); }
+            { this.maskCopertina.Source = ImageUtility.ImageManipulation.ImageFromString(fdi.NomeFile); }
             this.maskCopertina.InvalidateMeasure();
             this.maskCopertina.InvalidateArrange();
             this.maskCopertina.Visibility = System.Windows.Visibility.Visible;

@@ -21,7 +21,6 @@ using System.Windows.Interop;
 using System.Printing;
 using GarbeRel;
 using CalroBex.LayoutElement;
-using MO = Microsoft.Expression.Effects;
 using SE = ShaderEffectLibrary;
 using FacebookPhotoControl;
 using TorvoLin.MyUserControl;
@@ -33,7 +32,6 @@ using myModel = TorvoLin.ViewModel;
 using CommonData.StoreElement;
 using CommonData;
 using myWiz = TorvoLin.MyUserControl.wizardautocomposizione;
-using autoModels = PyInfoData.Models.autoModels;
 
 namespace TorvoLin.Composer
 {
@@ -158,7 +156,7 @@ namespace TorvoLin.Composer
                             // aspect ratio, fitted inside the page and centred. For example, a
                             // 3000x2000 photo on a 1000x1000 px page gives a 1000x667 placeholder
                             // at (0, 166.5).
-                            System.Drawing.SizeF sizeFoto = ImageGeometry.ScaleSizeF(new System.Drawing.SizeF(foto.PxWidth, foto.PxHeight), sizeSegnaposto.Width, sizeSegnaposto.Height, true);
+                            System.Drawing.SizeF sizeFoto = ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float)foto.PxWidth, (float)foto.PxHeight), sizeSegnaposto.Width, sizeSegnaposto.Height, true);
                             PManager.AggiungiSegnaposto(new Point((sizeSegnaposto.Width - sizeFoto.Width) / 2, (sizeSegnaposto.Height - sizeFoto.Height) / 2),
                                 new System.Windows.Size(sizeFoto.Width, sizeFoto.Height));
                         }
@@ -243,7 +241,7 @@ namespace TorvoLin.Composer
                 cbTemiAuto.IsChecked = true;
                 // Themes are indexed like photos, by PageIndex minus the face-off offset. The
                 // first layout of the chosen theme is attached to the graphic before it is loaded.
-                GraficaWithImage graf = App.ListinoGrafiche.GetListaGrafiche("Grafiche", "").Where(x => x.IDGrafica == comModel.TemaSelezionatoAll[PageIndex - offsetfaceoff].IDGrafica).FirstOrDefault<GraficaWithImage>();
+                GraficaWithImage graf = App.ListinoGrafiche.GetListaGrafiche("Grafiche", "").Cast<GraficaWithImage>().Where(x => x.IDGrafica == comModel.TemaSelezionatoAll[PageIndex - offsetfaceoff].IDGrafica).FirstOrDefault<GraficaWithImage>();
                 graf.LayoutInfo = comModel.TemaSelezionatoAll[PageIndex - offsetfaceoff].Layouts[0].LayoutTema;
                 CaricaAutocomposizioneInfo(graf, true, "", true);
             }

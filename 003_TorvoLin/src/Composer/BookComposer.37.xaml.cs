@@ -498,7 +498,7 @@ namespace TorvoLin.Composer
 
             if (zoomrate != 1)
             {
-                Libro.Pagine[PageIndex].XAML = PageBaseManager.ScalaPagina(Libro.Pagine[PageIndex], zoomrate, DimensioneMiniatura, new System.Windows.Point(0, 0), out outzoom, layert);
+                Libro.Pagine[PageIndex].XAML = PageBaseManager.ScalaPagina(Libro.Pagine[PageIndex], zoomrate, DimensioneMiniatura, new System.Windows.Point(0, 0), ref outzoom, layert);
                 Libro.Pagine[PageIndex].Zoom = outzoom;
             }
 

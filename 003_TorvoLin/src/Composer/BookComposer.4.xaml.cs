@@ -16,6 +16,7 @@ using System.Windows.Threading;
 using CommonData;
 using CommonData.StoreElement;
 using ImageUtility;
+using PhotoLoader;
 using PyInfoData;
 
 using TorvoLin.ViewModel;

@@ -356,8 +356,8 @@ namespace TorvoLin.Composer
                     {
                         ZentazoSegnaPosto hs = new ZentazoSegnaPosto
                         {
-                            Width = h.WidthContent.DimSafe(),
-                            Height = h.HeightContent.DimSafe(),
+                            Width = CommonData.Utility.DimSafe(h.WidthContent),
+                            Height = CommonData.Utility.DimSafe(h.HeightContent),
                             Position = h.Position,
                             Angle = h.Angle,
                             IdGrafica = h.IdGrafica,
@@ -572,7 +572,7 @@ namespace TorvoLin.Composer
                 {
                     this.PManager.Modified = true;
                 }
-                AddFotoToComposer(flist);
+                AddFotoToComposer(flist, false);
             }
             else if (temabiglietto != "")
             {

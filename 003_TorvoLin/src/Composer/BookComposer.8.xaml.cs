@@ -212,7 +212,7 @@ public partial class BookComposer : Window, IDisposable
 			// This must be set before ResetPagina and AddNota, because both of them work on
 			// PManager's current canvas.
 			PManager.CVSParent = canvas;
-			ResetPagina(pagina, antiloop: true);
+			ResetPagina(pagina, aggiornafoto: true);
 			double num5 = pagina.Modello.FoglioCM.Left * DPIBase / 2.54;
 			double num6 = pagina.Modello.FoglioCM.Top * DPIBase / 2.54;
 			double num7 = pagina.Modello.FoglioCM.Width * DPIBase / 2.54;
@@ -273,7 +273,7 @@ public partial class BookComposer : Window, IDisposable
 				}
 				// The layout is reset before the photo is added, so the new photo is the only
 				// image the placeholder load below will pick up.
-				PManager.ResetLayOut(isorig: false);
+				PManager.ResetLayOut(resetangle: false);
 				foreach (string itemf in ImagesCheckHelp)
 				{
 					FolderBrowser.PhotoBrowser photoBrowser = ((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Where((FolderBrowser.PhotoBrowser x) => x.FullPath == itemf).FirstOrDefault();

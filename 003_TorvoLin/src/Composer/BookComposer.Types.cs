@@ -1,7 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Threading;
 using CommonData;
+using GarbeRel;
+using TorvoLin.LibriElement;
+using TorvoLin.Manager;
 
 namespace TorvoLin.Composer
 {
@@ -36,6 +42,59 @@ namespace TorvoLin.Composer
             CirillicoBenguia = 6,
             GothamRoundedMedium = 7,
             SwissLoghiCalendar = 8
+        }
+
+        /// <summary>
+        /// PDF import: the composer and the size in pixels of one page half.
+        /// </summary>
+        private class mw
+        {
+            public BookComposer biw;
+            public double w;
+            public double h;
+        }
+
+        /// <summary>
+        /// PDF import of one book page: biy (a thread start) queues on the composer's dispatcher
+        /// the placing of the page's two rasterized PDF pages (listPdfPage) on the left and right
+        /// half, stores the page XAML and steps pbPDF; pbPDF_ValueChanged ends the import.
+        /// </summary>
+        private class mx
+        {
+            public mw bix;
+            public CalroBex.LibriElement.PageBase item;
+            public SyncManager sync;
+
+            public void biy()
+            {
+                BookComposer bc = bix.biw;
+                bc.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
+                {
+                    try
+                    {
+                        List<string> pdf = bc.listPdfPage[item];
+                        int index = bc.Libro.Pagine.IndexOf(item);
+                        ElementManager manager = new ElementManager();
+                        Canvas cvs = PageBaseManager.LoadPage(bc.Libro, item.XAML ?? "", index, manager);
+                        for (int k = 0; k < pdf.Count && k < 2; k++)
+                        {
+                            if (string.IsNullOrEmpty(pdf[k]))
+                                continue;
+                            ZentazoElement el = manager.AggiungiElemento(pdf[k], new Point(k * bix.w, 0), ZentazoElementType.Image, "");
+                            el.Resize(bix.w, bix.h);
+                        }
+                        item.XAML = PageBaseManager.XamlFromUI(cvs);
+                    }
+                    catch (Exception err)
+                    {
+                        System.Diagnostics.Trace.TraceError("PDF import of a page: " + err.Message);
+                    }
+                    finally
+                    {
+                        bc.pbPDF.Value++;
+                    }
+                }));
+            }
         }
     }
 

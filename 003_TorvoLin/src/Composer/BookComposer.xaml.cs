@@ -18,7 +18,6 @@ using TorteNex;
 using System.Printing;
 using Microsoft.Win32;
 using System.Net.NetworkInformation;
-using System.Windows.Controls.Ribbon;
 using System.Windows.Input.StylusPlugIns;
 using TorvoLin.Composer;
 using System.Net.Http;

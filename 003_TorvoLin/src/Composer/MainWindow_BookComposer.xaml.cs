@@ -16,7 +16,6 @@ using TorvoLin.MyUserControl;
 using TorvoLin.ViewModel;
 using GarbeRel;
 using CalroBex;
-using Page=GarbeRel.Page;
 
 namespace TorvoLin.Composer
 {
@@ -267,7 +266,7 @@ namespace TorvoLin.Composer
 
                 int cont = 0;
                 // The empty-page list is built here, but its message text is never shown.
-                List<string> lstPagineVuote = Libro.ContaPagineVuote(ref cont);
+                List<string> lstPagineVuote = Libro.ContaPagineVuote(out cont);
                 if (lstPagineVuote.Count > 0)
                 {
                     string strMessaggioPagVuote = "";

@@ -1,7 +1,5 @@
 namespace TorvoLin.Controlli {
-    using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Media.Animation;
 
     public partial class LoadingAnimation : UserControl {
         /// <summary>

@@ -1,9 +1,7 @@
 using System;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Controls.Primitives;using System.Windows.Media.Animation;
 
 namespace TorvoLin.GraficheElement
 {

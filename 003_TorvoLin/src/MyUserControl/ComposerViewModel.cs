@@ -4,12 +4,7 @@ using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Data;
 using System.Windows;
-using System.Windows.Controls;
 using GarbeRel;
-using System.Windows.Media.Animation;
-using System.Windows.Interop;
-using Ionic.Zip;
-using FileTransfer;
 
 namespace TorvoLin.MyUserControl
 {

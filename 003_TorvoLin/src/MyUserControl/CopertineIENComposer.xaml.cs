@@ -1,11 +1,9 @@
 using TorvoLin.ViewModel;
 using CalroBex;
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace TorvoLin.MyUserControl
 {

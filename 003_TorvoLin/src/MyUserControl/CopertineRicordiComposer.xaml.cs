@@ -6,13 +6,10 @@ using CalroBex;
 using CalroBex.LibriElement;
 using CalroBex.StoreElement;
 using System;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
-using System.Xaml;
 
 
 namespace TorvoLin.MyUserControl

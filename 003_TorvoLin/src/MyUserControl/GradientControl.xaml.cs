@@ -1,9 +1,7 @@
 using System.Windows;
 using System.IO;
-using RenteTor;
 using System.Windows.Controls;
 using System.Windows.Media;
-using CommonData;
 
 namespace TorvoLin.MyUserControl
 {

@@ -1,12 +1,10 @@
 using System.Windows.Media;
-using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System;
 using System.Xml.Serialization;
 using System.Windows;
-using System.Windows.Controls;
 using System.IO;
 
 namespace TorvoLin.MyUserControl

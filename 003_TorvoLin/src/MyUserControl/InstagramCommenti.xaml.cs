@@ -6,7 +6,6 @@ using InstagramPhotoControl.DataModel;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using System.IO;
-using System.Windows.Media.Animation;
 
 namespace TorvoLin.MyUserControl
 {

@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using CalroBex;
 using TorvoLin.Store2;
 
 namespace TorvoLin.MyUserControl

@@ -1,4 +1,3 @@
-using RenteTor;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using System.Windows.Documents;
 
 
 using System.Windows.Media;

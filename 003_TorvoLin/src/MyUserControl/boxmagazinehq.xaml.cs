@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using TorvoLin.Store2;
 using System.Windows.Media.Animation;
 using System.Threading;
 using TorvoLin.Store2.Services;
-using System.Net.NetworkInformation;
 
 
 namespace TorvoLin.MyUserControl

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using TorvoLin.Store2;
-using System.Windows.Media.Animation;
-using TorvoLin.Store2.Services;
-using System.Net.NetworkInformation;
 
 
 namespace TorvoLin.MyUserControl

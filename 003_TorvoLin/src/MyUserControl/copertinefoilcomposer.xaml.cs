@@ -1,18 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Diagnostics;
 using CommonData;
 using CalroBex;
 using TorvoLin.ViewModel;
-using TorvoLin.Manager;
-using TorteNex;
-using System.Windows.Media.Animation;
-using TorvoLin.CarrelloView;
 
 
 namespace TorvoLin.MyUserControl

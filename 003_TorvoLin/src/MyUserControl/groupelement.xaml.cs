@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
 using System.Collections.Specialized;
 using System.Windows.Input;
-using TorteNex;
 using CommonData.StoreElement;
 
 namespace TorvoLin.MyUserControl

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TorvoLin;
 
 namespace TorvoLin.MyUserControl
 {

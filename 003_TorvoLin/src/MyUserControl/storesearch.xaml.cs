@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Win32;
-using FxTool;
-using System.IO.Compression;
-using FileTransfer;
 
 namespace TorvoLin.MyUserControl
 {

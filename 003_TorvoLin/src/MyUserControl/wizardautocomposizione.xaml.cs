@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using TorvoLin.ViewModel;
-using MultiFotoFXLibrary;
 using CalroBex;
 using CommonData;
 using GarbeRel;

@@ -8,16 +8,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
-using static CalroBex.LibriElement.FaceOff;
 using _xy = System.Windows.Point;
 
 namespace TorvoLin.MyUserControl

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;

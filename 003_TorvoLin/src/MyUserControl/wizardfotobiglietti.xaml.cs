@@ -1,8 +1,5 @@
 using TorvoLin.ViewModel;
 using CalroBex;
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,7 +1,6 @@
 using TorvoLin.ViewModel;
 using CalroBex;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

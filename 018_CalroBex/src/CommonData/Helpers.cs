@@ -121,7 +121,7 @@ namespace CommonData
         CommonDate = 14,
         ComuniItalia = 15,
         DownloadDesign = 16,
-        Fiaba = 17,
+        Fiaba = ftFiaba,
         Files = 18,
         GraficaPreview = 19,
         GraficaTop = 20,

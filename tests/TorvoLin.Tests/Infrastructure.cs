@@ -1,0 +1,110 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.ServiceModel.Configuration;
+using System.Threading.Tasks;
+using JalretixServer;
+using Xunit;
+
+// One stand-in, one data folder (an environment variable) and WinForms TreeViews, which Mono's WinForms does not take from
+// several threads at once: the tests run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TorvoLin.Tests
+{
+    /// <summary>
+    /// A fresh data folder for the program (ZentazoPath: the user's application-data folder, XDG_CONFIG_HOME under Mono).
+    /// </summary>
+    public sealed class CartellaDati : IDisposable
+    {
+        private readonly string radice = Path.Combine(Path.GetTempPath(), "TorvoLinTests_" + Guid.NewGuid().ToString("N"));
+        private readonly string precedente = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public CartellaDati()
+        {
+            Directory.CreateDirectory(radice);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", radice);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", precedente);
+            try { Directory.Delete(radice, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>
+    /// Starts the JalretixServer stand-in at the address of the App.config endpoint and stops it after the collection.
+    /// The program sends the password encrypted (CryptManager, UtenteManager.DoLogin) and the stand-in compares it as it is
+    /// sent: its users get here the encrypted form of their passwords.
+    /// </summary>
+    public sealed class JalretixFixture : IDisposable
+    {
+        public const string Endpoint = "WSHttpBinding_IWcfJalretix";
+
+        public JalretixFixture()
+        {
+            MonoPresentationCore.Ensure();
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
+            Host = new JalretixHost(indirizzo, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"));
+            Host.Store.PerNome("mario.rossi@example.com").Password = "S9U8oCBuI8z4XTgHsqcS1w=="; // pw-mario
+            Host.Store.PerNome("anna.bianchi@example.com").Password = "uUUtH9AO5/E="; // pw-anna
+            Host.Store.PerNome("luca.verdi@example.com").Password = "ZLaXZdxBl0U="; // pw-luca
+            Host.Start();
+        }
+
+        public JalretixHost Host { get; private set; }
+
+        public void Dispose()
+        {
+            Host.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Jalretix")]
+    public class JalretixCollection : ICollectionFixture<JalretixFixture>
+    {
+    }
+
+    public static class Attesa
+    {
+        /// <summary>Starts an operation that reports through an event and waits (without blocking the test thread) for its arguments.</summary>
+        public static async Task<T> Evento<T>(Action<EventHandler<T>> avvia) where T : EventArgs
+        {
+            TaskCompletionSource<T> tcs = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            avvia((s, e) => tcs.TrySetResult(e));
+            Task fine = await Task.WhenAny(tcs.Task, Task.Delay(TimeSpan.FromSeconds(60)));
+            Assert.True(fine == tcs.Task, "No completion within 60 s");
+            return tcs.Task.Result;
+        }
+    }
+
+    /// <summary>
+    /// Under Mono there is no PresentationCore, and CommonData.Utility (whose WCFVersion the order-service factory writes) has
+    /// static List&lt;System.Windows.Media.FontFamily&gt; fields, so the class could not initialise. This gives Mono an empty
+    /// FontFamily type for those lists; no WPF code runs. On .NET Framework the real assembly loads and this does nothing.
+    /// </summary>
+    public static class MonoPresentationCore
+    {
+        private static Assembly sostituto;
+
+        public static void Ensure()
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+            lock (typeof(MonoPresentationCore))
+            {
+                if (sostituto != null)
+                    return;
+                AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+                ab.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.FontFamily", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+                sostituto = ab;
+                AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationCore,") ? sostituto : null;
+            }
+        }
+    }
+}
