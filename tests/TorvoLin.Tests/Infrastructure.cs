@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.ServiceModel.Configuration;
 using System.Threading.Tasks;
+using IxtaVo.SolviMex;
 using JalretixServer;
 using Xunit;
 
@@ -55,6 +56,20 @@ namespace TorvoLin.Tests
             Host.Store.PerNome("anna.bianchi@example.com").Password = "uUUtH9AO5/E="; // pw-anna
             Host.Store.PerNome("luca.verdi@example.com").Password = "ZLaXZdxBl0U="; // pw-luca
             Host.Start();
+            // Mono's WCF finds the contract an endpoint names by scanning the types of each loaded assembly; a scan that meets
+            // WPF types (the program, the libraries with views) fails, and that assembly is left out of later scans. Once the
+            // contract is found it is remembered: find it here, before the tests' first call.
+            for (int i = 0; i < 20; i++)
+            {
+                try
+                {
+                    new WcfJalretixClient(Endpoint).Abort();
+                    break;
+                }
+                catch (ReflectionTypeLoadException)
+                {
+                }
+            }
         }
 
         public JalretixHost Host { get; private set; }
