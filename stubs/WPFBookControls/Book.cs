@@ -97,7 +97,14 @@ namespace BookControls
             if (target == CurrentSheetIndex)
                 return;
             CurrentSheetIndex = target;
-            sheet.BeginAnimation(OpacityProperty, new DoubleAnimation(0.2, 1, new Duration(TimeSpan.FromMilliseconds(Math.Max(0, duration)))));
+            DoubleAnimation fade = new DoubleAnimation(0.2, 1, new Duration(TimeSpan.FromMilliseconds(Math.Max(0, duration))));
+            fade.Completed += (s, e) => OnSheetTurned();
+            sheet.BeginAnimation(OpacityProperty, fade);
+        }
+
+        /// <summary>Called once a turn of the sheets is done.</summary>
+        protected virtual void OnSheetTurned()
+        {
         }
 
         private void RefreshSheet()
