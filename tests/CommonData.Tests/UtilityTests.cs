@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
@@ -9,20 +7,14 @@ using Xunit;
 namespace CommonData.Tests
 {
     /// <summary>
-    /// Job 6: the helpers of CommonData.Utility that the other parts rest on. Under Mono there is no
-    /// PresentationCore, and Utility's static List&lt;FontFamily&gt; fields would stop the class from
-    /// loading: there an empty FontFamily type stands in for it (where WPF is installed nothing is
-    /// replaced).
+    /// Job 6: the helpers of CommonData.Utility that the other parts rest on (under Mono with the
+    /// FontFamily stand-in of tests/MonoPresentationCore.cs).
     /// </summary>
     public class UtilityTests
     {
         static UtilityTests()
         {
-            if (Type.GetType("Mono.Runtime") == null)
-                return;
-            AssemblyBuilder presentationCore = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            presentationCore.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.FontFamily", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationCore,") ? presentationCore : null;
+            MonoPresentationCore.Ensure();
         }
 
         [Fact]

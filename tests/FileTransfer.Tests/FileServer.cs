@@ -36,7 +36,7 @@ namespace FileTransfer.Tests
 
         static FileServer()
         {
-            MonoFontFamily.Register();
+            MonoPresentationCore.Ensure();
         }
 
         public FileServer()

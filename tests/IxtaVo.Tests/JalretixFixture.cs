@@ -2,8 +2,6 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.ServiceModel.Configuration;
 using System.Threading.Tasks;
 using IxtaVo.SolviMex;
@@ -82,31 +80,6 @@ namespace IxtaVo.Tests
             for (int i = 0; i < 600 && !condizione(); i++)
                 await Task.Delay(100);
             Assert.True(condizione(), "Condition not met within 60 s");
-        }
-    }
-
-    /// <summary>
-    /// Under Mono there is no PresentationCore, and CommonData.Utility (whose WCFVersion the factory writes) has static
-    /// List&lt;System.Windows.Media.FontFamily&gt; fields, so the class could not initialise. This gives Mono an empty
-    /// FontFamily type for those lists; no WPF code runs. On .NET Framework the real assembly loads and this does nothing.
-    /// </summary>
-    public static class MonoPresentationCore
-    {
-        private static Assembly sostituto;
-
-        public static void Ensure()
-        {
-            if (Type.GetType("Mono.Runtime") == null)
-                return;
-            lock (typeof(MonoPresentationCore))
-            {
-                if (sostituto != null)
-                    return;
-                AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                ab.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.FontFamily", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                sostituto = ab;
-                AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationCore,") ? sostituto : null;
-            }
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.ServiceModel.Configuration;
 using System.Threading.Tasks;
 using IxtaVo.SolviMex;
@@ -95,31 +94,6 @@ namespace TorvoLin.Tests
             Task fine = await Task.WhenAny(tcs.Task, Task.Delay(TimeSpan.FromSeconds(60)));
             Assert.True(fine == tcs.Task, "No completion within 60 s");
             return tcs.Task.Result;
-        }
-    }
-
-    /// <summary>
-    /// Under Mono there is no PresentationCore, and CommonData.Utility (whose WCFVersion the order-service factory writes) has
-    /// static List&lt;System.Windows.Media.FontFamily&gt; fields, so the class could not initialise. This gives Mono an empty
-    /// FontFamily type for those lists; no WPF code runs. On .NET Framework the real assembly loads and this does nothing.
-    /// </summary>
-    public static class MonoPresentationCore
-    {
-        private static Assembly sostituto;
-
-        public static void Ensure()
-        {
-            if (Type.GetType("Mono.Runtime") == null)
-                return;
-            lock (typeof(MonoPresentationCore))
-            {
-                if (sostituto != null)
-                    return;
-                AssemblyBuilder ab = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-                ab.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.FontFamily", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                sostituto = ab;
-                AppDomain.CurrentDomain.AssemblyResolve += (s, e) => e.Name.StartsWith("PresentationCore,") ? sostituto : null;
-            }
         }
     }
 }
