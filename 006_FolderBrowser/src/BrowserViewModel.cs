@@ -450,7 +450,7 @@ namespace FolderBrowser
                     Root = this,
                     FolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                     FolderName = label,
-                    FolderIcon = @"/FolderBrowser;component/Images/desktop.ico",
+                    FolderIcon = @"/WPFFolderBrowser;component/Images/desktop.ico",
                     FolderListBox = this.FolderListBox
                 });
 
@@ -461,7 +461,7 @@ namespace FolderBrowser
                 Root = this,
                 FolderPath = @"Raccolta",
                 FolderName = label,
-                FolderIcon = @"/FolderBrowser;component/Images/program_group.ico",
+                FolderIcon = @"/WPFFolderBrowser;component/Images/program_group.ico",
                 FolderListBox = this.FolderListBox
             });
 
@@ -478,7 +478,7 @@ namespace FolderBrowser
                         Root = this,
                         FolderPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile),
                         FolderName = label,
-                        FolderIcon = @"/FolderBrowser;component/Images/folder_user.ico",
+                        FolderIcon = @"/WPFFolderBrowser;component/Images/folder_user.ico",
                         FolderListBox = this.FolderListBox
                     });
                 }
@@ -495,7 +495,7 @@ namespace FolderBrowser
                 Root = this,
                 FolderPath = @"Computer",
                 FolderName = label,
-                FolderIcon = @"/FolderBrowser;component/Images/my_computer.ico",
+                FolderIcon = @"/WPFFolderBrowser;component/Images/my_computer.ico",
                 FolderListBox = this.FolderListBox
             });
 

@@ -167,12 +167,12 @@ namespace FolderBrowser
                         {
                             if (_isExpanded)
                             {
-                                FolderIcon = "/FolderBrowser;component/Images/open_folder.ico";
+                                FolderIcon = "/WPFFolderBrowser;component/Images/open_folder.ico";
                                 ReadDirectoryTree(this);
                             }
                             else
                             {
-                                FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico";
+                                FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico";
                             }
                         }
                         else
@@ -331,7 +331,7 @@ namespace FolderBrowser
                             FolderName = TraduciNome(directory.Name),
                             ImageCount = BrowserViewModel.GetNumImage(directory.FullName).ToString(),
                             FolderPath = directory.FullName,
-                            FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                            FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                             FolderListBox = Folder.FolderListBox
                         });
                     }
@@ -361,7 +361,7 @@ namespace FolderBrowser
                                 FolderName = TraduciNome(directory.Name),
                                 ImageCount = BrowserViewModel.GetNumImage(directory.FullName).ToString(),
                                 FolderPath = directory.FullName,
-                                FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                 FolderListBox = Folder.FolderListBox
                             });
                             break;
@@ -438,7 +438,7 @@ namespace FolderBrowser
                                     FolderName = TraduciNome(dir[0].Name),
                                     ImageCount = "0",
                                     FolderPath = dir[0].FullName,
-                                    FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                    FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                     FolderListBox = FolderListBox
                                 });
                             }
@@ -461,7 +461,7 @@ namespace FolderBrowser
                     ImageCount = BrowserViewModel.GetNumImage(Path.GetFullPath(Environment.GetFolderPath(System.
                         Environment.SpecialFolder.MyPictures))).ToString(),
                     FolderPath = Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures),
-                    FolderIcon = "/FolderBrowser;component/Images/image2.ico",
+                    FolderIcon = "/WPFFolderBrowser;component/Images/image2.ico",
                     FolderListBox = FolderListBox
                 });
                 // The pictures entry is recorded on Root. It is the last one added at this point.
@@ -475,7 +475,7 @@ namespace FolderBrowser
                         Environment.SpecialFolder.Personal))).ToString(),
                     FolderPath = Environment.GetFolderPath(System.
                         Environment.SpecialFolder.Personal),
-                    FolderIcon = "/FolderBrowser;component/Images/doc.ico",
+                    FolderIcon = "/WPFFolderBrowser;component/Images/doc.ico",
                     FolderListBox = FolderListBox
                 });
 
@@ -487,7 +487,7 @@ namespace FolderBrowser
                         Environment.SpecialFolder.MyMusic))).ToString(),
                     FolderPath = Environment.GetFolderPath(System.
                         Environment.SpecialFolder.MyMusic),
-                    FolderIcon = "/FolderBrowser;component/Images/the_music_icon.ico",
+                    FolderIcon = "/WPFFolderBrowser;component/Images/the_music_icon.ico",
                     FolderListBox = FolderListBox
                 });
 
@@ -499,7 +499,7 @@ namespace FolderBrowser
                         Environment.SpecialFolder.MyVideos))).ToString(),
                     FolderPath = Environment.GetFolderPath(System.
                         Environment.SpecialFolder.MyVideos),
-                    FolderIcon = "/FolderBrowser;component/Images/video.ico",
+                    FolderIcon = "/WPFFolderBrowser;component/Images/video.ico",
                     FolderListBox = FolderListBox
                 });
 
@@ -515,7 +515,7 @@ namespace FolderBrowser
                             Environment.SpecialFolder.CommonPictures))).ToString(),
                         FolderPath = Environment.GetFolderPath(System.
                             Environment.SpecialFolder.CommonPictures),
-                        FolderIcon = "/FolderBrowser;component/Images/image2.ico",
+                        FolderIcon = "/WPFFolderBrowser;component/Images/image2.ico",
                         FolderListBox = FolderListBox
                     });
 
@@ -572,7 +572,7 @@ namespace FolderBrowser
                         FolderName = TraduciNome(dir),
                         ImageCount = c.ToString(),
                         FolderPath = Path.GetFullPath(dir),
-                        FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                        FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                         FolderListBox = FolderListBox
                     });
                 }
@@ -640,7 +640,7 @@ namespace FolderBrowser
                                     FolderName = TraduciNome(dir[0].Name),
                                     ImageCount = "0",
                                     FolderPath = dir[0].FullName,
-                                    FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                    FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                     FolderListBox = FolderListBox
                                 });
                             }
@@ -702,7 +702,7 @@ namespace FolderBrowser
                             ImageCount = BrowserViewModel.GetNumImage(dInfo.FullName).ToString(),
                             FolderPath = dInfo.FullName.TrimEnd('\\'),
                             FolderName = TraduciNome(dInfo.Name),
-                            FolderIcon = "/FolderBrowser;component/Images/image2.ico",
+                            FolderIcon = "/WPFFolderBrowser;component/Images/image2.ico",
                             FolderListBox = FolderListBox
                         });
                     }
@@ -728,7 +728,7 @@ namespace FolderBrowser
                             ImageCount = BrowserViewModel.GetNumImage(dInfo.FullName).ToString(),
                             FolderPath = dInfo.FullName.TrimEnd('\\'),
                             FolderName = TraduciNome(dInfo.Name),
-                            FolderIcon = "/FolderBrowser;component/Images/doc.ico",
+                            FolderIcon = "/WPFFolderBrowser;component/Images/doc.ico",
                             FolderListBox = FolderListBox
                         });
                     }
@@ -754,7 +754,7 @@ namespace FolderBrowser
                             ImageCount = BrowserViewModel.GetNumImage(dInfo.FullName).ToString(),
                             FolderPath = dInfo.FullName.TrimEnd('\\'),
                             FolderName = TraduciNome(dInfo.Name),
-                            FolderIcon = "/FolderBrowser;component/Images/the_music_icon.ico",
+                            FolderIcon = "/WPFFolderBrowser;component/Images/the_music_icon.ico",
                             FolderListBox = FolderListBox
                         });
                     }
@@ -780,7 +780,7 @@ namespace FolderBrowser
                             ImageCount = BrowserViewModel.GetNumImage(dInfo.FullName).ToString(),
                             FolderPath = dInfo.FullName.TrimEnd('\\'),
                             FolderName = TraduciNome(dInfo.Name),
-                            FolderIcon = "/FolderBrowser;component/Images/video.ico",
+                            FolderIcon = "/WPFFolderBrowser;component/Images/video.ico",
                             FolderListBox = FolderListBox
                         });
                     }
@@ -822,7 +822,7 @@ namespace FolderBrowser
                                     ImageCount = BrowserViewModel.GetNumImage(dInfoI.FullName).ToString(),
                                     FolderPath = dInfoI.FullName.TrimEnd('\\'),
                                     FolderName = "Immagini pubbliche",
-                                    FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                    FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                     FolderListBox = FolderListBox
                                 });
                                 // The public pictures node loads its own subfolders right away, so
@@ -895,7 +895,7 @@ namespace FolderBrowser
                                 FolderName = TraduciNome(item),
                                 ImageCount = BrowserViewModel.GetNumImage(Path.GetFullPath(item)).ToString(),
                                 FolderPath = Path.GetFullPath(item),
-                                FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                 FolderListBox = FolderListBox
                             });
                             // Every child is filled one level deeper with all of its subfolders,
@@ -924,7 +924,7 @@ namespace FolderBrowser
                                         FolderName = TraduciNome(itemi),
                                         ImageCount = BrowserViewModel.GetNumImage(Path.GetFullPath(itemi)).ToString(),
                                         FolderPath = Path.GetFullPath(itemi),
-                                        FolderIcon = "/FolderBrowser;component/Images/closed_folder.ico",
+                                        FolderIcon = "/WPFFolderBrowser;component/Images/closed_folder.ico",
                                         FolderListBox = FolderListBox
                                     });
                                 }
@@ -956,21 +956,21 @@ namespace FolderBrowser
             switch (item.DriveType)
             {
                 case DriveType.CDRom:
-                    return "/FolderBrowser;component/Images/shell32_12.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_12.ico";
                 case DriveType.Fixed:
-                    return "/FolderBrowser;component/Images/shell32_9.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_9.ico";
                 case DriveType.Network:
-                    return "/FolderBrowser;component/Images/shell32_10.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_10.ico";
                 case DriveType.NoRootDirectory:
-                    return "/FolderBrowser;component/Images/shell32_9.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_9.ico";
                 case DriveType.Ram:
-                    return "/FolderBrowser;component/Images/shell32_9.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_9.ico";
                 case DriveType.Removable:
-                    return "/FolderBrowser;component/Images/shell32_8.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_8.ico";
                 case DriveType.Unknown:
-                    return "/FolderBrowser;component/Images/shell32_9.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_9.ico";
                 default:
-                    return "/FolderBrowser;component/Images/shell32_9.ico";
+                    return "/WPFFolderBrowser;component/Images/shell32_9.ico";
             }
         }
     }
