@@ -68,5 +68,10 @@ namespace GarbeRel
             el.EffectClick();
         }
 
+        private void BFrame_Click(object sender, RoutedEventArgs e)
+        {
+            el.PersonalizzaBordo();
+        }
+
     }
 }
