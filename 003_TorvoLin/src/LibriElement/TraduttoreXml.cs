@@ -251,15 +251,8 @@ namespace TorvoLin.Composer
                 case ZentazoElementType.TextPathGiustifica:
                 case ZentazoElementType.TextPathFronte:
                 case ZentazoElementType.TextPath7:
-                case ZentazoElementType.RichText:
-                case ZentazoElementType.CasellaTesto:
-                case ZentazoElementType.TestoPath:
-                case ZentazoElementType.TextPath:
-                case ZentazoElementType.UserText:
                 case ZentazoElementType.ZentazoTesto:
                     return OggettoType.Testo;
-                case ZentazoElementType.ImageBackGround:
-                    return OggettoType.Background;
                 case ZentazoElementType.Adesivo:
                     return OggettoType.ClipArt;
                 default:
