@@ -604,6 +604,6 @@ namespace MiniatureLibrary
 
     
 
-    public enum ModePage { Full, HalfSx , HalfDx, Normal, Singola, Single, Pagina, Modifica, Insert, FrontPage, FaceOff, BackPage }
+    public enum ModePage { Full, HalfSx , HalfDx, Normal, Singola, Single, Pagina, Modifica, Insert, FrontPage = HalfSx, FaceOff = 10, BackPage = HalfDx }
 
 }
