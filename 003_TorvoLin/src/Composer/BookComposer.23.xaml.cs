@@ -627,10 +627,11 @@ namespace TorvoLin.Composer
                                 // shorten the text by 26, giving 26 / 13 = 2.
                                 newL.NumBoxImmagine = (content.Length - content.Replace(":RectToImage ", "").Length) / (":RectToImage ".Length);
                                 newL.NumBoxTesto = (content.Length - content.Replace(":ElementoTesto ", "").Length) / (":ElementoTesto ".Length);
-                                // If ZentazoSegnaPosto placeholders are present, their count
-                                // replaces the RectToImage count as the number of image boxes.
-                                if(content.Contains(":ZentazoSegnaPosto"))
-                                    newL.NumBoxImmagine = (content.Length - content.Replace(":ZentazoSegnaPosto ", "").Length) / (":ZentazoSegnaPosto ".Length);
+                                // If placeholders are present (ZentazoSegnaPosto, or HaltoSegnaPosto in layouts
+                                // written under the old name), their count replaces the RectToImage count as
+                                // the number of image boxes.
+                                if(content.Contains(":ZentazoSegnaPosto") || content.Contains(":HaltoSegnaPosto"))
+                                    newL.NumBoxImmagine = (content.Length - content.Replace(":ZentazoSegnaPosto ", "").Length) / (":ZentazoSegnaPosto ".Length) + (content.Length - content.Replace(":HaltoSegnaPosto ", "").Length) / (":HaltoSegnaPosto ".Length);
                             }
                         }
                     }
