@@ -394,6 +394,7 @@ namespace TorvoLin
             {
                 Utility.FTPPassiveMode = false ;
             }
+            App.MySettings.FTPPassiveMode = Utility.FTPPassiveMode;
         }
 
         private void AddGenitore_Click(object sender, RoutedEventArgs e)

@@ -438,22 +438,24 @@ namespace CommonData
         Silver = 0,
         SwEsterno = 1,
         FacciamoNoi = 2,
-        CreamoNoi = 3,
-        CreatoPerTe = 4,
+        // The store picks and the cover picker name the program's own composer (Silver), the one
+        // CreaNuovoOrdine and ModificaLibro open.
+        CreamoNoi = EasyComposer,
+        CreatoPerTe = EasyComposer,
         Donna = 5,
-        EasyComposer = 6,
-        Editoria = 7,
+        EasyComposer = Silver,
+        Editoria = EasyComposer,
         FlussoCircolare = 8,
         FlussoCopertina = 9,
-        FotoLibro = 10,
+        FotoLibro = EasyComposer,
         NessunComposer = 11,
         Nessuno = 12,
         None = 13,
-        Normale = 14,
-        NoScatola = 15,
+        Normale = EasyComposer,
+        NoScatola = EasyComposer,
         NUOVO = 16,
         ScatolaComposer = 17,
-        x1 = 18,
+        x1 = EasyComposer,
         // Same name, other spelling.
         NONE = None
     }
