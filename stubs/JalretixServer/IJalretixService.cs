@@ -18,6 +18,9 @@ namespace JalretixServer
         AuthInfo H_Authenticate(string user, string password);
 
         [OperationContract]
+        AuthInfo H_AuthenticateGoogle(string AccountGoogle, string Nominativo);
+
+        [OperationContract]
         EsitoInfo UpdateDatiUtente(int iIDUtente, DatiUtente datiUtente, AuthInfo datiUtenteUpdate);
 
         [OperationContract]

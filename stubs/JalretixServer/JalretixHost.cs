@@ -1,4 +1,5 @@
-// Stand-in for the order/account service IWcfJalretix: hosts JalretixService over basicHttpBinding, on a loopback address only.
+// Stand-in for the order/account service IWcfJalretix: hosts JalretixService over basicHttpBinding, on a loopback address only,
+// and, given its base address, the event-album web commands (PartyPixServer) on the same data.
 using System;
 using System.Net;
 using System.ServiceModel;
@@ -8,13 +9,16 @@ namespace JalretixServer
     public class JalretixHost : IDisposable
     {
         private ServiceHost host;
+        private PartyPixServer partyPix;
 
-        public JalretixHost(string address, string dataFile)
+        public JalretixHost(string address, string dataFile, string partyPixBase = null)
         {
             Address = new Uri(address);
             if (!IPAddress.IsLoopback(IPAddress.Parse(Address.Host)))
                 throw new ArgumentException("The stand-in listens on 127.0.0.1 only: " + address);
             Store = JalretixStore.Load(dataFile);
+            if (partyPixBase != null)
+                partyPix = new PartyPixServer(partyPixBase, Store);
         }
 
         public Uri Address { get; private set; }
@@ -33,10 +37,15 @@ namespace JalretixServer
             host = new ServiceHost(new JalretixService(Store), Address);
             host.AddServiceEndpoint(typeof(IJalretixService), binding, "");
             host.Open();
+            if (partyPix != null)
+                partyPix.Start();
         }
 
         public void Dispose()
         {
+            if (partyPix != null)
+                partyPix.Dispose();
+            partyPix = null;
             if (host == null)
                 return;
             try

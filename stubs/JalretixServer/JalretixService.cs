@@ -36,16 +36,29 @@ namespace JalretixServer
             lock (store.Lock)
             {
                 Utente u = store.PerNome(user);
-                if (u == null || u.Password != password)
-                    return new AuthInfo();
-                AuthInfo a = Copia(u.Profilo);
-                a.iIDUtenteCheck = a.IDUtente;
-                a.iTipologiaUtente = 1;
-                // An account not yet activated: -10, with the id in iIDUtenteCheck.
-                if (!u.Attivo)
-                    a.IDUtente = -10;
-                return a;
+                return u == null || u.Password != password ? new AuthInfo() : Accesso(u);
             }
+        }
+
+        /// <summary>Sign-in by the account's e-mail, sent encrypted as the client encrypts passwords.</summary>
+        public AuthInfo H_AuthenticateGoogle(string AccountGoogle, string Nominativo)
+        {
+            lock (store.Lock)
+            {
+                Utente u = store.PerEmail(store.Decripta(AccountGoogle));
+                return u == null ? new AuthInfo() : Accesso(u);
+            }
+        }
+
+        private static AuthInfo Accesso(Utente u)
+        {
+            AuthInfo a = Copia(u.Profilo);
+            a.iIDUtenteCheck = a.IDUtente;
+            a.iTipologiaUtente = 1;
+            // An account not yet activated: -10, with the id in iIDUtenteCheck.
+            if (!u.Attivo)
+                a.IDUtente = -10;
+            return a;
         }
 
         public EsitoInfo UpdateDatiUtente(int iIDUtente, DatiUtente datiUtente, AuthInfo datiUtenteUpdate)
@@ -55,11 +68,14 @@ namespace JalretixServer
                 Utente u = store.Verifica(iIDUtente, datiUtente);
                 if (u == null || datiUtenteUpdate == null)
                     return new EsitoInfo { iEsito = -1, sEsito = "Utente non riconosciuto" };
+                // A value the update does not send (null) keeps the stored one: the client's profile carries no e-mail.
                 AuthInfo p = u.Profilo, n = datiUtenteUpdate;
-                p.NomeUtente = n.NomeUtente; p.email = n.email; p.Indirizzo = n.Indirizzo; p.Civico = n.Civico; p.Cap = n.Cap;
-                p.Citta = n.Citta; p.Prov = n.Prov; p.Presso = n.Presso; p.Nazione = n.Nazione; p.IDNazione = n.IDNazione;
-                p.Tel = n.Tel; p.Gsm = n.Gsm; p.Fax = n.Fax; p.CodiceFiscale = n.CodiceFiscale; p.PartitaIVA = n.PartitaIVA;
-                p.CodiceUnivocoFE = n.CodiceUnivocoFE; p.EmailPec = n.EmailPec; p.IsPA = n.IsPA;
+                p.NomeUtente = n.NomeUtente ?? p.NomeUtente; p.email = n.email ?? p.email; p.Indirizzo = n.Indirizzo ?? p.Indirizzo;
+                p.Civico = n.Civico ?? p.Civico; p.Cap = n.Cap ?? p.Cap; p.Citta = n.Citta ?? p.Citta; p.Prov = n.Prov ?? p.Prov;
+                p.Presso = n.Presso ?? p.Presso; p.Nazione = n.Nazione ?? p.Nazione; p.IDNazione = n.IDNazione;
+                p.Tel = n.Tel ?? p.Tel; p.Gsm = n.Gsm ?? p.Gsm; p.Fax = n.Fax ?? p.Fax; p.CodiceFiscale = n.CodiceFiscale ?? p.CodiceFiscale;
+                p.PartitaIVA = n.PartitaIVA ?? p.PartitaIVA; p.CodiceUnivocoFE = n.CodiceUnivocoFE ?? p.CodiceUnivocoFE;
+                p.EmailPec = n.EmailPec ?? p.EmailPec; p.IsPA = n.IsPA;
                 return new EsitoInfo { iEsito = 1, sEsito = "Dati aggiornati" };
             }
         }
@@ -69,7 +85,23 @@ namespace JalretixServer
             lock (store.Lock)
             {
                 PreventivoEsito esito = new PreventivoEsito { Esito = "OK", DataScadenzaPrepagato = DateTime.Today };
-                double prodotti = 0;
+                double percento = 0;
+                if (!string.IsNullOrEmpty(CodiceVoucher))
+                {
+                    // 301: the voucher applies (the only code the client takes as applicable).
+                    if (store.Voucher.TryGetValue(CodiceVoucher, out percento))
+                    {
+                        esito.CodiceEsitoPromo = 301;
+                        esito.DescEsitoPromo = "Voucher applicato: sconto " + percento.ToString(CultureInfo.InvariantCulture) + "%";
+                    }
+                    else
+                    {
+                        esito.CodiceEsitoPromo = -1;
+                        esito.DescEsitoPromo = "Voucher non valido";
+                    }
+                }
+                // One record per line, in the order of the request: "id|net|discount|promo JSON" ('#' in the JSON as '░'), '#' between records.
+                double prodotti = 0, sconto = 0;
                 List<string> formati = new List<string>();
                 foreach (PreventivoDettOrdine riga in listaOrdini ?? new PreventivoDettOrdine[0])
                 {
@@ -79,25 +111,15 @@ namespace JalretixServer
                         esito.Esito = "Formato " + riga.IDFormato + " non disponibile";
                         return esito;
                     }
-                    prodotti += f.Prezzo * Math.Max(1, riga.NumCopie);
-                    formati.Add(riga.IDFormato.ToString());
+                    double lordo = Math.Round(f.Prezzo * Math.Max(1, riga.NumCopie), 2);
+                    double scontoRiga = Math.Round(lordo * percento / 100, 2);
+                    prodotti += lordo;
+                    sconto += scontoRiga;
+                    string promo = scontoRiga > 0 ? "{\"Forecolor\":\"░FFFFFF\",\"Backcolor\":\"░C62828\",\"Title\":\"" + CodiceVoucher.ToUpperInvariant()
+                        + " -" + percento.ToString(CultureInfo.InvariantCulture) + "%\"}" : "";
+                    formati.Add(riga.IDFormato + "|" + Importo(lordo - scontoRiga) + "|" + Importo(scontoRiga) + "|" + promo);
                 }
-                double sconto = 0;
-                if (!string.IsNullOrEmpty(CodiceVoucher))
-                {
-                    double percento;
-                    if (store.Voucher.TryGetValue(CodiceVoucher, out percento))
-                    {
-                        sconto = Math.Round(prodotti * percento / 100, 2);
-                        esito.CodiceEsitoPromo = 1;
-                        esito.DescEsitoPromo = "Voucher applicato: sconto " + percento.ToString(CultureInfo.InvariantCulture) + "%";
-                    }
-                    else
-                    {
-                        esito.CodiceEsitoPromo = -1;
-                        esito.DescEsitoPromo = "Voucher non valido";
-                    }
-                }
+                sconto = Math.Round(sconto, 2);
                 double spese = 0;
                 if (datiPagamento != null)
                 {
@@ -114,7 +136,7 @@ namespace JalretixServer
                 esito.PrezzoSiSconto = Math.Round(prodotti - sconto, 2);
                 esito.SpeseSpediz = spese;
                 esito.Importo = Math.Round(prodotti - sconto + spese, 2);
-                esito.FormatiPreventivo = string.Join(";", formati);
+                esito.FormatiPreventivo = string.Join("#", formati);
                 return esito;
             }
         }
@@ -138,12 +160,12 @@ namespace JalretixServer
             {
                 if (store.Verifica(iIDUtente, datiUtente) == null)
                     return new EsitoContr { iEsito = -1, DescEsito = "Utente non riconosciuto" };
-                double somma = store.Ordini.Where(o => o.IDUtente == iIDUtente && IsContrassegno(o.Pagamento)).Sum(o => o.Importo);
-                bool ok = somma < store.SogliaContrassegno;
+                // 100: the client checks its order against the threshold less what the user's cash-on-delivery orders already hold.
+                double somma = Math.Round(store.Ordini.Where(o => o.IDUtente == iIDUtente && IsContrassegno(o.Pagamento)).Sum(o => o.Importo), 2);
                 return new EsitoContr
                 {
-                    iEsito = ok ? 1 : 0,
-                    DescEsito = ok ? "Pagamento in contrassegno disponibile" : "Raggiunta la soglia degli ordini in contrassegno",
+                    iEsito = 100,
+                    DescEsito = "Limite di spesa in contrassegno",
                     SogliaImportoContr = store.SogliaContrassegno,
                     SommaImportoContr = somma,
                 };
@@ -239,7 +261,8 @@ namespace JalretixServer
                     CodiceVoucher = CodiceVoucher,
                     Righe = c.Righe,
                 };
-                // One order line per product block (lines sharing Parent); its photos are the lines that carry one.
+                // One order line per product block (lines sharing Parent); its photos are the lines that carry one. The pages
+                // of a product with sheets each carry the product's copies; other lines (prints) are copies each of their own.
                 foreach (IGrouping<int, Carrello2Dett> blocco in c.Righe.GroupBy(r => r.Parent ?? 0))
                 {
                     Carrello2Dett prima = blocco.First();
@@ -247,21 +270,23 @@ namespace JalretixServer
                     {
                         IDDettOrdine = store.ProssimoDettOrdine++,
                         IDFormato = prima.IdFormato,
-                        NumeroCopie = prima.NumCopie,
+                        NumeroCopie = prima.NumeroFogliProdotto > 1 ? blocco.Max(r => r.NumCopie) : blocco.Sum(r => r.NumCopie),
                         NumeroPagine = prima.NumeroFogliProdotto,
                     };
                     foreach (Carrello2Dett r in blocco.Where(r => r.IdFoto > 0))
                         d.Foto.Add(SubDett(r.IdFoto, r.NomeFile, r.NumCopie, r.PixelWidth ?? 0, r.PixelHeight ?? 0));
                     o.Dettagli.Add(d);
                 }
-                double importo = o.Dettagli.Sum(d => Prezzo(d.IDFormato) * Math.Max(1, d.NumeroCopie));
                 double percento;
-                if (!string.IsNullOrEmpty(CodiceVoucher) && store.Voucher.TryGetValue(CodiceVoucher, out percento))
-                    importo -= importo * percento / 100;
-                o.Importo = Math.Round(importo, 2);
+                if (string.IsNullOrEmpty(CodiceVoucher) || !store.Voucher.TryGetValue(CodiceVoucher, out percento))
+                    percento = 0;
+                // Each line as the quote prices it: its amount less its own rounded discount.
+                o.Importo = Math.Round(o.Dettagli.Sum(d => Math.Round(Prezzo(d.IDFormato) * Math.Max(1, d.NumeroCopie), 2)
+                    - Math.Round(Math.Round(Prezzo(d.IDFormato) * Math.Max(1, d.NumeroCopie), 2) * percento / 100, 2)), 2);
                 store.Ordini.Add(o);
                 store.Carrelli.Remove(c);
-                return new EsitoOrdine { Esito = 1, IDOrdine = o.IDOrdine, MessaggioErrore = "", MessaggioErroreWeb = "" };
+                // 0: the order is placed (the client takes any other value as a failure).
+                return new EsitoOrdine { Esito = 0, IDOrdine = o.IDOrdine, MessaggioErrore = "", MessaggioErroreWeb = "" };
             }
         }
 
@@ -269,11 +294,12 @@ namespace JalretixServer
         {
             lock (store.Lock)
             {
+                // Not modifiable: the client shows DescModificabile.
                 if (store.Verifica(iIDUtente, datiUtente) == null)
-                    return new EsitoInfoDettOrdine { iEsito = -1, sEsito = "Utente non riconosciuto" };
+                    return new EsitoInfoDettOrdine { iEsito = -1, sEsito = "Utente non riconosciuto", DescModificabile = "Utente non riconosciuto" };
                 DettOrdine d = Dettaglio(iIDUtente, iIDOrdine, iIDettOrdine);
                 if (d == null)
-                    return new EsitoInfoDettOrdine { iEsito = -2, sEsito = "Ordine non trovato" };
+                    return new EsitoInfoDettOrdine { iEsito = -2, sEsito = "Ordine non trovato", DescModificabile = "Ordine non trovato" };
                 return new EsitoInfoDettOrdine
                 {
                     iEsito = 1,
@@ -310,7 +336,8 @@ namespace JalretixServer
                     d.IDFormato = MyEsitoDettInfo.iIDFormato;
                     d.EseguiCheck = MyEsitoDettInfo.bEseguiCheck;
                 }
-                return new EsitoInfo { iEsito = 1, sEsito = "Foto aggiornate: " + d.Foto.Count };
+                // 0: the photos are changed (the client takes any other value as a failure, a negative one with its message).
+                return new EsitoInfo { iEsito = 0, sEsito = "Foto aggiornate: " + d.Foto.Count };
             }
         }
 
@@ -557,6 +584,11 @@ namespace JalretixServer
             };
         }
 
+        private static string Importo(double valore)
+        {
+            return valore.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
         private double Prezzo(int idFormato)
         {
             Formato f;
@@ -565,7 +597,7 @@ namespace JalretixServer
 
         private static bool IsContrassegno(DatiPagamento p)
         {
-            return p != null && p.TipoPagamento != null && p.TipoPagamento.IndexOf("contrassegno", StringComparison.OrdinalIgnoreCase) >= 0;
+            return p != null && string.Equals(p.TipoPagamento, "CONTR", StringComparison.OrdinalIgnoreCase);
         }
 
         private static AuthInfo Copia(AuthInfo p)

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Linq;
 using IxtaVo.SolviMex;
 
@@ -115,7 +117,7 @@ namespace JalretixServer
         public int VersioneMinima;
         public double SogliaContrassegno;
         public double CostoContrassegno;
-        public string FtpHost, FtpUser, FtpPassword, FtpRoot, ChiaveFtp;
+        public string FtpHost, FtpUser, FtpPassword, FtpRoot, ChiaveFtp, ChiaveUtenti, AuthPartyPix;
 
         public readonly List<Utente> Utenti = new List<Utente>();
         public readonly Dictionary<int, Formato> Formati = new Dictionary<int, Formato>();
@@ -133,8 +135,10 @@ namespace JalretixServer
         public readonly List<Foto> Foto = new List<Foto>();
         public readonly List<Segnalazione> Segnalazioni = new List<Segnalazione>();
         public readonly List<VendiInfo> Vendite = new List<VendiInfo>();
+        /// <summary>Open event-album uploads: the session (ParamUpload) and the album it fills.</summary>
+        public readonly Dictionary<string, Evento> InviiPartyPix = new Dictionary<string, Evento>();
 
-        public int ProssimoCarrello = 1000, ProssimoOrdine = 5000, ProssimoDettOrdine = 1, ProssimoSubDett = 1, ProssimaRiga = 1, ProssimaFoto = 90000;
+        public int ProssimoCarrello = 1000, ProssimoOrdine = 5000, ProssimoDettOrdine = 1, ProssimoSubDett = 1, ProssimaRiga = 1, ProssimaFoto = 90000, ProssimoEvento = 100, ProssimoAlbum = 600;
 
         public static JalretixStore Load(string path)
         {
@@ -149,6 +153,8 @@ namespace JalretixServer
             s.FtpPassword = (string)root.Attribute("ftpPassword");
             s.FtpRoot = (string)root.Attribute("ftpRoot");
             s.ChiaveFtp = (string)root.Attribute("chiaveFtp");
+            s.ChiaveUtenti = (string)root.Attribute("chiaveUtenti");
+            s.AuthPartyPix = (string)root.Attribute("authPartyPix");
 
             foreach (XElement u in root.Element("utenti").Elements("utente"))
             {
@@ -300,6 +306,52 @@ namespace JalretixServer
         public Utente PerNome(string user)
         {
             return Utenti.FirstOrDefault(x => string.Equals(x.User, user, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Utente PerEmail(string email)
+        {
+            return Utenti.FirstOrDefault(x => string.Equals(x.Profilo.email, email, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The client's encryption of passwords and e-mails (3DES, ECB, key = MD5 of chiaveUtenti, Base64 of the ASCII text).
+        /// </summary>
+        public string Cripta(string testo)
+        {
+            using (TripleDESCryptoServiceProvider des = Des())
+            {
+                byte[] b = Encoding.ASCII.GetBytes(testo ?? "");
+                return Convert.ToBase64String(des.CreateEncryptor().TransformFinalBlock(b, 0, b.Length));
+            }
+        }
+
+        /// <summary>The text of a value encrypted as the client does; null when it is not one.</summary>
+        public string Decripta(string cifrato)
+        {
+            try
+            {
+                using (TripleDESCryptoServiceProvider des = Des())
+                {
+                    byte[] b = Convert.FromBase64String(cifrato ?? "");
+                    return Encoding.ASCII.GetString(des.CreateDecryptor().TransformFinalBlock(b, 0, b.Length));
+                }
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+            catch (CryptographicException)
+            {
+                return null;
+            }
+        }
+
+        private TripleDESCryptoServiceProvider Des()
+        {
+            TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider { Mode = CipherMode.ECB };
+            using (MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
+                des.Key = md5.ComputeHash(Encoding.ASCII.GetBytes(ChiaveUtenti));
+            return des;
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the order/account service IWcfJalretix: console host.
-// Usage: JalretixServer.exe [address] [data file]
-//   address: default http://127.0.0.1:8733/WcfJalretix/ (loopback only); data file: default JalretixData.xml beside the program.
+// Usage: JalretixServer.exe [address] [data file] [event-album base address]
+//   address: default http://127.0.0.1:8733/WcfJalretix/ (loopback only); data file: default JalretixData.xml beside the program;
+//   event-album base address (the program's PartyPixBase setting): default http://127.0.0.1:8734 (loopback only).
 // Ctrl+C stops it.
 using System;
 using System.IO;
@@ -11,6 +12,7 @@ namespace JalretixServer
     public static class Program
     {
         public const string DefaultAddress = "http://127.0.0.1:8733/WcfJalretix/";
+        public const string DefaultPartyPixBase = "http://127.0.0.1:8734";
 
         public static int Main(string[] args)
         {
@@ -18,10 +20,11 @@ namespace JalretixServer
             string data = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            using (JalretixHost host = new JalretixHost(address, data))
+            string partyPix = args.Length > 2 ? args[2] : DefaultPartyPixBase;
+            using (JalretixHost host = new JalretixHost(address, data, partyPix))
             {
                 host.Start();
-                Console.WriteLine("IWcfJalretix stand-in listening on " + host.Address);
+                Console.WriteLine("IWcfJalretix stand-in listening on " + host.Address + ", event albums on " + partyPix + "/AppMobile/");
                 stop.WaitOne();
             }
             return 0;

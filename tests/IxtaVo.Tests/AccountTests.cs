@@ -17,7 +17,7 @@ namespace IxtaVo.Tests
         public void Authenticate_ReturnsTheProfileAndTheServiceVersion()
         {
             string errore, versione;
-            AuthInfo ai = Utility.Authenticate("mario.rossi@example.com", "pw-mario", out errore, out versione, "", "");
+            AuthInfo ai = Utility.Authenticate("mario.rossi@example.com", Utenti.Mario().Password, out errore, out versione, "", "");
 
             Assert.Equal("", errore);
             Assert.Equal(92, ai.IDUtente);
@@ -42,20 +42,20 @@ namespace IxtaVo.Tests
         public void UpdateProfiloUtente_WithIncompleteProfileId_TakesTheCheckIdAndIsKept()
         {
             string errore, versione;
-            AuthInfo profilo = Utility.Authenticate("anna.bianchi@example.com", "pw-anna", out errore, out versione, "", "");
+            AuthInfo profilo = Utility.Authenticate("anna.bianchi@example.com", Utenti.Anna().Password, out errore, out versione, "", "");
             profilo.Indirizzo = "Via Garibaldi";
             profilo.Civico = "5";
             profilo.Cap = "40121";
             profilo.Citta = "Bologna";
             profilo.Prov = "BO";
-            DatiUtente dati = new DatiUtente { IDUtente = -50, User = "anna.bianchi@example.com", Password = "pw-anna" };
+            DatiUtente dati = new DatiUtente { IDUtente = -50, User = "anna.bianchi@example.com", Password = Utenti.Anna().Password };
 
             // -50 (profile to complete) takes the id from iIDUtenteCheck, for the call and for datiUtente.
             EsitoInfo esito = Utility.UpdateProfiloUtente(-50, dati, profilo);
 
             Assert.Equal(1, esito.iEsito);
             Assert.Equal(93, dati.IDUtente);
-            AuthInfo dopo = Utility.Authenticate("anna.bianchi@example.com", "pw-anna", out errore, out versione, "", "");
+            AuthInfo dopo = Utility.Authenticate("anna.bianchi@example.com", Utenti.Anna().Password, out errore, out versione, "", "");
             Assert.Equal("Bologna", dopo.Citta);
             Assert.Equal("Via Garibaldi", dopo.Indirizzo);
         }

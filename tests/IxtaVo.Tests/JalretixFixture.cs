@@ -50,16 +50,17 @@ namespace IxtaVo.Tests
     {
     }
 
+    /// <summary>The users of the stand-in's data, with their passwords as the program sends them (encrypted, UtenteManager.DoLogin).</summary>
     public static class Utenti
     {
         public static DatiUtente Mario()
         {
-            return new DatiUtente { IDUtente = 92, User = "mario.rossi@example.com", Password = "pw-mario", EmailGoogle = "", NominativoGoogle = "" };
+            return new DatiUtente { IDUtente = 92, User = "mario.rossi@example.com", Password = "S9U8oCBuI8z4XTgHsqcS1w==", EmailGoogle = "", NominativoGoogle = "" };
         }
 
         public static DatiUtente Anna()
         {
-            return new DatiUtente { IDUtente = 93, User = "anna.bianchi@example.com", Password = "pw-anna", EmailGoogle = "", NominativoGoogle = "" };
+            return new DatiUtente { IDUtente = 93, User = "anna.bianchi@example.com", Password = "uUUtH9AO5/E=", EmailGoogle = "", NominativoGoogle = "" };
         }
     }
 

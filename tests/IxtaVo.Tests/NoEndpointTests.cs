@@ -39,7 +39,7 @@ namespace IxtaVo.Tests
         {
             string errore, versione;
 
-            AuthInfo ai = Utility.Authenticate("mario.rossi@example.com", "pw-mario", out errore, out versione, "", "");
+            AuthInfo ai = Utility.Authenticate("mario.rossi@example.com", Utenti.Mario().Password, out errore, out versione, "", "");
 
             Assert.Equal(0, ai.IDUtente);
             Assert.NotEqual("", errore);

@@ -43,13 +43,29 @@ namespace IxtaVo.Tests
                 {
                     FileName = "/tmp/libro/pagina" + i + ".jpg",
                     IDFoto = i == 7 ? 0 : 1000 + i,
-                    NumCopie = 1,
+                    NumCopie = 2, // a book's pages carry its copies
                     PixelWidth = 3000,
                     PixelHeight = 2000,
                     TipoInvio = i == 0 ? tagTipoInvio.LabApp : tagTipoInvio.Normale,
                 });
             }
             return o;
+        }
+
+        /// <summary>Two photos printed 10x15, 5 and 2 copies.</summary>
+        private static OrdineInfo Stampe()
+        {
+            return new OrdineInfo
+            {
+                IDFormato = 1001,
+                NumeroCopie = 1,
+                Parent = 20,
+                Files = new List<FileTransferInfo>
+                {
+                    new FileTransferInfo { FileName = "/tmp/stampe/a.jpg", IDFoto = 3001, NumCopie = 5, PixelWidth = 1800, PixelHeight = 1200 },
+                    new FileTransferInfo { FileName = "/tmp/stampe/b.jpg", IDFoto = 3002, NumCopie = 2, PixelWidth = 1800, PixelHeight = 1200 },
+                },
+            };
         }
 
         private static Task<Ordine.EsitoOrdine> Ordina(List<OrdineInfo> ordini, DatiUtente utente, int correzione)
@@ -67,9 +83,10 @@ namespace IxtaVo.Tests
         {
             OrdineInfo libro = Libro();
 
-            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 0);
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro, Stampe() }, Utenti.Mario(), 0);
 
-            Assert.Equal(1, esito.Esito);
+            // 0 is a placed order for the program (OrdiniUploadManager).
+            Assert.Equal(0, esito.Esito);
             OrdineWeb ordine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine);
             Assert.Equal(92, ordine.IDUtente);
             Assert.Equal(241, ordine.ClientVersion);
@@ -86,7 +103,9 @@ namespace IxtaVo.Tests
             Assert.Equal(2401, colore.IdFormato);
             Assert.Equal("dedica", colore.ScriptFormato);
             Assert.Equal("MR", ordine.Righe.Single(r => r.Parent == 13).ScriptFormato);
-            Assert.Equal(4, ordine.Dettagli.Count);
+            // Book, cover, colour, initials, prints: the book and its cover in 2 copies, the prints 5 + 2, as the quote counts them.
+            Assert.Equal(new[] { 2, 2, 2, 2, 7 }, ordine.Dettagli.Select(d => d.NumeroCopie));
+            Assert.Equal(2 * 29.90 + 2 * 6.00 + 7 * 0.19, ordine.Importo, 2);
         }
 
         [Fact]
@@ -143,7 +162,7 @@ namespace IxtaVo.Tests
                 manager.ModificaOrdine(new List<OrdineInfo> { modifica }, Utenti.Mario());
             });
 
-            Assert.Equal(1, esito.Esito);
+            Assert.Equal(0, esito.Esito);
             Assert.Equal(piazzato.IDOrdine, esito.IDOrdine);
             GetListSubDettOrdineCompletedEventArgs lista = await Attesa.Evento<GetListSubDettOrdineCompletedEventArgs>(h =>
                 Utility.GetListaSubDettordiniAsync(Utenti.Mario(), piazzato.IDOrdine, idDett, h));
@@ -151,6 +170,10 @@ namespace IxtaVo.Tests
             EsitoInfoDettOrdine info = Utility.GetEsitoInfoDettOrdine(Utenti.Mario(), piazzato.IDOrdine, idDett);
             Assert.Equal(2, info.iNumeroPagine);
             Assert.True(info.bEseguiCheck);
+            // A line that is not the user's cannot be changed, and says why (H5Main shows DescModificabile).
+            EsitoInfoDettOrdine altra = Utility.GetEsitoInfoDettOrdine(Utenti.Mario(), piazzato.IDOrdine, idDett + 1000);
+            Assert.False(altra.bModificabile);
+            Assert.Equal("Ordine non trovato", altra.DescModificabile);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace IxtaVo.Tests
         {
             EsitoContr esito = Utility.InfoContrassegno(Utenti.Mario());
 
-            Assert.Equal(1, esito.iEsito);
+            Assert.Equal(100, esito.iEsito);
             Assert.Equal(250, esito.SogliaImportoContr, 2);
         }
 

@@ -37,9 +37,8 @@ namespace TorvoLin.Tests
     }
 
     /// <summary>
-    /// Starts the JalretixServer stand-in at the address of the App.config endpoint and stops it after the collection.
-    /// The program sends the password encrypted (CryptManager, UtenteManager.DoLogin) and the stand-in compares it as it is
-    /// sent: its users get here the encrypted form of their passwords.
+    /// Starts the JalretixServer stand-in, with its shipped data, at the address of the App.config endpoint and its event-album
+    /// commands at the PartyPixBase setting, and stops it after the collection.
     /// </summary>
     public sealed class JalretixFixture : IDisposable
     {
@@ -50,10 +49,8 @@ namespace TorvoLin.Tests
             MonoPresentationCore.Ensure();
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
-            Host = new JalretixHost(indirizzo, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"));
-            Host.Store.PerNome("mario.rossi@example.com").Password = "S9U8oCBuI8z4XTgHsqcS1w=="; // pw-mario
-            Host.Store.PerNome("anna.bianchi@example.com").Password = "uUUtH9AO5/E="; // pw-anna
-            Host.Store.PerNome("luca.verdi@example.com").Password = "ZLaXZdxBl0U="; // pw-luca
+            Host = new JalretixHost(indirizzo, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"),
+                ConfigurationManager.AppSettings["PartyPixBase"]);
             Host.Start();
             // Mono's WCF finds the contract an endpoint names by scanning the types of each loaded assembly; a scan that meets
             // WPF types (the program, the libraries with views) fails, and that assembly is left out of later scans. Once the

@@ -68,6 +68,10 @@ namespace TorvoLin.Tests
             Assert.Equal(93, perOrdine.GetIDUtente());
             Assert.Equal("anna.bianchi@example.com", perOrdine.GetUser());
             Assert.Equal("uUUtH9AO5/E=", perOrdine.GetPasswordCrypt());
+            // The e-mail kept for a profile to complete makes the silent sign-in go by e-mail (H_AuthenticateGoogle):
+            // the order step then still asks for the profile.
+            Assert.Equal("anna.bianchi@example.com", semplice.GetEmailGoogle());
+            Assert.Equal(-50, semplice.DoLogin(true, false));
         }
 
         [Fact]
@@ -79,6 +83,31 @@ namespace TorvoLin.Tests
             Assert.Equal(-10, utente.DoLogin("luca.verdi@example.com", "pw-luca", false, false, "", ""));
             // The activation request is asked once; later sign-ins go on with the account's id.
             Assert.Equal(94, utente.DoLogin("luca.verdi@example.com", "pw-luca", false, false, "", ""));
+        }
+
+        [Fact]
+        public void AProfileUpdateKeepsWhatTheProfileDoesNotCarry()
+        {
+            UtenteManager utente = new UtenteManager();
+            utente.DoLogin("mario.rossi@example.com", "pw-mario", false, false, "", "");
+            utente.Presso = "Studio Rossi";
+
+            // As the profile window saves it.
+            EsitoInfo esito = IxtaVo.Utility.UpdateProfiloUtente(utente.GetIDUtente(), new IxtaVo.SolviMex.DatiUtente
+            {
+                IDUtente = utente.GetIDUtente(),
+                User = utente.GetUser(),
+                Password = utente.GetPasswordCrypt(),
+                EmailGoogle = utente.GetEmailGoogleCrypt(),
+                NominativoGoogle = utente.GetNominativoGoogle()
+            }, utente.GetProfilo());
+            UtenteManager dopo = new UtenteManager();
+            dopo.DoLogin("mario.rossi@example.com", "pw-mario", false, false, "", "");
+
+            Assert.True(esito.iEsito > 0);
+            Assert.Equal("Studio Rossi", dopo.Presso);
+            Assert.Equal("mario.rossi@example.com", dopo.Email);
+            Assert.Equal("Milano", dopo.Citta);
         }
 
         [Fact]

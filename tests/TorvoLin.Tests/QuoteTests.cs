@@ -65,7 +65,9 @@ namespace TorvoLin.Tests
 
             Assert.Null(e.Error);
             Assert.Equal("OK", e.Result.Esito);
-            Assert.Equal("2369;2400", e.Result.FormatiPreventivo);
+            // One record per line, "id|net|discount|promo", matched by position to the order's amounts (Preventivo).
+            Assert.Equal("2369|59.80|0.00|#2400|12.00|0.00|", e.Result.FormatiPreventivo);
+            Assert.Equal(new[] { 2369, 2400 }, PreventivoManager.GetListaImportiDettOrd(Fotolibro(2)).Select(i => i.IDFormato));
             Assert.Equal(71.8, e.Result.PrezzoNoSconto, 2); // (29.90 + 6.00) x 2
             Assert.Equal(6.9, e.Result.SpeseSpediz, 2);     // courier, under the free-shipping threshold
             Assert.Equal(78.7, e.Result.Importo, 2);
@@ -92,17 +94,43 @@ namespace TorvoLin.Tests
         }
 
         [Fact]
-        public void CashOnDeliveryIsAskedForTheSignedInUserOnly()
+        public async Task AVoucherDiscountsEachLineAndIsTakenAsApplicable()
+        {
+            UtenteManager utente = new UtenteManager();
+            utente.DoLogin("mario.rossi@example.com", "pw-mario", false, false, "", "");
+            IxtaVo.SolviMex.DatiPagamento pagamento = new ClientDatiPagamento { TipoPagamento = "CC", IDTipoSpedizione = 1, ValorePrepagato = new Prepagato() }.GetDatiPagamento();
+
+            PreventivoV2CompletedEventArgs e = await Attesa.Evento<PreventivoV2CompletedEventArgs>(
+                fine => PreventivoManager.CalcolaPreventivoAsync(Utente(utente), pagamento, Righe(Fotolibro(2)), fine, "BENVENUTO10"));
+
+            Assert.Equal(301, e.Result.CodiceEsitoPromo); // the only code Preventivo takes as applicable
+            string[] libro = e.Result.FormatiPreventivo.Split('#')[0].Split('|');
+            Assert.Equal(new[] { "2369", "53.82", "5.98" }, libro.Take(3));
+            PromoJson promo = Newtonsoft.Json.JsonConvert.DeserializeObject<PromoJson>(libro[3].Replace("░", "#"));
+            Assert.True(promo.IsVisible);
+            Assert.Equal(7.18, e.Result.TotSconto, 2);
+            Assert.Equal(71.8 - 7.18 + 6.9, e.Result.Importo, 2);
+        }
+
+        [Fact]
+        public async Task CashOnDeliveryAddsItsFeeAndGivesTheLimitForTheSignedInUserOnly()
         {
             UtenteManager utente = new UtenteManager();
             utente.DoLogin("mario.rossi@example.com", "pw-mario", false, false, "", "");
             CommonData.DatiUtente datiUtente = Utente(utente);
+            IxtaVo.SolviMex.DatiPagamento contrassegno = new ClientDatiPagamento { TipoPagamento = "CONTR", IDTipoSpedizione = 1, ValorePrepagato = new Prepagato() }.GetDatiPagamento();
 
+            PreventivoV2CompletedEventArgs e = await Attesa.Evento<PreventivoV2CompletedEventArgs>(
+                fine => PreventivoManager.CalcolaPreventivoAsync(datiUtente, contrassegno, Righe(Fotolibro(1)), fine, ""));
             EsitoContr esito = PreventivoManager.CalcolaContrassegno(datiUtente);
             datiUtente.Password = "pw-mario"; // not as the program sends it
             EsitoContr rifiutato = PreventivoManager.CalcolaContrassegno(datiUtente);
 
-            Assert.Equal(1, esito.iEsito);
+            Assert.Equal(6.9 + 4.5, e.Result.SpeseSpediz, 2); // courier and the cash-on-delivery fee
+            // 100: Preventivo checks the order against the threshold less the sum of the user's cash-on-delivery orders.
+            Assert.Equal(100, esito.iEsito);
+            Assert.Equal(250, esito.SogliaImportoContr, 2);
+            Assert.Equal(0, esito.SommaImportoContr, 2);
             Assert.Equal(-1, rifiutato.iEsito);
         }
 
