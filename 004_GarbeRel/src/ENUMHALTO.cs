@@ -189,10 +189,6 @@ namespace GarbeRel
         CentroOrizzontale,
         Centro,
         CentroSinistra,
-        CentroDestra,
-        Left = Sinistra,
-        Right = Destra,
-        Center = Centro,
-        CenterVertical = CentroVericale
+        CentroDestra
     }
 }

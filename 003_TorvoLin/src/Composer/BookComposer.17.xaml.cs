@@ -514,7 +514,7 @@ namespace TorvoLin.Composer
                     zentazoElement = this.PManager.AggiungiTextPath(ElementManager.TextInfoDefault, new System.Windows.Point((width - height) / 2.0, (height - 100.0) / 2.0), ZentazoElementType.DorsoText, 1.0, new System.Windows.Media.FontFamily("Arial"), fontSize, num2, new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), AlignmentX.Center);
                     zentazoElement.ImpostaHW(fontSize, num2);
                     zentazoElement.SetManager(this.PManager);
-                    this.PManager.AlignElement(zentazoElement, ElementAlign.CenterVertical, new System.Windows.Point(0.0, 0.0));
+                    this.PManager.AlignElement(zentazoElement, ElementAlign.CentroVericale, new System.Windows.Point(0.0, 0.0));
                     zentazoElement.RuotaElement(-90.0);
                 }
             }

@@ -324,9 +324,9 @@ namespace TorvoLin.Composer {
             if (brdap.IsVisible)
                 extrapos = brdap.Height / 2;
 
-            if (eav[Convert.ToInt32(((System.Windows.FrameworkElement)sender).Tag)] == ElementAlign.Left)
+            if (eav[Convert.ToInt32(((System.Windows.FrameworkElement)sender).Tag)] == ElementAlign.Sinistra)
                 adj = new Point(-((superficie.Width - foglio.Right) * DPIBase / 2.54) / 2 + dorso.Width / 4 - extrapos, 0);
-            if (eav[Convert.ToInt32(((System.Windows.FrameworkElement)sender).Tag)] == ElementAlign.Right)
+            if (eav[Convert.ToInt32(((System.Windows.FrameworkElement)sender).Tag)] == ElementAlign.Destra)
                 adj = new Point(foglio.Left * DPIBase / 2.54 / 2 - dorso.Width / 4 + extrapos, 0);
 
             PManager.AlignElement(eav[Convert.ToInt32(((System.Windows.FrameworkElement)sender).Tag)], adj);

@@ -104,12 +104,12 @@ namespace TorvoLin.Composer {
                 // orientation and only gets its text and size re-applied.
                 txtdorso = PManager.AggiungiTextPath(this.txtDorso.Text, new Point((wPixelPage - hPixelPage) / 2, (hPixelPage - 100) / 2), ZentazoElementType.TextPath, 1, fn, hPixelfoglio, wPixelDorso, fillf, bordf, aln);
                 txtdorso.ImpostaHW(hPixelfoglio, wPixelDorso);
-                PManager.AlignElement(txtdorso, ElementAlign.Center, new Point(0, 0));
+                PManager.AlignElement(txtdorso, ElementAlign.Centro, new Point(0, 0));
                 txtdorso.RuotaElement(-90);
             }
             else {
                 txtdorso.ImpostaHW(hPixelfoglio, wPixelDorso);
-                PManager.AlignElement(txtdorso, ElementAlign.Center, new Point(0, 0));
+                PManager.AlignElement(txtdorso, ElementAlign.Centro, new Point(0, 0));
                 txtdorso.InitTextPath(this.txtDorso.Text, 1, fillf, bordf, fn, 1, aln);
             }
             // Adds the text to the selection only once, so pressing apply again does not add it

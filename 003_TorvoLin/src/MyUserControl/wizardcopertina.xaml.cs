@@ -2048,11 +2048,11 @@ namespace TorvoLin.MyUserControl
 			Point point = new Point(0.0, 0.0);
 			// Right and left alignment are shifted by half the margin between the sheet and the
 			// surface on that side. A 1 cm left margin moves the element by about 18.9 units.
-			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Right)
+			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Destra)
 			{
 				point = new Point(-((superficieCM.Width - foglioCM.Right) * this.DPIBase / 2.54) / 2.0, 0.0);
 			}
-			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Left)
+			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Sinistra)
 			{
 				point = new Point(foglioCM.Left * this.DPIBase / 2.54 / 2.0, 0.0);
 			}
