@@ -87,7 +87,13 @@ namespace FolderBrowser
         public string ShowPath
         {
             get { return _ShowPath; }
-            set { _ShowPath = value; OnPropertyChanged("ShowPath"); }
+            set { _ShowPath = value; OnPropertyChanged("ShowPath"); OnPropertyChanged("PathSource"); }
+        }
+
+        /// <summary>The file the picture is shown from, as the page elements name it: ShowPath.</summary>
+        public string PathSource
+        {
+            get { return ShowPath; }
         }
 
         public string Nome
@@ -104,7 +110,14 @@ namespace FolderBrowser
             get { return (System.IO.Path.GetFileName(FullPath ?? "") ?? "").PadLeft(255, '0'); }
         }
 
-        public string KeyFile { get; set; }
+        public string KeyFile
+        {
+            get { return (string)GetValue(KeyFileProperty); }
+            set { SetValue(KeyFileProperty, value); }
+        }
+
+        public static readonly DependencyProperty KeyFileProperty =
+            DependencyProperty.Register("KeyFile", typeof(string), typeof(PhotoBrowser), new PropertyMetadata(""));
         public string Categoria { get; set; }
         public string TestoQRCode { get; set; }
         public string ProfiloColore { get; set; }
@@ -266,9 +279,257 @@ namespace FolderBrowser
             {
                 loading = null;
             }
-            Source = loading ?? FolderBrowserControl.ImageDefault;
+            Source = loading ?? LoadMiniatura() ?? FolderBrowserControl.ImageDefault;
             Loading = false;
         }
+
+        /// <summary>The PathMiniatura picture (a path relative to the program's folder, or full), or null.</summary>
+        BitmapSource LoadMiniatura()
+        {
+            string path = PathMiniatura;
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            if (!System.IO.Path.IsPathRooted(path))
+            {
+                path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
+            }
+            try
+            {
+                if (File.Exists(path))
+                {
+                    BitmapImage bmp = new BitmapImage();
+                    bmp.BeginInit();
+                    bmp.CacheOption = BitmapCacheOption.OnLoad;
+                    bmp.UriSource = new Uri(path);
+                    bmp.EndInit();
+                    if (bmp.CanFreeze)
+                    {
+                        bmp.Freeze();
+                    }
+                    return bmp;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A photo placed as an element of a view: PathFileFotoElement is its file (FullPath) and
+        /// VisFotoPath the file its picture is shown from (ShowPath); when either, PathMiniatura or
+        /// VisualizzaInMiniatura changes, the picture is loaded again (a thumbnail DimThumb pixels
+        /// high while VisualizzaInMiniatura, else the full photo).
+        /// </summary>
+        public static readonly DependencyProperty PathFileFotoElementProperty =
+            DependencyProperty.Register("PathFileFotoElement", typeof(string), typeof(PhotoBrowser), new PropertyMetadata(null, OnFotoElementChanged));
+
+        public string PathFileFotoElement
+        {
+            get { return (string)GetValue(PathFileFotoElementProperty); }
+            set { SetValue(PathFileFotoElementProperty, value); }
+        }
+
+        public static readonly DependencyProperty VisFotoPathProperty =
+            DependencyProperty.Register("VisFotoPath", typeof(string), typeof(PhotoBrowser), new PropertyMetadata(null, OnFotoElementChanged));
+
+        public string VisFotoPath
+        {
+            get { return (string)GetValue(VisFotoPathProperty); }
+            set { SetValue(VisFotoPathProperty, value); }
+        }
+
+        /// <summary>The picture shown when the photo's file can't be read.</summary>
+        public static readonly DependencyProperty PathMiniaturaProperty =
+            DependencyProperty.Register("PathMiniatura", typeof(string), typeof(PhotoBrowser), new PropertyMetadata(null, OnFotoElementChanged));
+
+        public string PathMiniatura
+        {
+            get { return (string)GetValue(PathMiniaturaProperty); }
+            set { SetValue(PathMiniaturaProperty, value); }
+        }
+
+        public static readonly DependencyProperty VisualizzaInMiniaturaProperty =
+            DependencyProperty.Register("VisualizzaInMiniatura", typeof(bool), typeof(PhotoBrowser), new PropertyMetadata(true, OnFotoElementChanged));
+
+        public bool VisualizzaInMiniatura
+        {
+            get { return (bool)GetValue(VisualizzaInMiniaturaProperty); }
+            set { SetValue(VisualizzaInMiniaturaProperty, value); }
+        }
+
+        static void OnFotoElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            PhotoBrowser pb = (PhotoBrowser)d;
+            if (e.Property == PathFileFotoElementProperty)
+            {
+                pb.FullPath = (string)e.NewValue ?? "";
+            }
+            else if (e.Property == VisFotoPathProperty)
+            {
+                pb.ShowPath = (string)e.NewValue ?? "";
+            }
+            if (pb.PathFileFotoElement != null || pb.VisFotoPath != null)
+            {
+                pb.LoadFoto(pb.VisualizzaInMiniatura, true);
+            }
+        }
+
+        /// <summary>True: a single click picks or drops the photo (Selected); false: a double click does.</summary>
+        public static readonly DependencyProperty ClickSingleOrDoubleProperty =
+            DependencyProperty.Register("ClickSingleOrDouble", typeof(bool), typeof(PhotoBrowser), new PropertyMetadata(false));
+
+        public bool ClickSingleOrDouble
+        {
+            get { return (bool)GetValue(ClickSingleOrDoubleProperty); }
+            set { SetValue(ClickSingleOrDoubleProperty, value); }
+        }
+
+        /// <summary>
+        /// True: dragging the photo places it on an element of the page, handing it as the
+        /// "fototesto" list (file, file, KeyFile) the page's elements take.
+        /// </summary>
+        public static readonly DependencyProperty PosizionaElementoProperty =
+            DependencyProperty.Register("PosizionaElemento", typeof(bool), typeof(PhotoBrowser), new PropertyMetadata(false));
+
+        public bool PosizionaElemento
+        {
+            get { return (bool)GetValue(PosizionaElementoProperty); }
+            set { SetValue(PosizionaElementoProperty, value); }
+        }
+
+        Point? _DragStart;
+
+        protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            if (e.ClickCount == (ClickSingleOrDouble ? 1 : 2))
+            {
+                Selected = !Selected;
+            }
+            _DragStart = PosizionaElemento ? e.GetPosition(this) : (Point?)null;
+        }
+
+        protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (_DragStart == null || e.LeftButton != System.Windows.Input.MouseButtonState.Pressed)
+            {
+                _DragStart = null;
+                return;
+            }
+            Vector moved = e.GetPosition(this) - _DragStart.Value;
+            if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance)
+            {
+                return;
+            }
+            _DragStart = null;
+            Dictionary<string, List<string[]>> data = new Dictionary<string, List<string[]>>();
+            data.Add("fototesto", new List<string[]>() { new string[3] { FullPath, FullPath, KeyFile } });
+            DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
+        }
+
+        /// <summary>Filled behind the picture (and in its margins).</summary>
+        public static readonly DependencyProperty BackgroundProperty =
+            DependencyProperty.Register("Background", typeof(Brush), typeof(PhotoBrowser), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        public Brush Background
+        {
+            get { return (Brush)GetValue(BackgroundProperty); }
+            set { SetValue(BackgroundProperty, value); }
+        }
+
+        /// <summary>The outline drawn around the photo.</summary>
+        public static readonly DependencyProperty BorderBrushProperty =
+            DependencyProperty.Register("BorderBrush", typeof(Brush), typeof(PhotoBrowser), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        public Brush BorderBrush
+        {
+            get { return (Brush)GetValue(BorderBrushProperty); }
+            set { SetValue(BorderBrushProperty, value); }
+        }
+
+        /// <summary>When set, the file name is shown on a label of this background.</summary>
+        public static readonly DependencyProperty LabelFileBackgroundProperty =
+            DependencyProperty.Register("LabelFileBackground", typeof(Brush), typeof(PhotoBrowser), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        public Brush LabelFileBackground
+        {
+            get { return (Brush)GetValue(LabelFileBackgroundProperty); }
+            set { SetValue(LabelFileBackgroundProperty, value); }
+        }
+
+        /// <summary>True: the picture keeps a margin inside the photo's box.</summary>
+        public static readonly DependencyProperty VisualizzaMarginiProperty =
+            DependencyProperty.Register("VisualizzaMargini", typeof(bool), typeof(PhotoBrowser), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        public bool VisualizzaMargini
+        {
+            get { return (bool)GetValue(VisualizzaMarginiProperty); }
+            set { SetValue(VisualizzaMarginiProperty, value); }
+        }
+
+        /// <summary>Where the file name label goes: over the picture, or below it.</summary>
+        public static readonly DependencyProperty TipoFarcituraProperty =
+            DependencyProperty.Register("TipoFarcitura", typeof(TipoFarcitura), typeof(PhotoBrowser), new FrameworkPropertyMetadata(TipoFarcitura.AldiaSopra, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        public TipoFarcitura TipoFarcitura
+        {
+            get { return (TipoFarcitura)GetValue(TipoFarcituraProperty); }
+            set { SetValue(TipoFarcituraProperty, value); }
+        }
+
+        protected override void OnRender(DrawingContext dc)
+        {
+            Rect box = new Rect(RenderSize);
+            if (Background != null)
+            {
+                dc.DrawRectangle(Background, null, box);
+            }
+            Rect area = box;
+            if (VisualizzaMargini && area.Width > 8 && area.Height > 8)
+            {
+                area.Inflate(-4, -4);
+            }
+            FormattedText label = null;
+            if (LabelFileBackground != null && !string.IsNullOrEmpty(Nome))
+            {
+                label = new FormattedText(Nome, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Segoe UI"), 10, Brushes.Black);
+                label.MaxTextWidth = Math.Max(1, area.Width - 4);
+                label.MaxLineCount = 1;
+                label.Trimming = TextTrimming.CharacterEllipsis;
+                if (TipoFarcitura == TipoFarcitura.AldiSotto && area.Height > label.Height + 4)
+                {
+                    area.Height -= label.Height + 4;
+                }
+            }
+            ImageSource picture = Source;
+            if (picture != null && picture.Width > 0 && picture.Height > 0 && !area.IsEmpty)
+            {
+                double scale = Math.Min(area.Width / picture.Width, area.Height / picture.Height);
+                Size size = Stretch == Stretch.Fill ? area.Size : new Size(picture.Width * scale, picture.Height * scale);
+                dc.DrawImage(picture, new Rect(area.X + (area.Width - size.Width) / 2, area.Y + (area.Height - size.Height) / 2, size.Width, size.Height));
+            }
+            if (label != null)
+            {
+                Rect lab = new Rect(box.X, TipoFarcitura == TipoFarcitura.AldiSotto ? area.Bottom : box.Bottom - label.Height - 4, box.Width, label.Height + 4);
+                dc.DrawRectangle(LabelFileBackground, null, lab);
+                dc.DrawText(label, new Point(lab.X + 2, lab.Y + 2));
+            }
+            if (BorderBrush != null)
+            {
+                dc.DrawRectangle(null, new Pen(BorderBrush, 1), new Rect(box.X + 0.5, box.Y + 0.5, Math.Max(0, box.Width - 1), Math.Max(0, box.Height - 1)));
+            }
+        }
+    }
+
+    /// <summary>Where a PhotoBrowser puts the file name label: over the picture or below it.</summary>
+    public enum TipoFarcitura
+    {
+        AldiaSopra,
+        AldiSotto
     }
 
     /// <summary>A page the photo is placed on: its title and its index in the work.</summary>
