@@ -377,7 +377,10 @@ namespace FolderBrowser
             }
         }
 
-        /// <summary>True: a single click picks or drops the photo (Selected); false: a double click does.</summary>
+        /// <summary>
+        /// For a photo placed as an element of a view (PathFileFotoElement set): true, a single
+        /// click picks or drops the photo (Selected); false, a double click does.
+        /// </summary>
         public static readonly DependencyProperty ClickSingleOrDoubleProperty =
             DependencyProperty.Register("ClickSingleOrDouble", typeof(bool), typeof(PhotoBrowser), new PropertyMetadata(false));
 
@@ -405,7 +408,7 @@ namespace FolderBrowser
         protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            if (e.ClickCount == (ClickSingleOrDouble ? 1 : 2))
+            if (PathFileFotoElement != null && e.ClickCount == (ClickSingleOrDouble ? 1 : 2))
             {
                 Selected = !Selected;
             }
@@ -506,7 +509,11 @@ namespace FolderBrowser
                 }
             }
             ImageSource picture = Source;
-            if (picture != null && picture.Width > 0 && picture.Height > 0 && !area.IsEmpty)
+            if (area == box)
+            {
+                base.OnRender(dc);
+            }
+            else if (picture != null && picture.Width > 0 && picture.Height > 0 && !area.IsEmpty)
             {
                 double scale = Math.Min(area.Width / picture.Width, area.Height / picture.Height);
                 Size size = Stretch == Stretch.Fill ? area.Size : new Size(picture.Width * scale, picture.Height * scale);
