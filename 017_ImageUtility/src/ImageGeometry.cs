@@ -134,6 +134,9 @@ namespace ImageUtility
             SizeF Dim = new SizeF();
             SizeF newDim = new SizeF();
 
+            // Negative and larger angles are folded into 0..360 first, as GetPointFromRotate does.
+            while (Rotazione < 0) Rotazione += 360;
+            while (Rotazione > 360) Rotazione -= 360;
             // Only exact multiples are caught. At these angles the frame equals the image, with
             // sides swapped for 90 and 270.
             if (Rotazione == 0 || Rotazione == 180 || Rotazione == 360)
@@ -149,7 +152,7 @@ namespace ImageUtility
                 return newDim;
             }
             // This folds the angle into the first quadrant before solving the inverse of
-            // GetCorniceEsterna. An angle above 360 or below 0 is not folded.
+            // GetCorniceEsterna.
             if (Rotazione > 90 && Rotazione <= 180)
                 Rotazione = Rotazione - 90;
             else if (Rotazione > 180 && Rotazione <= 270)
@@ -174,9 +177,8 @@ namespace ImageUtility
             Dim.Width =
                 (float)((Hcornice * sin_a - Wcornice * cos_a) / (sin_a * sin_a - cos_a * cos_a));
 
-            // The cast comes before the multiply, so (int)cos_a is 0 for every angle strictly
-            // inside 0 to 90. That makes this branch the one always taken.
-            if ((int)cos_a * 100 == 0)
+            // Near 90 degrees (cos below 0.01) the height is solved from the width equation instead.
+            if ((int)(cos_a * 100) == 0)
             {
                 Dim.Height = (float)((Wcornice - Dim.Width * cos_a) / sin_a);
             }

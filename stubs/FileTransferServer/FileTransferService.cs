@@ -180,7 +180,8 @@ namespace FileService
         }
 
         /// <summary>
-        /// The "Versione" node of the price list (a node whose Name is Versione, its Valore the number).
+        /// The "Versione" node of the price list, where the program's loader (NodoManager.LoadFromXML,
+        /// GetListaNodi("Versione")) finds it: the element Versione under Root, its number in Value.
         /// </summary>
         public int GetListinoVersion()
         {
@@ -206,11 +207,9 @@ namespace FileService
         private static int VersioneNodo(string path)
         {
             if (!File.Exists(path)) return 0;
-            XElement nodo = XDocument.Load(path).Descendants()
-                .FirstOrDefault(e => e.Elements().Any(n => n.Name.LocalName == "Name" && n.Value == "Versione")
-                                  && e.Elements().Any(v => v.Name.LocalName == "Valore"));
-            if (nodo == null) return 0;
-            return int.Parse(nodo.Elements().First(v => v.Name.LocalName == "Valore").Value);
+            XElement root = XDocument.Load(path).Descendants("Root").FirstOrDefault();
+            XElement valore = root == null ? null : root.Elements("Versione").Elements("Value").FirstOrDefault();
+            return valore == null ? 0 : int.Parse(valore.Value.Trim());
         }
 
         private FileRicevuto Trova(int id)

@@ -90,6 +90,23 @@ namespace ImageUtility.Tests
         }
 
         [Fact]
+        public void ImageDimFromRotateTakesTinyAndNegativeAngles()
+        {
+            // Near 0 degrees the height is solved from the height equation (cos is no 0 there).
+            SizeF orig = new SizeF(1000, 999);
+            SizeF back = ImageGeometry.GetImageDimFromRotate(ImageGeometry.GetCorniceEsterna(orig, 0.001), orig, 0.001);
+            Assert.Equal(1000f, back.Width, 1);
+            Assert.Equal(999f, back.Height, 1);
+
+            // A negative angle is the same turn as its positive fold.
+            Assert.Equal(new SizeF(100, 50), ImageGeometry.GetImageDimFromRotate(new SizeF(50, 100), new SizeF(100, 50), -90));
+            orig = new SizeF(400, 300);
+            SizeF box = ImageGeometry.GetCorniceEsterna(orig, -30);
+            Assert.Equal(ImageGeometry.GetImageDimFromRotate(box, orig, 330), ImageGeometry.GetImageDimFromRotate(box, orig, -30));
+            Assert.Equal(400f, ImageGeometry.GetImageDimFromRotate(box, orig, -30).Width, 0);
+        }
+
+        [Fact]
         public void PointFromRotateIsTheTopLeftOfTheRotatedBox()
         {
             System.Windows.Point p90 = ImageGeometry.GetPointFromRotate(new System.Windows.Rect(0, 0, 100, 50), 90);

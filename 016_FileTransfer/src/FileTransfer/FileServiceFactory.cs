@@ -77,6 +77,7 @@ namespace FileTransfer
                                 service2.Ping();
                             }catch(Exception){
                                 service2 = null;
+                                if (candidates.Count == 0) break;
                                 endpointName = candidates[(random.Next(candidates.Count))];
                                 candidates.Remove(endpointName);
                                 continue;                                
@@ -87,6 +88,7 @@ namespace FileTransfer
                             // Clearing service2 keeps a failed client from being returned if no
                             // later attempt succeeds.
                             service2 = null;
+                            if (candidates.Count == 0) break;
                             endpointName = candidates[(random.Next(candidates.Count))];
                             candidates.Remove(endpointName);
 

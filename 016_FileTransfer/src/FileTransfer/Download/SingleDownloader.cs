@@ -52,6 +52,8 @@ namespace FileTransfer.Download
                         catch (Exception ex)
                         {
                             Trace.TraceError("Errore download file: " + ex.Message);
+                            // The request's IDFile and no file name (Download sets it on success): a failure.
+                            fileToDownload.NomeFile = null;
                         }
                         if (this.DownloadComplete != null)
                             this.DownloadComplete(this, new DownloadFileCompleteEventArgs(fileToDownload.Clone()));
@@ -99,6 +101,8 @@ namespace FileTransfer.Download
                         catch (Exception ex)
                         {
                             Trace.TraceError("Errore download file: " + ex.Message);
+                            // The request's IDFile and no file name (Download sets it on success): a failure.
+                            fileToDownload.NomeFile = null;
                         }
                         if (this.DownloadComplete != null)
                             this.DownloadComplete(this, new DownloadFileCompleteEventArgs(fileToDownload.Clone()));

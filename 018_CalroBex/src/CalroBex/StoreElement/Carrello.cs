@@ -82,7 +82,8 @@ namespace CalroBex.StoreElement
         public void CaricaOrdini(LibriSalvati OrdiniSalvati)
         {
             var listPath = Ordini.Cast<Ordine>().Select(ord => ord.DirectoryBase);
-            OrdiniSalvati.Ordini.Cast<Ordine>().Where(ord => listPath.Contains(ord.DirectoryBase)).ToList().ForEach(x => Ordini.Add(x));
+            // The orders read from the cart file are replaced by their saved books (as CarrelliUpload does).
+            Ordini = new ObservableCollection<Ordine>(OrdiniSalvati.Ordini.Cast<Ordine>().Where(ord => listPath.Contains(ord.DirectoryBase)).ToList());
         }
 
         public void UpdateOrdine(Ordine ordine)

@@ -2092,11 +2092,13 @@ namespace CalroBex.StoreElement
         /// <summary>
         /// Each call appends the thumbnail, cover and front-cover entries, plus the preflight file
         /// when it exists on disk, to Files itself before copying the list. These entries stay in
-        /// Files after the call, and calling again adds them again.
+        /// Files after the call; a later call first drops those an earlier one added.
         /// </summary>
         public List<CommonData.FileTransferInfo> getListaFilePerUpload()
         {
             List<CommonData.FileTransferInfo> lstFile = new List<CommonData.FileTransferInfo>();
+
+            this.Files.RemoveAll(f => f.TipologiaFile == CommonData.TipoFile.Miniature || f.TipologiaFile == CommonData.TipoFile.Copertina || f.TipologiaFile == CommonData.TipoFile.CopertinaAnteriore || f.TipologiaFile == CommonData.TipoFile.PreFlight);
 
             this.Files.Add(new H5FileInfo() { FileName = this.DirectoryBase + "\\miniature\\_min.xps", IDFoto = 0, TipologiaFile = CommonData.TipoFile.Miniature });
             this.Files.Add(new H5FileInfo() { FileName = this.PathImmagineCopertina, IDFoto = 0, TipologiaFile = CommonData.TipoFile.Copertina });
