@@ -1,5 +1,5 @@
 // Stand-in for the effects of the absent ShaderEffectLibrary assembly: one class per effect the
-// program names, with the settings its callers set, and no pixel shader (see EffectBase).
+// program names, with the settings its callers set, and a pass-through pixel shader (see EffectBase).
 using System.Windows;
 using System.Windows.Media;
 
