@@ -10,7 +10,7 @@ namespace FileTransfer.Tests
     [Collection("FileService")]
     public class DownloadTests
     {
-        private const string Listino = "<ArrayOfNodoXml><NodoXml><IDNodo>1</IDNodo><Name>Versione</Name><Valore>12</Valore></NodoXml></ArrayOfNodoXml>";
+        internal const string Listino = "<listino>\n<Root Type=\"Folder\" Visible=\"true\" Name=\"Root\">\n<Versione Type=\"ValueInt\" Visible=\"true\" Name=\"Versione\">\n<Value>12</Value>\n</Versione>\n</Root>\n</listino>";
         private const string Comuni = "<ComuniItalia version=\"3\"><Comune>Roma</Comune></ComuniItalia>";
 
         private static FileDownloadInfo Scarica(FileDownloadInfo file)
@@ -70,7 +70,27 @@ namespace FileTransfer.Tests
                 var scaricato = Scarica(new FileDownloadInfo { IDFile = 58, NomeFile = "58.png", TipoFile = SyncFileType.ftGrafica });
 
                 Assert.Equal(58, scaricato.IDFile);
+                Assert.Null(scaricato.NomeFile);
                 Assert.False(File.Exists(Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.ftGrafica, TipoFileDownload.TabellaSync), "58.png")));
+            }
+        }
+
+        /// <summary>
+        /// With the file service down (the only endpoint does not answer) the price list still completes, with its id and
+        /// no file name, which ListinoManager takes for a failed download; the blocking form answers no path.
+        /// </summary>
+        [Fact]
+        public void WithTheServiceDownADownloadCompletesWithNoFile()
+        {
+            using (var server = new FileServer())
+            {
+                server.Stop();
+
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = -100, NomeFile = "listino.xml", TipoFile = SyncFileType.Listino });
+
+                Assert.Equal(-100, scaricato.IDFile);
+                Assert.Null(scaricato.NomeFile);
+                Assert.Null(new Downloader(false).DownloadFile(new FileDownloadInfo { IDFile = 9, NomeFile = "9.png", TipoFile = SyncFileType.ftImage }));
             }
         }
 

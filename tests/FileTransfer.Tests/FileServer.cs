@@ -80,9 +80,16 @@ namespace FileTransfer.Tests
             Assert.True(evento.Wait(TimeSpan.FromSeconds(60)), "timed out");
         }
 
-        public void Dispose()
+        /// <summary>Takes the service down; the data folders stay until Dispose.</summary>
+        public void Stop()
         {
             host.Close();
+        }
+
+        public void Dispose()
+        {
+            if (host.State != CommunicationState.Closed)
+                host.Close();
             try { Directory.Delete(root, true); } catch (IOException) { }
         }
     }

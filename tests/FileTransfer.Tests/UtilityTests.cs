@@ -19,8 +19,9 @@ namespace FileTransfer.Tests
         {
             using (var server = new FileServer())
             {
-                File.WriteAllText(Path.Combine(server.FilesDir, "listino.xml"), "<ArrayOfNodoXml><NodoXml><Name>Versione</Name><Valore>12</Valore></NodoXml></ArrayOfNodoXml>");
-                File.WriteAllText(Path.Combine(server.FilesDir, "grafiche.xml"), "<ArrayOfNodoXml><NodoXml><Name>Root</Name></NodoXml><NodoXml><Name>Versione</Name><Valore>7</Valore></NodoXml></ArrayOfNodoXml>");
+                // The lists in the form the program loads them (NodoManager.LoadFromXML): the Versione node under Root.
+                File.WriteAllText(Path.Combine(server.FilesDir, "listino.xml"), DownloadTests.Listino);
+                File.WriteAllText(Path.Combine(server.FilesDir, "grafiche.xml"), "<listinografiche>\n<Root Type=\"Folder\" Visible=\"true\" Name=\"Root\">\n<Sfondi Type=\"Folder\" Visible=\"true\" Name=\"Sfondi\">\n</Sfondi>\n<Versione Type=\"ValueInt\" Visible=\"true\" Name=\"Versione\">\n<Value>7</Value>\n</Versione>\n</Root>\n</listinografiche>");
                 File.WriteAllText(Path.Combine(server.FilesDir, "ComuniItalia.xml"), "<ComuniItalia version=\"3\" />");
 
                 Assert.Equal(12, Utility.GetListinoVersion());
