@@ -63,6 +63,10 @@ namespace CommonData.Tests
                 upload.Select(x => x.TipologiaFile).ToArray());
             Assert.Equal(ordine.PathImmagineCopertina, upload[3].FileName);
             Assert.Equal(5, ordine.Files.Count);
+
+            // A resend asks again: the thumbnail and cover go once.
+            Assert.Equal(upload.Select(x => x.FileName), ordine.getListaFilePerUpload().Select(x => x.FileName));
+            Assert.Equal(5, ordine.Files.Count);
         }
 
         private static T RoundTrip<T>(T value, string path)
@@ -131,8 +135,8 @@ namespace CommonData.Tests
             var carrello = new Carrello();
             carrello.Ordini.Add(new Ordine { DirectoryBase = Path.Combine(dir, "b") });
             carrello.CaricaOrdini(letti);
-            // The saved book of the cart's folder joins the cart; the others stay out.
-            Assert.Contains(letti.Ordini[1], carrello.Ordini);
+            // The saved book of the cart's folder takes the place of the order read from the cart; the others stay out.
+            Assert.Same(letti.Ordini[1], Assert.Single(carrello.Ordini));
             Assert.DoesNotContain(letti.Ordini[0], carrello.Ordini);
             Assert.DoesNotContain(letti.Ordini[2], carrello.Ordini);
         }
