@@ -83,7 +83,7 @@ namespace FileTransfer.Tests
         /// <summary>Takes the service down; the data folders stay until Dispose.</summary>
         public void Stop()
         {
-            host.Close();
+            host.Abort();
         }
 
         public void Dispose()
