@@ -103,7 +103,7 @@ namespace TorvoLin.Composer
 			ZentazoElement hel;
 			if (b)
 			{
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				// The grid is first fitted to the width minus margins. If the height that results
 				// from the ratio is too tall, the height is capped and the width is taken from it.
 				// Example: W=2000, distanzaCalendario=40 and ratio 1.5 give width 1900 and height
@@ -139,7 +139,7 @@ namespace TorvoLin.Composer
 						orientamento = "3";
 					}
 				}
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = W / 2 - 1.5 * distanzaCalendario;
 				hel.HeightContent = hel.WidthContent;
 				hel.setDimDatario();
@@ -151,7 +151,7 @@ namespace TorvoLin.Composer
 				// Moves on to the next month before building the second grid, so the two grids
 				// show consecutive months.
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = W / 2 - 1.5 * distanzaCalendario;
 				hel.HeightContent = hel.WidthContent;
 				hel.setDimDatario();
@@ -176,7 +176,7 @@ namespace TorvoLin.Composer
 						orientamento = "3";
 					}
 				}
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				// With four months the grid size comes from a quarter of the height, giving square
 				// grids in a 2×2 block centred on W/2.
 				hel.WidthContent = H / 4 - 1.5 * distanzaCalendario;
@@ -191,7 +191,7 @@ namespace TorvoLin.Composer
 				var xSinistra = Canvas.GetLeft(hel);
 
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = H / 4 - 1.5 * distanzaCalendario;
 				hel.HeightContent = hel.WidthContent;
 				hel.setDimDatario();
@@ -202,7 +202,7 @@ namespace TorvoLin.Composer
 				var xDestra = Canvas.GetLeft(hel);
 
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = H / 4 - 1.5 * distanzaCalendario;
 				hel.HeightContent = hel.WidthContent;
 				hel.setDimDatario();
@@ -212,7 +212,7 @@ namespace TorvoLin.Composer
 				hel.UpdateLayout();
 
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = H / 4 - 1.5 * distanzaCalendario;
 				hel.HeightContent = hel.WidthContent;
 				hel.setDimDatario();
@@ -235,7 +235,7 @@ namespace TorvoLin.Composer
 						orientamento = "3";
 					}
 				}
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				// Three square grids of width w sit side by side as a centred block 3w wide: they
 				// start at W/2−1.5w, (W−w)/2 and W/2+w/2.
 				double w = (W - 2 * distanzaCalendario) / 3;
@@ -249,7 +249,7 @@ namespace TorvoLin.Composer
 				hel.UpdateLayout();
 
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = w;
 				hel.HeightContent = w;
 				hel.setDimDatario();
@@ -259,7 +259,7 @@ namespace TorvoLin.Composer
 				hel.UpdateLayout();
 
 				nextMese();
-				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+				hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";" + NotazioneCalendario.SelectedIndex + ";" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 				hel.WidthContent = w;
 				hel.HeightContent = w;
 				hel.setDimDatario();
@@ -316,7 +316,7 @@ namespace TorvoLin.Composer
 					{
 						// These small grids always use notation 2, whatever NotazioneCalendario
 						// holds.
-						hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";2;" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Calendario, "");
+						hel = PManager.AggiungiElemento(AnnoCalendar + ";" + MeseCalendar + ";" + getTemaCalendario(TemaCalendario.SelectedIndex) + ";2;" + orientamento + ";True", new Point(100, 100), ZentazoElementType.Datario, "");
 						pbProgress.PerformStep();
 						hel.WidthContent = w;
 						hel.HeightContent = h;

@@ -362,7 +362,7 @@ namespace TorvoLin.Composer
             {
                 List<GarbeRel.ZentazoElementType> list = new List<GarbeRel.ZentazoElementType>();
                 list.Add(GarbeRel.ZentazoElementType.PageNotes);
-                list.Add(GarbeRel.ZentazoElementType.Calendario);
+                list.Add(GarbeRel.ZentazoElementType.Datario);
                 if (this.PManager.IsWizardCompiled(list))
                 {
                     System.Windows.MessageBox.Show("Funzione non attiva per questo prodotto");

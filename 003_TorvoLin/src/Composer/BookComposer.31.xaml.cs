@@ -237,7 +237,7 @@ namespace TorvoLin.Composer
                 return;
             }
 
-            if(PManager.SelectedElement[0].TypeElement != ZentazoElementType.DatarioCalendario)
+            if(PManager.SelectedElement[0].TypeElement != ZentazoElementType.Datario)
             {
                 MessageBox.Show("Datario non selezionato");
                 return;
@@ -282,7 +282,7 @@ namespace TorvoLin.Composer
                 foreach (object o in ((Canvas)brdCanvas.Child).Children)
                 {
 
-                    if (o is ZentazoElement && ((ZentazoElement)o).TypeElement == ZentazoElementType.DatarioCalendario)
+                    if (o is ZentazoElement && ((ZentazoElement)o).TypeElement == ZentazoElementType.Datario)
                     {
                         int CurrAnno = AnnoCalendar;
                         // Every block receives AnnoCalendar as its starting year. The year is then

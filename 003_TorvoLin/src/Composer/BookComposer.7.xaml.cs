@@ -690,7 +690,7 @@ namespace TorvoLin.Composer
         {
             // The element is built from a semicolon-separated string: year, week, theme, the word
             // notazione, 5 and True.
-            ZentazoElement he = PManager.AggiungiElemento(Year + ";" + Week + ";" + tema+";notazione;" + 5 + ";True", new Point(0, 0), ZentazoElementType.Calendario,"");
+            ZentazoElement he = PManager.AggiungiElemento(Year + ";" + Week + ";" + tema+";notazione;" + 5 + ";True", new Point(0, 0), ZentazoElementType.Datario,"");
            
             // The planner fills the left half of the inner area at its full height.
             he.WidthContent = this.PManager.AreaInnerVerde.Width/2;

@@ -42,7 +42,7 @@ public partial class BookComposer : Window, IDisposable
 			}
 			// The placeholder is described by a semicolon list: type, scale, theme, label, a fixed
 			// 5 and a flag. Its field order must stay as the element library expects.
-			GarbeRel.ZentazoElement haltoElement = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + ";Note;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.SEGNAPOSTO, "");
+			GarbeRel.ZentazoElement haltoElement = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + ";Note;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
 			// Layout 1 takes the lower right quarter and reaches 0.4 cm above the vertical middle.
 			// Any other wizardagenda value leaves the element at its default size and position.
 			if (wizardagenda == 1)
@@ -101,13 +101,13 @@ public partial class BookComposer : Window, IDisposable
 			}
 			// The left half gets the label with a leading dash and the right half gets it without
 			// one. Both fill the full height of the inner area.
-			GarbeRel.ZentazoElement haltoElement2 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -" + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.SEGNAPOSTO, "");
+			GarbeRel.ZentazoElement haltoElement2 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -" + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
 			haltoElement2.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
 			haltoElement2.HeightContent = PManager.AreaInnerVerde.Height;
 			haltoElement2.Position = new Point(PManager.AreaInnerVerde.X, PManager.AreaInnerVerde.Y);
 			haltoElement2.InvalidateArrange();
 			haltoElement2.UpdateLayout();
-			GarbeRel.ZentazoElement haltoElement3 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; " + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.SEGNAPOSTO, "");
+			GarbeRel.ZentazoElement haltoElement3 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; " + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
 			haltoElement3.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
 			haltoElement3.HeightContent = PManager.AreaInnerVerde.Height;
 			haltoElement3.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);
@@ -116,7 +116,7 @@ public partial class BookComposer : Window, IDisposable
 		}
 		else if (IdType == 4)
 		{
-			GarbeRel.ZentazoElement haltoElement4 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.SEGNAPOSTO, "");
+			GarbeRel.ZentazoElement haltoElement4 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
 			haltoElement4.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
 			haltoElement4.HeightContent = PManager.AreaInnerVerde.Height;
 			haltoElement4.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);

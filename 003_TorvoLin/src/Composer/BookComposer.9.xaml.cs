@@ -355,7 +355,7 @@ namespace TorvoLin.Composer
                             if (datario != "")
                                 tipoDatario = datario;
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             // The grid fills the width minus 2.5 margins. If the height that
                             // results from its ratio is too tall, the height is capped and the
                             // width shrinks to keep the ratio. The grid is centred horizontally
@@ -457,7 +457,7 @@ namespace TorvoLin.Composer
                                     tipoDatario = "3";
                             }
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = pcalW / 2 - 1.5 * distanzaCalendario;
@@ -469,7 +469,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = pcalW / 2 - 1.5 * distanzaCalendario;
@@ -492,7 +492,7 @@ namespace TorvoLin.Composer
                                     tipoDatario = "3";
                             }
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             // Three squares share the width minus two margins. For example, (3543
                             // − 200) / 3 ≈ 1114 px each. The x positions start at the centre minus
                             // 1.5 squares, so the three sit edge to edge.
@@ -514,7 +514,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = lato;
@@ -526,7 +526,7 @@ namespace TorvoLin.Composer
                             cal.UpdateLayout();
                             nextMese();
 
-                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                            cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                             if (tipoDatario == "1")
                             {
                                 cal.WidthContent = lato;
@@ -560,7 +560,7 @@ namespace TorvoLin.Composer
                                 posY = pcalH - distanzaCalendario - lato * riga;
                                 for (int col = 0; col < 3; col++)
                                 {
-                                    cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                                    cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";" + NotazioneCalendario.SelectedIndex.ToString() + ";" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                                     cal.WidthContent = lato;
                                     cal.HeightContent = lato;
                                     cal.setDimDatario();
@@ -724,7 +724,7 @@ namespace TorvoLin.Composer
                                 {
                                     for (int col = 0; col < colonne; col++)
                                     {
-                                        cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";2;" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Calendario, "");
+                                        cal = PManager.AggiungiElemento(AnnoCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + getTemaCalendario(TemaCalendario.SelectedIndex).ToString() + ";2;" + tipoDatario + ";True", new Point(100, 100), GarbeRel.ZentazoElementType.Datario, "");
                                         pbProgress.PerformStep();
                                         cal.WidthContent = larghezzaMese;
                                         cal.HeightContent = altezzaMese;

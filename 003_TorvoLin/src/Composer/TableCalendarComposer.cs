@@ -803,7 +803,7 @@ namespace TorvoLin.Composer
                     // year;month;theme;2;1;True. For example, 2025, March, theme 7 gives
                     // "2025;3;7;2;1;True". The parsing belongs to ElementManager, so the field
                     // order must stay as it is.
-                    var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Calendar, "");
+                    var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + MeseCalendar.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Datario, "");
                     datario.WidthContent = 9 * DPIBase / 2.54;
                     datario.HeightContent = 9 * DPIBase / 2.54;
                     datario.setDimDatario();
@@ -1067,7 +1067,7 @@ namespace TorvoLin.Composer
                     themeCalendar = 7;
                 }
 
-                var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + pagina.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Calendar, "");
+                var datario = em.AggiungiElemento(yearCalendar.ToString() + ";" + pagina.ToString() + ";" + themeCalendar.ToString() + ";2;1;True", new Point(100, 100), ZentazoElementType.Datario, "");
                 datario.WidthContent = 9 * DPIBase / 2.54;
                 datario.HeightContent = 9 * DPIBase / 2.54;
                 datario.setDimDatario();
