@@ -279,7 +279,10 @@ namespace TorvoLin.Composer
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            
+            // SelectionChanged bubbles up from the lists and combo boxes inside the tabs; only the
+            // menu's own tab change goes on.
+            if (e.OriginalSource != sender)
+                return;
             // Both layout panels are hidden on every tab change once the window is loaded; the
             // layout tab shows them again as needed.
             if (this.IsLoaded)
