@@ -58,6 +58,25 @@ namespace FileTransfer.Tests
             }
         }
 
+        /// <summary>An event album's photo goes to the folder the user chose (ucpartypix), not to the folder of its type.</summary>
+        [Fact]
+        public void AFileWithAForcedFolderLandsThere()
+        {
+            using (var server = new FileServer())
+            {
+                byte[] contenuto = { 0xFF, 0xD8, 0xFF, 0xD9 };
+                File.WriteAllBytes(Path.Combine(server.FilesDir, "torta.jpg"), contenuto);
+                string cartella = Directory.CreateDirectory(Path.Combine(server.Work, "Compleanno502")).FullName;
+
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = 70010, NomeFile = "torta.jpg", TipoFile = SyncFileType.album,
+                    TipoFileDwnld = TipoFileDownload.Foto, ForcePathFolder = cartella });
+
+                Assert.Equal(Path.Combine(cartella, "torta.jpg"), scaricato.NomeFile);
+                Assert.Equal(contenuto, File.ReadAllBytes(scaricato.NomeFile));
+                Assert.False(File.Exists(Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.album, TipoFileDownload.Foto), "torta.jpg")));
+            }
+        }
+
         /// <summary>
         /// The program's managers wait for the completion of their file: a failed download still
         /// completes, with no local file.

@@ -13,7 +13,7 @@ namespace CommonData
         public string NomeFile { get; set; }
 
         /// <summary>
-        /// Holds a folder path given by the caller; GetDirectory in this assembly never reads it.
+        /// A folder path given by the caller: the downloader saves the file there instead of in GetDirectory's folder.
         /// </summary>
         public string ForcePathFolder { get; set; }
 

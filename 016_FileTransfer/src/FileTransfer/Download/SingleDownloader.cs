@@ -143,7 +143,7 @@ namespace FileTransfer.Download
             }
             else
             {
-                localFilenamePath = Path.Combine(FileTypeInfo.GetDirectory(downloadingInfo.TipoFile, downloadingInfo.TipoFileDwnld), downloadingInfo.NomeFile);
+                localFilenamePath = Path.Combine(string.IsNullOrEmpty(downloadingInfo.ForcePathFolder) ? FileTypeInfo.GetDirectory(downloadingInfo.TipoFile, downloadingInfo.TipoFileDwnld) : downloadingInfo.ForcePathFolder, downloadingInfo.NomeFile);
             }
 
 
