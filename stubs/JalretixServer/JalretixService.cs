@@ -414,6 +414,14 @@ namespace JalretixServer
             {
                 if (store.Verifica(iIDUtente, datiUtente) == null)
                     return new EsitoPromozione { CodeEsitoPromo = -1, DescEsitoPromo = "Utente non riconosciuto", IDFormato = 0 };
+                // A cart code typed whole comes split after its tenth character (wpromozioni): a voucher answers 300, the code
+                // the window keeps for the cart.
+                double percento;
+                if (store.Voucher.TryGetValue(Seriale + Codice, out percento))
+                {
+                    string sconto = "Codice promozione valido: sconto " + percento.ToString(CultureInfo.InvariantCulture) + "% sull'ordine";
+                    return new EsitoPromozione { CodeEsitoPromo = 300, DescEsitoPromo = sconto, DescPromozione = sconto, IDFormato = 0 };
+                }
                 Promozione p = store.Promozioni.FirstOrDefault(x => string.Equals(x.Seriale, Seriale, StringComparison.OrdinalIgnoreCase));
                 if (p == null || !string.Equals(p.Codice, Codice, StringComparison.OrdinalIgnoreCase))
                     return new EsitoPromozione { CodeEsitoPromo = -2, DescEsitoPromo = "Seriale o codice non validi", IDFormato = 0 };

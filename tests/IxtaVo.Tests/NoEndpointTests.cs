@@ -51,7 +51,7 @@ namespace IxtaVo.Tests
         {
             Assert.Null(Utility.GetNotificheUtente(92, Utenti.Mario()));
             Assert.Null(Utility.GetTessiles(3001));
-            EsitoPromozione promo = Utility.AttivaPromozione(92, "PRM-0001", "K7Q2", Utenti.Mario());
+            EsitoPromozione promo = Utility.AttivaPromozione(92, "PRM0000001", "K7Q2", Utenti.Mario());
             Assert.Equal(-1, promo.IDFormato);
             Assert.False(string.IsNullOrEmpty(promo.DescEsitoPromo));
         }

@@ -18,15 +18,29 @@ namespace IxtaVo.Tests
             this.server = server;
         }
 
+        /// <summary>Serial (10 letters or digits) and activation code (4), as wpromozioni takes them and splits them after the tenth.</summary>
         [Fact]
         public void AttivaPromozione_ActivatesAndListsThePromotion()
         {
-            EsitoPromozione esito = Utility.AttivaPromozione(92, "PRM-0001", "K7Q2", Utenti.Mario());
+            string valore = "PRM0000001" + "K7Q2";
+            EsitoPromozione esito = Utility.AttivaPromozione(92, valore.Substring(0, 10), valore.Substring(10), Utenti.Mario());
 
             Assert.Equal(1, esito.CodeEsitoPromo);
             Assert.Equal(2369, esito.IDFormato);
             YPromozioni2[] promo = Utility.GetPromozioniDiUtente(92, Utenti.Mario());
-            Assert.Contains(promo, p => p.NumeroSeriale == "PRM-0001" && p.IDFormato == 2369);
+            Assert.Contains(promo, p => p.NumeroSeriale == "PRM0000001" && p.IDFormato == 2369);
+        }
+
+        /// <summary>A cart code typed in "Codice promozione" goes split after the tenth character; 300 makes wpromozioni keep it.</summary>
+        [Fact]
+        public void AttivaPromozione_ACartCodeAnswers300WithItsDescription()
+        {
+            string valore = "BENVENUTO10";
+            EsitoPromozione esito = Utility.AttivaPromozione(92, valore.Substring(0, 10), valore.Substring(10), Utenti.Mario());
+
+            Assert.Equal(300, esito.CodeEsitoPromo);
+            Assert.Contains("10%", esito.DescPromozione);
+            Assert.Equal(0, esito.IDFormato);
         }
 
         [Fact]
