@@ -1,6 +1,7 @@
 // Stand-in for the event-album (PartyPix) web commands the program's ucpartypix sends to PartyPixBase, plain HTTP on a loopback
 // address: /AppMobile/Command.aspx answers a PartyPixResponse in JSON, /AppMobile/MultiFoto.aspx takes one photo of an open
-// upload and answers its id (a negative number on failure). It works on the event albums of the order-service stand-in's data.
+// upload and answers its id (a negative number on failure), its picture kept in the photo folder given (the file service's files/).
+// It works on the event albums of the order-service stand-in's data.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -32,15 +33,17 @@ namespace JalretixServer
     public class PartyPixServer : IDisposable
     {
         private readonly JalretixStore store;
+        private readonly string cartellaFoto;
         private readonly HttpListener listener = new HttpListener();
         private Thread thread;
 
-        public PartyPixServer(string baseAddress, JalretixStore store)
+        public PartyPixServer(string baseAddress, JalretixStore store, string cartellaFoto = null)
         {
             Uri u = new Uri(baseAddress);
             if (!IPAddress.IsLoopback(IPAddress.Parse(u.Host)))
                 throw new ArgumentException("The stand-in listens on 127.0.0.1 only: " + baseAddress);
             this.store = store;
+            this.cartellaFoto = cartellaFoto;
             listener.Prefixes.Add(baseAddress.TrimEnd('/') + "/AppMobile/");
         }
 
@@ -196,7 +199,8 @@ namespace JalretixServer
                 Evento e;
                 if (q["auth"] != store.AuthPartyPix || !store.InviiPartyPix.TryGetValue(q["IDSSID"] ?? "", out e))
                     return -1;
-                // The part's headers end at the first blank line; the file name is in Content-Disposition.
+                // The part's headers end at the first blank line; the file name is in Content-Disposition. The picture runs
+                // from there to the closing boundary (the body's first line, after a line break).
                 string testo = Encoding.GetEncoding("ISO-8859-1").GetString(corpo);
                 int fineIntestazione = testo.IndexOf("\r\n\r\n", StringComparison.Ordinal);
                 int nome = testo.IndexOf("filename=\"", StringComparison.Ordinal);
@@ -204,6 +208,14 @@ namespace JalretixServer
                     return -2;
                 nome += "filename=\"".Length;
                 string file = Path.GetFileName(testo.Substring(nome, testo.IndexOf('"', nome) - nome));
+                if (cartellaFoto != null)
+                {
+                    int fineFoto = testo.LastIndexOf("\r\n" + testo.Substring(0, testo.IndexOf("\r\n", StringComparison.Ordinal)), StringComparison.Ordinal);
+                    if (fineFoto < fineIntestazione + 4)
+                        return -2;
+                    using (FileStream f = File.Create(Path.Combine(cartellaFoto, file)))
+                        f.Write(corpo, fineIntestazione + 4, fineFoto - fineIntestazione - 4);
+                }
                 IDFotoAlbum foto = new IDFotoAlbum { iIDFoto = store.ProssimaFoto++, NomeFoto = file };
                 e.Foto.Add(foto);
                 e.Dati.NumFoto = e.Foto.Count;

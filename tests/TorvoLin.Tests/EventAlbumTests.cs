@@ -1,9 +1,13 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
 using System.Text;
 using System.Threading.Tasks;
+using FileTransfer.Download;
 using IxtaVo.SolviMex;
 using TorvoLin.Manager;
 using Xunit;
@@ -19,6 +23,12 @@ namespace TorvoLin.Tests
     public class EventAlbumTests : IDisposable
     {
         private readonly CartellaDati dati = new CartellaDati();
+        private readonly JalretixFixture server;
+
+        public EventAlbumTests(JalretixFixture server)
+        {
+            this.server = server;
+        }
 
         public void Dispose()
         {
@@ -63,6 +73,48 @@ namespace TorvoLin.Tests
             // The upload session is closed: a new one may start.
             Assert.True(PartyPixManager.CanInvokeJsonCommand(PartyPixManager.RequestCommand.StartUpload));
             Assert.Contains(lista.Result, f => f.NomeFoto == Path.GetFileName(foto));
+        }
+
+        /// <summary>
+        /// The album's photos, the shipped one and one sent to it, fetched from the file service stand-in (sharing the order
+        /// service's folder) as ucpartypix asks for them: by name and id, into the folder the user chose.
+        /// </summary>
+        [Fact]
+        public async Task TheAlbumsPhotosAreDownloadedIntoTheChosenFolder()
+        {
+            UtenteManager utente = new UtenteManager();
+            utente.DoLogin("mario.rossi@example.com", "pw-mario", false, false, "", "");
+            DatiUtente datiUtente = new DatiUtente { IDUtente = utente.GetIDUtente(), User = utente.GetUser(), Password = utente.GetPasswordCrypt(), EmailGoogle = "", NominativoGoogle = "" };
+            byte[] inviata = { 0xFF, 0xD8, 0xFF, 0xD9 };
+            string foto = Path.Combine(Path.GetTempPath(), "brindisi_" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(foto, inviata);
+            JsonResponseEventArgs invio = await Comando(PartyPixManager.CreateQueryString(PartyPixManager.RequestCommand.StartUpload, PartyPixManager.CodiceAuth, "COMP-2026"));
+            await Attesa.Evento<UploadFileCompletedEventArgs>(fine => PartyPixManager.UploadFile(
+                PartyPixManager.httpBase + "/AppMobile/MultiFoto.aspx?auth=" + PartyPixManager.CodiceAuth + "&IDSSID=" + invio.Response.ParamUpload + "&PROG=0",
+                foto, (s, e) => { }, (s, e) => fine(s, e)));
+            await Comando(PartyPixManager.CreateQueryString(PartyPixManager.RequestCommand.EndUpload, PartyPixManager.CodiceAuth, "COMP-2026") + "&ParamUpload=" + invio.Response.ParamUpload);
+            File.Delete(foto);
+            GetListaIDFotoCompletedEventArgs lista = await Attesa.Evento<GetListaIDFotoCompletedEventArgs>(fine => IxtaVo.Utility.GetListaFotoAsync(datiUtente, fine, 502));
+
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
+            ServiceHost fileService = FileService.FileTransferHost.Start(indirizzo, server.CartellaFileService);
+            string cartella = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Compleanno502_" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Downloader download = new Downloader(true);
+                foreach (IDFotoAlbum f in lista.Result)
+                    Assert.Equal(Path.Combine(cartella, f.NomeFoto), download.DownloadFile(new CommonData.FileDownloadInfo { IDFile = f.iIDFoto, NomeFile = f.NomeFoto,
+                        TipoFile = CommonData.SyncFileType.album, User = utente.GetUser(), PasswordCrypt = utente.GetPasswordCrypt(), TipoFileDwnld = CommonData.TipoFileDownload.Foto, ForcePathFolder = cartella }));
+
+                Assert.Equal(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "album", "torta.jpg")), File.ReadAllBytes(Path.Combine(cartella, "torta.jpg")));
+                Assert.Equal(inviata, File.ReadAllBytes(Path.Combine(cartella, Path.GetFileName(foto))));
+            }
+            finally
+            {
+                fileService.Close();
+                Directory.Delete(cartella, true);
+            }
         }
     }
 }

@@ -38,7 +38,8 @@ namespace TorvoLin.Tests
 
     /// <summary>
     /// Starts the JalretixServer stand-in, with its shipped data, at the address of the App.config endpoint and its event-album
-    /// commands at the PartyPixBase setting, and stops it after the collection.
+    /// commands at the PartyPixBase setting, its album photos in a file-service data folder of its own, and stops it after the
+    /// collection.
     /// </summary>
     public sealed class JalretixFixture : IDisposable
     {
@@ -50,7 +51,7 @@ namespace TorvoLin.Tests
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
             Host = new JalretixHost(indirizzo, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"),
-                ConfigurationManager.AppSettings["PartyPixBase"]);
+                ConfigurationManager.AppSettings["PartyPixBase"], CartellaFileService);
             Host.Start();
             // Mono's WCF finds the contract an endpoint names by scanning the types of each loaded assembly; a scan that meets
             // WPF types (the program, the libraries with views) fails, and that assembly is left out of later scans. Once the
@@ -70,9 +71,13 @@ namespace TorvoLin.Tests
 
         public JalretixHost Host { get; private set; }
 
+        /// <summary>The data folder that the file service stand-in shares with it.</summary>
+        public string CartellaFileService { get; } = Path.Combine(Path.GetTempPath(), "TorvoLinFileService_" + Guid.NewGuid().ToString("N"));
+
         public void Dispose()
         {
             Host.Dispose();
+            try { Directory.Delete(CartellaFileService, true); } catch (IOException) { }
         }
     }
 
