@@ -16,7 +16,12 @@ namespace TorvoLin.MyUserControl
 
         public static DependencyProperty ButtonContentProperty =
             DependencyProperty.Register("ButtonContent", typeof(object), typeof(mainbutton),
-                new PropertyMetadata(null, (d, e) => ((mainbutton)d).bico.Child = e.NewValue as UIElement));
+                new PropertyMetadata(null, (d, e) =>
+                {
+                    ((mainbutton)d).bico.Child = e.NewValue as UIElement;
+                    // The content's own buttons and links take the clicks: the overlay lets them through.
+                    ((mainbutton)d).btop.IsHitTestVisible = e.NewValue == null;
+                }));
 
         public int TaskButton
         {
