@@ -24,7 +24,7 @@ namespace TorvoLin
         /// </summary>
         public bool DoLogin(bool NonMostrareAccessoInCorso, bool VerificaDatiCompleti = false)
         {
-            bool resLogin = ComunicazioniUtility.DoLogin(false, NonMostrareAccessoInCorso, VerificaDatiCompleti);
+            bool resLogin = ComunicazioniUtility.DoLogin(false, NonMostrareAccessoInCorso, VerificaDaticompleti: VerificaDatiCompleti, segnalaerrore: true);
             if(resLogin)
                 ViewUserInfo();
             return resLogin;
