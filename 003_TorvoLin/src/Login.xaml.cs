@@ -7,7 +7,7 @@ namespace TorvoLin
     /// Sign-in dialog: asks user and password and signs in through UtenteManager.DoLogin (002's
     /// Authenticate). Closes with DialogResult true on success, false when cancelled; on a refused
     /// sign-in it stays open and shows why. VerificaDaticompleti is passed on as the check for a
-    /// complete address.
+    /// complete address; "Ricorda la password" sets loginData.SalvaPassword.
     /// </summary>
     public partial class Login : Window
     {
@@ -18,6 +18,7 @@ namespace TorvoLin
             InitializeComponent();
             verificaDaticompleti = VerificaDaticompleti;
             txtUser.Text = App.MySettings.utenteManager.GetUser();
+            cbSalvaPassword.IsChecked = App.MySettings.utenteManager.loginData.SalvaPassword;
         }
 
         private void btAccedi_Click(object sender, RoutedEventArgs e)
@@ -39,6 +40,8 @@ namespace TorvoLin
             }
             if (esito > 0)
             {
+                // Settings.Save keeps the password only when asked to, for the silent sign-in at the next start.
+                App.MySettings.utenteManager.loginData.SalvaPassword = cbSalvaPassword.IsChecked == true;
                 DialogResult = true;
                 return;
             }
