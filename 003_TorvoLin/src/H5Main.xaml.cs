@@ -306,7 +306,9 @@ namespace TorvoLin
         /// box picker when a cover order is already pending. A format node with a frame child opens
         /// the frame picker. Otherwise, and always for WizardGriffe formats, the order is created
         /// at once. For the ScatolaComposer, a cover child opens the cover picker and otherwise the
-        /// order is created. Any other composer does nothing.
+        /// order is created. The "Lo creiamo noi" flow (FlussoCopertina) has its order created at once;
+        /// ModificaLibro opens LoCreiamoNoiComposer for it, where cover and box are chosen. Any other
+        /// composer does nothing.
         /// </summary>
         private void CreaNuovoOrdine(EventArgsSceltaComposer tipoComposer)
         {
@@ -353,6 +355,10 @@ namespace TorvoLin
                 {
                     this.CreaOrdine(tipoComposer.Formato, null, 0, null, 0, tipoComposer.Composer, null, 0);
                 }
+            }
+            else if (tipoComposer.Composer == TipoComposer.FlussoCopertina)
+            {
+                this.CreaOrdine(tipoComposer.Formato, null, 0, null, 0, tipoComposer.Composer, null, 0);
             }
         }
 
@@ -429,16 +435,8 @@ namespace TorvoLin
             ord.TypeComposer = tipoComposer;
             ord.OrdineCopertina = OrdineCopertina;
 
+            // The new order keeps the cover order it was handed (null on the store's path).
             App.OrdineCreate = ord;
-
-            // App.OrdineCreate is first set to the new order and then straight away replaced by
-            // App.ActiveOrdine.OrdineCopertina, so the OrdineCopertina parameter assigned above is
-            // overwritten by the cover order held on the active order. This throws if
-            // App.ActiveOrdine.OrdineCopertina is null.
-            App.OrdineCreate = App.ActiveOrdine.OrdineCopertina;
-            // This takes the cover order from App.OrdineCreate, which at this point is the active
-            // order's cover order and not the newly built one.
-            ord.OrdineCopertina = App.OrdineCreate.OrdineCopertina;
             ord.OrdineCopertinaPersonalizzata = App.ActiveOrdine.OrdineCopertinaPersonalizzata;
 
             // The cover orders are cleared from the active order only after they have been copied

@@ -13,7 +13,7 @@ namespace CommonData.Tests
         public void APickedProductIsABookOfTheProgramsOwnComposerAndStaysOneInTheCartFile()
         {
             // CreaNuovoOrdine opens only the EasyComposer path, and the order it builds takes the pick as its composer.
-            foreach (TipoComposer pick in new[] { TipoComposer.x1, TipoComposer.Normale, TipoComposer.CreamoNoi, TipoComposer.CreatoPerTe,
+            foreach (TipoComposer pick in new[] { TipoComposer.x1, TipoComposer.Normale,
                 TipoComposer.FotoLibro, TipoComposer.Editoria, TipoComposer.NoScatola })
             {
                 Assert.Equal(TipoComposer.EasyComposer, pick);

@@ -438,19 +438,20 @@ namespace CommonData
         Silver = 0,
         SwEsterno = 1,
         FacciamoNoi = 2,
-        // The store picks and the cover picker name the program's own composer (Silver), the one
-        // CreaNuovoOrdine and ModificaLibro open.
-        CreamoNoi = EasyComposer,
-        CreatoPerTe = EasyComposer,
+        // The store picks, the related products' "Crea ora" and the cover picker name the program's
+        // own composer (Silver), the one CreaNuovoOrdine and ModificaLibro open; the "Lo creiamo noi"
+        // picks name the flow ModificaLibro opens LoCreiamoNoiComposer for.
+        CreamoNoi = FlussoCopertina,
+        CreatoPerTe = FlussoCopertina,
         Donna = 5,
         EasyComposer = Silver,
         Editoria = EasyComposer,
         FlussoCircolare = 8,
         FlussoCopertina = 9,
         FotoLibro = EasyComposer,
-        NessunComposer = 11,
-        Nessuno = 12,
-        None = 13,
+        NessunComposer = EasyComposer,
+        Nessuno = EasyComposer,
+        None = EasyComposer,
         Normale = EasyComposer,
         NoScatola = EasyComposer,
         NUOVO = 16,
