@@ -40,6 +40,7 @@ namespace TorvoLin.ViewModel
             CopertineEasy1 = CopertineManager.GetListaColoriEasy1();
             CopertineEasy2 = CopertineManager.GetListaColoriEasy2();
             CopertineEasy5 = CopertineManager.GetListaColoriEasy5();
+            CopertineTwinSet = CopertineManager.GetListaTwinSet();
         }
 
         /// <summary>
