@@ -112,7 +112,7 @@ namespace TorvoLin.Tests
             }
             finally
             {
-                fileService.Close();
+                fileService.Abort();
                 Directory.Delete(cartella, true);
             }
         }

@@ -38,7 +38,7 @@ namespace TorvoLin.Tests
 
         public void Dispose()
         {
-            server.Close();
+            server.Abort();
             dati.Dispose();
             try { Directory.Delete(cartellaServer, true); } catch (IOException) { }
         }
