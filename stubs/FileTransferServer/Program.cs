@@ -1,7 +1,8 @@
 // Stand-in for the product's file service (FileService): console host.
 // Usage: FileTransferServer.exe [address] [data folder]
 //   address     default http://127.0.0.1:8733/FileService/FileTransferService.svc (the program's app.config)
-//   data folder default ./FileServiceData (files/ to serve, upload/ for what it receives)
+//   data folder default FileServiceData beside the program (files/ to serve, upload/ for what it receives); the build
+//               copies there the sample files/ of this folder
 // Ctrl+C stops it.
 using System;
 using System.IO;
@@ -15,7 +16,7 @@ namespace FileService
         public static int Main(string[] args)
         {
             string address = args.Length > 0 ? args[0] : FileTransferHost.DefaultAddress;
-            string dataDir = Path.GetFullPath(args.Length > 1 ? args[1] : "FileServiceData");
+            string dataDir = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileServiceData"));
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             ServiceHost host = FileTransferHost.Start(address, dataDir);

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
+using System.Xml.Linq;
+using CalroBex;
+using CalroBex.LibriElement;
+using CommonData;
+using CommonData.NodoElements;
+using TorvoLin.Data;
+using TorvoLin.Manager;
+using Xunit;
+
+namespace TorvoLin.Tests
+{
+    /// <summary>
+    /// The sample price list, graphics list and towns list shipped in the file-service stand-in's data folder, read by the
+    /// program's own loaders as App.OnStartup and StoreViewModel.LoadFormati call them (those two and the store pages are WPF),
+    /// and their versions as the file service answers them at the first start.
+    /// </summary>
+    public class SampleDataTests
+    {
+        private static readonly string Dati = Cartella(AppDomain.CurrentDomain.BaseDirectory);
+
+        private static string Cartella(string da)
+        {
+            string dati = Path.Combine(da, "stubs", "FileTransferServer", "FileServiceData");
+            return Directory.Exists(dati) ? dati : Cartella(Path.GetDirectoryName(da.TrimEnd(Path.DirectorySeparatorChar)));
+        }
+
+        private static string Servito(string nome)
+        {
+            return Path.Combine(Dati, "files", nome);
+        }
+
+        [Fact]
+        public void TheStoreListsTheBookWithItsPagesAndCoverThePrintTheCalendarAndTheCreatedForYouFormat()
+        {
+            MonoPresentationCore.Ensure();
+            ListinoManager listino = new ListinoManager();
+            Assert.True(listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
+            // LoadFormati: the sections the store reads, then the menu categories (read outside any try).
+            ListaProdottiVetrina formati = new ListaProdottiVetrina();
+            formati.CaricaDaNodi(listino.GetListaElementi("Libri", (int)FamigliaFormato.Fotolibro, false) as IEnumerable<ProductInfo>, string.Empty);
+            formati.CaricaDaNodi(listino.GetListaElementi("Foto", (int)FamigliaFormato.Foto, false) as IEnumerable<ProductInfo>, "Foto");
+            formati.CaricaDaNodi(listino.GetListaElementi("Tipografia", (int)FamigliaFormato.Stampati, false) as IEnumerable<ProductInfo>, string.Empty);
+            Assert.Empty(listino.GetCategorieSilver("TipografiaæCategorieMenu"));
+
+            // The tags the photo-book, calendar and prints pages filter on (Store2: Fotografici, CalendarioFotografico, 10x13_15x22).
+            ProductInfo libro = formati.Single(x => x.Tags.Contains("Fotografici") && !x.HasDesign);
+            Assert.Equal(2369, libro.ItemInfo.IDFormato);
+            Assert.Equal(TipoFormato.Libro, libro.ItemInfo.FormatoType);
+            ProductInfo calendario = formati.Single(x => x.Tags.Contains("CalendarioFotografico"));
+            Assert.Equal(1500, calendario.ItemInfo.IDFormato);
+            Assert.True(calendario.ItemInfo.WizardCalendario);
+            ProductInfo stampa = formati.Single(x => x.Tags.Contains("10x13_15x22"));
+            Assert.Equal(1001, stampa.ItemInfo.IDFormato);
+            Assert.Equal(TipoFormato.Standard, stampa.ItemInfo.FormatoType);
+            // Every order of another composer takes 11851 (Ordine.IDFormato); Lo creiamo noi reads its proportions.
+            NodoValueFormatoInfo creatoPerTe = listino.GetNodoByFormato(11851);
+            Assert.Contains(formati, x => x.ItemInfo.IDFormato == 11851);
+            Assert.True(creatoPerTe.XProp > 0 && creatoPerTe.YProp > 0);
+
+            // The book composer's new book (BookComposer.OpenComposer): page model, cover and spine from the format node.
+            Libro nuovo = LibroManager.CreateLibro(listino, 2369, false, false, null, null);
+            Assert.Equal(24, nuovo.Pagine.Count);
+            Assert.Equal(20.6f, nuovo.Pagine[0].Modello.SuperficieCM.Width);
+            Assert.Equal(30f, nuovo.Pagine[0].Modello.FoglioCM.Height);
+            Assert.Equal(44.6f, nuovo.Copertina.Modello.SuperficieCM.Width);
+            Assert.Equal(CopertinaTypes.Intera, nuovo.CopertinaType);
+            Assert.True(nuovo.getSpessoreDorso(listino) > 0);
+            Assert.Equal(13, LibroManager.CreateLibro(listino, 1500, false, false, null, null).Pagine.Count);
+
+            // The cover choice (CopertineVM.InitCopertine): the book's VarieCopertine, and the cover 2400 among the professional
+            // covers under a format name holding the book's size.
+            Assert.NotNull(libro.NodoFormato.Nodes.FindChildByName("VarieCopertine"));
+            Nodo copertina = listino.GetNodoByFormato(2400);
+            Assert.Equal("Root\\AccessoriLibriPro\\Copertine", copertina.Parent.Parent.Parent.FullPath);
+            Assert.Contains(((NodoValueString)libro.NodoFormato.Nodes.FindChildByName("Formato")).Valore, copertina.Name);
+        }
+
+        [Fact]
+        public void TheGraphicsListHasABackgroundCategoryAndTheTownsListTheStandInsTowns()
+        {
+            MonoPresentationCore.Ensure();
+            ListinoGraficheManager grafiche = new ListinoGraficheManager();
+            Assert.True(grafiche.LoadFromXML(Servito("grafiche.xml"), new string[] { "listinografiche" }));
+            // GraficheModel.RefreshData("Grafiche") and SetDataImage on the category it lists.
+            var categoria = grafiche.GetTreeView("Grafiche").Single();
+            string sottocategoria = "Grafiche" + NodoManager.Separatore + categoria.Key.Name + NodoManager.Separatore + categoria.Value.Single().Name;
+            Assert.Equal(1, grafiche.GetNumGrafiche(sottocategoria));
+            Assert.True(File.Exists(Servito(grafiche.GetGraficaElements(501).GraficaInfo.NomeFile)));
+
+            ComuniItalia comuni = new ComuniItalia(Servito("ComuniItalia.xml"));
+            XElement jalretix = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml")).Root;
+            var luoghi = jalretix.Descendants("utente").Where(u => (string)u.Attribute("Cap") != "").Select(u => new { Cap = (string)u.Attribute("Cap"), Citta = (string)u.Attribute("Citta") })
+                .Concat(jalretix.Descendants("punto").Select(p => new { Cap = (string)p.Attribute("cap"), Citta = (string)p.Attribute("citta") }));
+            foreach (var luogo in luoghi)
+                Assert.Contains(comuni, c => c.CAP == luogo.Cap && c.Localita == luogo.Citta);
+            Assert.Contains(comuni, c => c.CAP == "81100" && c.Localita == "Caserta" && c.Provincia == "CE");
+        }
+
+        [Fact]
+        public void TheFileServiceAnswersTheVersionsOfTheShippedLists()
+        {
+            MonoPresentationCore.Ensure();
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
+            string upload = Path.Combine(Dati, "upload");
+            bool ricevuti = Directory.Exists(upload);
+            ServiceHost server = null;
+            try
+            {
+                server = FileService.FileTransferHost.Start(indirizzo, Dati);
+                ListinoManager listino = new ListinoManager();
+                listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" });
+                // H5Main_Loaded: each list is downloaded when the server's version is above the one held (none at first).
+                Assert.Equal(((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore, FileTransfer.Utility.GetListinoVersion());
+                Assert.True(FileTransfer.Utility.GetListinoVersion() > 0);
+                Assert.True(FileTransfer.Utility.GetListinoGraficheVersion() > 0);
+                Assert.True(FileTransfer.Utility.GetComuniItaliaVersion() > 0);
+            }
+            finally
+            {
+                if (server != null)
+                    server.Abort();
+                // The stand-in makes its upload folder; the shipped folder holds none.
+                if (!ricevuti && Directory.Exists(upload))
+                    Directory.Delete(upload, true);
+            }
+        }
+    }
+}
