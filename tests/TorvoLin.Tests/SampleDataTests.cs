@@ -109,6 +109,9 @@ namespace TorvoLin.Tests
             MonoPresentationCore.Ensure();
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
+            // Each call leaves its client open and the streamed reply holds its connection: .NET Framework sets no limit to a
+            // loopback address, Mono two.
+            System.Net.ServicePointManager.FindServicePoint(new Uri(indirizzo)).ConnectionLimit = 10;
             string upload = Path.Combine(Dati, "upload");
             bool ricevuti = Directory.Exists(upload);
             ServiceHost server = null;
@@ -118,8 +121,9 @@ namespace TorvoLin.Tests
                 ListinoManager listino = new ListinoManager();
                 listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" });
                 // H5Main_Loaded: each list is downloaded when the server's version is above the one held (none at first).
-                Assert.Equal(((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore, FileTransfer.Utility.GetListinoVersion());
-                Assert.True(FileTransfer.Utility.GetListinoVersion() > 0);
+                int versione = ((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore;
+                Assert.True(versione > 0);
+                Assert.Equal(versione, FileTransfer.Utility.GetListinoVersion());
                 Assert.True(FileTransfer.Utility.GetListinoGraficheVersion() > 0);
                 Assert.True(FileTransfer.Utility.GetComuniItaliaVersion() > 0);
             }
