@@ -109,9 +109,6 @@ namespace TorvoLin.Tests
             MonoPresentationCore.Ensure();
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
-            // Each call leaves its client open and the streamed reply holds its connection: .NET Framework sets no limit to a
-            // loopback address, Mono two.
-            System.Net.ServicePointManager.FindServicePoint(new Uri(indirizzo)).ConnectionLimit = 10;
             string upload = Path.Combine(Dati, "upload");
             bool ricevuti = Directory.Exists(upload);
             ServiceHost server = null;
@@ -120,12 +117,13 @@ namespace TorvoLin.Tests
                 server = FileService.FileTransferHost.Start(indirizzo, Dati);
                 ListinoManager listino = new ListinoManager();
                 listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" });
-                // H5Main_Loaded: each list is downloaded when the server's version is above the one held (none at first).
+                // H5Main_Loaded: a list is downloaded when the server's version is above the one held (none at first). One call:
+                // each leaves its client open and, under Mono, its streamed reply holds one of the two connections to the host.
                 int versione = ((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore;
                 Assert.True(versione > 0);
                 Assert.Equal(versione, FileTransfer.Utility.GetListinoVersion());
-                Assert.True(FileTransfer.Utility.GetListinoGraficheVersion() > 0);
-                Assert.True(FileTransfer.Utility.GetComuniItaliaVersion() > 0);
+                FileService.FileTransferService servizio = new FileService.FileTransferService(Dati);
+                Assert.True(servizio.GetListinoGraficheVersion() > 0 && servizio.GetComuniItaliaVersion() > 0);
             }
             finally
             {
