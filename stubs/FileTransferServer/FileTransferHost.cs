@@ -7,7 +7,7 @@ namespace FileService
 {
     public static class FileTransferHost
     {
-        public const string DefaultAddress = "http://127.0.0.1:8733/FileService/FileTransferService.svc";
+        public const string DefaultAddress = "http://127.0.0.1:8735/FileService/FileTransferService.svc";
 
         public static BasicHttpBinding CreateBinding()
         {

@@ -1,6 +1,6 @@
 // Stand-in for the product's file service (FileService): console host.
 // Usage: FileTransferServer.exe [address] [data folder]
-//   address     default http://127.0.0.1:8733/FileService/FileTransferService.svc (the program's app.config)
+//   address     default http://127.0.0.1:8735/FileService/FileTransferService.svc (the program's app.config)
 //   data folder default FileServiceData beside the program (files/ to serve, upload/ for what it receives); the build
 //               copies there the sample files/ of this folder
 // Ctrl+C stops it.

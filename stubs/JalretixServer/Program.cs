@@ -2,7 +2,7 @@
 // Usage: JalretixServer.exe [address] [data file] [event-album base address] [file-service data folder]
 //   address: default http://127.0.0.1:8733/WcfJalretix/ (loopback only); data file: default JalretixData.xml beside the program;
 //   event-album base address (the program's PartyPixBase setting): default http://127.0.0.1:8734 (loopback only);
-//   file-service data folder, where the album photos go (the FileTransferServer's data folder, the same default: ./FileServiceData).
+//   file-service data folder, where the album photos go (the FileTransferServer's data folder; default ./FileServiceData).
 // Ctrl+C stops it.
 using System;
 using System.IO;
