@@ -117,13 +117,11 @@ namespace TorvoLin.Tests
                 server = FileService.FileTransferHost.Start(indirizzo, Dati);
                 ListinoManager listino = new ListinoManager();
                 listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" });
-                // H5Main_Loaded: a list is downloaded when the server's version is above the one held (none at first). One call:
-                // each leaves its client open and, under Mono, its streamed reply holds one of the two connections to the host.
+                // H5Main_Loaded: a list is downloaded when the server's version is above the one held (none at first).
                 int versione = ((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore;
                 Assert.True(versione > 0);
                 Assert.Equal(versione, FileTransfer.Utility.GetListinoVersion());
-                FileService.FileTransferService servizio = new FileService.FileTransferService(Dati);
-                Assert.True(servizio.GetListinoGraficheVersion() > 0 && servizio.GetComuniItaliaVersion() > 0);
+                Assert.True(FileTransfer.Utility.GetListinoGraficheVersion() > 0 && FileTransfer.Utility.GetComuniItaliaVersion() > 0);
             }
             finally
             {
