@@ -17,10 +17,6 @@ public static class MonoPresentationCore
     {
         if (Type.GetType("Mono.Runtime") == null)
             return;
-        // Mono's WCF keeps a reply's HTTP response open until its client is collected, and the program's calls leave their
-        // clients open (FileTransfer.Utility's version checks): past the two connections a host allowed by default, the next
-        // request waits until its timeout.
-        System.Net.ServicePointManager.DefaultConnectionLimit = 100;
         lock (typeof(MonoPresentationCore))
         {
             if (sostituto != null)

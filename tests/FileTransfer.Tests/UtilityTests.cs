@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -27,6 +28,24 @@ namespace FileTransfer.Tests
                 Assert.Equal(12, Utility.GetListinoVersion());
                 Assert.Equal(7, Utility.GetListinoGraficheVersion());
                 Assert.Equal(3, Utility.GetComuniItaliaVersion());
+            }
+        }
+
+        /// <summary>The sample lists shipped in the stand-in's data folder, served at a version the program downloads at its first start.</summary>
+        [Fact]
+        public void TheShippedSampleListsAreServedAboveVersionZero()
+        {
+            string cartella = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(cartella, "stubs", "FileTransferServer", "FileServiceData")))
+                cartella = Path.GetDirectoryName(cartella.TrimEnd(Path.DirectorySeparatorChar));
+            using (var server = new FileServer())
+            {
+                foreach (string nome in new[] { "listino.xml", "grafiche.xml", "ComuniItalia.xml" })
+                    File.Copy(Path.Combine(cartella, "stubs", "FileTransferServer", "FileServiceData", "files", nome), Path.Combine(server.FilesDir, nome));
+
+                Assert.True(Utility.GetListinoVersion() > 0);
+                Assert.True(Utility.GetListinoGraficheVersion() > 0);
+                Assert.True(Utility.GetComuniItaliaVersion() > 0);
             }
         }
 

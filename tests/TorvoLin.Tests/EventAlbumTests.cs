@@ -24,6 +24,7 @@ namespace TorvoLin.Tests
     {
         private readonly CartellaDati dati = new CartellaDati();
         private readonly JalretixFixture server;
+        private ServiceHost fileService;
 
         public EventAlbumTests(JalretixFixture server)
         {
@@ -32,6 +33,9 @@ namespace TorvoLin.Tests
 
         public void Dispose()
         {
+            // Taken down once the test's own references to the program's clients are gone.
+            if (fileService != null)
+                ServizioFile.Ferma(fileService);
             dati.Dispose();
         }
 
@@ -98,7 +102,7 @@ namespace TorvoLin.Tests
 
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
-            ServiceHost fileService = FileService.FileTransferHost.Start(indirizzo, server.CartellaFileService);
+            fileService = ServizioFile.Avvia(indirizzo, server.CartellaFileService);
             string cartella = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Compleanno502_" + Guid.NewGuid().ToString("N"))).FullName;
             try
             {
@@ -112,7 +116,6 @@ namespace TorvoLin.Tests
             }
             finally
             {
-                fileService.Abort();
                 Directory.Delete(cartella, true);
             }
         }

@@ -2,7 +2,9 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.ServiceModel;
 using System.ServiceModel.Configuration;
 using System.Threading.Tasks;
 using IxtaVo.SolviMex;
@@ -96,6 +98,28 @@ namespace TorvoLin.Tests
             Task fine = await Task.WhenAny(tcs.Task, Task.Delay(TimeSpan.FromSeconds(60)));
             Assert.True(fine == tcs.Task, "No completion within 60 s");
             return tcs.Task.Result;
+        }
+    }
+
+    /// <summary>
+    /// The file-service stand-in at the App.config address, started and taken down around a test. Under Mono a WCF reply keeps
+    /// its connection until its client is collected, and the program's calls leave their clients open (FileTransfer.Utility's
+    /// version checks): the client gets more than the two connections a host allowed by default, and the clients are
+    /// collected before the host is taken down, or the next host's first request waits on them until its timeout.
+    /// </summary>
+    public static class ServizioFile
+    {
+        public static ServiceHost Avvia(string indirizzo, string cartella)
+        {
+            ServicePointManager.DefaultConnectionLimit = 100;
+            return FileService.FileTransferHost.Start(indirizzo, cartella);
+        }
+
+        public static void Ferma(ServiceHost host)
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            host.Abort();
         }
     }
 }

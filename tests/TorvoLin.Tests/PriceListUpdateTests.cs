@@ -32,13 +32,13 @@ namespace TorvoLin.Tests
             MonoPresentationCore.Ensure();
             ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
-            server = FileService.FileTransferHost.Start(indirizzo, cartellaServer);
+            server = ServizioFile.Avvia(indirizzo, cartellaServer);
             Directory.CreateDirectory(ZentazoPath.ZentazoFolderBase);
         }
 
         public void Dispose()
         {
-            server.Abort();
+            ServizioFile.Ferma(server);
             dati.Dispose();
             try { Directory.Delete(cartellaServer, true); } catch (IOException) { }
         }

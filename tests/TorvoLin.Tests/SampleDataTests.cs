@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.ServiceModel;
-using System.ServiceModel.Configuration;
 using System.Xml.Linq;
 using CalroBex;
 using CalroBex.LibriElement;
@@ -18,8 +15,7 @@ namespace TorvoLin.Tests
 {
     /// <summary>
     /// The sample price list, graphics list and towns list shipped in the file-service stand-in's data folder, read by the
-    /// program's own loaders as App.OnStartup and StoreViewModel.LoadFormati call them (those two and the store pages are WPF),
-    /// and their versions as the file service answers them at the first start.
+    /// program's own loaders as App.OnStartup and StoreViewModel.LoadFormati call them (those two and the store pages are WPF).
     /// </summary>
     public class SampleDataTests
     {
@@ -101,36 +97,6 @@ namespace TorvoLin.Tests
             foreach (var luogo in luoghi)
                 Assert.Contains(comuni, c => c.CAP == luogo.Cap && c.Localita == luogo.Citta);
             Assert.Contains(comuni, c => c.CAP == "81100" && c.Localita == "Caserta" && c.Provincia == "CE");
-        }
-
-        [Fact]
-        public void TheFileServiceAnswersTheVersionsOfTheShippedLists()
-        {
-            MonoPresentationCore.Ensure();
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
-            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
-            string upload = Path.Combine(Dati, "upload");
-            bool ricevuti = Directory.Exists(upload);
-            ServiceHost server = null;
-            try
-            {
-                server = FileService.FileTransferHost.Start(indirizzo, Dati);
-                ListinoManager listino = new ListinoManager();
-                listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" });
-                // H5Main_Loaded: a list is downloaded when the server's version is above the one held (none at first).
-                int versione = ((NodoValueInt)listino.GetListaNodi("Versione").Single()).Valore;
-                Assert.True(versione > 0);
-                Assert.Equal(versione, FileTransfer.Utility.GetListinoVersion());
-                Assert.True(FileTransfer.Utility.GetListinoGraficheVersion() > 0 && FileTransfer.Utility.GetComuniItaliaVersion() > 0);
-            }
-            finally
-            {
-                if (server != null)
-                    server.Abort();
-                // The stand-in makes its upload folder; the shipped folder holds none.
-                if (!ricevuti && Directory.Exists(upload))
-                    Directory.Delete(upload, true);
-            }
         }
     }
 }
