@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 
 namespace GarbeRel
@@ -20,6 +21,15 @@ namespace GarbeRel
         {
             InitializeComponent();
         }
+
+        // The parts are reached in the shown tree, not by x:Name: a page saved by XamlWriter would
+        // repeat the names of every calendar on it, and XamlReader refuses a name twice.
+        private DockPanel pnlMese { get { return (DockPanel)((Viewbox)Content).Child; } }
+        private Border brdTitolo { get { return (Border)pnlMese.Children[0]; } }
+        private TextBlock txtTitolo { get { return (TextBlock)brdTitolo.Child; } }
+        private Border brdSettimana { get { return (Border)pnlMese.Children[1]; } }
+        private UniformGrid grdSettimana { get { return (UniformGrid)brdSettimana.Child; } }
+        private UniformGrid grdGiorni { get { return (UniformGrid)pnlMese.Children[2]; } }
 
         public int MeseCalendario { get; set; }
 
