@@ -112,9 +112,9 @@ namespace TorvoLin.Manager
             dp.CapFattura = this.CapFattura;
             dp.ProvinciaFattura = this.ProvinciaFattura;
 
-            // ValorePrepagato is ignored by XML and is not set in this class, so it must be
-            // assigned before this call or a NullReferenceException is thrown.
-            dp.UsaPrepagato = ValorePrepagato.UsaPrepagato ? "1" : "0";
+            // ValorePrepagato is null after a full quote reset (ResetPreventivo(true)) until a
+            // quote result or the payment window sets it: no prepaid is then in use.
+            dp.UsaPrepagato = ValorePrepagato != null && ValorePrepagato.UsaPrepagato ? "1" : "0";
 
             // Shipping address fields are copied only when the user gave an alternative address;
             // otherwise they stay at their defaults.

@@ -497,12 +497,13 @@ namespace TorvoLin.ViewModel
                 }
 
 
-                // The voucher is cleared on every send, and set only when the active promo code
-                // applies.
+                // The voucher is cleared on every send, and set unless a quote found the active
+                // promo code not applicable. Null (not quoted since the last reset; the confirming
+                // quote started above answers later, and quotes with the code) sends it too.
                 CommonData.Utility.CodiceVoucher = "";
                 if (App.MySettings.CodicePromoAttivato != null && !String.IsNullOrEmpty(App.MySettings.CodicePromoAttivato.CodicePromo))
                 {
-                    if (App.MySettings.CodicePromoAttivato.IsPromoApplicabile.Value)
+                    if (App.MySettings.CodicePromoAttivato.IsPromoApplicabile != false)
                     {
                         CommonData.Utility.CodiceVoucher = App.MySettings.CodicePromoAttivato.CodicePromo;
                     }
