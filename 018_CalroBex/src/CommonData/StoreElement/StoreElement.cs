@@ -156,13 +156,15 @@ namespace CommonData.StoreElement
         public enum TypeBrush
         {
             BackGround, Foreground,
-            Border,
-            Color,
-            ColorBorder,
-            Fill,
-            FillColor,
-            OutColor,
-            Stroke
+            // The callers ask for the text's fill and its outline; AggiungiTextPath takes the fill as
+            // "background" and the outline as "forecolor".
+            Border = Foreground,
+            Color = BackGround,
+            ColorBorder = Foreground,
+            Fill = BackGround,
+            FillColor = BackGround,
+            OutColor = Foreground,
+            Stroke = Foreground
         }
         public enum TypeDimension
         {
