@@ -120,7 +120,7 @@ namespace CommonData
         Altro = 13,
         CommonDate = 14,
         ComuniItalia = 15,
-        DownloadDesign = 16,
+        DownloadDesign = ftDesign,
         Fiaba = ftFiaba,
         Files = 18,
         GraficaPreview = 19,
@@ -130,7 +130,7 @@ namespace CommonData
         Graphic = 23,
         HttpResorce = 24,
         image = 25,
-        Layout = 26,
+        Layout = ftLayout,
         LibraryFrame = 27,
         Listino = ftListino,
         ListinoGrafiche = 29,
@@ -181,9 +181,10 @@ namespace CommonData
 		Nessuno,
 		Tasto,
 		TastoPromo,
-		FALSE,
-		NONE,
-		NonPresente
+		// The names the composer, the insert converters and the cart test for the price list's Nessuno.
+		FALSE = Nessuno,
+		NONE = Nessuno,
+		NonPresente = Nessuno
 	}
 
 	public enum Tipologia
@@ -263,26 +264,28 @@ namespace CommonData
         Amatoriale,
         Prof30x30,
         Prof30x40,
-        Free,
-        Friend,
-        FriendProfessional30x30,
-        FriendProfessional30x40,
-        FriendsBook3030Pro,
-        FriendsBook3040Pro,
-        FriendsBookPocket,
-        Prof20,
-        Prof25,
-        Professionale30x30,
-        Professionale30x40
+        // The names the friends' box and the Friends' Books pickers test for the kinds the price list sets.
+        Free = Amatoriale,
+        Friend = Amatoriale,
+        FriendProfessional30x30 = Prof30x30,
+        FriendProfessional30x40 = Prof30x40,
+        FriendsBook3030Pro = Prof30x30,
+        FriendsBook3040Pro = Prof30x40,
+        FriendsBookPocket = Amatoriale,
+        Prof20 = Prof30x30,
+        Prof25 = Prof30x40,
+        Professionale30x30 = Prof30x30,
+        Professionale30x40 = Prof30x40
 	}
 
 	public enum TipoFileFoto
 	{
 		Foto = 0,
 		Altro = 1,
-		File = 2,
-		Immagine = 3,
-		Video = 4
+		// A photo or loaded file is an image (Immagine) or not (Altro, Video); the Lo creiamo noi composer and its view test Foto and File.
+		File = Altro,
+		Immagine = Foto,
+		Video = Altro
 	}
 
 	public enum IHasAccessori
