@@ -45,8 +45,8 @@ namespace CommonData
         LabApp = 25,
         LabCorso = 26,
         LabNegozio = 27,
-        Nessuno = 28,
-        Ordine = 29,
+        Nessuno = InvioPerOrdine,
+        Ordine = InvioPerOrdine,
         Pubblicazione = InvioPerPubblicazione,
         Rettangolo = 31,
         Secondaria = 32,
@@ -171,9 +171,9 @@ namespace CommonData
 		Stampa = 22,
 		Standard = 23,
 		Wall = 24,
-		// Other names for the same kind (the price list gives the number).
-		Book = Libro,
-		Fotolibro = Libro
+		Fotolibro = 25,
+		// Another name for the same kind (the price list gives the number).
+		Book = Libro
 	}
 
 	public enum TipoInserto
@@ -389,7 +389,7 @@ namespace CommonData
         FromPocket = 11,
         FromPreview = 12,
         Libro = 13,
-        LoCreiamoNoi = 14,
+        LoCreiamoNoi = CopertinaValigia,
         Modelli = 15,
         Negozio = 16,
         NonSpecificato = 17,
@@ -421,15 +421,15 @@ namespace CommonData
     {
         Thumb = 0,
         Details = 1,
-        Default = 2,
+        Default = Libro,
         Formati = 3,
         Foto = 4,
         Fotolibro = 5,
         Libro = 6,
-        Lista = 7,
-        Miniature = 8,
+        Lista = Libro,
+        Miniature = Fotolibro,
         MutipleFormat = 9,
-        Prodotti = 10,
+        Prodotti = Libro,
         Singole = 11
     }
 
