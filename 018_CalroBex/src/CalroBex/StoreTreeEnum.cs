@@ -56,11 +56,11 @@ namespace CalroBex
     {
         Copertina,
         Pagina,
-        Composer = 2,
-        Copertine = 3,
-        Cover = 4,
-        PaginaInterna = 5,
-        Template = 6,
+        Composer = Pagina,
+        Copertine = Copertina,
+        Cover = Copertina,
+        PaginaInterna = Pagina,
+        Template = Pagina,
         // Same name, other spelling.
         pagina = Pagina
     }

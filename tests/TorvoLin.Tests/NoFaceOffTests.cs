@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using CalroBex.LibriElement;
+using CommonData;
+using TorvoLin.Manager;
+using Xunit;
+
+namespace TorvoLin.Tests
+{
+    /// <summary>
+    /// Issue 29: photo book 2369 and calendar 1500 of the shipped price list, made as the book composer makes a new book
+    /// (LibroManager.CreateLibro), have no face-off under every name the callers test for it, and 1500 no cover.
+    /// </summary>
+    public class NoFaceOffTests
+    {
+        private static string Listino(string da)
+        {
+            string file = Path.Combine(da, "stubs", "FileTransferServer", "FileServiceData", "files", "listino.xml");
+            return File.Exists(file) ? file : Listino(Path.GetDirectoryName(da.TrimEnd(Path.DirectorySeparatorChar)));
+        }
+
+        [Fact]
+        public void TheShippedBookAndCalendarPassTheCallersNoFaceOffTests()
+        {
+            MonoPresentationCore.Ensure();
+            ListinoManager listino = new ListinoManager();
+            Assert.True(listino.LoadFromXML(Listino(AppDomain.CurrentDomain.BaseDirectory), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
+            foreach (int formato in new[] { 2369, 1500 })
+            {
+                TipoFaceOff faceOff = LibroManager.CreateLibro(listino, formato, false, false, null, null).Property.HasFaceOffPers;
+                Assert.Equal(TipoFaceOff.NoPers, faceOff);       // BookComposer.3: no face-off page after the cover
+                Assert.Equal(TipoFaceOff.No, faceOff);           // BookComposer_Events, CarrelloView
+                Assert.Equal(TipoFaceOff.None, faceOff);         // BookComposer.7: pages to add
+                Assert.Equal(TipoFaceOff.NonPresente, faceOff);  // H5Main
+                Assert.Equal(TipoFaceOff.No_FaceOff, faceOff);   // Books: format change
+                Assert.NotEqual(TipoFaceOff.PagineIniziali, faceOff);
+            }
+            // 1500 has no cover: BookComposer.7 (NoCopertina), H5Main (LibroSenzaCopertina), the cart (Unica), reopening (Azzurra).
+            CopertinaTypes copertina = LibroManager.CreateLibro(listino, 1500, false, false, null, null).CopertinaType;
+            Assert.Equal(CopertinaTypes.NoCopertina, copertina);
+            Assert.Equal(CopertinaTypes.LibroSenzaCopertina, copertina);
+            Assert.Equal(CopertinaTypes.Unica, copertina);
+            Assert.Equal(CopertinaTypes.Azzurra, copertina);
+        }
+    }
+}
