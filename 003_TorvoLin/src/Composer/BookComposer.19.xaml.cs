@@ -550,11 +550,9 @@ namespace TorvoLin.Composer
 						}
 						Libro.Pagine[num3].Modello = Libro.Pagine[num4].Modello.Clone();
 						Libro.Pagine[num3].XAML = XamlCanvasVuoto;
-						// These three settings go to the page at Index, not to the new page at
-						// num3.
-						Libro.Pagine[Index].IgnoraLogoCoverInfoAggiuntive = App.IsBrivobex;
-						Libro.Pagine[Index].PageStato = IStatoPage.Compositore;
-						Libro.Pagine[Index].NomePagina = Guid.NewGuid().ToString();
+						Libro.Pagine[num3].IgnoraLogoCoverInfoAggiuntive = App.IsBrivobex;
+						Libro.Pagine[num3].PageStato = IStatoPage.Compositore;
+						Libro.Pagine[num3].NomePagina = Guid.NewGuid().ToString();
 						System.Windows.Controls.Canvas canvas = new System.Windows.Controls.Canvas();
 						canvas.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						canvas.ClipToBounds = true;
