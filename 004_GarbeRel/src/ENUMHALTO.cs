@@ -162,18 +162,23 @@ namespace GarbeRel
     /// </summary>
     public enum ActionType { Delete, Move, Resize, Insert, Rotation }
 
-    public enum IActionExecute { Selected, FotoAdd, TextAdd, Delete, TextDoubleClick, TextStyle }
+    public enum IActionExecute { Selected, FotoAdd, TextAdd, Delete, TextDoubleClick, TextStyle = TextDoubleClick }
 
 #if false // ITipoEffetto is built once, in EffectLibrary beside EffectViewItem (whose Family it types), with the same members and values plus Correzione_Immagini, Grafici, Tutti.
     public enum ITipoEffetto { Viraggi , Speciali , All }
 #endif
 
-    public enum TipoNotazione{ Estesa , Breve , Minima , Anno }
+    // Anno is the desk calendar's name for Minima: its date block string asks for notation 2.
+    public enum TipoNotazione{ Estesa , Breve , Minima , Anno = Minima }
 
     public enum Active { On, Off, Normal, Preview }
 
+    // Callers' names for the same composition: the wizard's "Classica" button (Automatica), the
+    // composer's switch (Classico) and the end of an automatic run (Default) mean Classica; the
+    // wizard's "Automatica" button (EasyComposer) means Auto; LibroSingolo is Smart, the only
+    // composition that sets a background brush.
     public enum TipiComposizione { Smart=0, Classica=1, Auto=2, None=3,
-        Automatica=4, BoxToPath=5, CalendarioClassico=6, Catalogo=7, Classico=8, CompFinale=9, Compatta=10, Composer=11, Default=12, EasyComposer=13, Faceoff=14, FotoDiCopertina=15, HeroesFotoAction=16, Layout=17, Libera=18, Libero=19, Libro=20, LibroFotografico=21, LibroPag=22, LibroSingolo=23, NormaleAuto=24, Personalizzata=25, Pocket=26, PrintAPage=27, QuadroPag=28, SinglePage=29, SingolaDoppiaMulti=30, SlidingBoxPag=31, Standard=32, Tema=33, Utente=34, WEB=35, YesFull=36, YesLite=37 }
+        Automatica=Classica, BoxToPath=5, CalendarioClassico=6, Catalogo=7, Classico=Classica, CompFinale=9, Compatta=10, Composer=11, Default=Classica, EasyComposer=Auto, Faceoff=14, FotoDiCopertina=15, HeroesFotoAction=16, Layout=17, Libera=18, Libero=19, Libro=20, LibroFotografico=21, LibroPag=22, LibroSingolo=Smart, NormaleAuto=24, Personalizzata=25, Pocket=26, PrintAPage=27, QuadroPag=28, SinglePage=29, SingolaDoppiaMulti=30, SlidingBoxPag=31, Standard=32, Tema=33, Utente=34, WEB=35, YesFull=36, YesLite=37 }
 
     public enum ElementAlign
     {

@@ -49,12 +49,8 @@ namespace MiniatureLibrary
             FaceOffPro,
             CALENDARIO,
             CUSTOM,
-            Cop,
-            Doppia,
             DoppiaDx,
             DoppiaSx,
-            FaceOff,
-            FaceOffPrimaDedica,
             FaceOffSemplice,
             FaceOffSfoliatoSemplice,
             Fotolibro,
@@ -95,7 +91,6 @@ namespace MiniatureLibrary
             SecondaWithLockEffect,
             SenzaLockEffect,
             Sfondo,
-            Singola,
             SingolaPaginaLibro,
             SmallMd,
             SmallRight,
@@ -106,7 +101,16 @@ namespace MiniatureLibrary
             UpDown,
             Verde,
             Verso,
-            finale
+            finale,
+
+            // The composer's names for the kinds above: a cover (Cop), a face-off page (FaceOff), the
+            // Griffe composer's first dedication (FaceOffPrimaDedica), and the pages of a double or
+            // single page divider (Doppia, Singola).
+            Cop = Copertina,
+            FaceOff = FaceOffFront,
+            FaceOffPrimaDedica = FaceOffGriffe,
+            Doppia = PaginaDoppia,
+            Singola = PaginaSingola
         };
 
         #region –ProprietÖ Bindable

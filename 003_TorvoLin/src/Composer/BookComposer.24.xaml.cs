@@ -121,8 +121,8 @@ namespace TorvoLin.Composer
                 selLayout.CaricaGrafica(PManager, Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.ActualHeight));
                 Step = "8";
 
-                // A default background is built only for a single book whose page had no
-                // background of its own and whose composition type supplies a brush.
+                // A default background is built only in the Smart composition (LibroSingolo),
+                // whose chosen background colour is the brush, on a page with no background left.
                 if (ListSfondo.Count == 0 && PManager.InfoTipoComposizione.TipoComposizione == TipiComposizione.LibroSingolo
                     && PManager.InfoTipoComposizione.BrushSfondo != null)
                 {
@@ -217,8 +217,8 @@ namespace TorvoLin.Composer
             finally
             {
                 Mouse.OverrideCursor = null;
-                // For single books the layout tab is reselected even when applying the layout
-                // failed.
+                // In the Smart composition the layout tab is reselected even when applying the
+                // layout failed.
                 if (PManager.InfoTipoComposizione.TipoComposizione == TipiComposizione.LibroSingolo)
                     menu.SelectedItem = tabLY;
             }
