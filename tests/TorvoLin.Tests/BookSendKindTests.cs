@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using CalroBex;
 using CalroBex.StoreElement;
@@ -20,11 +19,8 @@ namespace TorvoLin.Tests
         public void TheShippedPhotoBookIsSentAsABookWithItsPagesAndLayout()
         {
             MonoPresentationCore.Ensure();
-            string dati = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dati, "stubs")))
-                dati = Path.GetDirectoryName(dati.TrimEnd(Path.DirectorySeparatorChar));
             ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(Path.Combine(dati, "stubs", "FileTransferServer", "FileServiceData", "files", "listino.xml"), new string[] { "listino" }));
+            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new string[] { "listino" }));
             ListaProdottiVetrina formati = new ListaProdottiVetrina();
             formati.CaricaDaNodi(listino.GetListaElementi("Libri", (int)FamigliaFormato.Fotolibro, false) as IEnumerable<ProductInfo>, string.Empty);
 

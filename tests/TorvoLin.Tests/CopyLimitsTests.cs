@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CalroBex;
@@ -25,11 +24,8 @@ namespace TorvoLin.Tests
         public void EveryShippedFormatTakesTheCopiesANewOrderStartsWith()
         {
             MonoPresentationCore.Ensure();
-            string cartella = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(cartella, "stubs")))
-                cartella = Path.GetDirectoryName(cartella.TrimEnd(Path.DirectorySeparatorChar));
             ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(Path.Combine(cartella, "stubs", "FileTransferServer", "FileServiceData", "files", "listino.xml"), new[] { "listino" }));
+            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new[] { "listino" }));
 
             List<NodoValueFormatoInfo> formati = Formati(listino.Nodes).ToList();
             Assert.Equal(5, formati.Count);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using CalroBex.LibriElement;
 using CommonData;
 using TorvoLin.Manager;
@@ -13,18 +12,12 @@ namespace TorvoLin.Tests
     /// </summary>
     public class NoFaceOffTests
     {
-        private static string Listino(string da)
-        {
-            string file = Path.Combine(da, "stubs", "FileTransferServer", "FileServiceData", "files", "listino.xml");
-            return File.Exists(file) ? file : Listino(Path.GetDirectoryName(da.TrimEnd(Path.DirectorySeparatorChar)));
-        }
-
         [Fact]
         public void TheShippedBookAndCalendarPassTheCallersNoFaceOffTests()
         {
             MonoPresentationCore.Ensure();
             ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(Listino(AppDomain.CurrentDomain.BaseDirectory), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
+            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
             foreach (int formato in new[] { 2369, 1500 })
             {
                 TipoFaceOff faceOff = LibroManager.CreateLibro(listino, formato, false, false, null, null).Property.HasFaceOffPers;

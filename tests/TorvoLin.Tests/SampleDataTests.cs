@@ -27,7 +27,8 @@ namespace TorvoLin.Tests
             return Directory.Exists(dati) ? dati : Cartella(Path.GetDirectoryName(da.TrimEnd(Path.DirectorySeparatorChar)));
         }
 
-        private static string Servito(string nome)
+        /// <summary>A file the file-service stand-in ships (its files/ folder).</summary>
+        internal static string Servito(string nome)
         {
             return Path.Combine(Dati, "files", nome);
         }
