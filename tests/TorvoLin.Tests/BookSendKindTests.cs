@@ -18,9 +18,7 @@ namespace TorvoLin.Tests
         [Fact]
         public void TheShippedPhotoBookIsSentAsABookWithItsPagesAndLayout()
         {
-            MonoPresentationCore.Ensure();
-            ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new string[] { "listino" }));
+            ListinoManager listino = SampleDataTests.ListinoServito();
             ListaProdottiVetrina formati = new ListaProdottiVetrina();
             formati.CaricaDaNodi(listino.GetListaElementi("Libri", (int)FamigliaFormato.Fotolibro, false) as IEnumerable<ProductInfo>, string.Empty);
 

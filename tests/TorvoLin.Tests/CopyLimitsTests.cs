@@ -23,9 +23,7 @@ namespace TorvoLin.Tests
         [Fact]
         public void EveryShippedFormatTakesTheCopiesANewOrderStartsWith()
         {
-            MonoPresentationCore.Ensure();
-            ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new[] { "listino" }));
+            ListinoManager listino = SampleDataTests.ListinoServito();
 
             List<NodoValueFormatoInfo> formati = Formati(listino.Nodes).ToList();
             Assert.Equal(5, formati.Count);

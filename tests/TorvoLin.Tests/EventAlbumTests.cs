@@ -1,10 +1,8 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.ServiceModel;
-using System.ServiceModel.Configuration;
 using System.Text;
 using System.Threading.Tasks;
 using FileTransfer.Download;
@@ -100,9 +98,7 @@ namespace TorvoLin.Tests
             File.Delete(foto);
             GetListaIDFotoCompletedEventArgs lista = await Attesa.Evento<GetListaIDFotoCompletedEventArgs>(fine => IxtaVo.Utility.GetListaFotoAsync(datiUtente, fine, 502));
 
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
-            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == "BasicHttpBinding_IFileTransferServiceStreamed05").Address.ToString();
-            fileService = ServizioFile.Avvia(indirizzo, server.CartellaFileService);
+            fileService = ServizioFile.Avvia(server.CartellaFileService);
             string cartella = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Compleanno502_" + Guid.NewGuid().ToString("N"))).FullName;
             try
             {

@@ -109,8 +109,12 @@ namespace TorvoLin.Tests
     /// </summary>
     public static class ServizioFile
     {
-        public static ServiceHost Avvia(string indirizzo, string cartella)
+        public const string Endpoint = "BasicHttpBinding_IFileTransferServiceStreamed05";
+
+        public static ServiceHost Avvia(string cartella)
         {
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
             ServicePointManager.DefaultConnectionLimit = 100;
             return FileService.FileTransferHost.Start(indirizzo, cartella);
         }

@@ -15,9 +15,7 @@ namespace TorvoLin.Tests
         [Fact]
         public void TheShippedBookAndCalendarPassTheCallersNoFaceOffTests()
         {
-            MonoPresentationCore.Ensure();
-            ListinoManager listino = new ListinoManager();
-            Assert.True(listino.LoadFromXML(SampleDataTests.Servito("listino.xml"), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
+            ListinoManager listino = SampleDataTests.ListinoServito();
             foreach (int formato in new[] { 2369, 1500 })
             {
                 TipoFaceOff faceOff = LibroManager.CreateLibro(listino, formato, false, false, null, null).Property.HasFaceOffPers;

@@ -1,9 +1,7 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
-using System.ServiceModel.Configuration;
 using System.Threading;
 using CalroBex;
 using CommonData;
@@ -21,8 +19,6 @@ namespace TorvoLin.Tests
     /// </summary>
     public class PriceListUpdateTests : IDisposable
     {
-        private const string Endpoint = "BasicHttpBinding_IFileTransferServiceStreamed05";
-
         private readonly CartellaDati dati = new CartellaDati();
         private readonly string cartellaServer = Path.Combine(Path.GetTempPath(), "TorvoLinFileServer_" + Guid.NewGuid().ToString("N"));
         private readonly ServiceHost server;
@@ -30,9 +26,7 @@ namespace TorvoLin.Tests
         public PriceListUpdateTests()
         {
             MonoPresentationCore.Ensure();
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
-            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
-            server = ServizioFile.Avvia(indirizzo, cartellaServer);
+            server = ServizioFile.Avvia(cartellaServer);
             Directory.CreateDirectory(ZentazoPath.ZentazoFolderBase);
         }
 

@@ -33,12 +33,19 @@ namespace TorvoLin.Tests
             return Path.Combine(Dati, "files", nome);
         }
 
-        [Fact]
-        public void TheStoreListsTheBookWithItsPagesAndCoverThePrintTheCalendarAndTheCreatedForYouFormat()
+        /// <summary>The shipped price list, read by the program's loader as App.OnStartup reads it.</summary>
+        internal static ListinoManager ListinoServito()
         {
             MonoPresentationCore.Ensure();
             ListinoManager listino = new ListinoManager();
             Assert.True(listino.LoadFromXML(Servito("listino.xml"), new string[] { "listino" }), listino.UltimoErrore.Descrizione);
+            return listino;
+        }
+
+        [Fact]
+        public void TheStoreListsTheBookWithItsPagesAndCoverThePrintTheCalendarAndTheCreatedForYouFormat()
+        {
+            ListinoManager listino = ListinoServito();
             // LoadFormati: the sections the store reads, then the menu categories (read outside any try).
             ListaProdottiVetrina formati = new ListaProdottiVetrina();
             formati.CaricaDaNodi(listino.GetListaElementi("Libri", (int)FamigliaFormato.Fotolibro, false) as IEnumerable<ProductInfo>, string.Empty);
