@@ -35,13 +35,10 @@ namespace FileTransfer.Tests
         [Fact]
         public void TheShippedSampleListsAreServedAboveVersionZero()
         {
-            string cartella = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(cartella, "stubs", "FileTransferServer", "FileServiceData")))
-                cartella = Path.GetDirectoryName(cartella.TrimEnd(Path.DirectorySeparatorChar));
             using (var server = new FileServer())
             {
                 foreach (string nome in new[] { "listino.xml", "grafiche.xml", "ComuniItalia.xml" })
-                    File.Copy(Path.Combine(cartella, "stubs", "FileTransferServer", "FileServiceData", "files", nome), Path.Combine(server.FilesDir, nome));
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileServiceData", "files", nome), Path.Combine(server.FilesDir, nome));
 
                 Assert.True(Utility.GetListinoVersion() > 0);
                 Assert.True(Utility.GetListinoGraficheVersion() > 0);

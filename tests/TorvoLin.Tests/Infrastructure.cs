@@ -50,9 +50,7 @@ namespace TorvoLin.Tests
         public JalretixFixture()
         {
             MonoPresentationCore.Ensure();
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
-            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
-            Host = new JalretixHost(indirizzo, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"),
+            Host = new JalretixHost(EndpointAddress(Endpoint), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalretixData.xml"),
                 ConfigurationManager.AppSettings["PartyPixBase"], CartellaFileService);
             Host.Start();
             // Mono's WCF finds the contract an endpoint names by scanning the types of each loaded assembly; a scan that meets
@@ -72,6 +70,13 @@ namespace TorvoLin.Tests
         }
 
         public JalretixHost Host { get; private set; }
+
+        /// <summary>The address App.config gives the endpoint of that name.</summary>
+        public static string EndpointAddress(string name)
+        {
+            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            return client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == name).Address.ToString();
+        }
 
         /// <summary>The data folder that the file service stand-in shares with it.</summary>
         public string CartellaFileService { get; } = Path.Combine(Path.GetTempPath(), "TorvoLinFileService_" + Guid.NewGuid().ToString("N"));
@@ -113,10 +118,8 @@ namespace TorvoLin.Tests
 
         public static ServiceHost Avvia(string cartella)
         {
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
-            string indirizzo = client.Endpoints.Cast<ChannelEndpointElement>().Single(e => e.Name == Endpoint).Address.ToString();
             ServicePointManager.DefaultConnectionLimit = 100;
-            return FileService.FileTransferHost.Start(indirizzo, cartella);
+            return FileService.FileTransferHost.Start(JalretixFixture.EndpointAddress(Endpoint), cartella);
         }
 
         public static void Ferma(ServiceHost host)

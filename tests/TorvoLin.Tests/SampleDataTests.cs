@@ -19,18 +19,10 @@ namespace TorvoLin.Tests
     /// </summary>
     public class SampleDataTests
     {
-        private static readonly string Dati = Cartella(AppDomain.CurrentDomain.BaseDirectory);
-
-        private static string Cartella(string da)
-        {
-            string dati = Path.Combine(da, "stubs", "FileTransferServer", "FileServiceData");
-            return Directory.Exists(dati) ? dati : Cartella(Path.GetDirectoryName(da.TrimEnd(Path.DirectorySeparatorChar)));
-        }
-
-        /// <summary>A file the file-service stand-in ships (its files/ folder).</summary>
+        /// <summary>A file the file-service stand-in ships (its files/ folder, which the build copies beside it and the tests).</summary>
         internal static string Servito(string nome)
         {
-            return Path.Combine(Dati, "files", nome);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileServiceData", "files", nome);
         }
 
         /// <summary>The shipped price list, read by the program's loader as App.OnStartup reads it.</summary>
