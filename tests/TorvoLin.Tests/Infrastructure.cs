@@ -6,7 +6,9 @@ using System.Net;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using IxtaVo.SolviMex;
 using JalretixServer;
 using Xunit;
@@ -15,8 +17,33 @@ using Xunit;
 // several threads at once: the tests run one after the other.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The compiler's module-initializer attribute, which .NET Framework does not define.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace TorvoLin.Tests
 {
+    internal static class ContestoWinForms
+    {
+        /// <summary>
+        /// The program's price lists are WinForms TreeViews, and under Mono the first control made on a thread installs a
+        /// WindowsFormsSynchronizationContext there. Mono's HTTP client, under WCF's synchronous calls, posts the rest of a
+        /// request that does not complete at once (a new connection on a loaded machine) to the current context: on a test
+        /// thread, which pumps no messages while it waits for the answer, the request is never sent and the call waits for
+        /// the binding's send timeout. The test threads keep the context they have.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void NonInstallare()
+        {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+    }
+
     /// <summary>
     /// A fresh data folder for the program (ZentazoPath: the user's application-data folder, XDG_CONFIG_HOME under Mono).
     /// </summary>

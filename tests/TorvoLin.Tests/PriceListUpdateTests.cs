@@ -80,7 +80,7 @@ namespace TorvoLin.Tests
             {
                 download.DownloadComplete += (s, e) => { fine = e; scaricato.Set(); };
                 download.Add(new FileDownloadInfo { IDFile = -100, NomeFile = "listino.xml", TipoFile = SyncFileType.Listino, User = "mario.rossi@example.com", PasswordCrypt = "x" });
-                Assert.True(scaricato.Wait(TimeSpan.FromMinutes(3)), "No completion within 3 min");
+                Assert.True(scaricato.Wait(TimeSpan.FromMinutes(1)), "No completion within 1 min");
             }
 
             // Download_DownloadComplete: its file (-100), with a name, is loaded in place of the old list.
