@@ -284,6 +284,15 @@ namespace TorvoLin
             CopertineViewModel.SelectedRiepilogo.WriteHistoryBack("Scatola");
 
             notshowback = true;
+            // The Lo creiamo noi composer keeps its box as a case (InfoGeneraliGraphics.IDValigia): the case step's
+            // buttons write it there and hide the chooser again (their CopertinaValigia branches), "Torna al carrello" included.
+            if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
+            {
+                CopertineViewModel.InitValige(Formato, null, 0);
+                btnVaiCarrelloVal.Visibility = Visibility.Visible;
+                imgBack.Visibility = Visibility.Collapsed;
+                return;
+            }
             if (provenienzaOrdine == ProvenienzaOrdine.Carrello || provenienzaOrdine == ProvenienzaOrdine.QuadernoMagicoIndividuale || provenienzaOrdine == ProvenienzaOrdine.Fotoquadro || provenienzaOrdine == ProvenienzaOrdine.Scatola)
             {
                 CopertineViewModel.InitScatole(Formato, null, 0);

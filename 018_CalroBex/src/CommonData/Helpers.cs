@@ -404,7 +404,9 @@ namespace CommonData
         SelectionJob = 23,
         Standard = 24,
         WanadooAlbumCopertinaIEN = 25,
-        WanadooAlbumScatola = 26
+        // The Lo creiamo noi composer's cover and box choosers are laid over it (H5Main.ShowSceltaCopertine/Scatole)
+        // and hidden again on confirm or back (SceltaCopertine's CopertinaValigia branches).
+        WanadooAlbumScatola = CopertinaValigia
     }
 
     public enum StoreEnum
