@@ -919,7 +919,7 @@ namespace TorvoLin
                 if (App.ActiveOrdine.InfoGeneraliGraphics != null)
                 {
                     App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                     App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 }
                 else
@@ -952,7 +952,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
             }
@@ -1024,7 +1024,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
             }
@@ -1272,7 +1272,7 @@ namespace TorvoLin
                 if (App.ActiveOrdine.InfoGeneraliGraphics != null)
                 {
                     App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = 0;
-                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = 0;
+                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = 0;
 
                     App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 }
@@ -1302,7 +1302,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = 0;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = 0;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = 0;
 
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
