@@ -435,7 +435,8 @@ namespace CommonData
         Miniature = Fotolibro,
         MutipleFormat = 9,
         Prodotti = Libro,
-        Singole = 11
+        // The pack pages (StorePack) open their lists as StoreIncartha opens the same entries (Lista): plain lists of products.
+        Singole = Libro
     }
 
     public enum TipoComposer
