@@ -284,6 +284,15 @@ namespace TorvoLin
             CopertineViewModel.SelectedRiepilogo.WriteHistoryBack("Scatola");
 
             notshowback = true;
+            // The Lo creiamo noi composer keeps its box as a case (InfoGeneraliGraphics.IDValigia): the case step's
+            // buttons write it there and hide the chooser again (their CopertinaValigia branches), "Torna al carrello" included.
+            if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
+            {
+                CopertineViewModel.InitValige(Formato, null, 0);
+                btnVaiCarrelloVal.Visibility = Visibility.Visible;
+                imgBack.Visibility = Visibility.Collapsed;
+                return;
+            }
             if (provenienzaOrdine == ProvenienzaOrdine.Carrello || provenienzaOrdine == ProvenienzaOrdine.QuadernoMagicoIndividuale || provenienzaOrdine == ProvenienzaOrdine.Fotoquadro || provenienzaOrdine == ProvenienzaOrdine.Scatola)
             {
                 CopertineViewModel.InitScatole(Formato, null, 0);
@@ -910,7 +919,7 @@ namespace TorvoLin
                 if (App.ActiveOrdine.InfoGeneraliGraphics != null)
                 {
                     App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                     App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 }
                 else
@@ -943,7 +952,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
             }
@@ -1015,7 +1024,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = CopertineViewModel.SelectedIDColoreValigiaPro;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
             }
@@ -1263,7 +1272,7 @@ namespace TorvoLin
                 if (App.ActiveOrdine.InfoGeneraliGraphics != null)
                 {
                     App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = 0;
-                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = 0;
+                    App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = 0;
 
                     App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 }
@@ -1293,7 +1302,7 @@ namespace TorvoLin
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
                 App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = 0;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina = 0;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = 0;
 
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
