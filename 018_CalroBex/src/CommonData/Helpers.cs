@@ -151,7 +151,8 @@ namespace CommonData
 		Libro,
 		Ibrido,
 		Accessorio = 4,
-		Altro = 5,
+		// The kind OrdiniUploadManager sends with its photos and _infogenerali.xml is the one Ordine.FormatoType gives every composer but Silver.
+		Altro = Ibrido,
 		Calendario = 6,
 		Easyprint = 7,
 		FormatBreveLong = 8,
