@@ -91,6 +91,16 @@ namespace GarbeRel
         }
 
         /// <summary>
+        /// Asked by XamlWriter.Save (the page save) before it writes DataContext: the WeekView is a
+        /// nested type that XamlWriter refuses. The bound values are written as the elements' own
+        /// values, so a reloaded planner shows the same without its view.
+        /// </summary>
+        public bool ShouldSerializeDataContext(System.Windows.Markup.XamlWriterMode mode)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Requires DataContext to already be a WeekView, otherwise the casts at the end throw.
         /// </summary>
         public void SetTemaAgenda()
