@@ -387,7 +387,7 @@ namespace TorvoLin.LibriElement
                         break;
                     }
 
-                    int bystr = Math.Min(5, xaml.Length - ind);
+                    int bystr = Math.Min(8, xaml.Length - ind);
                     if (bystr > 0 && !xaml.Substring(ind, bystr).Contains(";"))
                     {
                         xaml = xaml.Substring(0, ind) + sost + xaml.Substring(ind + 1);
