@@ -73,7 +73,7 @@ namespace CalroBex.LibriElement
         Modificata = 34,
         ModificataDaUser = 35,
         Modificato = 36,
-        Nessuno = None,
+        Nessuno = 37,
         NonCompilata = None,
         NonModificata = None,
         Nulla = 40,
