@@ -490,7 +490,7 @@ namespace GarbeRel
 
         public void ShowProprieta()
         {
-            string a = "Tipo: " + TypeElement.ToString() + Environment.NewLine;
+            string a = "Tipo: " + (TypeElement switch { ZentazoElementType.Foto => "Foto", ZentazoElementType.Text => "Text", ZentazoElementType.TextPathInfo => "TextPathInfo", ZentazoElementType.TextPathDorso => "TextPathDorso", ZentazoElementType.WeekElement => "WeekElement", ZentazoElementType.NoteElement => "NoteElement", ZentazoElementType.TextPathTitle => "TextPathTitle", var altro => altro.ToString() }) + Environment.NewLine;
             a += "XY: " + Canvas.GetLeft(this).ToString() + ";" + Canvas.GetTop(this).ToString() + Environment.NewLine;
             a += "WH: " + WidthContent.ToString() + ";" + HeightContent.ToString() + Environment.NewLine;
             a += "R: " + ratio.ToString() + Environment.NewLine;

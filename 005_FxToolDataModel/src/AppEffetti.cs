@@ -307,7 +307,8 @@ namespace FxTool.DataModel {
 		mf_FotoBlock,//111
 
 		// Names the callers use for the members above; each keeps the number of its member, so
-		// stored values and the first name written stay as they were.
+		// stored values stay as they were. A value written by name (ToString, XamlWriter) may come out
+		// under any of its names: fx_RegolazioneColore, which the page saves replace as text, has no other.
 		NoEffect = Nulla,
 		Nessuno = Nulla,
 		None = Nulla,
@@ -354,7 +355,6 @@ namespace FxTool.DataModel {
 		Vetro = fx_Vetro,
 		Fumetto = fx_Fumetto,
 		MatitaPlus = fx_Graffiti,
-		Regolazione = fx_RegolazioneColore,
 		Reset = fx_Reset,
 		AppBrush46 = fx_Reset,
 

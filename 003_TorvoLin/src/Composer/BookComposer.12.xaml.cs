@@ -651,7 +651,7 @@ namespace TorvoLin.Composer
                 {
                     PManager.InfoTipoComposizione.BrushSfondo = PManager.InfoTipoComposizioneBK.BrushSfondo;
                     PManager.InfoTipoComposizione.TipoComposizione = PManager.InfoTipoComposizioneBK.TipoComposizione;
-                    txtTipoComp.Text = PManager.InfoTipoComposizione.TipoComposizione.ToString();
+                    txtTipoComp.Text = PManager.InfoTipoComposizione.TipoComposizione switch { GarbeRel.TipiComposizione.Smart => " Smart ", GarbeRel.TipiComposizione.Classica => " Classica ", GarbeRel.TipiComposizione.Auto => " Auto ", var altro => altro.ToString() };
 
                 }
                 Mouse.OverrideCursor = null;

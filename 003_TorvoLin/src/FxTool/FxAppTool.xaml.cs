@@ -205,7 +205,7 @@ namespace FxTool
             effettiVM.Tag_FxFamiglia = tag;
             OpenAnimation.Begin();
 
-            LblTitoloPannello.Content = tag.ToString();
+            LblTitoloPannello.Content = tag switch { TagFxFamiglia.Effetti => "Effetti", TagFxFamiglia.Cornici => "Cornici", TagFxFamiglia.Filtri => "Filtri", TagFxFamiglia.Maschere => "Maschere", TagFxFamiglia.DiTendenza => "DiTendenza", var altro => altro.ToString() };
 
             // The Effetti family uses its own item template and the effect category bar (TopTen,
             // Viraggi, Speciali). Every other family uses the plain template and the detail

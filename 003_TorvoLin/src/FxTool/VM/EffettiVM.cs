@@ -632,7 +632,7 @@ namespace FxTool.VM
             appEffettiList.Add(app);
 
             app = new AppEffettiDM();
-            app.tagFxApp = TagFxApp.Regolazione;
+            app.tagFxApp = TagFxApp.fx_RegolazioneColore;
             app.EffectFX = new RegolazioneColore();
             app.Titolo = " Regolazione";
             app.IsSettings = true;
