@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using CommonData;
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace IxtaVo.CliccaVendi
 {
@@ -30,7 +31,8 @@ namespace IxtaVo.CliccaVendi
 
         void backWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
         }
 
         void backWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -55,8 +57,8 @@ namespace IxtaVo.CliccaVendi
             v.Descrizione = "descrizione";
             v.IDUtente = 92;
 
-            // Exceptions thrown here end up in RunWorkerCompleted's e.Error, which the empty
-            // handler ignores.
+            // Exceptions thrown here end up in RunWorkerCompleted's e.Error, which the
+            // handler shows to the user.
             wcf.Vendi(v);
         }
     }
