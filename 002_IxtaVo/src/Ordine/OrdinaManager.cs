@@ -38,6 +38,7 @@ namespace IxtaVo.Ordine
         public void EffettuaOrdine(List<OrdineInfo> ordini, SolviMex.DatiUtente DatiUtente, SolviMex.DatiPagamento DatiPagamento, Int32 Correzione)
         {
             this.correzione = Correzione;
+            this.invioordine = true;
             this.webEsitoOrdine = new SolviMex.EsitoOrdine();
             this.datiUtente = DatiUtente;
             this.datiPagamento = DatiPagamento;
