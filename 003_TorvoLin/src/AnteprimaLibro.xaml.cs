@@ -255,7 +255,8 @@ namespace TorvoLin
                     image.Stretch = Stretch.Fill;
                     image.Source = img;
                     copertinaposteriore.Child = image;
-                    copertinaposteriore.Width = fscale.Width;
+                    image.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
+                    copertinaposteriore.Width = fscale.Width / 2;
                     copertinaposteriore.Height = fscale.Height;
                     copertinaposteriore.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
 
