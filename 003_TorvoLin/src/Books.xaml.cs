@@ -194,7 +194,7 @@ namespace TorvoLin
             {
                 pge--;
             }
-            if (libroold.Property.HasFaceOffPers != CommonData.TipoFaceOff.No_FaceOff )
+            if (libroold.Property.HasFaceOffPers != CommonData.TipoFaceOff.No_FaceOff && libroold.Property.HasFaceOffPers != CommonData.TipoFaceOff.No_FaceOffPro)
             {
                 if (libro.Property.HasFaceOffPers == CommonData.TipoFaceOff.No_FaceOff || libro.Property.HasFaceOffPers == CommonData.TipoFaceOff.No_FaceOffPro )
                 {
@@ -435,11 +435,11 @@ namespace TorvoLin
                             }
 
                             libro.Pagine[i].Width = s.Width;
-                            // A title page with the right-hand style is half the full page width,
-                            // to match the halved model above.
+                            // A title page with the right-hand style is half the full page width;
+                            // s already comes from the halved model above.
                             if (((CalroBex.LibriElement.FaceOff)libro.Pagine[i]).FaceoffStyle == CalroBex.LibriElement.FaceOff.StyleType.Destro_Sfoliato)
                             {
-                                libro.Pagine[i].Width = libro.Pagine[i].Width / 2;
+                                libro.Pagine[i].Width = s.Width;
                             }
                             libro.Pagine[i].Height = s.Height;
                             continue;
