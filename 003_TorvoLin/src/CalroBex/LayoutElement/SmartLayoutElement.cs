@@ -139,6 +139,8 @@ namespace CalroBex.LayoutElement
                         }
                 }
 
+                targetRect = RectCurrInner;
+
                 if (this.AreaColor == SmartLayoutElement.AreaColors.Red)
                 {
                     targetRect = RectInnerAreaRed;
