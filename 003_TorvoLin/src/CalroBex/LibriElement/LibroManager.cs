@@ -241,6 +241,7 @@ namespace CalroBex.LibriElement
                 {
                     return null;
                 }
+                if (System.IO.File.Exists(pathLibro.Replace(".xml", "rev1.xml")))
                 using (FileStream fs = new FileStream(pathLibro.Replace(".xml", "rev1.xml"), FileMode.Open))
                 {
                     if (fs.Length > 0)
@@ -263,7 +264,7 @@ namespace CalroBex.LibriElement
                         }
                     }
                 }
-                if (libroXML == null)
+                if (libroXML == null && System.IO.File.Exists(pathLibro.Replace(".xml", "rev2.xml")))
                 {
                     using (FileStream fs = new FileStream(pathLibro.Replace(".xml", "rev2.xml"), FileMode.Open))
                     {
@@ -288,7 +289,7 @@ namespace CalroBex.LibriElement
                         }
                     }
                 }
-                if (libroXML == null)
+                if (libroXML == null && System.IO.File.Exists(pathLibro.Replace(".xml", "rev3.xml")))
                 {
                     using (FileStream fs = new FileStream(pathLibro.Replace(".xml", "rev3.xml"), FileMode.Open))
                     {
