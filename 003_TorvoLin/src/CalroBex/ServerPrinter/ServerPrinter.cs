@@ -192,7 +192,7 @@ namespace CalroBex.ServerPrinter
         {
             foreach (var p in Libro.Pagine)
             {
-                List<String> list = GetElementiByMarker(p.XAML, Libro.Versione);
+                List<String> list = GetElementiByMarker(p.XAML, Mark);
                 foreach (string s in list)
                 {
                     string value = Mark + s + Mark;
@@ -204,7 +204,7 @@ namespace CalroBex.ServerPrinter
 
         public static void ReplaceIdFotoPath(ref string XAML, string Mark, GetPathPhotoFromID function, int Versione)
         {
-            List<String> list = GetElementiByMarker(XAML, Versione);
+            List<String> list = GetElementiByMarker(XAML, Mark);
             foreach (string s in list)
             {
                 string value = Mark + s + Mark;
@@ -274,7 +274,7 @@ namespace CalroBex.ServerPrinter
                         // pos is reused here to hold the parsed id. Only ids greater than zero
                         // cause the path to be swapped back to a marker.
                         int.TryParse(idgrafica, out pos);
-                        if (pos > 0)
+                        if (pos > 0 && pathgrafica != "")
                         {
                             Libro.Pagine[i].XAML = Libro.Pagine[i].XAML.Replace(pathgrafica, Mark + idgrafica + Mark);
                         }
@@ -303,6 +303,7 @@ namespace CalroBex.ServerPrinter
                     {
                         // ReplaceTema only fills in a missing theme. A theme already set on the
                         // book wins.
+                        s = "";
                         if (String.IsNullOrEmpty(Libro.TemaUsato) && !string.IsNullOrEmpty(ReplaceTema))
                             Libro.TemaUsato = ReplaceTema;
 
@@ -1634,7 +1635,7 @@ namespace CalroBex.ServerPrinter
                 }
 
                 var oggetti = pagina.Oggetti.Where(x => !string.IsNullOrEmpty(x.WebEffect)).ToList();
-                if (oggetti != null)
+                if (oggetti.Count > 0)
                 {
                     if (!LibroPagine.IsWebEffect)
                         LibroPagine.IsWebEffect = true;
