@@ -109,6 +109,7 @@ namespace CalroBex.ServerPrinter
                         using (BinaryWriter sw = new BinaryWriter(new MemoryStream()))
                         {
                             encoder.Save(sw.BaseStream);
+                            sw.BaseStream.Position = 0;
                             bmp.BeginInit();
                             bmp.StreamSource = sw.BaseStream;
                             bmp.CacheOption = BitmapCacheOption.OnLoad;
