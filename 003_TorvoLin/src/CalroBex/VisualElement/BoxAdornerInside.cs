@@ -246,7 +246,11 @@ namespace CalroBex.VisualElement
                         // A change is applied only if it leaves a positive size. Height and Width
                         // must not be NaN here, or the comparison is false and nothing changes.
                         if (adornedElement.Height - deltaVertical > 0) adornedElement.Height -= deltaVertical;
-                        if (adornedElement.Width - deltaHorizontal > 0) adornedElement.Width -= deltaHorizontal;
+                        if (adornedElement.Width - deltaHorizontal > 0)
+                        {
+                            adornedElement.Width -= deltaHorizontal;
+                            Canvas.SetLeft(adornedElement, Canvas.GetLeft(adornedElement) + deltaHorizontal);
+                        }
                         break;
                     case "01":
                         deltaVertical = -e.VerticalChange;
@@ -264,21 +268,33 @@ namespace CalroBex.VisualElement
                         if (maximo != 0)
                             deltaHorizontal = deltaVertical * maximo;
                         if (adornedElement.Height - deltaVertical > 0)
+                        {
                             adornedElement.Height -= deltaVertical;
-                        if (adornedElement.Width - deltaHorizontal > 0) adornedElement.Width -= deltaHorizontal;
+                            Canvas.SetTop(adornedElement, Canvas.GetTop(adornedElement) + deltaVertical);
+                        }
+                        if (adornedElement.Width - deltaHorizontal > 0)
+                        {
+                            adornedElement.Width -= deltaHorizontal;
+                            Canvas.SetLeft(adornedElement, Canvas.GetLeft(adornedElement) + deltaHorizontal);
+                        }
                         break;
                     case "11":
                         deltaHorizontal = -e.HorizontalChange;
                         deltaVertical = e.VerticalChange;
                         if (maximo != 0)
                             deltaHorizontal = deltaVertical * maximo;
-                        if (adornedElement.Height - deltaVertical > 0) adornedElement.Height -= deltaVertical;
+                        if (adornedElement.Height - deltaVertical > 0)
+                        {
+                            adornedElement.Height -= deltaVertical;
+                            Canvas.SetTop(adornedElement, Canvas.GetTop(adornedElement) + deltaVertical);
+                        }
                         if (adornedElement.Width - deltaHorizontal > 0) adornedElement.Width -= deltaHorizontal;
 
                         break;
 
                 }
             }
+            if (modifiedFunction == null) modifiedFunction = ObjectManager.Modifica;
             if (modifiedFunction != null) modifiedFunction();
             // Marking the event handled stops the same drag from being processed again further up
             // the tree.
