@@ -29,8 +29,8 @@ namespace CalroBex.VisualElement
         ImageSource source = null;
         /// <summary>
         /// The setter walks down nested Borders starting at child 0 until it reaches a
-        /// ContentControl, then updates the Image inside it. It loops forever if any Border child
-        /// is neither a Border nor a ContentControl.
+        /// ContentControl, then updates the Image inside it. It stops without touching the Image if
+        /// any Border child is neither a Border nor a ContentControl.
         /// </summary>
         public ImageSource Source
         {
@@ -49,6 +49,10 @@ namespace CalroBex.VisualElement
                         else if(border.Child is ContentControl)
                         {
                             break;
+                        }
+                        else
+                        {
+                            return;
                         }
                     }
                     if(((ContentControl)border.Child).Content is Image)
@@ -135,14 +139,14 @@ namespace CalroBex.VisualElement
             }
         }
         /// <summary>
-        /// True when the photo has more pixels than the page quality needs. The file is opened
-        /// without the pack check, so it throws for a library image.
+        /// True when the photo has more pixels than the page quality needs. The file is not opened
+        /// for a library image.
         /// </summary>
         public bool VerificaQualityPage
         {
             get
             {
-                if (this.WidthPxReali == 0 && this.Source != null)
+                if (this.WidthPxReali == 0 && this.Source != null && !this.FileName.Replace(@"/", @"\").Contains(@"pack:\\"))
                 {
                     using (var stream = new System.IO.FileStream((this.FileName).Replace(@"/", @"\").Replace(@"file:\\\", ""), System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
