@@ -47,7 +47,7 @@ namespace CalroBex.VisualElement
             }
         }
 
-        public ElementoLock(Rect Area)
+        public ElementoLock(Rect Area) : this()
         {
             this.AllowDrop = false;
             this.Width = Area.Width;
