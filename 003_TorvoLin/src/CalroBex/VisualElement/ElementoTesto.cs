@@ -141,6 +141,18 @@ namespace CalroBex.VisualElement
             base.Document.PagePadding = new Thickness(5, 5, 5, 10);
         }
 
+        private static string NuovoNomeImmagine()
+        {
+            int indice = System.IO.Directory.GetFiles(ObjectManager.DirectoryBase).Length;
+            string nome;
+            do
+            {
+                nome = ObjectManager.DirectoryBase + @"\img" + indice.ToString() + ".jpg";
+                indice++;
+            } while (System.IO.File.Exists(nome));
+            return nome;
+        }
+
         void ElementoTesto_TextChanged(object sender, TextChangedEventArgs e)
         {
             base.Document.PagePadding = new Thickness(5, 5, 5, 10);
@@ -160,9 +172,9 @@ namespace CalroBex.VisualElement
                             if (img.Source.ToString().Contains("pack://") || img.Source.ToString().Contains("http://"))
                             {
                                 // The file name comes from the number of files already in the
-                                // folder. For example, 3 files give img3.jpg; FileMode.Create
-                                // overwrites a file that already has that name.
-                                string fileimgname = ObjectManager.DirectoryBase + @"\img" + System.IO.Directory.GetFiles(ObjectManager.DirectoryBase).Length.ToString() + ".jpg";
+                                // folder. For example, 3 files give img3.jpg; the number is raised
+                                // until no file has that name.
+                                string fileimgname = NuovoNomeImmagine();
                                 if (img.Source.ToString().Contains("pack://"))
                                 {
                                     using (var stream = new System.IO.FileStream(fileimgname, System.IO.FileMode.Create))
@@ -203,7 +215,7 @@ namespace CalroBex.VisualElement
                                 {
                                     if (imgpp.Source.ToString().Contains("pack://") || imgpp.Source.ToString().Contains("http://"))
                                     {
-                                        string fileimgname = ObjectManager.DirectoryBase + @"\img" + System.IO.Directory.GetFiles(ObjectManager.DirectoryBase).Length.ToString() + ".jpg";
+                                        string fileimgname = NuovoNomeImmagine();
                                         if (imgpp.Source.ToString().Contains("pack://"))
                                         {
                                             using (var stream = new System.IO.FileStream(fileimgname, System.IO.FileMode.Create))
