@@ -349,7 +349,7 @@ namespace CalroBex.LayoutElement
                                         // collapse the border.
                                         if (((RectToImage)itemQL).FlipX != 0 || ((RectToImage)itemQL).FlipY != 0)
                                         {
-                                            ((TransformGroup)bord.RenderTransform).Children.Add(new ScaleTransform(((RectToImage)itemQL).FlipX, ((RectToImage)itemQL).FlipY));
+                                            ((TransformGroup)bord.RenderTransform).Children.Add(new ScaleTransform(((RectToImage)itemQL).FlipX == 0 ? 1 : ((RectToImage)itemQL).FlipX, ((RectToImage)itemQL).FlipY == 0 ? 1 : ((RectToImage)itemQL).FlipY));
                                         }
                                     }
                                     if (itemQL is ZentazoSegnaPosto)
@@ -451,7 +451,7 @@ namespace CalroBex.LayoutElement
 
                                     if (((RectToImage)itemQL).FlipX != 0 || ((RectToImage)itemQL).FlipY != 0)
                                     {
-                                        ((TransformGroup)im.RenderTransform).Children.Add(new ScaleTransform(((RectToImage)itemQL).FlipX, ((RectToImage)itemQL).FlipY));
+                                        ((TransformGroup)im.RenderTransform).Children.Add(new ScaleTransform(((RectToImage)itemQL).FlipX == 0 ? 1 : ((RectToImage)itemQL).FlipX, ((RectToImage)itemQL).FlipY == 0 ? 1 : ((RectToImage)itemQL).FlipY));
                                     }
                                     cvsNew.Children.Add(im);
                                 }

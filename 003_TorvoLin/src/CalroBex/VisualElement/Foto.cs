@@ -491,7 +491,7 @@ namespace CalroBex.VisualElement
             string obj = (string)e.Data.GetData(DataFormats.StringFormat);
 
             // Layout payloads are dropped elsewhere; only photo paths are placed here.
-            if (obj.Contains("py:Layout")) return;
+            if (obj == null || obj.Contains("py:Layout")) return;
 
             ObjectManager.SelectedElement = ObjectManager.AddElement(ObjectManager.Oggetti.Foto,
                 new object[] { obj,800,ObjectManager.QRisoluzione,ObjectManager.RRisoluzione },
@@ -612,7 +612,7 @@ namespace CalroBex.VisualElement
         {
             string obj = (string)e.Data.GetData(DataFormats.StringFormat);
 
-            if (obj.Contains("py:Layout")) return;
+            if (obj == null || obj.Contains("py:Layout")) return;
 
             // A collapsed label means this placeholder already holds a photo, so the drop is
             // ignored.
@@ -651,10 +651,10 @@ namespace CalroBex.VisualElement
             Canvas.SetLeft(ObjectManager.SelectedElement, Canvas.GetLeft(this) + (this.Width - ObjectManager.SelectedElement.Width) / 2);
             Canvas.SetTop(ObjectManager.SelectedElement, Canvas.GetTop(this) + (this.Height - ObjectManager.SelectedElement.Height) / 2);
             ((RotateTransform)((TransformGroup)ObjectManager.SelectedElement.RenderTransform).Children[0]).Angle = this.Rotate;
-            if (this.FlipX != 0 || this.FlipX != 0)
+            if (this.FlipX != 0 || this.FlipY != 0)
             {
-                ((ScaleTransform)((TransformGroup)ObjectManager.SelectedElement.RenderTransform).Children[1]).ScaleX = this.FlipX;
-                ((ScaleTransform)((TransformGroup)ObjectManager.SelectedElement.RenderTransform).Children[1]).ScaleY = this.FlipY;
+                ((ScaleTransform)((TransformGroup)ObjectManager.SelectedElement.RenderTransform).Children[1]).ScaleX = this.FlipX == 0 ? 1 : this.FlipX;
+                ((ScaleTransform)((TransformGroup)ObjectManager.SelectedElement.RenderTransform).Children[1]).ScaleY = this.FlipY == 0 ? 1 : this.FlipY;
             }
             ((ElementoImage)ObjectManager.SelectedElement.ContentElement).IdElement = this.IdElement;
             ((ElementoImage)ObjectManager.SelectedElement.ContentElement).NomeElemento = this.NomeElemento;
@@ -703,8 +703,8 @@ namespace CalroBex.VisualElement
             // scale of zero would hide the image.
             if (this.FlipX != 0 || this.FlipY != 0)
             {
-                ((ScaleTransform)((TransformGroup)img.RenderTransform).Children[1]).ScaleX = this.FlipX;
-                ((ScaleTransform)((TransformGroup)img.RenderTransform).Children[1]).ScaleY = this.FlipY;
+                ((ScaleTransform)((TransformGroup)img.RenderTransform).Children[1]).ScaleX = this.FlipX == 0 ? 1 : this.FlipX;
+                ((ScaleTransform)((TransformGroup)img.RenderTransform).Children[1]).ScaleY = this.FlipY == 0 ? 1 : this.FlipY;
             }
 
             ((ElementoImage)img.ContentElement).NomeElemento = this.NomeElemento;
