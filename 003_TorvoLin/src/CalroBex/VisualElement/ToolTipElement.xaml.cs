@@ -100,7 +100,7 @@ namespace CalroBex.VisualElement
                 // 330. Parsing uses the current culture and throws on text that is not a number.
                 // Bindings and XAML set GradiProperty directly, so only assignments through this
                 // setter are wrapped and get the degree sign.
-                double vecchioDegree = System.Convert.ToDouble(value);
+                double vecchioDegree = System.Convert.ToDouble(value == null ? value : value.TrimEnd('°'));
                 while (vecchioDegree > 360)
                 {
                     vecchioDegree -= 360;
