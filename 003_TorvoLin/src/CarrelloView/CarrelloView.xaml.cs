@@ -564,13 +564,14 @@ namespace TorvoLin.CarrelloView
 
             App.ActiveOrdine = ord;
 
-            // Orders with general graphics info also open cover choice from the store format.
-            // Execution then continues to the branches below.
+            // Orders with general graphics info open cover choice from the store format.
+            // The branches below are then skipped.
             if (App.ActiveOrdine.InfoGeneraliGraphics != null)
             {
                 //genero un nodo dall'id formato del item info generali e lo passo
                 var thisformato= App.storeViewModel.GetFormato(App.ActiveOrdine.Info.IDFormato);
                 App.h5Main.ShowSceltaCopertine(thisformato.NodoFormato, ProvenienzaOrdine.Carrello);
+                return;
             }
             if (App.ActiveOrdine.OrdineCopertinaPersonalizzata != null)
             {
@@ -961,13 +962,13 @@ namespace TorvoLin.CarrelloView
                     (lib.Pagine[lib.Pagine.Count - 1].Modello.SuperficieCM.Height - rapporto.Height) * 96 / 2.54 / 2);
 
             int countercop = 0;
-            // With a separate cover, a clone of page 0 is appended as a placeholder slot.
+            // With a separate cover, a clone of page 0 is inserted first as a placeholder slot.
             // countercop records that a cover slot exists, so the face-off page is inserted after
             // it.
             if (lib.CopertinaType != CopertinaTypes.Unica)
             {
                 PageBase p = CloneManager.XamlClone<PageBase>(lib.Pagine[0]);
-                lib.Pagine.Add(p);
+                lib.Pagine.Insert(0, p);
                 countercop++;
             }
             // The face-off page takes its model from page 0 and goes at index 0, or 1 when a cover
@@ -1344,7 +1345,7 @@ namespace TorvoLin.CarrelloView
             if (lib.CopertinaType != CopertinaTypes.Unica)
             {
                 PageBase p = CloneManager.XamlClone<PageBase>(lib.Pagine[0]);
-                lib.Pagine.Add(p);
+                lib.Pagine.Insert(0, p);
                 countercop++;
             }
             if (lib.Property.HasFaceOffPers != TipoFaceOff.No)
