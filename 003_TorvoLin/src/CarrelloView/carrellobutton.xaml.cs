@@ -166,7 +166,7 @@ namespace TorvoLin.CarrelloView
                 this.bborder.BorderThickness = new Thickness(0);
             }
             // A whitespace-only title returns early and keeps whatever text was shown before.
-            if (text.Trim() == "") { return; }
+            if (text == null || text.Trim() == "") { return; }
             this.ltitle.Text = text.ToLower();
             this.ltitle.FontSize = this.FontSize;
 
@@ -233,7 +233,7 @@ namespace TorvoLin.CarrelloView
         /// </summary>
         private void OnToolTipTextChanged(string text)
         {
-            if (text.Trim() == "") { return; }
+            if (text == null || text.Trim() == "") { return; }
             this.ltooltip.Text = text;
         }
 
