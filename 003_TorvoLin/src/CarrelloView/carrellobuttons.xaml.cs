@@ -93,7 +93,7 @@ namespace TorvoLin.CarrelloView
         }
 
         public static DependencyProperty ColorToProperty =
-            DependencyProperty.Register("ColorTo", typeof(Brush), typeof(carrellobuttons), new PropertyMetadata(Brushes.Orange ));
+            DependencyProperty.Register("ColorTo", typeof(Color), typeof(carrellobuttons), new PropertyMetadata(Colors.Orange ));
 
         #endregion
         #region colorFrom
@@ -104,7 +104,7 @@ namespace TorvoLin.CarrelloView
         }
 
         public static DependencyProperty ColorFromProperty =
-            DependencyProperty.Register("ColorFrom", typeof(Brush), typeof(carrellobuttons), new PropertyMetadata(Brushes.Black));
+            DependencyProperty.Register("ColorFrom", typeof(Color), typeof(carrellobuttons), new PropertyMetadata(Colors.Black));
 
         #endregion
 
@@ -179,7 +179,7 @@ namespace TorvoLin.CarrelloView
         private void OnTitleChanged(string text)
         {
             // A whitespace-only title returns early and keeps the previously shown text.
-            if (text.Trim() == "") { return; }
+            if (text == null || text.Trim() == "") { return; }
             this.ltitle.Text = text;
 
             this.tptitle.Text = text.Substring(0, 1).ToUpper();
@@ -246,7 +246,7 @@ namespace TorvoLin.CarrelloView
         /// </summary>
         private void OnToolTipTextChanged(string text)
         {
-            if (text.Trim() == "") { return; }
+            if (text == null || text.Trim() == "") { return; }
             this.ltooltip.Text = text;
         }
 
