@@ -85,6 +85,7 @@ namespace TorvoLin.Composer
             // The loading window is closed in the finally block, so it goes away even when saving
             // throws.
             Threading.Loading loading = new Threading.Loading { TestoLoad = "Salvataggio in corso" };
+            bool salvataggioRiuscito = false;
             try
             {
                 loading.Width = Utility.DimSafe(ActualWidth);
@@ -364,6 +365,7 @@ namespace TorvoLin.Composer
                 OrdineLibro.CopertinaPresenteCompilata = Libro.CopertinaPresenteCompilata();
 
                 OrdineLibro.DataUltimaModifica = DateTime.Now;
+                salvataggioRiuscito = true;
 
 
             }
@@ -371,16 +373,18 @@ namespace TorvoLin.Composer
             {
                 Trace.TraceError("008: Errore su SalvataggiDati");
                 Trace.Write(ex);
+                return false;
             }
             finally
             {
-                // The modified flag is cleared even when the save failed.
-                PManager.Modified = false;
+                // The modified flag is cleared only when the save succeeded.
+                if (salvataggioRiuscito)
+                    PManager.Modified = false;
                 loading.Close();
             }
 
-            // Exiting is set just before the book is written. If an earlier step threw, the event
-            // fires only if Exiting was already true.
+            // Exiting is set just before the book is written. If saving threw, the method has
+            // already returned false and the event does not fire.
             if (Exiting && EndPersonalizzaLibro != null)
             {
                 EndPersonalizzaLibro(this, new EventArgs());
@@ -456,8 +460,8 @@ namespace TorvoLin.Composer
             }
             
             // Preview rendering is for gadget composers whose gadget type does not contain
-            // "composer". This reads prod.ItemInfo, so prod must be non-null here.
-            if (IsGadgetComposer && ! prod.ItemInfo.TipoComposerGadget.ToLower().Contains("composer"))
+            // "composer". This reads prod.ItemInfo, so it is skipped when prod is null.
+            if (IsGadgetComposer && prod != null && ! prod.ItemInfo.TipoComposerGadget.ToLower().Contains("composer"))
             {
                 
                 if (Libro.Pagine[0].IDGraficaBRIVOBEXTop != 0)
@@ -520,7 +524,7 @@ namespace TorvoLin.Composer
                 OrdineLibro.VisibileInLista = true;
             }
 
-            // This also returns true when saving threw above. Only a declined calendar check
+            // Reached only when saving succeeded. A declined calendar check or a failed save
             // returns false.
             return true;
         }
