@@ -84,9 +84,9 @@ namespace TorvoLin.Composer
                     canvasCoverUfficio.Children.Add(btpCoverUfficio);
                     btpCoverUfficio.Width = Utility.DimSafe(((BitmapImage)img.Source).PixelWidth);
                     DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), canvasCoverUfficio, Utility.SizeSafe(((BitmapImage)img.Source).PixelWidth, ((BitmapImage)img.Source).PixelHeight), Utility.SizeSafe(((BitmapImage)img.Source).PixelWidth, ((BitmapImage)img.Source).PixelHeight), 0, DrawManager.PageArea.FullImage, (int)DPIBase, 0, false, false);
-                    // Clearing also removes the image, so COPP.jpg below is rendered from a canvas
-                    // holding only the right-hand border.
-                    canvasCoverUfficio.Children.Clear();
+                    // Only the left border is removed, so COPP.jpg below is rendered from a canvas
+                    // holding the image and the right-hand border.
+                    canvasCoverUfficio.Children.Remove(btpCoverUfficio);
 
                     btdCoverUfficio.Width = Utility.DimSafe(((BitmapImage)img.Source).PixelWidth);
                     canvasCoverUfficio.Children.Add(btdCoverUfficio);

@@ -777,7 +777,7 @@ namespace TorvoLin.Composer
                     brdSinistra.Width = CommonData.Utility.DimSafe(bmp.PixelWidth);
                     RenteTor.DrawManager.CanvasToImageFile(pathAnteriore, cvs, sizeMiniatura, sizeMiniatura, 0, RenteTor.DrawManager.PageArea.Centro, DPIBase, 0, false, false);
 
-                    cvs.Children.Clear();
+                    cvs.Children.Remove(brdSinistra);
                     brdDestra.Width = CommonData.Utility.DimSafe(bmp.PixelWidth);
                     cvs.Children.Add(brdDestra);
                     Canvas.SetLeft(brdDestra, brdDestra.Width);

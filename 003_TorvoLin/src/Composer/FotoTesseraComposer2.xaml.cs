@@ -419,7 +419,7 @@ namespace TorvoLin.Composer
           child.Children.Add((UIElement) element1);
           element1.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
-          child.Children.Clear();
+          child.Children.Remove((UIElement) element1);
           element2.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
           child.Children.Add((UIElement) element2);
           Canvas.SetLeft((UIElement) element2, element2.Width);
