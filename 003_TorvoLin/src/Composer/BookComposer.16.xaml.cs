@@ -391,7 +391,7 @@ namespace TorvoLin.Composer
                     GarbeRel.ElementManager.IsTemaComposition = false;
                     // Locked pages are stored as "index;" entries. Removing this page's entry
                     // unlocks it for free composition.
-                    this.Libro.PagineLockate = this.Libro.PagineLockate.Replace(this.PageIndex + ";", "");
+                    this.Libro.PagineLockate = string.Concat(this.Libro.PagineLockate.Split(';').Where(x => x != "" && x != this.PageIndex.ToString()).Select(x => x + ";"));
                     FXAPPTool.MostraCopertinaDesign(this.Libro.Pagine[this.PageIndex].Tipo == CalroBex.LibriElement.BaseType.Copertina ? Visibility.Visible : Visibility.Visible, false
                         , this.Libro.Pagine[this.PageIndex].Tipo != CalroBex.LibriElement.BaseType.Copertina ? "Stile Pagina" : "Stile Copertina");
                     this.maskCopertina.Source = null;
