@@ -134,7 +134,7 @@ namespace TorvoLin.Composer
                     photoBrowser2.KeyFile = array[0] + "~" + array[1] + "~" + d.TestoMagicID;
                     foreach (PageBase pagina in Libro.Pagine)
                     {
-                        pagina.XAML.Replace(he.KeyFile, photoBrowser2.KeyFile);
+                        pagina.XAML = pagina.XAML.Replace(he.KeyFile, photoBrowser2.KeyFile);
                     }
                     photoBrowser2.LoadFoto(UseSmallPhoto: false, UseCache: true, UpdateFolder: false);
                     // The element takes the new KeyFile only after the browser entry has it, so
