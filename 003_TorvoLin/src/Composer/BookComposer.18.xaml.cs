@@ -674,9 +674,16 @@ namespace TorvoLin.Composer
                 {
                     try
                     {
-                        // A handler is added for each missing file and removes itself on the first
-                        // completion, so completions for other files also trigger a load.
-                        App.Download.DownloadComplete += new EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs>(Download_DownloadComplete);
+                        // A handler is added for each missing file and removes itself when that
+                        // file completes; completions for other files are ignored.
+                        EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
+                        handler = (s, ev) =>
+                        {
+                            if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, nomefile, StringComparison.OrdinalIgnoreCase)) return;
+                            App.Download.DownloadComplete -= handler;
+                            Download_DownloadComplete(s, ev);
+                        };
+                        App.Download.DownloadComplete += handler;
                         App.Download.Add(new CommonData.FileDownloadInfo() { NomeFile = nomefile, IDFile = layout.IDFile, TipoFile = layout.TipoFile });
                     }
                     catch (Exception e)

@@ -174,8 +174,8 @@ namespace TorvoLin.Composer
             {
                 this.PManager.ResetLayOut(false, false);
                 // A layout not on disk is downloaded, and composition continues in
-                // Download_DownloadComplete. The handler is added again on every call, so repeated
-                // downloads add more subscriptions.
+                // Download_DownloadComplete. A handler is added for each download and removes
+                // itself when that file completes; completions for other files are ignored.
                 if (!File.Exists(NameAutoFile))
                 {
                     this.xmalTextBox.Text += "File non esiste fai dowload layout " + this.PageIndex.ToString() + "\n";
@@ -183,7 +183,14 @@ namespace TorvoLin.Composer
                     {
                         // The handler is subscribed before Add so a download that finishes at once
                         // is not missed.
-                        App.Download.DownloadComplete += Download_DownloadComplete;
+                        EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
+                        handler = (s, ev) =>
+                        {
+                            if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, NameAutoFile, StringComparison.OrdinalIgnoreCase)) return;
+                            App.Download.DownloadComplete -= handler;
+                            Download_DownloadComplete(s, ev);
+                        };
+                        App.Download.DownloadComplete += handler;
                         App.Download.Add(new FileDownloadInfo()
                         {
                             NomeFile = autocomposizioneToken.CurrentGraficaWithImage.LayoutInfo.NomeFile,

@@ -898,9 +898,16 @@ namespace TorvoLin.Composer
                     {
                         try
                         {
-                            // The handler is removed in Download_DownloadComplete after the first
-                            // completion, so it runs once per download request.
-                            App.Download.DownloadComplete +=Download_DownloadComplete;
+                            // The handler removes itself when the layout file completes;
+                            // completions for other files are ignored.
+                            EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
+                            handler = (s, ev) =>
+                            {
+                                if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, DirFile, StringComparison.OrdinalIgnoreCase)) return;
+                                App.Download.DownloadComplete -= handler;
+                                Download_DownloadComplete(s, ev);
+                            };
+                            App.Download.DownloadComplete += handler;
                             App.Download.Add(new FileDownloadInfo() { NomeFile = DirFile, IDFile = layout.IDFile, TipoFile = layout.TipoFile });
                         }
                         catch (Exception ec)
