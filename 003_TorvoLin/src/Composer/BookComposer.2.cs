@@ -52,10 +52,6 @@ namespace TorvoLin.Composer
                 pbProgress.Visualizza(System.Windows.Visibility.Visible);
                 pbProgress.Value = 0;
 
-                // Takes the photos and texts off the page before the layout is rebuilt. Each entry
-                // is a pair of kind ("foto" or "testo") and value, and they are put back in this
-                // same order further down.
-                List<string[]> fotoASCivili = PManager.EliminaAll(false);
                 // Measures the fitted text within the target box; the loop only ever shrinks, so a
                 // larger start size lets long and short texts both reach a fitting size.
                 List<GarbeRel.ZentazoElement> txtList = new List<GarbeRel.ZentazoElement>();
@@ -69,15 +65,19 @@ namespace TorvoLin.Composer
                 var p = Libro.Pagine[PageIndex];
                 int realpage = this.Libro.Pagine.IndexOf(p);
                 // The page index is compared as a ";"-separated token. Line 43 appends a trailing
-                // ";" so that the last locked page also matches. The test is a plain substring
-                // test, so index 1 also matches inside "11;".
-                if (!this.Libro.PagineLockate.ToString().Contains(realpage + ";"))
+                // ";" so that the last locked page also matches. The list is split on ";" and
+                // each token is compared whole, so index 1 does not match "11".
+                if (!this.Libro.PagineLockate.ToString().Split(';').Any(x => x.Trim() == realpage.ToString()))
                 {
-                    // This early return happens after the existing content has already been taken
-                    // off the page and the progress bars are shown. The finally block still
+                    // This early return happens before the existing content is taken off the
+                    // page, but after the progress bars are shown. The finally block still
                     // restores the cursor, hit testing and the outer bar.
                     return;
                 }
+                // Takes the photos and texts off the page before the layout is rebuilt. Each entry
+                // is a pair of kind ("foto" or "testo") and value, and they are put back in this
+                // same order further down.
+                List<string[]> fotoASCivili = PManager.EliminaAll(false);
                 p.NomeTemaGraficaDesign = graficaDesign.Nome;
 
                 Canvas c;
