@@ -116,7 +116,7 @@ namespace TorvoLin.Composer
 
                     }
 
-                    RenteTor.DrawManager.CanvasToImageFile("c:\\temp\\silver_print\\" + W.ToString() + "\\" + idPage.ToString().PadLeft(4, '0') + ".png",
+                    RenteTor.DrawManager.CanvasToImageFile(HaltoPath.CombinaPathTemp("silver_print") + "\\" + W.ToString() + "\\" + idPage.ToString().PadLeft(4, '0') + ".png",
                                                      canvas, s, s1, 0, DrawManager.PageArea.Full, DPI, true);
                 }
             }
@@ -225,8 +225,8 @@ namespace TorvoLin.Composer
 
                     int rowCount = Parent is Grid && (Parent as Grid).RowDefinitions != null ? (Parent as Grid).RowDefinitions.Count : 0;
                     int colCount = Parent is Grid && (Parent as Grid).ColumnDefinitions != null ? (Parent as Grid).ColumnDefinitions.Count : 0;
-                    Grid.SetColumnSpan(bx, rowCount);
-                    Grid.SetRowSpan(bx, colCount);
+                    Grid.SetColumnSpan(bx, Math.Max(1, colCount));
+                    Grid.SetRowSpan(bx, Math.Max(1, rowCount));
                     // The highest Z-index draws the box above every sibling in the parent grid.
                     Panel.SetZIndex(bx, int.MaxValue);
                     if (bx.OpenBoxCorrelati(0, Parent))
@@ -276,8 +276,8 @@ namespace TorvoLin.Composer
 
                     int rowCount = Parent is Grid && (Parent as Grid).RowDefinitions != null ? (Parent as Grid).RowDefinitions.Count : 0;
                     int colCount = Parent is Grid && (Parent as Grid).ColumnDefinitions != null ? (Parent as Grid).ColumnDefinitions.Count : 0;
-                    Grid.SetColumnSpan(bx, rowCount);
-                    Grid.SetRowSpan(bx, colCount);
+                    Grid.SetColumnSpan(bx, Math.Max(1, colCount));
+                    Grid.SetRowSpan(bx, Math.Max(1, rowCount));
                     Panel.SetZIndex(bx, int.MaxValue);
                     if (bx.OpenBoxCorrelati(0, Parent, OrdineLibro))
                         return true;
@@ -472,8 +472,8 @@ namespace TorvoLin.Composer
                 bx.ClickMHQNoGrazie += bx_ClickNoGrazie;
                 int rowCount = Parent is Grid && (Parent as Grid).RowDefinitions != null ? (Parent as Grid).RowDefinitions.Count : 0;
                 int colCount = Parent is Grid && (Parent as Grid).ColumnDefinitions != null ? (Parent as Grid).ColumnDefinitions.Count : 0;
-                Grid.SetColumnSpan(bx, rowCount);
-                Grid.SetRowSpan(bx, colCount);
+                Grid.SetColumnSpan(bx, Math.Max(1, colCount));
+                Grid.SetRowSpan(bx, Math.Max(1, rowCount));
                 Panel.SetZIndex(bx, int.MaxValue);
                 if (bx.OpenBoxMagazineHQ(0, Parent))
                     return true;
@@ -517,8 +517,8 @@ namespace TorvoLin.Composer
                     bx.ClickCreaOra += bx_ClickNoGrazie;
                 int rowCount = Parent is Grid && (Parent as Grid).RowDefinitions != null ? (Parent as Grid).RowDefinitions.Count : 0;
                 int colCount = Parent is Grid && (Parent as Grid).ColumnDefinitions != null ? (Parent as Grid).ColumnDefinitions.Count : 0;
-                Grid.SetColumnSpan(bx, rowCount);
-                Grid.SetRowSpan(bx, colCount);
+                Grid.SetColumnSpan(bx, Math.Max(1, colCount));
+                Grid.SetRowSpan(bx, Math.Max(1, rowCount));
                 Panel.SetZIndex(bx, int.MaxValue);
                 if (bx.OpenBoxPrimaDelCarrello(0, Parent))
                     return true;
@@ -567,8 +567,8 @@ namespace TorvoLin.Composer
                 bx.Tag = pr.ItemInfo.TipoFriend;
                 int rowCount = Parent is Grid && (Parent as Grid).RowDefinitions != null ? (Parent as Grid).RowDefinitions.Count : 0;
                 int colCount = Parent is Grid && (Parent as Grid).ColumnDefinitions != null ? (Parent as Grid).ColumnDefinitions.Count : 0;
-                Grid.SetColumnSpan(bx, rowCount);
-                Grid.SetRowSpan(bx, colCount);
+                Grid.SetColumnSpan(bx, Math.Max(1, colCount));
+                Grid.SetRowSpan(bx, Math.Max(1, rowCount));
                 Panel.SetZIndex(bx, int.MaxValue);
                 if (bx.OpenBoxFriendBook(0, Parent,pr.ItemInfo.TipoFriend))
                     return true;
