@@ -160,6 +160,7 @@ namespace TorvoLin.Composer
             el.IsSelected = true;
             var dt = el.GetDatario();
             // compilo la combobox dei giorni
+            dayselect.Items.Clear();
             for (var i = 1; i <= DateTime.DaysInMonth(dt.AnnoCalendario, dt.MeseCalendario); i++)
             {
                 dayselect.Items.Add(
@@ -556,8 +557,9 @@ namespace TorvoLin.Composer
             var bMultifoto = AggiornaStatoFoto(e, -1);
             brdRegolaEffect.Visibility = Visibility.Collapsed;
             stackOriginal.Visibility = Visibility.Collapsed;
-            // Only on a plain unlocked book with no auto themes does deleting the last photo clear
-            // the page's top graphic and hide the cover mask.
+            // Only on a book with a locked element (the photo-lock graphics), outside a photo-lock
+            // or auto-theme run, does deleting the last photo clear the page's top graphic and
+            // hide the cover mask.
             if (Libro.Property.ElementoBloccato != null && !Libro.IsCalendario && Libro.Property.QuadroCopertina == null && Libro.Property.CollageBloccato == null && !IsGadgetComposer && !Libro.IsLibroBloccoto)
             {
                 if (!cbFotoInsLock.IsChecked.Value)
