@@ -100,12 +100,15 @@ namespace TorvoLin.Composer
                     FolderBrowser.PhotoBrowser pb = (((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Where(x => x.FullPath == item).FirstOrDefault());
                     ZentazoElement he = PManager.AggiungiElemento(item, new Point(0, 0), ZentazoElementType.Foto, pb != null ? pb.KeyFile : null);
                     // Each used image takes the frame, mask and graphic id of the first remaining
-                    // generic photo slot, and that slot is then removed. With more used images
-                    // than generic slots, ListGeneric[0] throws and the error box reports step 5.
-                    he.IdGrafica = ListGeneric[0].IdGrafica;
-                    he.PathCornice = ListGeneric[0].PathCornice;
-                    he.PathMaschera = ListGeneric[0].PathMaschera;
-                    ListGeneric.RemoveAt(0);
+                    // generic photo slot, and that slot is then removed. Once the generic slots run
+                    // out, further images keep their default settings.
+                    if (ListGeneric.Count > 0)
+                    {
+                        he.IdGrafica = ListGeneric[0].IdGrafica;
+                        he.PathCornice = ListGeneric[0].PathCornice;
+                        he.PathMaschera = ListGeneric[0].PathMaschera;
+                        ListGeneric.RemoveAt(0);
+                    }
                 }
 
                 Step = "6";
@@ -371,10 +374,10 @@ namespace TorvoLin.Composer
 
         private void TabSX_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Fires only when switching into the explore tab from another tab. If RemovedItems is
-            // empty, RemovedItems[0] throws, because the count check accepts zero.
-            if (e.AddedItems.Count > 0 && e.RemovedItems.Count >= 0 && e.AddedItems[0] == tabExplora &&
-                e.RemovedItems[0] != tabExplora)
+            // Fires when the explore tab becomes selected from another tab or from no previous
+            // selection.
+            if (e.AddedItems.Count > 0 && e.AddedItems[0] == tabExplora &&
+                (e.RemovedItems.Count == 0 || e.RemovedItems[0] != tabExplora))
             {
                 // If the canvas has not been built yet, the page is loaded first. A load failure
                 // is swallowed, and LoadFromCVS then receives a null canvas.
