@@ -372,11 +372,13 @@ namespace TorvoLin.Composer
         {
             string nomeEffetto = "";
 
-            // Every selected effect is unchecked, but only one name is kept for removal. It is the
-            // last one visited, and top-effect entries, matched by DisplayName, are visited after
-            // regular effects.
+            // Every selected effect is unchecked and removed. Each name is removed when the next
+            // one is visited and the last one after the loops; top-effect entries, matched by
+            // DisplayName, are visited after regular effects.
             foreach (var item in ((ViewModel.EffectVM)LBEffect.DataContext).EffettiSelezionati)
             {
+                if (nomeEffetto != "")
+                    PManager.EliminaEffetto(nomeEffetto);
                 nomeEffetto = item.Effect.ToString();
                 item.IsChecked = false;
 
@@ -384,6 +386,8 @@ namespace TorvoLin.Composer
 
             foreach (var item in ((ViewModel.EffectVM)LBEffect.DataContext).TopEffectSelezionati)
             {
+                if (nomeEffetto != "")
+                    PManager.EliminaEffetto(nomeEffetto);
                 nomeEffetto = item.DisplayName;
                 item.IsChecked = false;
             }
