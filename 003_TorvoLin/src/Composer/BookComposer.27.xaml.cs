@@ -311,7 +311,7 @@ namespace TorvoLin.Composer
             // Shift, the pressed photo's state is flipped.
             if (!Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.RightCtrl) && !Keyboard.IsKeyDown(Key.LeftShift) && !Keyboard.IsKeyDown(Key.RightShift))
             {
-                if (cnt > 1)
+                if (cnt > 1 && selected)
                 {
                     if (selected)
                     {
@@ -535,6 +535,9 @@ namespace TorvoLin.Composer
                     {
                         Trace.TraceError("015: Errore su PDFPage_Click");
                         Trace.Write(_err);
+                        brdPDFHelp.Visibility = Visibility.Hidden;
+                        Mouse.OverrideCursor = null;
+                        MessageBox.Show("Impossibile importare le pagine PDF");
                     }
                 
 
@@ -632,6 +635,8 @@ namespace TorvoLin.Composer
                 }
                 else if (st.Contains('-'))
                     getIntervallo(st, ref pages);
+                else if (!pages.Contains(Convert.ToInt32(st)))
+                    pages.Add(Convert.ToInt32(st));
 
             }
 
