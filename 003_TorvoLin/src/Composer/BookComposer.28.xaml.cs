@@ -240,9 +240,15 @@ namespace TorvoLin.Composer
             }
             //crea comb random
             Random r = new Random();
-            // Random.Next(n) returns 0 to n-1, so the index falls in 0..Count-2; with 4 layouts
-            // one of the first 3 is picked, and with a single layout the index is 0.
-            int num = r.Next(lyModel.Layouts.Count - 1);
+            // Random.Next(n) returns 0 to n-1, so the index falls in 0..Count-1; with 4 layouts
+            // any of the 4 is picked, and with a single layout the index is 0.
+            if (lyModel.Layouts.Count == 0)
+            {
+                MessageBox.Show("Mi spiace ma non trovo layout da applicare per la tua autocomposizione prova a fare ricostruzione layout.\n se il problema persiste contatta il nostro customer care");
+                Mouse.OverrideCursor = null;
+                return;
+            }
+            int num = r.Next(lyModel.Layouts.Count);
             List<int> idgSFondo = new List<int>();
             if (((FrameworkElement)sender).DataContext is Tema)
                 ((Tema)((FrameworkElement)sender).DataContext).NumComb = null;
