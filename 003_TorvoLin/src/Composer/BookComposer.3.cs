@@ -49,6 +49,18 @@ namespace TorvoLin.Composer
                 // Keep what EliminaAll returns before the new layout is built, because the photo
                 // paths and texts it holds are used afterwards to fill the new frames and text
                 // boxes. Anything not matched later is dropped.
+                if (laydesign.XML != "")
+                {
+                    CustomizedProduct prodottoVerifica = CustomizedProduct.Deserialize(laydesign.XML);
+                    if (prodottoVerifica != null)
+                    {
+                        foreach (Box_Layout boxVerifica in prodottoVerifica.ListPageLayout[0].ListBoxLayout)
+                        {
+                            if (!string.IsNullOrEmpty(boxVerifica.BlendImage) && App.ListinoGrafiche.GetGraficaElements(boxVerifica.BlendImage) == null)
+                                throw new System.Exception("Grafiche design errate: " + boxVerifica.BlendImage);
+                        }
+                    }
+                }
                 List<string[]> valoriSegnaposto = this.PManager.EliminaAll(true);
                 List<ZentazoElement> elOrdine = new List<ZentazoElement>();
                 this.pbProgressExt.Value = 0.0;
