@@ -675,8 +675,8 @@ namespace TorvoLin.Composer
                 ((ViewModel.TessileViewModelSimple)NewEditor.bAnteprimaTShirt.DataContext).LoadTessile(App.ActiveOrdine.AnteprimaScriptTessile);
             }
 
-            // New books only: if no theme is stored on page 0, the card-theme wizard opens, or
-            // failing that the design wizard.
+            // Saved books only (idformato -1): if no theme is stored on page 0, the card-theme
+            // wizard opens, or failing that the design wizard.
             if (idformato < 0)
             {
                 //Wizard Temi Bigliettni Visita
