@@ -286,7 +286,7 @@ namespace TorvoLin.Composer
                     {
                         int CurrAnno = AnnoCalendar;
                         // Every block receives AnnoCalendar as its starting year. The year is then
-                        // adjusted only if the shifted month runs past December.
+                        // adjusted if the shifted month runs past December or before January.
                         int CurrMese = ((ZentazoElement)o).GetDatario().MeseCalendario + DiffMese;
 
 
@@ -303,6 +303,7 @@ namespace TorvoLin.Composer
                             }
                             if (CurrMese < 1)
                             {
+                                CurrAnno--;
                                 CurrMese = CurrMese + 12;
                             }
 
@@ -339,7 +340,7 @@ namespace TorvoLin.Composer
         private void AppPersBorder_Click(object sender, RoutedEventArgs e)
         {
             BorderToolCommand.Visibility = Visibility.Collapsed;
-            if (PManager.SelectedElement[0] != null)
+            if (PManager.SelectedElement.Count > 0 && PManager.SelectedElement[0] != null)
             {
                 InfoTopEffect Personalizzato = new InfoTopEffect();
                 Personalizzato.Effect = null;
