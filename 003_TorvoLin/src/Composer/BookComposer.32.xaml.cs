@@ -452,13 +452,18 @@ namespace TorvoLin.Composer {
 
         private void IDCopertinaClick_Click(object sender, RoutedEventArgs e) {
             // The text "0" deletes the cover graphic and ignores the question. Any other text must
-            // parse as an integer, or Convert.ToInt32 throws.
+            // parse as an integer, or a message is shown and nothing changes.
             if (this.txtIdCopertina.Text == "0") {
                 Libro.Pagine[this.PageIndex].IDGraficaTop = 0;
                 Libro.Pagine[this.PageIndex].IDGraficaBRIVOBEXTop = 0;
                 maskCopertina.Visibility = Visibility.Collapsed;
                 PManager.Modified = true;
                 MessageBox.Show("Grafica eliminata");
+                return;
+            }
+            int idCopertina;
+            if (!int.TryParse(this.txtIdCopertina.Text, out idCopertina)) {
+                MessageBox.Show("ID grafica non valido");
                 return;
             }
             // Yes stores the ID as the BRIVOBEX graphic. No stores it as the top graphic on a cover
