@@ -290,12 +290,13 @@ namespace TorvoLin.Composer
         private void ReplaceNextXamlText_Click(object sender, RoutedEventArgs e)
         {
             // Replaces the source text with the destination text in the XAML box, saves it to page
-            // idxmalTextBox, then loads the next page's XAML. A non-numeric index throws, and so
-            // does the last page, when the next index is past the end.
+            // idxmalTextBox, then loads the next page's XAML. A non-numeric index throws; on the
+            // last page the index stays and that page's XAML is loaded again.
             int pgindex = Convert.ToInt32(this.idxmalTextBox.Text);
             this.xmalTextBox.Text = this.xmalTextBox.Text.Replace(this.xmalTextBoxSource.Text, this.xmalTextBoxDest.Text);
             Libro.Pagine[pgindex].XAML = this.xmalTextBox.Text;
-            pgindex = pgindex + 1;
+            if (pgindex + 1 < Libro.Pagine.Count)
+                pgindex = pgindex + 1;
             this.idxmalTextBox.Text = pgindex.ToString();
             this.xmalTextBox.Text = Libro.Pagine[Convert.ToInt32(this.idxmalTextBox.Text)].XAML;
         }
@@ -525,9 +526,9 @@ namespace TorvoLin.Composer
                 for (int i = 0; i < this.Libro.Pagine.Count; i++)
                 {
                     // PagineLockate is a string of page indexes, each followed by ';', for example
-                    // "0;3;". Contains works on text, so "3;" also matches inside "13;". A null
+                    // "0;3;". A leading ';' is added so ";3;" does not match inside ";13;". A null
                     // string means no page is locked.
-                    if (this.Libro.PagineLockate == null || !this.Libro.PagineLockate.Contains(i + ";"))
+                    if (this.Libro.PagineLockate == null || !(";" + this.Libro.PagineLockate).Contains(";" + i + ";"))
                     {
                         // FaceOff pages keep their content in an erase-all run.
                         if (this.Libro.Pagine[i].Tipo != BaseType.FaceOff)
@@ -547,7 +548,7 @@ namespace TorvoLin.Composer
                 {
                     if (this.Libro.PagineLockate == null)
                         this.ResetPagina(this.Libro.Pagine[0], true);
-                    else if (!this.Libro.PagineLockate.Contains("0;"))
+                    else if (!(";" + this.Libro.PagineLockate).Contains(";0;"))
                         this.ResetPagina(this.Libro.Pagine[0], true);
                 }
 
@@ -589,7 +590,7 @@ namespace TorvoLin.Composer
             //Aggiungo tutte le pagine non bloccate
             for (int i = 0; i < this.Libro.Pagine.Count; i++)
             {
-                if (this.Libro.PagineLockate == null || !this.Libro.PagineLockate.Contains(i + ";"))
+                if (this.Libro.PagineLockate == null || !(";" + this.Libro.PagineLockate).Contains(";" + i + ";"))
                     autocomposizioneToken.PageAutocomposizione.Add(i);
             }
 
@@ -605,8 +606,12 @@ namespace TorvoLin.Composer
                 if (this.Libro.Pagine[next].Tipo == BaseType.FaceOff)
                 {
                     // If the first unlocked page is a FaceOff it is skipped and the next one is
-                    // taken. This reads index 0 with no count check, so a book whose only unlocked
-                    // page is a FaceOff throws here.
+                    // taken. When no other page is left there is nothing to compose.
+                    if (autocomposizioneToken.PageAutocomposizione.Count == 0)
+                    {
+                        this.pbProgressExt.Visualizza(System.Windows.Visibility.Collapsed);
+                        return;
+                    }
                     next = autocomposizioneToken.PageAutocomposizione[0];
                     autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
                     // Counts the skipped FaceOff page; offsetfaceoff is reset to 0 before each

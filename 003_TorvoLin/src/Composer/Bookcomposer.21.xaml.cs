@@ -563,7 +563,7 @@ namespace TorvoLin.Composer
             {
                 // PagineLockate holds page indexes each followed by ';'. A locked current page
                 // keeps both theme and design composition on after cancelling.
-                bool from_object = Libro.PagineLockate.Contains(PageIndex.ToString() + ";") ? true : false;
+                bool from_object = (";" + Libro.PagineLockate).Contains(";" + PageIndex.ToString() + ";") ? true : false;
                 ElementManager.IsTemaComposition = from_object;
                 ElementManager.IsDesignComposition = from_object;
             }
