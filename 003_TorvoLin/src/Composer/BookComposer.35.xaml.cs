@@ -259,10 +259,14 @@ namespace TorvoLin.Composer
             {
                 indexrnd = new Random().Next(App.graficheLockModel.GraficheLockImage.Count - 1);
             }
-            // With no lock graphics, the next queued page is selected and the method retries. The
-            // queue must hold an entry at this point.
+            // With no lock graphics, the next queued page is selected and the method retries. When
+            // the queue is empty the method returns.
             if (App.graficheLockModel.GraficheLockImage.Count == 0)
             {
+                if (autocomposizioneToken.PageAutocomposizione.Count == 0)
+                {
+                    return;
+                }
                 int id = autocomposizioneToken.PageAutocomposizione[0];
                 autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
                 Miniature.SelezionaMiniatura(id);
