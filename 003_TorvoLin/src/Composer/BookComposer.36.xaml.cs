@@ -206,7 +206,7 @@ namespace TorvoLin.Composer
                             // type.
                             if (lst[Idx].Type == ModelliType.pagina)
                             {
-                                Idx++;
+                                Idx = (Idx + 1) % lst.Count;
                             }
                         }
                         TemaInfoModelli tmId = lst[Idx];
