@@ -372,6 +372,11 @@ namespace TorvoLin.Composer
                 System.Windows.MessageBox.Show("Inserisci un nome da assegnare al tuo MioDesign", "Attenzione", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
+            if (this.nameMioDesign.Text.Trim().IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+            {
+                System.Windows.MessageBox.Show("Il nome del tuo MioDesign contiene caratteri non validi", "Attenzione", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
             // Either decimal separator becomes "X", so 1.41 always maps to the folder "1X41"
             // whatever the culture.
             string pathMioDesign = System.IO.Path.Combine(ZentazoPath.ZentazoFolderBase, "MioDesign", rapporto.ToString().Replace(",", ".").Replace(".", "X"));
