@@ -410,7 +410,8 @@ namespace TorvoLin.Composer
                 // Effects are moved through the new placeholder and then cleared from it, so they
                 // end up only on the image element.
                 helSFQ.SetDataEffectToHS(SFQ);
-                elX.SetDataEffectFromHS(SFQ);
+                if (elX != null)
+                    elX.SetDataEffectFromHS(SFQ);
                 helSFQ = null;
                 SFQ.ClearDataEffect();
             }
@@ -620,8 +621,8 @@ namespace TorvoLin.Composer
                         }
                         catch { }
                     }
-                    IsHitTestVisible = false;
-                    pbProgress.Visualizza(Visibility.Visible);
+                    IsHitTestVisible = true;
+                    pbProgress.Visualizza(Visibility.Collapsed);
                     pbProgress.Value = 0;
                     return;
                 }
