@@ -621,14 +621,14 @@ namespace TorvoLin.Composer {
                         int vv = 1;
 
                         // When page 1 is a FaceOff, page 2 gives the inner page size.
-                        if (Libro.Pagine[1] is FaceOff)
+                        if (Libro.Pagine.Count > 1 && Libro.Pagine[1] is FaceOff)
                         {
                             vv++;
                         }
 
                         // NaN means not yet computed, so the cover size is worked out once and
                         // then reused.
-                        if (double.IsNaN(copertinaWidth))
+                        if (double.IsNaN(copertinaWidth) && vv < Libro.Pagine.Count)
                         {
                             copertinaWidth = CommonData.Utility.DimSafe(Libro.Pagine[vv].Modello.SuperficieCM.Width);
                             // In these layouts the cover spans two pages, so the width is doubled.
@@ -636,17 +636,20 @@ namespace TorvoLin.Composer {
                                 copertinaWidth *= 2;
                         }
 
-                        if (double.IsNaN(copertinaHeight))
+                        if (double.IsNaN(copertinaHeight) && vv < Libro.Pagine.Count)
                             copertinaHeight = Libro.Pagine[vv].Modello.SuperficieCM.Height;
 
                         // Cover width is the page width plus the spine in cm plus w. For example,
                         // 20 cm doubled to 40 cm, a 12 mm spine and w = 0 give 41.2 cm.
-                        sizec = new SizeF((float)copertinaWidth + (float)(totalWidth / 10d) + (float)0 + (float)w, (float)copertinaHeight + (float)0 + (float)h);
+                        if (!double.IsNaN(copertinaWidth) && !double.IsNaN(copertinaHeight))
+                        {
+                            sizec = new SizeF((float)copertinaWidth + (float)(totalWidth / 10d) + (float)0 + (float)w, (float)copertinaHeight + (float)0 + (float)h);
 
-                        Libro.Copertina.Modello.SuperficieCM = sizec;
-                        // The sheet keeps its left and top offsets and shrinks by twice those
-                        // margins inside the new surface.
-                        Libro.Copertina.Modello.FoglioCM = new RectangleF(Libro.Copertina.Modello.FoglioCM.Location, new SizeF(sizec.Width - Libro.Copertina.Modello.FoglioCM.Left * 2, sizec.Height - Libro.Copertina.Modello.FoglioCM.Top * 2));
+                            Libro.Copertina.Modello.SuperficieCM = sizec;
+                            // The sheet keeps its left and top offsets and shrinks by twice those
+                            // margins inside the new surface.
+                            Libro.Copertina.Modello.FoglioCM = new RectangleF(Libro.Copertina.Modello.FoglioCM.Location, new SizeF(sizec.Width - Libro.Copertina.Modello.FoglioCM.Left * 2, sizec.Height - Libro.Copertina.Modello.FoglioCM.Top * 2));
+                        }
                     }
                     else
                     {
