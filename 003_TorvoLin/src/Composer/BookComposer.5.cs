@@ -242,6 +242,8 @@ namespace TorvoLin.Composer
             ordine.VisibileInLista = false;
 
             App.h5Main.ModificaLibro(ordine, "", false);
+            pbProgress.Visualizza(Visibility.Collapsed);
+            this.IsHitTestVisible = true;
             Mouse.OverrideCursor = null;
             // The saved-books list is shown only when this window is not visible and the cover
             // thumbnail file exists.
