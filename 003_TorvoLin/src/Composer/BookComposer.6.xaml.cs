@@ -302,6 +302,7 @@ namespace TorvoLin.Composer
                 // Counts zero photos when the photo tab has no FotosVM. When the automatic-cover
                 // option is checked, one photo is held back from this count.
                 int tot = this.tabFoto.DataContext as TorvoLin.ViewModel.FotosVM != null ? ((TorvoLin.ViewModel.FotosVM)this.tabFoto.DataContext).Fotos.Count : 0;
+                int nFoto = tot;
                 int totPag = this.Libro.pagineTotali;
                 if (ckInsCopAuto.IsChecked.Value)
                     tot = tot - 1;
@@ -348,7 +349,7 @@ namespace TorvoLin.Composer
                     // contFoto only advances on pages that receive a photo. Covers and FaceOff
                     // pages never advance it, and once the photos run out the remaining pages stay
                     // as they are.
-                    if (contFoto < tot)
+                    if (contFoto < tot && contFoto < nFoto)
                     {
                         System.Windows.Controls.Canvas canvasPage = null;
                         if (pg is CalroBex.LibriElement.FaceOff)
