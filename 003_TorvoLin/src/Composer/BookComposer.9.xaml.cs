@@ -181,7 +181,7 @@ namespace TorvoLin.Composer
                             // used. In that case it replaces the user's selected layout.
                             lyModel.lyManager.SmartLayoutGenerator(Libro.Formato, Libro.Pagine[PageIndex], "", NumFotoCalendario, DPIBase, 0, 10);
                             ObservableCollection<LayOutElement> coll = lyModel.LoadLayout2(ratioLayout, 0, 0, CalroBex.LayoutElement.ITypeLy.Pagina, "", NumFotoCalendario, false, "", false, true);
-                            if (coll.Count > 0)
+                            if (coll.Count > 2)
                             {
                                 layoutsyncro = lyModel.lyManager.GetFromPath(coll[2].PathSource);
                             }
