@@ -155,10 +155,9 @@ namespace TorvoLin.Composer
             {
                 if (Libro.PagineLockate != null)
                 {
-                    // PagineLockate holds page indexes each followed by ";". A plain Contains can
-                    // also match a longer number that ends the same way, for example "1;" inside
-                    // "11;".
-                    var istema = Libro.PagineLockate.Contains(index + ";");
+                    // PagineLockate holds page indexes each followed by ";". A leading ";" is added
+                    // so that only a whole index matches, not a longer number ending the same way.
+                    var istema = (";" + Libro.PagineLockate).Contains(";" + index + ";");
 
                     ElementManager.IsTemaComposition = istema;
                     ElementManager.IsDesignComposition = istema;
@@ -500,7 +499,7 @@ namespace TorvoLin.Composer
             {
                 showFotoQyadroTabs(false, true);
             }
-            else
+            else if (!ls.Contains("Editoria"))
             {
                 showTabs(Visibility.Visible);
             }
