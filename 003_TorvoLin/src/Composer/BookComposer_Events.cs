@@ -363,7 +363,7 @@ namespace TorvoLin.Composer {
                         ((GraficheModel)LBgrafiche.DataContext).GetFaceOffGrafiche();
                     }
 
-                    GraficaWithImage result = ((GraficheModel)LBgrafiche.DataContext).FaceOffGrafiche.Where(x => x.IDGrafica == 13749).FirstOrDefault();
+                    GraficaWithImage result = (LBgrafiche != null && LBgrafiche.DataContext != null) ? ((GraficheModel)LBgrafiche.DataContext).FaceOffGrafiche.Where(x => x.IDGrafica == 13749).FirstOrDefault() : null;
                     if (result != null) {
                         var filePath = Path.Combine(FileTypeInfo.GetDirectory(result.GraficaInfo.TipoFile, TipoFileDownload.FileText), result.GraficaInfo.NomeFile);
                         if (File.Exists(filePath)) {
@@ -405,13 +405,15 @@ namespace TorvoLin.Composer {
                 this.pbProgress.Padre = this.grdProgress;
                 this.IsHitTestVisible = false;
                 this.pbProgress.Visualizza(Visibility.Visible);
-                this.pbProgress.Value = 0;
-                FotosManager.DeserializeFoto(Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml"), (FotosVM)this.tabFoto.DataContext, this.pbProgress);
-                this.cbNascondiFoto.IsChecked = Libro.NascondiFotoUsate;
-
-                Panel.SetZIndex(this.grdProgress, z);
-                this.IsHitTestVisible = true;
-                this.pbProgress.Visualizza(Visibility.Collapsed);
+                try {
+                    this.pbProgress.Value = 0;
+                    FotosManager.DeserializeFoto(Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml"), (FotosVM)this.tabFoto.DataContext, this.pbProgress);
+                    this.cbNascondiFoto.IsChecked = Libro.NascondiFotoUsate;
+                } finally {
+                    Panel.SetZIndex(this.grdProgress, z);
+                    this.IsHitTestVisible = true;
+                    this.pbProgress.Visualizza(Visibility.Collapsed);
+                }
 
                 if (((FotosVM)tabFoto.DataContext).ActualOrder == FotosVM.OrderBy.DateDescending ||
                     ((FotosVM)tabFoto.DataContext).ActualOrder == FotosVM.OrderBy.InsertDescending ||
