@@ -80,6 +80,7 @@ namespace TorvoLin.Composer
             }
             else
             {
+                libro = null;
                 ((EasyInfoVM)DataContext).LibriPrint.Clear();
                 ((EasyInfoVM)DataContext).Notifica("Ordinabile");
                 if (ChiudiClick != null)
@@ -109,8 +110,8 @@ namespace TorvoLin.Composer
                 // 0–49, 50–99 and 100–119.
                 for (int i = inizio; i < end; i++)
                 {
-                    // libro keeps its value between calls and is reset only by BChiudi_Click, so
-                    // photos added later continue filling the last book.
+                    // libro keeps its value between calls and is reset whenever the book list is
+                    // cleared, so photos added later continue filling the last book.
                     if (libro == null)
                     {
                         libro = new LibroPrint();
@@ -287,6 +288,7 @@ namespace TorvoLin.Composer
                         }
                         else
                         {
+                            libro = null;
                             ((EasyInfoVM)DataContext).LibriPrint.Clear();
                             ((EasyInfoVM)DataContext).Notifica("Ordinabile");
                             GLoad.Visibility = System.Windows.Visibility.Collapsed;
