@@ -241,10 +241,12 @@ namespace TorvoLin.Composer
                 {
                     cvs = (Canvas)System.Windows.Markup.XamlReader.Load(ms);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // If parsing fails, an empty canvas is rendered instead.
-                    cvs = new Canvas();
+                    // If parsing fails, nothing is saved and the error is shown.
+                    Mouse.OverrideCursor = null;
+                    MessageBox.Show(ex.Message);
+                    return;
                 }
                 PManager.CVSParent = cvs;
                 Manager.SyncManager SyncM = new Manager.SyncManager();
