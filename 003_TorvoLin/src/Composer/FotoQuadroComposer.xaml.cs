@@ -1033,7 +1033,7 @@ namespace TorvoLin.Composer
             ((RiepilogoList)this.grPreventivo.DataContext).AggiornaRiepilogo(2, accessorio.Nome + " " + accessorio.DesColore, accessorio.Prezzo);
 
 
-            CommonData.StoreElement.SubItemsFormato correctelement = formatoProdotto.CorniceDettaglio.IDFormati.Where(x => x.IDFormato == accessorio.IDColore).FirstOrDefault();
+            CommonData.StoreElement.SubItemsFormato correctelement = formatoProdotto.CorniceDettaglio == null ? null : formatoProdotto.CorniceDettaglio.IDFormati.Where(x => x.IDFormato == accessorio.IDColore).FirstOrDefault();
             if (correctelement == null)
             {
                 return;
@@ -1073,6 +1073,7 @@ namespace TorvoLin.Composer
             AccessorioProfessionaleCompleto accessorio = (AccessorioProfessionaleCompleto)e.AddedItems[0];
             if (this.grdBordo.IsVisible)
             {
+                VBordo = accessorio.DesColore.ToLower();
                 if(this.Manager != null)
                 {
                     LoadFotoQuadro(accessorio.DesColore.ToLower());
