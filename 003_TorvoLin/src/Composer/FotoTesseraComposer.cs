@@ -1060,10 +1060,10 @@ namespace TorvoLin.Composer
             Rect ToResult = new Rect(l / brdCrop.Width, t / brdCrop.Height, r / brdCrop.Width, b / brdCrop.Height);
 
             _Result = ToResult;
-            // This converts the margin fractions into a real crop rect. The origin is the left and
-            // top fraction, but the size is only 1 minus the right or bottom fraction, so the left
-            // and top margins are not subtracted from it. For example, margins 0.1, 0, 0.2, 0 give
-            // a Rect of (0.1, 0, 0.8, 1).
+            // This converts the margin fractions into a crop rect. The origin is the left and top
+            // fraction; Width and Height hold the right and bottom edges (1 minus the right or
+            // bottom fraction), as the readers of RectCrop expect. For example, margins 0.1, 0, 0.2,
+            // 0 give a Rect of (0.1, 0, 0.8, 1).
             _ResultOK = new Rect(_Result.Left, _Result.Top, 1 - _Result.Width, 1 - _Result.Height);
 
             try
