@@ -100,11 +100,8 @@ namespace TorvoLin.Composer
         private void OpenAddFoto()
         {
             
-            grdFoto.Visibility = System.Windows.Visibility.Hidden;
             brdquality.Visibility = System.Windows.Visibility.Collapsed;
 
-            ((FotosVM)this.DataContext).FotoPrint.Clear();
-            
 
             EsploraFoto.FotoModelProperty info = EsploraFoto.FotoModelProperty.FotoModelPropertyFactory();
             info.NumFotoCount = 1;
@@ -122,6 +119,8 @@ namespace TorvoLin.Composer
 
             if (lst.Count > 0)
             {
+                grdFoto.Visibility = System.Windows.Visibility.Hidden;
+                ((FotosVM)this.DataContext).FotoPrint.Clear();
 
                 LoadFoto window = new LoadFoto(lst, false);
 

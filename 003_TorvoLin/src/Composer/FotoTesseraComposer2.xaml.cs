@@ -68,9 +68,7 @@ namespace TorvoLin.Composer
     /// </summary>
     private void OpenAddFoto()
     {
-      this.grdFoto.Visibility = Visibility.Hidden;
       this.brdquality.Visibility = Visibility.Collapsed;
-      ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
       FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
       fotoModelProperty.NumFotoCount = 1;
       fotoModelProperty.LockNumFotoCount = true;
@@ -78,6 +76,8 @@ namespace TorvoLin.Composer
       this.txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
       if (list.Count > 0)
       {
+        this.grdFoto.Visibility = Visibility.Hidden;
+        ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
         LoadFoto loadFoto = new LoadFoto(list, false);
         this.GLoad.Visibility = Visibility.Collapsed;
         this.BLoad.Visibility = Visibility.Visible;
@@ -915,6 +915,8 @@ namespace TorvoLin.Composer
         GarbeRel.ElementManager.PathActiveOrdine = App.ActiveOrdine.DirectoryBase;
         this.Manager.CVSParent = (Canvas) this.brdCanvas.Child;
       }
+      this.Manager.EliminaAllElementi(true);
+      this.ls.Clear();
       if (this.Libro == null)
         ((Panel) this.brdCanvas.Child).Children.Clear();
       double val1 = 132.28346456692913;
