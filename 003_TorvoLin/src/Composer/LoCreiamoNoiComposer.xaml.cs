@@ -292,10 +292,10 @@ namespace TorvoLin.Composer
             FotoLoaded = l.FotoLoaded.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList();
             FileLoaded = l.FotoLoaded.Where(x => x.TipologiaFile == TipoFileFoto.File).ToList();
             inizio = 0; fine = FotoLoaded.Count;
-            // The cap compares against every item in the list, including documents. fine is then
+            // The cap compares against the photos already in the list, not documents. fine is then
             // cut to the room left for photos only. If fine comes out zero or negative, the loop
             // in AddFoto adds nothing and goes straight to the final pass.
-            if (Convert.ToInt32(txtNumMaxFoto.Text) < dataContext.Foto.Count + fine)
+            if (Convert.ToInt32(txtNumMaxFoto.Text) < num + fine)
             {
                 fine = Convert.ToInt32(txtNumMaxFoto.Text) - dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
                 if (fine > 1)
@@ -930,8 +930,8 @@ namespace TorvoLin.Composer
             int nMinFoto = 0;
             var templates = App.storeViewModel.LoadTmModelsCalculate();
             // formatoProdotto and libro are built lazily once and then reused. Both depend on the
-            // order's format, and UserControl_IsVisibleChanged refreshes formatoProdotto when the
-            // control is shown again.
+            // order's format, and UserControl_IsVisibleChanged refreshes formatoProdotto and clears
+            // libro when the control is shown again.
             if (formatoProdotto==null)
             {
                 formatoProdotto = App.storeViewModel.GetFormato(App.ActiveOrdine.Info.IDFormato);
@@ -1163,6 +1163,7 @@ namespace TorvoLin.Composer
 
                 var dataContext = (LoCreiamoNoiVM)DataContext;
                 formatoProdotto = App.storeViewModel.GetFormato(App.ActiveOrdine.Info.IDFormato);
+                libro = null;
                 grProdotto.DataContext = formatoProdotto;
                 // Formats whose first page is a single page, or with no special first page, count
                 // pages. The others count double pages.
@@ -1268,10 +1269,10 @@ namespace TorvoLin.Composer
                     txtPagine.Text = txtPagine.Text.Replace("SELEZIONA IL ", "");
                     ((FrameworkElement)b1.Parent).Visibility = System.Windows.Visibility.Collapsed;
                 }
-                txtNumPag.Text = txtMin.Text;
+                txtNumPag.Text = App.ActiveOrdine.InfoGeneraliGraphics.NumeroTotalePagine.ToString();
                 // Value is set before Minimum/Maximum. Setting Minimum/Maximum afterwards clamps
                 // Value into the new range. slNumPag_ValueChanged only acts once IsLoaded is true.
-                slNumPag.Value = formatoProdotto.NumeroPagineOpzionali;
+                slNumPag.Value = App.ActiveOrdine.InfoGeneraliGraphics.NumeroTotalePagine;
                 slNumPag.Minimum = formatoProdotto.NumeroPagineOpzionali;
                 slNumPag.Maximum = formatoProdotto.NumeroPagineTotali;
 
