@@ -187,26 +187,29 @@ namespace TorvoLin.Composer
 
 
             //CORNICE
-            var id = new List<int>();
-            foreach (var item in formatoProdotto.CorniceDettaglio.IDFormati)
+            if (formatoProdotto.CorniceDettaglio != null)
             {
-                id.Add(item.IDFormato);
+                var id = new List<int>();
+                foreach (var item in formatoProdotto.CorniceDettaglio.IDFormati)
+                {
+                    id.Add(item.IDFormato);
+                }
+                (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete = CopertineManager.GetCorniciProComplete(App.ActiveOrdine.NodoFormato, "", "", TipoAccessorio.Cornici, id);
+                // A frame already saved on the order is restored by both ID and colour. Otherwise the
+                // first available frame becomes the default, which expects the list to hold at least
+                // one entry.
+                if (App.ActiveOrdine.IDCornice > 0)
+                {
+                    accCornice = (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete.Where(x => x.IDFormato == App.ActiveOrdine.IDCornice && x.IDColore == App.ActiveOrdine.IDColoreCornice).FirstOrDefault();
+                }
+                else
+                {
+                    accCornice = (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete[0];
+                }
+                (((Border)lbCornice.Parent).DataContext as CopertineVM).SelectedCorniceCompleta = accCornice;
             }
-            (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete = CopertineManager.GetCorniciProComplete(App.ActiveOrdine.NodoFormato, "", "", TipoAccessorio.Cornici, id);
-            // A frame already saved on the order is restored by both ID and colour. Otherwise the
-            // first available frame becomes the default, which expects the list to hold at least
-            // one entry.
-            if (App.ActiveOrdine.IDCornice > 0)
-            {
-                accCornice = (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete.Where(x => x.IDFormato == App.ActiveOrdine.IDCornice && x.IDColore == App.ActiveOrdine.IDColoreCornice).FirstOrDefault();
-            }
-            else
-            {
-                accCornice = (((Border)lbCornice.Parent).DataContext as CopertineVM).CorniciComplete[0];
-            }
-            (((Border)lbCornice.Parent).DataContext as CopertineVM).SelectedCorniceCompleta = accCornice;
 
-            if (grPassepartout.Visibility == System.Windows.Visibility.Visible)
+            if (grPassepartout.Visibility == System.Windows.Visibility.Visible && formatoProdotto.PassepartoutDettaglio.IDFormati.Count > 0)
             {
                 // The saved passe-partout is restored by its ID. With none saved, the first entry
                 // is preselected.
