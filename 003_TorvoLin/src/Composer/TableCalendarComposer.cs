@@ -428,6 +428,8 @@ namespace TorvoLin.Composer
             if (((Button)sender).Tag.ToString() == "2") //Delete
             {
                 ((FotosVM)DataContext).FotoPrint.Remove((ViewModel.PhotoPrint)((Button)sender).DataContext);
+                for (int t = 0; t < ((FotosVM)DataContext).FotoPrint.Count; t++)
+                    ((FotosVM)DataContext).FotoPrint[t].Titolo = GetTitolo(t);
             }
             if (((Button)sender).Tag.ToString() == "3") //Aggiorna
             {
@@ -1282,14 +1284,14 @@ namespace TorvoLin.Composer
 
             foreach (var item in App.storeViewModel.AllFormati.Where(x => x.ItemInfo.FormatoType == TipoFormato.Mensile && x.NodoFormato.XProp == pxDim && x.NodoFormato.YProp == pyDim).ToList())
             {
-                if (FormatoMigliore != null)
+                if (FormatoMigliore == null || FormatoMigliore.Nome != item.Nome)
                 {
-                    if (FormatoMigliore.Nome != item.Nome)
-                        ((FotosVM)DataContext).FormatiCollection.Add(item);
+                    ((FotosVM)DataContext).FormatiCollection.Add(item);
                 }
             }
 
-            ((FotosVM)DataContext).FormatiCollection.Insert(0, FormatoMigliore);
+            if (FormatoMigliore != null)
+                ((FotosVM)DataContext).FormatiCollection.Insert(0, FormatoMigliore);
         }
 
         /// <summary>
