@@ -241,7 +241,7 @@ namespace TorvoLin.Composer
                     MessageBox.Show("Devi selezionare la foto da inserire nel faceoff");
                     return;
                 }
-                faceoff.IdFont = comboBox1.SelectedIndex;
+                faceoff.IdFont = comboBox1.SelectedIndex < 0 ? 0 : comboBox1.SelectedIndex;
                 faceoff.Riga1 = textBox1.Text;
                 faceoff.Riga2 = textBox2.Text;
                 faceoff.PathFoto = foto.PathSource;
@@ -583,7 +583,8 @@ namespace TorvoLin.Composer
         /// <summary>
         /// Switches layout between classic, with the photo list, and design effect, with a larger
         /// graphic list and no photo panel, and applies the first suitable graphic. With init true
-        /// the classic branch is taken unless graphic-only mode is set. If the manager has no
+        /// the current layout is kept instead of toggled: design effect if the classic panel is
+        /// hidden or graphic-only mode is set, classic otherwise. If the manager has no
         /// placeholders, the canvas is rebuilt through the owning BookComposer with the default
         /// format 8721.
         /// </summary>
@@ -600,7 +601,7 @@ namespace TorvoLin.Composer
                         ((BookComposer)(this.Owner)).CreaFaceoff(Size96, "bustaavorio.png", true, false, 8721);
                 }
             }
-            if (IsSoloGrafica || (fc.Visibility == Visibility.Visible && !init))
+            if (IsSoloGrafica || ((fc.Visibility == Visibility.Visible) != init))
             {
                 LBgrafiche.Height = 120;
                 cvsfaceoff.Margin = new Thickness(224, 210, 0, 0);

@@ -131,6 +131,7 @@ namespace TorvoLin.MyUserControl
             else
                 sp1.SplitterDistance = new SplitContainer.SplitterDistance(565);
             comboBox1.ItemsSource = fonts;
+            if (Faceoff.IdFont >= fonts.Count) Faceoff.IdFont = 0;
             // SelectedIndex is set before the control is loaded, so comboBox1_SelectionChanged
             // does not write back to Faceoff at this point.
             comboBox1.SelectedIndex = Faceoff.IdFont;
