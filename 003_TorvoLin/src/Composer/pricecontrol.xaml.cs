@@ -47,12 +47,12 @@ namespace TorvoLin.Composer
         }
         void OnConnectorTypeChanged(ConnectorTypes connector)
         {
-            // Every connector type starts from the collapsed connector grid and a font size of 14;
+            // Every connector type starts from the visible connector grid and a font size of 14;
             // only None raises the size to 18.
-            g1.Visibility = System.Windows.Visibility.Collapsed;
+            g1.Visibility = System.Windows.Visibility.Visible;
             FontSize = 14;
-            // Middle and End only set the height of the horizontal line, and nothing here makes
-            // the grid visible again.
+            // Middle and End only set the height of the horizontal line; None collapses
+            // the grid.
             switch (connector)
             {
                 case (ConnectorTypes.None):
