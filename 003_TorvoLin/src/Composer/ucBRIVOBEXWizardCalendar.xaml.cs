@@ -52,6 +52,11 @@ namespace TorvoLin.Composer
         /// </summary>
         private RoutedEventBRIVOBEXWizardCalendarArgs eventArg = new RoutedEventBRIVOBEXWizardCalendarArgs(null);
 
+        /// <summary>
+        /// Path of the layout for the most recently selected graphic.
+        /// </summary>
+        private volatile string pendingLayout = null;
+
 
         public ucBRIVOBEXWizardCalendar()
         {
@@ -154,6 +159,7 @@ namespace TorvoLin.Composer
         /// </summary>
         public void ScaricaLayout(FileDownloadInfo layout)
         {
+            pendingLayout = System.IO.Path.Combine(FileTypeInfo.GetDirectory(layout.TipoFile, TipoFileDownload.PackageLocale), layout.NomeFile);
             Task tsk = new Task(() =>
                         {
 
@@ -168,6 +174,7 @@ namespace TorvoLin.Composer
                                 {
                                     // Subscribed before Add so a completion raised during Add is
                                     // not missed.
+                                    App.Download.DownloadComplete -= Download_DownloadComplete;
                                     App.Download.DownloadComplete += Download_DownloadComplete;
                                     App.Download.Add(new FileDownloadInfo()
                                     {
@@ -196,7 +203,10 @@ namespace TorvoLin.Composer
         {
             try
             {
-                // Detached first, so this handler loads a layout at most once per subscription.
+                // Only the layout of the latest selection is loaded; the handler is detached
+                // once that layout arrives.
+                if (!string.Equals(e.DownloadedFile.NomeFile, pendingLayout, StringComparison.OrdinalIgnoreCase))
+                    return;
                 App.Download.DownloadComplete -= Download_DownloadComplete;
                 caricalayoutsync(e.DownloadedFile.NomeFile);
             }
