@@ -208,11 +208,6 @@ namespace TorvoLin.Composer
                 // side. SizeSafe receives the half width and half height minus twice that inset.
                 PManager.AggiungiSegnaposto(new Point(PManager.AreaInnerVerde.X + (PManager.AreaInnerVerde.Width / 2) + (SpagioBorders), PManager.AreaInnerVerde.Top + (SpagioBorders)), Utility.SizeSafe((PManager.AreaInnerVerde.Width / 2) - (SpagioBorders * 2), ((PManager.AreaInnerVerde.Height / 2) - (SpagioBorders * 2))));
             }
-            
-            if (typeWizard == 1)
-            {
-                PManager.AggiungiSegnaposto(new Point(PManager.AreaInnerVerde.X + (PManager.AreaInnerVerde.Width / 2) + (SpagioBorders), PManager.AreaInnerVerde.Top + (SpagioBorders)), Utility.SizeSafe((PManager.AreaInnerVerde.Width / 2) - (SpagioBorders * 2), ((PManager.AreaInnerVerde.Height / 2) - (SpagioBorders * 2))));
-            }
             else
             {
                 // Other wizard types get a smaller placeholder in the top-right third, aligned to
