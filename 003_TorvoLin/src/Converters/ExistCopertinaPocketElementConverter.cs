@@ -18,9 +18,8 @@ namespace TorvoLin.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             Pocket o = (Pocket)value;
-            // Only a null Pocket together with a null parameter returns early; a null Pocket with
-            // a parameter throws on the next check.
-            if (o == null && parameter == null)
+            // A null Pocket returns early and collapses the content.
+            if (o == null)
             {
                 return Visibility.Collapsed;
             }
