@@ -23,12 +23,12 @@ namespace TorvoLin.Converters
                 return "Nessuna cornice selezionata";
             }
 
-            if (values[0] == null)
+            if (!(values[0] is int))
             {
                 return "Nessuna cornice selezionata";
             }
 
-            // The unboxing cast needs an int; any other boxed numeric type throws.
+            // The unboxing cast needs an int; any other value is treated as no frame.
             int idCornice = (int)values[0];
 
             if (idCornice == 0)
@@ -39,7 +39,7 @@ namespace TorvoLin.Converters
             // A missing colour defaults to id 0 and is still passed to the colour lookup.
             int idColoreCornice = 0;
 
-            if (values[1] != null)
+            if (values[1] is int)
             {
                 idColoreCornice = (int)values[1];
             }
