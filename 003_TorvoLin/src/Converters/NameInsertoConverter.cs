@@ -26,6 +26,7 @@ namespace TorvoLin.Converters
                 // With no insert, OrdineInsertoInserito is read through Value, so it must not be
                 // null here.
                 if (!o.OrdineInsertoInserito.Value) return "Per questo prodotto è disponibile il magazine a colori ";
+                return "Per questo prodotto è disponibile il magazine a colori ";
             }
 
             if (o.OrdineInserto != null)
