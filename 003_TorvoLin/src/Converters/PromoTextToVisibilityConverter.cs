@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using System.Windows.Data;
 using System.Windows;
 using CalroBex.StoreElement;
@@ -8,10 +9,11 @@ using CalroBex;
 
 namespace TorvoLin.Converters {
     /// <summary>
-    /// Shows the cart promo text for an order. Each promo code's text is shown only the first time
-    /// it is met, because it is tracked in App.PromoInCarrello.
+    /// Shows the cart promo text for an order. Each promo code's text is shown only for the first
+    /// order it is met on, because it is tracked in App.PromoInCarrello.
     /// </summary>
     class PromoTextToVisibilityConverter : IValueConverter {
+        private static readonly Dictionary<string, Ordine> promoOwners = new Dictionary<string, Ordine>();
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
             if (App.IsBrivobex) {
                 return Visibility.Collapsed;
@@ -52,18 +54,22 @@ namespace TorvoLin.Converters {
         }
 
         /// <summary>
-        /// Returns false only when the promo code exists and is already in App.PromoInCarrello. On
+        /// Returns false only when the promo code exists and is already in App.PromoInCarrello for another order. On
         /// a first sight it records the code and pulls the cart text from the promo node if
-        /// present. Re-running the conversion therefore hides a text that was shown before.
+        /// present. Re-running the conversion for the same order keeps its text shown.
         /// </summary>
         public static bool AggiornaInfoPromo(Ordine ord, ProductInfo info) {
             if (!string.IsNullOrEmpty(info.ItemInfo.CodePromo)) {
                 var node = App.ManagerPromo.Where(x => x.NomeReale == info.ItemInfo.CodePromo).FirstOrDefault();
                 if (node != null) {
                     if (App.PromoInCarrello.Contains(info.ItemInfo.CodePromo)) {
-                        return false;
+                        Ordine owner;
+                        if (!promoOwners.TryGetValue(info.ItemInfo.CodePromo, out owner) || !ReferenceEquals(owner, ord)) {
+                            return false;
+                        }
                     } else {
                         App.PromoInCarrello.Add(info.ItemInfo.CodePromo);
+                        promoOwners[info.ItemInfo.CodePromo] = ord;
                         if (node.Nodes.FindChildByName("TestoPromoCarrello") != null) {
                             ord.Info.TestoPromoCarrello = ((NodoValueString)node.Nodes.FindChildByName("TestoPromoCarrello")).Valore;
                             info.ItemInfo.TestoPromoCarrello = ((NodoValueString)node.Nodes.FindChildByName("TestoPromoCarrello")).Valore;
