@@ -97,8 +97,14 @@ namespace Expression.Blend.DataStore.DataStore
                     // Loading is true only during LoadComponent, so values the XAML assigns are
                     // dropped once another store is registered.
                     DataStoreGlobalStorage.Singleton.Loading = true;
-                    System.Windows.Application.LoadComponent(this, resourceLocator);
-                    DataStoreGlobalStorage.Singleton.Loading = false;
+                    try
+                    {
+                        System.Windows.Application.LoadComponent(this, resourceLocator);
+                    }
+                    finally
+                    {
+                        DataStoreGlobalStorage.Singleton.Loading = false;
+                    }
                     // Registered after loading, so this store receives only changes made after its
                     // own XAML has been applied.
                     DataStoreGlobalStorage.Singleton.Register(this);
