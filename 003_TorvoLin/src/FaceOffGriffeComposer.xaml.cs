@@ -29,8 +29,9 @@ namespace TorvoLin
             Manager.Modified = false;
 
             // Picks the text element with no background as the dedication text. If several
-            // qualify, the last one wins; if none does, txt stays as before and saving writes no
+            // qualify, the last one wins; if none does, txt is null and saving writes no
             // text.
+            this.txt = null;
             foreach (var it in faceOffCVS.Children)
             {
                 if (it is ZentazoElement && ((ZentazoElement)it).TypeElement == ZentazoElementType.Text && ((Control)((ZentazoElement)it)).Background == null)
@@ -58,7 +59,7 @@ namespace TorvoLin
             }
             combofontgriffe.ItemsSource = this.fonts;
             // An IdFont past the end of the list leaves no selection, and SaveToAccessorioFoil
-            // would then store -1 and fail when indexing fonts.
+            // then stores 0, the first font.
             combofontgriffe.SelectedIndex = faceoff.IdFont;
         }
 
@@ -84,7 +85,7 @@ namespace TorvoLin
 
             // The values are copied before txt is rewritten, so the FlowDocument is built from the
             // saved values, not directly from the text boxes.
-            faceoff.IdFont = combofontgriffe.SelectedIndex;
+            faceoff.IdFont = combofontgriffe.SelectedIndex >= 0 ? combofontgriffe.SelectedIndex : 0;
             faceoff.Riga1 = riga1griffe.Text;
             faceoff.Riga2 = riga2griffe.Text;
             faceoff.Riga3 = riga3griffe.Text;
@@ -237,7 +238,7 @@ namespace TorvoLin
         private void btnCopGriffe_Click(object sender, RoutedEventArgs e)
         {
             SaveToAccessorioFoil();
-            if (SyncPrimaDedica != null)
+            if (SyncPrimaDedica != null && faceoff.IdGrafica != 0)
                 SyncPrimaDedica(sender, true);
         }
 
