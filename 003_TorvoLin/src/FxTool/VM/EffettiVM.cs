@@ -91,7 +91,7 @@ namespace FxTool.VM
                 return colorPiuUsati; }
             set {
                 colorPiuUsati = value;
-                OnPropertyChanged("colorPiuUsati"); }
+                OnPropertyChanged("ColorPiuUsati"); }
         }
        
         private string colorCatText = "DarkOrange";
@@ -874,11 +874,17 @@ namespace FxTool.VM
             // are.
             if (onlyPiuUsati) return;
 
-            foreach (CategoriaDettDM cat in ListaCategorieDett_Cornici)
-                cat.ColorText = colorDefault;
+            if (ListaCategorieDett_Cornici != null)
+            {
+                foreach (CategoriaDettDM cat in ListaCategorieDett_Cornici)
+                    cat.ColorText = colorDefault;
+            }
 
-            foreach (CategoriaDettDM cat in ListaCategorieDett_Filtri)
-                cat.ColorText = colorDefault;
+            if (ListaCategorieDett_Filtri != null)
+            {
+                foreach (CategoriaDettDM cat in ListaCategorieDett_Filtri)
+                    cat.ColorText = colorDefault;
+            }
 
             foreach (CategoriaDettDM cat in ListaCategorieDett_Maschere)
                 cat.ColorText = colorDefault;
