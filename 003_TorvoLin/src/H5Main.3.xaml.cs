@@ -467,9 +467,9 @@ namespace TorvoLin
             if (GridTableCalendarComposer.IsVisible || GridSequenziatore.IsVisible || GridFotoTessera.IsVisible || GridFotoTessera2.IsVisible || gridCarrello.IsVisible || GridFotoQuadroComposer.IsVisible || GridScatoleComposer.IsVisible)
             {
                 App.NavigatoreVM.RemoveLastNodo();
-                // GridFotoTessera and GridFotoTessera2 are tested above but not collapsed here, so
-                // while either is visible every close attempt keeps being cancelled.
-                GridTableCalendarComposer.Visibility = GridSequenziatore.Visibility = gridCarrello.Visibility = GridFotoQuadroComposer.Visibility = GridScatoleComposer.Visibility = Visibility.Collapsed;
+                // Every grid tested above is collapsed here, so the next close attempt can go
+                // ahead.
+                GridTableCalendarComposer.Visibility = GridSequenziatore.Visibility = GridFotoTessera.Visibility = GridFotoTessera2.Visibility = gridCarrello.Visibility = GridFotoQuadroComposer.Visibility = GridScatoleComposer.Visibility = Visibility.Collapsed;
                 e.Cancel = true;
                 
             }
@@ -481,7 +481,8 @@ namespace TorvoLin
 
             // Set before the saves so a running FTP transfer sees the flag and stops while the
             // cart and lists are written.
-            Utility.StopFTPTransfer = true;
+            if (!e.Cancel)
+                Utility.StopFTPTransfer = true;
             App.MySettings.Save();
 
             // Web gadgets are removed from the cart before it is saved, so the saved cart never
@@ -498,7 +499,7 @@ namespace TorvoLin
                 // Print orders are purged from the saved projects only when the cart is empty, so
                 // prints still in the cart keep their folders. ToList takes a copy because the
                 // loop removes items from Ordini.
-                if (!App.IsBrivobex && App.CarrelloVM.ActiveCarrello.Ordini.Count == 0)
+                if (!e.Cancel && !App.IsBrivobex && App.CarrelloVM.ActiveCarrello.Ordini.Count == 0)
                     foreach (Ordine ord in App.ActiveLibriSalvati.Ordini.Where(x => x.Info.FormatoType == TipoFormato.Stampa).ToList())
                     {
                         try
