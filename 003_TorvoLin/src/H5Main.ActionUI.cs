@@ -36,11 +36,11 @@ namespace TorvoLin
                 }
             }
 
-            // The format is read from App.ActiveOrdine, which for non-PDF orders may differ from
-            // ord.
-            var formato = App.GetFormato(App.ActiveOrdine);
+            // The format is read from the order being added.
+            var formato = App.GetFormato(ord);
             if (formato != null && (formato.Tags.Contains("Multimateria") || formato.Tags.Contains("MultiMateria")))
             {
+                App.ActiveOrdine = ord;
                 sequenziatore.InitSequenziatore(App.ActiveOrdine);
                 ShowSequenziatoreMM();
                 return false;
