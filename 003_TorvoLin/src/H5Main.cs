@@ -64,7 +64,7 @@ namespace TorvoLin
             if (libro.CopertinaType != CopertinaTypes.LibroSenzaCopertina)
             {
                 var cp1 = CloneManager.XamlClone<PageBase>(libro.Pagine[0]);
-                libro.Pagine.Add(cp1);
+                libro.Pagine.Insert(0, cp1);
                 paginaAvanti++;
             }
             if (libro.Property.HasFaceOffPers != TipoFaceOff.NonPresente)
