@@ -417,6 +417,7 @@ namespace TorvoLin
         {
             double delta = 0;
             double.TryParse(textBox9.Text, out delta);
+            delta %= 360;
             for (; delta < 0; delta += 360)
                         ;
                     for (; delta >= 360; delta -= 360)
