@@ -229,6 +229,12 @@ namespace TorvoLin
         private void _zipBGWorker_RunWorkerCompleted(object sender,
         RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                brdloadFoto.Visibility = Visibility.Hidden;
+                MessageBox.Show("Errore durante l'estrazione dell'archivio: " + e.Error.Message);
+                return;
+            }
             // Extraction has finished; the extracted folder must hold a valid project, or the
             // import stops here.
             String pathXml = checkPathImport(pathUnzip);
@@ -332,8 +338,10 @@ namespace TorvoLin
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("Errore H5Main Unzip: " + ex.Message);
+                throw;
             }
         }
         void zip_ExtractProgress(object sender, ExtractProgressEventArgs e)
@@ -360,6 +368,12 @@ namespace TorvoLin
         RunWorkerCompletedEventArgs e)
         {
             Mouse.OverrideCursor = null;
+            if (e.Error != null)
+            {
+                brdloadFoto.Visibility = Visibility.Hidden;
+                MessageBox.Show("Errore durante l'importazione: " + e.Error.Message);
+                return;
+            }
             // The imported order is marked as modified, and then opened in the editor.
             App.ActiveOrdine.Modificato = true;
             if (App.WizardFiabaViewModel != null)
@@ -416,6 +430,7 @@ namespace TorvoLin
                            Mouse.OverrideCursor = null;
                            brdloadFoto.Visibility = Visibility.Hidden;
                        }));
+                throw;
             }
         }
         /// <summary>
@@ -504,6 +519,7 @@ namespace TorvoLin
                             zip.AddEntry(item, DFile[item]);
                         }
                     }
+                    zip.Save(System.IO.Path.Combine(path, "export.zip"));
                 }
                 System.Diagnostics.Trace.TraceInformation("Zip Saved");
                 SaveFileDialog sfd = new SaveFileDialog();
@@ -647,7 +663,9 @@ namespace TorvoLin
                     sfd.FileName = "export.pys";
                     // ShowDialog returns a nullable bool; cancelling returns false, and then
                     // nothing is copied.
-                    if (sfd.ShowDialog().Value)
+                    bool? dialogResult = false;
+                    this.Dispatcher.Invoke(new Action(() => { dialogResult = sfd.ShowDialog(); }));
+                    if (dialogResult.Value)
                     {
                         File.Copy(System.IO.Path.Combine(path, "export.zip"), sfd.FileName, true);
                     }
