@@ -222,8 +222,17 @@ namespace JalveNex.ViewModel
                 this.FormatiStampa.Clear();
                 List<CalroBex.ProductInfo> result = null;              
 
-                result = AllFormati.Where(x => x.NodoFormato.XProp.ToString() == filters[0] && x.NodoFormato.XProp.ToString() == filters[1]).ToList();
-                RaggruppaAggiungiFormti(result);
+                result = AllFormati.Where(x => x.NodoFormato.XProp.ToString() == filters[0] || x.NodoFormato.XProp.ToString() == filters[1]).ToList();
+                var formatiPrincipali = formati;
+                formati = FormatiStampa;
+                try
+                {
+                    RaggruppaAggiungiFormti(result);
+                }
+                finally
+                {
+                    formati = formatiPrincipali;
+                }
             }
         }
 
