@@ -61,6 +61,8 @@ namespace TorvoLin
                 System.Windows.Documents.FixedPage f = new System.Windows.Documents.FixedPage();
                 f = doc.Pages[index].ConvertToWpf(rs, co);
 
+                f.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+                f.Arrange(new System.Windows.Rect(f.DesiredSize));
                 w = f.ActualWidth;
                 h = f.ActualHeight;
 
@@ -72,7 +74,10 @@ namespace TorvoLin
                     if(!Directory.Exists(dirPdf ))
                         Directory.CreateDirectory(dirPdf);
 
-                    dirPdf = Path.Combine(dirPdf, (Directory.GetDirectories(dirPdf).Length + 1).ToString());
+                    int numCartella = Directory.GetDirectories(dirPdf).Length + 1;
+                    while (Directory.Exists(Path.Combine(dirPdf, numCartella.ToString())))
+                        numCartella++;
+                    dirPdf = Path.Combine(dirPdf, numCartella.ToString());
                     if (!Directory.Exists(dirPdf))
                         Directory.CreateDirectory(dirPdf);
 
