@@ -27,7 +27,7 @@ namespace TorvoLin.Manager
 
 
                 if (nome.ToLower().StartsWith("senza"))
-                    nomereturned = nome;
+                    return nome;
 
 
                 if (nome.ToLower() == "solo blocco")
