@@ -141,6 +141,7 @@ namespace TorvoLin.Manager
             if (e.DownloadedFile.IDFile != -250)
                 return;
 
+            bool caricato = true;
             try
             {
                 // Detaches itself so that later downloads do not run this handler again.
@@ -148,14 +149,16 @@ namespace TorvoLin.Manager
                 if (!String.IsNullOrEmpty(e.DownloadedFile.NomeFile))
                     CaricaComuni(e);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Trace.TraceError("Errore caricamento comuni: " + ex.Message);
+                Trace.WriteLine(ex);
+                caricato = false;
             }
             finally
             {
-                // Reports success with a new list even when loading threw, because the exception
-                // is swallowed above.
-                CallComuniAggiornato(true, true);
+                // Reports success with a new list only when loading did not throw.
+                CallComuniAggiornato(caricato, caricato);
             }
         }
 
