@@ -75,11 +75,11 @@ namespace TorvoLin.Manager
                 {
                     nodoAccessorio = (Nodo)nodo.Nodes[i];
                     nodoAccessorioFilter = nodoAccessorio.Nodes.FindChildByName("Filtri");
+                    NodoMarca = null; NodoMateriale = null;
                     if (nodoAccessorioFilter != null)
                     {
-                        // NodoMarca and NodoMateriale are declared outside the loop and are only
-                        // reassigned when an entry has a "Filtri" child. An entry without "Filtri"
-                        // keeps the brand and material of the previous entry that had one.
+                        // NodoMarca and NodoMateriale are declared outside the loop and are cleared
+                        // for each entry. An entry without "Filtri" has no brand or material.
                         NodoMarca = (NodoValueString)nodoAccessorioFilter.Nodes.FindChildByName("Marca");
                         NodoMateriale = (NodoValueString)nodoAccessorioFilter.Nodes.FindChildByName("Materiale");
                     }
