@@ -43,9 +43,9 @@ namespace TorvoLin.Manager
                  objDESCrypto = null;
                  return strDecrypted;
              }
-             catch (Exception ex)
+             catch (Exception)
              {
-                 return "Wrong Input. " + ex.Message;
+                 return "";
              }
          }
 
