@@ -97,6 +97,7 @@ namespace TorvoLin.Manager
         public void DistaccaEvento()
         {
             downloader.DownloadComplete -= ActiveDownloadComplete;
+            ActiveDownloadComplete = null;
         }
 
         public void DistaccaEvento(EventHandler<DownloadFileCompleteEventArgs> DownloadComplete)
