@@ -48,7 +48,7 @@ namespace TorvoLin.Manager
                 desks.Add(new objSerializeex(foto.FullPath, foto.ShowPath, 0, (int)foto.Angle, foto.IsMultifoto, foto.WidthPXReali, foto.HeightPXReali, foto.KeyFile));
             }
 
-            if (gfCalendar != null)
+            if (gfCalendar != null && desks.Count > 0)
             {
                 if (gfCalendar[0] != null)
                 {
@@ -69,7 +69,10 @@ namespace TorvoLin.Manager
 
             }
 
-            desks[0].Files = files;
+            if (desks.Count > 0)
+            {
+                desks[0].Files = files;
+            }
             XmlSerializer ser = new XmlSerializer(typeof(PhotoPrintDesks));
             using (var sw = new StreamWriter(filePath))
             {
@@ -96,8 +99,10 @@ namespace TorvoLin.Manager
                     string sFilepathImgBkg = "PathSource=\"" + foto.FullPath;
                     string sFilepathGraf = "PathGrafica=\"" + foto.FullPath;
                     int uso = 0;
+                    foto.ListaPagineOnSave.Clear();
                     foreach (string[] strArray in xmlcount)
                     {
+                        int usoPagina = uso;
                         int num1 = 0;
                         while (num1 >= 0)
                         {
@@ -127,11 +132,14 @@ namespace TorvoLin.Manager
                             }
                         }
                         foto.Used = uso;
-                        foto.ListaPagineOnSave.Add(new PageContainer()
+                        if (uso > usoPagina)
                         {
-                            Titolo = strArray[2],
-                            Index = Convert.ToInt32(strArray[0])
-                        });
+                            foto.ListaPagineOnSave.Add(new PageContainer()
+                            {
+                                Titolo = strArray[2],
+                                Index = Convert.ToInt32(strArray[0])
+                            });
+                        }
                     }
                 }
 
@@ -369,7 +377,7 @@ namespace TorvoLin.Manager
                     {
                         foto.IndexPhoto = IndexPhoto;
                     }
-                    if (IndexPhoto == 1)
+                    if (IndexPhoto == 1 && fotosvm != null)
                     {
                         fotosvm.ActualOrder = (FotosVM.OrderBy)foto.TipoOrderBy;
                     }
