@@ -124,6 +124,7 @@ namespace TorvoLin.Manager
             // App.Download is shared, so completions for other files are ignored here.
             if (e.DownloadedFile.IDFile == -100)
             {
+                bool caricato = false;
                 try
                 {
                     // Detaching by a new delegate works because delegates with the same target and
@@ -132,6 +133,7 @@ namespace TorvoLin.Manager
                     if (!string.IsNullOrEmpty(e.DownloadedFile.NomeFile))
                     {
                         CaricaListino(e);
+                        caricato = true;
                     }
                 }
                 catch (Exception)
@@ -140,9 +142,8 @@ namespace TorvoLin.Manager
                 }
                 finally
                 {
-                    // Reports success with a new list even when loading threw, since the catch
-                    // ignores the error.
-                    CallListinoAggiornato(true,true);
+                    // Reports success with a new list only when the downloaded list was loaded.
+                    CallListinoAggiornato(caricato,caricato);
                 }
             }
         }
