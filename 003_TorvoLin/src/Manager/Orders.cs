@@ -159,6 +159,13 @@ namespace TorvoLin.Manager
                         {
                             getIntervallo(str, ref pages);
                         }
+                        else
+                        {
+                            if (!pages.Contains(Convert.ToInt32(str)))
+                            {
+                                pages.Add(Convert.ToInt32(str));
+                            }
+                        }
                     }
 
 
