@@ -496,10 +496,13 @@ namespace TorvoLin.Manager
                     {
                     }
                 }
-                // A missing layout file ends the send silently. Only the wait cursor is cleared;
-                // the loading window, if opened, stays open.
+                // A missing layout file ends the send silently. The wait cursor is cleared, the
+                // loading window, if opened, is closed and sending mode is left.
                 if (!File.Exists(ordine.FileLibro.FileName))
                 {
+                    if (loading != null)
+                        loading.Close();
+                    App.mainViewModel.SendingOrder = false;
                     System.Windows.Input.Mouse.OverrideCursor = null;
                     return;
                 }
@@ -513,6 +516,9 @@ namespace TorvoLin.Manager
                 if (LibroWRK == null)
                 {
                     MessageBox.Show("Errore nella lettura del libro");
+                    if (loading != null)
+                        loading.Close();
+                    App.mainViewModel.SendingOrder = false;
                     return;
                 }
 
@@ -558,8 +564,9 @@ namespace TorvoLin.Manager
 
                 //Verifica File da uploadare nel PDF
                 PDFVM libroPdf = new PDFVM();
-                // A PDF list that deserialises successfully stops the send here. Only when no PDF
-                // list loads is the photo list checked for missing files; its result also sets dr.
+                // A PDF list with missing files (DeserializePDF returns true) stops the send here.
+                // Only when no PDF file is missing is the photo list checked for missing files; its
+                // result also sets dr.
                 var pdfexists = PDFManager.DeserializePDF(Path.Combine(ordine.DirectoryBase, "listaPDF.xml"), libroPdf);
                 MessageBoxResult dr = MessageBoxResult.OK;
                 if (pdfexists == false)
@@ -1065,9 +1072,10 @@ namespace TorvoLin.Manager
                                                 return;
                                             }
                                         }
-                                        // Here the relocated path does not set resize. The page
-                                        // XAML is saved only if another change on the page set it.
+                                        // The relocated path sets resize, so the page XAML is
+                                        // saved with it.
                                         he.PathSource = NewPath;
+                                        resize = true;
                                     }
                                     try
                                     {
@@ -2036,6 +2044,7 @@ namespace TorvoLin.Manager
                         if (System.Windows.Forms.MessageBox.Show("Si è verificato un errore durante l'invio della foto" + Environment.NewLine + "1) Vefifica che il tuo antivirus non blocchi la trasmissione del file" + Environment.NewLine + "2) Vefifica che la tua connessione ad internet sia attiva" + Environment.NewLine + "3) Se usi la WiFi ed è possibile collegati con un cavo di rete" + Environment.NewLine + "Provo a reinviare il file?","Attenzione", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
                             break;
                         k--;//riprovo lo stesso foglio
+                        error = false;
                     }
                     else
                         throw new Exception("Foto: " + Path.GetFileName(f.FileName) + " non inviata correttamente: IDFoto: " + id + ". Exception: " + exMessage);
@@ -2620,6 +2629,9 @@ namespace TorvoLin.Manager
             OrdineInfo.IDFormato = ActiveOrdine.IDFormatoOrdinabile;
 
             OrdineInfo.IDSubDettOrdine = ActiveOrdine.IDSubDettordine;
+            OrdineInfo.IDOrdine = ActiveOrdine.IDOrdine;
+            OrdineInfo.IDDettOrdine = ActiveOrdine.IDDettordine;
+            OrdineInfo.CancellaFiles = ActiveOrdine.CancellaFiles;
             //Cornice e copertina personalizzata
 
             if (ActiveOrdine.Cornice != null)
@@ -2726,9 +2738,9 @@ namespace TorvoLin.Manager
             this.listaOrdiniUpload[OrdineDaInviare].ProgressNumeroFile = "100";
             OrdineDaInviare++;
 
-            // Next order of the same cart, if any. Otherwise, every collected order is confirmed
-            // as a new order.
-            if (OrdineDaInviare < App.ActiveCarrelliUpload.CarrelliUp[0].Ordini.Count)
+            // For a new order, next order of the same cart, if any. Otherwise, every collected
+            // order is confirmed, as a new order or as a modification.
+            if (ActiveOrdine.IDOrdine <= 0 && ActiveOrdine.IDDettordine <= 0 && OrdineDaInviare < App.ActiveCarrelliUpload.CarrelliUp[0].Ordini.Count)
             {
                 try
                 {
@@ -2755,7 +2767,10 @@ namespace TorvoLin.Manager
             else
                 c = 1;
             wait.BeginDisplay("Conferma ordine in corso...");
-            manager.EffettuaOrdine(Ordini, datiUtente, App.MySettings.DatiPagamento.GetDatiPagamento(), c);
+            if (ActiveOrdine.IDOrdine <= 0 && ActiveOrdine.IDDettordine <= 0)
+                manager.EffettuaOrdine(Ordini, datiUtente, App.MySettings.DatiPagamento.GetDatiPagamento(), c);
+            else
+                manager.ModificaOrdine(Ordini, datiUtente);
         }
 
         /// <summary>
@@ -2822,10 +2837,12 @@ namespace TorvoLin.Manager
                         if (App.IsBrivobex)
                             System.Windows.MessageBox.Show("Il tuo invio è avvenuto con successo");
 
+                        if (App.CarrelloVM.ActiveCarrello != null)
                         foreach (var ordineTelaio in App.CarrelloVM.ActiveCarrello.Ordini)
                         {
                             ordineTelaio.TestoCarrello = "Aggiungi";
                         }
+                        if (App.CarrelloVM.ActiveCarrello != null)
                         App.CarrelloVM.Clear(false);
                         mainForm.ShowIniziale();
                         return;
