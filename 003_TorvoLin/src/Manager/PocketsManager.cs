@@ -175,6 +175,8 @@ namespace TorvoLin.Manager
             // Rinomino i files successivi
             foreach (RenderPocket pocket in Pockets)
             {
+                if (string.IsNullOrEmpty(pocket.PathImageCopertina))
+                    continue;
                 // Target name from the pocket's new one-based position, in the folder its current
                 // file is in.
                 string dest = System.IO.Path.Combine(new System.IO.FileInfo(pocket.PathImageCopertina).DirectoryName, (Pockets.IndexOf(pocket) + 1).ToString().PadLeft(4, '0') + ".jpg");
