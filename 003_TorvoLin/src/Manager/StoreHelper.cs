@@ -96,9 +96,9 @@ namespace TorvoLin.Manager
 
             foreach (Ordine ord in cart.Ordini)
             {
-                // The format type is taken from the price list node, except for Lab_Mobilis, which
-                // keeps its stored type.
-                if (ord.Info.FormatoType != TipoFormato.Lab_Mobilis)
+                // The format type is taken from the price list node, except for Lab_Mobilis or
+                // orders without a node, which keep their stored type.
+                if (ord.Info.FormatoType != TipoFormato.Lab_Mobilis && ord.GetNodoformato() != null)
                     ord.Info.FormatoType = (TipoFormato)ord.GetNodoformato().Fotografico;
 
                 // Ids above 0 mean the part is present; each is looked up again in the current
@@ -142,7 +142,7 @@ namespace TorvoLin.Manager
 
             // A list that never finished loading is not written, so an empty or partial list
             // cannot overwrite the saved books.
-            if (!libSalvati.Caricato)
+            if (libSalvati == null || !libSalvati.Caricato)
             {
                 return false;
             }
