@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using CalroBex;
 using CalroBex.LibriElement;
 using CommonData;
@@ -97,6 +98,26 @@ namespace TorvoLin.Tests
             foreach (var luogo in luoghi)
                 Assert.Contains(comuni, c => c.CAP == luogo.Cap && c.Localita == luogo.Citta);
             Assert.Contains(comuni, c => c.CAP == "81100" && c.Localita == "Caserta" && c.Provincia == "CE");
+        }
+
+        [Fact]
+        public void AThemePageWithoutAnExampleStillLoadsTheThemesFileTheStartReads()
+        {
+            using (new CartellaDati())
+            {
+                // App's static ThemesManager reads TemiPathGen\themes.xml; a page saved without an example.
+                string file = Path.Combine(ZentazoPath.TemiPathGen, "themes.xml");
+                Directory.CreateDirectory(ZentazoPath.TemiPathGen);
+                Theme tema = new Theme { Name = "Mare", PathImage = "mare.jpg" };
+                tema.ListaPagine.Add(new PageTheme { Name = "Pagina 1", Background = "sfondo.jpg", Layout = "pagina1.xml" });
+                using (StreamWriter sw = new StreamWriter(file))
+                    new XmlSerializer(typeof(Themes)).Serialize(sw, new Themes { tema });
+
+                PageTheme pagina = new ThemesManager(file).Temi.Single().ListaPagine.Single();
+
+                Assert.Null(pagina.Example);
+                Assert.Equal(Path.Combine(ZentazoPath.TemiPathGen, "Mare", "BackGround", "sfondo.jpg"), pagina.Background);
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using System.IO;
+using System.Collections.Generic;
 
 namespace TorvoLin.Manager
 {
@@ -32,9 +33,10 @@ namespace TorvoLin.Manager
         }
 
         public void LoadTheme() {
-            // This replaces the collection without raising a change notification for Temi, so
-            // bindings keep the old instance.
+            // This replaces the collection and raises a change notification for Temi, so
+            // bindings pick up the new instance.
             temi = InitListaTemi(FilePath);
+            RaisePropertyChangedEvent("Temi");
         }
 
         public void Save()
@@ -76,11 +78,11 @@ namespace TorvoLin.Manager
                     string bkPath = Path.Combine(newPath, "BackGround");
                     string exPath = Path.Combine(newPath, "Example");
                     string layPath = Path.Combine(newPath, "Layout");
-                    p.Background = Path.Combine(bkPath, p.Background);
-                    p.Example = Path.Combine(exPath, p.Example);
+                    p.Background = p.Background == null ? null : Path.Combine(bkPath, p.Background);
+                    p.Example = p.Example == null ? null : Path.Combine(exPath, p.Example);
                     // The bare layout name is kept before it is made absolute.
                     p.LayoutName = p.Layout;
-                    p.Layout = Path.Combine(layPath, p.Layout);
+                    p.Layout = p.Layout == null ? null : Path.Combine(layPath, p.Layout);
                 }
 
             }
@@ -88,16 +90,21 @@ namespace TorvoLin.Manager
         }
 
         /// <summary>
-        /// This strips the paths from the live objects before writing. After Save, the in-memory
-        /// themes hold bare file names until they are loaded again.
+        /// This strips the paths from the live objects before writing. After writing, the in-memory
+        /// themes get their absolute paths back.
         /// </summary>
         private static void SerializeTemi(string filePath, Themes temi)
         {
+            List<string> saved = new List<string>();
             foreach (Theme t in temi)
             {
+                saved.Add(t.PathImage);
                 t.PathImage = Path.GetFileName(t.PathImage);
                 foreach (PageTheme p in t.ListaPagine)
                 {
+                    saved.Add(p.Background);
+                    saved.Add(p.Example);
+                    saved.Add(p.Layout);
                     p.Background = Path.GetFileName(p.Background);
                     p.Example = Path.GetFileName(p.Example);
                     p.Layout = Path.GetFileName(p.Layout);
@@ -110,6 +117,18 @@ namespace TorvoLin.Manager
                 xmlSerializer.Serialize(sw, temi);
                 sw.Close();
                 sw.Dispose();
+            }
+
+            int i = 0;
+            foreach (Theme t in temi)
+            {
+                t.PathImage = saved[i++];
+                foreach (PageTheme p in t.ListaPagine)
+                {
+                    p.Background = saved[i++];
+                    p.Example = saved[i++];
+                    p.Layout = saved[i++];
+                }
             }
 
 
