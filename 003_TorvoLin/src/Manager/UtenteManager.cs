@@ -70,7 +70,7 @@ namespace TorvoLin.Manager
                                       (!string.IsNullOrEmpty(this.Citta) ? this.Citta + " " : "") +
                                       (!string.IsNullOrEmpty(this.Prov) ? "(" + this.Prov + ") " : "");
                 string indirizzo = (string.IsNullOrEmpty(this.Presso) ? this.Indirizzo : this.Indirizzo + " presso: " + this.Presso);
-                returnstring = (NomeUtente) + Environment.NewLine + indirizzo + Environment.NewLine + (Nazioni.ContainsKey(this.IDNazione) ? Nazioni[this.IDNazione] : "");
+                returnstring = (NomeUtente) + Environment.NewLine + indirizzo + Environment.NewLine + returnstring.Trim() + Environment.NewLine + (Nazioni.ContainsKey(this.IDNazione) ? Nazioni[this.IDNazione] : "");
                 return returnstring.Trim();
             }
         }
