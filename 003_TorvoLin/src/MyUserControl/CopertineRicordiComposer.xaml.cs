@@ -269,7 +269,7 @@ namespace TorvoLin.MyUserControl
                 (this.DataContext as CopertineRicordi_ViewModel).SetCopertinaRetro(pocket.CopertinaPersonalizzataPocket.ColoreCopertinaRetro);
                 (this.DataContext as CopertineRicordi_ViewModel).SetMaterialeDorso(pocket.CopertinaPersonalizzataPocket.MaterialeDorso, pocket.CopertinaPersonalizzataPocket.MarcaMaterialeDorso);
                 (this.DataContext as CopertineRicordi_ViewModel).SetDorsoInserto(pocket.CopertinaPersonalizzataPocket.ColoreDorsoInserto);
-                (this.DataContext as CopertineRicordi_ViewModel).SetRicordo(App.ActiveOrdine.OrdineCopertinaPersonalizzata.ClipArt, App.ActiveOrdine.OrdineCopertinaPersonalizzata.ColoreFont);
+                (this.DataContext as CopertineRicordi_ViewModel).SetRicordo(pocket.CopertinaPersonalizzataPocket.ClipArt, pocket.CopertinaPersonalizzataPocket.ColoreFont);
             }
 
         }
@@ -344,11 +344,12 @@ namespace TorvoLin.MyUserControl
             double.TryParse(Formato.ToLower().Split('x')[0], out Larghezza);
             double.TryParse(Formato.ToLower().Split('x')[1], out Altezza);
 
-            // A width above 90 is taken to be ten times too large and is scaled down, so 200
-            // becomes 20. The height is not rescaled here.
+            // A width above 90 is taken to be in millimetres and both sides are scaled down, so
+            // "200x300" becomes 20x30.
             if (Larghezza > 90)
             {
                 Larghezza = Larghezza / 10;
+                Altezza = Altezza / 10;
             }
 
             // The scale maps layout units to preview pixels: front width over format width times
@@ -726,6 +727,14 @@ namespace TorvoLin.MyUserControl
                         ColoreCopertinaFronteCliente = vm.SelectedCopertinaFronte.Nome,
                         ColoreCopertinaRetroCliente = vm.SelectedCopertinaRetro.Nome,
                         ColoreDorsoInsertoCliente = vm.SelectedDorso.Nome,
+                        Stile = "Linea Design",
+                        Riga1 = this.txt1.Text.Trim(),
+                        Riga2 = this.txt2.Text.Trim(),
+                        Riga3 = this.txt3.Text.Trim(),
+                        Data = this.txt4.Text.Trim(),
+                        Font = vm.SelectedClipArtRicordo.FontFamily,
+                        ColoreFont = vm.SelectedColor.Nome,
+                        ClipArt = vm.SelectedClipArtRicordo.Nome,
                     };
                 }
                 else if (App.ActiveOrdine != null)
@@ -942,14 +951,14 @@ namespace TorvoLin.MyUserControl
             if (this.cb11.IsChecked.Value)
             {
                 q.Width += passo;
-                q.Height += (1 / aspectRatio);
+                q.Height += (passo / aspectRatio);
                 this.txtWClip.Text = q.Width.ToString();
                 this.txtHClip.Text = q.Height.ToString();
             }
             if (this.cb12.IsChecked.Value)
             {
                 q.Height += passo;
-                q.Width += (1 * aspectRatio);
+                q.Width += (passo * aspectRatio);
                 this.txtWClip.Text = q.Width.ToString();
                 this.txtHClip.Text = q.Height.ToString();
             }
