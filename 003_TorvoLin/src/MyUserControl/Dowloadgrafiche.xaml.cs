@@ -55,10 +55,14 @@ namespace TorvoLin.MyUserControl
             // One bar step per queued file.
             pbProgress.Maximum = FilesDownload.Count;
             this.Visibility = Visibility.Visible;
-            // With an empty queue the control stays visible and EndDowload is never raised.
+            // With an empty queue the download ends at once.
             if (FilesDownload.Count > 0)
             {
                 DowloadGrafiche(FilesDownload[0]);
+            }
+            else
+            {
+                FineDownload();
             }
 
 
