@@ -101,9 +101,13 @@ namespace TorvoLin.MyUserControl
 
         void brd_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
             if (OnBrushChanged != null) {
-                // The sender's DataContext must be a Gradiente, as the template Borders bound to
-                // it are. The host is told only if something has subscribed.
-                OnBrushChanged(((Gradiente)((Border)sender).DataContext).Brush);
+                // Template Borders carry a Gradiente as DataContext; code-built swatches give their
+                // Background. The host is told only if something has subscribed.
+                Gradiente grad = ((Border)sender).DataContext as Gradiente;
+                if (grad != null)
+                    OnBrushChanged(grad.Brush);
+                else
+                    OnBrushChanged(((Border)sender).Background);
             }
         }
         private void loadStandardLinearGradientHorizzontale() {
