@@ -51,10 +51,12 @@ namespace TorvoLin.MyUserControl
 
         private void bselection_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Follows the template from the clicked TextBlock up through StackPanel, Border and
-            // Grid to get the Grid's DataContext. This depends on the click landing exactly on the
-            // TextBlock; a click on the padding has a different OriginalSource.
-            var comment = ((((e.OriginalSource as FrameworkElement).Parent as StackPanel).Parent as Border).Parent as Grid).DataContext;
+            // Takes the comment from the DataContext that the clicked element inherits from the
+            // item template, so a click on the padding or border finds the same comment.
+            var source = e.OriginalSource as FrameworkElement;
+            var comment = source != null ? source.DataContext as InstagramPhotoComments : null;
+            if (comment == null)
+                return;
 
             if (this.CommentAdd != null)
                 CommentAdd(sender, new EventArgs<InstagramPhotoComments>(comment as InstagramPhotoComments));
