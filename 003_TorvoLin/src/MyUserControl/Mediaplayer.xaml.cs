@@ -166,6 +166,8 @@ namespace TorvoLin.MyUserControl
         {
             // The choice is saved under the current source before closing.
             TorvoLin.Manager.Remembermanager.GetRemember(source).NoAvviso = this.cbMostra.IsChecked.Value;
+            this.mediaPlayer.Stop();
+            this.timer.Stop();
             if (this.Parent != null)
                 ((FrameworkElement)this.Parent).Visibility = System.Windows.Visibility.Collapsed;
             else
