@@ -286,6 +286,7 @@ namespace TorvoLin.MyUserControl
 			if (result > 90.0)
 			{
 				result /= 10.0;
+				result2 /= 10.0;
 			}
 			double num = grFronte.ActualWidth / (result * 10.0);
 			((Grid)viewCopertina.Child).Height = ((Grid)viewCopertina.Child).ActualWidth / (result / result2);
