@@ -31,13 +31,10 @@ namespace TorvoLin.MyUserControl
             {
 
                 SetValue(AngleProperty, value);
-                // The event carries the number parsed from txtAngle, not the value just stored.
-                // During a drag that text still holds the previous rounded angle.
+                // The event carries the value just stored.
                 if (AngleChanged != null)
                 {
-                    Double doubleValue = 0;
-                    Double.TryParse(txtAngle.Text, out doubleValue);
-                    AngleChanged(this, doubleValue);
+                    AngleChanged(this, value);
                 }
 
             }
