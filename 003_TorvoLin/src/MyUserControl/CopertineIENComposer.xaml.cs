@@ -319,10 +319,13 @@ namespace TorvoLin.MyUserControl
             double.TryParse(Formato.ToLower().Split('x')[0], out dbase);
             double.TryParse(Formato.ToLower().Split('x')[1], out ddim);
 
-            // Base values above 90 are read as tenths, so "300" becomes 30. The same rule is
+            // Base values above 90 are read as tenths, so "300x300" becomes 30x30. The same rule is
             // repeated in CalcolaDimesione, and both copies must stay in step.
             if (dbase > 90)
+            {
                 dbase = dbase / 10.0f;
+                ddim = ddim / 10.0f;
+            }
 
             (viewCopertina.Child as Grid).Height = (viewCopertina.Child as Grid).ActualWidth / ((dbase * 2) / ddim);
 

@@ -266,7 +266,7 @@ namespace TorvoLin.MyUserControl
                 (DataContext as CopertineFoil_ViewModel).SetMaterialeDorso(pocket.CopertinaPersonalizzataPocket.MaterialeDorso, pocket.CopertinaPersonalizzataPocket.MarcaMaterialeDorso);
                 (DataContext as CopertineFoil_ViewModel).SetDorsoInserto(pocket.CopertinaPersonalizzataPocket.ColoreDorsoInserto);
 
-                (DataContext as CopertineFoil_ViewModel).SetRicordo(App.ActiveOrdine.OrdineCopertinaPersonalizzata.ClipArt, App.ActiveOrdine.OrdineCopertinaPersonalizzata.ColoreFont);
+                (DataContext as CopertineFoil_ViewModel).SetRicordo(pocket.CopertinaPersonalizzataPocket.ClipArt, pocket.CopertinaPersonalizzataPocket.ColoreFont);
 
             }
 
@@ -354,6 +354,7 @@ namespace TorvoLin.MyUserControl
             if (widthF > 90)
             {
                 widthF = widthF / 10.0;
+                heightF = heightF / 10.0;
 
             }
 
@@ -655,9 +656,9 @@ namespace TorvoLin.MyUserControl
 
 
             // Any catalogue cover is unassigned before the custom cover is stored.
-            App.ActiveOrdine.AssignCopertina(null, 0);
             if (tipoComposer == TipoComposerCopertine.Professionale)
             {
+                App.ActiveOrdine.AssignCopertina(null, 0);
 
 
                 App.ActiveOrdine.OrdineCopertinaPersonalizzata = new CopertinaProPersonalizzata()

@@ -430,8 +430,8 @@ namespace TorvoLin.MyUserControl {
         /// <summary>
         /// Sizes the preview to the book's proportions. The width is two covers side by side, so
         /// for "20x30" the ratio is (20*2)/30, and a 600-wide preview gets 600 / 1.333 = 450 in
-        /// height. Widths above 90 are taken as millimetres-like values and divided by 10, so
-        /// "200x30" behaves like "20x30". The parsed string is the Formato field, not the
+        /// height. Widths above 90 are taken as millimetres and both sides are divided by 10, so
+        /// "200x300" behaves like "20x30". The parsed string is the Formato field, not the
         /// parameter.
         /// </summary>
         private void CalcolaDimesioneFormato(string InsertoFormato)
@@ -442,7 +442,10 @@ namespace TorvoLin.MyUserControl {
             double.TryParse(Formato.ToLower().Split('x')[0], out d1);
             double.TryParse(Formato.ToLower().Split('x')[1], out d2);
             if (d1 > 90)
+            {
                 d1 = d1 / 10;
+                d2 = d2 / 10;
+            }
 
             ((System.Windows.Controls.Grid)viewCopertina.Child).Height = ((System.Windows.Controls.Grid)viewCopertina.Child).ActualWidth / ((d1 * 2) / d2);
 
