@@ -786,13 +786,13 @@ namespace TorvoLin.MyUserControl {
         /// <summary>
         /// Text checks apply only when the embroidery panel is shown, so Genitori covers go
         /// straight to the summary. Each style is identified by its visible checkmark, and the
-        /// first line is always required.
+        /// first line is required except for L05, which hides it.
         /// </summary>
         private void Aggiungi_Al_Carrello_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             if (brdinserto.Visibility == System.Windows.Visibility.Visible)
             {
-                if (txt1.Text.Trim() == "")
+                if (!L05.IsVisible && txt1.Text.Trim() == "")
                 {
                     System.Windows.MessageBox.Show("Inserire la prima riga");
                     txt1.Focus();
@@ -1042,6 +1042,7 @@ namespace TorvoLin.MyUserControl {
         {
             layoutCop2.VerticalAlignment = System.Windows.VerticalAlignment.Center;
             layoutCop2.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+            layoutCop2.Margin = new System.Windows.Thickness(4, 0, 4, 0);
             // Shows all cover and spine lists, which may have been hidden by an earlier use.
             foreach (System.Windows.UIElement g in gridColorCopertine.Children)
                 g.Visibility = System.Windows.Visibility.Visible;
@@ -1053,6 +1054,7 @@ namespace TorvoLin.MyUserControl {
             txtN2.Text = "";
             d1.SelectedDate = null;
             txtDataL04.Text = txtDataL03.Text = System.DateTime.Now.ToShortDateString();
+            stcRiga1.Visibility = System.Windows.Visibility.Visible;
             stcRiga2.Visibility = System.Windows.Visibility.Visible;
             stcRiga3.Visibility = System.Windows.Visibility.Collapsed;
             stcRigaN1.Visibility = System.Windows.Visibility.Collapsed;
