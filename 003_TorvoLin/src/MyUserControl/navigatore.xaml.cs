@@ -120,8 +120,8 @@ namespace TorvoLin.MyUserControl
         }
 
         /// <summary>
-        /// Back steps one node out after the CheckNavigator veto check. Click's Source is the node
-        /// before the new last one, e.g. trail A&gt;B&gt;C becomes A&gt;B and Source is A.
+        /// Back steps one node out after the CheckNavigator veto check. Click's Source is the new
+        /// last node, e.g. trail A&gt;B&gt;C becomes A&gt;B and Source is B.
         /// </summary>
         private void back_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -136,7 +136,7 @@ namespace TorvoLin.MyUserControl
                     // only if at least one node remains.
                     App.NavigatoreVM.RemoveLastNodo();
                     if (App.NavigatoreVM.NavigatorTree.Count > 0)
-                        RaiseEvent(new RoutedEventArgs(ClickEvent) { Source = App.NavigatoreVM.NavigatorTree.Count > 1 ? App.NavigatoreVM.NavigatorTree[App.NavigatoreVM.NavigatorTree.Count - 2] : App.NavigatoreVM.NavigatorTree[App.NavigatoreVM.NavigatorTree.Count - 1] });
+                        RaiseEvent(new RoutedEventArgs(ClickEvent) { Source = App.NavigatoreVM.NavigatorTree[App.NavigatoreVM.NavigatorTree.Count - 1] });
 
                 }
             }
