@@ -62,9 +62,8 @@ namespace TorvoLin.MyUserControl
             if (ris != null && ris.Ordine != null)
                 App.h5Main.ModificaLibro(ris.Ordine, "", false, -1);
 
-            // This check reads ris.Ordine even when no Red product was found, so it expects at
-            // least one Red product to exist.
-            if(ris.Ordine.Hidden && ris.Ordine.FormatoType == CommonData.TipoFormato.Fotoquadro && ris.Ordine.TypeComposer == CommonData.TipoComposer.Donna && !ris.Ordine.IsLibroCompleto)
+            // This check runs only when a Red product with an order was found.
+            if(ris != null && ris.Ordine != null && ris.Ordine.Hidden && ris.Ordine.FormatoType == CommonData.TipoFormato.Fotoquadro && ris.Ordine.TypeComposer == CommonData.TipoComposer.Donna && !ris.Ordine.IsLibroCompleto)
             {
                 if(ris.Ordine.Info.IsComposerGadget || ris.Ordine.Info.IsFotoquadroComposer)
                 {
@@ -116,7 +115,7 @@ namespace TorvoLin.MyUserControl
 
                 // There is no Hidden check here, unlike the bundle button, so any incomplete
                 // composition of this type is warned about and reset.
-                if (item.Ordine.FormatoType == CommonData.TipoFormato.Fotoquadro && item.Ordine.TypeComposer == CommonData.TipoComposer.Donna && !item.Ordine.IsLibroCompleto)
+                if (item.Ordine != null && item.Ordine.FormatoType == CommonData.TipoFormato.Fotoquadro && item.Ordine.TypeComposer == CommonData.TipoComposer.Donna && !item.Ordine.IsLibroCompleto)
                 {
                     if (item.Ordine.Info.IsComposerGadget || item.Ordine.Info.IsFotoquadroComposer)
                     {
