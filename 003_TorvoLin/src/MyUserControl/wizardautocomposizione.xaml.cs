@@ -390,6 +390,7 @@ namespace TorvoLin.MyUserControl
                 // foto totali - foto aree = foto in aere dell'ultima
                 increpages = ((ComposerViewModel)DataContext).NumFotoSelect - areeMedia;
                 //Se una pagina ha + di 10 foto va in crash
+                if (increpages <= 0) increpages = 1;
                 if (increpages > 10) increpages = 10;
                 if (mediaIndice >= tm.Count) mediaIndice = 0;
                 mediaIndice = AddTemaSelect(tm, mediaIndice, ly, increpages);
