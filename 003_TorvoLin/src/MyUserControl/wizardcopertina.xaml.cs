@@ -752,7 +752,11 @@ namespace TorvoLin.MyUserControl
 					MessageBox.Show("Seleziona il dorso");
 					return;
 				}
-				this.EseguiSalvataggioDati(false);
+				if (!this.EseguiSalvataggioDati(false))
+				{
+					Mouse.OverrideCursor = null;
+					return;
+				}
 				// The wizard removes itself before raising the completion event, so handlers see
 				// it already gone from the container.
 				this.Container.Children.Remove(this);
@@ -958,7 +962,10 @@ namespace TorvoLin.MyUserControl
 		/// </summary>
 		private bool EseguiSalvataggioDati(bool withInfo = false)
 		{
-			this.SaveCompleto();
+			if (!this.SaveCompleto())
+			{
+				return false;
+			}
 			Loading loading = new Loading
 			{
 				TestoLoad = "Salvataggio in corso"
@@ -986,7 +993,10 @@ namespace TorvoLin.MyUserControl
 					{
 						foreach (string[] array in this.lsPathDaSostituire)
 						{
-							pageBase.XAML = pageBase.XAML.Replace(array[0], array[1]);
+							if (!string.IsNullOrEmpty(array[1]))
+							{
+								pageBase.XAML = pageBase.XAML.Replace(array[0], array[1]);
+							}
 						}
 					}
 					list.Add(new string[]
@@ -1028,7 +1038,8 @@ namespace TorvoLin.MyUserControl
 			{
 				Trace.TraceError("008: Errore su SalvataggiDati");
 				Trace.Write(ex);
-				result = true;
+				MessageBox.Show("Attenzione si è verificato un errore durante il salvataggio");
+				result = false;
 			}
 			finally
 			{
@@ -1285,6 +1296,10 @@ namespace TorvoLin.MyUserControl
 				{
 					this.ResetLogo();
 					((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo = list[0];
+				}
+				else
+				{
+					return;
 				}
 			}
 			this.LoadLogo();
