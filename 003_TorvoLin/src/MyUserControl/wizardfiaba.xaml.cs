@@ -303,19 +303,19 @@ namespace TorvoLin.MyUserControl
         private void btnavanti_Click(object sender, RoutedEventArgs e)
         {
             // When nothing is selected IndexOf returns -1, so "next" picks the first story.
-            int index = App.storeViewModel.FiabeComposer.IndexOf(App.storeViewModel.SelectedFiaba);
-            if (index + 1 < App.storeViewModel.FiabeComposer.Count)
-                App.storeViewModel.SelectedFiaba = App.storeViewModel.FiabeComposer[index + 1];
+            int index = this.lbFiaba.Items.IndexOf(App.storeViewModel.SelectedFiaba);
+            if (index + 1 < this.lbFiaba.Items.Count)
+                App.storeViewModel.SelectedFiaba = (CalroBex.FiabaInfo)this.lbFiaba.Items[index + 1];
             this.lbFiaba.ScrollIntoView(this.lbFiaba.SelectedItem);
         }
 
         private void btnindietro_Click(object sender, RoutedEventArgs e)
         {
-            int index = App.storeViewModel.FiabeComposer.IndexOf(App.storeViewModel.SelectedFiaba);
+            int index = this.lbFiaba.Items.IndexOf(App.storeViewModel.SelectedFiaba);
             // At the first story, or with nothing selected, "previous" leaves the selection
             // unchanged.
             if (index - 1 >= 0)
-                App.storeViewModel.SelectedFiaba = App.storeViewModel.FiabeComposer[index - 1];
+                App.storeViewModel.SelectedFiaba = (CalroBex.FiabaInfo)this.lbFiaba.Items[index - 1];
             this.lbFiaba.ScrollIntoView(this.lbFiaba.SelectedItem);
           
         }
