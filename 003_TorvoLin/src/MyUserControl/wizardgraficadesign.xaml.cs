@@ -236,10 +236,9 @@ namespace TorvoLin.MyUserControl
         {
             // A null Tag means the user picked the category directly, so the list scrolls to its
             // first style; the flag is always cleared afterwards.
-            if (LsCatGrafiche.Tag == null)
+            if (LsCatGrafiche.Tag == null && ((GraficheDesignVM)LsCatGrafiche.DataContext).SelectedCatGrafica != null)
             {
-                // Assumes a selected category; clearing the selection would throw on the null
-                // category.
+                // Runs only when a category is selected; a cleared selection skips the scroll.
                 var el = ((GraficheDesignVM)LsCatGrafiche.DataContext).ListaGrafiche.Where(x => x.Categoria == ((GraficheDesignVM)LsCatGrafiche.DataContext).SelectedCatGrafica.Name).FirstOrDefault();
                 LsGrafiche.ScrollIntoView(el);
             }
