@@ -174,14 +174,14 @@ namespace TorvoLin
             // stored orders {2,3} and three unordered pages, they get 1, 4 and 5.
             int progressivo = 0;
 
-            List<int> liste = new List<int>();
+            List<int> liste = _BookBoxes.Where(x => x.MMOrder > 0).Select(x => x.MMOrder).ToList();
 
             foreach(SeqPage sp in _BookBoxes)
             {
                 if (sp.MMOrder == 0)
                 {
-                    // liste holds only the orders seen so far, so an unordered box handled before
-                    // a later box with the same stored order can share its number.
+                    // liste holds every stored order, so an unordered box never takes a number
+                    // already stored on another box.
                     progressivo++;
                     while (liste.Contains(progressivo)) progressivo++; 
                     sp.Sequenza = progressivo;
@@ -194,10 +194,10 @@ namespace TorvoLin
             }
 
 
-            // The field is replaced rather than reordered in place, and no change notification is
-            // raised for BookBoxes, so a view already bound to the old collection keeps showing
-            // the old one.
+            // The field is replaced rather than reordered in place, and a change notification is
+            // raised for BookBoxes so a view already bound picks up the new one.
             _BookBoxes = new ObservableCollection<SeqPage>(_BookBoxes.OrderBy(x => x.Sequenza));
+            Notifica("BookBoxes");
             
 
 
@@ -376,8 +376,8 @@ namespace TorvoLin
 
           
             
-            // First() throws if the stored material is not among this format's choices.
-            selectedMateriale = Materiali.Where(x => x.IDFormato == idmateriale).First();
+            // No material is selected if the stored material is not among this format's choices.
+            selectedMateriale = Materiali.Where(x => x.IDFormato == idmateriale).FirstOrDefault();
 
             
         }
