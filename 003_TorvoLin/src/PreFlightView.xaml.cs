@@ -187,16 +187,16 @@ namespace TorvoLin
                 // window stays open.
                 if (PreFlightVM.LoadData(System.IO.Path.Combine(App.ActiveOrdine.DirectoryBase, "PreFlight.pyxml")))
                 {
-                    this.Close();
-
                     // LockMain is called with false and then true so the main window ends up
                     // locked while the new dialog is open, whatever state it was in before.
                     App.h5Main.LockMain(null, false);
                     App.h5Main.LockMain(null, true);
                     PreFlightView preflight = new PreFlightView(PreFlightVM, false);
-                    preflight.ShowDialog();
+                    bool? esito = preflight.ShowDialog();
 
                     App.h5Main.LockMain(null, false);
+                    // Setting DialogResult closes this window and passes the new dialog's outcome to its caller.
+                    this.DialogResult = esito == true;
                 }
             }
             else
