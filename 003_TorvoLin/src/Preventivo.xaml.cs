@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -260,12 +261,12 @@ namespace TorvoLin
                                     {
                                         Importi[x].PromoJS= null;
                                         double ImportoNetto = 0;
-                                        // Dots are replaced by commas so TryParse works under a
-                                        // comma-decimal culture; on failure the value stays 0.
-                                        double.TryParse(dati[1].Replace(".", ","), out ImportoNetto);
+                                        // Amounts use a dot as decimal separator and are parsed
+                                        // with the invariant culture; on failure the value stays 0.
+                                        double.TryParse(dati[1], NumberStyles.Float, CultureInfo.InvariantCulture, out ImportoNetto);
                                         Importi[x].ImportoNetto = ImportoNetto;
                                         ImportoNetto = 0;
-                                        double.TryParse(dati[2].Replace(".", ","), out ImportoNetto);
+                                        double.TryParse(dati[2], NumberStyles.Float, CultureInfo.InvariantCulture, out ImportoNetto);
                                         Importi[x].Sconto = ImportoNetto;
                                         if (dati[3]!="")
                                         {
@@ -282,7 +283,7 @@ namespace TorvoLin
                                 if (dati[0] == "13173")//Gift ha formato irregolare
                                 {
                                     double scontogift;
-                                    App.LastPreventivo.TotScontoGift += double.TryParse(dati[2].Replace(".", ","), out scontogift) ?  scontogift : 0;
+                                    App.LastPreventivo.TotScontoGift += double.TryParse(dati[2], NumberStyles.Float, CultureInfo.InvariantCulture, out scontogift) ?  scontogift : 0;
                                 }
 
                             }
@@ -503,6 +504,7 @@ namespace TorvoLin
                 profiloutente pr = new profiloutente();
                 App.MySettings.utenteManager.GetProfilo();
                 // Cancelling the profile dialog aborts without retrying login.
+                isok = true;
                 if (pr.ShowDialog()==false)
                 {
                     isok = false;
