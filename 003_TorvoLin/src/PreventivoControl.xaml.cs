@@ -181,8 +181,8 @@ namespace TorvoLin
             tbPrezzo.Text = "";
             // When NeedInsertData is true, login happens on the UI thread through DoLogin and a
             // refused login returns before the busy indicator is set. Otherwise login runs on a
-            // worker thread, and a failed login there never calls PreventivoEnd, so the indicator
-            // stays on.
+            // worker thread, and a failed login there calls PreventivoEnd with an error so the
+            // indicator is cleared.
             if (App.MySettings.utenteManager.NeedInsertData())
             {
                 if (!App.h5Main.DoLogin(true)) return;
@@ -200,6 +200,10 @@ namespace TorvoLin
                     {
                         threadLbInfo("Calcolo del preventivo. Attendere...");
                         PreventivoManager.CalcolaPreventivoVetrina(FormatoSelected.ItemInfo.IDFormato, Copie, Pagine, "");
+                    }
+                    else
+                    {
+                        PreventivoEnd(-1);
                     }
                 });
 
