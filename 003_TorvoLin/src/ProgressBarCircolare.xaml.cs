@@ -488,6 +488,11 @@ namespace TorvoLin
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             this.Diametro = Math.Min(this.ActualHeight, this.ActualWidth);
+            if (this.cvs.Children.Count > 0)
+            {
+                ComputeViewModelProperties();
+                AddPathToCanvas();
+            }
         }
     }
 }
