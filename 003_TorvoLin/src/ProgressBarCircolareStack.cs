@@ -340,7 +340,7 @@ namespace TorvoLin
             {
                 TimeStart = TimeStart + " e " + m.ToString().PadLeft(2, '0') + " minuti";
             }
-            else
+            else if (TimeStart == "")
             {
                 TimeStart = m.ToString().PadLeft(2, '0') + " minuti";
             }
@@ -360,7 +360,7 @@ namespace TorvoLin
             {
                 TimeEnd = TimeEnd + " e " + m.ToString().PadLeft(2, '0') + " minuti";
             }
-            else
+            else if (TimeEnd == "")
             {
                 TimeEnd = m.ToString().PadLeft(2, '0') + " minuti";
             }
@@ -447,13 +447,13 @@ namespace TorvoLin
                         {
                             new EllipseGeometry
                             {
-                                Center = new Point(CentreY, CentreY),
+                                Center = new Point(CentreX, CentreY),
                                 RadiusX = Radius,
                                 RadiusY = Radius
                             },
                             new EllipseGeometry
                             {
-                                Center = new Point(CentreY, CentreY),
+                                Center = new Point(CentreX, CentreY),
                                 RadiusX = InnerRadius,
                                 RadiusY = InnerRadius
                             }                            
@@ -466,14 +466,14 @@ namespace TorvoLin
             // The outer arc runs clockwise and the inner arc runs back counterclockwise, which
             // closes the shape.
             var innerArcStart = ComputeCartesianCoordinate(RotationAngle, InnerRadius);
-            innerArcStart.Offset(CentreY, CentreY);
+            innerArcStart.Offset(CentreX, CentreY);
             var innerArcEnd = ComputeCartesianCoordinate(RotationAngle + Angle, InnerRadius);
-            innerArcEnd.Offset(CentreY, CentreY);
+            innerArcEnd.Offset(CentreX, CentreY);
 
             var outerArcStart = ComputeCartesianCoordinate(RotationAngle, Radius);
-            outerArcStart.Offset(CentreY, CentreY);
+            outerArcStart.Offset(CentreX, CentreY);
             var outerArcEnd = ComputeCartesianCoordinate(RotationAngle + Angle, Radius);
-            outerArcEnd.Offset(CentreY, CentreY);
+            outerArcEnd.Offset(CentreX, CentreY);
 
             // ArcSegment needs this flag to choose the longer of the two possible arcs once the
             // sweep passes half a circle.
@@ -552,7 +552,11 @@ namespace TorvoLin
             // The ring fits the shorter side of the control.
             Diametro = Math.Min(ActualHeight, ActualWidth);
 
-            
+            if (cvs.Children.Count > 0)
+            {
+                ComputeViewModelProperties();
+                AddPathToCanvas();
+            }
         }
        
 
