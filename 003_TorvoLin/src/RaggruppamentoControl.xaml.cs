@@ -305,6 +305,11 @@ namespace TorvoLin
             gridPreventivo.Visibility = Visibility.Visible;
 
             ProductInfo formato = App.storeViewModel.GetFormato(raggr.IDFormato);
+            if (formato == null)
+            {
+                gridPreventivo.Visibility = Visibility.Collapsed;
+                return;
+            }
             txtprev.Text = formato.ItemInfo.DesBreve;
 
             bordPreventivo.Show(formato);
@@ -370,9 +375,11 @@ namespace TorvoLin
 
         void RecuparaFormato(TipoFoto tipoFoto)
         {
-            // FirstOrDefault returns null when the group has no size with this paper type, and the
-            // next line then dereferences it.
+            // FirstOrDefault returns null when the group has no size with this paper type, and
+            // nothing is added in that case.
             FormatoRaggruppato raggr = FormatiScelti.Gruppo.IDFormati.Where(x => x.TipologiaStampa == tipoFoto).FirstOrDefault();
+            if (raggr == null)
+                return;
             AggiungiCarrello(raggr.IDFormato, raggr.IsVerticale);
         }
 
@@ -419,7 +426,7 @@ namespace TorvoLin
 
             // Sizes with cover formats open the cover wizard first and add to the cart only in its
             // completion callback. raggrSel keeps the chosen size until then. When the first entry
-            // is empty, the cover format from an earlier choice is passed again.
+            // is empty, no cover format is passed.
             if (raggrSel.FormatiCopertineMystyle != null &&
                 raggrSel.FormatiCopertineMystyle.Count > 0)
             {
@@ -427,6 +434,8 @@ namespace TorvoLin
                 {
                     selFormatoCopertina = App.storeViewModel.GetFormato(Convert.ToInt32(raggrSel.FormatiCopertineMystyle[0]));
                 }
+                else
+                    selFormatoCopertina = null;
                 App.h5Main.ApriWizardCopertina(selFormatoCopertina, WizardCopertinaCompleted);
             }
             else
