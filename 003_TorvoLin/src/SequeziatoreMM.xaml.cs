@@ -52,6 +52,11 @@ namespace TorvoLin
         /// </summary>
         private bool clearcarello = true;
 
+        /// <summary>
+        /// False when CreaOrdiniMultimateria stopped before creating every sub-order.
+        /// </summary>
+        private bool ordiniMMCreati;
+
         public SequeziatoreMM()
         {
             InitializeComponent();
@@ -65,9 +70,9 @@ namespace TorvoLin
         {
             if (!Directory.Exists(MiniatureFolder)) Directory.CreateDirectory(MiniatureFolder);
             Image img = new Image();
-            // Position among all pages plus the covers counted so far, because lspagine holds an
+            // Position among all pages, which already counts the covers, because lspagine holds an
             // image for every page, covers included.
-            int index = lbr.Pagine.IndexOf(item) + idPaginaIniziale;
+            int index = lbr.Pagine.IndexOf(item);
             if (index >= 0 && index < lspagine.Count) img.Source = lspagine[index];
 
             Canvas retVisual = new Canvas();
@@ -347,6 +352,7 @@ namespace TorvoLin
         {
             if (!ControlliOK()) return;
             CreaOrdiniMultimateria();
+            if (!ordiniMMCreati) return;
             if (!App.h5Main.DoLogin())
                 return;
 
@@ -359,6 +365,7 @@ namespace TorvoLin
             if (!ControlliOK()) return;
             FineInvio();
             CreaOrdiniMultimateria();
+            if (!ordiniMMCreati) return;
             OrdinaCarrello();
         }
 
@@ -490,8 +497,7 @@ namespace TorvoLin
             App.CarrelloVM.AggiungiOrdine(ordine, false, true);
             pbElaborazione.Visualizza(Visibility.Visible);
             
-            // Counts the covers met so far, so CreaMiniaturaMM can find this page's image in
-            // lspagine.
+            // Counts the covers met so far.
             int idPaginaIniziale = 0; //la prima pagina ha id 0 tenendo conto l'uso nelle copertine
             foreach (PageBase item in lbr.Pagine.OrderBy(x => x.MMOrder))
             {
@@ -536,6 +542,8 @@ namespace TorvoLin
                 {
                     MessageBox.Show(
                         "Il prodotto scelto potrebbe non essere più in produzione, contatta il nostro custumer care per maggiori informazioni");
+                    pbElaborazione.Visualizza(Visibility.Collapsed);
+                    ordiniMMCreati = false;
                     return;
                 }
 
@@ -589,6 +597,7 @@ namespace TorvoLin
                 App.ActiveLibriSalvati.Ordini.Add(ordinetemp);
                 App.CarrelloVM.AggiungiOrdine(ordinetemp, false, true);
             }
+            ordiniMMCreati = true;
             pbElaborazione.Visualizza(Visibility.Collapsed);
         }
 
@@ -888,7 +897,8 @@ namespace TorvoLin
             if (((SeqPage)((FrameworkElement)sender).DataContext).MMOrder != 0)
             {
                 DragDropEffects dropEffects = DragDropEffects.None;
-                DragDrop.DoDragDrop((DependencyObject)(UIElement)sender, null, dropEffects);
+                e.Effects = dropEffects;
+                e.Handled = true;
             }
         }
 
@@ -908,7 +918,8 @@ namespace TorvoLin
             if (((SeqPage)((FrameworkElement)sender).DataContext).MMOrder != 0)
             {
                 DragDropEffects dropEffects = DragDropEffects.None;
-                DragDrop.DoDragDrop((DependencyObject)(UIElement)sender, null, dropEffects);
+                e.Effects = dropEffects;
+                e.Handled = true;
             }
         }
     }
