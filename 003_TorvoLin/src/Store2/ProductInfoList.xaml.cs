@@ -468,10 +468,8 @@ namespace TorvoLin.Store2
                 }
                 if (tipoStoreCreatoPerTe == RaggruppamentoControl.CreamoNoiTypes.StoreCreatoPerTe)
                 {
-                    // This overwrites the page field, so every later cart add from this page also
-                    // uses CreatoPerTe.
-                    tipoComposer = TipoComposer.CreatoPerTe;
-                    App.storeViewModel.AggiungiCarrello(prodottoSelez, tipoComposer);
+                    // Only this cart add uses CreatoPerTe; the page field keeps its value.
+                    App.storeViewModel.AggiungiCarrello(prodottoSelez, TipoComposer.CreatoPerTe);
                     
                     return;
                 }
@@ -754,8 +752,17 @@ namespace TorvoLin.Store2
         }
 
 
+        private void Page_Unloaded(object sender, RoutedEventArgs e)
+        {
+            App.storeViewModel.VisualizzazioneStoreChanged -= storeViewModel_VisualizzazioneStoreChanged;
+        }
+
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
+            App.storeViewModel.VisualizzazioneStoreChanged -= storeViewModel_VisualizzazioneStoreChanged;
+            App.storeViewModel.VisualizzazioneStoreChanged += storeViewModel_VisualizzazioneStoreChanged;
+            this.Unloaded -= Page_Unloaded;
+            this.Unloaded += Page_Unloaded;
             string s = LblIntestazione.Content.ToString();
             // Selects the first group that matches the header text and applies its filter as the
             // page loads.
