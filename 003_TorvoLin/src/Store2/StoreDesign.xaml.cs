@@ -169,9 +169,16 @@ namespace TorvoLin.Store2
                             continue;
                         }
                     }
-                    // Each spread shows the same image on the left and on the right page.
-                    this.wrpTemi.Items.Add(new BookPage { Width = this.wrpTemi.Width / 2, Height = this.wrpTemi.Height, PageDirection = BookPage.BookPageType.Left, WidthImage = size.Width, HeightImage = size.Height, PathImage = App.ThemesManager.SelectedTema.ListaPagine[i].Example });
-                    this.wrpTemi.Items.Add(new BookPage { Width = this.wrpTemi.Width / 2, Height = this.wrpTemi.Height, PageDirection = BookPage.BookPageType.Right, WidthImage = size.Width, HeightImage = size.Height, PathImage = App.ThemesManager.SelectedTema.ListaPagine[i].Example });
+                    // With double pages each spread shows the same image on the left and on the
+                    // right page; with single pages it shows two consecutive images.
+                    int sx = i, dx = i;
+                    if (App.ThemesManager.SelectedTema.PagineDoppie == false)
+                    {
+                        sx = Math.Max(0, 2 * i - 1);
+                        dx = Math.Min(2 * i, App.ThemesManager.SelectedTema.ListaPagine.Count - 1);
+                    }
+                    this.wrpTemi.Items.Add(new BookPage { Width = this.wrpTemi.Width / 2, Height = this.wrpTemi.Height, PageDirection = BookPage.BookPageType.Left, WidthImage = size.Width, HeightImage = size.Height, PathImage = App.ThemesManager.SelectedTema.ListaPagine[sx].Example });
+                    this.wrpTemi.Items.Add(new BookPage { Width = this.wrpTemi.Width / 2, Height = this.wrpTemi.Height, PageDirection = BookPage.BookPageType.Right, WidthImage = size.Width, HeightImage = size.Height, PathImage = App.ThemesManager.SelectedTema.ListaPagine[dx].Example });
                     // After the last spread, image 0 is used again as the left-hand back cover.
                     if (i == tot - 1)
                     {
