@@ -80,12 +80,12 @@ namespace TorvoLin.Store2
             foreach (var item in App.ActualPackInfo.Formati)
             {
                 // Each pack format is linked to its store format by ID; an ID missing from
-                // AllFormati leaves Formato null, and the next line throws.
+                // AllFormati leaves Formato null, and the Salvadanaio setup is skipped.
                 item.Formato = App.storeViewModel.AllFormati.Where(x => x.NodoFormato.Formato == item.IDFormato).FirstOrDefault();
                 // Order and copies are reset, so choosing a pack again starts clean.
                 item.Ordine = null;
                 item.ActualCopie = 0;
-                if (item.Formato.ItemInfo.FormatoType == TipoFormato.Salvadanaio)
+                if (item.Formato != null && item.Formato.ItemInfo.FormatoType == TipoFormato.Salvadanaio)
                 {
                     item.Ordine = App.h5Main.CreaOrdine(item.IDFormato);
                     // The order is created and then removed from the saved books' orders, keeping
