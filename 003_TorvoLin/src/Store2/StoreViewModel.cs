@@ -1011,6 +1011,8 @@ namespace TorvoLin.Store2
                 item.LayoutTema.NomeFile = Path.Combine(DirDestinazione, file);
                 if (!File.Exists(item.LayoutTema.NomeFile))
                 {
+                    App.Download.DownloadComplete -= DownloadTema_DownloadComplete;
+                    App.Download.DownloadComplete += DownloadTema_DownloadComplete;
                     App.Download.Add(item.LayoutTema);
                 }
                 else
@@ -1027,11 +1029,13 @@ namespace TorvoLin.Store2
         }
 
         /// <summary>
-        /// Parses a downloaded layout and loads its graphics. The handler then unsubscribes itself,
-        /// so each subscription handles a single completed download.
+        /// Parses a downloaded layout and loads its graphics; other downloads are ignored. The
+        /// handler unsubscribes itself once every layout of the model is on disk.
         /// </summary>
         private void DownloadTema_DownloadComplete(object sender, FileTransfer.Download.DownloadFileCompleteEventArgs e)
         {
+            if (string.IsNullOrEmpty(e.DownloadedFile.NomeFile) || !tmLayout.Any(x => x.LayoutTema.IDFile == e.DownloadedFile.IDFile))
+                return;
             CalroBex.LayoutElement.LayOutManager lm = new CalroBex.LayoutElement.LayOutManager();
             lm.LoadDataFromPath(Path.GetDirectoryName(e.DownloadedFile.NomeFile));
             CalroBex.LayoutElement.LY p = lm.GetFromPath(e.DownloadedFile.NomeFile);
@@ -1039,7 +1043,8 @@ namespace TorvoLin.Store2
             {
                 p.getGrafica();
             }
-            App.Download.DownloadComplete -= DownloadTema_DownloadComplete;
+            if (tmLayout.All(x => File.Exists(x.LayoutTema.NomeFile)))
+                App.Download.DownloadComplete -= DownloadTema_DownloadComplete;
         }
 
         /// <summary>
@@ -1356,6 +1361,7 @@ namespace TorvoLin.Store2
                 // RaggruppaAggiungiFormati depends on item.Gruppo being set.
                 CreaGruppi();
 
+                Formati.Clear();
                 foreach (var item in allFormati)
                 {
                     // Tagged "nonrecuperabile" formats are added to the list once each, on top of
@@ -1490,9 +1496,12 @@ namespace TorvoLin.Store2
                 FormatiStampa.Clear();
 
                 List<CalroBex.ProductInfo> Filtrati = null;
-                Filtrati = AllFormati.Where(x => x.NodoFormato.XProp.ToString() == filters[0] && x.NodoFormato.XProp.ToString() == filters[1]).OrderByDescending(x => x.Priorita).ToList();
+                Filtrati = AllFormati.Where(x => x.NodoFormato.XProp.ToString() == filters[0] || x.NodoFormato.XProp.ToString() == filters[1]).OrderByDescending(x => x.Priorita).ToList();
 
+                ListaProdottiVetrina formatiVisibili = formati;
+                formati = FormatiStampa;
                 RaggruppaAggiungiFormati(Filtrati);
+                formati = formatiVisibili;
             }
         }
 
@@ -1638,7 +1647,7 @@ namespace TorvoLin.Store2
 
                 // A non-empty id list narrows the result to those NodoFormato.Formato values. An
                 // empty list means no restriction.
-                if(formati.Count > 0)
+                if(formati.Count > 0 && Filtrati != null)
                 {
                     Filtrati = Filtrati.Where(x => formati.Contains(x.NodoFormato.Formato) && x.HasDesign == false).ToList();
                 }
