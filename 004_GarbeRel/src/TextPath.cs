@@ -174,7 +174,7 @@ namespace GarbeRel
             // The brush has no effect on the outline, which is drawn with the shape's own Fill and
             // Stroke; the direction is always left to right.
             FormattedText formattedText = new FormattedText(
-                                Text,
+                                Text ?? String.Empty,
                                 Thread.CurrentThread.CurrentUICulture,
                                 FlowDirection.LeftToRight,
                                 new Typeface(
