@@ -32,6 +32,7 @@ namespace TorvoLin.Threading
         {
             load = new Loading();
             load.Show();
+            Dispatcher.Run();
         }
     }
 }
