@@ -313,6 +313,11 @@ namespace TorvoLin.ViewModel
             {
                 if (ord.FormatoType == CommonData.TipoFormato.Libro)
                 {
+                    if (ord.GetNodoformato() == null)
+                    {
+                        ErrorMessage = "Il formato con cui è stato personalizzato il libro " + ord.Info.Titolo + " non è più presente nel nostro listino";
+                        return false;
+                    }
                     if (ord.Info.CopieFronteRetro)
                     {
 
