@@ -384,11 +384,13 @@ namespace TorvoLin.ViewModel
             set
             {
 
-                // When the selection is cleared, the old clipart's image and the chosen colour are
-                // reset.
+                // When the selection is cleared, the old clipart's image is refreshed and the chosen
+                // colour is reset.
                 if (value == null && SelectedClipArtRicordo != null)
                 {
+                    CommonData.FileDownloadInfo oldClip = SelectedClipArtRicordo.Clipart;
                     SelectedClipArtRicordo.Clipart = null;
+                    SelectedClipArtRicordo.Clipart = oldClip;
                     SelectedColor = null;
                 }
                 selectedClipArtRicordo = value;
@@ -407,6 +409,7 @@ namespace TorvoLin.ViewModel
                     NotifyPropertyChanged("SelectedClipArtRicordo");
                     SelectedClipArtRicordo.Clipart = cliptemp;
                 }
+                else NotifyPropertyChanged("SelectedClipArtRicordo");
 
             }
         }
