@@ -65,9 +65,11 @@ namespace TorvoLin.ViewModel
 
         public void SetMaterialeCopertina(string MaterialeCopertina, string Marca)
         {
-            // FirstOrDefault can return null, and the next line dereferences it, so the name and
-            // brand must match an entry in the list.
-            SelectedMaterialeCopertina = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            // A name and brand that match no entry in the list leave the current material.
+            var materiale = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeCopertina = materiale;
             SelectedMaterialeCopertina.IsSelect = true;
 
             NotifyPropertyChanged("IsSelect");
@@ -131,7 +133,10 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public void SetMaterialeDorso(string MaterialeDorso, string Marca)
         {
-            SelectedMaterialeDorso = materialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca == Marca).FirstOrDefault();
+            var materiale = materialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca == Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeDorso = materiale;
             SelectedMaterialeDorso.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
 

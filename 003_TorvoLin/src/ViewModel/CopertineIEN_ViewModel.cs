@@ -68,7 +68,10 @@ namespace TorvoLin.ViewModel
         public void SetMaterialeCopertina(string MaterialeCopertina, string Marca)
         {
             
-            SelectedMaterialeCopertina = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            var materiale = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeCopertina = materiale;
             SelectedMaterialeCopertina.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
         }
@@ -133,7 +136,10 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public void SetMaterialeDorso(string MaterialeDorso, string Marca)
         {
-            SelectedMaterialeDorso = MaterialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca==Marca).FirstOrDefault();
+            var materiale = MaterialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca==Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeDorso = materiale;
             SelectedMaterialeDorso.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
         }
@@ -167,7 +173,8 @@ namespace TorvoLin.ViewModel
             {
                 selectedInserto.NoGrazie = false;
                 selectedInserto.SelectedStileInserto = selectedInserto.ListStileInserto.Where(x => x.Descrizione == Stile).FirstOrDefault();
-                selectedInserto.SelectedStileInserto.SelectedColor = selectedInserto.SelectedStileInserto.Colors.Where(x => x.Descrizione == ColoreStile).FirstOrDefault();
+                if (selectedInserto.SelectedStileInserto != null)
+                    selectedInserto.SelectedStileInserto.SelectedColor = selectedInserto.SelectedStileInserto.Colors.Where(x => x.Descrizione == ColoreStile).FirstOrDefault();
                 // The check ignores case, so "Iniziali" also gives 1 (initials); any other text
                 // gives 2.
                 selectedInserto.TipoTesto = ((TipoScritta.ToLower() == "iniziali") ? 1 : 2);
@@ -188,6 +195,7 @@ namespace TorvoLin.ViewModel
             {
                 selectedInserto.NoGrazie = true;
             }
+            AggiornaPrezzo();
         }
         
         /// <summary>
@@ -302,6 +310,10 @@ namespace TorvoLin.ViewModel
                     SelectedDorso = dorso.Colori[0];
                     SelectedDorso.IsSelect = true;
                 }
+                else
+                {
+                    SelectedDorso = null;
+                }
 
                 NotifyPropertyChanged("SelectedMaterialeDorso");
                 NotifyPropertyChanged("Dorso");
@@ -360,11 +372,19 @@ namespace TorvoLin.ViewModel
                     SelectedCopertinaFronte = copertinaFronte.Colori[0];
                     SelectedCopertinaFronte.IsSelect = true;
                 }
+                else
+                {
+                    SelectedCopertinaFronte = null;
+                }
                 if (copertinaRetro.Colori.Count >= 1)
                 {
                     SelectedCopertinaRetro = copertinaRetro.Colori[0];
                     SelectedCopertinaRetro.IsSelect = true;
                  }
+                else
+                {
+                    SelectedCopertinaRetro = null;
+                }
 
                 NotifyPropertyChanged("SelectedMaterialeCopertina");
                 NotifyPropertyChanged("CopertinaFronte");

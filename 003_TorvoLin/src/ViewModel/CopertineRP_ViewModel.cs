@@ -103,10 +103,11 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public void SetMaterialeCopertina(string MaterialeCopertina, string Marca)
         {
-            // FirstOrDefault returns null when nothing matches, and the next line then throws a
-            // NullReferenceException, so callers must pass a name and brand present in
-            // MaterialiCopertine.
-            SelectedMaterialeCopertina = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca==Marca).FirstOrDefault();
+            // A name and brand missing from MaterialiCopertine leave the current material.
+            var materiale = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca==Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeCopertina = materiale;
             SelectedMaterialeCopertina.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
         }
@@ -155,9 +156,11 @@ namespace TorvoLin.ViewModel
 
         public void SetMaterialeDorso(string MaterialeDorso, string Marca)
         {
-            // As with the cover material, an unknown name or brand gives null and the next line
-            // throws.
-            SelectedMaterialeDorso = MaterialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca==Marca).FirstOrDefault();
+            // As with the cover material, an unknown name or brand leaves the current material.
+            var materiale = MaterialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca==Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeDorso = materiale;
             SelectedMaterialeDorso.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
         }
