@@ -301,6 +301,8 @@ namespace TorvoLin.ViewModel
                     SelectedDorso = dorso.Colori[0];
                     SelectedDorso.IsSelect = true;
                 }
+                else
+                    SelectedDorso = null;
 
 
                 NotifyPropertyChanged("SelectedMaterialeDorso");
@@ -338,11 +340,15 @@ namespace TorvoLin.ViewModel
                     SelectedCopertinaFronte = copertinaFronte.Colori[0];
                     SelectedCopertinaFronte.IsSelect = true;
                 }
+                else
+                    SelectedCopertinaFronte = null;
                 if (copertinaRetro.Colori.Count >= 1)
                 {
                     SelectedCopertinaRetro = copertinaRetro.Colori[0];
                     SelectedCopertinaRetro.IsSelect = true;
                 }
+                else
+                    SelectedCopertinaRetro = null;
 
                 NotifyPropertyChanged("SelectedMaterialeCopertina");
                 NotifyPropertyChanged("CopertinaFronte");

@@ -32,6 +32,8 @@ namespace TorvoLin.ViewModel
                         SelectedDorso = dorso.Colori[0];
                         SelectedDorso.IsSelect = true;
                     }
+                    else
+                        SelectedDorso = null;
                 }
                 NotifyPropertyChanged("SelectedMaterialeDorso");
                 NotifyPropertyChanged("Dorso");
@@ -64,17 +66,21 @@ namespace TorvoLin.ViewModel
                     }
                     // The first colour of each side is preselected, so a material change never
                     // leaves a side with a colour from the previous material. With no colours, the
-                    // previous Selected value stays as it was.
+                    // side has no colour selected.
                     if (copertinaFronte.Colori.Count >= 1)
                     {
                         SelectedCopertinaFronte = copertinaFronte.Colori[0];
                         SelectedCopertinaFronte.IsSelect = true;
                     }
+                    else
+                        SelectedCopertinaFronte = null;
                     if (copertinaRetro.Colori.Count >= 1)
                     {
                         SelectedCopertinaRetro = copertinaRetro.Colori[0];
                         SelectedCopertinaRetro.IsSelect = true;
                     }
+                    else
+                        SelectedCopertinaRetro = null;
                 }
                 NotifyPropertyChanged("SelectedMaterialeCopertina");
                 NotifyPropertyChanged("CopertinaFronte");
