@@ -157,13 +157,18 @@ namespace TorvoLin.ViewModel
             set
             {
 
-                // Clearing to null only acts when a clipart was chosen before. It strips that
-                // clipart's Clipart and drops the text colour, so the old object keeps Clipart as
-                // null afterwards.
+                // Clearing to null only acts when a clipart was chosen before. It holds that
+                // clipart's Clipart as null while the change is raised, then sets it back, and
+                // drops the text colour.
                 if (value == null && SelectedClipArtRicordo != null)
                 {
+                    var precedente = SelectedClipArtRicordo;
+                    var clipartPrecedente = precedente.Clipart;
                     SelectedClipArtRicordo.Clipart = null;
                     SelectedColor = null;
+                    selectedClipArtRicordo = value;
+                    NotifyPropertyChanged("SelectedClipArtRicordo");
+                    precedente.Clipart = clipartPrecedente;
                 }
                 selectedClipArtRicordo = value;
                 if (SelectedClipArtRicordo != null)
