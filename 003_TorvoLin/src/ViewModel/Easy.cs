@@ -143,7 +143,7 @@ namespace TorvoLin.ViewModel
 					XCrop = XCrop / (double)p.WidthPXReali;
 					YCrop = YCrop / (double)p.HeightPXReali;
 
-					p.RCrop = new Rect(XCrop, YCrop, 1 - XCrop, 1 - YCrop);
+					p.RCrop = new Rect(XCrop, YCrop, 1 - 2 * XCrop, 1 - 2 * YCrop);
 
 					// Marking the ratio as matching means FotoBordoBianco and Evidenzia treat the
 					// photo as already fitting.
@@ -274,7 +274,7 @@ namespace TorvoLin.ViewModel
 				((SfondiInfo)_EasyInfo[1]).Tipo = value;
 				// When a type is chosen and no background is set yet, the first image of the
 				// filtered list becomes the default background.
-				if(((SfondiInfo)_EasyInfo[1]).Tipo != null && Copertina.Sfondo == null)
+				if(((SfondiInfo)_EasyInfo[1]).Tipo != null && Copertina.Sfondo == null && ((SfondiInfo)_EasyInfo[1]).ImagesCopertine.Count > 0)
 				{
 					Copertina.Sfondo = ((SfondiInfo)_EasyInfo[1]).ImagesCopertine[0];
 				}
