@@ -284,13 +284,12 @@ namespace TorvoLin.ViewModel
             r = areaVerde;
             //terza di copertina
             this.Layouts.Add(new CopLayout() { PathImage = "pack://application:,,,/TorvoLin;component/Images/LaysCopPro/2.png" });
-            // Here Width and Height are treated as right and bottom edges, so the box is 90% of
-            // (Width - X) by (Height - Y).
-            double lW = (r.Width - r.X) * 0.9;
-            double lH = (r.Height - r.Y) * 0.9;
+            // Width and Height are sizes, so the box is 90% of Width by Height.
+            double lW = r.Width * 0.9;
+            double lH = r.Height * 0.9;
             // Scale that fits the -7 degree tilted frame inside the 90% width; e.g. if lW is 90
             // and the frame measures 100 wide, géo is 0.9 and the box shrinks to 81.
-            double géo = (r.Width - r.X) * 0.9 / ImageGeometry.GetCorniceEsterna(new System.Drawing.SizeF((float)lW, (float)lH), -7).Width;
+            double géo = r.Width * 0.9 / ImageGeometry.GetCorniceEsterna(new System.Drawing.SizeF((float)lW, (float)lH), -7).Width;
             // Centred in r after scaling, with the same -7 degree tilt the frame was measured
             // with.
             this.Layouts[Layouts.Count - 1].SegnaPosti.Add(new BoxCopLayout() { X = r.X + (r.Width - lW * géo) / 2, Y = r.Y + (r.Height - lH * géo) / 2, H = lH * géo, W = lW * géo, Angle = -7, Tipo = 0 });
