@@ -184,7 +184,7 @@ namespace TorvoLin.ViewModel
             {
                 // Each cover entry takes its ShowPath from the page with the same FullPath. It
                 // gets a new Guid as its key on every save.
-                Cops.Add(new objSerialize(item, Pagine.Where(x => x.FullPath == item).FirstOrDefault().ShowPath, 1, Guid.NewGuid().ToString()));
+                Cops.Add(new objSerialize(item, Pagine.Where(x => x.FullPath == item).Select(x => x.ShowPath).FirstOrDefault(), 1, Guid.NewGuid().ToString()));
             }
 
             XmlSerializer xs = new XmlSerializer(typeof(InBoxPrint));
