@@ -39,9 +39,9 @@ namespace TorvoLin.ViewModel
             {
                 if (f.TipologiaFile == TipoFileFoto.Immagine)
                 {
-                    // Pixel count, not megapixels: 4000 by 3000 gives 12,000,000, so MinMP has to
-                    // be given on the same scale.
-                    double p = f.WidthPXReali * f.HeightPXReali;
+                    // Megapixels, not pixel count: 4000 by 3000 gives 12, the same scale as
+                    // MinMP.
+                    double p = (double)f.WidthPXReali * f.HeightPXReali / 1000000.0;
                     if (MinMP > p)
                         f.Warning = Visibility.Visible;
                     else
