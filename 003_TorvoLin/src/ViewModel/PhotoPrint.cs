@@ -610,6 +610,8 @@ namespace TorvoLin.ViewModel
             if (FullPath == ShowPath)
             {
                 cache = true;
+                try
+                {
                 System.Windows.Media.Imaging.BitmapFrame bi;
                 if (!ignoracache)
                      bi = System.Windows.Media.Imaging.BitmapFrame.Create(
@@ -655,6 +657,11 @@ namespace TorvoLin.ViewModel
                     }
                     else
                         cache = false;
+                }
+                catch
+                {
+                    MessageBox.Show("La foto " + FullPath + " è corrotta o danneggiata non posso usarla");
+                }
                 }
 
                 if (!cache)
@@ -710,21 +717,29 @@ namespace TorvoLin.ViewModel
                                                             (int)wp,
                                                             (int)hp);
 
-                        // SourceRect has to be set between BeginInit and EndInit; EndInit in
-                        // finally closes initialisation on both paths, and Freeze follows it.
+                        // SourceRect has to be set between BeginInit and EndInit; a rejected
+                        // rectangle is retried uncropped on a new image, and Freeze follows it.
                         bitmapImage.SourceRect = bor;
+                        bitmapImage.EndInit();
                         Source = bitmapImage;
                     }
                     catch (Exception ex)
                     {
                         inerrore = true;
+                        var uriFallback = bitmapImage.UriSource;
+                        var optsFallback = bitmapImage.CreateOptions;
+                        bitmapImage = new BitmapImage();
+                        bitmapImage.BeginInit();
+                        bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                        bitmapImage.CreateOptions = optsFallback;
+                        bitmapImage.UriSource = uriFallback;
                         bitmapImage.DecodePixelWidth = 600;
+                        bitmapImage.EndInit();
                         RCrop = new System.Windows.Rect(0, 0, 1, 1);
                         this.Source = bitmapImage;
                     }
                     finally
                     {
-                        bitmapImage.EndInit();
                         if (bitmapImage.CanFreeze) bitmapImage.Freeze();
                     }
                 }
