@@ -305,9 +305,8 @@ namespace TorvoLin.ViewModel
                 {
                     retVal += CopertinaPro.Prezzo;
 
-                    // Unlike InizialiComplete, this dereferences Iniziali without a null check, so
-                    // a cover with null Iniziali throws here.
-                    if (CopertinaPro.Iniziali.Exist && CopertinaPro.Iniziali.InizialiComplete != "")
+                    // As in InizialiComplete, a cover with null Iniziali adds nothing here.
+                    if (CopertinaPro.Iniziali != null && CopertinaPro.Iniziali.Exist && CopertinaPro.Iniziali.InizialiComplete != "")
                     {
                         retVal += CopertinaPro.Iniziali.Prezzo;
                     }
@@ -323,11 +322,11 @@ namespace TorvoLin.ViewModel
                 {
                     retVal += Scatola.Prezzo;
 
-                    // Reads Scatola.Iniziali, whereas InizialiScatolaComplete reads
-                    // Scatola.InizialiScatola; a null Iniziali here throws when the total is read.
-                    if (Scatola.Iniziali.Exist && Scatola.Iniziali.InizialiComplete != "")
+                    // Reads Scatola.InizialiScatola, as InizialiScatolaComplete does; a null
+                    // InizialiScatola adds nothing.
+                    if (Scatola.InizialiScatola != null && Scatola.InizialiScatola.Exist && Scatola.InizialiScatola.InizialiComplete != "")
                     {
-                        retVal += Scatola.Iniziali.Prezzo;
+                        retVal += Scatola.InizialiScatola.Prezzo;
                     }
                 }
                 return retVal;
