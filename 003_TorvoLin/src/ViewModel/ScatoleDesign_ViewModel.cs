@@ -260,12 +260,16 @@ namespace TorvoLin.ViewModel
             get { return selectedClipArtRicordo; }
             set {
                 // Before a null selection is stored, the previous clipart's Clipart is set to null
-                // and the text colour is cleared. The previous object keeps that null Clipart,
-                // because the restore below runs only for a non-null value.
+                // and the text colour is cleared. The previous Clipart is put back once the
+                // null selection has been notified.
+                ClipArtRicordo precedente = null;
+                CommonData.FileDownloadInfo clipPrecedente = null;
                 if (value == null)
                 {
                     if (SelectedClipArtRicordo != null)
                     {
+                        precedente = SelectedClipArtRicordo;
+                        clipPrecedente = SelectedClipArtRicordo.Clipart;
                         SelectedClipArtRicordo.Clipart = null;
                         SelectedColor = null;
                     }
@@ -273,6 +277,11 @@ namespace TorvoLin.ViewModel
 
 
                 selectedClipArtRicordo = value;
+                if (precedente != null)
+                {
+                    NotifyPropertyChanged("SelectedClipArtRicordo");
+                    precedente.Clipart = clipPrecedente;
+                }
                 if (SelectedClipArtRicordo != null)
                 {
                     // workaround di un baco sul binding che non viene effettuato sugli oggetti del dictionary
