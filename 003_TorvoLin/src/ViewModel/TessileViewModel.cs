@@ -40,6 +40,7 @@ namespace TorvoLin.ViewModel
                 {
                     Retro = null;
                     Fronte = null;
+                    Colore = null;
                     colori.Clear();
                     stampaFronte.Clear();
                     stampaRetro.Clear();
@@ -143,8 +144,8 @@ namespace TorvoLin.ViewModel
                         this.Fronte = stampaFronte[0];
                     if (stampaRetro.Count == 1)
                         this.Retro = stampaRetro[0];
-                    // The colour list is not cleared on a size change unless the size has rows,
-                    // and the colour choice itself is not reset here.
+                    // The colour list is not cleared on a size change unless the size is set,
+                    // and the colour choice is reset together with it.
                     if (this.colori.Count == 1)
                         this.Colore = this.colori[0];
 
