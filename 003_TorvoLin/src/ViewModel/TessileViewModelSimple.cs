@@ -119,6 +119,7 @@ namespace TorvoLin.ViewModel
             prezzo = vTess[6];
 
             // Bindings refresh only for the names raised here.
+            RaisePropertyChangedEvent("Formato");
             RaisePropertyChangedEvent("SelectedTaglia");
             RaisePropertyChangedEvent("SelectedColore");
             RaisePropertyChangedEvent("SelectedFronte");
