@@ -474,7 +474,7 @@ namespace TorvoLin
                             else
                             {
                                 ratio = Math.Round(1 / ratio, 1);
-                                s = ImageGeometry.ScaleSizeF(new SizeF(1, (float)ratio), brdCrop.Width, brdCrop.Height, true);
+                                s = ImageGeometry.ScaleSizeF(new SizeF((float)ratio, 1), brdCrop.Width, brdCrop.Height, true);
                             }
                         }
                         else
@@ -508,9 +508,9 @@ namespace TorvoLin
 
             brd.RenderTransform = new RotateTransform(angle * 90);
             ((Button)sender).Tag = angle;
-            // Turning the view swaps width and height, so the ratio is inverted; with ratio 0
-            // (free) this gives infinity and the free branch below is skipped.
-            ratio = 1 / ratio;
+            // Turning the view swaps width and height, so the ratio is inverted; ratio 0
+            // (free) stays 0 and takes the free branch below.
+            if (ratio != 0) ratio = 1 / ratio;
             double otherratio = originalSize.Width / originalSize.Height;
             if (Rotate && otherratio < 1) { otherratio = originalSize.Height / originalSize.Width; }
             imgBase.Stretch = Stretch.Uniform;
@@ -536,7 +536,7 @@ namespace TorvoLin
                     else
                     {
                         ratio = Math.Round(1 / ratio, 1);
-                        s = ImageGeometry.ScaleSizeF(new SizeF(1, (float)ratio), brdCrop.Width, brdCrop.Height, true);
+                        s = ImageGeometry.ScaleSizeF(new SizeF((float)ratio, 1), brdCrop.Width, brdCrop.Height, true);
                     }
                 }
                 else
