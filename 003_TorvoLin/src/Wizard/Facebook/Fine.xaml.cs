@@ -51,16 +51,18 @@ namespace TorvoLin.Wizard.Facebook
         {
             WinParent();
 
-            // The timer is created and subscribed but never started, so time_Tick does not run
-            // from here.
+            // The timer is created, subscribed and started, so time_Tick reports completion
+            // shortly after load.
             DispatcherTimer time = new DispatcherTimer();
             time.Interval = new TimeSpan(0, 0, 0, 0, 500);
             time.Tick += time_Tick;
+            time.Start();
 
         }
 
         void time_Tick(object sender, EventArgs e)
         {
+            ((DispatcherTimer)sender).Stop();
             WinParent();
             wizard.InfoComplete((IWizardControl)this, null);
         }
