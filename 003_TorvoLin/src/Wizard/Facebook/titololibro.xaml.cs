@@ -30,7 +30,7 @@ namespace TorvoLin.Wizard.Facebook
         public void EseguiAvanti()
         {
             // Completion is reported 500 ms later, after the wizard has moved on; the timer is
-            // never stopped, so it keeps reporting every 500 ms.
+            // stopped on its first tick, so it reports only once.
             DispatcherTimer time = new DispatcherTimer();
             time.Interval = new TimeSpan(0, 0, 0, 0, 500);
             time.Tick += time_Tick;
@@ -39,6 +39,8 @@ namespace TorvoLin.Wizard.Facebook
 
         void time_Tick(object sender, EventArgs e)
         {
+            ((DispatcherTimer)sender).Stop();
+            ((DispatcherTimer)sender).Tick -= time_Tick;
             WinParent();
             // The current title text is the step result.
             wizard.InfoComplete((IWizardControl)this, titololibro.Text);
