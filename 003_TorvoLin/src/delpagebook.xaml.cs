@@ -88,8 +88,8 @@ namespace TorvoLin
             // Verifico il pulsante selezionato nell'elimina pagine
             if (this.rbCancel.IsChecked == true)
             {
-                // Operation is set before the range is checked, so an empty range that returns
-                // early still leaves Operation changed.
+                // Operation is set before the range is checked; an empty range that returns
+                // early puts it back to None.
                 pageInfo.Operation = OptPage.Cancel;
             }
             else
@@ -114,6 +114,7 @@ namespace TorvoLin
                 {
                     MessageBox.Show(this, "Specificare un intervallo valido", "Errore", 
                         MessageBoxButton.OK , MessageBoxImage.Hand);
+                    pageInfo.Operation = OptPage.None;
                     return;
                 }
                 else
