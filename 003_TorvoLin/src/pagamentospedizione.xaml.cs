@@ -341,7 +341,7 @@ namespace TorvoLin
                     return;
                 }
 
-                if (cbNazione.SelectionBoxItem == null)
+                if (!(cbNazione.SelectionBoxItem is XmlElement))
                 {
                     lbErrore.Text = "Selezionare la nazione di spedizione";
                     cbNazione.Focus();
