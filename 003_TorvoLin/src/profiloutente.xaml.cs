@@ -140,7 +140,11 @@ namespace TorvoLin
                 else
                     MessageBox.Show(res.sEsito, "Attenzione", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
-            catch (Exception) { DialogResult = false; }
+            catch (Exception ex)
+            {
+                Trace.TraceError("Errore in profiloutente: " + ex.Message + " " + ex.StackTrace);
+                MessageBox.Show(ex.Message, "Attenzione", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
