@@ -86,7 +86,8 @@ namespace TorvoLin
                 boChat.Child = webBrowser;
 
                 TServices.SuppressScriptErrors(webBrowser, true);
-                webBrowser.Navigate(uriChat);
+                if (!String.IsNullOrEmpty(uriChat))
+                    webBrowser.Navigate(uriChat);
             }
         }
 
