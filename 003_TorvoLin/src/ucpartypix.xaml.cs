@@ -25,6 +25,7 @@ namespace TorvoLin
         List<CalroBex.StoreElement.H5FileInfo> FotoLoadedCarrello = new List<CalroBex.StoreElement.H5FileInfo>();
         List<string> fotodoppie = new List<string>();
         int inizio, fine;
+        bool informativaDaCodice;
         System.Drawing.SizeF szFormato;
         const string html = "<HTML>\r\n"
 + "<head>\r\n"
@@ -240,7 +241,7 @@ namespace TorvoLin
                 folderdestination = fb.FileName;
                 if (PartyPixModel.SelectedAlbum != null)
                     folderdestination = System.IO.Path.Combine(folderdestination,
-                            (PartyPixModel.SelectedAlbum.Titolo + PartyPixModel.SelectedAlbum.IDAlbum.ToString()));
+                            CommonData.Utility.MakeSafeFilename(PartyPixModel.SelectedAlbum.Titolo + PartyPixModel.SelectedAlbum.IDAlbum.ToString()));
                 else
                     return;
                 // An existing subfolder is wiped only after confirmation when it holds files. A
@@ -489,6 +490,7 @@ namespace TorvoLin
             // The check is true both when the box is unchecked and when it is indeterminate.
             if (!cbAutorizzo.IsChecked == true)
             {
+                informativaDaCodice = true;
                 gInformativa.Visibility = System.Windows.Visibility.Visible;
                 return;
             }
@@ -772,12 +774,19 @@ namespace TorvoLin
         void client_UploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
         {
             if (PartyPixManager.StopInvio) return;
+            if (e.Error != null || e.Cancelled)
+            {
+                PanelFoto.Visibility = System.Windows.Visibility.Collapsed;
+                PartyPixManager.PartyPixModel.ShowAttesa = System.Windows.Visibility.Collapsed;
+                MessageBox.Show(e.Error != null ? e.Error.Message : "Invio foto annullato");
+                return;
+            }
             byte[] result = e.Result;
             string strresult = System.Text.Encoding.Default.GetString(result);
             int esito = 0;
             // The server body is read as an integer. Unparsable text leaves esito at 0, which
-            // counts as success. Only a negative number stops the chain, and it stops silently,
-            // with no message and the panel left open.
+            // counts as success. Only a negative number stops the chain; a message is shown
+            // and the panel is closed.
             int.TryParse(strresult, out esito);
             if (esito >= 0)
             {
@@ -801,6 +810,12 @@ namespace TorvoLin
                                 JsonCommandFineSendFoto_JsonResponseCompleted);
                     }
                 }
+            }
+            else
+            {
+                PanelFoto.Visibility = System.Windows.Visibility.Collapsed;
+                PartyPixManager.PartyPixModel.ShowAttesa = System.Windows.Visibility.Collapsed;
+                MessageBox.Show("Errore nell'invio della foto");
             }
         }
         private void JsonCommandFineSendFoto_JsonResponseCompleted(object sender, JsonResponseEventArgs e)
@@ -1011,6 +1026,7 @@ namespace TorvoLin
             if (PartyPixModel.SelectedAlbum == null) return;
             if (!cbAutorizzo.IsChecked == true)
             {
+                informativaDaCodice = false;
                 gInformativa.Visibility = System.Windows.Visibility.Visible;
                 return;
             }
@@ -1027,7 +1043,7 @@ namespace TorvoLin
         }
 
         /// <summary>
-        /// The Tag "0" button grants consent and retries the album upload path. Any other choice
+        /// The Tag "0" button grants consent and retries the path that opened the notice. Any other choice
         /// leaves consent off.
         /// </summary>
         private void Chiudi_Informativa(object sender, RoutedEventArgs e)
@@ -1035,7 +1051,10 @@ namespace TorvoLin
             cbAutorizzo.IsChecked = ((Button)sender).Tag.ToString() == "0";
             if (cbAutorizzo.IsChecked == true)
             {
-                UploadFoto();
+                if (informativaDaCodice)
+                    Border_MouseLeftButtonUp(sender, null);
+                else
+                    UploadFoto();
             }
             else
                 MessageBox.Show("Se non mi autorizzo al trattamento dei dati non potrò inviare le foto");
