@@ -218,8 +218,13 @@ namespace TorvoLin {
             if (dialogo.ShowDialog().Value) {
                 // An image picked from disk sets no slot, so after the text is reopened the fill
                 // falls back to what slot 5 holds.
-                this.TextPath.Fill = new ImageBrush(createImage(dialogo.FileName));
-                ((ImageBrush)this.TextPath.Fill).Stretch = Stretch.Fill;
+                try {
+                    ImageBrush pennello = new ImageBrush(createImage(dialogo.FileName));
+                    pennello.Stretch = Stretch.Fill;
+                    this.TextPath.Fill = pennello;
+                } catch (Exception ex) {
+                    MessageBox.Show(ex.Message);
+                }
             }
         }
         
@@ -240,8 +245,8 @@ namespace TorvoLin {
                     immagine.Freeze();
                 }
                 return immagine;
-            } catch {
-                throw new Exception("Errore grafica: " + FilePNG);
+            } catch (Exception ex) {
+                throw new Exception("Errore grafica: " + FilePNG, ex);
             }
         }
         
@@ -434,10 +439,15 @@ namespace TorvoLin {
             if (string.IsNullOrEmpty(TestoMagicID)) {
                 return;
             }
-            // Splitting on '-' means any '-' typed in the text (slot 0) or a negative number in
-            // another slot shifts every later slot by one, and the restore then reads the wrong
-            // fields.
+            // Splitting on '-' gives extra parts when the text (slot 0) holds a '-'; those are
+            // joined back into slot 0. A '-' in another slot still shifts the later slots.
             txt = TestoMagicID.Split('-');
+            if (txt.Length > 17) {
+                string[] parti = new string[17];
+                parti[0] = string.Join("-", txt, 0, txt.Length - 16);
+                Array.Copy(txt, txt.Length - 16, parti, 1, 16);
+                txt = parti;
+            }
             if (txt.Length == 0) {
                 return;
             }
@@ -490,9 +500,9 @@ namespace TorvoLin {
                 if (valoreIntero < wrcolor.Children.Count && valoreIntero >= 0 && wrcolor.Children[valoreIntero] is Border) {
                     this.TextPath.Fill = ((Border)wrcolor.Children[valoreIntero]).Background;
                 }
-            } else {
-                // Anything not prefixed "wp" is taken as a list index; an empty slot parses to 0,
-                // so the first texture in the list is applied.
+            } else if (txt[5].StartsWith("ls")) {
+                // A slot prefixed "ls" is taken as a list index; an empty slot leaves the fill
+                // as it is.
                 int.TryParse(txt[5].Replace("ls", ""), out valoreIntero);
                 object elemento = null;
                 if (valoreIntero < lbTexture.Items.Count && valoreIntero >= 0) {
