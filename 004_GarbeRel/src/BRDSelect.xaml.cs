@@ -777,21 +777,24 @@ namespace GarbeRel
         /// </summary>
         private void ApplyDim_Click(object sender, RoutedEventArgs e)
         {
-            if (wman == "")
+            string wval = wman;
+            string hval = hman;
+
+            if (wval == "")
             {
-                wman = (he.WidthContent * 2.54 / 96).ToString();
+                wval = (he.WidthContent * 2.54 / 96).ToString();
             }
 
-            if (hman == "")
+            if (hval == "")
             {
-                hman = (he.HeightContent * 2.54 / 96).ToString();
+                hval = (he.HeightContent * 2.54 / 96).ToString();
             }
 
             double w = 0;
             double h = 0;
 
-            double.TryParse(wman, out w);
-            double.TryParse(hman, out h);
+            double.TryParse(wval, out w);
+            double.TryParse(hval, out h);
 
             // TryParse yields 0 on bad text, so a zero product catches both unparsable and zero
             // entries before any resize happens.
@@ -801,7 +804,7 @@ namespace GarbeRel
                 return;
             }
 
-            he.ResizeAll(Convert.ToDouble(wman) * 96 / 2.54, Convert.ToDouble(hman) * 96 / 2.54);
+            he.ResizeAll(Convert.ToDouble(wval) * 96 / 2.54, Convert.ToDouble(hval) * 96 / 2.54);
             he.Modificato(true);
 
             // Clearing the boxes fires their TextChanged handlers, which reset wman and hman to
