@@ -2156,8 +2156,9 @@ namespace GarbeRel
 
         /// <summary>
         /// Clears one half of a spread. For the left area, children whose right edge lies left of
-        /// the middle are skipped. Unset Canvas.Right is NaN, which fails the comparison, so those
-        /// children are removed. Calendar, week, note and title elements are returned so the caller
+        /// the middle are skipped. The right edge is Canvas.Left plus the actual width; an unset
+        /// Left is NaN, which fails the comparison, so those children are removed. Calendar, week,
+        /// note and title elements are returned so the caller
         /// can place them again.
         /// </summary>
         public List<ZentazoElement> EliminaAllElementiPerArea(GraficheLayout area, bool richiamaondelete = true)
@@ -2171,7 +2172,7 @@ namespace GarbeRel
             }
             foreach (FrameworkElement el in p)
             {
-                if (area == GraficheLayout.LeftLayout && Canvas.GetRight(el) < CVSParent.ActualWidth / 2)
+                if (area == GraficheLayout.LeftLayout && (Canvas.GetLeft(el) + el.ActualWidth) < CVSParent.ActualWidth / 2)
                 {
                     continue;
                 }
@@ -3286,8 +3287,8 @@ namespace GarbeRel
 
         /// <summary>
         /// With centrato, the element is centred on Position and then pushed by half the offset
-        /// between the canvas centre and Center. Each of the two branch assignments rebuilds the
-        /// point, so the vertical pass discards the horizontal result.
+        /// between the canvas centre and Center. The vertical pass keeps the X set by the
+        /// horizontal pass.
         /// </summary>
         public ZentazoElement AggiungiElemento(String FilePath, Point Position, Point Center, bool centrato, ZentazoElementType Type, String key)
         {
@@ -3308,11 +3309,11 @@ namespace GarbeRel
                 }
                 if (hel.Position.Y < CenterActual.Y)
                 {
-                    hel.Position = new Point(Position.X, Position.Y - (hel.HeightContent / 2) + (CenterActual.Y - Center.Y) / 2);
+                    hel.Position = new Point(hel.Position.X, Position.Y - (hel.HeightContent / 2) + (CenterActual.Y - Center.Y) / 2);
                 }
                 else
                 {
-                    hel.Position = new Point(Position.X, Position.Y - (hel.HeightContent / 2) - (CenterActual.Y - Center.Y) / 2);
+                    hel.Position = new Point(hel.Position.X, Position.Y - (hel.HeightContent / 2) - (CenterActual.Y - Center.Y) / 2);
                 }
             }
             return hel;
@@ -3786,7 +3787,7 @@ namespace GarbeRel
                 }
                 else if (o is BRDSelect)
                 {
-                    ListaLinee.Add((ZentazoElement)o);
+                    ListaLinee.Add((FrameworkElement)o);
                 }
                 if (!hasSegnapost && o is ZentazoSegnaPosto)
                 {
