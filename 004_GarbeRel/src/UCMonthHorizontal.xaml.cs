@@ -120,12 +120,19 @@ namespace GarbeRel
         #region IDatario Member
 
         /// <summary>
-        /// Applies fixed recolourings to the day cells for particular months, then rebuilds the
-        /// strip. Each step is wrapped in an empty catch, so a cell tree that does not match the
+        /// Rebuilds the strip, then applies fixed recolourings to the day cells for particular
+        /// months. Each step is wrapped in an empty catch, so a cell tree that does not match the
         /// cast chain leaves the strip unchanged instead of throwing.
         /// </summary>
         public void AggiustaDatario()
         {
+            // The rebuild runs even when neither adjustment applies, and its exceptions are
+            // swallowed as well.
+            try
+            {
+                CostruisciDatario();
+            }
+            catch { }
             // December 2017 only: day 24 gets the foreground already used by day 17.
             if (AnnoCalendario == 2017 && MeseCalendario == 12)
             {
@@ -209,13 +216,6 @@ namespace GarbeRel
                 }
                 catch { }
             }
-            // The rebuild runs even when neither adjustment applies, and its exceptions are
-            // swallowed as well.
-            try
-            {
-                CostruisciDatario();
-            }
-            catch { }
         }
 
         public IDay GetDay(int IDDay)
@@ -569,7 +569,7 @@ namespace GarbeRel
                 if (!lf.ContainsKey(new DateTime(i, 5, 1))) lf.Add(new DateTime(i, 5, 1), "Lavoratori");
                 if (!lf.ContainsKey(new DateTime(i, 6, 2))) lf.Add(new DateTime(i, 6, 2), "Repubblica");
                 if (!lf.ContainsKey(new DateTime(i, 8, 15))) lf.Add(new DateTime(i, 8, 15), "Ferragosto");
-                if (!lf.ContainsKey(new DateTime(i, 10, 4))) lf.Add(new DateTime(i, 10, 4), "S.Francesco");
+                if (i >= 2027 && !lf.ContainsKey(new DateTime(i, 10, 4))) lf.Add(new DateTime(i, 10, 4), "S.Francesco");
                 if (!lf.ContainsKey(new DateTime(i, 11, 1))) lf.Add(new DateTime(i, 11, 1), "Ognissanti");
                 if (!lf.ContainsKey(new DateTime(i, 12, 8))) lf.Add(new DateTime(i, 12, 8), "Immacolata");
                 if (!lf.ContainsKey(new DateTime(i, 12, 25))) lf.Add(new DateTime(i, 12, 25), "Natale");

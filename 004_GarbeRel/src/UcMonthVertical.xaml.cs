@@ -674,7 +674,7 @@ if (AnnoCalendario == 2017 && MeseCalendario == 12)
                     dd.Add(new DateTime(i, 6, 2), "Repubblica");
                 if (!dd.ContainsKey(new DateTime(i, 8, 15)))
                     dd.Add(new DateTime(i, 8, 15), "Ferragosto");
-                if (!dd.ContainsKey(new DateTime(i, 10, 4)))
+                if (i >= 2027 && !dd.ContainsKey(new DateTime(i, 10, 4)))
                     dd.Add(new DateTime(i, 10, 4), "S.Francesco");
                 if (!dd.ContainsKey(new DateTime(i, 11, 1)))
                     dd.Add(new DateTime(i, 11, 1), "Ognissanti");
