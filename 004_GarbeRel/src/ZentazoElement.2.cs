@@ -101,7 +101,6 @@ namespace GarbeRel
                             {
                                 DimensionaThumbs(true);
                                 brdUp.TXTXY.Margin = new Thickness(4 * Manager.ZoomFactor, 2 * Manager.ZoomFactor, 0, 0);
-                                brdUp.Background = Brushes.Red;
                                 if (TXTWH != null)
                                 {
                                     TXTWH.Margin = new Thickness(0, 0, 2 * Manager.ZoomFactor, 4 * Manager.ZoomFactor);
@@ -716,9 +715,12 @@ namespace GarbeRel
             {
                 TextDecoretor.Visibility = Visibility.Collapsed;
             }
-            // ElementoTesto is used here without a null check, unlike in ShowSelector.
-            ElementoTesto.Width = CommonData.Utility.DimSafe(WidthContent);
-            ElementoTesto.Height = CommonData.Utility.DimSafe(HeightContent);
+            // ElementoTesto is checked for null here, as in ShowSelector.
+            if (ElementoTesto != null)
+            {
+                ElementoTesto.Width = CommonData.Utility.DimSafe(WidthContent);
+                ElementoTesto.Height = CommonData.Utility.DimSafe(HeightContent);
+            }
             this.Background = Brushes.Transparent;
         }
 
