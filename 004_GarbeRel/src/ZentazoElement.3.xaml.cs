@@ -219,7 +219,7 @@ namespace GarbeRel
                         ((Grid)Datario.Parent).Children.Remove(Datario);
                     if (WeekElement != null)
                         ((Grid)WeekElement.Parent).Children.Remove(WeekElement);
-                    if (TextPathInfo != null)
+                    if (TextPathInfo != null && TextPathInfo.Parent != null)
                         ((Grid)TextPathInfo.Parent).Children.Remove(TextPathInfo);
                     break;
                 case ZentazoElementType.FotoText:
@@ -239,7 +239,7 @@ namespace GarbeRel
                         ((Grid)Datario.Parent).Children.Remove(Datario);
                     if (WeekElement != null)
                         ((Grid)WeekElement.Parent).Children.Remove(WeekElement);
-                    if (TextPathInfo != null)
+                    if (TextPathInfo != null && TextPathInfo.Parent != null)
                         ((Grid)TextPathInfo.Parent).Children.Remove(TextPathInfo);
                     break;
                 case ZentazoElementType.Datario:
@@ -545,7 +545,7 @@ namespace GarbeRel
                 if (WidthPxReali > HeightPxReali)
                     YNew = XNew / RatioSorgente;
                 else
-                    YNew = XNew * RatioSorgente;
+                    YNew = XNew / RatioSorgente;
                 if (XNew * YNew > WidthPxReali * HeightPxReali)
                     return CommonData.Utility.SizeSafe(XNew, YNew);
                 else
