@@ -280,8 +280,10 @@ namespace GarbeRel
                 }
                 logme("Source di Elemento Image impostato");
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                logme("Ops si è verificato un errore. " + err.Message);
+                throw;
             }
             logme("Applico il riflesso se c'è");
             #region applico riflesso
