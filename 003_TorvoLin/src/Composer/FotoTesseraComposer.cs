@@ -100,11 +100,8 @@ namespace TorvoLin.Composer
         private void OpenAddFoto()
         {
             
-            grdFoto.Visibility = System.Windows.Visibility.Hidden;
             brdquality.Visibility = System.Windows.Visibility.Collapsed;
 
-            ((FotosVM)this.DataContext).FotoPrint.Clear();
-            
 
             EsploraFoto.FotoModelProperty info = EsploraFoto.FotoModelProperty.FotoModelPropertyFactory();
             info.NumFotoCount = 1;
@@ -122,6 +119,8 @@ namespace TorvoLin.Composer
 
             if (lst.Count > 0)
             {
+                grdFoto.Visibility = System.Windows.Visibility.Hidden;
+                ((FotosVM)this.DataContext).FotoPrint.Clear();
 
                 LoadFoto window = new LoadFoto(lst, false);
 
@@ -777,7 +776,7 @@ namespace TorvoLin.Composer
                     brdSinistra.Width = CommonData.Utility.DimSafe(bmp.PixelWidth);
                     RenteTor.DrawManager.CanvasToImageFile(pathAnteriore, cvs, sizeMiniatura, sizeMiniatura, 0, RenteTor.DrawManager.PageArea.Centro, DPIBase, 0, false, false);
 
-                    cvs.Children.Clear();
+                    cvs.Children.Remove(brdSinistra);
                     brdDestra.Width = CommonData.Utility.DimSafe(bmp.PixelWidth);
                     cvs.Children.Add(brdDestra);
                     Canvas.SetLeft(brdDestra, brdDestra.Width);
@@ -898,9 +897,16 @@ namespace TorvoLin.Composer
                     {
                         try
                         {
-                            // The handler is removed in Download_DownloadComplete after the first
-                            // completion, so it runs once per download request.
-                            App.Download.DownloadComplete +=Download_DownloadComplete;
+                            // The handler removes itself when the layout file completes;
+                            // completions for other files are ignored.
+                            EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
+                            handler = (s, ev) =>
+                            {
+                                if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, DirFile, StringComparison.OrdinalIgnoreCase)) return;
+                                App.Download.DownloadComplete -= handler;
+                                Download_DownloadComplete(s, ev);
+                            };
+                            App.Download.DownloadComplete += handler;
                             App.Download.Add(new FileDownloadInfo() { NomeFile = DirFile, IDFile = layout.IDFile, TipoFile = layout.TipoFile });
                         }
                         catch (Exception ec)
@@ -1053,10 +1059,10 @@ namespace TorvoLin.Composer
             Rect ToResult = new Rect(l / brdCrop.Width, t / brdCrop.Height, r / brdCrop.Width, b / brdCrop.Height);
 
             _Result = ToResult;
-            // This converts the margin fractions into a real crop rect. The origin is the left and
-            // top fraction, but the size is only 1 minus the right or bottom fraction, so the left
-            // and top margins are not subtracted from it. For example, margins 0.1, 0, 0.2, 0 give
-            // a Rect of (0.1, 0, 0.8, 1).
+            // This converts the margin fractions into a crop rect. The origin is the left and top
+            // fraction; Width and Height hold the right and bottom edges (1 minus the right or
+            // bottom fraction), as the readers of RectCrop expect. For example, margins 0.1, 0, 0.2,
+            // 0 give a Rect of (0.1, 0, 0.8, 1).
             _ResultOK = new Rect(_Result.Left, _Result.Top, 1 - _Result.Width, 1 - _Result.Height);
 
             try

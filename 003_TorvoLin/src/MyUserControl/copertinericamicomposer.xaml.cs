@@ -430,8 +430,8 @@ namespace TorvoLin.MyUserControl {
         /// <summary>
         /// Sizes the preview to the book's proportions. The width is two covers side by side, so
         /// for "20x30" the ratio is (20*2)/30, and a 600-wide preview gets 600 / 1.333 = 450 in
-        /// height. Widths above 90 are taken as millimetres-like values and divided by 10, so
-        /// "200x30" behaves like "20x30". The parsed string is the Formato field, not the
+        /// height. Widths above 90 are taken as millimetres and both sides are divided by 10, so
+        /// "200x300" behaves like "20x30". The parsed string is the Formato field, not the
         /// parameter.
         /// </summary>
         private void CalcolaDimesioneFormato(string InsertoFormato)
@@ -442,7 +442,10 @@ namespace TorvoLin.MyUserControl {
             double.TryParse(Formato.ToLower().Split('x')[0], out d1);
             double.TryParse(Formato.ToLower().Split('x')[1], out d2);
             if (d1 > 90)
+            {
                 d1 = d1 / 10;
+                d2 = d2 / 10;
+            }
 
             ((System.Windows.Controls.Grid)viewCopertina.Child).Height = ((System.Windows.Controls.Grid)viewCopertina.Child).ActualWidth / ((d1 * 2) / d2);
 
@@ -783,13 +786,13 @@ namespace TorvoLin.MyUserControl {
         /// <summary>
         /// Text checks apply only when the embroidery panel is shown, so Genitori covers go
         /// straight to the summary. Each style is identified by its visible checkmark, and the
-        /// first line is always required.
+        /// first line is required except for L05, which hides it.
         /// </summary>
         private void Aggiungi_Al_Carrello_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             if (brdinserto.Visibility == System.Windows.Visibility.Visible)
             {
-                if (txt1.Text.Trim() == "")
+                if (!L05.IsVisible && txt1.Text.Trim() == "")
                 {
                     System.Windows.MessageBox.Show("Inserire la prima riga");
                     txt1.Focus();
@@ -1039,6 +1042,7 @@ namespace TorvoLin.MyUserControl {
         {
             layoutCop2.VerticalAlignment = System.Windows.VerticalAlignment.Center;
             layoutCop2.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+            layoutCop2.Margin = new System.Windows.Thickness(4, 0, 4, 0);
             // Shows all cover and spine lists, which may have been hidden by an earlier use.
             foreach (System.Windows.UIElement g in gridColorCopertine.Children)
                 g.Visibility = System.Windows.Visibility.Visible;
@@ -1050,6 +1054,7 @@ namespace TorvoLin.MyUserControl {
             txtN2.Text = "";
             d1.SelectedDate = null;
             txtDataL04.Text = txtDataL03.Text = System.DateTime.Now.ToShortDateString();
+            stcRiga1.Visibility = System.Windows.Visibility.Visible;
             stcRiga2.Visibility = System.Windows.Visibility.Visible;
             stcRiga3.Visibility = System.Windows.Visibility.Collapsed;
             stcRigaN1.Visibility = System.Windows.Visibility.Collapsed;

@@ -65,9 +65,11 @@ namespace TorvoLin.ViewModel
 
         public void SetMaterialeCopertina(string MaterialeCopertina, string Marca)
         {
-            // FirstOrDefault can return null, and the next line dereferences it, so the name and
-            // brand must match an entry in the list.
-            SelectedMaterialeCopertina = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            // A name and brand that match no entry in the list leave the current material.
+            var materiale = MaterialiCopertine.Where(x => x.NomeCommerciale == MaterialeCopertina && x.Marca == Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeCopertina = materiale;
             SelectedMaterialeCopertina.IsSelect = true;
 
             NotifyPropertyChanged("IsSelect");
@@ -131,7 +133,10 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public void SetMaterialeDorso(string MaterialeDorso, string Marca)
         {
-            SelectedMaterialeDorso = materialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca == Marca).FirstOrDefault();
+            var materiale = materialiDorsi.Where(x => x.NomeCommerciale == MaterialeDorso && x.Marca == Marca).FirstOrDefault();
+            if (materiale == null)
+                return;
+            SelectedMaterialeDorso = materiale;
             SelectedMaterialeDorso.IsSelect = true;
             NotifyPropertyChanged("IsSelect");
 
@@ -257,6 +262,8 @@ namespace TorvoLin.ViewModel
                         SelectedDorso.IsSelect = true;
 
                     }
+                    else
+                        SelectedDorso = null;
                 }
 
                 NotifyPropertyChanged("SelectedMaterialeDorso");
@@ -311,11 +318,15 @@ namespace TorvoLin.ViewModel
                         SelectedCopertinaFronte = copertinaFronte.Colori[0];
                         SelectedCopertinaFronte.IsSelect = true;
                     }
+                    else
+                        SelectedCopertinaFronte = null;
                     if (copertinaRetro.Colori.Count >= 1)
                     {
                         SelectedCopertinaRetro = copertinaRetro.Colori[0];
                         SelectedCopertinaRetro.IsSelect = true;
                     }
+                    else
+                        SelectedCopertinaRetro = null;
                 }
 
                 NotifyPropertyChanged("SelectedMaterialeCopertina");
@@ -384,11 +395,13 @@ namespace TorvoLin.ViewModel
             set
             {
 
-                // When the selection is cleared, the old clipart's image and the chosen colour are
-                // reset.
+                // When the selection is cleared, the old clipart's image is refreshed and the chosen
+                // colour is reset.
                 if (value == null && SelectedClipArtRicordo != null)
                 {
+                    CommonData.FileDownloadInfo oldClip = SelectedClipArtRicordo.Clipart;
                     SelectedClipArtRicordo.Clipart = null;
+                    SelectedClipArtRicordo.Clipart = oldClip;
                     SelectedColor = null;
                 }
                 selectedClipArtRicordo = value;
@@ -407,6 +420,7 @@ namespace TorvoLin.ViewModel
                     NotifyPropertyChanged("SelectedClipArtRicordo");
                     SelectedClipArtRicordo.Clipart = cliptemp;
                 }
+                else NotifyPropertyChanged("SelectedClipArtRicordo");
 
             }
         }
