@@ -64,10 +64,8 @@ namespace TorvoLin.Composer
 
                 var p = Libro.Pagine[PageIndex];
                 int realpage = this.Libro.Pagine.IndexOf(p);
-                // The page index is compared as a ";"-separated token. Line 43 appends a trailing
-                // ";" so that the last locked page also matches. The list is split on ";" and
-                // each token is compared whole, so index 1 does not match "11".
-                if (!this.Libro.PagineLockate.ToString().Split(';').Any(x => x.Trim() == realpage.ToString()))
+                // PagineLockate got a trailing ";" above, so the last locked page also matches.
+                if (!PaginaLockata(realpage))
                 {
                     // This early return happens before the existing content is taken off the
                     // page, but after the progress bars are shown. The finally block still

@@ -830,12 +830,7 @@ namespace TorvoLin.Composer
                     if (Libro.Pagine[_index] is Copertina && OrdineLibro.IDCopertina == 2117)
                         _index++;
 
-                    // PagineLockate is a list of page indexes, each followed by ';'. A leading
-                    // ';' is added so "1;" does not match inside "11;".
-                    if (Libro.PagineLockate != null)
-                    {
-                        if((";" + Libro.PagineLockate).Contains(";" + _index + ";")) _index++;
-                    }
+                    if (PaginaLockata(_index)) _index++;
 
                     if (Libro.Pagine[_index] is FaceOff)
                         _index++;

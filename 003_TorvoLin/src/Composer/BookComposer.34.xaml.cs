@@ -525,10 +525,7 @@ namespace TorvoLin.Composer
                 //Svuoto le pagine non bloccate
                 for (int i = 0; i < this.Libro.Pagine.Count; i++)
                 {
-                    // PagineLockate is a string of page indexes, each followed by ';', for example
-                    // "0;3;". A leading ';' is added so ";3;" does not match inside ";13;". A null
-                    // string means no page is locked.
-                    if (this.Libro.PagineLockate == null || !(";" + this.Libro.PagineLockate).Contains(";" + i + ";"))
+                    if (!PaginaLockata(i))
                     {
                         // FaceOff pages keep their content in an erase-all run.
                         if (this.Libro.Pagine[i].Tipo != BaseType.FaceOff)
@@ -543,14 +540,9 @@ namespace TorvoLin.Composer
                 }
 
                 // Page 0 gets ResetPagina as well as an empty canvas unless it is a FaceOff or
-                // appears as "0;" in PagineLockate.
-                if (this.Libro.Pagine[0].Tipo != BaseType.FaceOff)
-                {
-                    if (this.Libro.PagineLockate == null)
-                        this.ResetPagina(this.Libro.Pagine[0], true);
-                    else if (!(";" + this.Libro.PagineLockate).Contains(";0;"))
-                        this.ResetPagina(this.Libro.Pagine[0], true);
-                }
+                // is locked.
+                if (this.Libro.Pagine[0].Tipo != BaseType.FaceOff && !PaginaLockata(0))
+                    this.ResetPagina(this.Libro.Pagine[0], true);
 
                 // Every photo is marked unused so the composer can place all of them again after
                 // the erase.
@@ -590,7 +582,7 @@ namespace TorvoLin.Composer
             //Aggiungo tutte le pagine non bloccate
             for (int i = 0; i < this.Libro.Pagine.Count; i++)
             {
-                if (this.Libro.PagineLockate == null || !(";" + this.Libro.PagineLockate).Contains(";" + i + ";"))
+                if (!PaginaLockata(i))
                     autocomposizioneToken.PageAutocomposizione.Add(i);
             }
 

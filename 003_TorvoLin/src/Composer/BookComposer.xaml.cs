@@ -155,9 +155,7 @@ namespace TorvoLin.Composer
             {
                 if (Libro.PagineLockate != null)
                 {
-                    // PagineLockate holds page indexes each followed by ";". A leading ";" is added
-                    // so that only a whole index matches, not a longer number ending the same way.
-                    var istema = (";" + Libro.PagineLockate).Contains(";" + index + ";");
+                    var istema = PaginaLockata(index);
 
                     ElementManager.IsTemaComposition = istema;
                     ElementManager.IsDesignComposition = istema;
@@ -339,6 +337,16 @@ namespace TorvoLin.Composer
             // override must stay last.
             if (temabiglietto != "")
                 tabSfondi.Visibility = Visibility.Hidden;
+        }
+
+        /// <summary>
+        /// PagineLockate holds page indexes each followed by ";". A leading ";" is added so that
+        /// only a whole index matches, not a longer number ending the same way ("1;" in "11;").
+        /// A null string means no page is locked.
+        /// </summary>
+        private bool PaginaLockata(int index)
+        {
+            return Libro.PagineLockate != null && (";" + Libro.PagineLockate).Contains(";" + index + ";");
         }
 
         /// <summary>

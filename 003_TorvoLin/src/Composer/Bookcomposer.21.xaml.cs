@@ -561,9 +561,9 @@ namespace TorvoLin.Composer
             wizTemaDesign.Visibility = Visibility.Collapsed;
             if (Libro.PagineLockate != null)
             {
-                // PagineLockate holds page indexes each followed by ';'. A locked current page
-                // keeps both theme and design composition on after cancelling.
-                bool from_object = (";" + Libro.PagineLockate).Contains(";" + PageIndex.ToString() + ";") ? true : false;
+                // A locked current page keeps both theme and design composition on after
+                // cancelling.
+                bool from_object = PaginaLockata(PageIndex);
                 ElementManager.IsTemaComposition = from_object;
                 ElementManager.IsDesignComposition = from_object;
             }
