@@ -292,6 +292,24 @@ namespace TorvoLin
         #endregion
         public static FileTransfer.Download.Downloader Download;
 
+        /// <summary>
+        /// Queues a file on Download; completato runs once, when the file named nomeFile
+        /// completes, and completions for other files are ignored. The handler is subscribed
+        /// before Add, so a download that finishes at once is not missed.
+        /// </summary>
+        public static void ScaricaFile(FileDownloadInfo info, string nomeFile, EventHandler<DownloadFileCompleteEventArgs> completato)
+        {
+            EventHandler<DownloadFileCompleteEventArgs> handler = null;
+            handler = (s, ev) =>
+            {
+                if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, nomeFile, StringComparison.OrdinalIgnoreCase)) return;
+                Download.DownloadComplete -= handler;
+                completato(s, ev);
+            };
+            Download.DownloadComplete += handler;
+            Download.Add(info);
+        }
+
         public static System.Collections.ObjectModel.ObservableCollection<FolderBrowser.PhotoBrowser> CurrentFotos { get; set; }
         #region Ordine e libro in realizzazione
         static Ordine Ordinecreate;

@@ -674,17 +674,7 @@ namespace TorvoLin.Composer
                 {
                     try
                     {
-                        // A handler is added for each missing file and removes itself when that
-                        // file completes; completions for other files are ignored.
-                        EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
-                        handler = (s, ev) =>
-                        {
-                            if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, nomefile, StringComparison.OrdinalIgnoreCase)) return;
-                            App.Download.DownloadComplete -= handler;
-                            Download_DownloadComplete(s, ev);
-                        };
-                        App.Download.DownloadComplete += handler;
-                        App.Download.Add(new CommonData.FileDownloadInfo() { NomeFile = nomefile, IDFile = layout.IDFile, TipoFile = layout.TipoFile });
+                        App.ScaricaFile(new CommonData.FileDownloadInfo() { NomeFile = nomefile, IDFile = layout.IDFile, TipoFile = layout.TipoFile }, nomefile, Download_DownloadComplete);
                     }
                     catch (Exception e)
                     {

@@ -181,22 +181,12 @@ namespace TorvoLin.Composer
                     this.xmalTextBox.Text += "File non esiste fai dowload layout " + this.PageIndex.ToString() + "\n";
                     try
                     {
-                        // The handler is subscribed before Add so a download that finishes at once
-                        // is not missed.
-                        EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
-                        handler = (s, ev) =>
-                        {
-                            if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, NameAutoFile, StringComparison.OrdinalIgnoreCase)) return;
-                            App.Download.DownloadComplete -= handler;
-                            Download_DownloadComplete(s, ev);
-                        };
-                        App.Download.DownloadComplete += handler;
-                        App.Download.Add(new FileDownloadInfo()
+                        App.ScaricaFile(new FileDownloadInfo()
                         {
                             NomeFile = autocomposizioneToken.CurrentGraficaWithImage.LayoutInfo.NomeFile,
                             IDFile = autocomposizioneToken.CurrentGraficaWithImage.LayoutInfo.IDFile,
                             TipoFile = autocomposizioneToken.CurrentGraficaWithImage.LayoutInfo.TipoFile
-                        });
+                        }, NameAutoFile, Download_DownloadComplete);
                     }
                     catch (Exception ex)
                     {

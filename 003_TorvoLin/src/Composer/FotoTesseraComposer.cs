@@ -897,17 +897,7 @@ namespace TorvoLin.Composer
                     {
                         try
                         {
-                            // The handler removes itself when the layout file completes;
-                            // completions for other files are ignored.
-                            EventHandler<FileTransfer.Download.DownloadFileCompleteEventArgs> handler = null;
-                            handler = (s, ev) =>
-                            {
-                                if (ev == null || ev.DownloadedFile == null || !string.Equals(ev.DownloadedFile.NomeFile, DirFile, StringComparison.OrdinalIgnoreCase)) return;
-                                App.Download.DownloadComplete -= handler;
-                                Download_DownloadComplete(s, ev);
-                            };
-                            App.Download.DownloadComplete += handler;
-                            App.Download.Add(new FileDownloadInfo() { NomeFile = DirFile, IDFile = layout.IDFile, TipoFile = layout.TipoFile });
+                            App.ScaricaFile(new FileDownloadInfo() { NomeFile = DirFile, IDFile = layout.IDFile, TipoFile = layout.TipoFile }, DirFile, Download_DownloadComplete);
                         }
                         catch (Exception ec)
                         {
