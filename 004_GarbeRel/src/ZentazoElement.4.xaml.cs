@@ -161,6 +161,8 @@ namespace GarbeRel
 				{
 					item.CopyFromSegnaPosto(GetSegnaposto(), false, "");
 				}
+				item.Effect = item.DropShadowEffect;
+				ShowInfo(false);
 			}
 			else
 			{
@@ -393,11 +395,11 @@ namespace GarbeRel
 				SetFristElement();
 				foreach (ZentazoElement item in Manager.SelectedElement)
 				{
-					if (TypeElement == ZentazoElementType.TextPathDorso || TypeElement == ZentazoElementType.TextPathTitle)
+					if (item.TypeElement == ZentazoElementType.TextPathDorso || item.TypeElement == ZentazoElementType.TextPathTitle)
 					{
 						continue;
 					}
-					if (TypeElement == ZentazoElementType.TextPathInfo)
+					if (item.TypeElement == ZentazoElementType.TextPathInfo)
 					{
 						// Text info elements take their ratio from their minimum size on every
 						// resize step.
