@@ -94,7 +94,7 @@ namespace GarbeRel
         /// <summary>
         /// Creates the reduced preview file, with the longer side fixed at 1024 px and the shorter
         /// side set from ratio. For example, 4000x3000 gives 1024x768. Any exception is swallowed.
-        /// If that happens the wait cursor set below is never cleared.
+        /// If that happens the wait cursor is cleared and PathShow falls back to the source when no preview exists.
         /// </summary>
         public void DrawShowImage(bool force)
         {
@@ -163,6 +163,8 @@ namespace GarbeRel
             }
             catch (Exception)
             {
+                Mouse.OverrideCursor = null;
+                if (!File.Exists(PathShow)) PathShow = PathSource;
             }
         }
 
@@ -324,9 +326,11 @@ namespace GarbeRel
                 System.Windows.Point point4 = transform.Transform(new System.Windows.Point(he.WidthContent, he.HeightContent));
                 point4 = new System.Windows.Point(point4.X + he.Position.X, point4.Y + he.Position.Y);
 
-                // The rectangle is built from point1 and point4 as location and size, and point2
-                // and point3 go unused. On failure an empty Rect is returned.
-                rect = new System.Windows.Rect(point1.X, point1.Y, point4.X, point4.Y);
+                // The rectangle is the bounding box of the four mapped corners. On failure an
+                // empty Rect is returned.
+                rect = new System.Windows.Rect(point1, point4);
+                rect.Union(point2);
+                rect.Union(point3);
 
             }
             catch (Exception)
