@@ -388,9 +388,9 @@ namespace GarbeRel
 				System.IO.Directory.CreateDirectory(ElementManager.PathRotated);
 			}			
 			
-			// The name is the source file name plus ".tmp" plus the rotation name, so each
-			// rotation of a file gets its own cache file.
-			string ftmp = System.IO.Path.Combine(ElementManager.PathRotated,System.IO.Path.GetFileNameWithoutExtension(this.PathSource) + ".tmp" +  rotation.ToString() );
+			// The name is the source file name plus a code from its full path plus ".tmp" plus the
+			// rotation name, so each rotation of a file gets its own cache file.
+			string ftmp = System.IO.Path.Combine(ElementManager.PathRotated,System.IO.Path.GetFileNameWithoutExtension(this.PathSource) + "_" + System.IO.Path.GetFullPath(this.PathSource).ToLowerInvariant().GetHashCode().ToString("X8") + ".tmp" +  rotation.ToString() );
 			
 			if (System.IO.File.Exists(ftmp))
 			{
@@ -495,7 +495,8 @@ namespace GarbeRel
 			if (!IsMultiFoto &&
 			    this.PathSource !="" &&
 			    File.Exists(this.PathSource) &&
-			    File.Exists(this.PathSource.Replace(".png",".tmb")))
+			    System.IO.Path.GetExtension(this.PathSource) == ".png" &&
+			    File.Exists(System.IO.Path.ChangeExtension(this.PathSource,".tmb")))
 			{
 				
 				IsMultiFoto = true;
