@@ -21,8 +21,8 @@ namespace GarbeRel
         AlignmentX _Allineamento = AlignmentX.Center;
 
         /// <summary>
-        /// When 1, InitTextPath clears the outer border's background and border brush to
-        /// transparent.
+        /// When 1, InitTextPath clears the outer border's border brush to transparent, and its
+        /// background too when the VisualBrush sits on a nested child.
         /// </summary>
         public int Type { get; set; }
 
@@ -119,7 +119,8 @@ namespace GarbeRel
             // Type must be set before this call for the transparent border to take effect.
             if (Type == 1)
             {
-                ((Border)this.Content).Background = new SolidColorBrush(Colors.Transparent);
+                if (((Border)this.Content).Child != null)
+                    ((Border)this.Content).Background = new SolidColorBrush(Colors.Transparent);
                 ((Border)this.Content).BorderBrush = new SolidColorBrush(Colors.Transparent);
             }
 
