@@ -315,7 +315,7 @@ namespace FolderBrowser
                         
                     }
 
-                    if (FolderViewModel.NumFotoCount - _SelectedPhotoCollection.Count > 0)
+                    if (FolderViewModel.NumFotoCount - _SelectedPhotoCollection.Count > 0 || (FolderViewModel.NumFotoMultiple == 0 && FolderViewModel.NumFotoMinCount - _SelectedPhotoCollection.Count > 0))
                     {
                         if (FolderViewModel.NumFotoMultiple != 0)
                         {
@@ -585,7 +585,7 @@ namespace FolderBrowser
                         {
                             count = Directory.GetFiles(path, "*.bmp").Length;
                             count += Directory.GetFiles(path, "*.png").Length;
-                            count += Directory.GetFiles(path, "*.tif").Length;
+                            count += Directory.GetFiles(path, "*.tif").Count(f => f.EndsWith(".tif", StringComparison.OrdinalIgnoreCase));
                             count += Directory.GetFiles(path, "*.tiff").Length;
                             count += Directory.GetFiles(path, "*.gif").Length;
                             // With OnlyJpeg the other formats are discarded here, so only jpg and
@@ -626,7 +626,7 @@ namespace FolderBrowser
                         {
                             CurrentFile.AddRange(Directory.GetFiles(path, "*.bmp"));
                             CurrentFile.AddRange(Directory.GetFiles(path, "*.png"));
-                            CurrentFile.AddRange(Directory.GetFiles(path, "*.tif"));
+                            CurrentFile.AddRange(Directory.GetFiles(path, "*.tif").Where(f => f.EndsWith(".tif", StringComparison.OrdinalIgnoreCase)));
                             CurrentFile.AddRange(Directory.GetFiles(path, "*.tiff"));
                             CurrentFile.AddRange(Directory.GetFiles(path, "*.gif"));
                         }
