@@ -117,11 +117,11 @@ namespace FolderBrowser
                 {
                     item.Selected = !item.Selected;
 
-                    // With a limit on, stops at the first photo found once the list holds
+                    // With a limit on, stops at the first photo to be ticked once the list holds
                     // NumFotoCount, leaves it unticked and skips the rest.
                     if (FolderViewModel.LockNumFotoCount)
                     {
-                        if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
+                        if (item.Selected && ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
                         {
                             item.Selected = false;
                             break;
@@ -132,6 +132,10 @@ namespace FolderBrowser
                     if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault() == null)
                     {
                         ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(item, item.Selected));
+                    }
+                    else if (!item.Selected)
+                    {
+                        ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault());
                     }
                 }
             }
@@ -256,11 +260,11 @@ namespace FolderBrowser
                     if (foto != null)
                     {
                         foto.Selected = !foto.Selected;
-                        // Like the other bulk handlers, processing stops at the first file met
-                        // once the limit is reached.
+                        // Like the other bulk handlers, processing stops at the first file to be
+                        // ticked once the limit is reached.
                         if (FolderViewModel.LockNumFotoCount)
                         {
-                            if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
+                            if (foto.Selected && ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
                             {
                                 foto.Selected = false;
                                 break;
@@ -272,6 +276,10 @@ namespace FolderBrowser
                             {
                                 ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(foto, foto.Selected));
                             }
+                        }
+                        else if (!foto.Selected)
+                        {
+                            ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == foto.FullPath).FirstOrDefault());
                         }
                     }
                     else
@@ -297,7 +305,7 @@ namespace FolderBrowser
                                     break;
                                 }
                             }
-                            if ((BrowserViewModel)this.DataContext != null)
+                            if ((BrowserViewModel)this.DataContext != null && ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == newitem.FullPath).FirstOrDefault() == null)
                             {
                                 ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(newitem);
                             }
@@ -349,7 +357,7 @@ namespace FolderBrowser
                 item.Selected = !item.Selected;
                 if (FolderViewModel.LockNumFotoCount)
                 {
-                    if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
+                    if (item.Selected && ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Count >= FolderViewModel.NumFotoCount)
                     {
                         item.Selected = false;
                         break;
@@ -358,6 +366,10 @@ namespace FolderBrowser
                 if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault() == null)
                 {
                     ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(item, item.Selected));
+                }
+                else if (!item.Selected)
+                {
+                    ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault());
                 }
             }
 
