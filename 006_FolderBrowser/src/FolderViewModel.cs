@@ -625,7 +625,7 @@ namespace FolderBrowser
                             {
                                 Root = Root,
                                 ImageCount = BrowserViewModel.GetNumImage(item.RootDirectory.FullName).ToString(),
-                                FolderPath = item.RootDirectory.FullName.TrimEnd('\\'),
+                                FolderPath = item.RootDirectory.FullName,
                                 FolderName = volumelabel,
                                 FolderIcon = getIcoFromDrive(item),
                                 FolderListBox = FolderListBox
@@ -666,6 +666,7 @@ namespace FolderBrowser
                 catch
                 {
                     Trace.TraceError("FolderBrowser->LoadFolders()->Path:COMPUTER");
+                    return;
                 }
             }
             // if RACCOLTA
