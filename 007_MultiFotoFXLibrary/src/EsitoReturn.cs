@@ -30,6 +30,8 @@ namespace MultiFotoFXLibrary
             get
             {
                 Canvas cnOut = DeserializeCanvas(canvasXAML);
+                if (cnOut == null)
+                    return null;
                 // Walks only two shapes of children: StackPanel of Grids holding Images, and
                 // top-level Borders; effects on anything else stay unfrozen.
                 for (int i = 0; i < cnOut.Children.Count; i++)
