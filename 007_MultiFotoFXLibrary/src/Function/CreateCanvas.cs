@@ -53,7 +53,7 @@ namespace MultiFotoFXLibrary.Function
             MFStaticFunction.StrSettingElement strElement)
         {
             esitoRet = new EsitoReturn();
-            if (listaFoto == null)
+            if (listaFoto == null || listaFoto.Count == 0)
             {
                 esitoRet.iEsito = -1;
                 esitoRet.sEsito = "devi selezionare almeno una foto";
