@@ -101,11 +101,11 @@ namespace EffectLibrary
 
                     dpiX = (int)g.DpiX;
                     dpiY = (int)g.DpiY;
-                    // Pixel size is the element's actual size truncated: for example, 200.7 x
-                    // 150.2 gives 200 x 150.
+                    // Pixel size is the element's actual size scaled by DPI / 96 and truncated:
+                    // for example, 200.7 x 150.2 at 96 DPI gives 200 x 150.
                     RenderTargetBitmap bmp =
-                    new RenderTargetBitmap((int)control.ActualWidth,
-                    (int)control.ActualHeight, dpiX, dpiY, PixelFormats.Pbgra32);
+                    new RenderTargetBitmap((int)(control.ActualWidth * dpiX / 96.0),
+                    (int)(control.ActualHeight * dpiY / 96.0), dpiX, dpiY, PixelFormats.Pbgra32);
                     bmp.Render(control);
 
                     // FileMode.Create overwrites an existing file with the same name.
