@@ -8,12 +8,31 @@ namespace EffectLibrary
     public partial class slideBar
     {
         /// <summary>
-        /// None of these properties has a change callback. The inner Slider only follows the CLR
-        /// setters, plus Minimum and Maximum copied on load.
+        /// Only Value has a change callback. For the other properties the inner Slider only follows
+        /// the CLR setters, plus Minimum and Maximum copied on load.
         /// </summary>
         public static readonly DependencyProperty ValueProperty =
                 DependencyProperty.Register("Value",
-                typeof(double), typeof(slideBar));
+                typeof(double), typeof(slideBar),
+                new PropertyMetadata(0.0, OnValueChanged));
+
+        private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            slideBar bar = (slideBar)d;
+            double value = (double)e.NewValue;
+            if (!bar.IsPercentuale)
+            {
+                bar.txtX.Text = value.ToString("N" + bar.Round.ToString());
+            }
+            else
+            {
+                bar.txtX.Text = Math.Round(100 * value / bar.Maximum).ToString("N0") + "%";
+            }
+            if (bar.IsLoaded)
+            {
+                bar.slide.Value = value;
+            }
+        }
 
         public static readonly DependencyProperty IsPecentualeProperty =
                 DependencyProperty.Register("IsPecentuale",
@@ -188,6 +207,7 @@ namespace EffectLibrary
             // read for the readout.
             slide.Minimum = this.Minimum;
             slide.Maximum = this.Maximum;
+            slide.Value = this.Value;
             this.Value = slide.Value;
         }
 
