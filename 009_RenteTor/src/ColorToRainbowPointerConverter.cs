@@ -38,7 +38,8 @@ namespace RenteTor
                 if (color.G > min) thickness.Top = 120.0 * (0.5 + (max - color.G) / (double)(max - min) * 0.167) - 2;
                 else thickness.Top = 120.0 * (0.667 + (color.R - min) / ((double)max - min) * 0.166) - 2;
             }
-            // For greys, max equals min, so the division yields NaN or infinity.
+            // For greys, max equals min and hue is undefined, so the pointer sits at hue zero.
+            if (max == min) thickness.Top = -2;
             return thickness;
         }
 
