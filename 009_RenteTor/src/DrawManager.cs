@@ -386,12 +386,13 @@ namespace RenteTor
 
                 using (var dc = dw.RenderOpen())
                 {
-                    // Stretch.None draws the visual at its natural size inside a rw x rh
-                    // rectangle. Any part of the canvas larger than that rectangle is cut off
-                    // rather than scaled down.
+                    // Stretch.Fill scales the whole canvas area into the rw x rh rectangle, which
+                    // has the canvas aspect ratio.
                     VisualBrush vb = new VisualBrush(visual)
                     {
-                        Stretch = Stretch.None
+                        Stretch = Stretch.Fill,
+                        ViewboxUnits = BrushMappingMode.Absolute,
+                        Viewbox = new Rect(0, 0, canvasWidth, canvasHeight)
                     };
                     dc.DrawRectangle(vb, null, new Rect(0, 0, rw, rh));
                     dc.Close();
@@ -618,15 +619,14 @@ namespace RenteTor
 
         public static BitmapImage CanvasToImage(Canvas visual)
         {
-            // Passing SizeCanvas 0x0 makes the render fail inside ScaleSize ("Cannot scale size
-            // from zero"), which is rethrown as a render error.
-            return CanvasToImage(visual, new Size(0, 0), new Size(visual.RenderSize.Width, visual.RenderSize.Height), 0, PageArea.Full, 300);
+            // The laid-out size is used as the canvas size, and MaxSize 0x0 means "no limit".
+            return CanvasToImage(visual, new Size(visual.RenderSize.Width, visual.RenderSize.Height), new Size(0, 0), 0, PageArea.Full, 300);
         }
 
 
         public static BitmapImage CanvasToImage(Canvas visual, PageArea Area)
         {
-            return CanvasToImage(visual, new Size(0, 0), new Size(visual.RenderSize.Width, visual.RenderSize.Height), 0, Area, 300);
+            return CanvasToImage(visual, new Size(visual.RenderSize.Width, visual.RenderSize.Height), new Size(0, 0), 0, Area, 300);
         }
 
         public static BitmapImage CanvasToImage(Canvas visual, Size SizeCanvas, PageArea Area)
@@ -832,13 +832,13 @@ namespace RenteTor
 
         public static void CanvasToImageFile(string FileName, Canvas visual)
         {
-            // As with CanvasToImage, a SizeCanvas of 0x0 makes the render fail inside ScaleSize.
-            CanvasToImageFile(FileName, visual, new Size(0, 0), new Size(visual.RenderSize.Width, visual.RenderSize.Height), 0, PageArea.Full, 300, 0, false, false);
+            // As with CanvasToImage, the laid-out size is used as the canvas size with no size limit.
+            CanvasToImageFile(FileName, visual, new Size(visual.RenderSize.Width, visual.RenderSize.Height), new Size(0, 0), 0, PageArea.Full, 300, 0, false, false);
         }
 
         public static void CanvasToImageFile(string FileName, Canvas visual, PageArea Area)
         {
-            CanvasToImageFile(FileName, visual, new Size(0, 0), new Size(visual.RenderSize.Width, visual.RenderSize.Height), 0, Area, 300, 0, false, false);
+            CanvasToImageFile(FileName, visual, new Size(visual.RenderSize.Width, visual.RenderSize.Height), new Size(0, 0), 0, Area, 300, 0, false, false);
         }
 
         public static void CanvasToImageFile(string FileName, Canvas visual, Size SizeCanvas, PageArea Area)
@@ -1143,12 +1143,12 @@ namespace RenteTor
 
         /// <summary>
         /// Overwrites the source with a JPEG rotated 90 degrees clockwise, whatever its format was.
-        /// Saving to the file that Image.FromFile still holds open can fail with an external GDI+
-        /// error.
+        /// The file is read into memory first, so it is not held open while saving.
         /// </summary>
         public static void RotateAndSaveImage (string PathSource)
         {
-            using (System.Drawing.Image img = System.Drawing.Image.FromFile(PathSource))
+            using (MemoryStream ms = new MemoryStream(File.ReadAllBytes(PathSource)))
+            using (System.Drawing.Image img = System.Drawing.Image.FromStream(ms))
             {
                 ImageFormat fmt = System.Drawing.Imaging.ImageFormat.Jpeg;
                 img.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
