@@ -76,9 +76,9 @@ namespace RenteTor
             else
             {
                 IsHitTestVisible = true;
-                // Leaving demo mode removes every stop, but SelectedGradientPoint keeps pointing
-                // at the removed element.
+                // Leaving demo mode removes every stop and clears the selection.
                 gradientPointCollection.Children.Clear();
+                SelectedGradientPoint = null;
             }
         }
 
@@ -322,9 +322,11 @@ namespace RenteTor
                 }
                 else
                 {
-                    // With a single stop, the list still holds the stop that was just removed, so
-                    // it remains selected.
-                    SelectedGradientPoint = gradientsList[0];
+                    // With a single stop, nothing remains to select, so the selection is cleared
+                    // and only the brush is refreshed.
+                    SelectedGradientPoint = null;
+                    AggiornaBrush();
+                    return;
                 }
                 AggiornaColoreSelezionato();
             }
