@@ -425,7 +425,7 @@ namespace RenteTor
 
             // c comes from Color.FromRgb, so its alpha is always 255. Picking on the hue bar makes
             // the colour opaque.
-            SelectedColor = Color.FromArgb(c.A, c.R, c.G, c.B);
+            SelectedColor = Color.FromArgb(c.A, RGB[0], RGB[1], RGB[2]);
 
             sRed.Value = SelectedColor.R;
             sGreen.Value = SelectedColor.G;
