@@ -220,12 +220,13 @@ namespace TorteNex
         }
 
         /// <summary>
-        /// Nothing happens before the title is found, and no stop request is queued.
+        /// Before the title is found only a pending start is cancelled, and no stop request is queued.
         /// </summary>
         public void StopWait()
         {
                 try
                 {
+                    AvviaWaitOnLoad = false;
                     if (menuTitle != null)
                     {
                         menuTitle.StopWait();
@@ -267,16 +268,15 @@ namespace TorteNex
             Storyboard mainBoard = new Storyboard();
             DoubleAnimation heightAnimation = new DoubleAnimation();
             heightAnimation.Duration = TimeSpan.FromSeconds(.5);
-            // Starts from Height, which is NaN unless set explicitly, in which case the animation
-            // has no valid start.
-            heightAnimation.From = this.Height;
+            // Starts from the rendered height, since Height is NaN unless set explicitly.
+            heightAnimation.From = this.ActualHeight;
             heightAnimation.AccelerationRatio = .5;
             if (e.Collapse)
             {
                 // Collapsing shrinks to MinHeight and saves the current height; expanding goes
                 // back to that saved value, which is 0 until the first collapse.
                 heightAnimation.To = this.MinHeight;
-                oldHeight = this.Height;
+                oldHeight = this.ActualHeight;
             }
             else
             {
