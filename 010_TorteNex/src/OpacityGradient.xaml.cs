@@ -187,6 +187,7 @@ namespace TorteNex
                 if (e.Key == Key.Delete || e.Key == Key.Cancel)
                 {
                     ((Canvas)currentEllipse.Parent).Children.Remove(currentEllipse);
+                    currentEllipse = null;
 
                 }
                 if (isLinear)
