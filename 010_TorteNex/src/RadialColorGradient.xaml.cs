@@ -203,11 +203,11 @@ namespace TorteNex
             if (currentEllipse != null)
             {
                 left = Canvas.GetLeft(currentEllipse);
-                // The new stop goes 6 to the right of the selected one. If that passes 224 it is
-                // moved back 12 instead, so 220 becomes 226 and then 214.
+                // The new stop goes 6 to the right of the selected one. If that passes 218 it is
+                // moved back 12 instead, so 218 becomes 224 and then 212.
                 left = left + 6;
 
-                if (left > 224)
+                if (left > 218)
                 {
                     left = left - 12;
                 }
@@ -249,6 +249,7 @@ namespace TorteNex
             Canvas.SetLeft(currentEllipse, 0);
             AddEllipseRad(Colors.Black);
             Canvas.SetLeft(currentEllipse, 218);
+            UpdateGradientRad();
         }
 
         /// <summary>
