@@ -589,7 +589,7 @@ namespace MiniatureLibrary
 			Anteprime.SelectedItems.Clear();
 			// Does nothing when CurrentIndex is 0 or 1, so this button never changes the first two
 			// positions.
-			if (CurrentIndex - 1 <= 0)
+			if (CurrentIndex - 1 <= 0 || CurrentIndex >= ((MiniatureManager)this.DataContext).Miniature.Count)
 				return;
 			Miniatura m = ((MiniatureManager)this.DataContext).Miniature[CurrentIndex];
 			((MiniatureManager)this.DataContext).Miniature[CurrentIndex] = ((MiniatureManager)this.DataContext).Miniature[CurrentIndex - 1];
