@@ -62,7 +62,7 @@ namespace EsploraFoto
             }
             // The remaining count includes photos already inserted only here and in the block
             // branch; the branches without a block size subtract Count alone.
-            if (NumFotoCount - (Count + NumFotoGiaInserite) > 0)
+            if (NumFotoCount - (Count + NumFotoGiaInserite) > 0 || (NumFotoMultiple == 0 && NumFotoMinCount - Count > 0))
             {
                 if (NumFotoMultiple != 0){
                     string NumFotoBlocchiCompletiStr = "";

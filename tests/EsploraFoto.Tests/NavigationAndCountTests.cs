@@ -42,6 +42,8 @@ namespace EsploraFoto.Tests
             FotoModelProperty minimo = FotoModelProperty.FotoModelPropertyFactory(ImagesType.Jpg, 10, 3, 0, 0, true);
             Assert.Equal("Seleziona almeno 2", minimo.NumFotoSelezionabili(1));
             Assert.Equal("Seleziona max 6 foto", minimo.NumFotoSelezionabili(4));
+            // A minimum alone, with no fixed count, still asks for the missing photos.
+            Assert.Equal("Seleziona almeno 2", FotoModelProperty.FotoModelPropertyFactory(ImagesType.Jpg, 0, 3, 0, 0, false).NumFotoSelezionabili(1));
 
             FotoModelProperty fisso = FotoModelProperty.FotoModelPropertyFactory(ImagesType.Jpg, 5, 0, 0, 0, true);
             Assert.Equal("3 foto necessarie", fisso.NumFotoSelezionabili(2));
