@@ -62,6 +62,8 @@ namespace EsploraFoto
                     if (attachedControls.TryGetValue(listBox, out selector))
                     {
                         attachedControls.Remove(listBox);
+                        listBox.Unloaded -= selector.OnListBoxUnloaded;
+                        listBox.Loaded -= selector.OnListBoxLoaded;
                         selector.UnRegister();
                     }
                 }
@@ -70,8 +72,8 @@ namespace EsploraFoto
         }
 
         /// <summary>
-        /// Keeps each selector reachable while its ListBox is enabled, so the disable path can find
-        /// the instance to unregister.
+        /// Keeps each selector reachable while its ListBox is enabled and not unloaded, so the
+        /// disable path can find the instance to unregister.
         /// </summary>
         private static readonly Dictionary<ListBox, ListBoxSelector> attachedControls =
                 new Dictionary<ListBox, ListBoxSelector>();
@@ -110,6 +112,7 @@ namespace EsploraFoto
         private ListBoxSelector(ListBox listBox)
         {
             this.listBox = listBox;
+            this.listBox.Unloaded += OnListBoxUnloaded;
             if (this.listBox.IsLoaded)
                 Register();
             else
@@ -180,9 +183,38 @@ namespace EsploraFoto
         {
             // The handler stays attached until a registration succeeds, since Loaded can fire
             // again.
+            ListBoxSelector current;
+            if (!GetEnabled(listBox) ||
+                    (attachedControls.TryGetValue(listBox, out current) && current != this))
+            {
+                listBox.Loaded -= OnListBoxLoaded;
+                listBox.Unloaded -= OnListBoxUnloaded;
+                return;
+            }
+            attachedControls[listBox] = this;
             if (Register())
                 listBox.Loaded -=
                     OnListBoxLoaded;
+        }
+
+        private void OnListBoxUnloaded(
+            object sender,
+            RoutedEventArgs e)
+        {
+            // The map entry and the registration are dropped while the ListBox is out of the
+            // tree, and restored by the next Loaded event.
+            ListBoxSelector current;
+            if (attachedControls.TryGetValue(listBox, out current) && current == this)
+                attachedControls.Remove(listBox);
+            if (scrollContent != null)
+            {
+                mouseCaptured = false;
+                UnRegister();
+                scrollContent.AdornerLayer.Remove(selectionRect);
+                scrollContent = null;
+            }
+            listBox.Loaded -= OnListBoxLoaded;
+            listBox.Loaded += OnListBoxLoaded;
         }
 
         /// <summary>
