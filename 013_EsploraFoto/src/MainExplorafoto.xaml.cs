@@ -772,7 +772,7 @@ namespace EsploraFoto
             // gives calc ≈ 0.333, so the columns are about 0.667* and 0.333*, a 2:1 split that
             // leaves about 400 px for the preview. MinWidth 400 keeps it from shrinking below
             // that.
-            double calc = anteprimawidth / slen;
+            double calc = Math.Min(anteprimawidth / slen, 1);
             gfotos.ColumnDefinitions[0].Width = new GridLength(1 - calc, GridUnitType.Star);
             gfotos.ColumnDefinitions[1].Width = new GridLength(3);
             gfotos.ColumnDefinitions[2].MinWidth = 400;
