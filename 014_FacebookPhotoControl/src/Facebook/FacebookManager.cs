@@ -252,6 +252,10 @@ namespace FacebookPhotoControl.Facebook
                     if (progressTotal != null && progressTotal.IsLoaded)
                         progressTotal.Value++;
 
+                    // A photo that failed or was cancelled is not reported as imported.
+                    if (e.Error != null || e.Cancelled)
+                        returnLocalPathList.Remove(localPathList[0]);
+
                     // Dropping the finished entry from both lists in step keeps index 0 pointing
                     // at the next pending photo and its local file.
                     this.linkList.RemoveAt(0);
