@@ -89,11 +89,12 @@ namespace InstagramPhotoControl.Facebook
             // get the recent media.
             var users = new InstaSharp.Endpoints.Users.Authenticated (config, this.InstagramToken);
             var photoToDL = users.Recent();
-            // On an API error the token is dropped, so a later DoLogin with Logged still true will
-            // not prompt again and the calls run with a null token.
+            // On an API error the token is dropped and the login state reset, so a later DoLogin
+            // prompts again.
             if (photoToDL.Meta.ErrorMessage != null)
             {
                 InstagramToken = null;
+                Logged = false;
                 throw new System.Exception("Si è verificato un errore scaricando le foto: " + photoToDL.Meta.ErrorMessage);
             }
             InstagramPhoto ip;
@@ -122,8 +123,8 @@ namespace InstagramPhotoControl.Facebook
                 localPathList.Add(Path.Combine(localPath, x.IDFoto + ".jpg"));
 
             });
-            // Snapshot of all target paths, handed to DownloadCompleted after the working list has
-            // been emptied.
+            // Target paths, less any that failed, handed to DownloadCompleted after the working list
+            // has been emptied.
             List<string> returnLocalPathList = new List<string>(localPathList);
             if(this.linkList.Count>0) {
                 WebClient client = new WebClient();
@@ -135,8 +136,10 @@ namespace InstagramPhotoControl.Facebook
                 {
                     if (progressTotal != null)
                         if (progressTotal.IsLoaded)  progressTotal.Value += 1;
-                    // Runs even if the download failed or was cancelled; e.Error is not inspected,
-                    // so the path is still reported as downloaded.
+                    // Runs even if the download failed or was cancelled; such a path is dropped
+                    // from the reported list.
+                    if (e.Error != null || e.Cancelled)
+                        returnLocalPathList.Remove(localPathList[0]);
                     this.linkList.RemoveAt(0);
                     localPathList.RemoveAt(0);
                     if (this.linkList.Count > 0)
