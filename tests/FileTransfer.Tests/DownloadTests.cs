@@ -94,6 +94,21 @@ namespace FileTransfer.Tests
             }
         }
 
+        /// <summary>A file the program cannot write (here a folder no one may write in) completes with no file name, as a failure.</summary>
+        [Fact]
+        public void AFileThatCannotBeWrittenCompletesWithNoFile()
+        {
+            using (var server = new FileServer())
+            {
+                File.WriteAllBytes(Path.Combine(server.FilesDir, "torta.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+
+                var scaricato = Scarica(new FileDownloadInfo { IDFile = 70010, NomeFile = "torta.jpg", TipoFile = SyncFileType.album,
+                    TipoFileDwnld = TipoFileDownload.Foto, ForcePathFolder = "/proc" });
+
+                Assert.Null(scaricato.NomeFile);
+            }
+        }
+
         /// <summary>
         /// With the file service down (the only endpoint does not answer) the price list still completes, with its id and
         /// no file name, which ListinoManager takes for a failed download; the blocking form answers no path.

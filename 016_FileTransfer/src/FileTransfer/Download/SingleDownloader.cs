@@ -187,6 +187,7 @@ namespace FileTransfer.Download
                         catch (Exception)
                         {// esiste gia magari scaricato nel frattempo
                             File.Delete(localFilenamePath);
+                            throw;
                         }
                     }
                 }
