@@ -47,7 +47,7 @@ namespace FileTransfer
                 
                 // Each pass tries one endpoint. A picked name is removed from candidates so it is
                 // not drawn again.
-                for (int i = 0; i <= attempts; i++)
+                for (int i = 0; i < attempts; i++)
                 {
 
                     if (endpointName == "" && candidates.Count >0)
