@@ -84,6 +84,23 @@ namespace FileTransfer.Tests
             }
         }
 
+        /// <summary>Covers sent as photos only skip every check on the server: each is still sent and gets its own id.</summary>
+        [Fact]
+        public void CoversSentAsPhotosOnlyEachGetTheirOwnId()
+        {
+            using (var server = new FileServer())
+            {
+                var copa = Foto(server.Jpeg("copa.jpg", 200, 100, Color.Blue), 200, 100);
+                var copp = Foto(server.Jpeg("copp.jpg", 200, 100, Color.Green), 200, 100);
+                copa.TipoInvio = copp.TipoInvio = tagTipoInvio.SoloFoto;
+
+                Assert.Equal(UploadFotoEsito.ufSuccesful, Carica(new Uploader(), new List<FileTransferInfo> { copa, copp }).EsitoUpload);
+
+                Assert.Equal(new[] { 1, 2 }, new[] { copa.IDFoto, copp.IDFoto });
+                Assert.Equal(2, server.Received().Length);
+            }
+        }
+
         [Fact]
         public void TheIdOfAPublicationUploadGoesToIDFotoPubblicazione()
         {

@@ -133,6 +133,7 @@ namespace FileTransfer.Upload
             for (int i = 0; i < filesToUpload.Count; i++)
             {
                 FileTransferInfo fileToUpload = filesToUpload[i];
+                IDFotoCaricata = 0;
                 do
                 {
                     // verifica che il file esista altrimenti chiede all'utente di rimetterlo dove e'
@@ -156,7 +157,6 @@ namespace FileTransfer.Upload
                                 backWorker.CancelAsync();
                                 break;
                             }
-                            i--;
                             numPassaggi = 0;
                             continue;
                         }
