@@ -1292,7 +1292,7 @@ namespace CalroBex
             {
                 try
                 {
-                    string[] arFScatKit = ((NodoValueString)nd.Parent.Nodes.FindChildByName("FormatiScatolaPro")).Valore.Split(';');
+                    string[] arFScatKit = nd.Parent.Nodes.FindChildByName("FormatiScatolaPro") != null ? ((NodoValueString)nd.Parent.Nodes.FindChildByName("FormatiScatolaPro")).Valore.Split(';') : new string[0];
                     if (arFScatKit.Length == 0)
                     {
                         arFScatKit = ((NodoValueString)nd.Parent.Nodes.FindChildByName("FormatiScatola")).Valore.Split(';');
