@@ -132,6 +132,29 @@ namespace CommonData.Tests
         }
 
         [Fact]
+        public void AReloadAfterAFailedLoadAndAFileWithoutLineBreaksGiveTheWholeTree()
+        {
+            // Every node's path, in order.
+            string albero(System.Windows.Forms.TreeNodeCollection nodi) =>
+                string.Concat(nodi.Cast<System.Windows.Forms.TreeNode>().Select(n => n.FullPath + "|" + albero(n.Nodes)));
+            string lista = Document(Int("Versione", 1), Folder("Calendari", Formato("CalendarioA4", 201, 2, 14.5, Str("Tags", "Calendari"))),
+                Folder("Links", Str("Info", "https.//info.example/pagina")));
+            string atteso = albero(Load(lista).Nodes);
+
+            var nm = new NodoManager();
+            string rotto = Path.Combine(dir, "rotto.xml");
+            System.IO.File.WriteAllText(rotto, Document(Node("X", "TipoInesistente", "")));
+            Assert.False(nm.LoadFromXML(rotto, new[] { "listino" }));
+            // The same list with no white space between the tags.
+            string path = Path.Combine(dir, "compatto.xml");
+            System.IO.File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(lista, ">\\s+<", "><"));
+            Assert.True(nm.LoadFromXML(path, new[] { "listino" }), nm.UltimoErrore.Descrizione);
+            Assert.Equal("Root", nm.Root.Name);
+            Assert.Equal(atteso, albero(nm.Nodes));
+            Assert.Equal(14.5f, Assert.IsType<NodoValueFormatoInfo>(nm.GetNodoByFormato(201)).Prezzo, 3);
+        }
+
+        [Fact]
         public void RenderProductTurnsAFormatNodeIntoItsProduct()
         {
             var nm = Load(Catalogue());

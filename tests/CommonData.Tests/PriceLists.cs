@@ -23,8 +23,7 @@ namespace CommonData.Tests
         /// <summary>A node whose real name (Name attribute) differs from its element name.</summary>
         public static string Named(string name, string nomeReale, string type, string properties, params string[] children)
         {
-            // The reader expects the file indented: after a property element it reads on from the
-            // node that follows, so each element stands on its own line.
+            // Each element stands on its own line, as in the sample price list.
             return "<" + name + " Type=\"" + type + "\" Visible=\"true\" Name=\"" + nomeReale + "\">\n"
                 + properties.Replace("><", ">\n<") + "\n" + string.Concat(children) + "</" + name + ">\n";
         }

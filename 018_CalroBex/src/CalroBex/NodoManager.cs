@@ -159,7 +159,9 @@ namespace CalroBex
             if (!File.Exists(filePath))
                 return false;
             Nodes.Clear();
+            nodoCorrente = null;
             int conteggioNodi = 0;
+            bool giaLetto = false;
             try
             {
                 // Names are lowered in the caller's own array, so the caller sees the array
@@ -175,13 +177,15 @@ namespace CalroBex
                     readerXML.XmlResolver = null;
                     while (!readerXML.EOF)
                     {
-                        readerXML.Read();
+                        if (!giaLetto)
+                            readerXML.Read();
+                        giaLetto = false;
                         if (readerXML.Name == "")
                             continue;
 
-                        // The exclusion filter and the skipping of "xml" only apply when a list is
-                        // passed. With a null list, every named node is processed.
-                        if (escludiNodo == null || (Array.IndexOf(escludiNodo, readerXML.Name.ToLower()) < 0 && readerXML.Name != "xml"))
+                        // The exclusion filter only applies when a list is passed. The "xml"
+                        // declaration is always skipped.
+                        if ((escludiNodo == null || Array.IndexOf(escludiNodo, readerXML.Name.ToLower()) < 0) && readerXML.Name != "xml")
                         {
                             if (readerXML.AttributeCount > 0)
                             {
@@ -219,10 +223,12 @@ namespace CalroBex
                             else
                             {
                                 // An element with no attributes is a property of the current node.
-                                // ReadElementContentAsString moves past its end tag, so the next
-                                // Read starts after it. The name must be a key of nomiProperties,
-                                // or the lookup throws and the load fails.
+                                // ReadElementContentAsString moves past its end tag onto the next
+                                // node, which the next pass handles without reading again. The
+                                // name must be a key of nomiProperties, or the lookup throws and
+                                // the load fails.
                                 nodoCorrente.setProprieta(nomiProperties[readerXML.Name], readerXML.ReadElementContentAsString());
+                                giaLetto = true;
                             }
                         }
                     }
