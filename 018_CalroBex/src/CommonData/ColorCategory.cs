@@ -10,6 +10,7 @@ namespace CommonData
     /// </summary>
     [XmlInclude(typeof(MatrixTransform))]
     [XmlInclude(typeof(Brush))]
+    [XmlInclude(typeof(SolidColorBrush))]
     [XmlInclude(typeof(LinearGradientBrush))]
     [XmlInclude(typeof(RadialGradientBrush))]
     [XmlInclude(typeof(ColorCategory))]
