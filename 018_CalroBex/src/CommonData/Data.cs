@@ -632,6 +632,7 @@ namespace CommonData
         /* Download File */
         public void DownloadFile(string remoteFile, string localFile)
         {
+            bool trasferimentoIniziato = false;
             try
             {
                 /* Create an FTP Request */
@@ -659,20 +660,30 @@ namespace CommonData
 
                 /* Buffer for the Downloaded Data */
                 byte[] byteBuffer = new byte[bufferSize];
-                // The first read happens before the loop, and each later read happens at the end
-                // of an iteration. A read of 0 bytes marks the end of the server stream.
-                int bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
 
                 /* Download the File by Writing the Buffered Data Until the Transfer is Complete */
+                trasferimentoIniziato = true;
                 try
                 {
+                    // The first read happens before the loop, and each later read happens at the end
+                    // of an iteration. A read of 0 bytes marks the end of the server stream.
+                    int bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
                     while (bytesRead > 0)
                     {
                         localFileStream.Write(byteBuffer, 0, bytesRead);
                         bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
                     }
                 }
-                catch (Exception ex) { Console.WriteLine(ex.ToString()); }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.ToString());
+                    localFileStream.Close();
+                    ftpStream.Close();
+                    ftpResponse.Close();
+                    ftpRequest = null;
+                    File.Delete(localFile);
+                    throw;
+                }
 
                 /* Resource Cleanup */
                 localFileStream.Close();
@@ -680,7 +691,7 @@ namespace CommonData
                 ftpResponse.Close();
                 ftpRequest = null;
             }
-            catch (Exception ex) { Console.WriteLine(ex.ToString()); }
+            catch (Exception ex) when (!trasferimentoIniziato) { Console.WriteLine(ex.ToString()); }
             return;
         }
 
