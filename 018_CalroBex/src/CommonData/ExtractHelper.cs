@@ -64,7 +64,7 @@ namespace CommonData
             {
                 BitmapImage bmp = null;
                 // Images already loaded from an absolute file URI are left as they are.
-                if (img.Source is BitmapImage)
+                if (img.Source is BitmapImage && ((BitmapImage)img.Source).UriSource != null)
                 {
                     if (!((BitmapImage)img.Source).UriSource.IsAbsoluteUri)
                         bmp = (BitmapImage)img.Source; 
