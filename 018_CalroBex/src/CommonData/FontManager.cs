@@ -4,6 +4,7 @@ using System.IO;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Drawing.Text;
+using System.Globalization;
 
 namespace CommonData
 {
@@ -128,7 +129,7 @@ namespace CommonData
             {
                 // Fallback: keep only the first word, then match on its first 30 percent of
                 // characters. For "garamond" that is 2 characters ("ga"); a word shorter than 4
-                // characters gives an empty prefix, which matches every font.
+                // characters gives an empty prefix, which is skipped and left to the next step.
                 fontNome = fontFamilyName.Split(new char[] { ' ' })[0];
                 //se non ho match provo a prendere la prima parte fino allo spazio
 
@@ -136,7 +137,7 @@ namespace CommonData
                 {
                     // A single font entry that fails is reported and skipped, so the remaining
                     // fonts are still collected.
-                    if (fontnames[i].Contains(fontNome.Substring(0, (int)((double)fontNome.Length * .3))))
+                    if ((int)((double)fontNome.Length * .3) > 0 && fontnames[i].Contains(fontNome.Substring(0, (int)((double)fontNome.Length * .3))))
                     {
                         try
                         {
@@ -290,7 +291,7 @@ namespace CommonData
                 {
                     // Replaces the whole attribute text, so every occurrence of the same size is
                     // rewritten in one pass.
-                    xaml = xaml.Replace("FontSize=\"" + Fnt[i] + "\"", "FontSize=\"" + Math.Round(Convert.ToDouble(Fnt[i])) + "\"");
+                    xaml = xaml.Replace("FontSize=\"" + Fnt[i] + "\"", "FontSize=\"" + Math.Round(Convert.ToDouble(Fnt[i], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture) + "\"");
                 }
             }
             return xaml;
