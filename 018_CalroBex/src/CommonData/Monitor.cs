@@ -7,6 +7,7 @@ namespace CommonData
     public class Monitor
     {
         private static double diagonal = 0;
+        private static bool _diagonalRead = false;
         private static Size _DPIDensity = Size.Empty;
         public static double Diagonal
         {
@@ -49,13 +50,18 @@ namespace CommonData
                         {
                             double MaxHorizontalImageSize = Convert.ToByte(queryObj["MaxHorizontalImageSize"]);
                             double MaxVerticalImageSize = Convert.ToByte(queryObj["MaxVerticalImageSize"]);
+                            if (MaxHorizontalImageSize == 0 || MaxVerticalImageSize == 0)
+                                continue;
                             double width = Convert.ToDouble(SystemParameters.PrimaryScreenWidth) / MaxHorizontalImageSize;
                             double height = Convert.ToDouble(SystemParameters.PrimaryScreenHeight) / MaxVerticalImageSize;
                             //1 cm in pixel è dato dalla frazione, la dimensione in pixel dello schermo diviso la dimensione in cm del meedesimo schema, se facciamo questa divisione avremmo quanti pixel valgono un cm.
                             //96 pixecl = 1 pollicio
                             //38px = 1 cm
                             _DPIDensity = new Size(Math.Round(width) / 38, Math.Round(height) / 38);
+                            break;
                         }
+                        if (_DPIDensity == Size.Empty)
+                            _DPIDensity = new Size(1, 1);
                     }
                     catch
                     {
@@ -75,8 +81,13 @@ namespace CommonData
         {
             get
             {
-                if (diagonal == 0)
+                if (!_diagonalRead)
+                {
                     diagonal = Diagonal;
+                    _diagonalRead = true;
+                }
+                if (diagonal == 0)
+                    return 1;
                 return Math.Sqrt(Math.Pow(SystemParameters.PrimaryScreenWidth, 2) + Math.Pow(SystemParameters.PrimaryScreenHeight, 2)) / diagonal;
             }
         }
