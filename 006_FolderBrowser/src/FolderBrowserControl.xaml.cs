@@ -129,14 +129,7 @@ namespace FolderBrowser
                     }
                     // Matches on FullPath, so a photo already in the list is never added twice;
                     // the list holds copies, not the folder items.
-                    if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault() == null)
-                    {
-                        ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(item, item.Selected));
-                    }
-                    else if (!item.Selected)
-                    {
-                        ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault());
-                    }
+                    TieniInPasso(item);
                 }
             }
             ((BrowserViewModel)this.DataContext).Notifica();
@@ -147,6 +140,25 @@ namespace FolderBrowser
             }
             // Emptied so that a later mouse-up with no new mouse-down toggles nothing.
             listaItem.Clear();
+        }
+
+        /// <summary>
+        /// Keeps SelectedPhotoCollection in step with a photo the bulk handlers just toggled,
+        /// matching on FullPath: a photo not in the list is added as a copy, and one in the list
+        /// that is now unticked is removed.
+        /// </summary>
+        private void TieniInPasso(PhotoBrowser foto)
+        {
+            BrowserViewModel vm = (BrowserViewModel)this.DataContext;
+            PhotoBrowser dest = vm.SelectedPhotoCollection.Where(x => x.FullPath == foto.FullPath).FirstOrDefault();
+            if (dest == null)
+            {
+                vm.SelectedPhotoCollection.Add(new PhotoBrowser(foto, foto.Selected));
+            }
+            else if (!foto.Selected)
+            {
+                vm.SelectedPhotoCollection.Remove(dest);
+            }
         }
 
         /// <summary>
@@ -270,17 +282,7 @@ namespace FolderBrowser
                                 break;
                             }
                         }
-                        if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == foto.FullPath).FirstOrDefault() == null)
-                        {
-                            if ((BrowserViewModel)this.DataContext != null)
-                            {
-                                ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(foto, foto.Selected));
-                            }
-                        }
-                        else if (!foto.Selected)
-                        {
-                            ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == foto.FullPath).FirstOrDefault());
-                        }
+                        TieniInPasso(foto);
                     }
                     else
                     {
@@ -363,14 +365,7 @@ namespace FolderBrowser
                         break;
                     }
                 }
-                if (((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault() == null)
-                {
-                    ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Add(new PhotoBrowser(item, item.Selected));
-                }
-                else if (!item.Selected)
-                {
-                    ((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Remove(((BrowserViewModel)this.DataContext).SelectedPhotoCollection.Where(x => x.FullPath == item.FullPath).FirstOrDefault());
-                }
+                TieniInPasso(item);
             }
 
             if (Anteprime != null)
