@@ -147,10 +147,10 @@ namespace TorvoLin
                 transform.ScaleX = 1.0;
                 ((TransformGroup)element.RenderTransform).Children[1] = transform;
                 DoubleAnimation doubleAnimation = new DoubleAnimation();
-                doubleAnimation.From = (double?)from;
-                doubleAnimation.To = (double?)to;
+                doubleAnimation.From = from;
+                doubleAnimation.To = to;
                 doubleAnimation.Duration = (Duration)TimeSpan.FromMilliseconds(200.0);
-                transform.BeginAnimation(p, (AnimationTimeline)doubleAnimation);
+                transform.BeginAnimation(p, doubleAnimation);
             }
         }
 
@@ -166,10 +166,10 @@ namespace TorvoLin
             ((TransformGroup)element.RenderTransform).Children[1] = transform;
             DoubleAnimation doubleAnimation = new DoubleAnimation();
             doubleAnimation.From = ((ScaleTransform)((TransformGroup)element.RenderTransform).Children[1]).ScaleX;
-            doubleAnimation.To = (double?)to;
+            doubleAnimation.To = to;
             doubleAnimation.Duration = (Duration)TimeSpan.FromMilliseconds(200.0);
             doubleAnimation.Completed += new EventHandler(this.Effetti_Completed);
-            transform.BeginAnimation(p, (AnimationTimeline)doubleAnimation);
+            transform.BeginAnimation(p, doubleAnimation);
         }
 
 

@@ -34,7 +34,7 @@ namespace TorvoLin
             this.txt = null;
             foreach (var it in faceOffCVS.Children)
             {
-                if (it is ZentazoElement && ((ZentazoElement)it).TypeElement == ZentazoElementType.Text && ((Control)((ZentazoElement)it)).Background == null)
+                if (it is ZentazoElement && ((ZentazoElement)it).TypeElement == ZentazoElementType.Text && ((ZentazoElement)it).Background == null)
                 {
                     this.txt = (ZentazoElement)it;
                 }
@@ -199,7 +199,7 @@ namespace TorvoLin
             {
                 // The stored background is looked up by ID among the loaded graphics. If it is not
                 // among them, the preview keeps its current background.
-                var grafica = ((ViewModel.GraficheModel)LBgrafiche.DataContext).FaceOffGrafiche.Where(x => ((CommonData.Grafica)x).IDGrafica == faceoff.IdGrafica).FirstOrDefault();
+                var grafica = ((ViewModel.GraficheModel)LBgrafiche.DataContext).FaceOffGrafiche.Where(x => x.IDGrafica == faceoff.IdGrafica).FirstOrDefault();
                 if (grafica != null)
                 {
                     string PathGrafica = System.IO.Path.Combine(CommonData.FileTypeInfo.GetDirectory(grafica.GraficaInfo.TipoFile), grafica.GraficaInfo.NomeFile);

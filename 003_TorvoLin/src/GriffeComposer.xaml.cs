@@ -137,7 +137,7 @@ namespace TorvoLin
 						string firstgruppoformatipuntinofile = "";
 						string firstprint = "";
 						
-						List <AccessorioProfessionale> listcops=CopertineManager.GetCopertineValigePro((CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato), ""/*gruppoformatopuntinofile*/, ""/*print*/, TipoAccessorio.Copertine, out listgruppiformatipuntinofiles, out listprint, out firstgruppoformatipuntinofile, out firstprint);
+						List <AccessorioProfessionale> listcops=CopertineManager.GetCopertineValigePro(App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato), ""/*gruppoformatopuntinofile*/, ""/*print*/, TipoAccessorio.Copertine, out listgruppiformatipuntinofiles, out listprint, out firstgruppoformatipuntinofile, out firstprint);
 
 						// With no professional covers found, IDCopertina keeps its current value.
 						if (listcops.Count > 0)

@@ -286,7 +286,7 @@ namespace TorvoLin
 			Mouse.OverrideCursor = Cursors.Wait;
 			Ordine newOrdine = InitH5MIProduct(info.ItemInfo);
 			Ordine oldOrdine = (Ordine)brdCambioFormato.Tag;
-			NodoValueFormatoInfo nodoByFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(info.ItemInfo.IDFormato);
+			NodoValueFormatoInfo nodoByFormato = App.Listino.GetNodoByFormato(info.ItemInfo.IDFormato);
 			newOrdine.NodoFormato = nodoByFormato;
 			// The cursor is reset before any branch, so later failures do not leave it stuck on
 			// Wait.

@@ -286,7 +286,7 @@ namespace TorvoLin
             (sender as ProgressBarCircolare).Maximum = Math.Round(ordLibro.NumeroPagineLibro * (2.0 + PGn), 0, MidpointRounding.AwayFromZero);
             if (ordLibro.NumeroPagineCompilate != 0)
             {
-                (sender as ProgressBarCircolare).AnimaValore(Math.Round(((double)ordLibro.NumeroPagineCompilate) * (2.0 + PGn), 0, MidpointRounding.AwayFromZero));
+                (sender as ProgressBarCircolare).AnimaValore(Math.Round(ordLibro.NumeroPagineCompilate * (2.0 + PGn), 0, MidpointRounding.AwayFromZero));
             }
             else
             {
@@ -308,23 +308,23 @@ namespace TorvoLin
                 PGc = 1.5;
                 PGs = 0.5;
             }
-            p1.Maximum = Math.Round((double)ordine.NumeroPagineLibro * 8.4 + PGc, 0, MidpointRounding.AwayFromZero);
-            p2.Maximum = Math.Round((double)ordine.NumeroPagineLibro * 2.8 + PGs, 0, MidpointRounding.AwayFromZero);
+            p1.Maximum = Math.Round(ordine.NumeroPagineLibro * 8.4 + PGc, 0, MidpointRounding.AwayFromZero);
+            p2.Maximum = Math.Round(ordine.NumeroPagineLibro * 2.8 + PGs, 0, MidpointRounding.AwayFromZero);
             p3.Maximum = ordine.NumeroPagineLibro;
-            e1.Maximum = Math.Round((double)ordine.NumeroPagineLibro * (6.0 + PGc), 0, MidpointRounding.AwayFromZero);
-            e2.Maximum = Math.Round((double)ordine.NumeroPagineLibro * (2.0 + PGs), 0, MidpointRounding.AwayFromZero);
+            e1.Maximum = Math.Round(ordine.NumeroPagineLibro * (6.0 + PGc), 0, MidpointRounding.AwayFromZero);
+            e2.Maximum = Math.Round(ordine.NumeroPagineLibro * (2.0 + PGs), 0, MidpointRounding.AwayFromZero);
             e3.Maximum = ordine.NumeroPagineLibro;
 
             p1.Valore = p2.Valore = p3.Valore = e1.Valore = e2.Valore = e3.Valore = 0.0;
             grdInfoProgressi.Visibility = System.Windows.Visibility.Visible;
             if (ordine.NumeroPagineCompilate != 0)
             {
-                p1.AnimaValore((double)ordine.NumeroPagineCompilate * 8.4);
-                p2.AnimaValore((double)ordine.NumeroPagineCompilate * 2.8);
-                p3.AnimaValore((double)ordine.NumeroPagineCompilate);
-                e1.AnimaValore((double)ordine.NumeroPagineCompilate * 6.0);
-                e2.AnimaValore((double)ordine.NumeroPagineCompilate * 2.0);
-                e3.AnimaValore((double)ordine.NumeroPagineCompilate);
+                p1.AnimaValore(ordine.NumeroPagineCompilate * 8.4);
+                p2.AnimaValore(ordine.NumeroPagineCompilate * 2.8);
+                p3.AnimaValore(ordine.NumeroPagineCompilate);
+                e1.AnimaValore(ordine.NumeroPagineCompilate * 6.0);
+                e2.AnimaValore(ordine.NumeroPagineCompilate * 2.0);
+                e3.AnimaValore(ordine.NumeroPagineCompilate);
             }
         }
 
@@ -592,9 +592,9 @@ namespace TorvoLin
             if (MessageBox.Show("Sei sicuro?", "Elimina libro", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 ord.VisibileInLista = false;
-                if (!File.Exists(((FileTransferInfo)ord.FileLibro).FileName + ".erase") && Directory.Exists(ord.DirectoryBase))
+                if (!File.Exists(ord.FileLibro.FileName + ".erase") && Directory.Exists(ord.DirectoryBase))
                 {
-                    using (FileStream s = new FileStream(((FileTransferInfo)ord.FileLibro).FileName + ".erase", FileMode.Create)) { s.Close(); }
+                    using (FileStream s = new FileStream(ord.FileLibro.FileName + ".erase", FileMode.Create)) { s.Close(); }
                 }
                 AggiornaCaptionLibriSalvati();
             }

@@ -195,11 +195,11 @@ namespace TorvoLin
                         // Grafiche may hold duplicate ids. Later steps skip paths already in
                         // FilesAdd, so each file is still added only once.
                         if (hl.IdGrafica > 0)
-                            Grafiche.Add((int)hl.IdGrafica);
+                            Grafiche.Add(hl.IdGrafica);
                         if (hl.IdMaschera > 0)
-                            Grafiche.Add((int)hl.IdMaschera);
+                            Grafiche.Add(hl.IdMaschera);
                         if (hl.IdClipArt > 0)
-                            Grafiche.Add((int)hl.IdClipArt);
+                            Grafiche.Add(hl.IdClipArt);
                         #endregion
                     }
                     else if (fr is GraficaSfondo)

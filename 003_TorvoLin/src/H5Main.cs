@@ -41,7 +41,7 @@ namespace TorvoLin
                 return;
             }
             var ordInsert = Manager.OrdineManager.CreaNuovoOrdine(ordInsertPI.ItemInfo);
-            var nodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(ordInsertPI.ItemInfo.IDFormato);
+            var nodoFormato = App.Listino.GetNodoByFormato(ordInsertPI.ItemInfo.IDFormato);
             ordInsert.NodoFormato = nodoFormato;
             ordInsert.Hidden = true;
             ordine.OrdineInserto = ordInsert;

@@ -314,9 +314,9 @@ namespace TorvoLin
         {
             if (tipoComposer.Composer == TipoComposer.EasyComposer)
             {
-                if (((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertine") != null
-                    || ((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertineNew") != null
-                    || ((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertineFoil") != null)
+                if (tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertine") != null
+                    || tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertineNew") != null
+                    || tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertineFoil") != null)
                 {
                     if (tipoComposer.Formato.ItemInfo.WizardGriffe)
                     {
@@ -333,7 +333,7 @@ namespace TorvoLin
                         this.ShowSceltaCopertine(tipoComposer.Formato.NodoFormato, ProvenienzaOrdine.Negozio);
                     }
                 }
-                else if (((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCornici") != null)
+                else if (tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCornici") != null)
                 {
                     this.ShowSceltaCornici(tipoComposer.Formato.NodoFormato, ProvenienzaOrdine.Negozio);
                 }
@@ -345,9 +345,9 @@ namespace TorvoLin
             }
             else if (tipoComposer.Composer == TipoComposer.ScatolaComposer)
             {
-                if (((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertine") != null
-                    || ((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertineNew") != null
-                    || ((System.Windows.Forms.TreeNode)tipoComposer.Formato.NodoFormato).Nodes.FindChildByName("VarieCopertineFoil") != null)
+                if (tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertine") != null
+                    || tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertineNew") != null
+                    || tipoComposer.Formato.NodoFormato.Nodes.FindChildByName("VarieCopertineFoil") != null)
                 {
                     this.ShowSceltaCopertine(tipoComposer, ProvenienzaOrdine.Negozio);
                 }

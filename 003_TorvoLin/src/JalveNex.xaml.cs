@@ -609,9 +609,9 @@ namespace TorvoLin
                                             byte[] bytes = new byte[memStream.Length];
 
                                             memStream.Seek(0, SeekOrigin.Begin);
-                                            memStream.Read(bytes, 0, (int)bytes.Length);
+                                            memStream.Read(bytes, 0, bytes.Length);
 
-                                            fileTowrite.Write(bytes, 0, (int)bytes.Length);
+                                            fileTowrite.Write(bytes, 0, bytes.Length);
                                             fileTowrite.Dispose();
                                             fileTowrite.Close();
                                             bytes = null;

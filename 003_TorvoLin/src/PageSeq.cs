@@ -89,7 +89,7 @@ namespace TorvoLin
                 {
                     // Shares are divided by PagineTotali, which also counts covers, so the
                     // percentages can add up to less than 100%.
-                    materiali = materiali + dizmat[k].ToString()+" "+k+"(" + ((double)dizmat[k]/(double)PagineTotali).ToString("p0")+"); ";
+                    materiali = materiali + dizmat[k].ToString()+" "+k+"(" + (dizmat[k] / (double)PagineTotali).ToString("p0")+"); ";
                 }
                 return materiali;
 
@@ -242,7 +242,7 @@ namespace TorvoLin
             // the interior boxes only.
             int pagcount = lbr.Pagine.Where(x => x.Materiale == materiale.IDFormato).Count();
             
-            int pagsup=(int)Math.Round((decimal)materiale.PercentualeAmmessa * (decimal) BookBoxes.Count, 0);
+            int pagsup=(int)Math.Round((decimal)materiale.PercentualeAmmessa * BookBoxes.Count, 0);
             
 
             return pagcount + 1 <= pagsup;

@@ -35,7 +35,7 @@ namespace TorvoLin
             this.ComposerIsOpen = ComposerIsOpen;
             if (App.IsBrivobex)
             {
-                logopy.Source = (BitmapImage)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/brivobex128x128.png");
+                logopy.Source = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/brivobex128x128.png");
             }           
 
             System.Windows.Input.Mouse.OverrideCursor = null;
@@ -55,7 +55,7 @@ namespace TorvoLin
                 }
                 else
                 {
-                    page.Image = (System.Windows.Media.Imaging.BitmapImage)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/noimage.jpg");
+                    page.Image = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/noimage.jpg");
                 }
             }
 

@@ -69,7 +69,7 @@ namespace TorvoLin
             // The width allows 320 units per item and is capped at the main window width minus 50.
             // With 3 items the width is 960. Having more than 5 items lets the height grow to the
             // window height minus 100 instead of 650.
-            double numChangedPreferred = (double)FormatiOrdinati.Count;
+            double numChangedPreferred = FormatiOrdinati.Count;
 
             if (numChangedPreferred > 5)
             {
@@ -206,7 +206,7 @@ namespace TorvoLin
                 // The ratio is X over Y, so the checks below assume a landscape proportion of 1 or
                 // more. A portrait format such as 3 by 4 gives 0.75, matches none of the ratios
                 // and yields an empty string.
-                var val = (float)item.NodoFormato.XProp / (float)item.NodoFormato.YProp;
+                var val = item.NodoFormato.XProp / (float)item.NodoFormato.YProp;
 
                 // The first test is always true because an absolute value is never negative, so
                 // only the upper bound matters. Both sides are rounded to one decimal before
@@ -248,7 +248,7 @@ namespace TorvoLin
 
             // The list is sorted by DisplayName and stored in the static property. ShowTop reads
             // its Count right after this call to size the control.
-            FormatiOrdinati = Enumerable.ToList<FormatoRaggruppato>(Enumerable.OrderBy<FormatoRaggruppato, string>((IEnumerable<FormatoRaggruppato>)Formato.Gruppo.IDFormati, (Func<FormatoRaggruppato, string>)(x => x.DisplayName)));
+            FormatiOrdinati = Enumerable.ToList<FormatoRaggruppato>(Enumerable.OrderBy<FormatoRaggruppato, string>(Formato.Gruppo.IDFormati, x => x.DisplayName));
 
             
 

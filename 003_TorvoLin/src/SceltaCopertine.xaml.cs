@@ -63,9 +63,9 @@ namespace TorvoLin
             
           // Clears cover, case, frame and both sets of initials on the active order. The casts
           // pick the overload that takes a node, since the argument is null.
-          App.ActiveOrdine.AssignCopertina((NodoValueFormatoInfo)null,0);
-          App.ActiveOrdine.AssignValigia((NodoValueFormatoInfo)null,0);
-          App.ActiveOrdine.AssignCornice((NodoValueFormatoInfo)null,0);
+          App.ActiveOrdine.AssignCopertina(null, 0);
+          App.ActiveOrdine.AssignValigia(null, 0);
+          App.ActiveOrdine.AssignCornice(null, 0);
           App.ActiveOrdine.AssignIniziali(0, "", "", 0);
           App.ActiveOrdine.AssignInizialiScatola(0, "", "", 0);
 
@@ -92,7 +92,7 @@ namespace TorvoLin
             }
             else if (provenienzaOrdine == ProvenienzaOrdine.Pocket)
             {
-                NodoValueFormatoInfo NodoCover = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActivePocket.IDCopertina);
+                NodoValueFormatoInfo NodoCover = App.Listino.GetNodoByFormato(App.ActivePocket.IDCopertina);
                 CopertineViewModel.InitCopertine(Formato,NodoCover,App.ActivePocket.IDColoreCopertina);
             }
             else
@@ -222,7 +222,7 @@ namespace TorvoLin
             }
             else if (provenienzaOrdine == ProvenienzaOrdine.Pocket)
             {
-                NodoValueFormatoInfo NodoCover = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActivePocket.IDCopertina);
+                NodoValueFormatoInfo NodoCover = App.Listino.GetNodoByFormato(App.ActivePocket.IDCopertina);
                 isSelectedCopertina = CopertineViewModel.InitCopertine(Formato, NodoCover, App.ActivePocket.IDColoreCopertina);
             }
             else
@@ -1117,7 +1117,7 @@ namespace TorvoLin
             }
             // Any material choice first removes the cover and initials from the active order. A
             // previous cover from another line cannot survive a switch.
-            App.ActiveOrdine.AssignCopertina((NodoValueFormatoInfo)null, 0);
+            App.ActiveOrdine.AssignCopertina(null, 0);
             App.ActiveOrdine.AssignIniziali(0, "", "", 0);
 
             gridFiltri.Visibility = Visibility.Collapsed;
@@ -1278,7 +1278,7 @@ namespace TorvoLin
                 }
                 else
                 {
-                    App.ActiveOrdine.AssignValigia((NodoValueFormatoInfo)null, 0);
+                    App.ActiveOrdine.AssignValigia(null, 0);
                 }
 
                 if (provenienzaOrdine == ProvenienzaOrdine.Carrello)
@@ -1339,7 +1339,7 @@ namespace TorvoLin
                 }
                 else
                 {
-                    App.ActiveOrdine.AssignCornice((NodoValueFormatoInfo)null, 0);
+                    App.ActiveOrdine.AssignCornice(null, 0);
                 }
 
                 if (provenienzaOrdine == ProvenienzaOrdine.Carrello)
@@ -1593,7 +1593,7 @@ namespace TorvoLin
                     // selection.
                     OrdineScatola = new Ordine();
                     OrdineScatola.Info = new ItemInformation() { Descrizione = CopertineViewModel.SelectedScatolaPro.NomeCompleto, IDFormato = CopertineViewModel.SelectedScatolaPro.IDFormato };
-                    OrdineScatola.NodoFormato = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(CopertineViewModel.SelectedScatolaPro.IDFormato);
+                    OrdineScatola.NodoFormato = App.Listino.GetNodoByFormato(CopertineViewModel.SelectedScatolaPro.IDFormato);
                     OrdineScatola.AssignInizialiScatola(0, "", "", 0);
                     OrdineScatola.OrdineScatolaDesignPro = (OrdineScatola.OrdineScatolaDesignPro == null) ? new ScatolaDesignPro() : OrdineScatola.OrdineScatolaDesignPro;
                     if (App.ActiveOrdine.OrdineScatola != null && App.ActiveOrdine.OrdineScatola.OrdineScatolaDesignPro != null)
@@ -1613,7 +1613,7 @@ namespace TorvoLin
                     //scatola normale
                     OrdineScatola = new Ordine();
                     OrdineScatola.Info = new ItemInformation() { Descrizione = CopertineViewModel.SelectedScatolaPro.NomeCompleto, IDFormato = CopertineViewModel.SelectedScatolaPro.IDFormato };
-                    OrdineScatola.NodoFormato = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(CopertineViewModel.SelectedScatolaPro.IDFormato);
+                    OrdineScatola.NodoFormato = App.Listino.GetNodoByFormato(CopertineViewModel.SelectedScatolaPro.IDFormato);
 
                     if (CopertineViewModel.SelectedScatolaPro.InizialiScatola != null)
                     {

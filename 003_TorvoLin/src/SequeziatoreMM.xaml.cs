@@ -182,7 +182,7 @@ namespace TorvoLin
             Dictionary<string, SeqPage> dict = new Dictionary<string, SeqPage>();
             // The page is wrapped under the key "pagina", which is what Border_Drop looks for.
             dict.Add("pagina", (SeqPage) ((FrameworkElement) sender).DataContext);
-            DragDrop.DoDragDrop((DependencyObject) (UIElement) sender, dict, allowedEffects);
+            DragDrop.DoDragDrop((UIElement)sender, dict, allowedEffects);
         }
 
         private void ContentPresenter_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -266,7 +266,7 @@ namespace TorvoLin {
            
             // The quoted path after /select makes Explorer open the folder with the file
             // highlighted, and the quotes keep paths with spaces whole.
-            string args1 = "/select, \"" + ((CommonData.FileTransferInfo)itemRootP.FileLibro).FileName + "\"";
+            string args1 = "/select, \"" + itemRootP.FileLibro.FileName + "\"";
             System.Diagnostics.Process.Start("explorer.exe", args1);
         }
         
@@ -274,7 +274,7 @@ namespace TorvoLin {
             
             CalroBex.StoreElement.Ordine itemRootP = ((System.Windows.FrameworkElement)(sender)).DataContext as CalroBex.StoreElement.Ordine;
           
-            string args1 = "/select, \"" + ((CommonData.FileTransferInfo)itemRootP.FileLibro).FileName + "\"";
+            string args1 = "/select, \"" + itemRootP.FileLibro.FileName + "\"";
             System.Diagnostics.Process.Start("explorer.exe", args1);
         }
         

@@ -573,10 +573,10 @@ namespace TorvoLin
                 pgFoto.Text = "";
                 Mouse.OverrideCursor = Cursors.Wait;
                 listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
-                                (Action)(() =>
+                                () =>
                                 {
                                     AddFoto();
-                                }));
+                                });
             }
             else
             {
@@ -633,14 +633,14 @@ namespace TorvoLin
                 ((ViewModel.FotosVM)gfoto.DataContext).Notifica("FotoExist");
                 // The percentage is computed before inizio advances, so it shows the share done
                 // before this chunk and never reaches 100%.
-                pgFoto.Text = ((double)inizio / (double)fine).ToString("p0");
+                pgFoto.Text = (inizio / (double)fine).ToString("p0");
                 GLoad.Visibility = System.Windows.Visibility.Visible;
                 inizio += 50;
                 listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
-                                (Action)(() =>
+                                () =>
                                 {
                                     AddFoto();
-                                }));
+                                });
             }
             else
             {
@@ -747,7 +747,7 @@ namespace TorvoLin
         /// </summary>
         void client_UploadProgressChanged(object sender, UploadProgressChangedEventArgs e)
         {
-            pbFoto.Value = ((float)e.BytesSent / (float)e.TotalBytesToSend) * 100;
+            pbFoto.Value = (e.BytesSent / (float)e.TotalBytesToSend) * 100;
             // KB here means 1000 bytes. Integer division drops the remainder.
             imgByte.Text = (e.BytesSent / 1000).ToString("N0") + " KB di " + (e.TotalBytesToSend / 1000).ToString("N0") + " KB";
             PartyPixManager.PartyPixModel.XPos = (pbFoto.Value * 310) / 100;

@@ -1500,7 +1500,7 @@ namespace GarbeRel
         /// </summary>
         private void _CVSParent_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (e.Source != (object)CVSParent) { return; }
+            if (e.Source != CVSParent) { return; }
             if (CVSParent.Parent != null && CVSParent.Parent is Border && ((Border)CVSParent.Parent).ContextMenu != null)
             {
                 if (((Border)CVSParent.Parent).ContextMenu.IsOpen)
@@ -3584,7 +3584,7 @@ namespace GarbeRel
                     {
                         brdGrid.Visibility = Visibility.Visible;
                         DoubleAnimation abAnimation = new DoubleAnimation();
-                        abAnimation.Duration = new Duration(TimeSpan.FromMilliseconds((double)150));
+                        abAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(150));
                         abAnimation.From = 0;
                         abAnimation.To = 1;
                         brdGrid.BeginAnimation(UIElement.OpacityProperty, abAnimation);

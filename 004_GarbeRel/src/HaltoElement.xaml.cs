@@ -39,7 +39,7 @@ namespace GarbeRel
         {
             // Factor applied to every length below. For example DPI 300 with a DPIBase of 96 gives
             // 3.125, so a 200-unit width becomes 625.
-            double scaleValue = (double)DPI / DPIBase;
+            double scaleValue = DPI / DPIBase;
 
             var ElementoImage = this.ElementoImage;
             // The strech argument is always overwritten here, so only the "~web:Conversion" prefix
@@ -510,7 +510,7 @@ namespace GarbeRel
                 double pxrestH = (int)(HeightPxReali - ((HeightPxReali * rectCrop.Top) + (HeightPxReali * Math.Abs(1 - rectCrop.Height))));
                 Int32Rect intecrop = new Int32Rect((int)(rectCrop.X * WidthPxReali), (int)(rectCrop.Y * HeightPxReali), (int)pxrestW, (int)pxrestH);
 
-                Size resP = ElementManager.Proporziona(Utility.SizeSafe((double)intecrop.Width, (double)intecrop.Height), WidthContent, HeightContent);
+                Size resP = ElementManager.Proporziona(Utility.SizeSafe(intecrop.Width, intecrop.Height), WidthContent, HeightContent);
                 double wlocal = WidthContent;
                 double hlocal = HeightContent;
                 // Stretched images are refitted only when the fit is more than 2 units away, so
@@ -579,13 +579,13 @@ namespace GarbeRel
             int borderX = (int)(WidthContent * scaleValue);
             if (borderY < 0 || borderX < 0)
                 return;
-            HeightContent = (int)borderY;
-            WidthContent = (int)borderX;
+            HeightContent = borderY;
+            WidthContent = borderX;
             deltaY = 0;
             deltaX = 0;
             // A layout lock of 0 means the photo keeps its proportions. Uncropped, non-stretched
             // photos are fitted inside the box and centred through deltaX and deltaY.
-            if ((int)LockLayout == 0)
+            if (LockLayout == 0)
             {
                 logme("la foto deve essere a rapporto quindi verifico che lo sia");
                 ratioReal = WidthContent / HeightContent;

@@ -30,13 +30,13 @@ namespace GarbeRel
             if (!Quality)
             {
                 brdQuality.BorderBrush = new SolidColorBrush(Colors.Green);
-                txtQuality.Background = new SolidColorBrush(Color.FromArgb((byte)((100)), (byte)((0)), (byte)((255)), (byte)((0))));
+                txtQuality.Background = new SolidColorBrush(Color.FromArgb((100), (0), (255), (0)));
                 txtQuality.Text = " Alta qualità ";
             }
             else
             {
                 brdQuality.BorderBrush = new SolidColorBrush(Colors.Red);
-                txtQuality.Background = new SolidColorBrush(Color.FromArgb((byte)((100)), (byte)((255)), (byte)((0)), (byte)((0))));
+                txtQuality.Background = new SolidColorBrush(Color.FromArgb((100), (255), (0), (0)));
                 txtQuality.Text = " Bassa qualità ";
             }
 

@@ -361,13 +361,13 @@ namespace GarbeRel
             // Monday to Saturday and use the accent colour for Sunday.
             if (TemaCalendario == 7)
             {
-                meseview.ColoreLunedi = new SolidColorBrush(Color.FromArgb((byte)255, 0xe2, 0x00, 0x7a));
-                meseview.ColoreMartedi = new SolidColorBrush(Color.FromArgb((byte)255, 0x80, 0x36, 0x89));
-                meseview.ColoreMercoledi = new SolidColorBrush(Color.FromArgb((byte)255, 0x72, 0x9d, 0x24));
-                meseview.ColoreGiovedi = new SolidColorBrush(Color.FromArgb((byte)255, 0x0b, 0x72, 0xb5));
-                meseview.ColoreVenerdi = new SolidColorBrush(Color.FromArgb((byte)255, 0x04, 0x63, 0x2e));
-                meseview.ColoreSabato = new SolidColorBrush(Color.FromArgb((byte)255, 0x17, 0x25, 0x59));
-                meseview.ColoreDomenica = new SolidColorBrush(Color.FromArgb((byte)255, 0xbe, 0x0a, 0x26));
+                meseview.ColoreLunedi = new SolidColorBrush(Color.FromArgb(255, 0xe2, 0x00, 0x7a));
+                meseview.ColoreMartedi = new SolidColorBrush(Color.FromArgb(255, 0x80, 0x36, 0x89));
+                meseview.ColoreMercoledi = new SolidColorBrush(Color.FromArgb(255, 0x72, 0x9d, 0x24));
+                meseview.ColoreGiovedi = new SolidColorBrush(Color.FromArgb(255, 0x0b, 0x72, 0xb5));
+                meseview.ColoreVenerdi = new SolidColorBrush(Color.FromArgb(255, 0x04, 0x63, 0x2e));
+                meseview.ColoreSabato = new SolidColorBrush(Color.FromArgb(255, 0x17, 0x25, 0x59));
+                meseview.ColoreDomenica = new SolidColorBrush(Color.FromArgb(255, 0xbe, 0x0a, 0x26));
             }
             else
             {
@@ -445,8 +445,8 @@ namespace GarbeRel
             meseview.TitoloMeseForeground = BrushTitoloAnno;
             if (TemaCalendario == 7)
             {
-                meseview.TitoloMeseForeground = new SolidColorBrush(Color.FromArgb((byte)255, 88, 88, 90));
-                meseview.TitoloAnnoForeground = new SolidColorBrush(Color.FromArgb((byte)255, 190, 10, 38));
+                meseview.TitoloMeseForeground = new SolidColorBrush(Color.FromArgb(255, 88, 88, 90));
+                meseview.TitoloAnnoForeground = new SolidColorBrush(Color.FromArgb(255, 190, 10, 38));
             }
             meseview.BackgroundDayWeek = new SolidColorBrush(Colors.Transparent);
             meseview.CornerRadius = new CornerRadius(0);
@@ -475,7 +475,7 @@ namespace GarbeRel
             if (refreshanno)
             {
                 var bordo = GetBordoTitolo();
-                bordo.Background = (Brush)this.CreaBrush();
+                bordo.Background = this.CreaBrush();
                 bordo.InvalidateArrange();
                 bordo.InvalidateMeasure();
                 bordo.UpdateLayout();

@@ -600,8 +600,8 @@ namespace GarbeRel
             EditingCommands.ToggleBullets.Execute(null, ElementoTesto);
 
             // After toggling bullets, apply the marker style to the list.
-            Paragraph topListItem = (Paragraph)ElementoTesto.Selection.Start.Paragraph;
-            Paragraph bottomListItem = (Paragraph)ElementoTesto.Selection.End.Paragraph;
+            Paragraph topListItem = ElementoTesto.Selection.Start.Paragraph;
+            Paragraph bottomListItem = ElementoTesto.Selection.End.Paragraph;
             if (topListItem != null && bottomListItem != null &&
                 topListItem.Parent is ListItem && bottomListItem.Parent is ListItem &&
                 ((ListItem)topListItem.Parent).List == ((ListItem)bottomListItem.Parent).List)
@@ -691,7 +691,7 @@ namespace GarbeRel
                 {
                     // The hint remains only if there is no text and it was already showing;
                     // otherwise it is collapsed.
-                    if (TestoAssente() && (Visibility)TextDecoretor.Visibility == Visibility.Visible)
+                    if (TestoAssente() && TextDecoretor.Visibility == Visibility.Visible)
                     {
                         if (!Bloccato)
                             TextDecoretor.Visibility = visible;

@@ -47,7 +47,7 @@ namespace GarbeRel
             {
                 // 56.69 units is 1.5 cm at 96 DPI (56.69 / 96 × 2.54), so the band is 1.5 cm tall.
                 // Alpha 150 out of 255 gives a band at about 59% opacity.
-                CreaBordo(new Thickness(0, 0, 0, 56.69291338582677), new CornerRadius(0), new SolidColorBrush(Color.FromArgb((byte)150, (byte)0, (byte)0, (byte)0)));
+                CreaBordo(new Thickness(0, 0, 0, 56.69291338582677), new CornerRadius(0), new SolidColorBrush(Color.FromArgb(150, 0, 0, 0)));
             }
             if (type == 2)
             {
@@ -314,7 +314,7 @@ namespace GarbeRel
                     {
                         this.ResetLinked();
                         this.Effect = null;
-                        CreaBordo(new Thickness(0, 0, 0, 94.48818897637796), new CornerRadius(0), new SolidColorBrush(Color.FromArgb((byte)150, (byte)0, (byte)0, (byte)0)));
+                        CreaBordo(new Thickness(0, 0, 0, 94.48818897637796), new CornerRadius(0), new SolidColorBrush(Color.FromArgb(150, 0, 0, 0)));
                         CreaOmbra(8, Colors.DimGray, 3, Active.On, true);
                         string linkname = "LK" + Guid.NewGuid().ToString("N");
                         ExifTagCollection tags = null;
@@ -603,7 +603,7 @@ namespace GarbeRel
                 // text and date elements.
                 if (this.EffettoApplicato.ToLower() == "regolazionecolore")
                 {
-                    ((FrameworkElement)ElementoImage.Parent).Effect = eff.Effect.Clone() as Effect;
+                    ((FrameworkElement)ElementoImage.Parent).Effect = eff.Effect.Clone();
                 }
                 else
                 {
@@ -689,13 +689,13 @@ namespace GarbeRel
             item.InvalidateMeasure();
             item.InvalidateArrange();
             item.UpdateLayout();
-            Point TopLeft = ((Point)item.grid.TransformToAncestor(item).Transform(new Point(0, 0)));
+            Point TopLeft = item.grid.TransformToAncestor(item).Transform(new Point(0, 0));
             TopLeft = new Point(item.Position.X + TopLeft.X, item.Position.Y + TopLeft.Y);
-            Point TopRight = ((Point)item.grid.TransformToAncestor(item).Transform(new Point((double)item.WidthContent, 0)));
+            Point TopRight = item.grid.TransformToAncestor(item).Transform(new Point((double)item.WidthContent, 0));
             TopRight = new Point(item.Position.X + TopRight.X, item.Position.Y + TopRight.Y);
-            Point BottomLeft = ((Point)item.grid.TransformToAncestor(item).Transform(new Point(0, (double)item.HeightContent)));
+            Point BottomLeft = item.grid.TransformToAncestor(item).Transform(new Point(0, (double)item.HeightContent));
             BottomLeft = new Point(item.Position.X + BottomLeft.X, item.Position.Y + BottomLeft.Y);
-            Point BottomRight = (Point)item.grid.TransformToAncestor(item).Transform(new Point((double)item.WidthContent, (double)item.HeightContent));
+            Point BottomRight = item.grid.TransformToAncestor(item).Transform(new Point((double)item.WidthContent, (double)item.HeightContent));
             BottomRight = new Point(item.Position.X + BottomRight.X, item.Position.Y + BottomRight.Y);
             // TaglioMargini is reset here but not set from the result.
             item.TaglioMargini = TypeTaglio.None;

@@ -155,7 +155,7 @@ namespace GarbeRel
                                 // When the content aspect matches the image aspect within 0.05,
                                 // the full content size is kept. Note that SizeImage.Width /
                                 // SizeImage.Height is a double division before the cast.
-                                if (Math.Abs(((float)wNew / (float)hNew) -
+                                if (Math.Abs((wNew / (float)hNew) -
                                     (float)(SizeImage.Width / SizeImage.Height)) <= 0.05)
                                 {
                                     wNew = (int)WidthContentX;

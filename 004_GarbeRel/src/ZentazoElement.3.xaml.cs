@@ -686,9 +686,9 @@ namespace GarbeRel
             else
             {
                 if (TaglioMargini == TypeTaglio.Probabile)
-                    TTaglio.Style = (Style)((BRDSelect)brdUp).FindResource("ActiveTaglio");
+                    TTaglio.Style = (Style)brdUp.FindResource("ActiveTaglio");
                 else
-                    TTaglio.Style = (Style)((BRDSelect)brdUp).FindResource("ActiveTaglioRed");
+                    TTaglio.Style = (Style)brdUp.FindResource("ActiveTaglioRed");
                 TTaglio.Visibility = Visibility.Visible;
             }
             // Shaped elements never show the cut indicator.

@@ -170,8 +170,8 @@ namespace GarbeRel
             {
                 return;
             }
-            HeightContent = (double)((int)((double)YSize));
-            WidthContent = (double)((int)((double)XSize));
+            HeightContent = (int)((double)YSize);
+            WidthContent = (int)((double)XSize);
             sottraiH = 0;
             sottraiW = 0;
             // Every show and real-size value is multiplied by the same factor as WidthContent and

@@ -108,12 +108,12 @@ namespace GarbeRel
                 if (WidthPxReali > HeightPxReali)
                 {
                     WidthPxSReali = 1024;
-                    HeightPxSReali = (double)1024 / ratio;
+                    HeightPxSReali = 1024 / ratio;
                 }
                 else
                 {
                     HeightPxSReali = 1024;
-                    WidthPxSReali = (double)1024 * ratio;
+                    WidthPxSReali = 1024 * ratio;
 
                 }
 
@@ -610,12 +610,12 @@ namespace GarbeRel
                 if (item.IsFotoFaceOff ) visibile = false;
                 if (item.Forma !="") visibile = false;
                 // The labels are hidden when either on-screen side is under 60 px after zoom.
-                if ((double)item.WidthContent * this.Manager.ZoomFactor < (double)60)
+                if ((double)item.WidthContent * this.Manager.ZoomFactor < 60)
                 {
                     visibile = false;
                 }
 
-                if ((double)item.HeightContent * this.Manager.ZoomFactor < (double)60)
+                if ((double)item.HeightContent * this.Manager.ZoomFactor < 60)
                 {
                     visibile = false;
                 }

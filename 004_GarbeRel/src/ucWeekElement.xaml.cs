@@ -483,7 +483,7 @@ namespace GarbeRel
                 // DayOfWeek counts Sunday as 0, so Monday minus the day gives the offset; Sunday
                 // needs an extra -7 to reach the preceding Monday rather than the next one.
                 int dayName = 1 - (int)firstThursday.DayOfWeek;
-                if ((int)firstThursday.DayOfWeek == (int)DayOfWeek.Sunday)
+                if (firstThursday.DayOfWeek == (int)DayOfWeek.Sunday)
                     dayName = dayName - 7;
                 var lunedi = firstThursday.AddDays(dayName);
                 return lunedi;

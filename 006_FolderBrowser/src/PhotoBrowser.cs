@@ -412,7 +412,7 @@ namespace FolderBrowser
             {
                 Selected = !Selected;
             }
-            _DragStart = PosizionaElemento ? e.GetPosition(this) : (Point?)null;
+            _DragStart = PosizionaElemento ? e.GetPosition(this) : null;
         }
 
         protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)

@@ -57,7 +57,7 @@ namespace RenteTor
 
 			// When max is 0 (pure black) this is 0/0, giving NaN for X; the pointer position then
 			// follows whatever Canvas does with NaN.
-			q.X = w - (((double)min / (double)max) * w);
+			q.X = w - ((min / (double)max) * w);
 			q.Y = h - (((double)max / 255) * h);
 
 			return q;

@@ -22,8 +22,8 @@ namespace RenteTor
             if (max == 0) return Binding.DoNothing;
 
             // Left is derived from min/max, Top from max/255; (255,0,0) gives Left 114 and Top -6.
-            thickness.Left = 120 - (((double)min) / ((double)max)) * 120 - 6;
-            thickness.Top = 120 - (((double)max) / 255.0) * 120 - 6;
+            thickness.Left = 120 - (min / ((double)max)) * 120 - 6;
+            thickness.Top = 120 - (max / 255.0) * 120 - 6;
             return thickness;
         }
 

@@ -141,8 +141,8 @@ namespace RenteTor
                 visual.ClipToBounds = true;
                 double canvasHeight = SizeCanvas.Height;
                 double canvasWidth = SizeCanvas.Width;
-                double scaleFactorX = (double)1;
-                double scaleFactorY = (double)1;
+                double scaleFactorX = 1;
+                double scaleFactorY = 1;
                 // A zero limit means "no limit", so the canvas size stands in for it. This means
                 // the output never grows past the canvas on that side.
                 if (MaxSize.Width == 0)
@@ -317,8 +317,8 @@ namespace RenteTor
                 visual.ClipToBounds = true;
                 double canvasHeight = SizeCanvas.Height;
                 double canvasWidth = SizeCanvas.Width;
-                double scaleFactorX = (double)1;
-                double scaleFactorY = (double)1;
+                double scaleFactorX = 1;
+                double scaleFactorY = 1;
                 if (MaxSize.Width == 0)
                 {
                     MaxSize = new Size(canvasWidth, MaxSize.Height);

@@ -121,8 +121,8 @@ namespace RenteTor
         private void AggiornaPreviewColor()
         {
             byte[] RGB = new byte[3] { SelectedColor.R, SelectedColor.G, SelectedColor.B };
-            byte Max = (byte)Math.Max(RGB[0], Math.Max(RGB[1], RGB[2]));
-            byte Min = (byte)Math.Min(RGB[0], Math.Min(RGB[1], RGB[2]));
+            byte Max = Math.Max(RGB[0], Math.Max(RGB[1], RGB[2]));
+            byte Min = Math.Min(RGB[0], Math.Min(RGB[1], RGB[2]));
             byte[] PureRGB = new byte[3];
 
             for (int Index = 0; Index < 3; ++Index)
@@ -167,8 +167,8 @@ namespace RenteTor
         {
             Thickness T = new Thickness();
 
-            byte Max = (byte)Math.Max(SelectedColor.R, Math.Max(SelectedColor.G, SelectedColor.B));
-            byte Min = (byte)Math.Min(SelectedColor.R, Math.Min(SelectedColor.G, SelectedColor.B));
+            byte Max = Math.Max(SelectedColor.R, Math.Max(SelectedColor.G, SelectedColor.B));
+            byte Min = Math.Min(SelectedColor.R, Math.Min(SelectedColor.G, SelectedColor.B));
 
             // The bar is split into sixths, each between two primary or secondary hues. When two
             // channels tie for the maximum, the later block overwrites the earlier one. The -2
@@ -397,8 +397,8 @@ namespace RenteTor
             // The pointer follows the mouse, not the computed hue position.
             RainbowPointer.Margin = new Thickness(0, e.GetPosition(Rainbow).Y - ColorPointer.Height / 2, 0, 0);
 
-            byte Max = (byte)Math.Max(SelectedColor.R, Math.Max(SelectedColor.G, SelectedColor.B));
-            byte Min = (byte)Math.Min(SelectedColor.R, Math.Min(SelectedColor.G, SelectedColor.B));
+            byte Max = Math.Max(SelectedColor.R, Math.Max(SelectedColor.G, SelectedColor.B));
+            byte Min = Math.Min(SelectedColor.R, Math.Min(SelectedColor.G, SelectedColor.B));
 
             for (int i = 0; i < 3; ++i)
             {

@@ -240,7 +240,7 @@ namespace MiniatureLibrary
                 // the MemoryStream is disposed.
                 Image.CacheOption = BitmapCacheOption.OnLoad;
                 Image.EndInit();
-                ratio = (double)Image.PixelWidth / (double)Image.PixelHeight;
+                ratio = Image.PixelWidth / (double)Image.PixelHeight;
                 // A zero ratio would break the divisions in MaxHeight, so it falls back to square.
                 if (ratio == 0) { ratio = 1; }
                 NotifyPropertyChanged("MaxWidth");

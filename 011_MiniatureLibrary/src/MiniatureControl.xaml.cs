@@ -722,11 +722,11 @@ namespace MiniatureLibrary
 				{
 					// A drag starts only after the pointer moves more than 2 pixels on either axis
 					// from the press point.
-					this.startPoint = e.GetPosition((IInputElement)this);
+					this.startPoint = e.GetPosition(this);
 
 					CursorManager.CursorHelper.CreateCursor(
 						this,
-						(FrameworkElement)((Image)((Grid)((Border)((Border)sender).Parent).Parent).Children[1]));
+                        (Image)((Grid)((Border)((Border)sender).Parent).Parent).Children[1]);
 
 					// instantiate our data object
 					Dictionary<string, Int32> d = new Dictionary<string, int>();
@@ -760,14 +760,14 @@ namespace MiniatureLibrary
 		Point startPoint;
 		private void img_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			this.startPoint = e.GetPosition((IInputElement)this);
+			this.startPoint = e.GetPosition(this);
 			if (isDown)
 				isDown = false;
 		}
 
 		private void img_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
-			this.startPoint = e.GetPosition((IInputElement)this);
+			this.startPoint = e.GetPosition(this);
 			isDown = false;
 		}
 

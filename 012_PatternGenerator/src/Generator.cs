@@ -596,7 +596,7 @@ namespace PatternGenerator
                                 // Spreads the letters evenly around 2π. The −0.25 turn shifts the
                                 // start by a quarter turn, so with positive-y-down image
                                 // coordinates the first letter is at the top.
-                                var temp_angle = ((((float)i / (float)txtPattern.Length) - 0.25) * 2 * Math.PI);
+                                var temp_angle = (((i / (float)txtPattern.Length) - 0.25) * 2 * Math.PI);
                                 var Xpos = (int)(circle_0_0.X + Math.Cos(temp_angle) * r);
                                 var Ypos = (int)(circle_0_0.Y + Math.Sin(temp_angle) * r);
                                 gBitmapBuf.TranslateTransform(Xpos, Ypos);

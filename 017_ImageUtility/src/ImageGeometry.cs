@@ -40,10 +40,10 @@ namespace ImageUtility
             Double? scaleHeight = null;
 
             if (maxWidth != null)
-                scaleWidth = ((double)maxWidth / (double)from.Width);
+                scaleWidth = ((double)maxWidth / from.Width);
 
             if (maxHeight != null)
-                scaleHeight = ((double)maxHeight / (double)from.Height);
+                scaleHeight = ((double)maxHeight / from.Height);
 
             // With one limit null, the ?? puts the other factor in both arguments, so Min just
             // returns it. With both set, the tighter limit wins. For 400x300 with max 200x200 the
@@ -53,8 +53,8 @@ namespace ImageUtility
             // Width is floored but height is ceiled. Height can therefore come out one pixel over
             // maxHeight when height sets the limit.
             return new Size(
-                (int)Math.Floor((double)from.Width * scaleFactor),
-                (int)Math.Ceiling((double)from.Height * scaleFactor));
+                (int)Math.Floor(from.Width * scaleFactor),
+                (int)Math.Ceiling(from.Height * scaleFactor));
 
         } 
 
@@ -238,7 +238,7 @@ namespace ImageUtility
             // ratio holds and the width matches.
             if (WidthVerifica != CorniceEsterna.Width)
             {
-                float fattore = (float)CorniceEsterna.Width / (float)WidthVerifica;
+                float fattore = (float)CorniceEsterna.Width / WidthVerifica;
                 newDim.Width *= fattore;
                 newDim.Height *= fattore;
             }

@@ -46,8 +46,8 @@ namespace PyXmlTranslator
         /// </summary>
         public Double? Opacity
         {
-            get { return opacity.HasValue ? opacity : (double?)1; }
-            set { opacity = value.HasValue ? value : (double?)1; }
+            get { return opacity.HasValue ? opacity : 1; }
+            set { opacity = value.HasValue ? value : 1; }
         }
     }
 }

@@ -346,7 +346,7 @@ namespace TorvoLin.CarrelloView
                     }
                     else
                     {
-                        ((FileTransferInfo)ord.Files[0]).NumCopie = num;
+                        ord.Files[0].NumCopie = num;
                     }
                 }
                 if (num > 0 && ord.OrdineFriend != null)
@@ -644,7 +644,7 @@ namespace TorvoLin.CarrelloView
             var pocket = (sender as Control).DataContext as Pocket;
             App.ActivePocket = pocket;
             // A format no longer in the price list stops cover selection with a message.
-            var node_formato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(pocket.IdFormato);
+            var node_formato = App.Listino.GetNodoByFormato(pocket.IdFormato);
             if (node_formato == null)
             {
                 MessageBox.Show("Il formato scelto non è più presente nel nostro listino");
@@ -896,7 +896,7 @@ namespace TorvoLin.CarrelloView
         {
             Mouse.OverrideCursor = Cursors.Wait;
             Ordine newOrdine = OrdineManager.CreaNuovoOrdine(info.ItemInfo);
-            var nodeformato=(NodoValueFormatoInfo)App.Listino.GetNodoByFormato(info.ItemInfo.IDFormato);
+            var nodeformato= App.Listino.GetNodoByFormato(info.ItemInfo.IDFormato);
             newOrdine.NodoFormato = nodeformato;
             App.ActiveOrdine = newOrdine;
             if (!inserto)

@@ -342,7 +342,7 @@ namespace TorvoLin.Composer
                         // Print-only elements are hidden for the capture and restored afterwards
                         // from the same list. The two calls must stay paired around SetMiniatura.
                         this.PManager.ShowCanvasStampa(pagina, Visibility.Collapsed, ref Ele2Hide);
-                        Miniature.SetMiniatura(Libro.Pagine.IndexOf(page), pagina, tipoMini, Utility.SizeSafe(page.Modello.SuperficieCM.Width * DPIBase / 2.54, page.Modello.SuperficieCM.Height * DPIBase / 2.54), page.DesMese, this.GetModeDrawPage(Libro.Pagine.IndexOf(page)), new List<FrameworkElement>() { (FrameworkElement)brdCrocini.Parent, (FrameworkElement)(maskCopertina.IsVisible ? maskCopertina : null), rsctIncertezza, rsctIncertezzap }, (Libro.Property.IsBlackWhite) ? (new Monocromatico()) : null);
+                        Miniature.SetMiniatura(Libro.Pagine.IndexOf(page), pagina, tipoMini, Utility.SizeSafe(page.Modello.SuperficieCM.Width * DPIBase / 2.54, page.Modello.SuperficieCM.Height * DPIBase / 2.54), page.DesMese, this.GetModeDrawPage(Libro.Pagine.IndexOf(page)), new List<FrameworkElement>() { (FrameworkElement)brdCrocini.Parent, (maskCopertina.IsVisible ? maskCopertina : null), rsctIncertezza, rsctIncertezzap }, (Libro.Property.IsBlackWhite) ? (new Monocromatico()) : null);
                         this.PManager.ShowCanvasStampa(pagina, Visibility.Visible, ref Ele2Hide);
                         pbProgress.PerformStep();
                     }
@@ -426,44 +426,44 @@ namespace TorvoLin.Composer
                 {
                     if (Libro.Property.HasFaceOffPers == TipoFaceOff.No || Libro.Property.HasFaceOffPers == TipoFaceOff.Nessuno)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
                     }
                     else if (Libro.Property.HasFaceOffPers == TipoFaceOff.FaceOffGriffe)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffGriffe", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffGriffe", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
                     }
                     else if (Libro.Property.HasFaceOffPers == TipoFaceOff.FaceOffPro)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffPro", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffPro", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
                     }
                     else
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffFront", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", "1.FaceOffFront", (Libro.Pagine.Count - 2) + TipoM }, BoardDim, MaxPageDim);
                     }
                 }
                 else
                 {
                     if (Libro.Property.HasFaceOffPers == TipoFaceOff.No || Libro.Property.HasFaceOffPers == TipoFaceOff.Nessuno)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { Libro.Pagine.Count + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { Libro.Pagine.Count + TipoM }, BoardDim, MaxPageDim);
                     }
                     else if (Libro.Property.HasFaceOffPers == TipoFaceOff.FaceOffGriffe)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffGriffe", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffGriffe", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
                     }
                     else if (Libro.Property.HasFaceOffPers == TipoFaceOff.FaceOffPro)
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffPro", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffPro", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
                     }
                     else
                     {
-                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffFront", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
+                        Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.FaceOffFront", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
                     }
                 }
             }
             else
             {
-                Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (FrameworkElement)(Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
+                Miniature.LoadMiniatureVuote(Libro.Pagine.Count, (Canvas)this.brdCanvas.Child, new string[] { "1.Copertina", (Libro.Pagine.Count - 1) + TipoM }, BoardDim, MaxPageDim);
             }
 
         }
@@ -540,7 +540,7 @@ namespace TorvoLin.Composer
                 List<Decoration> L = Decorazioni.GetDecorationByIdPagina(this.PageIndex);
                 foreach (var d in L)
                 {
-                    var item = d as Decoration;
+                    var item = d;
                     PositionsDecors p = item.Position;
 
                     switch (p)

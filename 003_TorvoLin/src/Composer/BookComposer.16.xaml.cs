@@ -143,8 +143,8 @@ namespace TorvoLin.Composer
             if (IsGadgetComposer)
             {
                // Gadget text is aligned centred at the bottom of the full canvas rectangle.
-               elem.Allinea((GarbeRel.ZentazoElementHAlign)GarbeRel.ZentazoElementHAlign.Center, (GarbeRel.ZentazoElementVAlign)
-                (GarbeRel.ZentazoElementVAlign.Bottom), new System.Windows.Rect(new Point(0, 0), Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height)));
+               elem.Allinea(GarbeRel.ZentazoElementHAlign.Center,
+                GarbeRel.ZentazoElementVAlign.Bottom, new System.Windows.Rect(new Point(0, 0), Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height)));
             }
             // Applies bold, italic and underline from the stored font after the toolbar buttons
             // reflect them.

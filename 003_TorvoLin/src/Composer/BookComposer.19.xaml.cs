@@ -73,10 +73,10 @@ namespace TorvoLin.Composer
 								// Cover frame is the sheet size plus 0.5 cm on each axis,
 								// converted from centimetres to pixels at DPIBase. At 96 DPI a 30
 								// cm width gives (30 + 0.5) * 96 / 2.54 ≈ 1152.8 px.
-								double num = (((PageBase)Libro.Copertina).Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
-								double num2 = (((PageBase)Libro.Copertina).Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
-								double num3 = ((PageBase)Libro.Copertina).Modello.SuperficieCM.Width * DPIBase / 2.54;
-								double num4 = ((PageBase)Libro.Copertina).Modello.SuperficieCM.Height * DPIBase / 2.54;
+								double num = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
+								double num2 = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
+								double num3 = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+								double num4 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
 								// Centre the frame on the printable surface: the offset is half
 								// the difference between surface and frame, and it is negative
 								// when the frame is larger than the surface.
@@ -490,7 +490,7 @@ namespace TorvoLin.Composer
 				for (int i = 0; i < num; i++)
 				{
 					lockMenuTab = true;
-					double num2 = (double)Libro.pagineTotali;
+					double num2 = Libro.pagineTotali;
 					if (Libro.Pagine[0] is Copertina || Libro.Pagine[0] is FaceOff)
 					{
 						num2 += 1.0;
@@ -501,7 +501,7 @@ namespace TorvoLin.Composer
 					}
 					// Adding one more page would go over the limit, so the method stops. The
 					// message is shown only when Next is set.
-					if ((double)(Libro.Pagine.Count + 1) > num2)
+					if (Libro.Pagine.Count + 1 > num2)
 					{
 						AggiornaStatoIndicatori(imgok: false);
 						if (Next)

@@ -405,7 +405,7 @@ namespace TorvoLin.Composer
                 // Print-only visuals are hidden while the thumbnail is rendered and then shown
                 // again. The ref list carries what was hidden between the two calls.
                 PManager.ShowCanvasStampa(c, System.Windows.Visibility.Collapsed, ref listVisual);
-                this.Miniature.SetMiniatura(this.Libro.Pagine.IndexOf(p), c, MiniatureLibrary.Miniatura.ITipoMiniatura.Italiana, Utility.SizeSafe(p.Modello.SuperficieCM.Width * this.DPIBase / 2.54, p.Modello.SuperficieCM.Height * this.DPIBase / 2.54), p.DesMese, this.GetModeDrawPage(this.Libro.Pagine.IndexOf(p)), new List<FrameworkElement> { (FrameworkElement)this.brdCrocini.Parent, (FrameworkElement)(this.maskCopertina.IsVisible ? this.maskCopertina : null), this.rsctIncertezza, this.rsctIncertezzap }, this.Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : null);
+                this.Miniature.SetMiniatura(this.Libro.Pagine.IndexOf(p), c, MiniatureLibrary.Miniatura.ITipoMiniatura.Italiana, Utility.SizeSafe(p.Modello.SuperficieCM.Width * this.DPIBase / 2.54, p.Modello.SuperficieCM.Height * this.DPIBase / 2.54), p.DesMese, this.GetModeDrawPage(this.Libro.Pagine.IndexOf(p)), new List<FrameworkElement> { (FrameworkElement)this.brdCrocini.Parent, (this.maskCopertina.IsVisible ? this.maskCopertina : null), this.rsctIncertezza, this.rsctIncertezzap }, this.Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : null);
                 PManager.ShowCanvasStampa(c, System.Windows.Visibility.Visible, ref listVisual);
                 c.Effect = null;
 

@@ -630,7 +630,7 @@ namespace TorvoLin.Composer
             var aNodoFormato = App.Listino.GetNodoByFormato(pr.ItemInfo.IDFormato);
             // The direct cast throws if the node returned for this format is not a
             // NodoValueFormatoInfo.
-            NodoValueFormatoInfo nf = (CalroBex.NodoValueFormatoInfo)aNodoFormato;
+            NodoValueFormatoInfo nf = aNodoFormato;
 
             aOrdine.NodoFormato = nf;
 

@@ -72,7 +72,7 @@ namespace TorvoLin.Composer
             AggiornaStatoFoto(f1, -1);
 
             // Se elimino la foto e non è piu presente nella top la elimino anche dalla barra delle foto
-            ls.Add(((string[])((List<object>)f1.Info)[0])[0].ToString());
+            ls.Add(((string[])f1.Info[0])[0].ToString());
 
             // The strip entry is kept while it is still placed somewhere else in the book, which
             // is when Used stays above zero.
@@ -88,7 +88,7 @@ namespace TorvoLin.Composer
             // ls is rebuilt so that ls[0] now names the incoming photo; the lookups below depend
             // on this.
             ls = new List<string>();
-            ls.Add(((string[])((List<object>)f2.Info)[0])[0].ToString());
+            ls.Add(((string[])f2.Info[0])[0].ToString());
 
             // Se non è presente l'aggiungo
             if (((FotosVM)tabFoto.DataContext).Fotos.Where(x => x.FullPath == ls[0]).FirstOrDefault() == null)
@@ -504,9 +504,9 @@ namespace TorvoLin.Composer
 
             if (e.Tipo == DragInfoType.Foto)
             {
-                foreach (var item in ((List<object>)e.Info))
+                foreach (var item in e.Info)
                 {
-                    if (((List<object>)e.Info) != null)
+                    if (e.Info != null)
                     {
                         FolderBrowser.PhotoBrowser foto = ((FotosVM)this.Fotos.DataContext).Fotos.Where(x => x.FullPath == ((string[])item)[0].ToString()).FirstOrDefault();
                         if (foto != null)
@@ -577,7 +577,7 @@ namespace TorvoLin.Composer
 
             // After a delete the layout is recomputed for the photos that are left, unless the
             // removed item was a multi-photo.
-            if (((List<object>)e.Info).Count > 0 && !bMultifoto)
+            if (e.Info.Count > 0 && !bMultifoto)
             {
                 CaricaSmartLayout();
             }
@@ -589,7 +589,7 @@ namespace TorvoLin.Composer
 
             // A multi-photo drop keeps its own arrangement, so no automatic layout is loaded for
             // it.
-            if (((List<object>)e.Info).Count > 0 && !bMultifoto)
+            if (e.Info.Count > 0 && !bMultifoto)
             {
                 // Se non ci sono template disponibili
                 if (!CaricaSmartLayout())

@@ -40,12 +40,12 @@ namespace TorvoLin.Composer
                 return;
             // This takes a snapshot of the clicked item at 96 DPI, with its size truncated to
             // whole pixels.
-            bmpGrafica = new RenderTargetBitmap((int)((FrameworkElement)(object)e.OriginalSource).ActualWidth,
-                                                (int)((FrameworkElement)(object)e.OriginalSource).ActualHeight,
+            bmpGrafica = new RenderTargetBitmap((int)((FrameworkElement)e.OriginalSource).ActualWidth,
+                                                (int)((FrameworkElement)e.OriginalSource).ActualHeight,
                                                 96d, 96d, /*DPI and DPI*/
                                                 PixelFormats.Pbgra32 /*32 bites Pixel Format*/);
 
-            bmpGrafica.Render((Visual)((FrameworkElement)(object)e.OriginalSource));
+            bmpGrafica.Render((FrameworkElement)e.OriginalSource);
             Dictionary<string, List<object>> dict = new Dictionary<string, List<object>>();
             // The drop target reads the photo path from this key.
             dict.Add("py:GraficheHaltoImage", new List<object>() { Asset.FullPath });

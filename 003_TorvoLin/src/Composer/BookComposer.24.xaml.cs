@@ -566,7 +566,7 @@ namespace TorvoLin.Composer
 
             if (PManager.SelectedElement.Count == 0)
                 return;
-            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
+            ZentazoElement el = PManager.SelectedElement[0];
             if (el != null)
             {
                 el.UpdateText(TextElement.FontWeightProperty, bbold.IsChecked == true ? FontWeights.Bold : FontWeights.Normal);
@@ -589,7 +589,7 @@ namespace TorvoLin.Composer
                 tmpAlign = TextAlignment.Justify;
             if (PManager.SelectedElement.Count == 0)
                 return;
-            ZentazoElement h = PManager.SelectedElement[0] as ZentazoElement;
+            ZentazoElement h = PManager.SelectedElement[0];
             if (h != null)
                 h.UpdateText(Block.TextAlignmentProperty, tmpAlign);
         }
@@ -611,7 +611,7 @@ namespace TorvoLin.Composer
                 bNumbers.IsChecked = false;
                 return;
             }
-            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
+            ZentazoElement el = PManager.SelectedElement[0];
             // The item's Tag selects the numbering style: 0 to 4 are decimal, lower and upper
             // latin, lower and upper roman; 5 or any other value removes the markers.
             int i = Convert.ToInt32((sender as FrameworkElement).Tag);
@@ -656,7 +656,7 @@ namespace TorvoLin.Composer
                 bBullets.IsChecked = false;
                 return;
             }
-            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
+            ZentazoElement el = PManager.SelectedElement[0];
             // The item's Tag selects the bullet: 0 disc, 1 box, 2 circle, 3 square; 4 or any other
             // value removes the bullets.
             int i = Convert.ToInt32((sender as FrameworkElement).Tag);
@@ -705,7 +705,7 @@ namespace TorvoLin.Composer
                     GarbeRel.ElementManager.SetStoredFont(TextElement.FontFamilyProperty, fam);
                     if (PManager.SelectedElement.Count == 0)
                         return;
-                    ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
+                    ZentazoElement el = PManager.SelectedElement[0];
                     if (el != null)
                         el.UpdateText(TextElement.FontFamilyProperty, fam);
                 }
@@ -724,7 +724,7 @@ namespace TorvoLin.Composer
             if (PManager.SelectedElement.Count == 0)
                 return;
 
-            ZentazoElement el = PManager.SelectedElement[0] as ZentazoElement;
+            ZentazoElement el = PManager.SelectedElement[0];
             if (el != null)
                 el.UpdateText(TextElement.FontSizeProperty, size / PManager.ZoomFactor);
         }

@@ -182,7 +182,7 @@ namespace TorvoLin.Composer
 
             foreach (var item in PManager.SelectedElement)
             {
-                ((FrameworkElement)item).Effect = null;
+                item.Effect = null;
                 item.CorniceAttiva = false;
                 item.ApplicaEffetto(evi);
 

@@ -450,7 +450,7 @@ namespace TorvoLin.Composer {
             if (System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl) || System.Windows.Input.Keyboard.IsKeyDown(Key.RightCtrl))
                 if (LBgrafiche.SelectedItem != null)
                 {
-                    Clipboard.SetText((((CommonData.Grafica)(this.LBgrafiche.SelectedItem as CommonData.GraficaWithImage)).IDGrafica).ToString());
+                    Clipboard.SetText(((this.LBgrafiche.SelectedItem as CommonData.GraficaWithImage).IDGrafica).ToString());
                 }
         }
 
@@ -459,9 +459,9 @@ namespace TorvoLin.Composer {
             if (System.Windows.Input.Keyboard.IsKeyDown(Key.LeftCtrl) || System.Windows.Input.Keyboard.IsKeyDown(Key.RightCtrl))
                 if (LBClip.SelectedItem != null)
                 {
-                    MessageBox.Show(((CommonData.Grafica)(this.LBClip.SelectedItem as CommonData.GraficaWithImage)).Nomegrafica + Environment.NewLine +
+                    MessageBox.Show((this.LBClip.SelectedItem as CommonData.GraficaWithImage).Nomegrafica + Environment.NewLine +
                         (this.LBClip.SelectedItem as CommonData.GraficaWithImage).GraficaSilverPath + System.Environment.NewLine +
-                        System.IO.Path.ChangeExtension(((CommonData.Grafica)(this.LBClip.SelectedItem as CommonData.GraficaWithImage)).Nomegrafica, ".xml"));
+                        System.IO.Path.ChangeExtension((this.LBClip.SelectedItem as CommonData.GraficaWithImage).Nomegrafica, ".xml"));
                 }
         }
 		
@@ -546,8 +546,8 @@ namespace TorvoLin.Composer {
             {
                 Dictionary<string, List<object>> py = new Dictionary<string, List<object>>();
                 py.Add("py:GraficheHaltoImage", new List<object>() { ((FolderBrowser.PhotoBrowser)((System.Windows.FrameworkElement)sender).DataContext).FullPath });
-                
-                ((TorvoLin.GraficheElement.RectSfondo)this.RSfondo).Layout = GraficheLayout.Drappeggiato;
+
+                RSfondo.Layout = GraficheLayout.Drappeggiato;
                 ApplicaSfondo(py);
 
                 if (BMiniature.IsVisible)

@@ -204,7 +204,7 @@ namespace TorvoLin.Composer
                 {
                     element.Effect = null;
                     element.CorniceAttiva = false;
-                    element.ApplicaEffetto(effect as InfoTopEffect);
+                    element.ApplicaEffetto(effect);
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace TorvoLin.Composer
                 for (int i = 0; i < (Fotos.DataContext as FotosVM).Fotos.Count; i++)
                 {
                        
-                            if ((object)(Fotos.DataContext as FotosVM).Fotos[i] != (sender as FrameworkElement).DataContext)
+                            if ((Fotos.DataContext as FotosVM).Fotos[i] != (sender as FrameworkElement).DataContext)
                             {
 
                         (Fotos.DataContext as FotosVM).Fotos[i].Selected = false;
@@ -301,7 +301,7 @@ namespace TorvoLin.Composer
             {
                 for (int i = 0; i < (Fotos.DataContext as FotosVM).Fotos.Count; i++)
                 {
-                    if ((object)(Fotos.DataContext as FotosVM).Fotos[i] != (sender as FrameworkElement).DataContext)
+                    if ((Fotos.DataContext as FotosVM).Fotos[i] != (sender as FrameworkElement).DataContext)
                     {
                         (Fotos.DataContext as FotosVM).Fotos[i].Selected = false;
                     }

@@ -163,12 +163,12 @@ namespace TorvoLin.Composer
             if (idinfo == 0)
             {
                 Image i = new Image();
-                i.Source = (ImageSource)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/ctrl.png");
+                i.Source = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/ctrl.png");
                 i.VerticalAlignment = VerticalAlignment.Center;
 
                 Image i2 = new Image();
                 i2.VerticalAlignment = VerticalAlignment.Center;
-                i2.Source = (ImageSource)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/shift.png");
+                i2.Source = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/shift.png");
 
                 sp.Children.Add(i);
                 TextBlock t2 = new TextBlock() { Text = "  o  " };
@@ -180,7 +180,7 @@ namespace TorvoLin.Composer
             {
                  t.Text = " Per aggiungere altre foto \nfai click sul tasto";
                  Image i = new Image();
-                i.Source = (ImageSource)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Resources/InsertImage.png");
+                i.Source = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Resources/InsertImage.png");
                 i.VerticalAlignment = VerticalAlignment.Center;
                 sp.Children.Add(i);
                 TextBlock t2 = new TextBlock() { Text = "  Aggiungi\nfoto  " };
@@ -192,7 +192,7 @@ namespace TorvoLin.Composer
             {
                 t.Text = " Per ordinare le foto \nfai click sul tasto";
                 Image i = new Image();
-                i.Source = (ImageSource)ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/sort_ascend.png");
+                i.Source = ImageUtility.ImageManipulation.ImageFromString("pack://application:,,,/TorvoLin;component/Images/sort_ascend.png");
                 i.VerticalAlignment = VerticalAlignment.Center;
                 sp.Children.Add(i);
                 TextBlock t2 = new TextBlock() { Text = "  Ordina\nfoto  " };

@@ -41,7 +41,7 @@ namespace TorvoLin.Composer
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
                 SyncManager syncManager = new SyncManager();
                 this.txtProgress.Text = "Generazione style...";
-                this.pbProgress.Padre = (FrameworkElement)this.grdProgress;
+                this.pbProgress.Padre = this.grdProgress;
                 this.pbProgress.Visualizza(Visibility.Visible);
                 this.IsHitTestVisible = false;
                 this.pbProgress.Visualizza(Visibility.Collapsed);
@@ -64,7 +64,7 @@ namespace TorvoLin.Composer
                 List<string[]> valoriSegnaposto = this.PManager.EliminaAll(true);
                 List<ZentazoElement> elOrdine = new List<ZentazoElement>();
                 this.pbProgressExt.Value = 0.0;
-                this.pbProgressExt.Padre = (FrameworkElement)this.brdProgress;
+                this.pbProgressExt.Padre = this.brdProgress;
                 this.pbProgressExt.Visualizza(Visibility.Visible);
                 // Six steps in all on the outer bar, but only three PerformStep calls are made
                 // below, so the bar never reaches its maximum before it is reset in finally.
@@ -73,7 +73,7 @@ namespace TorvoLin.Composer
                 // ElementAt throws if PageIndex is outside the page list. The IndexOf check that
                 // follows only differs from PageIndex when the same page object occurs earlier in
                 // the list.
-                PageBase pageBase = Enumerable.ElementAt<PageBase>((IEnumerable<PageBase>)this.Libro.Pagine, this.PageIndex);
+                PageBase pageBase = Enumerable.ElementAt<PageBase>(Libro.Pagine, this.PageIndex);
                 Canvas cvs;
                 if (this.Libro.Pagine.IndexOf(pageBase) == this.PageIndex)
                 {
@@ -102,7 +102,7 @@ namespace TorvoLin.Composer
                     cvs = (Canvas)this.brdCanvas.Child;
                 }
                 else
-                    cvs = PageBaseManager.LoadPage(pageBase, (ISyncManager)syncManager);
+                    cvs = PageBaseManager.LoadPage(pageBase, syncManager);
                 this.PManager.CVSParent = cvs;
                 this.ResetNonModificabileAllSfondi();
                 double num1 = 0.0;
@@ -114,8 +114,8 @@ namespace TorvoLin.Composer
                 // the thumbnail.
                 if (!double.IsNaN(pageBase.Modello.SuperficieCM.Width) && !double.IsNaN(pageBase.Modello.SuperficieCM.Height))
                 {
-                    ((FrameworkElement)cvs).Measure(Utility.SizeSafe(pageBase.Modello.SuperficieCM.Width * this.DPIBase / 2.54, pageBase.Modello.SuperficieCM.Height * this.DPIBase / 2.54));
-                    ((FrameworkElement)cvs).Arrange(new Rect(Utility.SizeSafe(pageBase.Modello.SuperficieCM.Width * this.DPIBase / 2.54, pageBase.Modello.SuperficieCM.Height * this.DPIBase / 2.54)));
+                    cvs.Measure(Utility.SizeSafe(pageBase.Modello.SuperficieCM.Width * this.DPIBase / 2.54, pageBase.Modello.SuperficieCM.Height * this.DPIBase / 2.54));
+                    cvs.Arrange(new Rect(Utility.SizeSafe(pageBase.Modello.SuperficieCM.Width * this.DPIBase / 2.54, pageBase.Modello.SuperficieCM.Height * this.DPIBase / 2.54)));
                 }
                 if (laydesign.XML != "")
                 {
@@ -132,17 +132,17 @@ namespace TorvoLin.Composer
                                 // This factor is 96 / 254, which turns tenths of a millimetre into
                                 // device units at 96 DPI. For example, 1000 becomes about 377.95.
                                 double num2 = 0.3779527559055118;
-                                ZentazoSegnaPosto r = this.PManager.AggiungiSegnaposto(new Point((double)current.XBox * num2, (double)current.YBox * num2), new Size((double)current.WidthBox * num2, (double)current.HeightBox * num2));
+                                ZentazoSegnaPosto r = this.PManager.AggiungiSegnaposto(new Point(current.XBox * num2, current.YBox * num2), new Size(current.WidthBox * num2, current.HeightBox * num2));
                                 // Frames take the Z order num1, text boxes get num1 + 1000, and
                                 // restored photos get num1 + 100, so text always stays above
                                 // photos and frames.
-                                Panel.SetZIndex((UIElement)r, (int)num1);
+                                Panel.SetZIndex(r, (int)num1);
                                 if (!string.IsNullOrEmpty(current.BlendImage))
                                 {
                                     GraficaWithImage graficaElements = App.ListinoGrafiche.GetGraficaElements(current.BlendImage);
                                     if (graficaElements != null)
                                     {
-                                        r.IdMaschera = ((Grafica)graficaElements).IDGrafica;
+                                        r.IdMaschera = graficaElements.IDGrafica;
                                         r.PathMaschera = graficaElements.MascheraSilverPath;
                                         // A non-empty mask path is used as is. Otherwise the
                                         // graphic path takes its place as the mask, but only when
@@ -152,7 +152,7 @@ namespace TorvoLin.Composer
                                             if (!System.IO.File.Exists(r.PathMaschera))
                                             {
                                                 Image image = new Image();
-                                                Loader.SetDisplayOption((DependencyObject)image, DisplayOptions.None);
+                                                Loader.SetDisplayOption(image, DisplayOptions.None);
                                                 if (!System.IO.File.Exists(graficaElements.MascheraInfo.NomeFile))
                                                 {
                                                     // The source is only requested when neither the
@@ -170,7 +170,7 @@ namespace TorvoLin.Composer
                                             if (r.PathMaschera != "" && !System.IO.File.Exists(r.PathMaschera))
                                             {
                                                 Image image = new Image();
-                                                Loader.SetDisplayOption((DependencyObject)image, DisplayOptions.None);
+                                                Loader.SetDisplayOption(image, DisplayOptions.None);
                                                 if (!System.IO.File.Exists(graficaElements.GraficaInfo.NomeFile))
                                                 {
                                                     lock (this)
@@ -195,17 +195,17 @@ namespace TorvoLin.Composer
                                 // "script", then the fonts in the combo box, and last the first
                                 // font in the combo box. Because of that last step, font1 is never
                                 // null below.
-                                FontFamily font1 = Enumerable.Where<FontFamily>((IEnumerable<FontFamily>)Utility.FontEmbedded, (Func<FontFamily, bool>)(x => x.Source.ToLower().Contains(current.FontText.ToLower()))).FirstOrDefault<FontFamily>();
+                                FontFamily font1 = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
                                 if (font1 == null)
-                                    font1 = Enumerable.Where<FontFamily>((IEnumerable<FontFamily>)Utility.FontEmbedded, (Func<FontFamily, bool>)(x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim()))).FirstOrDefault<FontFamily>();
+                                    font1 = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim())).FirstOrDefault<FontFamily>();
                                 if (font1 == null)
-                                    font1 = Enumerable.Where<FontFamily>((IEnumerable<FontFamily>)((FontsVM)this.FontCombo.DataContext).Fonts, (Func<FontFamily, bool>)(x => x.Source.ToLower().Contains(current.FontText.ToLower()))).FirstOrDefault<FontFamily>();
+                                    font1 = Enumerable.Where<FontFamily>(((FontsVM)this.FontCombo.DataContext).Fonts, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
                                 if (font1 == null)
                                     font1 = ((FontsVM)this.FontCombo.DataContext).Fonts[0];
-                                ElementManager.SetStoredFont(TextElement.FontFamilyProperty, (object)font1);
+                                ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font1);
                                 double num2 = 0.3779527559055118;
                                 double font2 = 200.0;
-                                Brush foreground = (Brush)new SolidColorBrush(Colors.Black);
+                                Brush foreground = new SolidColorBrush(Colors.Black);
                                 if (!string.IsNullOrEmpty(current.ColorText))
                                 {
                                     try
@@ -213,41 +213,41 @@ namespace TorvoLin.Composer
                                         // Colours written as "0x..." are rewritten to "#..." so
                                         // ColorConverter accepts them. If parsing fails, the text
                                         // stays black.
-                                        foreground = (Brush)new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString(current.ColorText.Replace("0x", "#")));
+                                        foreground = new SolidColorBrush((Color)System.Windows.Media.ColorConverter.ConvertFromString(current.ColorText.Replace("0x", "#")));
                                     }
                                     catch
                                     {
                                     }
                                 }
-                                ZentazoElement zentazoElement = this.PManager.AggiungiElemento("", new Point((double)current.XText * num2, (double)current.YText * num2), ZentazoElementType.Testo, "");
-                                zentazoElement.WidthContent = (double)current.WidthText * num2;
-                                zentazoElement.HeightContent = (double)current.HeightText * num2;
-                                Panel.SetZIndex((UIElement)zentazoElement, (int)num1 + 1000);
+                                ZentazoElement zentazoElement = this.PManager.AggiungiElemento("", new Point(current.XText * num2, current.YText * num2), ZentazoElementType.Testo, "");
+                                zentazoElement.WidthContent = current.WidthText * num2;
+                                zentazoElement.HeightContent = current.HeightText * num2;
+                                Panel.SetZIndex(zentazoElement, (int)num1 + 1000);
                                 if (font1 != null)
                                 {
                                     string text = "Testo";
                                     if (!string.IsNullOrEmpty(current.TextDefault))
-                                        text = ((string)current.TextDefault).Trim();
-                                    FormattedText formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1.Source), font2, (Brush)Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
+                                        text = current.TextDefault.Trim();
+                                    FormattedText formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1.Source), font2, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
                                     // Start at 200 and lower the size in steps of 0.25 until the
                                     // sample text fits the box scaled by ZoomFactor. The box size
                                     // is cut to a whole number first. Text that never fits would
                                     // keep lowering the size until it is zero or below.
-                                    while ((formattedText.Height > (double)(int)zentazoElement.HeightContent * (double)this.PManager.ZoomFactor || formattedText.Width > (double)(int)zentazoElement.WidthContent * (double)this.PManager.ZoomFactor))
+                                    while ((formattedText.Height > (int)zentazoElement.HeightContent * (double)this.PManager.ZoomFactor || formattedText.Width > (int)zentazoElement.WidthContent * (double)this.PManager.ZoomFactor))
                                     {
                                         font2 -= 0.25;
-                                        formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal), font2, (Brush)Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
+                                        formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal), font2, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
                                     }
                                     // Snap to the preset size just below the first preset that is
                                     // larger than the fitted size. If no preset is larger, the
                                     // fitted size stays as it is. If the first preset is already
                                     // larger, that first preset is used even though it is above
                                     // the fitted size.
-                                    for (int index = 0; index < ((List<double>)((ItemsControl)this.FontSizeCombo).ItemsSource).Count; ++index)
+                                    for (int index = 0; index < ((List<double>)(this.FontSizeCombo).ItemsSource).Count; ++index)
                                     {
-                                        if (((List<double>)((ItemsControl)this.FontSizeCombo).ItemsSource)[index] > font2)
+                                        if (((List<double>)(this.FontSizeCombo).ItemsSource)[index] > font2)
                                         {
-                                            font2 = ((List<double>)((ItemsControl)this.FontSizeCombo).ItemsSource)[Math.Max(index - 1, 0)];
+                                            font2 = ((List<double>)(this.FontSizeCombo).ItemsSource)[Math.Max(index - 1, 0)];
                                             break;
                                         }
                                     }
@@ -256,7 +256,7 @@ namespace TorvoLin.Composer
                                     double num3 = font2 / this.PManager.ZoomFactor;
                                     zentazoElement.GetElementoTesto().Document.Blocks.Clear();
                                     BlockCollection blocks = zentazoElement.GetElementoTesto().Document.Blocks;
-                                    Paragraph paragraph = new Paragraph((Inline)new Run()
+                                    Paragraph paragraph = new Paragraph(new Run()
                                     {
                                         FontFamily = font1,
                                         FontSize = num3,
@@ -264,19 +264,19 @@ namespace TorvoLin.Composer
                                     });
                                     paragraph.FontSize = num3;
                                     paragraph.Foreground = foreground;
-                                    blocks.Add((Block)paragraph);
-                                    ElementManager.SetStoredFont(TextElement.FontSizeProperty, (object)num3);
-                                    ElementManager.SetStoredFont(TextElement.FontFamilyProperty, (object)font1);
+                                    blocks.Add(paragraph);
+                                    ElementManager.SetStoredFont(TextElement.FontSizeProperty, num3);
+                                    ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font1);
                                     // The text is set to a single space, so the placeholder word
                                     // only guides sizing and is never shown. The actual texts are
                                     // filled in later.
                                     zentazoElement.GetTextSelection().Text = " ";
                                     zentazoElement.SetDimension(ElementManager.StoredFont.Size);
-                                    zentazoElement.UpdateText(TextBlock.FontFamilyProperty, (object)(FontFamily)font1);
-                                    zentazoElement.UpdateText(TextBlock.FontSizeProperty, (object)ElementManager.StoredFont.Size);
-                                    zentazoElement.UpdateText(TextBlock.TextAlignmentProperty, (object)TextAlignment.Center);
+                                    zentazoElement.UpdateText(TextBlock.FontFamilyProperty, font1);
+                                    zentazoElement.UpdateText(TextBlock.FontSizeProperty, ElementManager.StoredFont.Size);
+                                    zentazoElement.UpdateText(TextBlock.TextAlignmentProperty, TextAlignment.Center);
                                     zentazoElement.UpdateText(TextBlock.ForegroundProperty, foreground);
-                                    zentazoElement.Tag = (object)foreground;
+                                    zentazoElement.Tag = foreground;
                                     this.interlinea.Value = zentazoElement.Interlinea = 0.1;
                                 }
                                 // elOrdine keeps the text boxes in layout order, so the kept texts
@@ -304,11 +304,11 @@ namespace TorvoLin.Composer
                         // without using up a frame.
                         if (current[0] == "foto" && num4 > 0)
                         {
-                            PhotoBrowser photoBrowser = Enumerable.Where<PhotoBrowser>((IEnumerable<PhotoBrowser>)((FotosVM)this.tabFoto.DataContext).Fotos, (Func<PhotoBrowser, bool>)(x => x.FullPath == current[1])).FirstOrDefault<PhotoBrowser>();
+                            PhotoBrowser photoBrowser = Enumerable.Where<PhotoBrowser>(((FotosVM)this.tabFoto.DataContext).Fotos, x => x.FullPath == current[1]).FirstOrDefault<PhotoBrowser>();
                             if (photoBrowser != null)
                             {
                                 photoBrowser.SetUsed(1, this.Libro.NascondiFotoUsate);
-                                Panel.SetZIndex((UIElement)this.PManager.AggiungiElemento(current[1], new Point(0.0, 0.0), ZentazoElementType.Foto, photoBrowser.KeyFile), (int)num1 + 100);
+                                Panel.SetZIndex(this.PManager.AggiungiElemento(current[1], new Point(0.0, 0.0), ZentazoElementType.Foto, photoBrowser.KeyFile), (int)num1 + 100);
                                 --num4;
                             }
                         }
@@ -321,7 +321,7 @@ namespace TorvoLin.Composer
                             {
                                 if (current[1].Trim() != "")
                                     elOrdine[index1].GetTextSelection().Text = current[1];
-                                elOrdine[index1].GetTextSelection().ApplyPropertyValue(Block.TextAlignmentProperty, (object)TextAlignment.Center);
+                                elOrdine[index1].GetTextSelection().ApplyPropertyValue(Block.TextAlignmentProperty, TextAlignment.Center);
                             }
                             ++index1;
                         }
@@ -334,25 +334,25 @@ namespace TorvoLin.Composer
                 // afterwards. The effect is cleared because SetMiniatura may leave the
                 // black-and-white effect applied to the canvas.
                 this.PManager.ShowCanvasStampa(cvs, Visibility.Collapsed, ref frameworkElementList);
-                this.Miniature.SetMiniatura(this.Libro.Pagine.IndexOf(pageBase), (FrameworkElement)cvs, MiniatureLibrary.Miniatura.ITipoMiniatura.TMPages_Book, sizeSafe, pageBase.DesMese, this.GetModeDrawPage(this.Libro.Pagine.IndexOf(pageBase)), new List<FrameworkElement>()
+                this.Miniature.SetMiniatura(this.Libro.Pagine.IndexOf(pageBase), cvs, MiniatureLibrary.Miniatura.ITipoMiniatura.TMPages_Book, sizeSafe, pageBase.DesMese, this.GetModeDrawPage(this.Libro.Pagine.IndexOf(pageBase)), new List<FrameworkElement>()
                 {
            (FrameworkElement) this.brdCrocini.Parent,
-           (FrameworkElement) (this.maskCopertina.IsVisible ? (DependencyObject) this.maskCopertina : (DependencyObject) null),
-           (FrameworkElement) this.rsctIncertezza,
-           (FrameworkElement) this.rsctIncertezzap
-                }, this.Libro.Property.IsBlackWhite ? (Effect)new Monocromatico() : (Effect)null);
+           (FrameworkElement) (this.maskCopertina.IsVisible ? (DependencyObject) this.maskCopertina :  null),
+           this.rsctIncertezza,
+           this.rsctIncertezzap
+                }, this.Libro.Property.IsBlackWhite ? new Monocromatico() : (Effect)null);
 
                 this.PManager.ShowCanvasStampa(cvs, Visibility.Visible, ref frameworkElementList);
-                ((UIElement)cvs).Effect = (Effect)null;
+                cvs.Effect = null;
 
-                this.imgCurrentPage.Source = (ImageSource)this.Miniature.MiniaturaImage(this.PageIndex);
+                this.imgCurrentPage.Source = this.Miniature.MiniaturaImage(this.PageIndex);
             }
             finally
             {
                 this.IsHitTestVisible = true;
                 this.pbProgressExt.Value = 0.0;
                 this.pbProgressExt.Visualizza(Visibility.Collapsed);
-                Mouse.OverrideCursor = (Cursor)null;
+                Mouse.OverrideCursor = null;
             }
         }
     }

@@ -393,7 +393,7 @@ namespace TorvoLin.Composer {
                     // calcolo il png
                     this.PManager.ShowCanvasStampa(cvs, Visibility.Collapsed, ref lef);
                     Miniature.SetMiniatura(Libro.Pagine.IndexOf(p), cvs, tp, Utility.SizeSafe(p.Modello.SuperficieCM.Width * DPIBase / 2.54, p.Modello.SuperficieCM.Height * DPIBase / 2.54), p.DesMese,
-                        this.GetModeDrawPage(Libro.Pagine.IndexOf(p)), new List<FrameworkElement>() { this.brdCrocini.Parent as FrameworkElement, maskCopertina.IsVisible ? maskCopertina : null, this.rsctIncertezza as FrameworkElement, this.rsctIncertezzap as FrameworkElement },
+                        this.GetModeDrawPage(Libro.Pagine.IndexOf(p)), new List<FrameworkElement>() { this.brdCrocini.Parent as FrameworkElement, maskCopertina.IsVisible ? maskCopertina : null, this.rsctIncertezza, this.rsctIncertezzap },
                         Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : null);
                     this.PManager.ShowCanvasStampa(cvs, Visibility.Visible, ref lef);// riattivo showcrociniestampa e altro
                     PManager.EndFinalizeElements();
@@ -487,8 +487,8 @@ namespace TorvoLin.Composer {
                 FileDownloadInfo finfo = null;
                 // The cover mask is looked up through the grandparent tree node of the chosen
                 // cover, so it is loaded only when the cover has two levels of ancestors.
-                if (((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata != null && ((System.Windows.Forms.TreeNode)((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata).Parent != null && ((System.Windows.Forms.TreeNode)((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata).Parent.Parent != null) {
-                    finfo = TorvoLin.Manager.CopertineManager.GetMaskCopertina((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(OrdineLibro.IDFormato), (Nodo)((System.Windows.Forms.TreeNode)((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata).Parent.Parent);
+                if (((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata != null && ((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata.Parent != null && ((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata.Parent.Parent != null) {
+                    finfo = TorvoLin.Manager.CopertineManager.GetMaskCopertina(App.Listino.GetNodoByFormato(OrdineLibro.IDFormato), (Nodo)((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata.Parent.Parent);
                 }
                 if (finfo != null) {
                     Loader.SetSource(maskCopertina, finfo);

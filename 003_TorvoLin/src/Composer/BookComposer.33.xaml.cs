@@ -223,7 +223,7 @@ namespace TorvoLin.Composer
             string FullName = Path.Combine(FileTypeInfo.GetDirectory(SyncFileType.GraficaTop), e.NomeGraficaTop);
 
 
-            this.RefreshPagina((int)PageIndex);
+            this.RefreshPagina(PageIndex);
 
             //metto top in ogni pagina che trovo
             foreach (PageBase item in Libro.Pagine)
@@ -334,7 +334,7 @@ namespace TorvoLin.Composer
 
         string GetDescrizioneAccesorioByID(int idAccessorio)
         {
-            CalroBex.NodoValueFormatoInfo node = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(idAccessorio);
+            CalroBex.NodoValueFormatoInfo node = App.Listino.GetNodoByFormato(idAccessorio);
             if (node != null)
                 return node.DescEstesa;
             return "";

@@ -40,7 +40,7 @@ namespace TorvoLin.Composer
             ((Border) this.brdApplicasfondo.Child).Opacity = 1.0;
             // Integer operands are cast to double so the ratio is not truncated; an empty page
             // list gives Infinity or NaN rather than an exception.
-            this.progress.PercentValue = (double) this.idAggPage / (double) this.Libro.Pagine.Count;
+            this.progress.PercentValue = idAggPage / (double) this.Libro.Pagine.Count;
             this.txtpbApp.Text = (this.progress.PercentValue / 100.0).ToString("P0");
         }
 
@@ -68,7 +68,7 @@ namespace TorvoLin.Composer
 
         private bool IsEffettoOmbraBordino(GarbeRel.InfoTopEffect x)
         {
-            return ((GarbeRel.EffectViewItem) x).DisplayName == "Ombra + bordino";
+            return x.DisplayName == "Ombra + bordino";
         }
 
         private void WizardFaceOff_Conferma(object o, EventArgs i)

@@ -236,13 +236,13 @@ namespace TorvoLin.Composer {
 
                     maskCopertina.DataContext = new CopertineVM();
                     ((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata = CopertineManager.GetCopertina(Libro.Pagine[index].IDGraficaTop);
-                    if (((CopertineVM)maskCopertina.DataContext).ShowMaskCopertinaPro((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(Libro.Formato)) == true)
+                    if (((CopertineVM)maskCopertina.DataContext).ShowMaskCopertinaPro(App.Listino.GetNodoByFormato(Libro.Formato)) == true)
                     {
                         CopertineVM cvm = ((CopertineVM)maskCopertina.DataContext);
                         // The mask is looked up by the cover's category, which is the grandparent
                         // node of the selected cover.
                         Nodo categoriecopertina = (Nodo)cvm.CopertinaSelezionata.Parent.Parent;
-                        FileDownloadInfo filecopertina = CopertineManager.GetMaskCopertina((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(Libro.Formato), categoriecopertina);
+                        FileDownloadInfo filecopertina = CopertineManager.GetMaskCopertina(App.Listino.GetNodoByFormato(Libro.Formato), categoriecopertina);
 
                         if (filecopertina != null)
                         {
@@ -643,7 +643,7 @@ namespace TorvoLin.Composer {
                         // 20 cm doubled to 40 cm, a 12 mm spine and w = 0 give 41.2 cm.
                         if (!double.IsNaN(copertinaWidth) && !double.IsNaN(copertinaHeight))
                         {
-                            sizec = new SizeF((float)copertinaWidth + (float)(totalWidth / 10d) + (float)0 + (float)w, (float)copertinaHeight + (float)0 + (float)h);
+                            sizec = new SizeF((float)copertinaWidth + (float)(totalWidth / 10d) + 0 + (float)w, (float)copertinaHeight + 0 + (float)h);
 
                             Libro.Copertina.Modello.SuperficieCM = sizec;
                             // The sheet keeps its left and top offsets and shrinks by twice those

@@ -67,7 +67,7 @@ namespace TorvoLin.Composer
             }
             Ordine ordine = OrdineManager.CreaNuovoOrdine(pinfo.ItemInfo);
 
-            NodoValueFormatoInfo nd = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(pinfo.ItemInfo.IDFormato);
+            NodoValueFormatoInfo nd = App.Listino.GetNodoByFormato(pinfo.ItemInfo.IDFormato);
             ordine.NodoFormato =nd;
             ordine.Hidden = true;
 

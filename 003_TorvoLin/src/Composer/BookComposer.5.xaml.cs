@@ -381,7 +381,7 @@ namespace TorvoLin.Composer
             }
             // Single-page layouts pass a spine width of 2 instead of the model's DorsoWidth.
             // info_dorso is filled by reference and is not read afterwards here.
-            addRectLogo(CoverInfoAggiuntive.GetCoverAddendum((CalroBex.NodoManager)App.Listino,
+            addRectLogo(CoverInfoAggiuntive.GetCoverAddendum(App.Listino,
                 Libro.Formato,
                 new System.Drawing.RectangleF(0, 0,
                     (float)Libro.Pagine[index].Modello.SuperficieCM.Width,
@@ -475,13 +475,13 @@ namespace TorvoLin.Composer
                     }
                     maskCopertina.DataContext = new TorvoLin.ViewModel.CopertineVM();
                     ((TorvoLin.ViewModel.CopertineVM)maskCopertina.DataContext).CopertinaSelezionata = CopertineManager.GetCopertina(Libro.Pagine[index].IDGraficaTop);
-                    if (((TorvoLin.ViewModel.CopertineVM)maskCopertina.DataContext).ShowMaskCopertinaPro((CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(Libro.Formato)))
+                    if (((TorvoLin.ViewModel.CopertineVM)maskCopertina.DataContext).ShowMaskCopertinaPro(App.Listino.GetNodoByFormato(Libro.Formato)))
                     {
 
                         // The cover mask is looked up from the grandparent tree node of the
                         // selected cover, for the current format.
-                        CalroBex.Nodo n = (CalroBex.Nodo)((System.Windows.Forms.TreeNode)((TorvoLin.ViewModel.CopertineVM)maskCopertina.DataContext).CopertinaSelezionata).Parent.Parent;
-                        CommonData.FileDownloadInfo faginfo = CopertineManager.GetMaskCopertina((CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(Libro.Formato), n);
+                        CalroBex.Nodo n = (CalroBex.Nodo)((CopertineVM)maskCopertina.DataContext).CopertinaSelezionata.Parent.Parent;
+                        CommonData.FileDownloadInfo faginfo = CopertineManager.GetMaskCopertina(App.Listino.GetNodoByFormato(Libro.Formato), n);
                         if (faginfo != null)
                         {
                             fileMaskCopertina = faginfo.NomeFile;

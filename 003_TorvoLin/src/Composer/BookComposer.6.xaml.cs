@@ -23,7 +23,7 @@ namespace TorvoLin.Composer
                     this.brdApplicasfondo.Visibility = System.Windows.Visibility.Visible;
                     ((System.Windows.Controls.Border)brdApplicasfondo.Child).Opacity = 1;
                     // Progress
-                    progress.PercentValue = ((double)idAggPage / (double)Libro.Pagine.Count);
+                    progress.PercentValue = (idAggPage / (double)Libro.Pagine.Count);
                     // PercentValue is divided by 100 before formatting with "P0", which itself
                     // multiplies by 100. With a value of 0.25 this prints "0 %", so the text only
                     // tracks the bar if PercentValue stores the value scaled up by 100.
@@ -286,7 +286,7 @@ namespace TorvoLin.Composer
                 animation.Duration = new System.Windows.Duration(new System.TimeSpan(0, 0, 0, 0, 500));
                 animation.From = 0;
                 animation.To = 1;
-                ((System.Windows.Controls.Border)this.brdAutoComponiOnePage.Child).BeginAnimation(System.Windows.UIElement.OpacityProperty, (System.Windows.Media.Animation.AnimationTimeline)animation);
+                ((System.Windows.Controls.Border)this.brdAutoComponiOnePage.Child).BeginAnimation(System.Windows.UIElement.OpacityProperty, animation);
             }
             else
             {

@@ -408,8 +408,8 @@ namespace TorvoLin.Composer
             }
 
             // Quality is taken from the last page of the book, not from the page being built.
-            this.PManager.QualityFoto = (double)Libro.Pagine[Libro.Pagine.Count - 1].Modello.RRisoluzione;  //non servono ma non si sa mai
-            this.PManager.QualityPage = (double)Libro.Pagine[Libro.Pagine.Count - 1].Modello.QRisoluzione;  //non servono ma non si sa mai
+            this.PManager.QualityFoto = Libro.Pagine[Libro.Pagine.Count - 1].Modello.RRisoluzione;  //non servono ma non si sa mai
+            this.PManager.QualityPage = Libro.Pagine[Libro.Pagine.Count - 1].Modello.QRisoluzione;  //non servono ma non si sa mai
             this.PManager.CVSParent = c;
             // The handler is removed before it is added so repeated calls do not attach it more
             // than once.

@@ -475,13 +475,13 @@ public partial class BookComposer : Window, IDisposable
 				{
 					text = "Interno";
 					text2 = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaInterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaInterno.GraficaInfo.NomeFile);
-					num2 = ((Grafica)biglietto.GraficaInterno).IDGrafica;
+					num2 = biglietto.GraficaInterno.IDGrafica;
 				}
 				else
 				{
 					text = "Esterno";
 					text2 = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaEsterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaEsterno.GraficaInfo.NomeFile);
-					num2 = ((Grafica)biglietto.GraficaEsterno).IDGrafica;
+					num2 = biglietto.GraficaEsterno.IDGrafica;
 				}
 				// The background is sized to the editor canvas rather than the page model.
 				graficaSfondo = new TorvoLin.GraficheElement.GraficaSfondo(num2.ToString(), text2)

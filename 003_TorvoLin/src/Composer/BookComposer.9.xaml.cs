@@ -289,7 +289,7 @@ namespace TorvoLin.Composer
                             back = new GraficaSfondo((System.Windows.Media.Brush)gfCalendar[2]) { Layout = GraficheLayout.AdattaInterno, Width = Utility.DimSafe(this.brdCanvas.ActualWidth), Height = Utility.DimSafe(this.brdCanvas.ActualHeight), Reflection = false };
                         }
                         if (back != null)
-                            ((Canvas)e).Children.Add(back);
+                            e.Children.Add(back);
                     }
                     Elimina_Sfondo.Visibility = Visibility.Collapsed;
                     maskCopertina.Visibility = System.Windows.Visibility.Collapsed;
@@ -320,8 +320,8 @@ namespace TorvoLin.Composer
                         PageBase tpag = pag;
                         tpag.IDGraficaBRIVOBEXTop = OrdineLibro.Info.IDGraficaTop;
                         tpag.NomeGraficaTop = OrdineLibro.Info.NomeGraficaTop;
-                        ((Canvas)e).InvalidateMeasure();
-                        ((Canvas)e).InvalidateArrange();
+                        e.InvalidateMeasure();
+                        e.InvalidateArrange();
                         maskCopertina.InvalidateMeasure();
                         maskCopertina.InvalidateArrange();
                     }
@@ -644,7 +644,7 @@ namespace TorvoLin.Composer
                                 PManager.LoadImgToSegnaposto(false);
                                 back = new GraficaSfondo(new SolidColorBrush(Colors.Black)) { Layout = GraficheLayout.AdattaInterno, Width = Utility.DimSafe(this.brdCanvas.ActualWidth), Height = Utility.DimSafe(this.brdCanvas.ActualHeight), Reflection = false };
                                 if (back != null)
-                                    ((Canvas)e).Children.Add(back);
+                                    e.Children.Add(back);
                                 cal = PManager.AggiungiTextPath(AnnoCalendar.ToString(), new Point(100, 100), GarbeRel.ZentazoElementType.TestoPath, 1, getTemaCalendario(TemaCalendario.SelectedIndex), pcalW * 0.4, 226.77165354330708, 1);
                                 cal.Position = new Point((pcalW - cal.WidthContent) / 2, pcalH - cal.HeightContent - distanzaCalendario * 4);
                                 cal.InvalidateArrange();
@@ -693,7 +693,7 @@ namespace TorvoLin.Composer
                                 }
                                 PManager.LoadImgToSegnaposto(false);
                                 if (back != null)
-                                    ((Canvas)e).Children.Add(back);
+                                    e.Children.Add(back);
                                 MeseCalendar--;
                                 if (MeseCalendar <= 0)
                                     MeseCalendar = 12;
@@ -792,16 +792,16 @@ namespace TorvoLin.Composer
                     // Print-only elements are hidden while the thumbnail is drawn and shown again
                     // afterwards. The black-and-white effect is only applied during thumbnail
                     // drawing and is removed afterwards.
-                    PManager.ShowCanvasStampa((Canvas)e, System.Windows.Visibility.Collapsed, ref frel);
+                    PManager.ShowCanvasStampa(e, System.Windows.Visibility.Collapsed, ref frel);
                     Miniature.SetMiniatura(Libro.Pagine.IndexOf(pag), e, MiniatureLibrary.Miniatura.ITipoMiniatura.Pagina, Utility.SizeSafe(pag.Modello.SuperficieCM.Width * DPIBase / 2.54, pag.Modello.SuperficieCM.Height * DPIBase / 2.54), pag.DesMese, GetModeDrawPage(Libro.Pagine.IndexOf(pag)),
                         new List<FrameworkElement>() { brdCrocini.Parent as FrameworkElement, maskCopertina.IsVisible ? maskCopertina : null, rsctIncertezza, rsctIncertezzap}, Libro.Property.IsBlackWhite ? (new ShaderEffectLibrary.Monocromatico() as Effect) : null);
-                    PManager.ShowCanvasStampa((Canvas)e, System.Windows.Visibility.Visible, ref frel);
+                    PManager.ShowCanvasStampa(e, System.Windows.Visibility.Visible, ref frel);
                     e.Effect = null;
                     PManager.EndFinalizeElements();
 
                     // The page is stored as XAML. The colour adjustment effect name is replaced,
                     // and a neutral adjustment block is removed from the text before saving.
-                    String XAMLP = System.Windows.Markup.XamlWriter.Save((Object)e);
+                    String XAMLP = System.Windows.Markup.XamlWriter.Save(e);
                     XAMLP = XAMLP.Replace("fx_RegolazioneColore", "Nulla"); 
                     XAMLP = XAMLP.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>",""); 
                     pag.XAML = XAMLP;

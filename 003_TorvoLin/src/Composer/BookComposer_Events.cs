@@ -125,7 +125,7 @@ namespace TorvoLin.Composer {
                         this.txtDorso.Clear();
                     }
 
-                    this.DorsoFontCombo.SelectedItem = (FontFamily)tp.FontFamily;
+                    this.DorsoFontCombo.SelectedItem = tp.FontFamily;
                     this.dorsobAlignLeft.IsChecked = tp.Allineamento == AlignmentX.Left;
                     this.dorsobAlignRight.IsChecked = tp.Allineamento == AlignmentX.Right;
                     this.dorsobAlignCenter.IsChecked = tp.Allineamento == AlignmentX.Center;

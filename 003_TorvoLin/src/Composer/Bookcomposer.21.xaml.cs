@@ -91,7 +91,7 @@ namespace TorvoLin.Composer
             // design and smart composer prompts further down.
             int countbefore = FotosManager.GetFoto(Path.Combine(OrdineLibro.DirectoryBase, "listaFoto.xml")).Count;
 
-            cbNascondiFoto.IsChecked = (bool)Libro.NascondiFotoUsate;
+            cbNascondiFoto.IsChecked = Libro.NascondiFotoUsate;
 
             txtProgress.Text = "Load foto...";
 
@@ -354,7 +354,7 @@ namespace TorvoLin.Composer
                             {
                                 for (int j = 0; j < Libro.Property.ElementoBloccato.RepeatFoto; j++)
                                 {
-                                    (tabFoto.DataContext as FotosVM).Fotos[i].SetUsed(1, (bool)Libro.NascondiFotoUsate);
+                                    (tabFoto.DataContext as FotosVM).Fotos[i].SetUsed(1, Libro.NascondiFotoUsate);
                                     PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[i].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true).TestoQRCode = (tabFoto.DataContext as FotosVM).Fotos[i].TestoQRCode;
                                 }
                             }
@@ -372,7 +372,7 @@ namespace TorvoLin.Composer
             }
 
             /* se sono nella prima pagina mostro temi boarding pass */
-            if (countbefore == 0 && (Libro.Pagine[0] as PageBase).PageStato == IStatoPage.EmptyPage)
+            if (countbefore == 0 && Libro.Pagine[0].PageStato == IStatoPage.EmptyPage)
             {
                 // The ticket theme wizard opens only on the first load while the first page is
                 // still empty. It does nothing itself when no ticket theme is set.
@@ -380,7 +380,7 @@ namespace TorvoLin.Composer
             }
 
             /* se sono nella prima pagina mostro temi grafichedesign */
-            if (countbefore == 0 && (Libro.Pagine[0] as PageBase).PageStato == IStatoPage.EmptyPage && PageIndex == 0 && temagraficadesign != "")
+            if (countbefore == 0 && Libro.Pagine[0].PageStato == IStatoPage.EmptyPage && PageIndex == 0 && temagraficadesign != "")
             {
                 // The design wizard needs the same first-load, empty-first-page conditions, plus
                 // the current page must be page 0. The smart composer is hidden while the wizard
@@ -451,7 +451,7 @@ namespace TorvoLin.Composer
                     // holds none yet.
                     if ((tabFoto.DataContext as FotosVM).Fotos.Count == 1 && PManager.CountFoto(false).Count ==0)
                     {
-                        (tabFoto.DataContext as FotosVM).Fotos[0].SetUsed(1, (bool)Libro.NascondiFotoUsate);
+                        (tabFoto.DataContext as FotosVM).Fotos[0].SetUsed(1, Libro.NascondiFotoUsate);
                         PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[0].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true);
                         PManager.LoadImgToSegnaposto(false);
                     }
@@ -541,7 +541,7 @@ namespace TorvoLin.Composer
 
                 if (PageIndex >= 0)
                 {
-                    PageBase page = Libro.Pagine[PageIndex] as PageBase;
+                    PageBase page = Libro.Pagine[PageIndex];
                     // The surface size is rounded to whole pixels, e.g. 2480.4 x 3507.6 becomes
                     // "2480X3508".
                     string size = ((int)Math.Round(page.Modello.SuperficiePx.Width, 0)).ToString() + "X" + ((int)Math.Round(page.Modello.SuperficiePx.Height, 0)).ToString();
@@ -584,7 +584,7 @@ namespace TorvoLin.Composer
             {
                 // Only page 0 shows the style panel, labelled for a cover or for a plain page
                 // depending on the page type.
-                FXAPPTool.MostraCopertinaDesign(Visibility.Visible, ElementManager.IsDesignComposition, (Libro.Pagine[PageIndex] as PageBase).Tipo != BaseType.Cover ? "Stile Pagina" : "Stile Copertina");
+                FXAPPTool.MostraCopertinaDesign(Visibility.Visible, ElementManager.IsDesignComposition, Libro.Pagine[PageIndex].Tipo != BaseType.Cover ? "Stile Pagina" : "Stile Copertina");
             }
             else
             {
@@ -606,7 +606,7 @@ namespace TorvoLin.Composer
         {
             // Cancelling the ticket wizard while the first page is still empty closes the whole
             // editor.
-            if ((Libro.Pagine[0] as PageBase).PageStato == IStatoPage.EmptyPage)
+            if (Libro.Pagine[0].PageStato == IStatoPage.EmptyPage)
                 Close();
         }
         /// <summary>
@@ -634,7 +634,7 @@ namespace TorvoLin.Composer
             if (b.Tag == null)
                 color = "FFFF0000";
 
-            if ((b.Name as string).ToLower().Contains("dorso"))
+            if (b.Name.ToLower().Contains("dorso"))
                 color = "FFFF0000";
 
             color = b.Tag.ToString();
@@ -642,12 +642,12 @@ namespace TorvoLin.Composer
             if (color.Length == 6)
                 color = "FF" + color;
 
-            (((b as Button).Content as StackPanel).Children[1] as Border).Background =
+            ((b.Content as StackPanel).Children[1] as Border).Background =
                                         new SolidColorBrush(StringToColor(color));
 
             // The brush is applied to the swatch border, the second child of the button's content
             // panel, and returned.
-            return (((b as Button).Content as StackPanel).Children[1] as Border).Background;
+            return ((b.Content as StackPanel).Children[1] as Border).Background;
         }
         ////// convert String to Color
         private Color StringToColor(string color)

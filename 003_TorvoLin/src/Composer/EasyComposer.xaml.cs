@@ -60,7 +60,7 @@ namespace TorvoLin.Composer
             List<string> res = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, model).ToList();
             // The format's width/height ratio is passed as a size with height 1 (XProp 3, YProp 2
             // gives 1.5 × 1) and scaled against 110 × 110 to get the thumbnail size of each page.
-            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)((double)App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 110, 110, true);
+            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)(App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 110, 110, true);
 
             if (res.Count > 0)
             {
@@ -228,7 +228,7 @@ namespace TorvoLin.Composer
                     PixelHeight = photo.HeightPXReali,
                     PixelResizeWidth = photo.WidthCropped,
                     PixelResizeHeight = photo.HeightCropped,
-                    PixResize = (double)App.ActiveOrdine.NodoFormato.PixResize,
+                    PixResize = App.ActiveOrdine.NodoFormato.PixResize,
                     FileName = photo.FullPath,
                     FileShow = photo.ShowPath,
                     AreaCrop = photo.RCrop,
@@ -293,7 +293,7 @@ namespace TorvoLin.Composer
                             ((EasyInfoVM)DataContext).Notifica("Ordinabile");
                             GLoad.Visibility = System.Windows.Visibility.Collapsed;
                             BLoad.Visibility = System.Windows.Visibility.Visible;
-                            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)((double)App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 110, 110, true);
+                            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)(App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 110, 110, true);
 
 
                             // This keeps a reference to the order's own file list, not a copy.
@@ -332,7 +332,7 @@ namespace TorvoLin.Composer
         {
             // A bottom margin of 55 means the panel is open. Clicking the same button again closes
             // it, while a different section reopens it from below.
-            if (BInteraction.Margin.Bottom == 55 && (object)(BInteraction.DataContext as EasyInfoVM).SelectedInfo == (object)(BInteraction.DataContext as EasyInfoVM).EasyInfo[0])
+            if (BInteraction.Margin.Bottom == 55 && (BInteraction.DataContext as EasyInfoVM).SelectedInfo == (BInteraction.DataContext as EasyInfoVM).EasyInfo[0])
             {
                 AnimaInteraction(BInteraction, new Thickness(BInteraction.Margin.Left, 0, 0, -(BInteraction.Height + 10)));
             }
@@ -410,7 +410,7 @@ namespace TorvoLin.Composer
 
         private void BSfondi_MouseLeftButtonUp(object sender, RoutedEventArgs e)
         {
-            if (BInteraction.Margin.Bottom == 55 && (object)(BInteraction.DataContext as EasyInfoVM).SelectedInfo == (object)(BInteraction.DataContext as EasyInfoVM).EasyInfo[1])
+            if (BInteraction.Margin.Bottom == 55 && (BInteraction.DataContext as EasyInfoVM).SelectedInfo == (BInteraction.DataContext as EasyInfoVM).EasyInfo[1])
             {
                 AnimaInteraction(BInteraction, new Thickness(BInteraction.Margin.Left, 0, 0, -(BInteraction.Height + 10)));
             }

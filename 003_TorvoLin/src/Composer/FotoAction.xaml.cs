@@ -110,7 +110,7 @@ namespace TorvoLin.Composer
         void PManager_OnRitagliaElement(ZentazoElement el, object option) {
             // When the photo may be rotated and is landscape, the format ratio is inverted so the
             // crop follows the photo's orientation.
-            ArrangeRitaglia(el, H5Main.CropFoto(el.GetCropSize, el.PathSource, Photo.HasTagliaRuota && Photo.WidthPXReali > Photo.HeightPXReali ? 1 / Photo.RapportoFormato : Photo.RapportoFormato, (double)App.ActiveOrdine.NodoFormato.PixYellow, false, false, Photo.WidthPXReali < Photo.HeightPXReali));
+            ArrangeRitaglia(el, H5Main.CropFoto(el.GetCropSize, el.PathSource, Photo.HasTagliaRuota && Photo.WidthPXReali > Photo.HeightPXReali ? 1 / Photo.RapportoFormato : Photo.RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, Photo.WidthPXReali < Photo.HeightPXReali));
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace TorvoLin.Composer
                 GraficaWI = (CommonData.GraficaWithImage)((FrameworkElement)e.OriginalSource).DataContext;
                 if (GraficaWI == null) return;
                 // Clip art is placed at the centre of the canvas.
-                PManager.AggiungiElementoClipArt(System.IO.Path.Combine(CommonData.FileTypeInfo.GetDirectory(GraficaWI.GraficaInfo.TipoFile, CommonData.TipoFileDownload.AGraficheDownload), GraficaWI.GraficaInfo.NomeFile), new Point(brdCanvas.Width / 2, brdCanvas.Height / 2), ZentazoElementType.FullImage, ((CommonData.Grafica)GraficaWI).IDGrafica.ToString(), "");
+                PManager.AggiungiElementoClipArt(System.IO.Path.Combine(CommonData.FileTypeInfo.GetDirectory(GraficaWI.GraficaInfo.TipoFile, CommonData.TipoFileDownload.AGraficheDownload), GraficaWI.GraficaInfo.NomeFile), new Point(brdCanvas.Width / 2, brdCanvas.Height / 2), ZentazoElementType.FullImage, GraficaWI.IDGrafica.ToString(), "");
                 brdClipJalretix.Visibility = Visibility.Collapsed;
             }
         }

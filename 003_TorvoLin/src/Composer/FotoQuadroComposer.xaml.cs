@@ -309,7 +309,7 @@ namespace TorvoLin.Composer
                 }
                 if (ListSource.Count > 0)
                 {
-                    pdfCrop = H5Main.CropFoto(listPhoto, ListSource, ((PhotoPrint)((Button)sender).DataContext).RapportoFormato, (double)this.activeOrdine.NodoFormato.PixYellow, false, false, false, ((FotosVM)this.DataContext).FotoPrint.IndexOf(((PhotoPrint)((Button)sender).DataContext)), listRectCrop);
+                    pdfCrop = H5Main.CropFoto(listPhoto, ListSource, ((PhotoPrint)((Button)sender).DataContext).RapportoFormato, activeOrdine.NodoFormato.PixYellow, false, false, false, ((FotosVM)this.DataContext).FotoPrint.IndexOf(((PhotoPrint)((Button)sender).DataContext)), listRectCrop);
                     // Only photos whose crop changed are reloaded. The index i assumes the crops
                     // come back in FotoPrint order, one for each photo kept above.
                     for (int i = 0; i < pdfCrop.Count; i++)
@@ -441,7 +441,7 @@ namespace TorvoLin.Composer
         private void CreaMiniaturaCopertina(CalroBex.ProductInfo info, string MiniatureFolder)
         {
             Image backgroung = new Image();
-            backgroung.Source = mnmanager.MiniaturaImage(0) as ImageSource;
+            backgroung.Source = mnmanager.MiniaturaImage(0);
 
             VisualBrush brush = new VisualBrush();
             brush.Visual = view;
@@ -479,7 +479,7 @@ namespace TorvoLin.Composer
             Libro.Pagine[0].PageStato = CalroBex.LibriElement.IStatoPage.Compilata;
             // The thumbnail size is the surface in centimetres converted to pixels at DPIBase. For
             // example, 20 cm * 96 / 2.54 is about 756 px.
-            this.mnmanager.SetMiniatura(0, (FrameworkElement)this.brdCanvas.Child, MiniatureLibrary.Miniatura.ITipoMiniatura.Singola, CommonData.Utility.SizeSafe(Libro.Pagine[0].Modello.SuperficieCM.Width * DPIBase / 2.54, Libro.Pagine[0].Modello.SuperficieCM.Height * DPIBase / 2.54), Libro.Pagine[0].DesMese, ModePage.Single, new List<FrameworkElement>() { null }, (System.Windows.Media.Effects.Effect)(Libro.Property.IsBlackWhite ? (Effect)new Monocromatico() : null));
+            this.mnmanager.SetMiniatura(0, (FrameworkElement)this.brdCanvas.Child, MiniatureLibrary.Miniatura.ITipoMiniatura.Singola, CommonData.Utility.SizeSafe(Libro.Pagine[0].Modello.SuperficieCM.Width * DPIBase / 2.54, Libro.Pagine[0].Modello.SuperficieCM.Height * DPIBase / 2.54), Libro.Pagine[0].DesMese, ModePage.Single, new List<FrameworkElement>() { null }, Libro.Property.IsBlackWhite ? (Effect)new Monocromatico() : null);
 
             if (!Directory.Exists(pat))
             {
@@ -637,7 +637,7 @@ namespace TorvoLin.Composer
                     }
                     if (activeOrdine.NodoFormato == null)
                     {
-                        activeOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
+                        activeOrdine.NodoFormato = App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
                     }
 
                     if (App.LinkFormati.ContainsKey(activeOrdine.NodoFormato.Formato))
@@ -665,7 +665,7 @@ namespace TorvoLin.Composer
                 string paso_ = ((PhotoPrint)(((Image)sender).DataContext)).FullPath;
                 if (!App.IsBrivobex)
                 {
-                    ((PhotoPrint)(((Image)sender).DataContext)).RCrop = H5Main.CropFoto(SizeMapped, paso_, ((PhotoPrint)(((Image)sender).DataContext)).RapportoFormato, (double)this.activeOrdine.NodoFormato.PixYellow,false,true,true); ;
+                    ((PhotoPrint)(((Image)sender).DataContext)).RCrop = H5Main.CropFoto(SizeMapped, paso_, ((PhotoPrint)(((Image)sender).DataContext)).RapportoFormato, activeOrdine.NodoFormato.PixYellow, false,true,true); ;
 
                 }
             }
@@ -792,7 +792,7 @@ namespace TorvoLin.Composer
             this.activeOrdine = Ordine;
             if (this.activeOrdine.NodoFormato == null)
             {
-                this.activeOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(this.activeOrdine.IDFormato);
+                this.activeOrdine.NodoFormato = App.Listino.GetNodoByFormato(this.activeOrdine.IDFormato);
             }
 
             

@@ -285,7 +285,7 @@ namespace TorvoLin.Composer
 
                     // The ratio is reset to the default on every arrange, so a locked element's
                     // ratio from an earlier book does not carry over when Libro has none.
-                    ratio = (double)0.7777777777777778;
+                    ratio = 0.7777777777777778;
 
                 if (Libro != null && Libro.Property.ElementoBloccato!=null && Libro.Property.ElementoBloccato.Rapporto != 0)
                 {
@@ -656,7 +656,7 @@ namespace TorvoLin.Composer
 
                     if (App.ActiveOrdine.NodoFormato == null)
                     {
-                        App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+                        App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
                     }
 
                     if (App.LinkFormati.ContainsKey(App.ActiveOrdine.NodoFormato.Formato))
@@ -809,7 +809,7 @@ namespace TorvoLin.Composer
         {
             if (App.ActiveOrdine.NodoFormato == null)
             {
-                App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+                App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
 
             }
 

@@ -54,9 +54,9 @@ namespace TorvoLin.Composer
     public FotoTesseraComposer2()
     {
       InitializeComponent();
-      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+      if (DesignerProperties.GetIsInDesignMode(this))
         return;
-      DataContext = (object) new ViewModel.FotosVM();
+      DataContext = new ViewModel.FotosVM();
       GLoad.Visibility = Visibility.Collapsed;
       BLoad.Visibility = Visibility.Collapsed;
     }
@@ -72,7 +72,7 @@ namespace TorvoLin.Composer
       FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
       fotoModelProperty.NumFotoCount = 1;
       fotoModelProperty.LockNumFotoCount = true;
-      List<string> list = EsploraFoto.MainExploraFoto.SelezionaFotoFromPC((Window) App.h5Main, fotoModelProperty).ToList<string>();
+      List<string> list = EsploraFoto.MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
       this.txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
       if (list.Count > 0)
       {
@@ -88,7 +88,7 @@ namespace TorvoLin.Composer
         this.fine = 1;
         this.pgFoto.Text = "";
         Mouse.OverrideCursor = Cursors.Wait;
-        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFoto()));
+        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.AddFoto()));
       }
       else
       {
@@ -99,7 +99,7 @@ namespace TorvoLin.Composer
         this.txtTitolo.Text = "";
         if (this.ChiudiClick == null)
           return;
-        this.ChiudiClick((object) null, (RoutedEventArgs) null);
+        this.ChiudiClick(null, null);
       }
     }
 
@@ -112,19 +112,19 @@ namespace TorvoLin.Composer
     {
       if (this.inizio < this.fine)
       {
-        double num = (double) this.fine - (double) this.inizio;
+        double num = fine - (double) this.inizio;
         if (num > 50.0)
-          num = (double) (this.inizio + 50);
+          num = this.inizio + 50;
         else
-          num = (double) this.fine;
-        for (int i = this.inizio; (double) i < num; ++i)
+          num = fine;
+        for (int i = this.inizio; i < num; ++i)
         {
           // originalSize ends up as the last photo processed. ArrangeFototessera relies on this,
           // since only one photo is picked.
           this.originalSize = FolderBrowser.ImageHelper.GetDimensions(this.FotoLoaded[i].FullPath, 0);
           this.szFormatoExt = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(0.0), new double?(0.0), true);
           // A path already in the list is not added again and is recorded in fotodoppie.
-          if (((ViewModel.FotosVM) this.DataContext).FotoPrint.Where<ViewModel.PhotoPrint>((Func<ViewModel.PhotoPrint, bool>) (x => x.FullPath == this.FotoLoaded[i].FullPath)).FirstOrDefault<ViewModel.PhotoPrint>() == null)
+          if (((ViewModel.FotosVM) this.DataContext).FotoPrint.Where<ViewModel.PhotoPrint>(x => x.FullPath == this.FotoLoaded[i].FullPath).FirstOrDefault<ViewModel.PhotoPrint>() == null)
             ((ViewModel.FotosVM) this.DataContext).FotoPrint.Add(new ViewModel.PhotoPrint()
             {
               WidthFormato = (double) this.szFormatoExt.Width,
@@ -135,10 +135,10 @@ namespace TorvoLin.Composer
           else
             this.fotodoppie.Add(this.FotoLoaded[i].FullPath);
         }
-        this.pgFoto.Text = ((double) this.inizio / (double) this.fine).ToString("p0");
+        this.pgFoto.Text = (inizio / (double) this.fine).ToString("p0");
         this.GLoad.Visibility = Visibility.Visible;
         this.inizio += 50;
-        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFoto()));
+        this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.AddFoto()));
       }
       else
       {
@@ -162,13 +162,13 @@ namespace TorvoLin.Composer
       ((ViewModel.FotosVM) this.DataContext).Notifica("FotoBordoBianco");
       ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
       this.BLoad.Visibility = Visibility.Collapsed;
-      Mouse.OverrideCursor = (Cursor) null;
+      Mouse.OverrideCursor = null;
       ((ViewModel.FotosVM) this.DataContext).SelectedPhoto = ((ViewModel.FotosVM) this.DataContext).FotoPrint[0];
       this.grdFoto.Visibility = Visibility.Visible;
       // The preview is fitted into at most 420 wide by the grid height minus 60. Image, frame and
       // overlay borders all get this same size, so a border thickness in DIPs converts directly to
       // a fraction of the photo.
-      System.Drawing.SizeF szWH = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) (this.originalSize.Width / this.originalSize.Height), 1f), new double?((double) 420), new double?(this.grdFoto.ActualHeight - 60.0), true);
+      System.Drawing.SizeF szWH = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) (this.originalSize.Width / this.originalSize.Height), 1f), new double?(420), new double?(this.grdFoto.ActualHeight - 60.0), true);
       double height = (double) szWH.Height;
       double num1 = (double) szWH.Width;
       this.imOri.Width = num1;
@@ -202,7 +202,7 @@ namespace TorvoLin.Composer
         {
           try
           {
-            this.brdCrop.BorderThickness = (Thickness) xmlSerializer.Deserialize((TextReader) streamReader);
+            this.brdCrop.BorderThickness = (Thickness) xmlSerializer.Deserialize(streamReader);
           }
           catch
           {
@@ -235,7 +235,7 @@ namespace TorvoLin.Composer
     {
       this.txtTitolo.Text = ((ViewModel.FotosVM) this.DataContext).TotFoto.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
       this.BLoad.Visibility = Visibility.Collapsed;
-      Mouse.OverrideCursor = (Cursor) null;
+      Mouse.OverrideCursor = null;
       ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
       string path = Path.Combine(App.ActiveOrdine.DirectoryBase, "0000");
       this.originalSize = FolderBrowser.ImageHelper.GetDimensions(path, 0);
@@ -292,7 +292,7 @@ namespace TorvoLin.Composer
         }
         if (stringList.Count > 0)
         {
-          List<Rect> rectList1 = H5Main.CropFoto(srcListSize, stringList, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, (double) App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((ViewModel.FotosVM) this.DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext), initialCrop, false);
+          List<Rect> rectList1 = H5Main.CropFoto(srcListSize, stringList, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((ViewModel.FotosVM) this.DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext), initialCrop, false);
           for (int index = 0; index < rectList1.Count; ++index)
           {
             if (((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop != rectList1[index])
@@ -327,7 +327,7 @@ namespace TorvoLin.Composer
         // The copy count is carried over only when the order held exactly one file, before the
         // list is cleared.
         if (App.ActiveOrdine.Files.Count == 1)
-          numCopie = ((CommonData.FileTransferInfo) App.ActiveOrdine.Files[0]).NumCopie;
+          numCopie = App.ActiveOrdine.Files[0].NumCopie;
         App.ActiveOrdine.Files.Clear();
         if (((ViewModel.FotosVM) this.DataContext).SelectedPhoto == null)
           return;
@@ -338,7 +338,7 @@ namespace TorvoLin.Composer
           File.Copy(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, path1, true);
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Thickness));
         using (StreamWriter streamWriter = new StreamWriter(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
-          xmlSerializer.Serialize((TextWriter) streamWriter, (object) this.brdCrop.BorderThickness);
+          xmlSerializer.Serialize(streamWriter, brdCrop.BorderThickness);
         string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
         // The sheet is rendered at 300 dpi.
         DrawManager.CanvasToImageFile(str, (Canvas) this.brdCanvas.Child, CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.Height), CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.ActualHeight), 0, DrawManager.PageArea.Sigle, 300, 0, false, false);
@@ -348,7 +348,7 @@ namespace TorvoLin.Composer
           PixelHeight = this.brdCanvas.ActualHeight * 300.0 / 96.0,
           PixelResizeWidth = this.brdCanvas.ActualWidth * 300.0 / 96.0,
           PixelResizeHeight = this.brdCanvas.ActualHeight * 300.0 / 96.0,
-          PixResize = (double) App.ActiveOrdine.NodoFormato.PixResize,
+          PixResize = App.ActiveOrdine.NodoFormato.PixResize,
           FileName = str,
           FileShow = str,
           AreaCrop = new Rect(0.0, 0.0, 1.0, 1.0),
@@ -391,47 +391,47 @@ namespace TorvoLin.Composer
     private void CreaMiniaturaCopertina(ProductInfo info, string MiniatureFolder)
     {
       Image image = new Image();
-      image.Source = (ImageSource) this.mnmanager.MiniaturaImage(0);
+      image.Source = this.mnmanager.MiniaturaImage(0);
       Canvas child = new Canvas();
       Border border1 = new Border();
-      border1.BorderBrush = (Brush) new SolidColorBrush(Colors.DimGray);
+      border1.BorderBrush = new SolidColorBrush(Colors.DimGray);
       border1.BorderThickness = new Thickness(2.0);
       Border element1 = border1;
-      element1.Width = CommonData.Utility.DimSafe((double) (((BitmapSource) image.Source).PixelWidth / 2));
-      element1.Height = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelHeight);
+      element1.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
+      element1.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
       element1.InvalidateArrange();
       element1.UpdateLayout();
       Border border2 = new Border();
-      border2.BorderBrush = (Brush) new SolidColorBrush(Colors.DimGray);
+      border2.BorderBrush = new SolidColorBrush(Colors.DimGray);
       border2.BorderThickness = new Thickness(0.0, 2.0, 2.0, 2.0);
       Border element2 = border2;
-      element2.Width = CommonData.Utility.DimSafe((double) (((BitmapSource) image.Source).PixelWidth / 2));
-      element2.Height = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelHeight);
-      Canvas.SetLeft((UIElement) element2, element2.Width);
+      element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
+      element2.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
+      Canvas.SetLeft(element2, element2.Width);
       element2.InvalidateArrange();
       element2.UpdateLayout();
-      child.Children.Add((UIElement) image);
-      DrawManager.CanvasToImageFile(App.ActiveOrdine.PathImmagineCopertina, child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+      child.Children.Add(image);
+      DrawManager.CanvasToImageFile(App.ActiveOrdine.PathImmagineCopertina, child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
       if (this.Libro.Property.TipoCopertina.ToLower() == "fixed")
       {
         if ((double) this.Libro.Copertina.DorsoCM.Width == 0.0)
         {
-          child.Children.Add((UIElement) element1);
-          element1.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
-          child.Children.Remove((UIElement) element1);
-          element2.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
-          child.Children.Add((UIElement) element2);
-          Canvas.SetLeft((UIElement) element2, element2.Width);
-          element2.Width = CommonData.Utility.DimSafe((double) ((BitmapSource) image.Source).PixelWidth);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+          child.Children.Add(element1);
+          element1.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+          child.Children.Remove(element1);
+          element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          child.Children.Add(element2);
+          Canvas.SetLeft(element2, element2.Width);
+          element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
         }
         else
         {
-          child.Children.Add((UIElement) element1);
-          child.Children.Add((UIElement) element2);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
+          child.Children.Add(element1);
+          child.Children.Add(element2);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
         }
       }
       else
@@ -439,13 +439,13 @@ namespace TorvoLin.Composer
         bool flag = info.Tags.Contains("Photocard");
         if (this.Libro.pagineObbligatorie > 1 && !this.Libro.IsCalendario && !flag)
         {
-          child.Children.Add((UIElement) element1);
-          child.Children.Add((UIElement) element2);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
+          child.Children.Add(element1);
+          child.Children.Add(element2);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
         }
         else
-          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), CommonData.Utility.SizeSafe((double) ((BitmapSource) image.Source).PixelWidth, (double) ((BitmapSource) image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
+          DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
       }
     }
 
@@ -456,12 +456,12 @@ namespace TorvoLin.Composer
     private void saveLibro()
     {
       string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "Miniature");
-      this.Manager.BeginFinalizeElements("Fototessera", (ObservableCollection<FolderBrowser.PhotoBrowser>) null);
+      this.Manager.BeginFinalizeElements("Fototessera", null);
       this.Libro.Pagine[0].PageStato = IStatoPage.Perfetta;
       this.mnmanager.SetMiniatura(0, (FrameworkElement) this.brdCanvas.Child, MiniatureLibrary.Miniatura.ITipoMiniatura.Prodotto, CommonData.Utility.SizeSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[0].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54), this.Libro.Pagine[0].DesMese, ModePage.Normal, new List<FrameworkElement>()
       {
-        this.maskCopertina.IsVisible ? (FrameworkElement) this.maskCopertina : (FrameworkElement) null
-      }, this.Libro.Property.IsBlackWhite ? (Effect) new ShaderEffectLibrary.Monocromatico() : (Effect) null);
+        this.maskCopertina.IsVisible ?  maskCopertina : (FrameworkElement) null
+      }, this.Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : (Effect) null);
       this.Manager.EndFinalizeElements();
       string xaml = XamlWriter.Save(this.brdCanvas.Child);
       this.Libro.Pagine[0].XAML = xaml;
@@ -470,13 +470,13 @@ namespace TorvoLin.Composer
       if (!Directory.Exists(str))
         Directory.CreateDirectory(str);
       this.mnmanager.SaveIntoFile(Path.Combine(str, "_min.xps"));
-      LibroManager.SaveXML(((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName, this.Libro);
+      LibroManager.SaveXML(App.ActiveOrdine.FileLibro.FileName, this.Libro);
       // Keeps the last revisions by copying rev2 to rev3 and then rev1 to rev2. Going downwards
       // ensures each file is copied before it is overwritten.
       for (int index = 3; index > 1; --index)
       {
-        string str1 = ((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName.Replace(".xml", "") + "rev" + (object) index + ".xml";
-        string path1 = ((CommonData.FileTransferInfo) App.ActiveOrdine.FileLibro).FileName.Replace(".xml", "") + "rev" + (object) (index - 1) + ".xml";
+        string str1 = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + index + ".xml";
+        string path1 = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + (index - 1) + ".xml";
         if (File.Exists(path1))
           new FileInfo(path1).CopyTo(str1, true);
       }
@@ -498,7 +498,7 @@ namespace TorvoLin.Composer
     /// </summary>
     private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
-      if (DesignerProperties.GetIsInDesignMode((DependencyObject) this))
+      if (DesignerProperties.GetIsInDesignMode(this))
         return;
       ((Panel) this.brdCanvas.Child).Children.Clear();
       this.grdFoto.Visibility = Visibility.Hidden;
@@ -506,7 +506,7 @@ namespace TorvoLin.Composer
       {
         if (App.ActiveOrdine.Files.Count == 0)
         {
-          this.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.OpenAddFoto()));
+          this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.OpenAddFoto()));
         }
         else
         {
@@ -521,7 +521,7 @@ namespace TorvoLin.Composer
           this.fine = this.FotoLoadedCarrello.Count;
           this.pgFoto.Text = "";
           Mouse.OverrideCursor = Cursors.Wait;
-          this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Delegate) new Action(() => this.AddFotoCarrello()));
+          this.listPhoto.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.AddFotoCarrello()));
         }
         if (App.storeViewModel.AllFormati == null)
           App.storeViewModel.LoadFormati(false, false);
@@ -530,10 +530,10 @@ namespace TorvoLin.Composer
         if (this.FormatoMigliore != null)
           this.FormatoMigliore.Nome = this.FormatoMigliore.Nome.Replace(" (Consigliato)", "");
         if (App.ActiveOrdine.NodoFormato == null)
-          App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo) App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+          App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
         if (!App.LinkFormati.ContainsKey(App.ActiveOrdine.NodoFormato.Formato))
           return;
-        this.FormatoMigliore = App.storeViewModel.AllFormati.Where<ProductInfo>((Func<ProductInfo, bool>) (x => x.NodoFormato.Formato == App.LinkFormati[App.ActiveOrdine.NodoFormato.Formato])).FirstOrDefault<ProductInfo>();
+        this.FormatoMigliore = App.storeViewModel.AllFormati.Where<ProductInfo>(x => x.NodoFormato.Formato == App.LinkFormati[App.ActiveOrdine.NodoFormato.Formato]).FirstOrDefault<ProductInfo>();
         if (this.FormatoMigliore == null)
           return;
         this.FormatoMigliore.Nome += " (Consigliato)";
@@ -549,7 +549,7 @@ namespace TorvoLin.Composer
       // Double-click recrop is disabled when App.IsBrivobex is set.
       if (App.IsBrivobex)
         return;
-      ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RCrop = H5Main.CropFoto(size, fullPath, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, (double) App.ActiveOrdine.NodoFormato.PixYellow, false, true, true);
+      ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RCrop = H5Main.CropFoto(size, fullPath, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, true, true);
     }
 
     private void Copie_KeyUp(object sender, KeyEventArgs e)
@@ -573,13 +573,13 @@ namespace TorvoLin.Composer
     {
       this.brdCrop.Cursor = App.openHand;
       Mouse.Capture((IInputElement) sender);
-      this.startPoint = e.GetPosition((IInputElement) this.brInquadra);
+      this.startPoint = e.GetPosition(brInquadra);
     }
 
     private void brdShow_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
     {
       this.brdCrop.Cursor = Cursors.Arrow;
-      Mouse.Capture((IInputElement) null);
+      Mouse.Capture(null);
     }
 
     /// <summary>
@@ -591,15 +591,15 @@ namespace TorvoLin.Composer
     {
       if (Mouse.Captured != sender)
         return;
-      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      Point position = e.GetPosition(brInquadra);
       double num1 = position.X - this.startPoint.X;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       double num2 = position.Y - this.startPoint.Y;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       this.startPoint = position;
       if (num1 > 0.0)
       {
@@ -678,8 +678,8 @@ namespace TorvoLin.Composer
       Rect rect = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
       // Kept source width = width minus the left and right cut, truncated. Example: 2000 px wide
       // with left 0.1 and right 0.2 gives 2000 - (200 + 400) = 1400.
-      double num1 = (double) (int) ((double) this.originalSize.Width - ((double) this.originalSize.Width * rect.Left + (double) this.originalSize.Width * rect.Width));
-      double num2 = (double) (int) ((double) this.originalSize.Height - ((double) this.originalSize.Height * rect.Top + (double) this.originalSize.Height * rect.Height));
+      double num1 = (int)((double)this.originalSize.Width - ((double)this.originalSize.Width * rect.Left + (double)this.originalSize.Width * rect.Width));
+      double num2 = (int)((double)this.originalSize.Height - ((double)this.originalSize.Height * rect.Top + (double)this.originalSize.Height * rect.Height));
       if (num1 * num2 < this.mpx)
       {
         if (!this.brdbadquality.IsVisible)
@@ -708,11 +708,11 @@ namespace TorvoLin.Composer
     {
       if (Mouse.Captured != sender)
         return;
-      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      Point position = e.GetPosition(brInquadra);
       double num1 = Math.Round(position.X - this.startPoint.X, 0);
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
@@ -751,11 +751,11 @@ namespace TorvoLin.Composer
     {
       if (Mouse.Captured != sender)
         return;
-      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      Point position = e.GetPosition(brInquadra);
       double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
@@ -795,11 +795,11 @@ namespace TorvoLin.Composer
     {
       if (Mouse.Captured != sender)
         return;
-      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      Point position = e.GetPosition(brInquadra);
       double num1 = Math.Round(position.X - this.startPoint.X, 0);
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double num3 = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
@@ -825,11 +825,11 @@ namespace TorvoLin.Composer
     {
       if (Mouse.Captured != sender)
         return;
-      Point position = e.GetPosition((IInputElement) this.brInquadra);
+      Point position = e.GetPosition(brInquadra);
       double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
-      position = e.GetPosition((IInputElement) this.brInquadra);
+      position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
@@ -880,7 +880,7 @@ namespace TorvoLin.Composer
     public void InitComposer()
     {
       if (App.ActiveOrdine.NodoFormato == null)
-        App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo) App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+        App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
       this.Libro = CalroBex.LibriElement.LibroManager.CreateLibro(App.Listino, App.ActiveOrdine.IDFormato, App.IsBrivobex, App.ActiveOrdine.RuotaMisure, App.ActiveOrdine.Copertina, null);
       foreach (PageBase pagina in this.Libro.Pagine)
         pagina.NomePagina = Guid.NewGuid().ToString();
@@ -934,7 +934,7 @@ namespace TorvoLin.Composer
           // Every slot gets the same photo. The element start point is overwritten when the image
           // is loaded into the placeholder.
           this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, new Point(100.0, 100.0), ZentazoElementType.Foto, ""));
-          this.Manager.AggiungiSegnaposto(new Point((num1 / 2.0 + (double) index2 * num3 + (num3 - val1) / 2.0), (num2 / 2.0 + (double) index1 * num4 + (num4 - val1_1) / 2.0)), CommonData.Utility.SizeSafe(val1, val1_1));
+          this.Manager.AggiungiSegnaposto(new Point((num1 / 2.0 + index2 * num3 + (num3 - val1) / 2.0), (num2 / 2.0 + index1 * num4 + (num4 - val1_1) / 2.0)), CommonData.Utility.SizeSafe(val1, val1_1));
         }
       }
       this.Manager.LoadImgToSegnaposto(false);

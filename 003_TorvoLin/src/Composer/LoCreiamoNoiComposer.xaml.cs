@@ -951,7 +951,7 @@ namespace TorvoLin.Composer
             // mandatory pages, so an empty or unparsable text (0) still counts the mandatory
             // pages.
             if (numpagPartenza < libro.pagineObbligatorie)
-                numpagPartenza = (int)libro.pagineObbligatorie;
+                numpagPartenza = libro.pagineObbligatorie;
 
             //******* gestione della copertina
             #region copertina
@@ -1074,19 +1074,19 @@ namespace TorvoLin.Composer
             // description, if any, is kept.
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesCopertina =
-                    ((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina)).DescBreve;
+                    App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina).DescBreve;
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesColoreCopertina = CopertineManager.GetColoreCopertina(App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCopertina);
 
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDValigia != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesValigia =
-                    ((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDValigia)).DescBreve;
+                    App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDValigia).DescBreve;
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesColoreValigia = CopertineManager.GetColoreValigia(App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia);
 
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDCornice != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesCornice =
-                    ((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCornice)).DescBreve;
+                    App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCornice).DescBreve;
             if (App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCornice != 0)
                 App.ActiveOrdine.InfoGeneraliGraphics.DesColoreCornice = CopertineManager.GetColoreCopertina(App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCornice);
 
@@ -1200,7 +1200,7 @@ namespace TorvoLin.Composer
                     if (App.ActiveOrdine.IDCopertina != 0)
                     {
                         App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina = App.ActiveOrdine.IDCopertina;
-                        App.ActiveOrdine.InfoGeneraliGraphics.DesCopertina = ((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina)).DescBreve;
+                        App.ActiveOrdine.InfoGeneraliGraphics.DesCopertina = App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDCopertina).DescBreve;
                         App.ActiveOrdine.IDCopertina = 0;
                     }
                     if (App.ActiveOrdine.IDColoreCopertina != 0)
@@ -1212,7 +1212,7 @@ namespace TorvoLin.Composer
                     if (App.ActiveOrdine.IDValigia != 0)
                     {
                         App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = App.ActiveOrdine.IDValigia;
-                        App.ActiveOrdine.InfoGeneraliGraphics.DesValigia = ((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDValigia)).DescBreve;
+                        App.ActiveOrdine.InfoGeneraliGraphics.DesValigia = App.Listino.GetNodoByFormato(App.ActiveOrdine.InfoGeneraliGraphics.IDValigia).DescBreve;
                         App.ActiveOrdine.IDValigia = 0;
                     }
                     if (App.ActiveOrdine.IDColoreValigia != 0)

@@ -139,7 +139,7 @@ namespace TorvoLin.Composer
             this.Libro = Libro;
             //Controllo formato di visualizzazione libro
             if (App.ActiveOrdine.NodoFormato == null)
-                App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+                App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
             formatoProdotto = App.storeViewModel.GetFormato(App.ActiveOrdine.IDFormato);
             if (formatoProdotto == null)
             {
@@ -228,9 +228,9 @@ namespace TorvoLin.Composer
             // Page width in pixels at DPIBase. It takes half the surface width, subtracts the
             // spine thickness divided by 20, and converts cm to px as cm * 96 / 2.54. For example,
             // a 40 cm surface with a spine value of 10 gives (20 - 0.5) * 96 / 2.54 ≈ 737 px.
-            double minSizePx = Utility.DimSafe((Libro.Pagine[0].Modello.SuperficieCM.Width / 2 - Libro.getSpessoreDorso((NodoManager)App.Listino) / 20d) * DPIBase / 2.54);
+            double minSizePx = Utility.DimSafe((Libro.Pagine[0].Modello.SuperficieCM.Width / 2 - Libro.getSpessoreDorso(App.Listino) / 20d) * DPIBase / 2.54);
             // The same half-width rule applied to the sheet size instead of the printable surface.
-            double minSizePxFoglio = Utility.DimSafe((Libro.Pagine[0].Modello.FoglioCM.Width / 2 - Libro.getSpessoreDorso((NodoManager)App.Listino) / 20d) * DPIBase / 2.54);
+            double minSizePxFoglio = Utility.DimSafe((Libro.Pagine[0].Modello.FoglioCM.Width / 2 - Libro.getSpessoreDorso(App.Listino) / 20d) * DPIBase / 2.54);
 
             // Height is not halved: only the width spans both halves of the spread.
             double cmToPixelYSuperfice = Utility.DimSafe((Libro.Pagine[0].Modello.SuperficieCM.Height) * DPIBase / 2.54);

@@ -84,10 +84,10 @@ namespace TorvoLin.Composer
 
         public void ShowAggiornamentoInCorso(bool on)
         {
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 BusyIndicatorBehavior.SetBusyState(GLoad, new Behaviors101.InfoProgress("Elaborazione in corso...", on));
-            }));
+            });
         }
         /// <summary>
         /// Opens the picker locked to a single photo. With no selection and an empty list the
@@ -117,7 +117,7 @@ namespace TorvoLin.Composer
                 Mouse.OverrideCursor = Cursors.Wait;
                 // Adding the photos is deferred at background priority so the busy cursor and
                 // overlay are drawn first.
-                this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => AddFoto()));
+                this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => AddFoto());
             }
             else
             {
@@ -190,7 +190,7 @@ namespace TorvoLin.Composer
                 inizio = inizio + 50;
                 // Background priority queues the next batch behind input and rendering work
                 // instead of running it recursively at once.
-                this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => AddFoto()));
+                this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => AddFoto());
             }
             else
             {
@@ -352,7 +352,7 @@ namespace TorvoLin.Composer
                 if (pt.Count > 0)
                 {
                     newrda = H5Main.CropFoto(oz, pt, ((sender as FrameworkElement).DataContext as PhotoPrint).RapportoFormato,
-                   (double)activeOrdine.NodoFormato.PixYellow, false, false, false, (this.DataContext as FotosVM).FotoPrint.IndexOf((sender as FrameworkElement).DataContext as PhotoPrint), orda);
+                   activeOrdine.NodoFormato.PixYellow, false, false, false, (this.DataContext as FotosVM).FotoPrint.IndexOf((sender as FrameworkElement).DataContext as PhotoPrint), orda);
 
                     int j = 0;
                     // The j-th returned rectangle is matched to the j-th item of FotoPrint, so the
@@ -599,7 +599,7 @@ namespace TorvoLin.Composer
                         // reloaded in the background.
                         if (activeOrdine.Files.Count == 0)
                         {
-                            this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => ArrangeFototessera()));
+                            this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => ArrangeFototessera());
                         }
                         else
                         {
@@ -611,7 +611,7 @@ namespace TorvoLin.Composer
                             inizio = 0;
                             fine = FotoLoadedCarrello.Count;
                             Mouse.OverrideCursor = Cursors.Wait;
-                            this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => AddFotoCarrello()));
+                            this.listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => AddFotoCarrello());
                         }
                     }
                     if (App.storeViewModel.AllFormati == null)
@@ -627,7 +627,7 @@ namespace TorvoLin.Composer
 
                     if (activeOrdine.NodoFormato == null)
                     {
-                        activeOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
+                        activeOrdine.NodoFormato = App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
                     }
 
                     if (App.LinkFormati.ContainsKey(activeOrdine.NodoFormato.Formato))
@@ -652,7 +652,7 @@ namespace TorvoLin.Composer
                 if (!App.IsBrivobex)
                 {
                     ((sender as Image).DataContext as PhotoPrint).RCrop  = H5Main.CropFoto(originalSize, path, ((sender as Image).DataContext as PhotoPrint).RapportoFormato,
-                      (double)activeOrdine.NodoFormato.PixYellow, false, true, true);
+                      activeOrdine.NodoFormato.PixYellow, false, true, true);
                 }
             }
         }
@@ -732,7 +732,7 @@ namespace TorvoLin.Composer
             activeOrdine = Ordine;
             if (activeOrdine.NodoFormato == null)
             {
-                activeOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
+                activeOrdine.NodoFormato = App.Listino.GetNodoByFormato(activeOrdine.IDFormato);
             }
 
             formatoProdotto = App.storeViewModel.GetFormato(activeOrdine.IDFormato);
@@ -1049,7 +1049,7 @@ namespace TorvoLin.Composer
             brdOut.Visibility = Visibility.Collapsed;
             // The default covers the whole canvas; an empty border keeps this rectangle and leaves
             // the red guide hidden.
-            Rect rectfoglio = new Rect(0, 0, brdCanvas.Width, (brdCanvas as Border).Height);
+            Rect rectfoglio = new Rect(0, 0, brdCanvas.Width, brdCanvas.Height);
             if (bordo != "")
             {
                 double wi = CommonData.Utility.DimSafe(Libro.Pagine[0].Modello.SuperficieCM.Width * DPIBase / 2.54);
@@ -1086,7 +1086,7 @@ namespace TorvoLin.Composer
                     (brdCanvas.Child as Canvas).Background = Brushes.Transparent;
                     // With no border the placeholder covers the whole surface instead of the
                     // centred sheet, so the photo bleeds to the edges.
-                    rectfoglio= new Rect(0, 0, brdCanvas.Width, (brdCanvas as Border).Height);
+                    rectfoglio= new Rect(0, 0, brdCanvas.Width, brdCanvas.Height);
                 }
 
                 

@@ -211,7 +211,7 @@ namespace TorvoLin.Composer
                 Mouse.OverrideCursor = Cursors.Wait;
                 // Queued at Background priority so the picker dialog closes and the wait cursor
                 // shows before the first batch.
-                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => { AddFoto(); }));
+                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => { AddFoto(); });
                 return;
 
             }
@@ -233,7 +233,7 @@ namespace TorvoLin.Composer
         /// </summary>
         private void ScalaDimensioneThumb(int dim)
         {
-            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)((double)App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), dim, dim, true);
+            szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)(App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), dim, dim, true);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace TorvoLin.Composer
                 inizio = inizio + 50;
                 // grDesk is shown on the first queued batch, so the desk appears once loading is
                 // under way.
-                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => { grDesk.Visibility = Visibility.Visible; AddFoto(); }));
+                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => { grDesk.Visibility = Visibility.Visible; AddFoto(); });
                 return;
             }
             else
@@ -389,7 +389,7 @@ namespace TorvoLin.Composer
                 pgFoto.Text = (Convert.ToDouble(inizio) / Convert.ToDouble(fine)).ToString("p0");
                 GLoad.Visibility = Visibility.Visible;
                 inizio = inizio + 50;
-                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => { AddFotoCarrello(); }));
+                listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => { AddFotoCarrello(); });
                 return;
             }
             else
@@ -450,7 +450,7 @@ namespace TorvoLin.Composer
 
                 // Crops for all entries are recomputed together, with the clicked one passed by
                 // index. Only entries whose crop changed reload their image.
-                cropPos = H5Main.CropFoto(dimensioniFoto, immagini, ((ViewModel.PhotoPrint)((Button)sender).DataContext).RapportoFormato, (double)App.ActiveOrdine.NodoFormato.PixYellow, false, false, true, ((FotosVM)DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint)((Button)sender).DataContext), cropfoto, false);
+                cropPos = H5Main.CropFoto(dimensioniFoto, immagini, ((ViewModel.PhotoPrint)((Button)sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, true, ((FotosVM)DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint)((Button)sender).DataContext), cropfoto, false);
 
                 for (int i = 0; i < cropPos.Count; i++)
                 {
@@ -629,7 +629,7 @@ namespace TorvoLin.Composer
             ///componi qui il libro
             foreach (var foto in ((FotosVM)DataContext).FotoPrint)
             {
-                files.Add(new H5FileInfo() { PixelWidth = foto.WidthPXReali, PixelHeight = foto.HeightPXReali, PixelResizeWidth = foto.WidthCropped, PixelResizeHeight = foto.HeightCropped, PixResize = (double)App.ActiveOrdine.NodoFormato.PixResize, FileName = foto.FullPath, FileShow = foto.ShowPath, AreaCrop = foto.RCrop, NumCopie = foto.Copie, IsMultifoto = foto.IsMultifoto });
+                files.Add(new H5FileInfo() { PixelWidth = foto.WidthPXReali, PixelHeight = foto.HeightPXReali, PixelResizeWidth = foto.WidthCropped, PixelResizeHeight = foto.HeightCropped, PixResize = App.ActiveOrdine.NodoFormato.PixResize, FileName = foto.FullPath, FileShow = foto.ShowPath, AreaCrop = foto.RCrop, NumCopie = foto.Copie, IsMultifoto = foto.IsMultifoto });
             }
 
             // FotoDesk.xml holds the desk photos, the background and the month files with crop and
@@ -1147,7 +1147,7 @@ namespace TorvoLin.Composer
                     txtAddCarrello.Text = "Aggiungi al Carrello";
 
                     grDesk.Visibility = System.Windows.Visibility.Hidden;
-                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => { OpenAddFoto(); }));
+                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => { OpenAddFoto(); });
                 }
                 else
                 {
@@ -1201,7 +1201,7 @@ namespace TorvoLin.Composer
                     this.BLoad.Visibility = Visibility.Visible;
 
                     // A reopened calendar uses 190-unit thumbnails, while new loading uses 110.
-                    szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)((double)App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 190, 190, true);
+                    szFormato = ImageGeometry.ScaleSizeF(new SizeF((float)(App.ActiveOrdine.NodoFormato.XProp / (double)App.ActiveOrdine.NodoFormato.YProp), 1), 190, 190, true);
                     txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
 
                     FotoLoadedCarrello = photoDesks[0].Files;
@@ -1211,7 +1211,7 @@ namespace TorvoLin.Composer
 
 
                     Mouse.OverrideCursor = Cursors.Wait;
-                    listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() => { AddFotoCarrello(); }));
+                    listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, () => { AddFotoCarrello(); });
                 }
 
                 //refresh dei formati per l'abbamento prescelto
@@ -1303,7 +1303,7 @@ namespace TorvoLin.Composer
 
             App.ActiveLibriSalvati.Ordini[App.ActiveLibriSalvati.Ordini.Count - 1].IDFormato = Formato.ItemInfo.IDFormato;
             App.ActiveLibriSalvati.Ordini[App.ActiveLibriSalvati.Ordini.Count - 1].Info = Formato.ItemInfo.Clona();
-            App.ActiveOrdine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.Info.IDFormato);
+            App.ActiveOrdine.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.Info.IDFormato);
 
             if (FormatoMigliore != null)
                 FormatoMigliore.Nome = FormatoMigliore.Nome.Replace(" (Consigliato)", "");
@@ -1861,7 +1861,7 @@ namespace TorvoLin.Composer
             if (phdesk == null)
                 return;
             listPhoto.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
-                (Action)(() =>
+                () =>
                 {
                     string foto = RotateAndSaveImage(phdesk.FullPath);
                     int ix = ((FotosVM)DataContext).FotoPrint.IndexOf(ph);
@@ -1877,7 +1877,7 @@ namespace TorvoLin.Composer
                     ((FotosVM)DataContext).Notifica("OrdinabileCalendario");
 
                     ph.Waiting = System.Windows.Visibility.Collapsed;
-                })
+                }
             );
         }
 

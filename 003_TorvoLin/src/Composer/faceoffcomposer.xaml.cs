@@ -750,12 +750,12 @@ namespace TorvoLin.Composer
                 }
                 foreach (var r in rem)
                     FaceOffCVS.Children.Remove(r);
-                this.faceoff.IdGrafica = ((Grafica)ui).IDGrafica;
-                GraficheElement.GraficaSfondo gs = new GraficheElement.GraficaSfondo(((Grafica)ui).IDGrafica.ToString(), n)
+                this.faceoff.IdGrafica = ui.IDGrafica;
+                GraficheElement.GraficaSfondo gs = new GraficheElement.GraficaSfondo(ui.IDGrafica.ToString(), n)
                 {
                     Layout = GraficheLayout.Stretched,
-                    Width = ((CalroBex.LibriElement.PageBase)(this.faceoff)).Modello.SuperficieCM.Width * 96 / 2.54,
-                    Height = ((CalroBex.LibriElement.PageBase)(this.faceoff)).Modello.SuperficieCM.Height * 96 / 2.54,
+                    Width = this.faceoff.Modello.SuperficieCM.Width * 96 / 2.54,
+                    Height = this.faceoff.Modello.SuperficieCM.Height * 96 / 2.54,
                     Reflection = false
                 };
                 // Half of Int32.MinValue keeps the background below every other element while

@@ -154,7 +154,7 @@ namespace TorvoLin.Converters
             if (value == null) return null;
 
             Ordine item = (Ordine)value;
-            Nodo TagsNode = ((System.Windows.Forms.TreeNode)item.GetNodoformato()).Nodes.FindChildByName(@"Tags");
+            Nodo TagsNode = item.GetNodoformato().Nodes.FindChildByName(@"Tags");
                     
             bool istessera = false;
             if (TagsNode != null)
@@ -213,7 +213,7 @@ namespace TorvoLin.Converters
             {
                 if (n != null)
                 {
-                    var nodes = ((System.Windows.Forms.TreeNode)n).Nodes;
+                    var nodes = n.Nodes;
                     if (nodes.FindChildByName(@"VarieCopertine") != null || nodes.FindChildByName(@"VarieCopertineNew") != null ||  nodes.FindChildByName(@"VarieCopertineFoil") != null)
                         return Visibility.Visible;
                 }

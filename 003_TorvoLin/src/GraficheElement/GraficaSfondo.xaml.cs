@@ -176,13 +176,13 @@ namespace TorvoLin.GraficheElement
         {
             if (e.Files.Count > 0)
             {
-                Dispatcher.BeginInvoke((Action)(() =>
+                Dispatcher.BeginInvoke(() =>
                 {
                     // Clearing first forces a change notification even when the path is the same,
                     // so the image reloads.
                     PathGrafica = "";
                     PathGrafica = e.Files[0].FullPath;
-                }));
+                });
             }
         }
 

@@ -199,8 +199,8 @@ namespace TorvoLin.GraficheElement
             // shows nothing. A non-numeric id makes Convert.ToInt32 throw.
             if (Sfondo.Brush is ImageBrush && Sfondo.IdGrafica != "" && Sfondo.IdGrafica!="-1")
             {
-                int idGrafica = Convert.ToInt32(((GraficaSfondo)Sfondo).IdGrafica);
-                string[] nomi = ((System.Windows.Forms.TreeNode)App.ListinoGrafiche.GetNodoByIDGrafica(idGrafica)).FullPath.Split('\\');
+                int idGrafica = Convert.ToInt32(Sfondo.IdGrafica);
+                string[] nomi = App.ListinoGrafiche.GetNodoByIDGrafica(idGrafica).FullPath.Split('\\');
                 string messageCategoria = "";
                 // The last path segment is left out, and "root" and "grafiche" are skipped in any
                 // letter case. The first remaining segment becomes the category and later ones

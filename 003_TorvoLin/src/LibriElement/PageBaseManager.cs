@@ -202,7 +202,7 @@ namespace TorvoLin.LibriElement
                                     using (FileStream pngStream = new FileStream(path, FileMode.Create))
                                     {
                                         JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-                                        encoder.Frames.Add(BitmapFrame.Create((BitmapSource)bi));
+                                        encoder.Frames.Add(BitmapFrame.Create(bi));
                                         encoder.Save(pngStream);
                                     }
                                     nuovo = new CalroBex.VisualElement.ElementoImage(path, (int)bi.Width, (int)bi.Height);
@@ -615,8 +615,8 @@ namespace TorvoLin.LibriElement
 
                     foreach (var item in lCoupleGrafica)
                     {
-                        ((Canvas)CVSPageContent).Children.Remove(item[1]);
-                        ((Canvas)CVSPageContent).Children.Add(item[0]);
+                        CVSPageContent.Children.Remove(item[1]);
+                        CVSPageContent.Children.Add(item[0]);
 
                         if (xTempSfondo != null && Panel.GetZIndex(item[0]) <= Panel.GetZIndex(xTempSfondo))
                         {
@@ -695,8 +695,8 @@ namespace TorvoLin.LibriElement
 
                     foreach (var item in lCoupleGrafica)
                     {
-                        ((Canvas)CVSPageContent).Children.Remove(item[1]);
-                        ((Canvas)CVSPageContent).Children.Add(item[0]);
+                        CVSPageContent.Children.Remove(item[1]);
+                        CVSPageContent.Children.Add(item[0]);
 
                         if (xTempSfondo != null && Panel.GetZIndex(item[0]) <= Panel.GetZIndex(xTempSfondo))
                         {
@@ -1008,10 +1008,10 @@ namespace TorvoLin.LibriElement
                 double lCanvas = Canvas.GetLeft(item);
                 double tCanvas = Canvas.GetTop(item);
 
-                Canvas CanvasParent = (Canvas)((FrameworkElement)item).Parent;
-                ((Canvas)((FrameworkElement)item).Parent).Children.Remove(item);
-                xCanvasElement.Width = ((FrameworkElement)item).Width + lOffSetDem;
-                xCanvasElement.Height = ((FrameworkElement)item).Height + tOffSetDem;
+                Canvas CanvasParent = (Canvas)item.Parent;
+                ((Canvas)item.Parent).Children.Remove(item);
+                xCanvasElement.Width = item.Width + lOffSetDem;
+                xCanvasElement.Height = item.Height + tOffSetDem;
                 if (double.IsNaN(xCanvasElement.Width))
                     xCanvasElement.Width = item.WidthContent + lOffSetDem;
                 else
@@ -1089,8 +1089,8 @@ namespace TorvoLin.LibriElement
 
             byte[] objAsBytes = System.Text.Encoding.UTF8.GetBytes(Pagina.XAML);
 
-            Manager.QualityFoto = (double)Pagina.Modello.RRisoluzione;
-            Manager.QualityPage = (double)Pagina.Modello.QRisoluzione;
+            Manager.QualityFoto = Pagina.Modello.RRisoluzione;
+            Manager.QualityPage = Pagina.Modello.QRisoluzione;
             using (MemoryStream xmlStream = new MemoryStream(objAsBytes))
             {
                 Image ImgClipArt = new Image();
@@ -1204,12 +1204,12 @@ namespace TorvoLin.LibriElement
                         {
                             TorvoLin.ViewModel.CopertineVM copertineVM = new TorvoLin.ViewModel.CopertineVM();
                             copertineVM.CopertinaSelezionata = TorvoLin.Manager.CopertineManager.GetCopertina(Pagina.IDGraficaTop);
-                            if (copertineVM.CopertinaSelezionata != null && ((System.Windows.Forms.TreeNode)copertineVM.CopertinaSelezionata).Parent != null && ((System.Windows.Forms.TreeNode)copertineVM.CopertinaSelezionata).Parent.Parent != null)
+                            if (copertineVM.CopertinaSelezionata != null && copertineVM.CopertinaSelezionata.Parent != null && copertineVM.CopertinaSelezionata.Parent.Parent != null)
                             {
-                                Nodo nodoCopertina = (Nodo)((System.Windows.Forms.TreeNode)copertineVM.CopertinaSelezionata).Parent.Parent;
+                                Nodo nodoCopertina = (Nodo)copertineVM.CopertinaSelezionata.Parent.Parent;
                                 if (nodoCopertina != null)
                                 {
-                                    string pathMask = TorvoLin.Manager.CopertineManager.GetMaskCopertinaName((NodoValueFormatoInfo)App.Listino.GetNodoByFormato(IDFormato), nodoCopertina);
+                                    string pathMask = TorvoLin.Manager.CopertineManager.GetMaskCopertinaName(App.Listino.GetNodoByFormato(IDFormato), nodoCopertina);
                                     if (!string.IsNullOrEmpty(pathMask))
                                     {
                                         ImgClipArt.Source = ImageManipulation.ImageFromStringWithotException(pathMask, 0);
@@ -1280,15 +1280,15 @@ namespace TorvoLin.LibriElement
                     }
                 }
 
-                Manager.InitElementsServer((int)DPIOld, CheckDimension, syncManager, Pagina.Version, false);
+                Manager.InitElementsServer(DPIOld, CheckDimension, syncManager, Pagina.Version, false);
                 if (Pagina.IDGraficaTop != 0 || Pagina.IDGraficaBRIVOBEXTop != 0)
                 {
                     if (ImgClipArt != null)
-                        Panel.SetZIndex((UIElement)ImgClipArt, int.MaxValue);
+                        Panel.SetZIndex(ImgClipArt, int.MaxValue);
                 }
                 if (Pagina.IDGraficaTop != 0)
                 {
-                    Panel.SetZIndex((UIElement)ImgClipArt, int.MaxValue);
+                    Panel.SetZIndex(ImgClipArt, int.MaxValue);
                 }
 
                 Manager.ResetLayOut(false, false);
@@ -1414,11 +1414,11 @@ namespace TorvoLin.LibriElement
                     nuovo.ImpostaSource(Pagina.Modello.DPI, true);
 
                 if (el.TipoRotazione == 0)
-                    ((UIElement)((ContentControl)nuovo).Content).RenderTransformOrigin = new Point(0, 0);
+                    ((UIElement)nuovo.Content).RenderTransformOrigin = new Point(0, 0);
                 else if (el.TipoRotazione == 1)
-                    ((UIElement)((ContentControl)nuovo).Content).RenderTransformOrigin = new Point(.5, .5);
+                    ((UIElement)nuovo.Content).RenderTransformOrigin = new Point(.5, .5);
 
-                ((UIElement)((ContentControl)nuovo).Content).RenderTransform = new RotateTransform(el.Angle);
+                ((UIElement)nuovo.Content).RenderTransform = new RotateTransform(el.Angle);
 
                 if (el.Filtro != null)
                 {
@@ -1474,13 +1474,13 @@ namespace TorvoLin.LibriElement
                 }
                 if (el.Opacity.HasValue)
                 {
-                    ((UIElement)((ContentControl)nuovo).Content).Opacity = el.Opacity.Value;
+                    ((UIElement)nuovo.Content).Opacity = el.Opacity.Value;
                 }
 
                 if (!string.IsNullOrEmpty(el.PathBlendImage))
                 {
                     if (File.Exists(el.PathBlendImage))
-                        ((UIElement)((ContentControl)nuovo).Content).OpacityMask = createImage(el.PathBlendImage, el.Layout.Width);
+                        ((UIElement)nuovo.Content).OpacityMask = createImage(el.PathBlendImage, el.Layout.Width);
                 }
             }
             CVSPageContent.ClipToBounds = true;

@@ -561,9 +561,9 @@ namespace TorvoLin.Manager
             {
                 return 0;
             }
-            TreeNode nColori = (TreeNode)App.Listino.Root.Nodes.FindChildByName("Colori");
+            TreeNode nColori = App.Listino.Root.Nodes.FindChildByName("Colori");
             if (nColori == null) { throw new Exception("Errore configurazione Colori non esistente"); }
-            TreeNode nColoriCop = (TreeNode)nColori.Nodes.FindChildByName("Copertine");
+            TreeNode nColoriCop = nColori.Nodes.FindChildByName("Copertine");
             if (nColoriCop == null) { throw new Exception("Errore configurazione ColoriCop non esistente"); }
             NodoValueInt NodoIDColore = (NodoValueInt)nColoriCop.Nodes.FindChildByNameReale(ColoreCopertina);
             if (NodoIDColore == null) { throw new Exception("Errore configurazione ColoreID " + ColoreCopertina + " non esistente"); }
@@ -607,9 +607,9 @@ namespace TorvoLin.Manager
             {
                 return 0;
             }
-            TreeNode nColori = (TreeNode)App.Listino.Root.Nodes.FindChildByName("Colori");
+            TreeNode nColori = App.Listino.Root.Nodes.FindChildByName("Colori");
             if (nColori == null) { throw new Exception("Errore configurazione Colori non esistente"); }
-            TreeNode nColoriVal = (TreeNode)nColori.Nodes.FindChildByName("Valigie");
+            TreeNode nColoriVal = nColori.Nodes.FindChildByName("Valigie");
             if (nColoriVal == null) { throw new Exception("Errore configurazione ColoriVal non esistente"); }
             NodoValueInt NodoIDColore = (NodoValueInt)nColoriVal.Nodes.FindChildByNameReale(ColoreValigia);
             if (NodoIDColore == null) { return 0; }
@@ -623,7 +623,7 @@ namespace TorvoLin.Manager
         /// </summary>
         public static string GetColoreCopertina(int IDColore)
         {
-            TreeNode nColori = (TreeNode)App.Listino.Root.Nodes.FindChildByName("Colori");
+            TreeNode nColori = App.Listino.Root.Nodes.FindChildByName("Colori");
             if (nColori == null) { throw new Exception("Errore configurazione Colori non esistente"); }
             Nodo nColoriCop = nColori.Nodes.FindChildByName("Copertine");
             if (nColoriCop == null) { throw new Exception("Errore configurazione ColoriCop non esistente"); }
@@ -639,7 +639,7 @@ namespace TorvoLin.Manager
         /// </summary>
         public static string GetColoreValigia(int IDColore)
         {
-            TreeNode nColori = (TreeNode)App.Listino.Root.Nodes.FindChildByName("Colori");
+            TreeNode nColori = App.Listino.Root.Nodes.FindChildByName("Colori");
             if (nColori == null) { throw new Exception("Errore configurazione Colori non esistente"); }
             Nodo nColoriVal = nColori.Nodes.FindChildByName("Valigie");
             if (nColoriVal == null) { throw new Exception("Errore configurazione ColoriCop non esistente"); }
@@ -959,7 +959,7 @@ namespace TorvoLin.Manager
         {
             Nodo nCopertine = GetNodoCopertina();
             if (nCopertine == null) { return null; }
-            NodoValueFormatoInfo copertina = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(IDCopertina);
+            NodoValueFormatoInfo copertina = App.Listino.GetNodoByFormato(IDCopertina);
             
             if (nCopertine == null) { return null; }
             return copertina;

@@ -383,11 +383,11 @@ namespace TorvoLin.Manager
 
             // A "Novita" marker on the parent flags every graphic under it. This assumes a parent
             // is present, since a null Parent would throw.
-            if (((TreeNode)nodoGrafica).Parent.Nodes.FindChildByName("Novita") != null)
+            if (nodoGrafica.Parent.Nodes.FindChildByName("Novita") != null)
             {
                 graf.Novita = true;
             }
-            else if (((TreeNode)nodoGrafica).Nodes.FindChildByName("Novita") != null)
+            else if (nodoGrafica.Nodes.FindChildByName("Novita") != null)
             {
                 graf.Novita = true;
             }
@@ -553,8 +553,8 @@ namespace TorvoLin.Manager
             if (nd.TipoNodo == tagNodeType.nodeGraficaInfo)
             {
                 // A non-empty filtro keeps only graphics that have a child node with that name.
-                if (filtro != "" && ((TreeNode)nd).Nodes.FindChildByName(filtro) == null) return;
-                if (!App.IsBrivobex && ((TreeNode)nd).Nodes.FindChildByName("NoSilver") != null) return;
+                if (filtro != "" && nd.Nodes.FindChildByName(filtro) == null) return;
+                if (!App.IsBrivobex && nd.Nodes.FindChildByName("NoSilver") != null) return;
 
                 p = GetRenderGrafica(nd);
                 if (p != null) elementi.Add(p);
@@ -564,7 +564,7 @@ namespace TorvoLin.Manager
             // Array nodes are containers and are searched recursively at any depth.
             if (nd.TipoNodo == tagNodeType.array)
             {
-                foreach (Nodo nodo in ((TreeNode)nd).Nodes)
+                foreach (Nodo nodo in nd.Nodes)
                 {
                     ProductByNodo(nodo, ref elementi, filtro);
                 }
@@ -575,7 +575,7 @@ namespace TorvoLin.Manager
         {
             if (nd.TipoNodo == tagNodeType.nodeGraficaInfo)
             {
-                if (filtro != "" && ((TreeNode)nd).Nodes.FindChildByName(filtro) == null) return;
+                if (filtro != "" && nd.Nodes.FindChildByName(filtro) == null) return;
                 // Only the count of entries is used, so an empty placeholder is added.
                 elementi.Add("");
             }
@@ -583,7 +583,7 @@ namespace TorvoLin.Manager
 
             if (nd.TipoNodo == tagNodeType.array)
             {
-                foreach (Nodo nodo in ((TreeNode)nd).Nodes)
+                foreach (Nodo nodo in nd.Nodes)
                 {
                     ProductByNodoS(nodo, ref elementi, filtro);
                 }

@@ -37,7 +37,7 @@ namespace TorvoLin.Manager
             ord.Info.Titolo = info.Titolo;
             ord.FileLibro.FileName = directoryName + "\\" + info.IDFormato.ToString() + ".xml";
             
-            ord.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(info.IDFormato);
+            ord.NodoFormato = App.Listino.GetNodoByFormato(info.IDFormato);
 
             ord.MostraCopertina = App.MySettings.MostraCopertina;
 
@@ -58,7 +58,7 @@ namespace TorvoLin.Manager
             ord.Info.Titolo = info.Titolo;
             ord.FileLibro = OrdinePadre.FileLibro;
             
-            ord.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(info.IDFormato);
+            ord.NodoFormato = App.Listino.GetNodoByFormato(info.IDFormato);
             // The number of copies scales with the parent. For example, 3 parent copies with
             // CopieStep 2 gives 6.
             ord.NumeroCopie = OrdinePadre.NumeroCopie * ord.Info.CopieStep;

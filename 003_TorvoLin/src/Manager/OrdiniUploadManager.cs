@@ -468,7 +468,7 @@ namespace TorvoLin.Manager
             bool EsisPagineVuote = true;
 
             // The null check comes after the first line has already read ordine.IsImported.
-            if ((object)ordine == null)
+            if (ordine == null)
                 return;
 
             if (File.Exists(@"c:\temp\showdebug.txt"))
@@ -1306,7 +1306,7 @@ namespace TorvoLin.Manager
                         }
                         if (page is GenericContainer)
                         {
-                            FrameworkElement fElement = (FrameworkElement)((GenericContainer)page).ContentElement;
+                            FrameworkElement fElement = ((GenericContainer)page).ContentElement;
                             if (fElement is RichTextBox)
                             {
                                 foreach (var el in Utility.ListImages(((RichTextBox)fElement).Document))
@@ -1465,11 +1465,11 @@ namespace TorvoLin.Manager
             {
                 if (LibroWRK != null)
                 {
-                    ordine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(LibroWRK.Formato);
+                    ordine.NodoFormato = App.Listino.GetNodoByFormato(LibroWRK.Formato);
                 }
                 else
                 {
-                    ordine.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(ordine.IDFormato);
+                    ordine.NodoFormato = App.Listino.GetNodoByFormato(ordine.IDFormato);
                 }
             }
 
@@ -1717,7 +1717,7 @@ namespace TorvoLin.Manager
                 file.TipoOrdine = ordine.FormatoType;
                 file.GUID = guidPubblicazione;
                 file.IDFormato = ordine.IDFormatoOrdinabile;
-                file.JPGQuality = (int)ordine.GetNodoformato().JPEGQuality;
+                file.JPGQuality = ordine.GetNodoformato().JPEGQuality;
 
                 // Fotolibro files keep their own copy counts; every other type takes the order's
                 // copy count.

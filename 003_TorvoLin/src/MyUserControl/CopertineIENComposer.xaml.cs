@@ -123,7 +123,7 @@ namespace TorvoLin.MyUserControl
                 // that grid. The method returns before materials are loaded.
                 if (CommonData.FindHelper.TryFindParent<Composer.BookComposer>(Tag as SceltaCopertine) != null)
                 {
-                    Grid g = (CommonData.FindHelper.TryFindParent<Composer.BookComposer>(Tag as SceltaCopertine).mainGrid as Grid);
+                    Grid g = (CommonData.FindHelper.TryFindParent<Composer.BookComposer>(Tag as SceltaCopertine).mainGrid);
                     (Tag as SceltaCopertine).Visibility = Visibility.Collapsed;
                     Panel.SetZIndex(this, 12000);
                     Tag = g;
@@ -511,7 +511,7 @@ namespace TorvoLin.MyUserControl
 
                     // A pocket's format node is looked up from the price list. If none is found,
                     // no screen is opened.
-                    CalroBex.NodoValueFormatoInfo node = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato) as CalroBex.NodoValueFormatoInfo;
+                    CalroBex.NodoValueFormatoInfo node = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
                     if (node != null)
                         App.h5Main.ShowSceltaCopertine(node, CommonData.ProvenienzaOrdine.CarrelloPocket);
                 }
@@ -607,19 +607,19 @@ namespace TorvoLin.MyUserControl
                     Formato = Formato,
                     IDFormato = 13833,
                     ScriptFormato = (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" +
-                                        (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + "DORSO|" +
+                                        (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + "DORSO|" +
                                         (((this.DataContext as CopertineIEN_ViewModel).SelectedInserto.IsPresente && (!(this.DataContext as CopertineIEN_ViewModel).SelectedInserto.NoGrazie)) ?
-                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
+                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
                                          : ""),
 
                     MaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
-                    MaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
+                    MaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
 
                     MaterialeCopertinaCliente = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Nome,
-                    MaterialeDorsoCliente = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Nome,
+                    MaterialeDorsoCliente = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Nome,
 
                     MarcaMaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Marca,
-                    MarcaMaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Marca,
+                    MarcaMaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Marca,
 
                     ColoreCopertinaFronte = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                     ColoreCopertinaRetro = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaRetro.NomeCommerciale,
@@ -656,19 +656,19 @@ namespace TorvoLin.MyUserControl
                         Formato = Formato,
                         IDFormato = 13833,
                         ScriptFormato = (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" +
-                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + "DORSO|" +
+                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + "DORSO|" +
                                             (((this.DataContext as CopertineIEN_ViewModel).SelectedInserto.IsPresente && (!(this.DataContext as CopertineIEN_ViewModel).SelectedInserto.NoGrazie)) ?
-                                                (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
+                                                (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
                                              : ""),
 
                         MaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
 
                         MaterialeCopertinaCliente = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Nome,
 
                         MarcaMaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Marca,
 
                         ColoreCopertinaFronte = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaRetro.NomeCommerciale,
@@ -698,19 +698,19 @@ namespace TorvoLin.MyUserControl
                         Formato = Formato,
                         IDFormato = 13833,
                         ScriptFormato = (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" +
-                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + "DORSO|" +
+                                            (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + "DORSO|" +
                                             (((this.DataContext as CopertineIEN_ViewModel).SelectedInserto.IsPresente && (!(this.DataContext as CopertineIEN_ViewModel).SelectedInserto.NoGrazie)) ?
-                                                (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
+                                                (this.DataContext as CopertineIEN_ViewModel).FormatoLibro + (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.CodiceListino + (this.DataContext as CopertineIEN_ViewModel).SelectedInserto.SelectedStileInserto.Descrizione.Split(' ')[0].ToUpper() + "|"
                                              : ""),
 
                         MaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
 
                         MaterialeCopertinaCliente = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Nome,
 
                         MarcaMaterialeCopertina = (this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((OggettoIEN)(this.DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = (DataContext as CopertineIEN_ViewModel).SelectedMaterialeDorso.Marca,
 
                         ColoreCopertinaFronte = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = (this.DataContext as CopertineIEN_ViewModel).SelectedCopertinaRetro.NomeCommerciale,

@@ -592,7 +592,7 @@ namespace TorvoLin.MyUserControl
                 {
                     // A pocket book goes back to the cover picker for its own format. Nothing is
                     // shown when the price list has no node for that format.
-                    NodoValueFormatoInfo n = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato) as NodoValueFormatoInfo;
+                    NodoValueFormatoInfo n = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
                     if (n != null)
                     {
                         App.h5Main.ShowSceltaCopertine(n, ProvenienzaOrdine.Pocket);
@@ -670,7 +670,7 @@ namespace TorvoLin.MyUserControl
             // The stored type is "Professionale", "Genitori", or "Linea Design" for any other
             // composer type.
             string tipoCopertina = tipoComposer == TipoComposerCopertine.Professionale ? "Professionale" : (tipoComposer == TipoComposerCopertine.Genitori ? "Genitori" : "Linea Design");
-            OggettoIEN dorso = vm.SelectedMaterialeDorso as OggettoIEN;
+            OggettoIEN dorso = vm.SelectedMaterialeDorso;
 
             if (tipoComposer == TipoComposerCopertine.Professionale)
             {

@@ -59,7 +59,7 @@ namespace TorvoLin.MyUserControl
                 return;
 
             if (this.CommentAdd != null)
-                CommentAdd(sender, new EventArgs<InstagramPhotoComments>(comment as InstagramPhotoComments));
+                CommentAdd(sender, new EventArgs<InstagramPhotoComments>(comment));
         }
     }
 }

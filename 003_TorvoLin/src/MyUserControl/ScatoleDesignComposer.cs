@@ -619,14 +619,14 @@ namespace TorvoLin.MyUserControl
 			if (cb11.IsChecked.Value)
 			{
 				layoutClipart.Width += result;
-				layoutClipart.Height += (double)result / num;
+				layoutClipart.Height += result / num;
 				txtWClip.Text = layoutClipart.Width.ToString();
 				txtHClip.Text = layoutClipart.Height.ToString();
 			}
 			if (cb12.IsChecked.Value)
 			{
 				layoutClipart.Height += result;
-				layoutClipart.Width += (double)result * num;
+				layoutClipart.Width += result * num;
 				txtWClip.Text = layoutClipart.Width.ToString();
 				txtHClip.Text = layoutClipart.Height.ToString();
 			}

@@ -582,7 +582,7 @@ namespace TorvoLin.MyUserControl
                     }
                     else
                     {
-                        CalroBex.NodoValueFormatoInfo nd = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
+                        CalroBex.NodoValueFormatoInfo nd = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
                         if (nd != null)
                             App.h5Main.ShowSceltaCopertine(nd, ProvenienzaOrdine.FromPocket);
                     }
@@ -669,10 +669,10 @@ namespace TorvoLin.MyUserControl
                     ScriptFormato = (DataContext as CopertineFoil_ViewModel).FormatoLibro + (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" + (DataContext as CopertineFoil_ViewModel).FormatoLibro,
                     MaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
                     MaterialeCopertinaCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Nome,
-                    MaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
-                    MaterialeDorsoCliente = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Nome,
+                    MaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
+                    MaterialeDorsoCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Nome,
                     MarcaMaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Marca,
-                    MarcaMaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Marca,
+                    MarcaMaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Marca,
                     ColoreCopertinaFronte = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                     ColoreCopertinaRetro = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaRetro.NomeCommerciale,
                     ColoreDorsoInserto = (DataContext as CopertineFoil_ViewModel).SelectedDorso.NomeCommerciale,
@@ -705,11 +705,11 @@ namespace TorvoLin.MyUserControl
                         IDFormato = 14316,
                         ScriptFormato = (DataContext as CopertineFoil_ViewModel).FormatoLibro + (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" + (DataContext as CopertineFoil_ViewModel).FormatoLibro,
                         MaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
                         MaterialeCopertinaCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Nome,
                         MarcaMaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Marca,
                         ColoreCopertinaFronte = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaRetro.NomeCommerciale,
                         ColoreDorsoInserto = (DataContext as CopertineFoil_ViewModel).SelectedDorso.NomeCommerciale,
@@ -730,11 +730,11 @@ namespace TorvoLin.MyUserControl
                         IDFormato = 14316,
                         ScriptFormato = (DataContext as CopertineFoil_ViewModel).FormatoLibro + (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" + (DataContext as CopertineFoil_ViewModel).FormatoLibro,
                         MaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.NomeCommerciale,
                         MaterialeCopertinaCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Nome,
                         MarcaMaterialeCopertina = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((OggettoIEN)(DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = (DataContext as CopertineFoil_ViewModel).SelectedMaterialeDorso.Marca,
                         ColoreCopertinaFronte = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = (DataContext as CopertineFoil_ViewModel).SelectedCopertinaRetro.NomeCommerciale,
                         ColoreDorsoInserto = (DataContext as CopertineFoil_ViewModel).SelectedDorso.NomeCommerciale,

@@ -760,7 +760,7 @@ namespace TorvoLin.MyUserControl {
                     {
                         // The pocket's format id is mapped to its catalogue node; when none is
                         // found nothing is reopened.
-                        CalroBex.NodoValueFormatoInfo nod = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
+                        CalroBex.NodoValueFormatoInfo nod = App.Listino.GetNodoByFormato(App.ActivePocket.IdFormato);
                         if (nod != null)
                         {
                             App.h5Main.ShowSceltaCopertine(nod, CommonData.ProvenienzaOrdine.Pocket);
@@ -902,10 +902,10 @@ namespace TorvoLin.MyUserControl {
                     ScriptFormato = ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro + ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.CodiceListino +  "PLANCIA|" + ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro,
                     MaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.NomeCommerciale,
                     MaterialeCopertinaCliente = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Nome,
-                    MaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).NomeCommerciale,
-                    MaterialeDorsoCliente = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Nome,
+                    MaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.NomeCommerciale,
+                    MaterialeDorsoCliente = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Nome,
                     MarcaMaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Marca,
-                    MarcaMaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Marca,
+                    MarcaMaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Marca,
                     ColoreCopertinaFronte = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaFronte.NomeCommerciale,
                     ColoreCopertinaRetro = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaRetro.NomeCommerciale,
                     ColoreDorsoInserto = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedDorso.NomeCommerciale,
@@ -938,12 +938,12 @@ namespace TorvoLin.MyUserControl {
                         IDFormato = 13890,
                         ScriptFormato = ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro + ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" + ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro,
                         MaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.NomeCommerciale,
                         MaterialeCopertinaCliente = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Nome,
 
                         MarcaMaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Marca,
                         ColoreCopertinaFronte = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaRetro.NomeCommerciale,
                         ColoreDorsoInserto = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedDorso.NomeCommerciale,
@@ -965,12 +965,12 @@ namespace TorvoLin.MyUserControl {
                         IDFormato = 13890,
                         ScriptFormato = ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro + ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.CodiceListino + "PLANCIA|" + ((ViewModel.CopertineRP_ViewModel)this.DataContext).FormatoLibro,
                         MaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.NomeCommerciale,
-                        MaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).NomeCommerciale,
+                        MaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.NomeCommerciale,
                         MaterialeCopertinaCliente = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Nome,
-                        MaterialeDorsoCliente = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Nome,
+                        MaterialeDorsoCliente = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Nome,
 
                         MarcaMaterialeCopertina = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeCopertina.Marca,
-                        MarcaMaterialeDorso = ((CalroBex.OggettoIEN)((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedMaterialeDorso).Marca,
+                        MarcaMaterialeDorso = ((ViewModel.CopertineRP_ViewModel)DataContext).SelectedMaterialeDorso.Marca,
                         ColoreCopertinaFronte = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaFronte.NomeCommerciale,
                         ColoreCopertinaRetro = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedCopertinaRetro.NomeCommerciale,
                         ColoreDorsoInserto = ((ViewModel.CopertineRP_ViewModel)this.DataContext).SelectedDorso.NomeCommerciale,

@@ -155,18 +155,18 @@ namespace TorvoLin.MyUserControl
 			copertina.bFronte.BorderThickness = new Thickness(copertina.Copertina.Pagine[0].Width / copertina.view.ActualWidth);
 			// FoglioRedPx and FoglioPx are in the model's own pixels, so they are rescaled by
 			// DPIBase / Modello.DPI. A 3000 px side at 300 DPI becomes 960 units.
-			copertina.bFronteAreaRossa.Width = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Width * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bFronteAreaRossa.Height = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Height * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bFronteAreaVerde.Width = copertina.Copertina.Pagine[0].Modello.FoglioPx.Width * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bFronteAreaVerde.Height = copertina.Copertina.Pagine[0].Modello.FoglioPx.Height * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bFronteAreaRossa.Width = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Width * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bFronteAreaRossa.Height = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Height * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bFronteAreaVerde.Width = copertina.Copertina.Pagine[0].Modello.FoglioPx.Width * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bFronteAreaVerde.Height = copertina.Copertina.Pagine[0].Modello.FoglioPx.Height * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
 			// The crop-mark frame is a border whose thickness on each side is half the gap between
 			// the full page and the green area. This centres the green rectangle. Abs keeps the
 			// thickness non-negative if the green area is larger than the page.
 			copertina.bFronteCrocini.BorderThickness = new Thickness(Math.Abs(copertina.bFronte.Width - copertina.bFronteAreaVerde.Width) / 2.0, Math.Abs(copertina.bFronte.Height - copertina.bFronteAreaVerde.Height) / 2.0, Math.Abs(copertina.bFronte.Width - copertina.bFronteAreaVerde.Width) / 2.0, Math.Abs(copertina.bFronte.Height - copertina.bFronteAreaVerde.Height) / 2.0);
-			copertina.bRetroAreaRossa.Width = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Width * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bRetroAreaRossa.Height = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Height * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bRetroAreaVerde.Width = copertina.Copertina.Pagine[0].Modello.FoglioPx.Width * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
-			copertina.bRetroAreaVerde.Height = copertina.Copertina.Pagine[0].Modello.FoglioPx.Height * copertina.DPIBase / (double)copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bRetroAreaRossa.Width = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Width * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bRetroAreaRossa.Height = copertina.Copertina.Pagine[0].Modello.FoglioRedPx.Height * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bRetroAreaVerde.Width = copertina.Copertina.Pagine[0].Modello.FoglioPx.Width * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
+			copertina.bRetroAreaVerde.Height = copertina.Copertina.Pagine[0].Modello.FoglioPx.Height * copertina.DPIBase / copertina.Copertina.Pagine[0].Modello.DPI;
 			copertina.bRetroCrocini.BorderThickness = new Thickness(Math.Abs(copertina.bFronte.Width - copertina.bFronteAreaVerde.Width) / 2.0, Math.Abs(copertina.bFronte.Height - copertina.bFronteAreaVerde.Height) / 2.0, Math.Abs(copertina.bFronte.Width - copertina.bFronteAreaVerde.Width) / 2.0, Math.Abs(copertina.bFronte.Height - copertina.bFronteAreaVerde.Height) / 2.0);
 			copertina.bFronteAreaVerde.BorderThickness = (copertina.bRetro.BorderThickness = copertina.bFronte.BorderThickness);
 			copertina.bDorso.BorderThickness = new Thickness(0.0, copertina.bRetro.BorderThickness.Top, 0.0, copertina.bRetro.BorderThickness.Bottom);
@@ -284,7 +284,7 @@ namespace TorvoLin.MyUserControl
 			pmanager2.AreaInnerRossa = areaInnerRossa;
 			pmanager.AreaInner = areaInnerRossa;
 			this.PManager.AreaInnerVerde = new Rect(this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.X * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Y * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Width * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Height * this.DPIBase / 2.54);
-			this.PManager.AreaInnerRossa = new Rect(this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.X * this.DPIBase / (double)this.Copertina.Pagine[this.idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Y * this.DPIBase / (double)this.Copertina.Pagine[this.idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Width * this.DPIBase / (double)this.Copertina.Pagine[this.idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Height * this.DPIBase / (double)this.Copertina.Pagine[this.idSelect].Modello.DPI);
+			this.PManager.AreaInnerRossa = new Rect(this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.X * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Y * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Width * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Height * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI);
 			((GraficheModel)this.LBgrafiche2.DataContext).PopolaLayouts(this.PManager.AreaInner, new Rect((double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Left, (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Top, this.Copertina.Pagine[this.idSelect].Width - 2.0 * (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Left, this.Copertina.Pagine[this.idSelect].Height - 2.0 * (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Top));
 			((GraficheModel)this.LBColor.DataContext).PopolaColori();
 			// The canvas is measured and arranged by hand so that its size is valid before the

@@ -53,8 +53,8 @@ namespace TorvoLin.MyUserControl
             // Faceoff, bFronte and bRetro all get the same pixel size, and every later position
             // (segnaposto, logo, dedica) is worked out from Faceoff.Width and Faceoff.Height, so
             // these must stay equal.
-            wiz.Faceoff.Width = wiz.bRetro.Width = wiz.bFronte.Width = ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * wiz.DPIBase / 2.54;
-            wiz.Faceoff.Height = wiz.bRetro.Height = wiz.bFronte.Height = ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * wiz.DPIBase / 2.54;
+            wiz.Faceoff.Width = wiz.bRetro.Width = wiz.bFronte.Width = Faceoff.Modello.SuperficieCM.Width * wiz.DPIBase / 2.54;
+            wiz.Faceoff.Height = wiz.bRetro.Height = wiz.bFronte.Height = Faceoff.Modello.SuperficieCM.Height * wiz.DPIBase / 2.54;
 
             // The three locals all point at the same ElementManager, so the chained assignment
             // below sets AreaInner, AreaInnerVerde and AreaInnerRossa on that one manager to the
@@ -65,11 +65,11 @@ namespace TorvoLin.MyUserControl
 
             PManager.AreaInnerVerde = PManager3.AreaInnerRossa = PManager2.AreaInner = new System.Windows.Rect(0, 0, wiz.Faceoff.Width, wiz.Faceoff.Height);
 
-            ((Canvas)wiz.bFronte.Child).Measure(Utility.SizeSafe(((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * wiz.DPIBase / 2.54));
-            ((Canvas)wiz.bFronte.Child).Arrange(new System.Windows.Rect(Utility.SizeSafe(((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * wiz.DPIBase / 2.54)));
+            ((Canvas)wiz.bFronte.Child).Measure(Utility.SizeSafe(Faceoff.Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, Faceoff.Modello.SuperficieCM.Height * wiz.DPIBase / 2.54));
+            ((Canvas)wiz.bFronte.Child).Arrange(new System.Windows.Rect(Utility.SizeSafe(Faceoff.Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, Faceoff.Modello.SuperficieCM.Height * wiz.DPIBase / 2.54)));
 
-            ((Canvas)wiz.bRetro.Child).Measure(Utility.SizeSafe(((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * wiz.DPIBase / 2.54));
-            ((Canvas)wiz.bRetro.Child).Arrange(new System.Windows.Rect(Utility.SizeSafe(((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * wiz.DPIBase / 2.54)));
+            ((Canvas)wiz.bRetro.Child).Measure(Utility.SizeSafe(Faceoff.Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, Faceoff.Modello.SuperficieCM.Height * wiz.DPIBase / 2.54));
+            ((Canvas)wiz.bRetro.Child).Arrange(new System.Windows.Rect(Utility.SizeSafe(Faceoff.Modello.SuperficieCM.Width * wiz.DPIBase / 2.54, Faceoff.Modello.SuperficieCM.Height * wiz.DPIBase / 2.54)));
             // A high ZIndex with row and column spans over every row and column of Container lays
             // the wizard over everything else in that grid.
             Panel.SetZIndex(wiz, 1500);
@@ -278,8 +278,8 @@ namespace TorvoLin.MyUserControl
                 Faceoff.DesMese = "Faceoff Pro";
                 // The size is computed again from the model surface, then passed through DimSafe
                 // before it is stored.
-                Faceoff.Width = ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Width * DPIBase / 2.54;
-                Faceoff.Height = ((CalroBex.LibriElement.PageBase)Faceoff).Modello.SuperficieCM.Height * DPIBase / 2.54;
+                Faceoff.Width = Faceoff.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                Faceoff.Height = Faceoff.Modello.SuperficieCM.Height * DPIBase / 2.54;
                 Faceoff.FaceoffStyle = FaceOff.StyleType.JalreTix;
                 Faceoff.Width = Utility.DimSafe(Faceoff.Width);
                 Faceoff.Height = Utility.DimSafe(Faceoff.Height);
@@ -518,7 +518,7 @@ namespace TorvoLin.MyUserControl
             double ratio = HFirma.WidthContent / HFirma.HeightContent;
             double roww = dedica.WidthCM * this.DPIBase / 2.54;
             double rowh = (roww) / ratio;
-            double Top = ((CalroBex.LibriElement.PageBase)Faceoff).Height;
+            double Top = Faceoff.Height;
             Top -= rowh + bottom;
 
             HFirma.WidthContent = roww;
@@ -592,8 +592,8 @@ namespace TorvoLin.MyUserControl
             string file = System.IO.Path.Combine(FileTypeInfo.GetDirectory(grafica.GraficaInfo.TipoFile, TipoFileDownload.Miniatura), grafica.GraficaInfo.NomeFile);
             GraficaSfondo CVSsfondo = new GraficaSfondo(grafica.IDGrafica.ToString(), file);
             CVSsfondo.Layout = GraficheLayout.Pieno;
-            CVSsfondo.Width = ((CalroBex.LibriElement.PageBase)Faceoff).Width;
-            CVSsfondo.Height = ((CalroBex.LibriElement.PageBase)Faceoff).Height;
+            CVSsfondo.Width = Faceoff.Width;
+            CVSsfondo.Height = Faceoff.Height;
             CVSsfondo.Reflection = false;
             // Int32.MinValue / 2 keeps the background below every other element while leaving room
             // for lower values.
@@ -974,7 +974,7 @@ namespace TorvoLin.MyUserControl
                     z1.Visibility = Visibility.Collapsed;
                     z2.Visibility = Visibility.Visible;
                     this.gComandi.Visibility = Visibility.Hidden;
-                    spw = (Double)sp1.SplitterDistance.Value;
+                    spw = sp1.SplitterDistance.Value;
                     sp1.SplitterDistance = new SplitContainer.SplitterDistance(1);
                     // spw2 = -1 marks a front or FIN zoom, while a back zoom stores the real split
                     // in it. The restore path always sets sp2 back to half the height.
@@ -988,7 +988,7 @@ namespace TorvoLin.MyUserControl
                 {
                     z1.Visibility = Visibility.Collapsed;
                     z2.Visibility = Visibility.Collapsed;
-                    spw = (Double)sp1.SplitterDistance.Value;
+                    spw = sp1.SplitterDistance.Value;
                     sp1.SplitterDistance = new SplitContainer.SplitterDistance(380);
                     spw2 = -1;
                     sp2.SplitterDistance = new SplitContainer.SplitterDistance(sp1.ActualHeight);
@@ -1014,9 +1014,9 @@ namespace TorvoLin.MyUserControl
                     this.gComandi.Visibility = Visibility.Hidden;
                     z3.Visibility = Visibility.Collapsed;
                     z4.Visibility = Visibility.Visible ;
-                    spw = (Double)sp1.SplitterDistance.Value;
+                    spw = sp1.SplitterDistance.Value;
                     sp1.SplitterDistance = new SplitContainer.SplitterDistance(1);
-                    spw2 = (Double)sp2.SplitterDistance.Value;
+                    spw2 = sp2.SplitterDistance.Value;
                     sp2.SplitterDistance = new SplitContainer.SplitterDistance(1);
                 }
             }

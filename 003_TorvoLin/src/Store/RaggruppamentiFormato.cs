@@ -59,7 +59,7 @@ namespace TorvoLin.Store
                             break;
                         }
 
-                        Nodo SottoNodo = nodo2 as Nodo;
+                        Nodo SottoNodo = nodo2;
                         if (SottoNodo.Name == "SkipSilver")
                         {
 

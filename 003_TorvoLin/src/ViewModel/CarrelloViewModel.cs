@@ -71,7 +71,7 @@ namespace TorvoLin.ViewModel
                         // list. IDCopertina 0 means no cover and is left null.
                         if (p.Copertina == null && p.IDCopertina != 0)
                         {
-                            p.Copertina = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(p.IDCopertina);
+                            p.Copertina = App.Listino.GetNodoByFormato(p.IDCopertina);
                         }
                     }
 
@@ -365,7 +365,7 @@ namespace TorvoLin.ViewModel
                     {
                         // Pocket books whose format is not in the price list are skipped without
                         // any check.
-                        var fi = (CalroBex.NodoValueFormatoInfo)App.Listino.GetNodoByFormato(p.IdFormato);
+                        var fi = App.Listino.GetNodoByFormato(p.IdFormato);
                         if (fi != null)
                         {
                             var cop11 = fi.Nodes.FindChildByName("VarieCopertine");

@@ -1809,7 +1809,7 @@ namespace TorvoLin.ViewModel
             SelectedColoreScatolaPro = "";
             SelectedIDColoreScatollaPro = 0;
             formSceltaCopertine.bordPrezzo.Visibility = System.Windows.Visibility.Visible;
-            ScatolaSelezionata = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(SelectedScatolaPro.IDFormato);
+            ScatolaSelezionata = App.Listino.GetNodoByFormato(SelectedScatolaPro.IDFormato);
             NodoScatolaSelezionata = (Nodo)ScatolaSelezionata.Parent;
 
             var img = CopertineManager.GetImmagineScatola(0, ScatolaSelezionata);

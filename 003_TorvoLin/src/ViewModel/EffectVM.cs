@@ -150,7 +150,7 @@ namespace TorvoLin.ViewModel
 			{
 				// The cast relies on InfoTopEffect deriving from EffectViewItem, which the
 				// assignment in UpdateStato also requires.
-				return new ObservableCollection<EffectViewItem>(_TopEffect.Where(x => ((EffectViewItem)x).IsChecked));
+				return new ObservableCollection<EffectViewItem>(_TopEffect.Where(x => x.IsChecked));
 			}
 		}
 

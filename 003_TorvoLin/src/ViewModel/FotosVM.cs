@@ -510,7 +510,7 @@ namespace TorvoLin.ViewModel
                 conf = " (Scelta consigliata ritaglia automatico)";
                 // With an empty list this divides 0 by 0 and gives NaN. The Count check below
                 // keeps that from choosing the advice.
-                double vl = (double)tot / (double)_FotoPrint.Count;
+                double vl = tot / (double)_FotoPrint.Count;
                 // When more than half the photos have white borders, changing format is advised
                 // instead of auto-cropping. Example: 3 of 5 photos gives 0.6, so a format change
                 // is advised.
@@ -522,7 +522,7 @@ namespace TorvoLin.ViewModel
                 if (tot == 0)
                 {
                     tot = _FotoPrint.Where(x => x.TaglioAutomatico).ToList().Count;
-                    vl = (double)tot / (double)_FotoPrint.Count;
+                    vl = tot / (double)_FotoPrint.Count;
                     if (tot == 0)
                         return "";
                     TestoEvidenziaAutomatico = "Evidenzia";

@@ -320,7 +320,7 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public void LoadTessile(int IDFormato)
         {
-            this.NodoFormato = (NodoValueFormatoInfo)App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
+            this.NodoFormato = App.Listino.GetNodoByFormato(App.ActiveOrdine.IDFormato);
             var listTessiliDB = IxtaVo.Utility.GetTessiles(IDFormato);
             this.prodottiTessili.Clear();
             this.taglie.Clear();

@@ -149,7 +149,7 @@ namespace MultiFotoFXLibrary.EffettiMF
             // XamlWriter serialization drops event handlers and bindings, so the copy carries only
             // the serializable property values.
             var riflesso = imgActual.XamlClone<Image>(); //il metodo xamlclone dovrebbe duplicare l'oggetto passato senza far riferimento ad esso
-            riflesso.Margin = new Thickness(0, (double)rifMargin, 0, 0);
+            riflesso.Margin = new Thickness(0, rifMargin, 0, 0);
             riflesso.RenderTransformOrigin = new Point(.5, .5);
             ScaleTransform st = new ScaleTransform();
             // A negative Y scale flips the copy upside down about its centre and shrinks it to
@@ -196,7 +196,7 @@ namespace MultiFotoFXLibrary.EffettiMF
 
 
             var riflesso = gridActual.XamlClone<Grid>(); //il metodo xamlclone dovrebbe duplicare l'oggetto passato senza far riferimento ad esso
-            riflesso.Margin = new Thickness(0, (double)rifMargin, 0, 0);
+            riflesso.Margin = new Thickness(0, rifMargin, 0, 0);
             riflesso.RenderTransformOrigin = new Point(.5, .5);
             ScaleTransform st = new ScaleTransform();
             st.ScaleY = -.8;

@@ -66,7 +66,7 @@ namespace MultiFotoFXLibrary.EffettiMF
 
             // The cast throws InvalidCastException if the data model passed in is not an
             // AppEffetti.
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.TopFotoInLine = true;
             strSettingElement.CompletaRiga = true;
             strSettingElement.CreaImageQuadrata = true;
@@ -129,7 +129,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.TopFotoInLine = false;
             strSettingElement.CompletaRiga = true;
             strSettingElement.StendiLeVerticali = true;
@@ -193,7 +193,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.TopFotoInLine = true;
             strSettingElement.DisabilitaOffsetXSeCambioRiga = true;
             strSettingElement.DisabilitaOffsetYSeCambioRiga = true;
@@ -263,7 +263,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.TopFotoInLine = false;
             // The X offset stays active after a row change, so the negative X row pull applies.
             strSettingElement.DisabilitaOffsetXSeCambioRiga = false;
@@ -322,7 +322,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.StendiLeVerticali = true;
 
             strSettingElement.BackgroundCanvasFinale = new SolidColorBrush(System.Windows.Media.Colors.Transparent);
@@ -390,7 +390,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
 
             strSettingElement.CreaImageQuadrata = true;
 

@@ -54,7 +54,7 @@ namespace MultiFotoFXLibrary.EffettiMF
                 return (esitoReturn);
             }
 
-            strSettingElement.TagfxApp = ((AppEffetti)appMultiFotoDM).tagFxApp;
+            strSettingElement.TagfxApp = appMultiFotoDM.tagFxApp;
             strSettingElement.TopFotoInLine = false;
             strSettingElement.DisabilitaOffsetXSeCambioRiga = true;
             strSettingElement.DisabilitaOffsetYSeCambioRiga = true;

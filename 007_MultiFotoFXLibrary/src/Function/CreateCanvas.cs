@@ -363,7 +363,7 @@ namespace MultiFotoFXLibrary.Function
                         break;
                     }
                 }
-                intNumFotoXRiga = (Int32)Math.Ceiling((Double)QtaFotoSelez / (Double)contatoreRigaActual);
+                intNumFotoXRiga = (Int32)Math.Ceiling(QtaFotoSelez / (Double)contatoreRigaActual);
             }
             return intNumFotoXRiga;
         }

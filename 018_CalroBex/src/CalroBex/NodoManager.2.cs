@@ -450,7 +450,7 @@ namespace CalroBex
                                 g.Grafica = gw;
                             }
 
-                            gSfondo = (Nodo)item2.Nodes.FindChildByName("Sfondo");
+                            gSfondo = item2.Nodes.FindChildByName("Sfondo");
                             if (gSfondo != null)
                             {
                                 GraficaWithImage gw = new GraficaWithImage() { IDGrafica = ((NodoValueGraficaInfo)gSfondo).IDGraficaDontCare, Nomegrafica = gSfondo.Name };
@@ -465,7 +465,7 @@ namespace CalroBex
                                 g.Sfondo = gw;
                             }
 
-                            gSfondo = (Nodo)item2.Nodes.FindChildByName("TextLayout");
+                            gSfondo = item2.Nodes.FindChildByName("TextLayout");
                             if (gSfondo != null)
                             {
                                 try

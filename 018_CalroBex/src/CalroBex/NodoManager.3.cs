@@ -54,14 +54,14 @@ namespace CalroBex
             foreach (Nodo term_py in py[0].Nodes)
             {
                 Nodo nodoinfo = null;
-                foreach (Nodo item_n1 in ((Nodo)term_py).Nodes)
+                foreach (Nodo item_n1 in term_py.Nodes)
                 {
                     // The first child whose "Formati" text contains formato is taken as the layout
                     // info. The test is a substring match, so a formato that is part of a longer
                     // code in the list also matches.
-                    if (((Nodo)item_n1).Nodes.FindChildByName("Formati") != null)
+                    if (item_n1.Nodes.FindChildByName("Formati") != null)
                     {
-                        string valuestring = ((NodoValueString)(((Nodo)item_n1).Nodes.FindChildByName("Formati"))).Valore;
+                        string valuestring = ((NodoValueString)(item_n1.Nodes.FindChildByName("Formati"))).Valore;
                         if (valuestring.Contains(formato))
                         {
                             nodoinfo = item_n1;
@@ -75,7 +75,7 @@ namespace CalroBex
                 TreeNode _clipartnd;
                 Nodo _pos;
                 //1 Anteprima
-                _clipartnd = ((Nodo)term_py).Nodes.FindChildByName("ImgAnteprima");
+                _clipartnd = term_py.Nodes.FindChildByName("ImgAnteprima");
                 if (_clipartnd != null)
                 {
                     FileDownloadInfo _info = new FileDownloadInfo();
@@ -84,24 +84,24 @@ namespace CalroBex
                     lay.Anteprima = _info;
                 }
                 //2 Font//5 MaxCaratteri//6 Priorita//7 Anteprima (imgClipart)
-                _clipartnd = ((Nodo)term_py).Nodes.FindChildByName("Font");
+                _clipartnd = term_py.Nodes.FindChildByName("Font");
                 if (_clipartnd != null)
                 {
                     lay.FontFamily = ((NodoValueString)_clipartnd).Valore;
                 }
-                _clipartnd = ((Nodo)term_py).Nodes.FindChildByName("MaxCaratteri");
+                _clipartnd = term_py.Nodes.FindChildByName("MaxCaratteri");
                 if (_clipartnd != null)
                 {
                     lay.MaxLength = ((NodoValueInt)(_clipartnd)).Valore;
                 }
-                _clipartnd = ((Nodo)term_py).Nodes.FindChildByName("Priorita");
+                _clipartnd = term_py.Nodes.FindChildByName("Priorita");
                 if (_clipartnd != null)
                 {
                     lay.Priorita = ((NodoValueInt)_clipartnd).Valore;
                 }
                 // A top-level "ImgClipArt" is only a default. A "ClipArt/ImgClipArt" under the
                 // format layout, read further down, overwrites it.
-                _clipartnd = ((Nodo)term_py).Nodes.FindChildByName("ImgClipArt");
+                _clipartnd = term_py.Nodes.FindChildByName("ImgClipArt");
                 if (_clipartnd != null)
                 {
                     FileDownloadInfo _info1 = new FileDownloadInfo();
@@ -225,7 +225,7 @@ namespace CalroBex
                     lay.PosData = -10000;
                 }
 
-                Nodo _colorNxt = ((Nodo)term_py).Nodes.FindChildByName("ColoriTesto");
+                Nodo _colorNxt = term_py.Nodes.FindChildByName("ColoriTesto");
                 if (_colorNxt != null)
                 {
                     foreach(Nodo ky in _colorNxt.Nodes)

@@ -247,7 +247,7 @@ namespace CalroBex
 
             // Root stays null if the file has no node named "Root". The load still reports
             // success.
-            Root = (Nodo)Nodes.FindChildByName("Root");
+            Root = Nodes.FindChildByName("Root");
             IsListinoCaricato = true;
             return true;
         }
@@ -464,7 +464,7 @@ namespace CalroBex
                     nfo.IcoTema = fInfo;
                 }
 
-                Nodo Esempi = (Nodo)tn.Nodes.FindChildByName("Esempi");
+                Nodo Esempi = tn.Nodes.FindChildByName("Esempi");
                 if (Esempi != null)
                     foreach (Nodo nt in Esempi.Nodes)
                         if (nt is NodoValueSinkable)
@@ -601,7 +601,7 @@ namespace CalroBex
                         nfo.IcoTema = fInfo;
                     }
 
-                    Nodo Esempi = (Nodo)tn.Nodes.FindChildByName("Esempi");
+                    Nodo Esempi = tn.Nodes.FindChildByName("Esempi");
                     if (Esempi != null)
                         foreach (Nodo nt in Esempi.Nodes)
                             if (nt is NodoValueSinkable)
@@ -611,7 +611,7 @@ namespace CalroBex
                             fInfo.TipoFile = (SyncFileType)((NodoValueSinkable)nt).FileType;
                             nfo.ImgEsempi.Add(fInfo);
                         }
-                    Nodo Copertina = (Nodo)tn.Nodes.FindChildByName("Copertina");
+                    Nodo Copertina = tn.Nodes.FindChildByName("Copertina");
                     if (Copertina != null)
                     {
                         // Each child of Copertina becomes a cover model. Missing IDGrafica leaves
@@ -644,7 +644,7 @@ namespace CalroBex
                             nfo.Modelli.Add(inf);
                         }
                     }
-                    Nodo Pagine = (Nodo)tn.Nodes.FindChildByName("Pagine");
+                    Nodo Pagine = tn.Nodes.FindChildByName("Pagine");
                     if (Pagine != null)
                     {
                         // Page models are built the same way as the cover models, but typed as

@@ -137,7 +137,7 @@ namespace CommonData
                 {
                     // A single font entry that fails is reported and skipped, so the remaining
                     // fonts are still collected.
-                    if ((int)((double)fontNome.Length * .3) > 0 && fontnames[i].Contains(fontNome.Substring(0, (int)((double)fontNome.Length * .3))))
+                    if ((int)(fontNome.Length * .3) > 0 && fontnames[i].Contains(fontNome.Substring(0, (int)(fontNome.Length * .3))))
                     {
                         try
                         {

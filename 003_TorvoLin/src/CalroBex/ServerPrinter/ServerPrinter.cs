@@ -154,7 +154,7 @@ namespace CalroBex.ServerPrinter
             {
                 // Fill the bytes[] array with the stream data
                 byte[] bytesInStream = new byte[stream.Length];
-                stream.Read(bytesInStream, 0, (int)bytesInStream.Length);
+                stream.Read(bytesInStream, 0, bytesInStream.Length);
                 // Use FileStream object to write to the specified file
                 fileStream.Write(bytesInStream, 0, bytesInStream.Length);
             }
@@ -1736,7 +1736,7 @@ namespace CalroBex.ServerPrinter
             }
             else
             {
-                return GetPagineLibro((CalroBex.LibriElement.Libro)LibroManager.ReadFromXML(fileXML), formatoDestinazione);
+                return GetPagineLibro(LibroManager.ReadFromXML(fileXML), formatoDestinazione);
             }
         }
         public static PagineLibro GetPagineLibro(String fileXML, String PathFontCache, CommonData.InfoFormato formatoDestinazione, CommonData.GetPathPhotoFromID function, CommonData.GetPathGraficaFromID funGrafica, int ReplaceServer, ref int VersioneFile, String ReplaceTema)
@@ -1749,7 +1749,7 @@ namespace CalroBex.ServerPrinter
                 VersioneFile = 5;
                 return ServerPrinter.GetPagineLibroWeb(fileXML);
             }
-            Libro = (Libro)LibroManager.ReadFromXML(fileXML, false);
+            Libro = LibroManager.ReadFromXML(fileXML, false);
             VersioneFile = Libro.Versione;
 
             // Graphics are resolved before fonts and photos. A missing graphic throws here, before
@@ -1776,7 +1776,7 @@ namespace CalroBex.ServerPrinter
             try
             {
                 File.Copy(fileXML, fileoutput);
-                CalroBex.LibriElement.Libro Libro = (Libro)LibroManager.ReadFromXML(fileXML, false);
+                CalroBex.LibriElement.Libro Libro = LibroManager.ReadFromXML(fileXML, false);
 
                 VersioneFile = Libro.Versione;
 
@@ -1806,7 +1806,7 @@ namespace CalroBex.ServerPrinter
             {
                 // Font rewriting failures are ignored, so photo ids are still replaced and the
                 // book is still returned.
-                ReplaceFontFamilyPath((CalroBex.LibriElement.Libro)Libro, PathFontCache);
+                ReplaceFontFamilyPath(Libro, PathFontCache);
             }
             catch
             {
@@ -1814,7 +1814,7 @@ namespace CalroBex.ServerPrinter
             }
             ReplaceIdFotoPath(Libro, function);
 
-            return GetPagineLibro((Libro)Libro, formatoDestinazione);
+            return GetPagineLibro(Libro, formatoDestinazione);
         }
 
         public static String GetPagineLibro(String PathFontCache, String XAML, CommonData.GetPathPhotoFromID function, int Versione)
@@ -1872,7 +1872,7 @@ namespace CalroBex.ServerPrinter
 
         public static System.Windows.UIElement CreaJPGCopertina(Boolean IsServer, System.Windows.Controls.Canvas Copertina, System.Drawing.SizeF dimensione)
         {
-            var _val = GetCanvasCopertina(IsServer, Copertina, dimensione) as System.Windows.UIElement;
+            var _val = GetCanvasCopertina(IsServer, Copertina, dimensione);
             return _val;
         }
         public static System.Collections.Generic.List<System.Windows.UIElement> CreaJPGPagina(Boolean IsServer, PageBase Pagina, bool twopage)
@@ -1985,7 +1985,7 @@ namespace CalroBex.ServerPrinter
             // The format list is loaded from the price-list file only once, on first use.
             if (CalroBex.LibriElement.H5Formati.TorvoLinFormati.Count == 0)
                 CalroBex.LibriElement.H5Formati.LoadTorvoLinFormati(ListinoPath);
-            Libro Libro = (Libro)LibroManager.ReadFromXML(fileXML);
+            Libro Libro = LibroManager.ReadFromXML(fileXML);
             PagineLibro LibroPagine = GetPagineLibro(PathFontCache, Libro, formatoDestinazione, function);
             return CreaXPSPagine(IsServer, LibroPagine.NucleoPage);
         }

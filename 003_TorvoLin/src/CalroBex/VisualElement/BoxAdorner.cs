@@ -390,7 +390,7 @@ namespace CalroBex.VisualElement
         /// </summary>
         void HandleTopCenter(object sender, DragDeltaEventArgs args)
         {
-            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement as FrameworkElement;
+            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement;
 
             Thumb hitThumb = sender as Thumb;
 
@@ -419,7 +419,7 @@ namespace CalroBex.VisualElement
         /// </summary>
         void HandleBottomCenter(object sender, DragDeltaEventArgs args)
         {
-            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement as FrameworkElement;
+            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement;
             Thumb hitThumb = sender as Thumb;
 
             if (adornedElement == null || hitThumb == null) return;
@@ -453,7 +453,7 @@ namespace CalroBex.VisualElement
         /// </summary>
         void HandleLeftCenter(object sender, DragDeltaEventArgs args)
         {
-            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement as FrameworkElement;
+            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement;
             Thumb hitThumb = sender as Thumb;
 
             if (adornedElement == null || hitThumb == null) return;
@@ -476,7 +476,7 @@ namespace CalroBex.VisualElement
         /// </summary>
         void HandleRightCenter(object sender, DragDeltaEventArgs args)
         {
-            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement as FrameworkElement;
+            FrameworkElement adornedElement = ((GenericContainer)AdornedElement).ContentElement;
             Thumb hitThumb = sender as Thumb;
 
             if (adornedElement == null || hitThumb == null) return;

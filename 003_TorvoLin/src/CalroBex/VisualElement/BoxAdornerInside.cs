@@ -374,7 +374,7 @@ namespace CalroBex.VisualElement
             if (adornedElement == null || hitThumb == null) return;
 
             // Ensure that the Width and Height are properly initialized after the resize.
-            EnforceSize((FrameworkElement)adornedElement);
+            EnforceSize(adornedElement);
             double oldWidth = adornedElement.Width;
             // Change the size by the amount the user drags the mouse, as long as it's larger 
             // than the Width or Height of an adorner, respectively.
@@ -394,7 +394,7 @@ namespace CalroBex.VisualElement
             if (adornedElement == null || hitThumb == null) return;
 
             // Ensure that the Width and Height are properly initialized after the resize.
-            EnforceSize((FrameworkElement)adornedElement);
+            EnforceSize(adornedElement);
 
             // Change the size by the amount the user drags the mouse, as long as it's larger 
             // than the Width or Height of an adorner, respectively.

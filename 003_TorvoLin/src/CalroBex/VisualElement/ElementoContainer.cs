@@ -207,7 +207,7 @@ namespace CalroBex.VisualElement
            
             ElementoUp ElementoUp = new ElementoUp()
             {
-                Background = (Brush)new SolidColorBrush(Colors.Transparent)
+                Background = new SolidColorBrush(Colors.Transparent)
             };
             if(Content != null)
             {
@@ -222,7 +222,7 @@ namespace CalroBex.VisualElement
             base.PreviewMouseWheel += new MouseWheelEventHandler(this.ElementoImage_PreviewMouseWheel);
             base.ToolTip = new toolTipElement();
             base.ToolTipOpening += new ToolTipEventHandler(this.ElementoImage_ToolTipOpening);
-            this.Background = (Brush)new SolidColorBrush(Colors.Transparent);
+            this.Background = new SolidColorBrush(Colors.Transparent);
         }
         public ElementoContainer(ElementoContainer imgSource, UIElement Content)
         {
@@ -250,7 +250,7 @@ namespace CalroBex.VisualElement
 
             ElementoUp ElementoUp = new ElementoUp()
             {
-                Background = (Brush)new SolidColorBrush(Colors.Transparent)
+                Background = new SolidColorBrush(Colors.Transparent)
             };
             if (Content != null)
             {
@@ -265,7 +265,7 @@ namespace CalroBex.VisualElement
             base.PreviewMouseWheel += new MouseWheelEventHandler(this.ElementoImage_PreviewMouseWheel);
             base.ToolTip = new toolTipElement();
             base.ToolTipOpening += new ToolTipEventHandler(this.ElementoImage_ToolTipOpening);
-            this.Background = (Brush)new SolidColorBrush(Colors.Transparent);
+            this.Background = new SolidColorBrush(Colors.Transparent);
         }
         private void ElementoImage_ToolTipOpening(object sender, ToolTipEventArgs e)
         {

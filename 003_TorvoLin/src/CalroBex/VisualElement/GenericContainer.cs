@@ -79,7 +79,7 @@ namespace CalroBex.VisualElement
         }
         public void ChangeContent(FrameworkElement ContentElement)
         {
-            ((Border)this.ContentElement.Parent).Child = (UIElement)ContentElement;
+            ((Border)this.ContentElement.Parent).Child = ContentElement;
         }
         public override string ToString()
         {
@@ -90,8 +90,8 @@ namespace CalroBex.VisualElement
             // Content sits lowest, the frame one step above it, and the overlay on top so it
             // receives the mouse.
             Panel.SetZIndex((UIElement)ContentElement.Parent, int.MinValue);
-            Panel.SetZIndex((UIElement)CornerElement, -2147483647);
-            Panel.SetZIndex((UIElement)TopElement, int.MaxValue);
+            Panel.SetZIndex(CornerElement, -2147483647);
+            Panel.SetZIndex(TopElement, int.MaxValue);
             TopElement.Visibility = Visibility.Visible;
             // Text content loses its edit border when editing ends.
             if (this.ContentElement is ElementoTesto)
@@ -131,7 +131,7 @@ namespace CalroBex.VisualElement
             {
                 case FrameType.None:
                     //Correzione se cornice GenericContainer' Outher
-                    ((Border)this.CornerElement).BorderBrush = (Brush)new SolidColorBrush(Colors.Transparent);
+                    ((Border)this.CornerElement).BorderBrush = new SolidColorBrush(Colors.Transparent);
                     ((Border)this.CornerElement).BorderThickness = new Thickness(0);
                     ((Border)this.CornerElement).CornerRadius = new CornerRadius(0);
                     this.ContentElement.Width = this.Width;
@@ -159,12 +159,12 @@ namespace CalroBex.VisualElement
                     {
                         Width = this.Width,
                         Height = this.Height,
-                        BorderBrush = (Brush)new SolidColorBrush(Colors.Transparent),
+                        BorderBrush = new SolidColorBrush(Colors.Transparent),
                         BorderThickness = ((Border)this.CornerElement).BorderThickness,
                         CornerRadius = ((Border)this.CornerElement).CornerRadius,
-                        Background = (Brush)new SolidColorBrush(Colors.Black)
+                        Background = new SolidColorBrush(Colors.Black)
                     };
-                    ((Border)this.ContentElement.Parent).OpacityMask = (Brush)new VisualBrush((Visual)bfittizio);
+                    ((Border)this.ContentElement.Parent).OpacityMask = new VisualBrush(bfittizio);
 
                     break;
             }
@@ -226,8 +226,8 @@ namespace CalroBex.VisualElement
         private void GenericContainer_Loaded(object sender, RoutedEventArgs e)
         {
             Panel.SetZIndex((UIElement)ContentElement.Parent, int.MinValue);
-            Panel.SetZIndex((UIElement)CornerElement, -2147483647);
-            Panel.SetZIndex((UIElement)TopElement, int.MaxValue);
+            Panel.SetZIndex(CornerElement, -2147483647);
+            Panel.SetZIndex(TopElement, int.MaxValue);
             TopElement.Visibility = Visibility.Visible;
         }
 
@@ -269,7 +269,7 @@ namespace CalroBex.VisualElement
 
             ElementoUp ElementoUp = new ElementoUp()
             {
-                Background = (Brush)new SolidColorBrush(Colors.Transparent)
+                Background = new SolidColorBrush(Colors.Transparent)
             };
 
 
@@ -282,7 +282,7 @@ namespace CalroBex.VisualElement
             base.PreviewMouseWheel += new MouseWheelEventHandler(this.ElementoImage_PreviewMouseWheel);
             base.ToolTip = new toolTipElement();
             base.ToolTipOpening += new ToolTipEventHandler(this.ElementoImage_ToolTipOpening);
-            this.Background = (Brush)new SolidColorBrush(Colors.Transparent);
+            this.Background = new SolidColorBrush(Colors.Transparent);
             this.Loaded += new RoutedEventHandler(GenericContainer_Loaded);
 
             this.SizeChanged += new SizeChangedEventHandler(GenericContainer_SizeChanged);

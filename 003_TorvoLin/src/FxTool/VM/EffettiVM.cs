@@ -255,8 +255,8 @@ namespace FxTool.VM
                 {
                     // The first icon whose graphic ID equals either the frame ID or the mask ID is
                     // marked.
-                    AppEffetti app = ListaAppIcone.FirstOrDefault(x => 
-                        ((Grafica)x.GraficawithImage).IDGrafica == this.IDGraSelected || ((Grafica)x.GraficawithImage).IDGrafica == IDMAschera);
+                    AppEffetti app = ListaAppIcone.FirstOrDefault(x =>
+                        x.GraficawithImage.IDGrafica == this.IDGraSelected || x.GraficawithImage.IDGrafica == IDMAschera);
                     if (app != null) app.IsSelected = true;
                 }
                 if (ListaPreferiti != null)
@@ -267,7 +267,7 @@ namespace FxTool.VM
                         // tag, so only those are compared by graphic ID.
                         if (appx.tagFxApp == TagFxApp.NoEffect)
                         {
-                            if (((Grafica)appx.GraficawithImage).IDGrafica == this.IDGraSelected || ((Grafica)appx.GraficawithImage).IDGrafica == this.IDMaskSelected)
+                            if (appx.GraficawithImage.IDGrafica == this.IDGraSelected || appx.GraficawithImage.IDGrafica == this.IDMaskSelected)
                                 appx.IsSelected = true;
                         }
                     }
@@ -362,7 +362,7 @@ namespace FxTool.VM
                     {
                         if (appEffetti.GraficawithImage != null)
                         {
-                            if (((Grafica)app.GraficawithImage).IDGrafica == ((Grafica)appEffetti.GraficawithImage).IDGrafica)
+                            if (app.GraficawithImage.IDGrafica == appEffetti.GraficawithImage.IDGrafica)
                             {
                                 ListaPreferiti.Remove(app); //rimuovo da preferiti
                                 break;
@@ -395,7 +395,7 @@ namespace FxTool.VM
             if (appEffetto.GraficawithImage == null)//non è cornici
                 tagFX = appEffetto.tagFxApp;
             else
-                IDGrafica = ((Grafica)appEffetto.GraficawithImage).IDGrafica;
+                IDGrafica = appEffetto.GraficawithImage.IDGrafica;
 
             return GetEffettoInPreferiti(IDGrafica, tagFX);
         }
@@ -420,7 +420,7 @@ namespace FxTool.VM
                 }
                 else //caso cornici
                 {
-                    if (((Grafica)app.GraficawithImage).IDGrafica == IDGrafica)
+                    if (app.GraficawithImage.IDGrafica == IDGrafica)
                     {
                         appRet = app;
                         break;
@@ -1072,8 +1072,8 @@ namespace FxTool.VM
             // a category change.
             if (this.IDGraSelected > 0)
             {
-                AppEffetti app = ListaAppIcone.FirstOrDefault(x => 
-                    ((Grafica)x.GraficawithImage).IDGrafica == this.IDGraSelected);
+                AppEffetti app = ListaAppIcone.FirstOrDefault(x =>
+                    x.GraficawithImage.IDGrafica == this.IDGraSelected);
                 if (app != null) app.IsSelected = true;
             }
            
@@ -1092,7 +1092,7 @@ namespace FxTool.VM
             if (this.IDGraSelected > 0)
             {
                 AppEffetti app = ListaAppIcone.FirstOrDefault(x =>
-                    ((Grafica)x.GraficawithImage).IDGrafica == this.IDGraSelected);
+                    x.GraficawithImage.IDGrafica == this.IDGraSelected);
                 if (app != null) app.IsSelected = true;
             }
 

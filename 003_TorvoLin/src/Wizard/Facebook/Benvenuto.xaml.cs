@@ -52,7 +52,7 @@ namespace TorvoLin.Wizard.Facebook
         /// </summary>
         private void GraficheModel_DownloadGraficheCompleted(object sender, EventArgsInfoFile e)
         {
-            wizard.InfoComplete((IWizardControl)this, e.Files);
+            wizard.InfoComplete(this, e.Files);
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace TorvoLin.Wizard.Facebook
         {
             ((DispatcherTimer)sender).Stop();
             WinParent();
-            wizard.InfoComplete((IWizardControl)this, null);
+            wizard.InfoComplete(this, null);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace TorvoLin.Wizard.Facebook
         private void fcbControl_FacebookControl_Completed(object sender, FacebookPhotoControl.Facebook.FileListEventArgs e)
         {
             // The imported file list becomes this page's step result.
-            wizard.InfoComplete((IWizardControl)this, e.FileList);
+            wizard.InfoComplete(this, e.FileList);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace TorvoLin.Wizard.Facebook
             ((DispatcherTimer)sender).Tick -= time_Tick;
             WinParent();
             // The current title text is the step result.
-            wizard.InfoComplete((IWizardControl)this, titololibro.Text);
+            wizard.InfoComplete(this, titololibro.Text);
         }
 
         public void EseguiIndietro()

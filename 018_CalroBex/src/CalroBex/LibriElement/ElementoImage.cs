@@ -83,7 +83,7 @@ namespace CalroBex.LibriElement
                         
                         
                         // Must run after the sizing above, since it reads ThumbDimensioni.
-                        imagethb = imageori.GetThumbnailImage((int)ThumbDimensioni.Width , (int)ThumbDimensioni.Height, new Image.GetThumbnailImageAbort(ThumbnailCallback), IntPtr.Zero);
+                        imagethb = imageori.GetThumbnailImage(ThumbDimensioni.Width, ThumbDimensioni.Height, new Image.GetThumbnailImageAbort(ThumbnailCallback), IntPtr.Zero);
                         wpfimageori = new BitmapImage();
                         wpfimageori.BeginInit();
                         wpfimageori.UriSource = new Uri(this.filename, UriKind.RelativeOrAbsolute);

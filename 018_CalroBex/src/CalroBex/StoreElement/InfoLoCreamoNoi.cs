@@ -63,7 +63,7 @@ namespace CalroBex.StoreElement
         /// </summary>
         public bool VerificaNumeroFotoPaginaIntera(int numfoto)
         {
-            return ((double)numfoto/ (double)NumeroTotalePagine) <= PercentFotoPaginaIntera;            
+            return (numfoto / (double)NumeroTotalePagine) <= PercentFotoPaginaIntera;            
         }
 
 

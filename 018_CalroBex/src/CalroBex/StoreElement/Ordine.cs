@@ -2065,7 +2065,7 @@ namespace CalroBex.StoreElement
         {
             List<CommonData.FileTransferInfo> LstFile = new List<CommonData.FileTransferInfo>();
 
-            LstFile.Add(FileLibroWrk as CommonData.FileTransferInfo);
+            LstFile.Add(FileLibroWrk);
 
             foreach (var item in this.Files)
             {
