@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using ImageUtility;
 using CalroBex;
-using System.Linq;
 
 namespace TorvoLin {
 	/// <summary>

@@ -8,7 +8,6 @@ namespace TorvoLin.Converters {
     using System.Windows.Media;
     using System.Windows.Media.Animation;
     using System.Windows;
-    using System.Windows.Media;
 
     /// <summary>
     /// Builds a solid brush from four bound values in A, R, G, B order; a null value keeps its
