@@ -20,7 +20,7 @@ namespace CommonData.Tests
             ItemInformation semplice = nm.GetRenderProduct(nm.GetNodoByFormato(101), false).ItemInfo;
             ItemInformation friends = nm.GetRenderProduct(nm.GetNodoByFormato(102), false).ItemInfo;
 
-            // BookComposer.20 offers a box unless FALSE, the insert converters show the option unless NONE, the cart picks
+            // BookComposer.AccessoryAndOfferBoxes offers a box unless FALSE, the insert converters show the option unless NONE, the cart picks
             // Magazine HQ unless NonPresente.
             foreach (TipoInserto nessuno in new[] { TipoInserto.FALSE, TipoInserto.NONE })
             {

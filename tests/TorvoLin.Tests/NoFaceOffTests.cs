@@ -19,14 +19,14 @@ namespace TorvoLin.Tests
             foreach (int formato in new[] { 2369, 1500 })
             {
                 TipoFaceOff faceOff = LibroManager.CreateLibro(listino, formato, false, false, null, null).Property.HasFaceOffPers;
-                Assert.Equal(TipoFaceOff.NoPers, faceOff);       // BookComposer.3: no face-off page after the cover
+                Assert.Equal(TipoFaceOff.NoPers, faceOff);       // BookComposer.OpenComposer: no face-off page after the cover
                 Assert.Equal(TipoFaceOff.No, faceOff);           // BookComposer_Events, CarrelloView
-                Assert.Equal(TipoFaceOff.None, faceOff);         // BookComposer.7: pages to add
+                Assert.Equal(TipoFaceOff.None, faceOff);         // BookComposer.PhotoFillAndContactSheets: pages to add
                 Assert.Equal(TipoFaceOff.NonPresente, faceOff);  // H5Main
                 Assert.Equal(TipoFaceOff.No_FaceOff, faceOff);   // Books: format change
                 Assert.NotEqual(TipoFaceOff.PagineIniziali, faceOff);
             }
-            // 1500 has no cover: BookComposer.7 (NoCopertina), H5Main (LibroSenzaCopertina), the cart (Unica), reopening (Azzurra).
+            // 1500 has no cover: BookComposer.PhotoFillAndContactSheets (NoCopertina), H5Main (LibroSenzaCopertina), the cart (Unica), reopening (Azzurra).
             CopertinaTypes copertina = LibroManager.CreateLibro(listino, 1500, false, false, null, null).CopertinaType;
             Assert.Equal(CopertinaTypes.NoCopertina, copertina);
             Assert.Equal(CopertinaTypes.LibroSenzaCopertina, copertina);
