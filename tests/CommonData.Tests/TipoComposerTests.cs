@@ -21,7 +21,7 @@ namespace CommonData.Tests
         [Fact]
         public void CreaOraOnARelatedProductOpensABookOfTheProgramsOwnComposer()
         {
-            // H5Main.4 passes Nessuno, the book composer None; the cart and the thumbnails test NessunComposer and NONE.
+            // H5Main.EditBookAndCartOffers passes Nessuno, the book composer None; the cart and the thumbnails test NessunComposer and NONE.
             foreach (TipoComposer pick in new[] { TipoComposer.Nessuno, TipoComposer.None, TipoComposer.NessunComposer, TipoComposer.NONE })
             {
                 Assert.Equal(TipoComposer.EasyComposer, pick);

@@ -9,7 +9,7 @@ namespace TorvoLin.Tests
     /// <summary>
     /// The kinds of page elements as a saved page holds them: XamlWriter writes TypeElement by name through the
     /// enum's converter, XAML reads it back through the same converter ignoring case, and the composer tells a
-    /// calendar page by the text TypeElement="Datario" (BookComposer.SaveData.cs, LayOutManager.2.cs).
+    /// calendar page by the text TypeElement="Datario" (BookComposer.SaveData.cs, LayOutManager.LoadingAndGeneration.cs).
     /// </summary>
     public class ElementKindTests
     {
