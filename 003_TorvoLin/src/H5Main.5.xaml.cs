@@ -1,6 +1,0 @@
-namespace TorvoLin
-{
-    public partial class H5Main
-    {
-    }
-}
