@@ -4,7 +4,7 @@ using static CommonData.Tests.PriceLists;
 
 namespace CommonData.Tests
 {
-    /// <summary>Issue 29: the inserts and Friends' Books a book offers, as the price list loader sets them and the composer, the cart and the boxes test them.</summary>
+    /// <summary>The inserts and Friends' Books a book offers, as the price list loader sets them and the composer, the cart and the boxes test them.</summary>
     public class BookExtrasTests
     {
         [Fact]

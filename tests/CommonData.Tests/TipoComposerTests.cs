@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CommonData.Tests
 {
-    /// <summary>Issue 24: the composer a pick names, as the order (018's Ordine) and the cart file read it.</summary>
+    /// <summary>The composer a pick names, as the order (018's Ordine) and the cart file read it.</summary>
     public class TipoComposerTests
     {
         private static Ordine Libro(TipoComposer composer)

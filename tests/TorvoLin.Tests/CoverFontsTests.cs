@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TorvoLin.Tests
 {
-    /// <summary>Issue 24: the cover composers enumerate ./resources/FontCopertine/ of the program's resources.</summary>
+    /// <summary>The cover composers enumerate ./resources/FontCopertine/ of the program's resources.</summary>
     public class CoverFontsTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 namespace TorvoLin.Tests
 {
     /// <summary>
-    /// Issue 29: photo book 2369 and calendar 1500 of the shipped price list, made as the book composer makes a new book
+    /// Photo book 2369 and calendar 1500 of the shipped price list, made as the book composer makes a new book
     /// (LibroManager.CreateLibro), have no face-off under every name the callers test for it, and 1500 no cover.
     /// </summary>
     public class NoFaceOffTests
