@@ -775,7 +775,7 @@ namespace EsploraFoto
             double calc = Math.Min(anteprimawidth / slen, 1);
             gfotos.ColumnDefinitions[0].Width = new GridLength(1 - calc, GridUnitType.Star);
             gfotos.ColumnDefinitions[1].Width = new GridLength(3);
-            gfotos.ColumnDefinitions[2].MinWidth = 400;
+            gfotos.ColumnDefinitions[2].MinWidth = anteprimawidth;
             gfotos.ColumnDefinitions[2].Width  = new GridLength(calc, GridUnitType.Star); 
 
             if (((FotoViewModel)this.lsImage.DataContext).Fotos.Count > 0)

@@ -187,13 +187,13 @@ namespace TorvoLin.Tests
             Assert.Equal(2369, stella.IDFormato);
             Assert.Equal("501.png", stella.GraficaInfo.NomeFile);
             Assert.Equal(501, stella.GraficaInfo.IDFile);
-            Assert.Equal((SyncFileType)5, stella.GraficaInfo.TipoFile);
+            Assert.Equal(SyncFileType.ftGrafica, stella.GraficaInfo.TipoFile);
             Assert.Equal(601, stella.MascheraInfo.IDFile);
             Assert.Null(stella.Maschera2Info);
             Assert.True(stella.HasLayout);
             Assert.Equal("701.xml", stella.LayoutInfo.NomeFile);
             Assert.Equal(701, stella.LayoutInfo.IDFile);
-            Assert.Equal((SyncFileType)4, stella.LayoutInfo.TipoFile);
+            Assert.Equal(SyncFileType.ftSysLayout, stella.LayoutInfo.TipoFile);
             Assert.True(stella.MustZoomPreview);
             // The "Novita" marker sits on the folder: every graphic in it is new.
             Assert.True(stella.Novita);

@@ -87,10 +87,7 @@ namespace TorvoLin.MyUserControl
                 NotifyPropertyChanged("IDSchermata");
             }
         }
-        /// <summary>
-        /// The initial mode is set by numeric cast, so it depends on the enum's underlying values.
-        /// </summary>
-        private TipiComposizione tipoComposizione = (TipiComposizione)3;
+        private TipiComposizione tipoComposizione = TipiComposizione.None;
         public TipiComposizione TipoComposizione
         {
             get { return tipoComposizione; }
