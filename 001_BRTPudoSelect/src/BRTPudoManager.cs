@@ -114,9 +114,7 @@ namespace BRTPudoSelect
             }
             //https://api.brt.it/pudo/v1/open/pickup/get-pudo-by-address?city=TRIESTE&countryCode=IT&zipCode=34131
             string uriCalc = BaseUrl + "/pudo/v1/open/pickup/get-pudo-by-address?" + query;
-            var res = CallRestulApi(uriCalc);
-
-            return res;
+            return CallRestulApi(uriCalc);
         }
 
 
@@ -177,9 +175,7 @@ namespace BRTPudoSelect
                 query = query + "servicePudo=" + servicePudo.ToUpper();
             }
             string uriCalc = BaseUrl + "/pudo/v1/open/pickup/get-pudo-by-lat-lng?" + query;
-            var res = CallRestulApi(uriCalc);
-
-            return res;
+            return CallRestulApi(uriCalc);
         }
 
         /// <summary>
@@ -196,10 +192,7 @@ namespace BRTPudoSelect
 
             //https://api.brt.it/pudo/v1/open/pickup/get-pudo-details?pudoId=IT15286
             string uriCalc = BaseUrl + "/pudo/v1/open/pickup/get-pudo-details?" + query;
-            var res = CallRestulApi(uriCalc);
-
-
-            return res;
+            return CallRestulApi(uriCalc);
         }
 
         /// <summary>

@@ -107,8 +107,7 @@ namespace IxtaVo
             // If a file named "bypassproxy" exists in the base folder, false is passed to the
             // factory; otherwise true is passed. The same test is repeated for every service
             // client below.
-            Boolean bRet = WcfJalretixFactory.GetWcfJalretixService(!System.IO.File.Exists(Path.Combine(CommonData.HaltoPath.HaltoFolderBase, "bypassproxy")), out errore).IsEmailNonCertificata(email);
-            return bRet;
+            return WcfJalretixFactory.GetWcfJalretixService(!System.IO.File.Exists(Path.Combine(CommonData.HaltoPath.HaltoFolderBase, "bypassproxy")), out errore).IsEmailNonCertificata(email);
         }
 
         /// <summary>
@@ -347,8 +346,7 @@ namespace IxtaVo
         {
             string errore = "";
             WcfJalretixClient ws = WcfJalretixFactory.GetWcfJalretixService(!System.IO.File.Exists(Path.Combine(CommonData.HaltoPath.HaltoFolderBase, "bypassproxy")), out errore, service);
-            PreventivoEsito esito = ws.Preventivo(datiUtente, datiPagamento, listaDettOrdini.ToArray());
-            return esito;
+            return ws.Preventivo(datiUtente, datiPagamento, listaDettOrdini.ToArray());
         }
 
         public static void GetListaSubDettordiniAsync(DatiUtente datiUtente, int idordine, int iddettordine, EventHandler<GetListSubDettOrdineCompletedEventArgs> ws_GetListSubDettOrdineCompleted)

@@ -69,8 +69,7 @@ namespace GarbeRel
                 img.CacheOption = BitmapCacheOption.OnLoad;
                 img.EndInit();
                 if (img.CanFreeze) img.Freeze();
-                ImageBrush ol = new(img) { Stretch = Stretch.Fill };
-                return ol;
+                return new(img) { Stretch = Stretch.Fill };
             }
             catch
             {

@@ -780,8 +780,7 @@ namespace TorvoLin.Composer {
                 // Reading Width forces the decode, so a broken image is caught here.
                 double s = i.Width;
 
-                ImageBrush b = new ImageBrush(i);
-                return b;
+                return new ImageBrush(i);
 
             }
 

@@ -30,8 +30,7 @@ namespace TorvoLin.Converters {
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
-            object[] result = ((string)value).Split(' ');
-            return result;
+            return ((string)value).Split(' ');
         }
 
     }

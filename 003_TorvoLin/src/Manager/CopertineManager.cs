@@ -591,8 +591,7 @@ namespace TorvoLin.Manager
                 }
                 Nodo NodoColore = NodoColori.Nodes.FindChildByName(colore);
                 if (NodoColore == null) { return null; }
-                Nodo NodoLayOut = NodoColore.Nodes.FindChildByName("LayOut");
-                return NodoLayOut;
+                return NodoColore.Nodes.FindChildByName("LayOut");
             }
             return null;
         }

@@ -352,8 +352,7 @@ namespace TorvoLin.MyUserControl
             if (PManager.CVSParent == null)
                 PManager.CVSParent = (Canvas)bFronte.Child;
 
-            ZentazoElement hi = PManager.AggiungiElemento("", new _xy(0, 0), ZentazoElementType.Text);
-            return hi;
+            return PManager.AggiungiElemento("", new _xy(0, 0), ZentazoElementType.Text);
         }
         /// <summary>
         /// type 0 returns the first text element, 1 the first image with a non-zero IdClipArt (the

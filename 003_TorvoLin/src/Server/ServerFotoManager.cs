@@ -47,8 +47,7 @@ namespace TorvoLin.Server
         {
             var newpwd = CryptManager.Encrypt(pwd, "CRYPT_KEY_PLACEHOLDER");
             var newaccountgooglecrypt = CryptManager.Encrypt(accountgoogle, "CRYPT_KEY_PLACEHOLDER");
-            List<FileTransfer.FileTransferClient.DownloadFotoInfo> files = Utility.GetDettOrdineFiles(IDDett, user, newpwd, accountgoogle, nominativo);
-            return files;
+            return Utility.GetDettOrdineFiles(IDDett, user, newpwd, accountgoogle, nominativo);
         }
 
         /// <summary>

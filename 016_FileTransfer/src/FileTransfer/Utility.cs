@@ -22,22 +22,19 @@ namespace FileTransfer
         {
            FileTransferClient.FileTransferServiceClient service = FileServiceFactory.CreateFileService(!System.IO.File.Exists(System.IO.Path.Combine(HaltoPath.HaltoFolderBase, "bypassproxy")), "");
 
-            int r=service.GetListinoVersion();
-            return r;
+            return service.GetListinoVersion();
         }
         public static Int32 GetListinoGraficheVersion()
         {
             FileTransferClient.FileTransferServiceClient service = FileServiceFactory.CreateFileService(!System.IO.File.Exists(System.IO.Path.Combine(HaltoPath.HaltoFolderBase, "bypassproxy")), "");
 
-            int r = service.GetListinoGraficheVersion();
-            return r;
+            return service.GetListinoGraficheVersion();
         }
         public static Int32 GetComuniItaliaVersion()
         {
             FileTransferClient.FileTransferServiceClient service = FileServiceFactory.CreateFileService(!System.IO.File.Exists(System.IO.Path.Combine(HaltoPath.HaltoFolderBase, "bypassproxy")), "");
 
-            int r = service.GetComuniItaliaVersion();
-            return r;
+            return service.GetComuniItaliaVersion();
         }
 
         /// <summary>

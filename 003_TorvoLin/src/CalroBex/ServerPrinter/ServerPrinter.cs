@@ -1872,8 +1872,7 @@ namespace CalroBex.ServerPrinter
 
         public static System.Windows.UIElement CreaJPGCopertina(Boolean IsServer, System.Windows.Controls.Canvas Copertina, System.Drawing.SizeF dimensione)
         {
-            var _val = GetCanvasCopertina(IsServer, Copertina, dimensione) as System.Windows.UIElement;
-            return _val;
+            return GetCanvasCopertina(IsServer, Copertina, dimensione) as System.Windows.UIElement;
         }
         public static System.Collections.Generic.List<System.Windows.UIElement> CreaJPGPagina(Boolean IsServer, PageBase Pagina, bool twopage)
         {

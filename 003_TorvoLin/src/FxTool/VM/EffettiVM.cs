@@ -1010,8 +1010,7 @@ namespace FxTool.VM
                 // this string. " Graffiti" matches after Trim, while "Ritaglia" does not appear
                 // here, so Crop is left out.
                 string efftitle = "B&NInvecchiatoFumettoCongelatoGraffitiSeppiaFascioLuminosoReset";
-                ObservableCollection<AppEffetti> listaEffetti = new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
-                return listaEffetti;
+                return new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
             }
         }
 
@@ -1022,8 +1021,7 @@ namespace FxTool.VM
             {
                 // The same match with Ritaglia added, so Crop is included as well.
                 string efftitle = "RitagliaB&NInvecchiatoFumettoCongelatoGraffitiSeppiaFascioLuminosoReset";
-                ObservableCollection<AppEffetti> listaEffetti = new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
-                return listaEffetti;
+                return new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
             }
         }
 
@@ -1033,8 +1031,7 @@ namespace FxTool.VM
             get
             {
                 string efftitle = "RitagliaB&NInvecchiatoFumettoSeppia";
-                ObservableCollection<AppEffetti> listaEffetti = new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
-                return listaEffetti;
+                return new ObservableCollection<AppEffetti>(appEffettiList.Where(x => efftitle.Contains(x.Titolo.Trim())).ToList());
             }
         }
 
