@@ -303,10 +303,7 @@ namespace TorvoLin.Composer
           }
         }
       }
-      TextBlock txtTitolo = this.txtTitolo;
-      int num = ((ViewModel.FotosVM) this.DataContext).TotFoto;
-      string str = num.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
-      txtTitolo.Text = str;
+      this.txtTitolo.Text = ((ViewModel.FotosVM) this.DataContext).TotFoto.ToString("N0") + " " + App.ActiveOrdine.Info.Titolo;
       ((ViewModel.FotosVM) this.DataContext).Notifica("Ordinabile");
       ((ViewModel.FotosVM) this.DataContext).Notifica("FotoBordoBianco");
     }
@@ -642,8 +639,7 @@ namespace TorvoLin.Composer
       r = Math.Max(r, 0.0);
       t = Math.Max(t, 0.0);
       b = Math.Max(b, 0.0);
-      Rect rect = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
-      this._Result = rect;
+      this._Result = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
       this._ResultOK = new Rect(this._Result.Left, this._Result.Top, 1.0 - this._Result.Width, 1.0 - this._Result.Height);
       try
       {
@@ -719,29 +715,24 @@ namespace TorvoLin.Composer
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
       double num3 = left + num1;
-      double num4 = 0.0;
-      if (num3 < num4)
+      if (num3 < 0.0)
         return;
       if (this.ratio != 0.0)
         top += num1 / this.ratio;
-      double num5 = 0.0;
-      if (top < num5 || !this.RefreshCropResize(num3, top, right, bottom))
+      if (top < 0.0 || !this.RefreshCropResize(num3, top, right, bottom))
         return;
       double num6 = this.brdCrop.BorderThickness.Left;
       double num7 = this.brdCrop.BorderThickness.Right;
       double num8 = this.brdCrop.BorderThickness.Top;
       double num9 = this.brdCrop.BorderThickness.Bottom;
       double num10 = num8 + num2;
-      double num11 = 0.0;
-      if (num10 < num11)
+      if (num10 < 0.0)
         return;
       if (this.ratio != 0.0)
         num6 += num2 * this.ratio;
-      double num12 = 0.0;
-      if (num6 < num12)
+      if (num6 < 0.0)
         return;
-      double num13 = Math.Max(num6, 0.0);
-      this.RefreshCropResize(num13, num10, num7, num9);
+      this.RefreshCropResize(Math.Max(num6, 0.0), num10, num7, num9);
     }
 
     /// <summary>
@@ -762,29 +753,24 @@ namespace TorvoLin.Composer
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
       double num3 = right + num1;
-      double num4 = 0.0;
-      if (num3 < num4)
+      if (num3 < 0.0)
         return;
       if (this.ratio != 0.0)
         top += num1 / this.ratio;
-      double num5 = 0.0;
-      if (top < num5 || !this.RefreshCropResize(left, top, num3, bottom))
+      if (top < 0.0 || !this.RefreshCropResize(left, top, num3, bottom))
         return;
       double num6 = this.brdCrop.BorderThickness.Left;
       double num7 = this.brdCrop.BorderThickness.Right;
       double num8 = this.brdCrop.BorderThickness.Top;
       double num9 = this.brdCrop.BorderThickness.Bottom;
       double num10 = num8 + num2;
-      double num11 = 0.0;
-      if (num10 < num11)
+      if (num10 < 0.0)
         return;
       if (this.ratio != 0.0)
         num7 += num2 * this.ratio;
-      double num12 = 0.0;
-      if (num7 < num12)
+      if (num7 < 0.0)
         return;
-      double num13 = Math.Max(num7, 0.0);
-      this.RefreshCropResize(num6, num10, num13, num9);
+      this.RefreshCropResize(num6, num10, Math.Max(num7, 0.0), num9);
     }
 
     /// <summary>
@@ -805,16 +791,13 @@ namespace TorvoLin.Composer
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double num4 = this.brdCrop.BorderThickness.Bottom + num2;
-      double num5 = 0.0;
-      if (num4 < num5)
+      if (num4 < 0.0)
         return;
       if (this.ratio != 0.0)
         num3 += num2 * this.ratio;
-      double num6 = 0.0;
-      if (num3 < num6)
+      if (num3 < 0.0)
         return;
-      double num7 = Math.Max(num3, 0.0);
-      this.RefreshCropResize(num7, top, right, num4);
+      this.RefreshCropResize(Math.Max(num3, 0.0), top, right, num4);
     }
 
     /// <summary>
@@ -836,29 +819,24 @@ namespace TorvoLin.Composer
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
       double num3 = right + num1;
-      double num4 = 0.0;
-      if (num3 < num4)
+      if (num3 < 0.0)
         return;
       if (this.ratio != 0.0)
         bottom += num1 / this.ratio;
-      double num5 = 0.0;
-      if (bottom < num5 || !this.RefreshCropResize(left, top, num3, bottom))
+      if (bottom < 0.0 || !this.RefreshCropResize(left, top, num3, bottom))
         return;
       double num6 = this.brdCrop.BorderThickness.Left;
       double num7 = this.brdCrop.BorderThickness.Right;
       double num8 = this.brdCrop.BorderThickness.Top;
       double num9 = this.brdCrop.BorderThickness.Bottom;
       double num10 = num9 + num2;
-      double num11 = 0.0;
-      if (num10 < num11)
+      if (num10 < 0.0)
         return;
       if (this.ratio != 0.0)
         num7 += num2 * this.ratio;
-      double num12 = 0.0;
-      if (num7 < num12)
+      if (num7 < 0.0)
         return;
-      double num13 = Math.Max(num7, 0.0);
-      this.RefreshCropResize(num6, num8, num13, num10);
+      this.RefreshCropResize(num6, num8, Math.Max(num7, 0.0), num10);
     }
 
     /// <summary>
@@ -974,8 +952,7 @@ namespace TorvoLin.Composer
     /// </summary>
     private string RotateAndSaveImage()
     {
-      string path1 = ((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath;
-      string[] strArray = new FileInfo(path1).FullName.Split('\\');
+      string[] strArray = new FileInfo(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath).FullName.Split('\\');
       int num = 90;
       if (strArray.Length > 2)
       {
