@@ -271,11 +271,7 @@ namespace TorvoLin.MyUserControl
 			foreach (ColoreTestoRicordo addedItem in e.AddedItems)
 			{
 				addedItem.IsSelect = true;
-				TextBlock textBlock = txbRiga1;
-				TextBlock textBlock3 = txbRiga2;
-				System.Windows.Media.Brush brush2 = (txbRiga3.Foreground = (txbRiga4.Foreground = addedItem.Colore));
-				System.Windows.Media.Brush brush = (textBlock3.Foreground = brush2);
-				textBlock.Foreground = brush;
+				txbRiga1.Foreground = txbRiga2.Foreground = txbRiga3.Foreground = txbRiga4.Foreground = addedItem.Colore;
 			}
 		}
 
@@ -319,17 +315,11 @@ namespace TorvoLin.MyUserControl
 				{
 					if (fontsCopertine.ToString().Split('#')[1].Replace(" ", "") == ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontFamily.Replace(" ", ""))
 					{
-						TextBlock textBlock = txbRiga1;
-						TextBlock textBlock3 = txbRiga2;
-						System.Windows.Media.FontFamily fontFamily3 = (txbRiga3.FontFamily = (txbRiga4.FontFamily = fontsCopertine));
-						System.Windows.Media.FontFamily fontFamily = (textBlock3.FontFamily = fontFamily3);
-						textBlock.FontFamily = fontFamily;
+						txbRiga1.FontFamily = txbRiga2.FontFamily = txbRiga3.FontFamily = txbRiga4.FontFamily = fontsCopertine;
 						break;
 					}
 				}
-				TextBox textBox = txt1;
-				int num3 = (txt2.MaxLength = (txt3.MaxLength = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.MaxLength));
-				textBox.MaxLength = num3;
+				txt1.MaxLength = txt2.MaxLength = txt3.MaxLength = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.MaxLength;
 				if (txt1.Text.Length > txt1.MaxLength)
 				{
 					txt1.Text = txt1.Text.Substring(0, txt1.MaxLength);
@@ -544,8 +534,7 @@ namespace TorvoLin.MyUserControl
 		{
 			if (d1.SelectedDate.HasValue)
 			{
-				string text = (datavalue = d1.SelectedDate.Value.ToShortDateString().Replace("/", "."));
-				txt4.Text = text;
+				txt4.Text = datavalue = d1.SelectedDate.Value.ToShortDateString().Replace("/", ".");
 			}
 		}
 
@@ -650,15 +639,7 @@ namespace TorvoLin.MyUserControl
 			{
 				((Button)sender).Content = "Fronte";
 				txtCopLato.Text = "Retro";
-				TextBlock textBlock = txbRiga1;
-				TextBlock textBlock3 = txbRiga2;
-				TextBlock textBlock4 = txbRiga3;
-				TextBlock textBlock5 = txbRiga4;
-				Visibility visibility3 = (imgClip.Visibility = Visibility.Hidden);
-				Visibility visibility5 = (textBlock5.Visibility = visibility3);
-				Visibility visibility7 = (textBlock4.Visibility = visibility5);
-				Visibility visibility10 = (textBlock3.Visibility = visibility7);
-				textBlock.Visibility = visibility10;
+				txbRiga1.Visibility = txbRiga2.Visibility = txbRiga3.Visibility = txbRiga4.Visibility = imgClip.Visibility = Visibility.Hidden;
 				b3.Opacity = 0.7;
 				b3.IsEnabled = false;
 			}
@@ -666,15 +647,7 @@ namespace TorvoLin.MyUserControl
 			{
 				((Button)sender).Content = "Retro";
 				txtCopLato.Text = "Fronte";
-				TextBlock textBlock5 = txbRiga1;
-				TextBlock textBlock3 = txbRiga2;
-				TextBlock textBlock4 = txbRiga3;
-				TextBlock textBlock6 = txbRiga4;
-				Visibility visibility4 = (imgClip.Visibility = Visibility.Visible);
-				Visibility visibility6 = (textBlock6.Visibility = visibility4);
-				Visibility visibility8 = (textBlock4.Visibility = visibility6);
-				Visibility visibility11 = (textBlock3.Visibility = visibility8);
-				textBlock5.Visibility = visibility11;
+				txbRiga1.Visibility = txbRiga2.Visibility = txbRiga3.Visibility = txbRiga4.Visibility = imgClip.Visibility = Visibility.Visible;
 				b3.Opacity = 1.0;
 				b3.IsEnabled = true;
 			}
