@@ -107,8 +107,7 @@ namespace TorvoLin.Composer
                     KeyFile = "TM~" + text2 + "~" + d.TestoMagicID
                 };
                 photoBrowser.IndexPhoto = count;
-                string text4 = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
-                photoBrowser.Data = text4;
+                photoBrowser.Data = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
                 photoBrowser.PxWidth = Utility.DimSafe(d.CVSResult.Width);
                 photoBrowser.PxHeight = Utility.DimSafe(d.CVSResult.Height);
                 photoBrowser.IsMultiFoto = true;
@@ -129,8 +128,7 @@ namespace TorvoLin.Composer
                 PhotoBrowser photoBrowser2 = ((FotosVM)tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.KeyFile == he.KeyFile).FirstOrDefault();
                 if (photoBrowser2 != null)
                 {
-                    string text5 = new FileInfo(photoBrowser2.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
-                    photoBrowser2.Data = text5;
+                    photoBrowser2.Data = new FileInfo(photoBrowser2.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
                     photoBrowser2.KeyFile = array[0] + "~" + array[1] + "~" + d.TestoMagicID;
                     foreach (PageBase pagina in Libro.Pagine)
                     {
@@ -290,8 +288,7 @@ namespace TorvoLin.Composer
                 ShowPath = showPath
             };
             photoBrowser.IndexPhoto = num2;
-            string text4 = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
-            photoBrowser.Data = text4;
+            photoBrowser.Data = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
             photoBrowser.PxWidth = CommonData.Utility.DimSafe(wmagiceffect.CVSResult.Width);
             photoBrowser.PxHeight = CommonData.Utility.DimSafe(wmagiceffect.CVSResult.Height);
             photoBrowser.LoadFoto(false, true, false);

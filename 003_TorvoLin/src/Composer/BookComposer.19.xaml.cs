@@ -34,8 +34,7 @@ namespace TorvoLin.Composer
 				System.Windows.Controls.TextBox textBox = xmalTextBox;
 				string text = textBox.Text;
 				string str = "caricalayoutsync ";
-				int pageIndex = PageIndex;
-				textBox.Text = text + str + pageIndex.ToString() + "\n";
+				textBox.Text = text + str + PageIndex.ToString() + "\n";
 				LayOutManager layOutManager = new LayOutManager();
 				layOutManager.LoadDataFromPath(Path.GetDirectoryName(NomeFile));
 				// A non-empty photo path always switches on photo insertion, whatever value
@@ -145,8 +144,7 @@ namespace TorvoLin.Composer
 					null
 				};
 				int num5 = 3;
-				int pageIndex3 = PageIndex;
-				obj[num5] = pageIndex3.ToString();
+				obj[num5] = PageIndex.ToString();
 				obj[4] = "\n";
 				textBox4.Text = string.Concat(obj);
 				// When no layout matches, the next queued page is taken from the front of the list
@@ -193,8 +191,7 @@ namespace TorvoLin.Composer
 					System.Windows.Controls.TextBox textBox = xmalTextBox;
 					string text = textBox.Text;
 					string str = "taskDisp_Completed ";
-					int pageIndex = PageIndex;
-					textBox.Text = text + str + pageIndex.ToString() + "\n";
+					textBox.Text = text + str + PageIndex.ToString() + "\n";
 					// Drop the finished operation so the token only lists operations that are
 					// still pending.
 					autocomposizioneToken.MainDispatcherOperation.Remove((System.Windows.Threading.DispatcherOperation)sender);
@@ -263,14 +260,12 @@ namespace TorvoLin.Composer
 						null
 					};
 					int num = 2;
-					int pageIndex2 = PageIndex;
-					obj[num] = pageIndex2.ToString();
+					obj[num] = PageIndex.ToString();
 					obj[3] = " brdFotoLockHelp.IsVisible = ";
 					obj[4] = brdFotoLockHelp.IsVisible.ToString();
 					obj[5] = " cbTemiAuto.IsChecked = ";
 					int num2 = 6;
-					bool isChecked = cbTemiAuto.IsChecked.Value;
-					obj[num2] = isChecked.ToString();
+					obj[num2] = cbTemiAuto.IsChecked.Value.ToString();
 					obj[7] = "\n";
 					textBox3.Text = string.Concat(obj);
 					// A help panel that is visible or automatic themes that are checked mean a
@@ -300,14 +295,12 @@ namespace TorvoLin.Composer
 								null
 							};
 							int num3 = 2;
-							int pageIndex3 = PageIndex;
-							obj2[num3] = pageIndex3.ToString();
+							obj2[num3] = PageIndex.ToString();
 							obj2[3] = " brdFotoLockHelp.IsVisible = ";
 							obj2[4] = brdFotoLockHelp.IsVisible.ToString();
 							obj2[5] = " cbTemiAuto.IsChecked = ";
 							int num4 = 6;
-							bool isChecked2 = cbTemiAuto.IsChecked.Value;
-							obj2[num4] = isChecked2.ToString();
+							obj2[num4] = cbTemiAuto.IsChecked.Value.ToString();
 							obj2[7] = "\n";
 							textBox4.Text = string.Concat(obj2);
 							autocomposizioneToken.LoadFotoInSegnaposto = false;
@@ -333,8 +326,7 @@ namespace TorvoLin.Composer
 							System.Windows.Controls.TextBox textBox5 = xmalTextBox;
 							string text2 = textBox5.Text;
 							string str2 = "taskDisp_Completed devo andare avanti";
-							int pageIndex4 = PageIndex;
-							textBox5.Text = text2 + str2 + pageIndex4.ToString() + "\n";
+							textBox5.Text = text2 + str2 + PageIndex.ToString() + "\n";
 							int item = autocomposizioneToken.PageAutocomposizione[0];
 							autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
 							Miniature.SelezionaMiniatura(item);
@@ -363,14 +355,12 @@ namespace TorvoLin.Composer
 								null
 							};
 							int num5 = 2;
-							int pageIndex5 = PageIndex;
-							obj3[num5] = pageIndex5.ToString();
+							obj3[num5] = PageIndex.ToString();
 							obj3[3] = " brdFotoLockHelp.IsVisible = ";
 							obj3[4] = brdFotoLockHelp.IsVisible.ToString();
 							obj3[5] = " cbTemiAuto.IsChecked = ";
 							int num6 = 6;
-							bool isChecked3 = cbTemiAuto.IsChecked.Value;
-							obj3[num6] = isChecked3.ToString();
+							obj3[num6] = cbTemiAuto.IsChecked.Value.ToString();
 							obj3[7] = "\n";
 							textBox6.Text = string.Concat(obj3);
 							autocomposizioneToken.LoadFotoInSegnaposto = false;
@@ -396,14 +386,12 @@ namespace TorvoLin.Composer
 							null
 						};
 						int num7 = 2;
-						int pageIndex6 = PageIndex;
-						obj4[num7] = pageIndex6.ToString();
+						obj4[num7] = PageIndex.ToString();
 						obj4[3] = " brdFotoLockHelp.IsVisible = ";
 						obj4[4] = brdFotoLockHelp.IsVisible.ToString();
 						obj4[5] = " cbTemiAuto.IsChecked = ";
 						int num8 = 6;
-						bool isChecked4 = cbTemiAuto.IsChecked.Value;
-						obj4[num8] = isChecked4.ToString();
+						obj4[num8] = cbTemiAuto.IsChecked.Value.ToString();
 						obj4[7] = "\n";
 						textBox7.Text = string.Concat(obj4);
 						autocomposizioneToken.LoadFotoInSegnaposto = false;
