@@ -301,8 +301,7 @@ namespace TorvoLin.MyUserControl
 			// width of 1300 gives (1300 - 100) * 0.6 = 720. Narrower hosts use a fixed 565.
 			if (Container.ActualWidth > 800.0)
 			{
-				double num6 = (Container.ActualWidth - 100.0) * 60.0 / 100.0;
-				this.sp1.SplitterDistance = new SplitterDistance(num6);
+				this.sp1.SplitterDistance = new SplitterDistance((Container.ActualWidth - 100.0) * 60.0 / 100.0);
 			}
 			else
 			{
@@ -318,8 +317,7 @@ namespace TorvoLin.MyUserControl
 
 		private void OpenAddFoto()
 		{
-			FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
-			List<string> list = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
+			List<string> list = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, FotoModelProperty.FotoModelPropertyFactory()).ToList<string>();
 			if (list.Count > 0)
 			{
 				if (this.PManager != null)
@@ -429,8 +427,7 @@ namespace TorvoLin.MyUserControl
 									{
 										try
 										{
-											DateTime dateTime = new DateTime(num2, num3, num4, num5, num6, num7);
-											text = dateTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
+											text = new DateTime(num2, num3, num4, num5, num6, num7).ToString("dddd dd/MM/yyyy HH:mm:ss");
 										}
 										catch
 										{
@@ -646,8 +643,7 @@ namespace TorvoLin.MyUserControl
 				this.grColors.Visibility = Visibility.Collapsed;
 				if (this.Container.ActualWidth > 800.0)
 				{
-					double num = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
-					this.sp1.SplitterDistance = new SplitterDistance(num);
+					this.sp1.SplitterDistance = new SplitterDistance((this.Container.ActualWidth - 100.0) * 60.0 / 100.0);
 				}
 				else
 				{
@@ -675,8 +671,7 @@ namespace TorvoLin.MyUserControl
 				}
 				if (this.Container.ActualWidth > 800.0)
 				{
-					double num2 = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
-					this.sp1.SplitterDistance = new SplitterDistance(num2);
+					this.sp1.SplitterDistance = new SplitterDistance((this.Container.ActualWidth - 100.0) * 60.0 / 100.0);
 				}
 				else
 				{
