@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using System.Windows;
-
 namespace GarbeRel
 {
 	/// <summary>
