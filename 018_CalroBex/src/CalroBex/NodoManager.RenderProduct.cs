@@ -102,37 +102,37 @@ namespace CalroBex
                 if (!BookFormats.ListTemiProdotti.ContainsKey(nodoRoot.Formato))
                 {
                     BookFormats.ListTemiProdotti.Add(nodoRoot.Formato, new ObservableCollection<TemaInfoModelli>());
-                    var nd1 = nd.Nodes.FindChildByName("TemaProdotto");
-                    if (nd1 == null) nd1 = nd.Nodes.FindChildByName("TemaCover");
-                    if (nd1 != null)
+                    var ndTema = nd.Nodes.FindChildByName("TemaProdotto");
+                    if (ndTema == null) ndTema = nd.Nodes.FindChildByName("TemaCover");
+                    if (ndTema != null)
                     {
-                        foreach (TreeNode tn in nd1.Nodes)
+                        foreach (TreeNode tn in ndTema.Nodes)
                         {
                             TemaInfoModelli t = new TemaInfoModelli() { Type = ModelliType.Pagina };
-                            var nd2 = tn.Nodes.FindChildByName("IDGrafica");
-                            if (nd2 != null)
+                            var localNd = tn.Nodes.FindChildByName("IDGrafica");
+                            if (localNd != null)
                             {
-                                t.IDGrafica = ((NodoValueInt)nd2).Valore;
+                                t.IDGrafica = ((NodoValueInt)localNd).Valore;
                             }
-                            nd2 = tn.Nodes.FindChildByName("Layouts");
-                            if (nd2 != null)
+                            localNd = tn.Nodes.FindChildByName("Layouts");
+                            if (localNd != null)
                             {
-                                foreach (Nodo nd3 in nd2.Nodes)
+                                foreach (Nodo ndLayout in localNd.Nodes)
                                 {
-                                    FileDownloadInfo f = new FileDownloadInfo();
-                                    f.NomeFile = ((NodoValueSinkable)nd3).FileName;
-                                    f.TipoFile = (SyncFileType)((NodoValueSinkable)nd3).FileType;
-                                    Nodo ndImg = nd3.Nodes.FindChildByName("imgLayout");
-                                    FileDownloadInfo f1 = new FileDownloadInfo();
+                                    FileDownloadInfo layoutTema = new FileDownloadInfo();
+                                    layoutTema.NomeFile = ((NodoValueSinkable)ndLayout).FileName;
+                                    layoutTema.TipoFile = (SyncFileType)((NodoValueSinkable)ndLayout).FileType;
+                                    Nodo ndImg = ndLayout.Nodes.FindChildByName("imgLayout");
+                                    FileDownloadInfo icoTema = new FileDownloadInfo();
                                     if (ndImg != null)
                                     {
-                                        f1.NomeFile = ((NodoValueSinkable)ndImg).FileName;
-                                        f1.TipoFile = (SyncFileType)((NodoValueSinkable)ndImg).FileType;
+                                        icoTema.NomeFile = ((NodoValueSinkable)ndImg).FileName;
+                                        icoTema.TipoFile = (SyncFileType)((NodoValueSinkable)ndImg).FileType;
 
                                     }
                                     // The icon is always a FileDownloadInfo object, possibly empty
                                     // when imgLayout is missing, so readers never get null here.
-                                    t.Layouts.Add(new TemaLayout() { IcoTema = f1, LayoutTema = f });
+                                    t.Layouts.Add(new TemaLayout() { IcoTema = icoTema, LayoutTema = layoutTema });
                                 }
                                 // A theme is stored only when it has a Layouts node. A theme with
                                 // an IDGrafica and no Layouts is dropped.
@@ -167,28 +167,28 @@ namespace CalroBex
             }
             if (nd.Nodes.FindChildByName("Decorazioni") != null)
             {
-                foreach (Nodo nd1 in nd.Nodes.FindChildByName("Decorazioni").Nodes)
+                foreach (Nodo ndDecorazione in nd.Nodes.FindChildByName("Decorazioni").Nodes)
                 {
-                    if (nd1.Name == "Decorazione")
+                    if (ndDecorazione.Name == "Decorazione")
                     {
                         // Every Decorazione must have Width, Height, Posizione, ImgDecorazione and
                         // Pages children; a missing one makes the cast or member access throw.
                         // Enum.Parse on a numeric string accepts any integer, including values
                         // that have no named PositionsDecors member.
-                        Decoration d1 = new Decoration() { Width = (((NodoValueFloat)nd1.Nodes.FindChildByName("Width")).Valore), Height = (((NodoValueFloat)nd1.Nodes.FindChildByName("Height")).Valore) };
-                        d1.Position = (PositionsDecors)Enum.Parse(typeof(PositionsDecors),
-                            ((NodoValueInt)nd1.Nodes.FindChildByName("Posizione")).Valore + "");
+                        Decoration decorazione = new Decoration() { Width = (((NodoValueFloat)ndDecorazione.Nodes.FindChildByName("Width")).Valore), Height = (((NodoValueFloat)ndDecorazione.Nodes.FindChildByName("Height")).Valore) };
+                        decorazione.Position = (PositionsDecors)Enum.Parse(typeof(PositionsDecors),
+                            ((NodoValueInt)ndDecorazione.Nodes.FindChildByName("Posizione")).Valore + "");
                         FileDownloadInfo imgFrame = new FileDownloadInfo();
                         int tmpNumber = 0;
                         // The file id is the part of the file name before the first dot, so
                         // "123.png" gives 123. A non-numeric prefix leaves IDFile at 0.
-                        int.TryParse(((NodoValueSinkable)nd1.Nodes.FindChildByName("ImgDecorazione")).FileName.Split('.')[0], out tmpNumber);
+                        int.TryParse(((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileName.Split('.')[0], out tmpNumber);
                         imgFrame.IDFile = tmpNumber;
-                        imgFrame.NomeFile = ((NodoValueSinkable)nd1.Nodes.FindChildByName("ImgDecorazione")).FileName;
-                        imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)nd1.Nodes.FindChildByName("ImgDecorazione")).FileType;
-                        d1.ImgDecorazione = imgFrame;
-                        d1.Pages = ((NodoValueString)nd1.Nodes.FindChildByName("Pages")).Valore;
-                        prodInfo.Decorazioni.Add(d1);
+                        imgFrame.NomeFile = ((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileName;
+                        imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileType;
+                        decorazione.ImgDecorazione = imgFrame;
+                        decorazione.Pages = ((NodoValueString)ndDecorazione.Nodes.FindChildByName("Pages")).Valore;
+                        prodInfo.Decorazioni.Add(decorazione);
                     }
                 }
             }
@@ -257,27 +257,27 @@ namespace CalroBex
 
             // Any Config node, even an empty one, marks the product as a composer product.
             prodInfo.ItemInfo.IsFotoquadroComposer = false;
-            Nodo node = nd.Nodes.FindChildByName("Config");
-            if (node != null)
+            Nodo ndConfig = nd.Nodes.FindChildByName("Config");
+            if (ndConfig != null)
             {
                 prodInfo.ItemInfo.IsFotoquadroComposer = true;
-                Nodo nd1 = node.Nodes.FindChildByName("SpessoreCornice");
-                if (nd1 != null)
+                Nodo ndSpessoreCornice = ndConfig.Nodes.FindChildByName("SpessoreCornice");
+                if (ndSpessoreCornice != null)
                 {
-                    prodInfo.ItemInfo.SpessoreCornice = ((NodoValueFloat)nd1).Valore;
+                    prodInfo.ItemInfo.SpessoreCornice = ((NodoValueFloat)ndSpessoreCornice).Valore;
                 }
-                Nodo node3 = node.Nodes.FindChildByName("Cornice");
-                if (node3 != null)
+                Nodo ndCornice = ndConfig.Nodes.FindChildByName("Cornice");
+                if (ndCornice != null)
                 {
-                    Nodo node4 = node3.Nodes.FindChildByName("SubItems");
+                    Nodo ndSubItems = ndCornice.Nodes.FindChildByName("SubItems");
                     prodInfo.CorniceDettaglio = new SubItems();
-                    prodInfo.CorniceDettaglio.Obbligatorio = node3.Nodes.FindChildByName("Mandatory") != null;
-                    var localNd = node3.Nodes.FindChildByName("Prezzo");
+                    prodInfo.CorniceDettaglio.Obbligatorio = ndCornice.Nodes.FindChildByName("Mandatory") != null;
+                    var localNd = ndCornice.Nodes.FindChildByName("Prezzo");
                     if (localNd != null)
                     {
                         prodInfo.CorniceDettaglio.Prezzo = ((NodoValueFloat)localNd).Valore;
                     }
-                    localNd = node3.Nodes.FindChildByName("IDFormato");
+                    localNd = ndCornice.Nodes.FindChildByName("IDFormato");
                     if (localNd != null)
                     {
                         prodInfo.CorniceDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)localNd).Valore;
@@ -286,94 +286,94 @@ namespace CalroBex
                     // is titled "Cornice 30x40". Bordo and Passepartout options below use only
                     // NomeReale.
                     prodInfo.CorniceDettaglio.Titolo = ("Cornice");
-                    if (node4 != null)
+                    if (ndSubItems != null)
                     {
-                        foreach (TreeNode node5 in node4.Nodes)
+                        foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                         {
-                            TreeNode node6 = node5.Nodes.FindChildByName("Immagine");
+                            TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                             FileDownloadInfo imgFrame = new FileDownloadInfo();
-                            if (node6 != null)
+                            if (ndImmagine != null)
                             {
-                                imgFrame.NomeFile = ((NodoValueSinkable)node6).FileName;
-                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node6).FileType;
+                                imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
                             }
                             prodInfo.CorniceDettaglio.IDFormati.Add(
-                                new SubItemsFormato() { IDFormato = ((NodoValueInt)node5).Valore, ImgFrame = imgFrame, Titolo = prodInfo.CorniceDettaglio.Titolo + " " + ((Nodo)node5).NomeReale });
+                                new SubItemsFormato() { IDFormato = ((NodoValueInt)ndOpzione).Valore, ImgFrame = imgFrame, Titolo = prodInfo.CorniceDettaglio.Titolo + " " + ((Nodo)ndOpzione).NomeReale });
                         }
                     }
                 }
-                Nodo node7 = node.Nodes.FindChildByName("BordoFQ");
-                if (node7 != null)
+                Nodo ndBordo = ndConfig.Nodes.FindChildByName("BordoFQ");
+                if (ndBordo != null)
                 {
                     prodInfo.BordoDettaglio = new SubItems();
-                    prodInfo.BordoDettaglio.Obbligatorio = node7.Nodes.FindChildByName("Mandatory") != null;
-                    var localNd = node7.Nodes.FindChildByName("Prezzo");
+                    prodInfo.BordoDettaglio.Obbligatorio = ndBordo.Nodes.FindChildByName("Mandatory") != null;
+                    var localNd = ndBordo.Nodes.FindChildByName("Prezzo");
                     if (localNd != null)
                     {
                         prodInfo.BordoDettaglio.Prezzo = ((NodoValueFloat)localNd).Valore;
                     }
-                    localNd = node7.Nodes.FindChildByName("IDFormato");
+                    localNd = ndBordo.Nodes.FindChildByName("IDFormato");
                     if (localNd != null)
                     {
                         prodInfo.BordoDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)localNd).Valore;
                     }
-                    Nodo node8 = node7.Nodes.FindChildByName("SubItems");
+                    Nodo ndSubItems = ndBordo.Nodes.FindChildByName("SubItems");
                     prodInfo.BordoDettaglio.Titolo = "Bordo ";
-                    if (node8 != null)
+                    if (ndSubItems != null)
                     {
-                        foreach (TreeNode node9 in node8.Nodes)
+                        foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                         {
-                            TreeNode node10 = node9.Nodes.FindChildByName("Immagine");
+                            TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                             FileDownloadInfo imgFrame = new FileDownloadInfo();
-                            if (node10 != null)
+                            if (ndImmagine != null)
                             {
-                                imgFrame.NomeFile = ((NodoValueSinkable)node10).FileName;
-                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node10).FileType;
+                                imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
                             }
                             prodInfo.BordoDettaglio.IDFormati.Add(
-                                new SubItemsFormato() { IDFormato = ((NodoValueInt)node9).Valore, ImgFrame = imgFrame, Titolo = (((Nodo)node9).NomeReale) });
+                                new SubItemsFormato() { IDFormato = ((NodoValueInt)ndOpzione).Valore, ImgFrame = imgFrame, Titolo = (((Nodo)ndOpzione).NomeReale) });
                         }
                     }
                 }
-                Nodo node11 = node.Nodes.FindChildByName("Passepartout");
-                if (node11 != null)
+                Nodo ndPassepartout = ndConfig.Nodes.FindChildByName("Passepartout");
+                if (ndPassepartout != null)
                 {
                     prodInfo.PassepartoutDettaglio = new SubItems();
-                    prodInfo.PassepartoutDettaglio.Obbligatorio = node11.Nodes.FindChildByName("Mandatory") != null;
-                    var localNd = node11.Nodes.FindChildByName("Prezzo");
+                    prodInfo.PassepartoutDettaglio.Obbligatorio = ndPassepartout.Nodes.FindChildByName("Mandatory") != null;
+                    var localNd = ndPassepartout.Nodes.FindChildByName("Prezzo");
                     if (localNd != null)
                     {
                         prodInfo.PassepartoutDettaglio.Prezzo = ((NodoValueFloat)localNd).Valore;
                     }
-                    localNd = node11.Nodes.FindChildByName("IDFormato");
+                    localNd = ndPassepartout.Nodes.FindChildByName("IDFormato");
                     if (localNd != null)
                     {
                         prodInfo.PassepartoutDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)localNd).Valore;
                     }
-                    Nodo node12 = node11.Nodes.FindChildByName("SubItems");
+                    Nodo ndSubItems = ndPassepartout.Nodes.FindChildByName("SubItems");
                     prodInfo.PassepartoutDettaglio.Titolo = "Passepartout ";
-                    if (node12 != null)
+                    if (ndSubItems != null)
                     {
-                        foreach (TreeNode node13 in node12.Nodes)
+                        foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                         {
-                            TreeNode node14 = node13.Nodes.FindChildByName("Immagine");
+                            TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                             FileDownloadInfo imgFrame = new FileDownloadInfo();
-                            if (node14 != null)
+                            if (ndImmagine != null)
                             {
-                                imgFrame.NomeFile = ((NodoValueSinkable)node14).FileName;
-                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node14).FileType;
+                                imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
                             }
                             prodInfo.PassepartoutDettaglio.IDFormati.Add(
-                                new SubItemsFormato() { IDFormato = ((NodoValueInt)node13).Valore, ImgFrame = imgFrame, Titolo = (((Nodo)node13).NomeReale) });
+                                new SubItemsFormato() { IDFormato = ((NodoValueInt)ndOpzione).Valore, ImgFrame = imgFrame, Titolo = (((Nodo)ndOpzione).NomeReale) });
                         }
                     }
                 }
-                Nodo node15 = node.Nodes.FindChildByName("Vetro");
-                if (node15 != null)
+                Nodo ndVetro = ndConfig.Nodes.FindChildByName("Vetro");
+                if (ndVetro != null)
                 {
                     prodInfo.VetroDettaglio = new SubItems();
-                    prodInfo.VetroDettaglio.Obbligatorio = node15.Nodes.FindChildByName("Mandatory") != null;
-                    var localNd = node15.Nodes.FindChildByName("Prezzo");
+                    prodInfo.VetroDettaglio.Obbligatorio = ndVetro.Nodes.FindChildByName("Mandatory") != null;
+                    var localNd = ndVetro.Nodes.FindChildByName("Prezzo");
                     if (localNd != null)
                     {
                         prodInfo.VetroDettaglio.Prezzo = ((NodoValueFloat)localNd).Valore;
@@ -381,55 +381,55 @@ namespace CalroBex
                     // For Vetro, and for Supporto below, the order id comes from the node's own
                     // value rather than from an IDFormato child as in Cornice, Bordo and
                     // Passepartout.
-                    prodInfo.VetroDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)node15).Valore;
-                    Nodo node16 = node15.Nodes.FindChildByName("SubItems");
+                    prodInfo.VetroDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)ndVetro).Valore;
+                    Nodo ndSubItems = ndVetro.Nodes.FindChildByName("SubItems");
                     prodInfo.VetroDettaglio.Titolo = ("Vetro sintetico");
-                    if (node16 != null)
+                    if (ndSubItems != null)
                     {
-                        foreach (TreeNode node17 in node16.Nodes)
+                        foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                         {
-                            TreeNode node18 = node17.Nodes.FindChildByName("Immagine");
+                            TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                             FileDownloadInfo imgFrame = new FileDownloadInfo();
-                            if (node18 != null)
+                            if (ndImmagine != null)
                             {
-                                imgFrame.NomeFile = ((NodoValueSinkable)node18).FileName;
-                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node18).FileType;
+                                imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
 
                             }
                             prodInfo.VetroDettaglio.IDFormati.Add(new SubItemsFormato()
                             {
-                                IDFormato = ((NodoValueInt)node17).Valore,
-                                ImgFrame = imgFrame, Titolo = ((Nodo)node17).NomeReale
+                                IDFormato = ((NodoValueInt)ndOpzione).Valore,
+                                ImgFrame = imgFrame, Titolo = ((Nodo)ndOpzione).NomeReale
                             });
                         }
                     }
                 }
-                Nodo node19 = node.Nodes.FindChildByName("Supporto");
-                if (node19 != null)
+                Nodo ndSupporto = ndConfig.Nodes.FindChildByName("Supporto");
+                if (ndSupporto != null)
                 {
                     prodInfo.SupportoDettaglio = new SubItems();
-                    prodInfo.SupportoDettaglio.Obbligatorio = node19.Nodes.FindChildByName("Mandatory") != null;
-                    var localNd = node19.Nodes.FindChildByName("Prezzo");
+                    prodInfo.SupportoDettaglio.Obbligatorio = ndSupporto.Nodes.FindChildByName("Mandatory") != null;
+                    var localNd = ndSupporto.Nodes.FindChildByName("Prezzo");
                     if (localNd != null)
                     {
                         prodInfo.SupportoDettaglio.Prezzo = ((NodoValueFloat)localNd).Valore;
                     }
-                    prodInfo.SupportoDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)node19).Valore;
-                    Nodo node20 = node19.Nodes.FindChildByName("SubItems");
+                    prodInfo.SupportoDettaglio.IDFormatoDaOrdinare = ((NodoValueInt)ndSupporto).Valore;
+                    Nodo ndSubItems = ndSupporto.Nodes.FindChildByName("SubItems");
                     prodInfo.SupportoDettaglio.Titolo = ("Supporto da tavolo");
-                    if (node20 != null)
+                    if (ndSubItems != null)
                     {
-                        foreach (TreeNode node21 in node20.Nodes)
+                        foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                         {
-                            TreeNode node22 = node21.Nodes.FindChildByName("Immagine");
+                            TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                             FileDownloadInfo imgFrame = new FileDownloadInfo();
-                            if (node22 != null)
+                            if (ndImmagine != null)
                             {
-                                imgFrame.NomeFile = ((NodoValueSinkable)node22).FileName;
-                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node22).FileType;
+                                imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                                imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
                             }
                             prodInfo.SupportoDettaglio.IDFormati.Add(
-                                new SubItemsFormato() { IDFormato = ((NodoValueInt)node21).Valore, ImgFrame = imgFrame, Titolo = ((Nodo)node21).NomeReale });
+                                new SubItemsFormato() { IDFormato = ((NodoValueInt)ndOpzione).Valore, ImgFrame = imgFrame, Titolo = ((Nodo)ndOpzione).NomeReale });
                         }
                     }
                 }
@@ -484,48 +484,48 @@ namespace CalroBex
             // Every SubItems child adds to a single ItemDettaglio list. Titolo ends up as the last
             // group's value, while each option's own title uses the group title current when that
             // option was added.
-            foreach (Nodo node23 in nd.Nodes.FindChildsByName("SubItems"))
+            foreach (Nodo ndSubItems in nd.Nodes.FindChildsByName("SubItems"))
             {
-                if (node23 != null)
+                if (ndSubItems != null)
                 {
                     if (prodInfo.ItemDettaglio == null)
                     {
                         prodInfo.ItemDettaglio = new SubItems();
                     }
-                    prodInfo.ItemDettaglio.Titolo = ((NodoValueString)node23).Valore;
-                    foreach (TreeNode node27 in node23.Nodes)
+                    prodInfo.ItemDettaglio.Titolo = ((NodoValueString)ndSubItems).Valore;
+                    foreach (TreeNode ndOpzione in ndSubItems.Nodes)
                     {
-                        TreeNode node28 = node27.Nodes.FindChildByName("Immagine");
+                        TreeNode ndImmagine = ndOpzione.Nodes.FindChildByName("Immagine");
                         FileDownloadInfo imgFrame = new FileDownloadInfo();
-                        if (node28 != null)
+                        if (ndImmagine != null)
                         {
-                            imgFrame.NomeFile = ((NodoValueSinkable)node28).FileName;
-                            imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node28).FileType;
+                            imgFrame.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                            imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
                         }
 
-                        TreeNode node32 = node27.Nodes.FindChildByName("ImgMaskOn");
+                        TreeNode ndImgMaskOn = ndOpzione.Nodes.FindChildByName("ImgMaskOn");
                         FileDownloadInfo imgMaskFrame = new FileDownloadInfo();
-                        if (node32 != null)
+                        if (ndImgMaskOn != null)
                         {
-                            imgMaskFrame.NomeFile = ((NodoValueSinkable)node32).FileName;
-                            imgMaskFrame.TipoFile = (SyncFileType)((NodoValueSinkable)node32).FileType;
+                            imgMaskFrame.NomeFile = ((NodoValueSinkable)ndImgMaskOn).FileName;
+                            imgMaskFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndImgMaskOn).FileType;
                         }
-                        TreeNode node30 = node27.Nodes.FindChildByName("ImgOpacityMask");
+                        TreeNode ndImgOpacityMask = ndOpzione.Nodes.FindChildByName("ImgOpacityMask");
                         FileDownloadInfo imgOpacityMask = new FileDownloadInfo();
-                        if (node30 != null)
+                        if (ndImgOpacityMask != null)
                         {
-                            imgOpacityMask.NomeFile = ((NodoValueSinkable)node30).FileName;
-                            imgOpacityMask.TipoFile = (SyncFileType)((NodoValueSinkable)node30).FileType;
+                            imgOpacityMask.NomeFile = ((NodoValueSinkable)ndImgOpacityMask).FileName;
+                            imgOpacityMask.TipoFile = (SyncFileType)((NodoValueSinkable)ndImgOpacityMask).FileType;
                         }
-                        TreeNode node31 = node27.Nodes.FindChildByName("Colore");
+                        TreeNode ndColore = ndOpzione.Nodes.FindChildByName("Colore");
                         prodInfo.ItemDettaglio.IDFormati.Add(new SubItemsFormato()
                         {
-                            IDFormato = ((NodoValueInt)node27).Valore,
+                            IDFormato = ((NodoValueInt)ndOpzione).Valore,
                             ImgFrame = imgFrame,
                             ImgMaskOn = imgMaskFrame,
                             ImgOpacityMask = imgOpacityMask,
-                            Titolo = prodInfo.ItemDettaglio.Titolo + " " + ((Nodo)node27).NomeReale,
-                            Colore = (node31 != null ? ((NodoValueString)node31).Valore : "")
+                            Titolo = prodInfo.ItemDettaglio.Titolo + " " + ((Nodo)ndOpzione).NomeReale,
+                            Colore = (ndColore != null ? ((NodoValueString)ndColore).Valore : "")
                         });
                     }
                 }
@@ -584,40 +584,40 @@ namespace CalroBex
                 prodInfo.FrameWithLayout = nd.Nodes.FindChildByName("FrameWithLayout") != null;
                 prodInfo.FrameBlackAndWhite = nd.Nodes.FindChildByName("FrameBlackAndWhite") != null;
 
-                Nodo node20 = nd.Nodes.FindChildByName("TextTitle");
-                if (node20 != null)
+                Nodo ndTextTitle = nd.Nodes.FindChildByName("TextTitle");
+                if (ndTextTitle != null)
                 {
                     prodInfo.TextTitle = new CommonData.StoreElement.TextTitle();
-                    Nodo node21 = node20.Nodes.FindChildByName("BGHEX");
+                    Nodo localNd = ndTextTitle.Nodes.FindChildByName("BGHEX");
 
-                    if (node21 != null)
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.BackGraundHex = ((NodoValueString)node21).Valore;
+                        prodInfo.TextTitle.BackGraundHex = ((NodoValueString)localNd).Valore;
                     }
-                    node21 = node20.Nodes.FindChildByName("FGHEX");
-                    if (node21 != null)
+                    localNd = ndTextTitle.Nodes.FindChildByName("FGHEX");
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.ForeGraundHex = ((NodoValueString)node21).Valore;
+                        prodInfo.TextTitle.ForeGraundHex = ((NodoValueString)localNd).Valore;
                     }
-                    node21 = node20.Nodes.FindChildByName("XCM");
-                    if (node21 != null)
+                    localNd = ndTextTitle.Nodes.FindChildByName("XCM");
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.XCM = ((NodoValueFloat)node21).Valore;
+                        prodInfo.TextTitle.XCM = ((NodoValueFloat)localNd).Valore;
                     }
-                    node21 = node20.Nodes.FindChildByName("YCM");
-                    if (node21 != null)
+                    localNd = ndTextTitle.Nodes.FindChildByName("YCM");
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.YCM = ((NodoValueFloat)node21).Valore;
+                        prodInfo.TextTitle.YCM = ((NodoValueFloat)localNd).Valore;
                     }
-                    node21 = node20.Nodes.FindChildByName("WCM");
-                    if (node21 != null)
+                    localNd = ndTextTitle.Nodes.FindChildByName("WCM");
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.WCM = ((NodoValueFloat)node21).Valore;
+                        prodInfo.TextTitle.WCM = ((NodoValueFloat)localNd).Valore;
                     }
-                    node21 = node20.Nodes.FindChildByName("HCM");
-                    if (node21 != null)
+                    localNd = ndTextTitle.Nodes.FindChildByName("HCM");
+                    if (localNd != null)
                     {
-                        prodInfo.TextTitle.HCM = ((NodoValueFloat)node21).Valore;
+                        prodInfo.TextTitle.HCM = ((NodoValueFloat)localNd).Valore;
                     }
 
                 }
@@ -627,10 +627,10 @@ namespace CalroBex
             }
            
             // CambiaFormato must hold an integer node; no default is set when it is missing.
-            Nodo localNd1 = nd.Nodes.FindChildByName("CambiaFormato");
-            if (localNd1 != null)
+            Nodo ndCambiaFormato = nd.Nodes.FindChildByName("CambiaFormato");
+            if (ndCambiaFormato != null)
             {
-                prodInfo.CatCambioFormato = ((NodoValueInt)localNd1).Valore;
+                prodInfo.CatCambioFormato = ((NodoValueInt)ndCambiaFormato).Valore;
             }
             TreeNode treeNode = nd.Nodes.FindChildByName("Priorita");
             if (treeNode == null)
@@ -734,22 +734,22 @@ namespace CalroBex
             TreeNode ndCorrelazioni = nd.Nodes.Find("Correlazioni", false).FirstOrDefault();
             if (ndCorrelazioni != null)
             {
-                foreach (Nodo node21 in ndCorrelazioni.Nodes)
+                foreach (Nodo ndCorrelazione in ndCorrelazioni.Nodes)
                 {
-                    TreeNode node22 = node21.Nodes.FindChildByName("imgBanner");
+                    TreeNode ndImgBanner = ndCorrelazione.Nodes.FindChildByName("imgBanner");
                     FileDownloadInfo imgframe = new FileDownloadInfo();
-                    if (node22 != null)
+                    if (ndImgBanner != null)
                     {
-                        imgframe.NomeFile = ((NodoValueSinkable)node22).FileName;
-                        imgframe.TipoFile = (SyncFileType)((NodoValueSinkable)node22).FileType;
+                        imgframe.NomeFile = ((NodoValueSinkable)ndImgBanner).FileName;
+                        imgframe.TipoFile = (SyncFileType)((NodoValueSinkable)ndImgBanner).FileType;
                     }
                     Correlazione c = new Correlazione()
                     {
                         IDFormato = prodInfo.ItemInfo.IDFormato,
-                        Descrizione = ((NodoValueString)(node21.Nodes.Find("Descrizione", false).FirstOrDefault())).Valore,
-                        PrezzoListino = ((NodoValueFloat)(node21.Nodes.Find("PrezzoListino", false).FirstOrDefault())).Valore,
-                        PrezzoPromo = ((NodoValueFloat)(node21.Nodes.Find("PrezzoPromo", false).FirstOrDefault())).Valore,
-                        Tag = ((NodoValueString)node21).Valore,
+                        Descrizione = ((NodoValueString)(ndCorrelazione.Nodes.Find("Descrizione", false).FirstOrDefault())).Valore,
+                        PrezzoListino = ((NodoValueFloat)(ndCorrelazione.Nodes.Find("PrezzoListino", false).FirstOrDefault())).Valore,
+                        PrezzoPromo = ((NodoValueFloat)(ndCorrelazione.Nodes.Find("PrezzoPromo", false).FirstOrDefault())).Valore,
+                        Tag = ((NodoValueString)ndCorrelazione).Valore,
                         ImgBanner = imgframe
                     };
                     // Equal list and promo prices set the list price to -1, marking that there is
@@ -989,10 +989,10 @@ namespace CalroBex
 
             // PosPrimaPagina has to be read before the page block below, which halves the width
             // depending on it.
-            TreeNode TmpNd = nd.Nodes.Find("PosPrimaPagina", false).FirstOrDefault();
-            if (TmpNd != null)
+            TreeNode ndPosPrimaPagina = nd.Nodes.Find("PosPrimaPagina", false).FirstOrDefault();
+            if (ndPosPrimaPagina != null)
             {
-                prodInfo.ItemInfo.PosPrimaPagina = (PosPrimaPagina)((NodoValueInt)TmpNd).Valore;
+                prodInfo.ItemInfo.PosPrimaPagina = (PosPrimaPagina)((NodoValueInt)ndPosPrimaPagina).Valore;
             }
 
             // A deleted product ends with exactly two tags, whatever was collected above.
@@ -1011,8 +1011,8 @@ namespace CalroBex
             {
                 prodInfo.Tags.Remove("GadgetNatale");
             }
-            TreeNode node24 = nd.Nodes.Find("Pagine", false).FirstOrDefault();
-            if (node24 != null)
+            TreeNode ndPagine = nd.Nodes.Find("Pagine", false).FirstOrDefault();
+            if (ndPagine != null)
             {
                 // The three counters and the sizes are filled in by PagineLibro.
                 int tmpCoverPages = 0;//paginePagate copertina
@@ -1022,7 +1022,7 @@ namespace CalroBex
                 double w = 0;
                 double h = 0;// dimensioni foglio 
                 Rect r = Rect.Empty;// dimensione rettangolo  foglio - utile per recuperare le dimensioni della copertina
-                PagineLibro(node24.Nodes, ref tmpOptionalPages, ref tmpCoverPages, ref tmpTotalPages, ref w, ref h, ref r);
+                PagineLibro(ndPagine.Nodes, ref tmpOptionalPages, ref tmpCoverPages, ref tmpTotalPages, ref w, ref h, ref r);
                 prodInfo.PaginaWidth = w;
                 prodInfo.PagineHeight = h;
                 if (prodInfo.ItemInfo.PosPrimaPagina == PosPrimaPagina.PrimaPaginaCentrale)
@@ -1038,12 +1038,12 @@ namespace CalroBex
             prodInfo.ItemInfo.Prezzo = nodoRoot.Prezzo;
             if (nd.Nodes.Find("FixedPrice", false).FirstOrDefault() != null)
             {
-                NodoValueFloat nd1 = (NodoValueFloat)nd.Nodes.Find("FixedPrice", false).FirstOrDefault();
-                prodInfo.ItemInfo.Prezzo = nd1.Valore;
-                if (nd1.Nodes.Find("PerPagina", false).FirstOrDefault() != null)
+                NodoValueFloat ndFixedPrice = (NodoValueFloat)nd.Nodes.Find("FixedPrice", false).FirstOrDefault();
+                prodInfo.ItemInfo.Prezzo = ndFixedPrice.Valore;
+                if (ndFixedPrice.Nodes.Find("PerPagina", false).FirstOrDefault() != null)
                 {
-                    NodoValueFloat nd2 = (NodoValueFloat)nd1.Nodes.Find("PerPagina", false).FirstOrDefault();
-                    prodInfo.ItemInfo.PrezzoPerPagina = nd2.Valore;
+                    NodoValueFloat ndPerPagina = (NodoValueFloat)ndFixedPrice.Nodes.Find("PerPagina", false).FirstOrDefault();
+                    prodInfo.ItemInfo.PrezzoPerPagina = ndPerPagina.Valore;
                 }
             }
             else if (prodInfo.ItemInfo.FormatoType == TipoFormato.Libro)
@@ -1061,24 +1061,24 @@ namespace CalroBex
             // the fallback for an unreadable full price.
             if (!IsBrivobex && nd.Nodes.Find("PrezzoPromo", false).FirstOrDefault() != null)
             {
-                NodoValueFloat nd1 = (NodoValueFloat)nd.Nodes.Find("PrezzoPromo", false).FirstOrDefault();
-                prodInfo.ItemInfo.PromozioneEvento.PrezzoPromo = nd1.Valore;
-                if (nd1.Nodes.Find("PrezzoPieno", false).FirstOrDefault() != null)
+                NodoValueFloat ndPrezzoPromo = (NodoValueFloat)nd.Nodes.Find("PrezzoPromo", false).FirstOrDefault();
+                prodInfo.ItemInfo.PromozioneEvento.PrezzoPromo = ndPrezzoPromo.Valore;
+                if (ndPrezzoPromo.Nodes.Find("PrezzoPieno", false).FirstOrDefault() != null)
                 {
                     try
                     {
-                        prodInfo.ItemInfo.PromozioneEvento.PrezzoPieno = ((NodoValueFloat)nd1.Nodes.Find("PrezzoPieno", false).FirstOrDefault()).Valore;
+                        prodInfo.ItemInfo.PromozioneEvento.PrezzoPieno = ((NodoValueFloat)ndPrezzoPromo.Nodes.Find("PrezzoPieno", false).FirstOrDefault()).Valore;
                     }
                     catch
                     {
                         prodInfo.ItemInfo.PromozioneEvento.PrezzoPieno = prodInfo.ItemInfo.Prezzo;
                     }
                 }
-                if (nd1.Nodes.Find("DataInizio", false).FirstOrDefault() != null)
+                if (ndPrezzoPromo.Nodes.Find("DataInizio", false).FirstOrDefault() != null)
                 {
                     try
                     {
-                        prodInfo.ItemInfo.PromozioneEvento.DataInizio = Convert.ToDateTime(((NodoValueString)nd1.Nodes.Find("DataInizio", false).FirstOrDefault()).Valore);
+                        prodInfo.ItemInfo.PromozioneEvento.DataInizio = Convert.ToDateTime(((NodoValueString)ndPrezzoPromo.Nodes.Find("DataInizio", false).FirstOrDefault()).Valore);
                     }
                     catch
                     {
@@ -1087,11 +1087,11 @@ namespace CalroBex
                         prodInfo.ItemInfo.PromozioneEvento.DataInizio = DateTime.MaxValue;
                     }
                 }
-                if (nd1.Nodes.Find("DataFine", false).FirstOrDefault() != null)
+                if (ndPrezzoPromo.Nodes.Find("DataFine", false).FirstOrDefault() != null)
                 {
                     try
                     {
-                        prodInfo.ItemInfo.PromozioneEvento.DataFine = Convert.ToDateTime(((NodoValueString)nd1.Nodes.Find("DataFine", false).FirstOrDefault()).Valore);
+                        prodInfo.ItemInfo.PromozioneEvento.DataFine = Convert.ToDateTime(((NodoValueString)ndPrezzoPromo.Nodes.Find("DataFine", false).FirstOrDefault()).Valore);
                     }
                     catch
                     {
@@ -1123,37 +1123,37 @@ namespace CalroBex
                 NodoValueString wizard = (NodoValueString)nd.Nodes.Find("Wizard", false).FirstOrDefault();
                 prodInfo.ItemInfo.Wizard = wizard.Valore;
             }
-            TreeNode tn1 = nd.Nodes.Find("TitoloRiepilogo", false).FirstOrDefault();
-            if (tn1 != null)
+            TreeNode tnTitoloRiepilogo = nd.Nodes.Find("TitoloRiepilogo", false).FirstOrDefault();
+            if (tnTitoloRiepilogo != null)
             {
-                prodInfo.TitoloRiepilogo = ((NodoValueString)tn1).Valore;
+                prodInfo.TitoloRiepilogo = ((NodoValueString)tnTitoloRiepilogo).Valore;
             }
-            TreeNode node25 = nd.Nodes.Find("Scheda", false).FirstOrDefault();
-            if (node25 != null)
+            TreeNode ndScheda = nd.Nodes.Find("Scheda", false).FirstOrDefault();
+            if (ndScheda != null)
             {
-                NodoValueString node26 = (NodoValueString)(node25.Nodes.Find("Descrizione", false).FirstOrDefault());
-                if (node26 != null)
+                NodoValueString ndDescrizione = (NodoValueString)(ndScheda.Nodes.Find("Descrizione", false).FirstOrDefault());
+                if (ndDescrizione != null)
                 {
-                    prodInfo.Descrizione = node26.Valore;
-                    prodInfo.DescrizioneScheda = node26.Valore;
+                    prodInfo.Descrizione = ndDescrizione.Valore;
+                    prodInfo.DescrizioneScheda = ndDescrizione.Valore;
                 }
 
                 // Takes the first Immagine found anywhere under Scheda, including nested nodes.
-                var imageInfo = node25.Nodes.Find("Immagine", true);
+                var imageInfo = ndScheda.Nodes.Find("Immagine", true);
                 if (imageInfo.Length > 0)
                 {
                     prodInfo.ImgScheda.NomeFile = ((NodoValueSinkable)imageInfo[0]).FileName;
                     prodInfo.ImgScheda.TipoFile = (SyncFileType)((NodoValueSinkable)imageInfo[0]).FileType;
                 }
-                TreeNode node32 = node25.Nodes.Find("ImmaginiDettaglio", false).FirstOrDefault();
-                if (node32 != null)
+                TreeNode ndImmaginiDettaglio = ndScheda.Nodes.Find("ImmaginiDettaglio", false).FirstOrDefault();
+                if (ndImmaginiDettaglio != null)
                 {
-                    foreach (TreeNode node34 in node32.Nodes)
+                    foreach (TreeNode ndImmagine in ndImmaginiDettaglio.Nodes)
                     {
-                        FileDownloadInfo node33 = new FileDownloadInfo(); ;
-                        node33.NomeFile = ((NodoValueSinkable)node34).FileName;
-                        node33.TipoFile = (SyncFileType)((NodoValueSinkable)node34).FileType;
-                        prodInfo.ImgDettaglio.Add(node33);
+                        FileDownloadInfo imgDettaglio = new FileDownloadInfo(); ;
+                        imgDettaglio.NomeFile = ((NodoValueSinkable)ndImmagine).FileName;
+                        imgDettaglio.TipoFile = (SyncFileType)((NodoValueSinkable)ndImmagine).FileType;
+                        prodInfo.ImgDettaglio.Add(imgDettaglio);
                     }
                 }
             }
@@ -1499,94 +1499,94 @@ namespace CalroBex
                 prodInfo.Property.IsBlackWhite = tnProp[0].Nodes.FindChildByName("IsBlackWhite") != null;
                 if (tnProp[0].Nodes.FindChildByName("EffectPage") != null)
                 {
-                    TreeNode[] node3 = tnProp[0].Nodes.Find("EffectPage", true);
+                    TreeNode[] tnEffectPage = tnProp[0].Nodes.Find("EffectPage", true);
                     prodInfo.Property.TonalityEffectPage = new CalroBex.LibriElement.TonalityEffectItem()
                     {
-                        Alpha = (byte)((NodoValueInt)node3[0].Nodes.FindChildByName("Alpha")).Valore,
-                        Red = (byte)((NodoValueInt)node3[0].Nodes.FindChildByName("Red")).Valore,
-                        Green = (byte)((NodoValueInt)node3[0].Nodes.FindChildByName("Green")).Valore,
-                        Blue = (byte)((NodoValueInt)node3[0].Nodes.FindChildByName("Blue")).Valore,
-                        Toned = ((NodoValueFloat)node3[0].Nodes.FindChildByName("Toned")).Valore,
-                        Desaturation = ((NodoValueFloat)node3[0].Nodes.FindChildByName("Desaturation")).Valore
+                        Alpha = (byte)((NodoValueInt)tnEffectPage[0].Nodes.FindChildByName("Alpha")).Valore,
+                        Red = (byte)((NodoValueInt)tnEffectPage[0].Nodes.FindChildByName("Red")).Valore,
+                        Green = (byte)((NodoValueInt)tnEffectPage[0].Nodes.FindChildByName("Green")).Valore,
+                        Blue = (byte)((NodoValueInt)tnEffectPage[0].Nodes.FindChildByName("Blue")).Valore,
+                        Toned = ((NodoValueFloat)tnEffectPage[0].Nodes.FindChildByName("Toned")).Valore,
+                        Desaturation = ((NodoValueFloat)tnEffectPage[0].Nodes.FindChildByName("Desaturation")).Valore
                     };
                 }
-                TreeNode[] node36 = tnProp[0].Nodes.Find("BackgroundImage", true);
-                if (node36.Length != 0)
+                TreeNode[] tnBackgroundImage = tnProp[0].Nodes.Find("BackgroundImage", true);
+                if (tnBackgroundImage.Length != 0)
                 {
                     prodInfo.Property.BackgroundImage = new FileDownloadInfo();
-                    prodInfo.Property.BackgroundImage.NomeFile = ((NodoValueSinkable)node36[0]).FileName;
-                    prodInfo.Property.BackgroundImage.TipoFile = (SyncFileType)((NodoValueSinkable)node36[0]).FileType;
+                    prodInfo.Property.BackgroundImage.NomeFile = ((NodoValueSinkable)tnBackgroundImage[0]).FileName;
+                    prodInfo.Property.BackgroundImage.TipoFile = (SyncFileType)((NodoValueSinkable)tnBackgroundImage[0]).FileType;
                 }
 
                 if (tnProp[0].Nodes.FindChildByName("LockElement") != null)
                 {
 
-                    TreeNode[] node2 = tnProp[0].Nodes.Find("LockElement", true);
+                    TreeNode[] tnLockElement = tnProp[0].Nodes.Find("LockElement", true);
                     prodInfo.Property.ElementoBloccato = new CalroBex.LibriElement.LockElement();
-                    if (node2[0].Nodes.FindChildByName("MaxFoto") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("MaxFoto") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.MaxFoto = ((NodoValueInt)node2[0].Nodes.FindChildByName("MaxFoto")).Valore;
+                        prodInfo.Property.ElementoBloccato.MaxFoto = ((NodoValueInt)tnLockElement[0].Nodes.FindChildByName("MaxFoto")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("RepeatFoto") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("RepeatFoto") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.RepeatFoto = ((NodoValueInt)node2[0].Nodes.FindChildByName("RepeatFoto")).Valore;
+                        prodInfo.Property.ElementoBloccato.RepeatFoto = ((NodoValueInt)tnLockElement[0].Nodes.FindChildByName("RepeatFoto")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("GraficheCategory") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("GraficheCategory") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.GraficheCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("GraficheCategory")).Valore;
+                        prodInfo.Property.ElementoBloccato.GraficheCategory = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("GraficheCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategory") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("SfondiCategory") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.SfondiCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategory")).Valore;
+                        prodInfo.Property.ElementoBloccato.SfondiCategory = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("SfondiCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("CodeFiaba") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("CodeFiaba") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.CodeFiaba = ((NodoValueString)node2[0].Nodes.FindChildByName("CodeFiaba")).Valore;
+                        prodInfo.Property.ElementoBloccato.CodeFiaba = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("CodeFiaba")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
                     {
                         prodInfo.Property.ElementoBloccato.SfondiCategoryDettaglio = new List<string>(
-                            ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
+                            ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
                             );
                     }
-                    prodInfo.Property.ElementoBloccato.LockAll = node2[0].Nodes.FindChildByName("LockAll") != null;
-                    prodInfo.Property.ElementoBloccato.AddTextBox = node2[0].Nodes.FindChildByName("AddTextBox") != null;
-                    prodInfo.Property.ElementoBloccato.UsePageIndex = node2[0].Nodes.FindChildByName("UsePageIndex") != null;
-                    prodInfo.Property.ElementoBloccato.UseSfondiPageIndex = node2[0].Nodes.FindChildByName("UseSfondiPageIndex") != null;
-                    prodInfo.Property.ElementoBloccato.OnlyCopertina = node2[0].Nodes.FindChildByName("SoloCopertina") != null;
-                    prodInfo.Property.ElementoBloccato.NoCarrello = node2[0].Nodes.FindChildByName("NoCarrello") != null;
-                    prodInfo.Property.ElementoBloccato.NoEffect = node2[0].Nodes.FindChildByName("NoEffect") != null;
-                    if (node2[0].Nodes.FindChildByName("Rapporto") != null)
+                    prodInfo.Property.ElementoBloccato.LockAll = tnLockElement[0].Nodes.FindChildByName("LockAll") != null;
+                    prodInfo.Property.ElementoBloccato.AddTextBox = tnLockElement[0].Nodes.FindChildByName("AddTextBox") != null;
+                    prodInfo.Property.ElementoBloccato.UsePageIndex = tnLockElement[0].Nodes.FindChildByName("UsePageIndex") != null;
+                    prodInfo.Property.ElementoBloccato.UseSfondiPageIndex = tnLockElement[0].Nodes.FindChildByName("UseSfondiPageIndex") != null;
+                    prodInfo.Property.ElementoBloccato.OnlyCopertina = tnLockElement[0].Nodes.FindChildByName("SoloCopertina") != null;
+                    prodInfo.Property.ElementoBloccato.NoCarrello = tnLockElement[0].Nodes.FindChildByName("NoCarrello") != null;
+                    prodInfo.Property.ElementoBloccato.NoEffect = tnLockElement[0].Nodes.FindChildByName("NoEffect") != null;
+                    if (tnLockElement[0].Nodes.FindChildByName("Rapporto") != null)
                     {
-                        prodInfo.Property.ElementoBloccato.Rapporto = ((NodoValueFloat)node2[0].Nodes.FindChildByName("Rapporto")).Valore;
+                        prodInfo.Property.ElementoBloccato.Rapporto = ((NodoValueFloat)tnLockElement[0].Nodes.FindChildByName("Rapporto")).Valore;
                     }
                 }
                 if (tnProp[0].Nodes.FindChildByName("QuadroCopertina") != null)
                 {
-                    TreeNode[] node2 = tnProp[0].Nodes.Find("QuadroCopertina", true);
+                    TreeNode[] tnQuadroCopertina = tnProp[0].Nodes.Find("QuadroCopertina", true);
                     // A cover lock always locks everything and applies to the cover only. Only the
                     // categories and Rapporto are read from the node.
                     prodInfo.Property.QuadroCopertina = new CalroBex.LibriElement.LockElement();
-                    if (node2[0].Nodes.FindChildByName("GraficheCategory") != null)
+                    if (tnQuadroCopertina[0].Nodes.FindChildByName("GraficheCategory") != null)
                     {
-                        prodInfo.Property.QuadroCopertina.GraficheCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("GraficheCategory")).Valore;
+                        prodInfo.Property.QuadroCopertina.GraficheCategory = ((NodoValueString)tnQuadroCopertina[0].Nodes.FindChildByName("GraficheCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategory") != null)
+                    if (tnQuadroCopertina[0].Nodes.FindChildByName("SfondiCategory") != null)
                     {
-                        prodInfo.Property.QuadroCopertina.SfondiCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategory")).Valore;
+                        prodInfo.Property.QuadroCopertina.SfondiCategory = ((NodoValueString)tnQuadroCopertina[0].Nodes.FindChildByName("SfondiCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
+                    if (tnQuadroCopertina[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
                     {
                         prodInfo.Property.QuadroCopertina.SfondiCategoryDettaglio = new List<string>(
-                            ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
+                            ((NodoValueString)tnQuadroCopertina[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
                             );
                     }
 
                     prodInfo.Property.QuadroCopertina.LockAll = true;
                     prodInfo.Property.QuadroCopertina.OnlyCopertina = true;
-                    if (node2[0].Nodes.FindChildByName("Rapporto") != null)
+                    if (tnQuadroCopertina[0].Nodes.FindChildByName("Rapporto") != null)
                     {
-                        prodInfo.Property.QuadroCopertina.Rapporto = ((NodoValueFloat)node2[0].Nodes.FindChildByName("Rapporto")).Valore;
+                        prodInfo.Property.QuadroCopertina.Rapporto = ((NodoValueFloat)tnQuadroCopertina[0].Nodes.FindChildByName("Rapporto")).Valore;
                     }
                 }
 
@@ -1597,44 +1597,44 @@ namespace CalroBex
                 if (tnProp[0].Nodes.FindChildByName("LockElement") != null)
                 {
 
-                    TreeNode[] node2 = tnProp[0].Nodes.Find("LockElement", true);
+                    TreeNode[] tnLockElement = tnProp[0].Nodes.Find("LockElement", true);
                     prodInfo.Property.CollageBloccato = new CalroBex.LibriElement.LockElement();
-                    if (node2[0].Nodes.FindChildByName("MaxFoto") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("MaxFoto") != null)
                     {
-                        prodInfo.Property.CollageBloccato.MaxFoto = ((NodoValueInt)node2[0].Nodes.FindChildByName("MaxFoto")).Valore;
+                        prodInfo.Property.CollageBloccato.MaxFoto = ((NodoValueInt)tnLockElement[0].Nodes.FindChildByName("MaxFoto")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("RepeatFoto") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("RepeatFoto") != null)
                     {
-                        prodInfo.Property.CollageBloccato.RepeatFoto = ((NodoValueInt)node2[0].Nodes.FindChildByName("RepeatFoto")).Valore;
+                        prodInfo.Property.CollageBloccato.RepeatFoto = ((NodoValueInt)tnLockElement[0].Nodes.FindChildByName("RepeatFoto")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("GraficheCategory") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("GraficheCategory") != null)
                     {
-                        prodInfo.Property.CollageBloccato.GraficheCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("GraficheCategory")).Valore;
+                        prodInfo.Property.CollageBloccato.GraficheCategory = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("GraficheCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategory") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("SfondiCategory") != null)
                     {
-                        prodInfo.Property.CollageBloccato.SfondiCategory = ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategory")).Valore;
+                        prodInfo.Property.CollageBloccato.SfondiCategory = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("SfondiCategory")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("CodeFiaba") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("CodeFiaba") != null)
                     {
-                        prodInfo.Property.CollageBloccato.CodeFiaba = ((NodoValueString)node2[0].Nodes.FindChildByName("CodeFiaba")).Valore;
+                        prodInfo.Property.CollageBloccato.CodeFiaba = ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("CodeFiaba")).Valore;
                     }
-                    if (node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
+                    if (tnLockElement[0].Nodes.FindChildByName("SfondiCategoryDettaglio") != null)
                     {
                         prodInfo.Property.CollageBloccato.SfondiCategoryDettaglio = new List<string>(
-                            ((NodoValueString)node2[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
+                            ((NodoValueString)tnLockElement[0].Nodes.FindChildByName("SfondiCategoryDettaglio")).Valore.Split(';')
                             );
                     }
-                    prodInfo.Property.CollageBloccato.LockAll = node2[0].Nodes.FindChildByName("LockAll") != null;
-                    prodInfo.Property.CollageBloccato.AddTextBox = node2[0].Nodes.FindChildByName("AddTextBox") != null;
-                    prodInfo.Property.CollageBloccato.UsePageIndex = node2[0].Nodes.FindChildByName("UsePageIndex") != null;
-                    prodInfo.Property.CollageBloccato.UseSfondiPageIndex = node2[0].Nodes.FindChildByName("UseSfondiPageIndex") != null;
-                    prodInfo.Property.CollageBloccato.OnlyCopertina = node2[0].Nodes.FindChildByName("SoloCopertina") != null;
-                    prodInfo.Property.CollageBloccato.NoCarrello = node2[0].Nodes.FindChildByName("NoCarrello") != null;
-                    prodInfo.Property.CollageBloccato.NoEffect = node2[0].Nodes.FindChildByName("NoEffect") != null;
-                    if (node2[0].Nodes.FindChildByName("Rapporto") != null)
+                    prodInfo.Property.CollageBloccato.LockAll = tnLockElement[0].Nodes.FindChildByName("LockAll") != null;
+                    prodInfo.Property.CollageBloccato.AddTextBox = tnLockElement[0].Nodes.FindChildByName("AddTextBox") != null;
+                    prodInfo.Property.CollageBloccato.UsePageIndex = tnLockElement[0].Nodes.FindChildByName("UsePageIndex") != null;
+                    prodInfo.Property.CollageBloccato.UseSfondiPageIndex = tnLockElement[0].Nodes.FindChildByName("UseSfondiPageIndex") != null;
+                    prodInfo.Property.CollageBloccato.OnlyCopertina = tnLockElement[0].Nodes.FindChildByName("SoloCopertina") != null;
+                    prodInfo.Property.CollageBloccato.NoCarrello = tnLockElement[0].Nodes.FindChildByName("NoCarrello") != null;
+                    prodInfo.Property.CollageBloccato.NoEffect = tnLockElement[0].Nodes.FindChildByName("NoEffect") != null;
+                    if (tnLockElement[0].Nodes.FindChildByName("Rapporto") != null)
                     {
-                        prodInfo.Property.CollageBloccato.Rapporto = ((NodoValueFloat)node2[0].Nodes.FindChildByName("Rapporto")).Valore;
+                        prodInfo.Property.CollageBloccato.Rapporto = ((NodoValueFloat)tnLockElement[0].Nodes.FindChildByName("Rapporto")).Valore;
                     }
                     prodInfo.Property.ElementoBloccato = prodInfo.Property.CollageBloccato;
                 }
@@ -1642,13 +1642,13 @@ namespace CalroBex
                     prodInfo.Property.Carta).Nodes["Descrizione"]).Valore;
                 // When a proprieta node exists it must have a Copertina child, or the next line
                 // throws.
-                NodoValueString node27 = (NodoValueString)tnProp[0].Nodes["Copertina"];
-                prodInfo.Property.TipoCopertina = node27.Valore;
-                if (node27.Nodes.FindChildByName("Aletta") != null)
+                NodoValueString ndCopertina = (NodoValueString)tnProp[0].Nodes["Copertina"];
+                prodInfo.Property.TipoCopertina = ndCopertina.Valore;
+                if (ndCopertina.Nodes.FindChildByName("Aletta") != null)
                 {
                     prodInfo.Property.HasAlette = true;
-                    NodoValueFloat node29 = (NodoValueFloat)node27.Nodes.FindChildByName("Aletta");
-                    prodInfo.Property.AlettePosition = node29.Valore;
+                    NodoValueFloat ndAletta = (NodoValueFloat)ndCopertina.Nodes.FindChildByName("Aletta");
+                    prodInfo.Property.AlettePosition = ndAletta.Valore;
 
                 }
                 // A FIXED cover with "plane" or "foil", ignoring case, becomes "NO".
