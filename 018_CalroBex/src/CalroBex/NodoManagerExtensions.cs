@@ -50,11 +50,11 @@ namespace CalroBex
             var result = new List<DorsoIEN>();
             foreach (Nodo node in foldersFound[0].Nodes)
             {
-                Nodo node2 = node.Nodes.FindChildByName("FormatoDorso");
+                Nodo nodoFormatoDorso = node.Nodes.FindChildByName("FormatoDorso");
                 // A spine is skipped when its "NonDisponibile" list holds the format followed by
                 // ';'. For example, "20x30;30x30;" excludes format "30x30". The "a`" to "à"
                 // replacement runs before the test, so the list may use either spelling.
-                if (node2 != null && (node2.Nodes.FindChildByName("NonDisponibile") == null || (!((NodoValueString)node2.Nodes.FindChildByName("NonDisponibile")).Valore.Replace("a`", "à").Contains(formato + ";"))))
+                if (nodoFormatoDorso != null && (nodoFormatoDorso.Nodes.FindChildByName("NonDisponibile") == null || (!((NodoValueString)nodoFormatoDorso.Nodes.FindChildByName("NonDisponibile")).Valore.Replace("a`", "à").Contains(formato + ";"))))
                 {
                     #region Cornice
                     // NomeCommerciale, Nome, Materia, CodiceListino and Marca are cast without a
@@ -72,7 +72,7 @@ namespace CalroBex
                     // compared case-insensitively. For example, "_30X30" matches format "30x30".
                     // With no match, Prezzo keeps the value DorsoIEN gives it. The "Prezzo" node
                     // must exist or the cast throws.
-                    foreach (Nodo nodopPrezzo in ((NodoValueFloat)node2.Nodes.FindChildByName("Prezzo")).Nodes)
+                    foreach (Nodo nodopPrezzo in ((NodoValueFloat)nodoFormatoDorso.Nodes.FindChildByName("Prezzo")).Nodes)
                     {
                         if (nodopPrezzo.Name.ToLower() == "_" + formato.ToLower())
                         {
@@ -81,26 +81,26 @@ namespace CalroBex
                         }
                     }
 
-                    if (node2.Nodes.FindChildByName("PrezzoInserto9x9") != null)
+                    if (nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto9x9") != null)
                     {
-                        dors.PrezzoInserto9x9 = ((NodoValueFloat)node2.Nodes.FindChildByName("PrezzoInserto9x9")).Valore;
+                        dors.PrezzoInserto9x9 = ((NodoValueFloat)nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto9x9")).Valore;
                     }
 
-                    if (node2.Nodes.FindChildByName("PrezzoInserto7x17") != null)
+                    if (nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto7x17") != null)
                     {
-                        dors.PrezzoInserto7x17 = ((NodoValueFloat)node2.Nodes.FindChildByName("PrezzoInserto7x17")).Valore;
+                        dors.PrezzoInserto7x17 = ((NodoValueFloat)nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto7x17")).Valore;
                     }
 
-                    if (node2.Nodes.FindChildByName("PrezzoInserto4x20") != null)
+                    if (nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto4x20") != null)
                     {
-                        dors.PrezzoInserto4x20 = ((NodoValueFloat)node2.Nodes.FindChildByName("PrezzoInserto4x20")).Valore;
+                        dors.PrezzoInserto4x20 = ((NodoValueFloat)nodoFormatoDorso.Nodes.FindChildByName("PrezzoInserto4x20")).Valore;
                     }
 
                     // An empty string, not null, stands for "no formats excluded", so callers can
                     // search it without a null check.
-                    if (node2.Nodes.FindChildByName("InsertoNonDisponibile") != null)
+                    if (nodoFormatoDorso.Nodes.FindChildByName("InsertoNonDisponibile") != null)
                     {
-                        dors.InsertoNonDisponibileFormati = ((NodoValueString)node2.Nodes.FindChildByName("InsertoNonDisponibile")).Valore;
+                        dors.InsertoNonDisponibileFormati = ((NodoValueString)nodoFormatoDorso.Nodes.FindChildByName("InsertoNonDisponibile")).Valore;
                     }else
                     {
                         dors.InsertoNonDisponibileFormati = "";
@@ -155,7 +155,7 @@ namespace CalroBex
 
                         // Insert styles are read only inside the "ColoriMateriale" branch, from
                         // the "FormatoDorso" node rather than the spine node.
-                        Nodo nodoStili = node2.Nodes.FindChildByName("StileInserto");
+                        Nodo nodoStili = nodoFormatoDorso.Nodes.FindChildByName("StileInserto");
                         if (nodoStili != null)
                         {
                             foreach (Nodo nodoStile in nodoStili.Nodes)
@@ -266,8 +266,8 @@ namespace CalroBex
             var result = new List<DorsoIEN>();
             foreach (Nodo node in foldersFound[0].Nodes)
             {
-                Nodo node2 = node.Nodes.FindChildByName("FormatoDorso");
-                if (node2 != null && (node2.Nodes.FindChildByName("NonDisponibile") == null || (!((NodoValueString)node2.Nodes.FindChildByName("NonDisponibile")).Valore.Replace("a`", "à").Contains(formato + ";"))))
+                Nodo nodoFormatoDorso = node.Nodes.FindChildByName("FormatoDorso");
+                if (nodoFormatoDorso != null && (nodoFormatoDorso.Nodes.FindChildByName("NonDisponibile") == null || (!((NodoValueString)nodoFormatoDorso.Nodes.FindChildByName("NonDisponibile")).Valore.Replace("a`", "à").Contains(formato + ";"))))
                 {
                     var dors = new DorsoIEN
                     {
@@ -447,21 +447,21 @@ namespace CalroBex
             }
             foreach (Nodo node in foldersFound[0].Nodes)
             {
-                Nodo node2 = null;
+                Nodo nodFormato = null;
                 if (node.Nodes.FindChildByName("NoScatola") == null)
                 {
-                    foreach (Nodo node3 in node.Nodes)
+                    foreach (Nodo nodFiglio in node.Nodes)
                     {
                         // The format is matched as a plain substring of the "Formati" value, with
                         // no separator. A format that is part of a longer listed name also
                         // matches, and only the first matching child is used.
-                        if (node3.Nodes.FindChildByName("Formati") != null && ((NodoValueString)node3.Nodes.FindChildByName("Formati")).Valore.Contains(formato))
+                        if (nodFiglio.Nodes.FindChildByName("Formati") != null && ((NodoValueString)nodFiglio.Nodes.FindChildByName("Formati")).Valore.Contains(formato))
                         {
-                            node2 = node3;
+                            nodFormato = nodFiglio;
                             break;
                         }
                     }
-                    if (node2 != null)
+                    if (nodFormato != null)
                     {
                         var clpR = new ClipArtRicordo
                         {
@@ -502,7 +502,7 @@ namespace CalroBex
                                 TipoFile = (SyncFileType)((NodoValueSinkable)nodImg).FileType
                             };
                         }
-                        nod = node2.Nodes.FindChildByName("ClipArt");
+                        nod = nodFormato.Nodes.FindChildByName("ClipArt");
                         if (nod != null)
                         {
                             nodImg = nod.Nodes.FindChildByName("ImgClipArt");
@@ -539,19 +539,19 @@ namespace CalroBex
                             }
                             clpR.LayoutClipart = new Rect(x, y, w, h);
                         }
-                        nod = node2.Nodes.FindChildByName("Riga1");
-                        Nodo nodDet2 = null;
+                        nod = nodFormato.Nodes.FindChildByName("Riga1");
+                        Nodo nodDetRiga = null;
                         if (nod != null)
                         {
-                            nodDet2 = nod.Nodes.FindChildByName("Y");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("Y");
+                            if (nodDetRiga != null)
                             {
-                                clpR.PosRiga1 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.PosRiga1 = ((NodoValueInt)nodDetRiga).Valore;
                             }
-                            nodDet2 = nod.Nodes.FindChildByName("FontSize");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("FontSize");
+                            if (nodDetRiga != null)
                             {
-                                clpR.FontSizeRiga1 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.FontSizeRiga1 = ((NodoValueInt)nodDetRiga).Valore;
                             }
                         }
                         else
@@ -561,54 +561,54 @@ namespace CalroBex
                             // initialises it to, not -10000.
                             clpR.PosRiga1 = -10000;
                         }
-                        nod = node2.Nodes.FindChildByName("Riga2");
+                        nod = nodFormato.Nodes.FindChildByName("Riga2");
                         if (nod != null)
                         {
-                            nodDet2 = nod.Nodes.FindChildByName("Y");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("Y");
+                            if (nodDetRiga != null)
                             {
-                                clpR.PosRiga2 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.PosRiga2 = ((NodoValueInt)nodDetRiga).Valore;
                             }
-                            nodDet2 = nod.Nodes.FindChildByName("FontSize");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("FontSize");
+                            if (nodDetRiga != null)
                             {
-                                clpR.FontSizeRiga2 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.FontSizeRiga2 = ((NodoValueInt)nodDetRiga).Valore;
                             }
                         }
                         else
                         {
                             clpR.PosRiga2 = -10000;
                         }
-                        nod = node2.Nodes.FindChildByName("Riga3");
+                        nod = nodFormato.Nodes.FindChildByName("Riga3");
                         if (nod != null)
                         {
-                            nodDet2 = nod.Nodes.FindChildByName("Y");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("Y");
+                            if (nodDetRiga != null)
                             {
-                                clpR.PosRiga3 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.PosRiga3 = ((NodoValueInt)nodDetRiga).Valore;
                             }
-                            nodDet2 = nod.Nodes.FindChildByName("FontSize");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("FontSize");
+                            if (nodDetRiga != null)
                             {
-                                clpR.FontSizeRiga3 = ((NodoValueInt)nodDet2).Valore;
+                                clpR.FontSizeRiga3 = ((NodoValueInt)nodDetRiga).Valore;
                             }
                         }
                         else
                         {
                             clpR.PosRiga3 = -10000;
                         }
-                        nod = node2.Nodes.FindChildByName("Data");
+                        nod = nodFormato.Nodes.FindChildByName("Data");
                         if (nod != null)
                         {
-                            nodDet2 = nod.Nodes.FindChildByName("Y");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("Y");
+                            if (nodDetRiga != null)
                             {
-                                clpR.PosData = ((NodoValueInt)nodDet2).Valore;
+                                clpR.PosData = ((NodoValueInt)nodDetRiga).Valore;
                             }
-                            nodDet2 = nod.Nodes.FindChildByName("FontSize");
-                            if (nodDet2 != null)
+                            nodDetRiga = nod.Nodes.FindChildByName("FontSize");
+                            if (nodDetRiga != null)
                             {
-                                clpR.FontSizeData = ((NodoValueInt)nodDet2).Valore;
+                                clpR.FontSizeData = ((NodoValueInt)nodDetRiga).Valore;
                             }
                         }
                         else
@@ -618,18 +618,18 @@ namespace CalroBex
                         Nodo nodColori = node.Nodes.FindChildByName("ColoriTesto");
                         if (nodColori != null)
                         {
-                            foreach (Nodo nod1 in nodColori.Nodes)
+                            foreach (Nodo nodColore in nodColori.Nodes)
                             {
                                 // A text colour flagged "NoScatola" is left out of the box design
                                 // while the design itself is still listed.
-                                if (nod1.Nodes.FindChildByName("NoScatola") == null)
+                                if (nodColore.Nodes.FindChildByName("NoScatola") == null)
                                 {
                                     var clrTxt = new ColoreTestoRicordo
                                     {
-                                        DesColore = ((NodoValueString)nod1).Valore,
-                                        Nome = nod1.Name.Replace("a`", "à")
+                                        DesColore = ((NodoValueString)nodColore).Valore,
+                                        Nome = nodColore.Name.Replace("a`", "à")
                                     };
-                                    nodImg = nod1.Nodes.FindChildByName("Preview");
+                                    nodImg = nodColore.Nodes.FindChildByName("Preview");
                                     if (nodImg != null)
                                     {
                                         clrTxt.Preview = new FileDownloadInfo()
