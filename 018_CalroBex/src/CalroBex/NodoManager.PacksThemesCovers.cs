@@ -102,12 +102,12 @@ namespace CalroBex
                         }
                         if (format.Nodes.FindChildByName("DataScadenza") != null)
                         {
-                            DateTime d = DateTime.MinValue;
-                            // TryParse leaves d as DateTime.MinValue when the text does not parse,
+                            DateTime dataScadenza = DateTime.MinValue;
+                            // TryParse leaves dataScadenza as DateTime.MinValue when the text does not parse,
                             // which makes the offer look expired to the filter at the end of the
                             // method.
-                            DateTime.TryParse(((NodoValueString)format.Nodes.FindChildByName("DataScadenza")).Valore, out d);
-                            pi.DataScadenza = d;
+                            DateTime.TryParse(((NodoValueString)format.Nodes.FindChildByName("DataScadenza")).Valore, out dataScadenza);
+                            pi.DataScadenza = dataScadenza;
                         }
 
                         // imgFrame2 takes precedence. imgFrame is looked at only when imgFrame2 is
@@ -132,20 +132,20 @@ namespace CalroBex
                         formatiNode = format.Nodes.FindChildByName("Formati");
                         if (formatiNode != null)
                         {
-                            foreach (Nodo f in formatiNode.Nodes)
+                            foreach (Nodo formatoNode in formatiNode.Nodes)
                             {
                                 // Each child's NomeReale is parsed as the format ID, and the
                                 // NomeReale of its first child as the number of copies. A child
                                 // that does not parse, or parses to 0, is skipped. A missing or
                                 // unparsable copy count is stored as 0.
-                                int i = 0;
-                                int.TryParse(f.NomeReale, out i);
-                                int n = 0;
-                                if (f.Nodes.Count > 0)
+                                int idFormato = 0;
+                                int.TryParse(formatoNode.NomeReale, out idFormato);
+                                int numCopie = 0;
+                                if (formatoNode.Nodes.Count > 0)
                                 {
-                                    int.TryParse(((Nodo)f.Nodes[0]).NomeReale, out n);
+                                    int.TryParse(((Nodo)formatoNode.Nodes[0]).NomeReale, out numCopie);
                                 }
-                                if (i != 0) { pi.Formati.Add(new PackFormatiInfo() { IDFormato = i, NumCopie = n }); }
+                                if (idFormato != 0) { pi.Formati.Add(new PackFormatiInfo() { IDFormato = idFormato, NumCopie = numCopie }); }
                             }
                         }
 
@@ -212,13 +212,13 @@ namespace CalroBex
                 }
                 if (item.Nodes.FindChildByName("PrezzoRiga2") != null)
                 {
-                    float p = ((NodoValueFloat)item.Nodes.FindChildByName("PrezzoRiga2")).Valore;
+                    float prezzoRiga2 = ((NodoValueFloat)item.Nodes.FindChildByName("PrezzoRiga2")).Valore;
                     // A price of zero or less is shown as an empty string rather than as a
                     // currency amount. When there is no PrezzoRiga2 node at all, PrezzoDettaglio2
                     // keeps its default value.
-                    if (p > 0)
+                    if (prezzoRiga2 > 0)
                     {
-                        info.PrezzoDettaglio2 = p.ToString("C2");
+                        info.PrezzoDettaglio2 = prezzoRiga2.ToString("C2");
                     }
                     else
                     {
@@ -284,14 +284,14 @@ namespace CalroBex
                         FileDownloadInfo f = new FileDownloadInfo() { NomeFile = ((NodoValueSinkable)icona).FileName, TipoFile = (SyncFileType)((NodoValueSinkable)icona).FileType };
                         ti.Icona = f;
                     }
-                    foreach (Nodo item2 in item.Nodes)
+                    foreach (Nodo nodoGrafica in item.Nodes)
                     {
                         //controlla esistenza grafiche
-                        if (item2.Nodes.Count > 0)
+                        if (nodoGrafica.Nodes.Count > 0)
                         {
-                            GraficaBiglietto graf = new GraficaBiglietto() { Nome = ((NodoValueString)item2.Nodes.FindChildByName("Titolo")).Valore };
+                            GraficaBiglietto graf = new GraficaBiglietto() { Nome = ((NodoValueString)nodoGrafica.Nodes.FindChildByName("Titolo")).Valore };
 
-                            icona = item2.Nodes.FindChildByName("Interno");
+                            icona = nodoGrafica.Nodes.FindChildByName("Interno");
                             NodoValueGraficaInfo gi = null;
                             GraficaWithImage gw = null;
                             if (icona != null)
@@ -320,7 +320,7 @@ namespace CalroBex
                                 }
                                 graf.GraficaInterno = gw;
                             }
-                            icona = item2.Nodes.FindChildByName("Esterno");
+                            icona = nodoGrafica.Nodes.FindChildByName("Esterno");
                             if (icona != null)
                             {
                                 int id = 0;
@@ -342,7 +342,7 @@ namespace CalroBex
                                 }
                                 graf.GraficaEsterno = gw;
                             }
-                            icona = item2.Nodes.FindChildByName("Preview");
+                            icona = nodoGrafica.Nodes.FindChildByName("Preview");
                             if (icona != null)
                             {
                                 FileDownloadInfo f = new FileDownloadInfo() { NomeFile = ((NodoValueSinkable)icona).FileName, TipoFile = (SyncFileType)((NodoValueSinkable)icona).FileType };
@@ -401,33 +401,33 @@ namespace CalroBex
                 foreach (Nodo item in node.Nodes)
                 {
                     GraficaDesign g = null;
-                    string pl = "";
-                    foreach (Nodo item2 in item.Nodes)
+                    string pagineLockate = "";
+                    foreach (Nodo nodoGrafica in item.Nodes)
                     {
                         // The locked-page value applies only to templates that come after the
-                        // PageIndex node in the same category, because pl is read when each
+                        // PageIndex node in the same category, because pagineLockate is read when each
                         // GraficaDesign is created. If there are several PageIndex nodes, the last
                         // one seen replaces the earlier value; values are not accumulated. A value
                         // of 3, for example, gives "3;".
-                        if (item2.Name == "PageIndex")
+                        if (nodoGrafica.Name == "PageIndex")
                         {
-                            if (item2 is NodoValueString)
+                            if (nodoGrafica is NodoValueString)
                             {
-                                pl = ((NodoValueString)item2).Valore + ";";
+                                pagineLockate = ((NodoValueString)nodoGrafica).Valore + ";";
                             }
                             else
                             {
-                                pl = ((NodoValueInt)item2).Valore + ";";
+                                pagineLockate = ((NodoValueInt)nodoGrafica).Valore + ";";
                             }
                         }
                         else
                         {
                             g = new GraficaDesign();
                             g.Categoria = item.NomeReale;
-                            if (item2.Nodes.FindChildByName("Priorita") != null) { g.Priorita = ((NodoValueInt)item2.Nodes.FindChildByName("Priorita")).Valore; }
-                            g.PagineLockate = pl;
+                            if (nodoGrafica.Nodes.FindChildByName("Priorita") != null) { g.Priorita = ((NodoValueInt)nodoGrafica.Nodes.FindChildByName("Priorita")).Valore; }
+                            g.PagineLockate = pagineLockate;
 
-                            Nodo icona = item2.Nodes.FindChildByName("Icona");
+                            Nodo icona = nodoGrafica.Nodes.FindChildByName("Icona");
                             if (icona != null)
                             {
                                 FileDownloadInfo f = new FileDownloadInfo() { NomeFile = ((NodoValueSinkable)icona).FileName, TipoFile = (SyncFileType)((NodoValueSinkable)icona).FileType };
@@ -435,12 +435,12 @@ namespace CalroBex
                             }
 
                             Nodo gSfondo = null;
-                            if (item2 is NodoValueGraficaInfo)
+                            if (nodoGrafica is NodoValueGraficaInfo)
                             {
-                                gSfondo = (NodoValueGraficaInfo)item2;
+                                gSfondo = (NodoValueGraficaInfo)nodoGrafica;
                                 GraficaWithImage gw = new GraficaWithImage() { IDGrafica = ((NodoValueGraficaInfo)gSfondo).IDGraficaDontCare, Nomegrafica = gSfondo.Name };
                                 g.Nome = gSfondo.Name;
-                                icona = item2.Nodes.FindChildByName("GraficaDontCare");
+                                icona = nodoGrafica.Nodes.FindChildByName("GraficaDontCare");
                                 if (icona != null)
                                 {
                                     FileDownloadInfo f = new FileDownloadInfo() { NomeFile = ((NodoValueSinkable)icona).FileName, TipoFile = (SyncFileType)((NodoValueSinkable)icona).FileType };
@@ -450,7 +450,7 @@ namespace CalroBex
                                 g.Grafica = gw;
                             }
 
-                            gSfondo = item2.Nodes.FindChildByName("Sfondo");
+                            gSfondo = nodoGrafica.Nodes.FindChildByName("Sfondo");
                             if (gSfondo != null)
                             {
                                 GraficaWithImage gw = new GraficaWithImage() { IDGrafica = ((NodoValueGraficaInfo)gSfondo).IDGraficaDontCare, Nomegrafica = gSfondo.Name };
@@ -465,7 +465,7 @@ namespace CalroBex
                                 g.Sfondo = gw;
                             }
 
-                            gSfondo = item2.Nodes.FindChildByName("TextLayout");
+                            gSfondo = nodoGrafica.Nodes.FindChildByName("TextLayout");
                             if (gSfondo != null)
                             {
                                 try
@@ -533,14 +533,14 @@ namespace CalroBex
                 {
                     Nodo formatoCopertina = null;
                     //verifica se formato copertina è specificato per l'extra
-                    foreach (Nodo f in formatiCopertina.Nodes)
+                    foreach (Nodo formatoNode in formatiCopertina.Nodes)
                     {
                         // Only the first FormatiCopertina entry whose Formato equals formato is
                         // used; the comparison is exact and case-sensitive. Every entry must have
                         // a Formato child.
-                        if (((NodoValueString)f.Nodes.FindChildByName("Formato")).Valore == formato)
+                        if (((NodoValueString)formatoNode.Nodes.FindChildByName("Formato")).Valore == formato)
                         {
-                            formatoCopertina = f;
+                            formatoCopertina = formatoNode;
                             break;
                         }
                     }
