@@ -28,9 +28,9 @@ namespace CalroBex
             //riconoscimento delle stringhe
             if (NodoName.Contains(Separatore))
             {
-                foreach (var item2 in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    lista.Add(item2);
+                    lista.Add(segmento);
                 }
             }
             else
@@ -41,12 +41,12 @@ namespace CalroBex
             py = Nodes.Find("Root", true);
             if (py.Length == 0) return null;
 
-            foreach (string item in lista)
+            foreach (string segmento in lista)
             {
                 // Stops at the first path segment not found, so py stays empty and the empty-list
                 // return below applies.
                 if (py.Length == 0) break;
-                py = py[0].Nodes.Find(item, false);
+                py = py[0].Nodes.Find(segmento, false);
             }
 
             List<ClipArtRicordo> lstres = new List<ClipArtRicordo>();
@@ -54,17 +54,17 @@ namespace CalroBex
             foreach (Nodo term_py in py[0].Nodes)
             {
                 Nodo nodoinfo = null;
-                foreach (Nodo item_n1 in term_py.Nodes)
+                foreach (Nodo nodoLayout in term_py.Nodes)
                 {
                     // The first child whose "Formati" text contains formato is taken as the layout
                     // info. The test is a substring match, so a formato that is part of a longer
                     // code in the list also matches.
-                    if (item_n1.Nodes.FindChildByName("Formati") != null)
+                    if (nodoLayout.Nodes.FindChildByName("Formati") != null)
                     {
-                        string valuestring = ((NodoValueString)(item_n1.Nodes.FindChildByName("Formati"))).Valore;
+                        string valuestring = ((NodoValueString)(nodoLayout.Nodes.FindChildByName("Formati"))).Valore;
                         if (valuestring.Contains(formato))
                         {
-                            nodoinfo = item_n1;
+                            nodoinfo = nodoLayout;
                             break;
                         }
                     }
@@ -104,10 +104,10 @@ namespace CalroBex
                 _clipartnd = term_py.Nodes.FindChildByName("ImgClipArt");
                 if (_clipartnd != null)
                 {
-                    FileDownloadInfo _info1 = new FileDownloadInfo();
-                    _info1.NomeFile = ((NodoValueSinkable)_clipartnd).FileName;
-                    _info1.TipoFile = (SyncFileType)((NodoValueSinkable)_clipartnd).FileType;
-                    lay.Clipart = _info1;
+                    FileDownloadInfo _infoClipart = new FileDownloadInfo();
+                    _infoClipart.NomeFile = ((NodoValueSinkable)_clipartnd).FileName;
+                    _infoClipart.TipoFile = (SyncFileType)((NodoValueSinkable)_clipartnd).FileType;
+                    lay.Clipart = _infoClipart;
                 }
                 _clipartnd = nodoinfo.Nodes.FindChildByName("ClipArt");
                 if (_clipartnd != null)
@@ -115,10 +115,10 @@ namespace CalroBex
                     var _img = ((Nodo)_clipartnd).Nodes.FindChildByName("ImgClipArt");
                     if (_img != null)
                     {
-                        FileDownloadInfo _info1 = new FileDownloadInfo();
-                        _info1.NomeFile = ((NodoValueSinkable)_img).FileName;
-                        _info1.TipoFile = (SyncFileType)((NodoValueSinkable)_img).FileType;
-                        lay.Clipart = _info1;
+                        FileDownloadInfo _infoClipart = new FileDownloadInfo();
+                        _infoClipart.NomeFile = ((NodoValueSinkable)_img).FileName;
+                        _infoClipart.TipoFile = (SyncFileType)((NodoValueSinkable)_img).FileType;
+                        lay.Clipart = _infoClipart;
                     }
                     // Each position field left missing stays 0. For example, with only X=10 and
                     // Width=50 present, the rect is (10, 0, 50, 0).
@@ -269,9 +269,9 @@ namespace CalroBex
             //riconoscimento delle stringhe
             if (NodoName.Contains(Separatore))
             {
-                foreach (var item2 in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    lista.Add(item2);
+                    lista.Add(segmento);
                 }
             }
             else
@@ -282,9 +282,9 @@ namespace CalroBex
             py = Nodes.Find("Root", true);
             if (py.Length == 0) return null;
 
-            foreach (string item in lista)
+            foreach (string segmento in lista)
             {
-                py = py[0].Nodes.Find(item, false);
+                py = py[0].Nodes.Find(segmento, false);
             }
 
             List<BannerInfo> lstbanner = new List<BannerInfo>();
@@ -404,9 +404,9 @@ namespace CalroBex
             //riconoscimento delle stringhe
             if (NodoName.Contains(Separatore))
             {
-                foreach (var item2 in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    lista.Add(item2);
+                    lista.Add(segmento);
                 }
             }
             else
@@ -417,9 +417,9 @@ namespace CalroBex
             py = Nodes.Find("Root", true);
             if (py.Length == 0) return lstres;
 
-            foreach (string item in lista)
+            foreach (string segmento in lista)
             {
-                py = py[0].Nodes.Find(item, false);
+                py = py[0].Nodes.Find(segmento, false);
             }
 
             foreach (Nodo term_py in py[0].Nodes)
@@ -470,9 +470,9 @@ namespace CalroBex
             //riconoscimento delle stringhe
             if (NodoName.Contains(Separatore))
             {
-                foreach (var item2 in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    lista.Add(item2);
+                    lista.Add(segmento);
                 }
             }
             else
@@ -482,10 +482,10 @@ namespace CalroBex
             //ricerca del nodo root
             py = Nodes.Find("Root", true);
 
-            foreach (string item in lista)
+            foreach (string segmento in lista)
             {
                 if (py.Length == 0) continue;
-                py = py[0].Nodes.Find(item, false);
+                py = py[0].Nodes.Find(segmento, false);
             }
 
             foreach (Nodo item in py)
@@ -504,15 +504,15 @@ namespace CalroBex
         {
             foreach (Nodo item in lista)
             {
-                foreach (Nodo item2 in item.Nodes)
+                foreach (Nodo nodoFiglio in item.Nodes)
                 {
-                    foreach (Nodo item3 in item2.Nodes)
+                    foreach (Nodo nodoNipote in nodoFiglio.Nodes)
                     {
-                        if (item3.Text == "ID")
+                        if (nodoNipote.Text == "ID")
                         {
-                            if (((NodoValueString)item3).Valore == valoreID)
+                            if (((NodoValueString)nodoNipote).Valore == valoreID)
                             {
-                                return item2;
+                                return nodoFiglio;
                             }
                         }
                     }
@@ -531,9 +531,9 @@ namespace CalroBex
             var search = GetListaNodi(NodoName);
             foreach (var item in search)
             {
-                foreach (Nodo item2 in item.Nodes)
+                foreach (Nodo nodoFiglio in item.Nodes)
                 {
-                    res.Add(item2);
+                    res.Add(nodoFiglio);
                 }
             }
             return res;
