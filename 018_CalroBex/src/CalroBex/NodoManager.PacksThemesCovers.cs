@@ -23,9 +23,9 @@ namespace CalroBex
             // that contains no separator is treated as a single segment.
             if (NodoName.Contains(Separatore))
             {
-                foreach (var str in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    l.Add(str);
+                    l.Add(segmento);
                 }
             }
             else
@@ -40,13 +40,13 @@ namespace CalroBex
                 return null;
 
             //scorre lista parole per cercare formato
-            foreach (var str in l)
+            foreach (var segmento in l)
             {
                 // Each path segment is looked up only among the direct children of the previous
                 // match. The walk always continues from the first match at each level. If a
                 // segment is not found, t becomes empty and the next access to t[0] throws
                 // IndexOutOfRangeException; only a missing Root returns null.
-                t = t[0].Nodes.Find(str, false);
+                t = t[0].Nodes.Find(segmento, false);
             }
 
             //crea lista pacchetti
@@ -173,9 +173,9 @@ namespace CalroBex
             List<string> l = new List<string>();
             if (NodoName.Contains(Separatore))
             {
-                foreach (var str in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    l.Add(str);
+                    l.Add(segmento);
                 }
             }
             else
@@ -190,9 +190,9 @@ namespace CalroBex
                 return null;
 
             //scorre lista parole per cercare formato
-            foreach (var str in l)
+            foreach (var segmento in l)
             {
-                t = t[0].Nodes.Find(str, false);
+                t = t[0].Nodes.Find(segmento, false);
             }
 
             List<DetailsFormatoRaggruppato> myList = new List<DetailsFormatoRaggruppato>();
@@ -244,9 +244,9 @@ namespace CalroBex
             List<string> l = new List<string>();
             if (NodoName.Contains(Separatore))
             {
-                foreach (var str in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    l.Add(str);
+                    l.Add(segmento);
                 }
             }
             else
@@ -262,9 +262,9 @@ namespace CalroBex
 
             //scorre lista parole per cercare formato
             l.Add(formato);
-            foreach (var str in l)
+            foreach (var segmento in l)
             {
-                t = t[0].Nodes.Find(str, false);
+                t = t[0].Nodes.Find(segmento, false);
             }
 
             List<TemaBiglietto> myList = new List<TemaBiglietto>();
@@ -371,9 +371,9 @@ namespace CalroBex
             List<string> l = new List<string>();
             if (NodoName.Contains(Separatore))
             {
-                foreach (var str in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    l.Add(str);
+                    l.Add(segmento);
                 }
             }
             else
@@ -388,9 +388,9 @@ namespace CalroBex
                 return null;
 
             //scorre lista parole per cercare formato
-            foreach (var str in l)
+            foreach (var segmento in l)
             {
-                t = t[0].Nodes.Find(str, false);
+                t = t[0].Nodes.Find(segmento, false);
             }
 
             //crea lista grafiche
@@ -500,9 +500,9 @@ namespace CalroBex
             List<string> l = new List<string>();
             if (NodoName.Contains(Separatore))
             {
-                foreach (var str in NodoName.Split(Separatore[0]))
+                foreach (var segmento in NodoName.Split(Separatore[0]))
                 {
-                    l.Add(str);
+                    l.Add(segmento);
                 }
             }
             else
@@ -517,9 +517,9 @@ namespace CalroBex
                 return null;
 
             //scorre lista parole per cercare formato
-            foreach (var str in l)
+            foreach (var segmento in l)
             {
-                t = t[0].Nodes.Find(str, false);
+                t = t[0].Nodes.Find(segmento, false);
             }
 
 
