@@ -616,30 +616,30 @@ namespace CalroBex
                     {
                         // Each child of Copertina becomes a cover model. Missing IDGrafica leaves
                         // its default value.
-                        foreach (Nodo tnr in Copertina.Nodes)
+                        foreach (Nodo nodoModello in Copertina.Nodes)
                         {
                             TemaInfoModelli inf = new TemaInfoModelli() { Type = ModelliType.Copertina };
-                            Nodo xnr = tnr.Nodes.FindChildByName("IDGrafica");
+                            Nodo xnr = nodoModello.Nodes.FindChildByName("IDGrafica");
                             if (xnr != null)
                                 inf.IDGrafica =((NodoValueInt)xnr).Valore;
-                            xnr = tnr.Nodes.FindChildByName("Layouts");
+                            xnr = nodoModello.Nodes.FindChildByName("Layouts");
                             if(xnr !=null)
-                                foreach (Nodo xxnr in xnr.Nodes)
+                                foreach (Nodo nodoLayout in xnr.Nodes)
                                 {
                                     FileDownloadInfo fInfo = new FileDownloadInfo();
-                                    fInfo.NomeFile = ((NodoValueSinkable)xxnr).FileName;
-                                    fInfo.TipoFile = (SyncFileType)((NodoValueSinkable)xxnr).FileType;
-                                    Nodo bx = xxnr.Nodes.FindChildByName("Box");
-                                    Nodo by = xxnr.Nodes.FindChildByName("imgLayout");
+                                    fInfo.NomeFile = ((NodoValueSinkable)nodoLayout).FileName;
+                                    fInfo.TipoFile = (SyncFileType)((NodoValueSinkable)nodoLayout).FileType;
+                                    Nodo nodoBox = nodoLayout.Nodes.FindChildByName("Box");
+                                    Nodo nodoImgLayout = nodoLayout.Nodes.FindChildByName("imgLayout");
                                     // A layout without imgLayout keeps an empty icon object rather
                                     // than null. A missing Box gives 0.
                                     FileDownloadInfo boxImg= new FileDownloadInfo(); ;
-                                    if (by != null)
+                                    if (nodoImgLayout != null)
                                     {
-                                        boxImg.NomeFile = ((NodoValueSinkable)by).FileName;
-                                        boxImg.TipoFile = (SyncFileType)((NodoValueSinkable)by).FileType;
+                                        boxImg.NomeFile = ((NodoValueSinkable)nodoImgLayout).FileName;
+                                        boxImg.TipoFile = (SyncFileType)((NodoValueSinkable)nodoImgLayout).FileType;
                                     }
-                                    inf.Layouts.Add(new TemaLayout() { IcoTema = boxImg, LayoutTema = fInfo, NumBox = bx != null ? ((NodoValueInt)bx).Valore : 0 });
+                                    inf.Layouts.Add(new TemaLayout() { IcoTema = boxImg, LayoutTema = fInfo, NumBox = nodoBox != null ? ((NodoValueInt)nodoBox).Valore : 0 });
                                 }
                             nfo.Modelli.Add(inf);
                         }
@@ -649,28 +649,28 @@ namespace CalroBex
                     {
                         // Page models are built the same way as the cover models, but typed as
                         // Pagina.
-                        foreach (Nodo tnr in Pagine.Nodes)
+                        foreach (Nodo nodoModello in Pagine.Nodes)
                          {
                             TemaInfoModelli inf = new TemaInfoModelli() { Type = ModelliType.Pagina };
-                            Nodo xnr = tnr.Nodes.FindChildByName("IDGrafica");
+                            Nodo xnr = nodoModello.Nodes.FindChildByName("IDGrafica");
                             if (xnr != null)
                                 inf.IDGrafica =((NodoValueInt)xnr).Valore;
-                            xnr = tnr.Nodes.FindChildByName("Layouts");
+                            xnr = nodoModello.Nodes.FindChildByName("Layouts");
                             if(xnr !=null)
-                                 foreach (Nodo xxnr in xnr.Nodes)
+                                 foreach (Nodo nodoLayout in xnr.Nodes)
                                  {
                                      FileDownloadInfo fInfo = new FileDownloadInfo();
-                                     fInfo.NomeFile = ((NodoValueSinkable)xxnr).FileName;
-                                     fInfo.TipoFile = (SyncFileType)((NodoValueSinkable)xxnr).FileType;
-                                     Nodo bx = xxnr.Nodes.FindChildByName("Box");
-                                     Nodo by = xxnr.Nodes.FindChildByName("imgLayout");
+                                     fInfo.NomeFile = ((NodoValueSinkable)nodoLayout).FileName;
+                                     fInfo.TipoFile = (SyncFileType)((NodoValueSinkable)nodoLayout).FileType;
+                                     Nodo nodoBox = nodoLayout.Nodes.FindChildByName("Box");
+                                     Nodo nodoImgLayout = nodoLayout.Nodes.FindChildByName("imgLayout");
                                      FileDownloadInfo boxImg = new FileDownloadInfo(); ;
-                                     if (by != null)
+                                     if (nodoImgLayout != null)
                                      {
-                                         boxImg.NomeFile =((NodoValueSinkable)by).FileName;
-                                         boxImg.TipoFile = (SyncFileType)((NodoValueSinkable)by).FileType;
+                                         boxImg.NomeFile =((NodoValueSinkable)nodoImgLayout).FileName;
+                                         boxImg.TipoFile = (SyncFileType)((NodoValueSinkable)nodoImgLayout).FileType;
                                      }
-                                     inf.Layouts.Add(new TemaLayout() { IcoTema = boxImg, LayoutTema = fInfo, NumBox = bx != null ? ((NodoValueInt)bx).Valore : 0 });
+                                     inf.Layouts.Add(new TemaLayout() { IcoTema = boxImg, LayoutTema = fInfo, NumBox = nodoBox != null ? ((NodoValueInt)nodoBox).Valore : 0 });
                                  }
                             nfo.Modelli.Add(inf);
                         }
