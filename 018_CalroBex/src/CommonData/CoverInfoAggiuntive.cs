@@ -418,8 +418,8 @@ namespace CommonData
         public static void GetposPrimaPagina(Nodo nf, int iVersioneLibro, int iVersioneClient, ref string sCopertina, ref int iPosPrimaPagine)
         {
             // PosPrimaPagina       
-            TreeNode[] adsP_0 = nf.Nodes.Find("Proprieta", false);
-            if (adsP_0.Length == 0)
+            TreeNode[] tndssProprieta = nf.Nodes.Find("Proprieta", false);
+            if (tndssProprieta.Length == 0)
             {
                 iPosPrimaPagine = 0;
                 sCopertina = "NO";
@@ -428,23 +428,23 @@ namespace CommonData
             {
                 // Throws if the Copertina child is missing or of another type; nothing here
                 // catches it.
-                sCopertina = (((NodoValueString)(adsP_0[0].Nodes["Copertina"]))).Valore;
+                sCopertina = (((NodoValueString)(tndssProprieta[0].Nodes["Copertina"]))).Valore;
                 if (iVersioneLibro > 4 || iVersioneClient > 41)
                 {                    
                     iPosPrimaPagine = 0;
                 
                     //Esecuzione del comportamento condfigurato nel vecchio modo
-                    TreeNode[] tndssPosTargetPagina0 = nf.Nodes.Find("PosPrimaPagina", false);
-                    if (tndssPosTargetPagina0.Length != 0 && tndssPosTargetPagina0[0] != null)     // Trova:    PosPrimaPagina
+                    TreeNode[] tndssPosPrimaPagina = nf.Nodes.Find("PosPrimaPagina", false);
+                    if (tndssPosPrimaPagina.Length != 0 && tndssPosPrimaPagina[0] != null)     // Trova:    PosPrimaPagina
                     {
-                        iPosPrimaPagine = ((NodoValueInt)(tndssPosTargetPagina0[0])).Valore;
+                        iPosPrimaPagine = ((NodoValueInt)(tndssPosPrimaPagina[0])).Valore;
                     }
                     
                     //Esecuzione del nuovo comportamento
-                    TreeNode[] tndssPosTargetPagina2 = nf.Nodes.Find("Pagina", false);
-                    if (tndssPosTargetPagina2.Length != 0 && tndssPosTargetPagina2[0] != null)      // Trova: <PoolSettaggi> - <Nodi> - <Pagina>
+                    TreeNode[] tndssPagina = nf.Nodes.Find("Pagina", false);
+                    if (tndssPagina.Length != 0 && tndssPagina[0] != null)      // Trova: <PoolSettaggi> - <Nodi> - <Pagina>
                     {
-                        iPosPrimaPagine = ((NodoValueInt)(tndssPosTargetPagina2[0])).Valore;
+                        iPosPrimaPagine = ((NodoValueInt)(tndssPagina[0])).Valore;
                     }
                 }
             }

@@ -108,7 +108,7 @@ namespace CommonData
             fontFamilyName = fontFamilyName.ToLower().Trim();
 
             string fontNome = fontFamilyName.Replace(" ","");
-            string fontNome2 = fontNome.Replace("-", "");
+            string fontNomeSenzaTrattini = fontNome.Replace("-", "");
             
             
             // Matches both ways, with registry name in family or family in registry name, so one
@@ -120,7 +120,7 @@ namespace CommonData
                     fileParte.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), fontsKey.GetValue(fontnamesori[i], string.Empty) as string));
                 }
 
-                if (fontFamilyName.Contains(fontnames[i]) || fontNome.Contains(fontnames[i]) || fontNome2.Contains(fontnames[i].Replace(" ", "").Replace("-","")))
+                if (fontFamilyName.Contains(fontnames[i]) || fontNome.Contains(fontnames[i]) || fontNomeSenzaTrattini.Contains(fontnames[i].Replace(" ", "").Replace("-","")))
                 {
                     fileParte.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), fontsKey.GetValue(fontnamesori[i], string.Empty) as string));
                 }
@@ -199,7 +199,7 @@ namespace CommonData
                                 }
                             }
 
-                            if (pfc.Families[jj].Name.ToLower().Contains(fontNome2.ToLower()))
+                            if (pfc.Families[jj].Name.ToLower().Contains(fontNomeSenzaTrattini.ToLower()))
                             {
                                 if (!fileParte.Contains(fonts))
                                 {

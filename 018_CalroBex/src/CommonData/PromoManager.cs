@@ -12,8 +12,8 @@ namespace CommonData
 
             foreach (Nodo n in nm.GetListaNodi("TipografiaæPromo"))
             {
-                foreach(Nodo n1 in n.Nodes)
-                   this.Add(n1);
+                foreach(Nodo nodoPromo in n.Nodes)
+                   this.Add(nodoPromo);
             }
         }
     }
