@@ -179,11 +179,11 @@ namespace CalroBex
                         decorazione.Position = (PositionsDecors)Enum.Parse(typeof(PositionsDecors),
                             ((NodoValueInt)ndDecorazione.Nodes.FindChildByName("Posizione")).Valore + "");
                         FileDownloadInfo imgFrame = new FileDownloadInfo();
-                        int tmpNumber = 0;
+                        int idFile = 0;
                         // The file id is the part of the file name before the first dot, so
                         // "123.png" gives 123. A non-numeric prefix leaves IDFile at 0.
-                        int.TryParse(((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileName.Split('.')[0], out tmpNumber);
-                        imgFrame.IDFile = tmpNumber;
+                        int.TryParse(((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileName.Split('.')[0], out idFile);
+                        imgFrame.IDFile = idFile;
                         imgFrame.NomeFile = ((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileName;
                         imgFrame.TipoFile = (SyncFileType)((NodoValueSinkable)ndDecorazione.Nodes.FindChildByName("ImgDecorazione")).FileType;
                         decorazione.ImgDecorazione = imgFrame;

@@ -46,14 +46,14 @@ namespace CalroBex
         {
             get 
             {
-                string[] tmp = DescEstesa.Split(' ');
+                string[] parole = DescEstesa.Split(' ');
                 string edit = "";
 
                 // Length - 1 leaves out the final token. Repeated spaces make empty tokens, and
                 // the closing Trim folds the extra spaces away.
-                for (int i = 0; i < tmp.Length -1; i++)
+                for (int i = 0; i < parole.Length -1; i++)
                 {
-                    edit += tmp[i].Trim() + " ";
+                    edit += parole[i].Trim() + " ";
                 }
 
                 return edit.Trim();

@@ -16,8 +16,8 @@ namespace CommonData.NodoElements
         {
             if (string.IsNullOrEmpty(key)) return null;
             if (char.IsNumber(key[0])) key = "_" + key;
-            TreeNode[] temp = value.Find(key, false);
-            if (temp.Length != 0) return (Nodo)temp[0];
+            TreeNode[] trovati = value.Find(key, false);
+            if (trovati.Length != 0) return (Nodo)trovati[0];
             return null;
         }
         public static List<Nodo> FindChildsByName(this TreeNodeCollection value, string key)
@@ -26,9 +26,9 @@ namespace CommonData.NodoElements
             // An empty key gives null, while no match gives an empty list.
             if (string.IsNullOrEmpty(key)) return null;
             if (char.IsNumber(key[0])) key = "_" + key;
-            TreeNode[] temp = value.Find(key, false);
-            if (temp.Length != 0)
-                foreach (TreeNode n in temp)
+            TreeNode[] trovati = value.Find(key, false);
+            if (trovati.Length != 0)
+                foreach (TreeNode n in trovati)
                     Lista.Add((Nodo)n);
             return Lista;
         }
