@@ -384,8 +384,8 @@ namespace TorvoLin.Composer
                     try
                     {
 
-                        mw m = new mw();
-                        m.biw = this;
+                        PdfImportSetup setup = new PdfImportSetup();
+                        setup.composer = this;
                         // If the range option is chosen but the range is empty, the choice falls
                         // back to importing all pages, so the range parse never runs on an empty
                         // string.
@@ -448,8 +448,8 @@ namespace TorvoLin.Composer
                         // DPIBase, because a sheet holds two facing pages. For example, a 42 cm
                         // sheet at 300 DPI gives 21 × 300 / 2.54 ≈ 2480 px. The height uses the
                         // full sheet height.
-                        m.w = (double)Libro.Pagine[count].Modello.FoglioCM.Width / 2 * DPIBase / 2.54;
-                        m.h = (double)Libro.Pagine[count].Modello.FoglioCM.Height * DPIBase / 2.54;
+                        setup.halfWidth = (double)Libro.Pagine[count].Modello.FoglioCM.Width / 2 * DPIBase / 2.54;
+                        setup.halfHeight = (double)Libro.Pagine[count].Modello.FoglioCM.Height * DPIBase / 2.54;
 
                         pbPDF.Maximum = 10000;
 
@@ -457,21 +457,21 @@ namespace TorvoLin.Composer
                         curPageCount = 0;
                         for (int i = startPage; i < Libro.Pagine.Count; i++)
                         {
-                            mx m2 = new mx();
-                            m2.bix = m;
+                            PdfPageImport pageImport = new PdfPageImport();
+                            pageImport.setup = setup;
 
                             // Stops once every selected PDF page has been given a place. Pages
                             // that come after this point are not added to listPage and are not
                             // regenerated.
                             if (curPageCount >= pgs.Count) break;
 
-                            m2.item = Libro.Pagine[i];
+                            pageImport.item = Libro.Pagine[i];
 
-                            if (!(m2.item is CalroBex.LibriElement.Copertina))
+                            if (!(pageImport.item is CalroBex.LibriElement.Copertina))
                             {
-                                Libro.Pagine[i].Width = (double)CommonData.Utility.DimSafe(m2.bix.w * 2);
-                                Libro.Pagine[i].Height = (double)CommonData.Utility.DimSafe(m2.bix.h);
-                                listPage.Add(m2.item);
+                                Libro.Pagine[i].Width = (double)CommonData.Utility.DimSafe(pageImport.setup.halfWidth * 2);
+                                Libro.Pagine[i].Height = (double)CommonData.Utility.DimSafe(pageImport.setup.halfHeight);
+                                listPage.Add(pageImport.item);
 
                                 //aggiunta della pagina per le tavole del catalogo
                                 if (i == 1)
@@ -479,11 +479,11 @@ namespace TorvoLin.Composer
                                     // Page 1 takes its PDF page only on the right half, with the
                                     // left left empty. The last page takes it only on the left
                                     // half. Every other spread takes two consecutive PDF pages.
-                                    listPdfPage.Add(m2.item, new List<string>() { "", pgs[curPageCount] });
+                                    listPdfPage.Add(pageImport.item, new List<string>() { "", pgs[curPageCount] });
                                 }
                                 else if (i == Libro.Pagine.Count - 1)
                                 {
-                                    listPdfPage.Add(m2.item, new List<string>() { pgs[curPageCount], "" });
+                                    listPdfPage.Add(pageImport.item, new List<string>() { pgs[curPageCount], "" });
                                 }
                                 else
                                 {
@@ -498,12 +498,12 @@ namespace TorvoLin.Composer
                                     if (curPageCount < pgs.Count)
                                         pdf2 = pgs[curPageCount];
 
-                                    listPdfPage.Add(m2.item, new List<string>() { pdf1, pdf2 });
+                                    listPdfPage.Add(pageImport.item, new List<string>() { pdf1, pdf2 });
                                 }
                                 curPageCount++;
 
-                                m2.sync = new SyncManager();
-                                Thread t1 = new Thread(m2.biy);
+                                pageImport.sync = new SyncManager();
+                                Thread t1 = new Thread(pageImport.QueuePlacement);
                                 LThreads.Add(t1);
                             }
                         }

@@ -47,27 +47,27 @@ namespace TorvoLin.Composer
         /// <summary>
         /// PDF import: the composer and the size in pixels of one page half.
         /// </summary>
-        private class mw
+        private class PdfImportSetup
         {
-            public BookComposer biw;
-            public double w;
-            public double h;
+            public BookComposer composer;
+            public double halfWidth;
+            public double halfHeight;
         }
 
         /// <summary>
-        /// PDF import of one book page: biy (a thread start) queues on the composer's dispatcher
+        /// PDF import of one book page: QueuePlacement (a thread start) queues on the composer's dispatcher
         /// the placing of the page's two rasterized PDF pages (listPdfPage) on the left and right
         /// half, stores the page XAML and steps pbPDF; pbPDF_ValueChanged ends the import.
         /// </summary>
-        private class mx
+        private class PdfPageImport
         {
-            public mw bix;
+            public PdfImportSetup setup;
             public CalroBex.LibriElement.PageBase item;
             public SyncManager sync;
 
-            public void biy()
+            public void QueuePlacement()
             {
-                BookComposer bc = bix.biw;
+                BookComposer bc = setup.composer;
                 bc.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
                 {
                     try
@@ -80,8 +80,8 @@ namespace TorvoLin.Composer
                         {
                             if (string.IsNullOrEmpty(pdf[k]))
                                 continue;
-                            ZentazoElement el = manager.AggiungiElemento(pdf[k], new Point(k * bix.w, 0), ZentazoElementType.Image, "");
-                            el.Resize(bix.w, bix.h);
+                            ZentazoElement el = manager.AggiungiElemento(pdf[k], new Point(k * setup.halfWidth, 0), ZentazoElementType.Image, "");
+                            el.Resize(setup.halfWidth, setup.halfHeight);
                         }
                         item.XAML = PageBaseManager.XamlFromUI(cvs);
                     }
