@@ -72,13 +72,13 @@ namespace TorvoLin.Composer
       FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
       fotoModelProperty.NumFotoCount = 1;
       fotoModelProperty.LockNumFotoCount = true;
-      List<string> list = EsploraFoto.MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
+      List<string> pickedPaths = EsploraFoto.MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
       this.txtTitolo.Text = App.ActiveOrdine.Info.Titolo;
-      if (list.Count > 0)
+      if (pickedPaths.Count > 0)
       {
         this.grdFoto.Visibility = Visibility.Hidden;
         ((ViewModel.FotosVM) this.DataContext).FotoPrint.Clear();
-        LoadFoto loadFoto = new LoadFoto(list, false);
+        LoadFoto loadFoto = new LoadFoto(pickedPaths, false);
         this.GLoad.Visibility = Visibility.Collapsed;
         this.BLoad.Visibility = Visibility.Visible;
         // This is a modal load. The dark overlay stays up until ArrangeFototessera hides it.
@@ -112,12 +112,12 @@ namespace TorvoLin.Composer
     {
       if (this.inizio < this.fine)
       {
-        double num = fine - (double) this.inizio;
-        if (num > 50.0)
-          num = this.inizio + 50;
+        double batchEnd = fine - (double) this.inizio;
+        if (batchEnd > 50.0)
+          batchEnd = this.inizio + 50;
         else
-          num = fine;
-        for (int i = this.inizio; i < num; ++i)
+          batchEnd = fine;
+        for (int i = this.inizio; i < batchEnd; ++i)
         {
           // originalSize ends up as the last photo processed. ArrangeFototessera relies on this,
           // since only one photo is picked.
@@ -170,28 +170,28 @@ namespace TorvoLin.Composer
       // a fraction of the photo.
       System.Drawing.SizeF szWH = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) (this.originalSize.Width / this.originalSize.Height), 1f), new double?(420), new double?(this.grdFoto.ActualHeight - 60.0), true);
       double height = (double) szWH.Height;
-      double num1 = (double) szWH.Width;
-      this.imOri.Width = num1;
+      double width = (double) szWH.Width;
+      this.imOri.Width = width;
       this.imOri.Height = height;
-      this.brInquadra.Width = num1;
+      this.brInquadra.Width = width;
       this.brInquadra.Height = height;
-      this.brdCrop.Width = num1;
+      this.brdCrop.Width = width;
       this.brdCrop.Height = height;
-      this.imOri.MaxWidth = num1;
+      this.imOri.MaxWidth = width;
       this.imOri.MaxHeight = height;
-      this.brInquadra.MaxWidth = num1;
+      this.brInquadra.MaxWidth = width;
       this.brInquadra.MaxHeight = height;
-      this.brdCrop.MaxWidth = num1;
+      this.brdCrop.MaxWidth = width;
       this.brdCrop.MaxHeight = height;
-      this.brdShow.MaxWidth = num1;
+      this.brdShow.MaxWidth = width;
       this.brdShow.MaxHeight = height;
-      ((FrameworkElement)this.imOri.Parent).MaxWidth = num1;
+      ((FrameworkElement)this.imOri.Parent).MaxWidth = width;
       ((FrameworkElement)this.imOri.Parent).MaxHeight = height;
       this.ratio = 7.0 / 9.0;
-      System.Drawing.SizeF sizeF = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(num1), new double?(height), true);
+      System.Drawing.SizeF sizeF = ImageUtility.ImageGeometry.ScaleSizeF(new System.Drawing.SizeF((float) this.ratio, 1f), new double?(width), new double?(height), true);
       // The initial frame is the largest centred 7:9 box. Example: a 420x315 preview fits a
       // 245x315 box, so left and right are 87.5 each and top and bottom are 0.
-      this.brdCrop.BorderThickness = new Thickness(Math.Max(num1 - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0, Math.Max(num1 - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0);
+      this.brdCrop.BorderThickness = new Thickness(Math.Max(width - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0, Math.Max(width - (double) sizeF.Width, 0.0) / 2.0, Math.Max(height - (double) sizeF.Height, 0.0) / 2.0);
       // When the control is reopened from the cart, the saved frame is restored from info.py. That
       // file is an XML-serialized Thickness, not Python. A file that does not deserialize is
       // ignored, and the centred frame is kept.
@@ -279,25 +279,25 @@ namespace TorvoLin.Composer
         CommonData.Utility.SizeSafe(((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).WidthPXReali, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).HeightPXReali);
         string fullPath = ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).FullPath;
         List<Size> srcListSize = new List<Size>();
-        List<string> stringList = new List<string>();
+        List<string> srcListPath = new List<string>();
         List<Rect> initialCrop = new List<Rect>();
         foreach (ViewModel.PhotoPrint photoPrint in (Collection<ViewModel.PhotoPrint>) ((ViewModel.FotosVM) this.DataContext).FotoPrint)
         {
           if (File.Exists(photoPrint.FullPath) && photoPrint.WidthPXReali * photoPrint.HeightPXReali > 0.0)
           {
             srcListSize.Add(CommonData.Utility.SizeSafe(photoPrint.WidthPXReali, photoPrint.HeightPXReali));
-            stringList.Add(photoPrint.FullPath);
+            srcListPath.Add(photoPrint.FullPath);
             initialCrop.Add(photoPrint.RCrop);
           }
         }
-        if (stringList.Count > 0)
+        if (srcListPath.Count > 0)
         {
-          List<Rect> rectList1 = H5Main.CropFoto(srcListSize, stringList, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((ViewModel.FotosVM) this.DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext), initialCrop, false);
-          for (int index = 0; index < rectList1.Count; ++index)
+          List<Rect> crops = H5Main.CropFoto(srcListSize, srcListPath, ((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((ViewModel.FotosVM) this.DataContext).FotoPrint.IndexOf((ViewModel.PhotoPrint) ((FrameworkElement) sender).DataContext), initialCrop, false);
+          for (int index = 0; index < crops.Count; ++index)
           {
-            if (((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop != rectList1[index])
+            if (((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop != crops[index])
             {
-              ((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop = rectList1[index];
+              ((ViewModel.FotosVM) this.DataContext).FotoPrint[index].RCrop = crops[index];
               ((ViewModel.FotosVM) this.DataContext).FotoPrint[index].LoadImage();
             }
           }
@@ -328,17 +328,17 @@ namespace TorvoLin.Composer
         App.ActiveOrdine.Files.Clear();
         if (((ViewModel.FotosVM) this.DataContext).SelectedPhoto == null)
           return;
-        string path1 = Path.Combine(App.ActiveOrdine.DirectoryBase, "0000");
+        string cartCopyPath = Path.Combine(App.ActiveOrdine.DirectoryBase, "0000");
         // The source is copied to "0000" so the cart can reopen it later. When editing from the
         // cart, the source already is that file.
-        if (path1 != ((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath)
-          File.Copy(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, path1, true);
+        if (cartCopyPath != ((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath)
+          File.Copy(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, cartCopyPath, true);
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (Thickness));
         using (StreamWriter streamWriter = new StreamWriter(Path.Combine(App.ActiveOrdine.DirectoryBase, "info.py")))
           xmlSerializer.Serialize(streamWriter, brdCrop.BorderThickness);
-        string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
+        string sheetPath = Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
         // The sheet is rendered at 300 dpi.
-        DrawManager.CanvasToImageFile(str, (Canvas) this.brdCanvas.Child, CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.Height), CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.ActualHeight), 0, DrawManager.PageArea.Sigle, 300, 0, false, false);
+        DrawManager.CanvasToImageFile(sheetPath, (Canvas) this.brdCanvas.Child, CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.Height), CommonData.Utility.SizeSafe(this.brdCanvas.ActualWidth, this.brdCanvas.ActualHeight), 0, DrawManager.PageArea.Sigle, 300, 0, false, false);
         App.ActiveOrdine.Files.Add(new H5FileInfo()
         {
           PixelWidth = this.brdCanvas.ActualWidth * 300.0 / 96.0,
@@ -346,8 +346,8 @@ namespace TorvoLin.Composer
           PixelResizeWidth = this.brdCanvas.ActualWidth * 300.0 / 96.0,
           PixelResizeHeight = this.brdCanvas.ActualHeight * 300.0 / 96.0,
           PixResize = App.ActiveOrdine.NodoFormato.PixResize,
-          FileName = str,
-          FileShow = str,
+          FileName = sheetPath,
+          FileShow = sheetPath,
           AreaCrop = new Rect(0.0, 0.0, 1.0, 1.0),
           NumCopie = numCopie
         });
@@ -390,54 +390,54 @@ namespace TorvoLin.Composer
       Image image = new Image();
       image.Source = this.mnmanager.MiniaturaImage(0);
       Canvas child = new Canvas();
-      Border border1 = new Border();
-      border1.BorderBrush = new SolidColorBrush(Colors.DimGray);
-      border1.BorderThickness = new Thickness(2.0);
-      Border element1 = border1;
-      element1.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
-      element1.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
-      element1.InvalidateArrange();
-      element1.UpdateLayout();
-      Border border2 = new Border();
-      border2.BorderBrush = new SolidColorBrush(Colors.DimGray);
-      border2.BorderThickness = new Thickness(0.0, 2.0, 2.0, 2.0);
-      Border element2 = border2;
-      element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
-      element2.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
-      Canvas.SetLeft(element2, element2.Width);
-      element2.InvalidateArrange();
-      element2.UpdateLayout();
+      Border newLeftBorder = new Border();
+      newLeftBorder.BorderBrush = new SolidColorBrush(Colors.DimGray);
+      newLeftBorder.BorderThickness = new Thickness(2.0);
+      Border leftBorder = newLeftBorder;
+      leftBorder.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
+      leftBorder.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
+      leftBorder.InvalidateArrange();
+      leftBorder.UpdateLayout();
+      Border newRightBorder = new Border();
+      newRightBorder.BorderBrush = new SolidColorBrush(Colors.DimGray);
+      newRightBorder.BorderThickness = new Thickness(0.0, 2.0, 2.0, 2.0);
+      Border rightBorder = newRightBorder;
+      rightBorder.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth / 2);
+      rightBorder.Height = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelHeight);
+      Canvas.SetLeft(rightBorder, rightBorder.Width);
+      rightBorder.InvalidateArrange();
+      rightBorder.UpdateLayout();
       child.Children.Add(image);
       DrawManager.CanvasToImageFile(App.ActiveOrdine.PathImmagineCopertina, child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
       if (this.Libro.Property.TipoCopertina.ToLower() == "fixed")
       {
         if ((double) this.Libro.Copertina.DorsoCM.Width == 0.0)
         {
-          child.Children.Add(element1);
-          element1.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          child.Children.Add(leftBorder);
+          leftBorder.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
-          child.Children.Remove(element1);
-          element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
-          child.Children.Add(element2);
-          Canvas.SetLeft(element2, element2.Width);
-          element2.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          child.Children.Remove(leftBorder);
+          rightBorder.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
+          child.Children.Add(rightBorder);
+          Canvas.SetLeft(rightBorder, rightBorder.Width);
+          rightBorder.Width = CommonData.Utility.DimSafe(((BitmapSource)image.Source).PixelWidth);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Sigle, this.DPIBase, 0, false, false);
         }
         else
         {
-          child.Children.Add(element1);
-          child.Children.Add(element2);
+          child.Children.Add(leftBorder);
+          child.Children.Add(rightBorder);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
         }
       }
       else
       {
-        bool flag = info.Tags.Contains("Photocard");
-        if (this.Libro.pagineObbligatorie > 1 && !this.Libro.IsCalendario && !flag)
+        bool isPhotocard = info.Tags.Contains("Photocard");
+        if (this.Libro.pagineObbligatorie > 1 && !this.Libro.IsCalendario && !isPhotocard)
         {
-          child.Children.Add(element1);
-          child.Children.Add(element2);
+          child.Children.Add(leftBorder);
+          child.Children.Add(rightBorder);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPA.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.Dorso, this.DPIBase, 0, false, false);
           DrawManager.CanvasToImageFile(Path.Combine(MiniatureFolder, "COPP.jpg"), child, CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), CommonData.Utility.SizeSafe(((BitmapSource)image.Source).PixelWidth, ((BitmapSource)image.Source).PixelHeight), 0, DrawManager.PageArea.destra, this.DPIBase, 0, false, false);
         }
@@ -452,7 +452,7 @@ namespace TorvoLin.Composer
     /// </summary>
     private void saveLibro()
     {
-      string str = Path.Combine(App.ActiveOrdine.DirectoryBase, "Miniature");
+      string miniatureFolder = Path.Combine(App.ActiveOrdine.DirectoryBase, "Miniature");
       this.Manager.BeginFinalizeElements("Fototessera", null);
       this.Libro.Pagine[0].PageStato = IStatoPage.Perfetta;
       this.mnmanager.SetMiniatura(0, (FrameworkElement) this.brdCanvas.Child, MiniatureLibrary.Miniatura.ITipoMiniatura.Prodotto, CommonData.Utility.SizeSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[0].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54), this.Libro.Pagine[0].DesMese, ModePage.Normal, new List<FrameworkElement>()
@@ -464,21 +464,21 @@ namespace TorvoLin.Composer
       this.Libro.Pagine[0].XAML = xaml;
       this.Libro.Pagine[0].Width = CommonData.Utility.DimSafe(this.brdCanvas.ActualWidth);
       this.Libro.Pagine[0].Height = CommonData.Utility.DimSafe(this.brdCanvas.ActualHeight);
-      if (!Directory.Exists(str))
-        Directory.CreateDirectory(str);
-      this.mnmanager.SaveIntoFile(Path.Combine(str, "_min.xps"));
+      if (!Directory.Exists(miniatureFolder))
+        Directory.CreateDirectory(miniatureFolder);
+      this.mnmanager.SaveIntoFile(Path.Combine(miniatureFolder, "_min.xps"));
       LibroManager.SaveXML(App.ActiveOrdine.FileLibro.FileName, this.Libro);
       // Keeps the last revisions by copying rev2 to rev3 and then rev1 to rev2. Going downwards
       // ensures each file is copied before it is overwritten.
       for (int index = 3; index > 1; --index)
       {
-        string str1 = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + index + ".xml";
-        string path1 = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + (index - 1) + ".xml";
-        if (File.Exists(path1))
-          new FileInfo(path1).CopyTo(str1, true);
+        string targetPath = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + index + ".xml";
+        string sourcePath = App.ActiveOrdine.FileLibro.FileName.Replace(".xml", "") + "rev" + (index - 1) + ".xml";
+        if (File.Exists(sourcePath))
+          new FileInfo(sourcePath).CopyTo(targetPath, true);
       }
       ProductInfo formato = App.storeViewModel.GetFormato(CommonData.SilverFormatiFallBack.GetIDFormato(this.Libro.Formato), App.ActiveOrdine.Info.Index);
-      this.CreaMiniaturaCopertina(formato, str);
+      this.CreaMiniaturaCopertina(formato, miniatureFolder);
       App.ActiveOrdine.PathMiniaturaCopertina = App.ActiveOrdine.PathImmagineCopertina;
       App.ActiveOrdine.Modificato = true;
       App.ActiveOrdine.VisibileInLista = false;
@@ -589,40 +589,40 @@ namespace TorvoLin.Composer
       if (Mouse.Captured != sender)
         return;
       Point position = e.GetPosition(brInquadra);
-      double num1 = position.X - this.startPoint.X;
+      double dx = position.X - this.startPoint.X;
       position = e.GetPosition(brInquadra);
-      double num2 = position.Y - this.startPoint.Y;
+      double dy = position.Y - this.startPoint.Y;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
       position = e.GetPosition(brInquadra);
       this.startPoint = position;
-      if (num1 > 0.0)
+      if (dx > 0.0)
       {
-        if (right - num1 >= 0.0)
+        if (right - dx >= 0.0)
         {
-          right -= num1;
-          left += num1;
+          right -= dx;
+          left += dx;
         }
       }
-      else if (left + num1 >= 0.0)
+      else if (left + dx >= 0.0)
       {
-        right -= num1;
-        left += num1;
+        right -= dx;
+        left += dx;
       }
-      if (num2 > 0.0)
+      if (dy > 0.0)
       {
-        if (bottom - num2 >= 0.0)
+        if (bottom - dy >= 0.0)
         {
-          bottom -= num2;
-          top += num2;
+          bottom -= dy;
+          top += dy;
         }
       }
-      else if (top + num2 >= 0.0)
+      else if (top + dy >= 0.0)
       {
-        bottom -= num2;
-        top += num2;
+        bottom -= dy;
+        top += dy;
       }
       this.RefreshCrop(left, top, right, bottom);
     }
@@ -674,9 +674,9 @@ namespace TorvoLin.Composer
       Rect rect = new Rect(l / this.brdCrop.Width, t / this.brdCrop.Height, r / this.brdCrop.Width, b / this.brdCrop.Height);
       // Kept source width = width minus the left and right cut, truncated. Example: 2000 px wide
       // with left 0.1 and right 0.2 gives 2000 - (200 + 400) = 1400.
-      double num1 = (int)((double)this.originalSize.Width - ((double)this.originalSize.Width * rect.Left + (double)this.originalSize.Width * rect.Width));
-      double num2 = (int)((double)this.originalSize.Height - ((double)this.originalSize.Height * rect.Top + (double)this.originalSize.Height * rect.Height));
-      if (num1 * num2 < this.mpx)
+      double keptWidth = (int)((double)this.originalSize.Width - ((double)this.originalSize.Width * rect.Left + (double)this.originalSize.Width * rect.Width));
+      double keptHeight = (int)((double)this.originalSize.Height - ((double)this.originalSize.Height * rect.Top + (double)this.originalSize.Height * rect.Height));
+      if (keptWidth * keptHeight < this.mpx)
       {
         if (!this.brdbadquality.IsVisible)
           this.brdquality.Visibility = Visibility.Visible;
@@ -705,34 +705,34 @@ namespace TorvoLin.Composer
       if (Mouse.Captured != sender)
         return;
       Point position = e.GetPosition(brInquadra);
-      double num1 = Math.Round(position.X - this.startPoint.X, 0);
+      double dx = Math.Round(position.X - this.startPoint.X, 0);
       position = e.GetPosition(brInquadra);
-      double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
+      double dy = Math.Round(position.Y - this.startPoint.Y, 0);
       position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
-      double num3 = left + num1;
-      if (num3 < 0.0)
+      double newLeft = left + dx;
+      if (newLeft < 0.0)
         return;
       if (this.ratio != 0.0)
-        top += num1 / this.ratio;
-      if (top < 0.0 || !this.RefreshCropResize(num3, top, right, bottom))
+        top += dx / this.ratio;
+      if (top < 0.0 || !this.RefreshCropResize(newLeft, top, right, bottom))
         return;
-      double num6 = this.brdCrop.BorderThickness.Left;
-      double num7 = this.brdCrop.BorderThickness.Right;
-      double num8 = this.brdCrop.BorderThickness.Top;
-      double num9 = this.brdCrop.BorderThickness.Bottom;
-      double num10 = num8 + num2;
-      if (num10 < 0.0)
+      double leftAfterX = this.brdCrop.BorderThickness.Left;
+      double rightAfterX = this.brdCrop.BorderThickness.Right;
+      double topAfterX = this.brdCrop.BorderThickness.Top;
+      double bottomAfterX = this.brdCrop.BorderThickness.Bottom;
+      double newTop = topAfterX + dy;
+      if (newTop < 0.0)
         return;
       if (this.ratio != 0.0)
-        num6 += num2 * this.ratio;
-      if (num6 < 0.0)
+        leftAfterX += dy * this.ratio;
+      if (leftAfterX < 0.0)
         return;
-      this.RefreshCropResize(Math.Max(num6, 0.0), num10, num7, num9);
+      this.RefreshCropResize(Math.Max(leftAfterX, 0.0), newTop, rightAfterX, bottomAfterX);
     }
 
     /// <summary>
@@ -743,34 +743,34 @@ namespace TorvoLin.Composer
       if (Mouse.Captured != sender)
         return;
       Point position = e.GetPosition(brInquadra);
-      double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
+      double dx = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
       position = e.GetPosition(brInquadra);
-      double num2 = Math.Round(position.Y - this.startPoint.Y, 0);
+      double dy = Math.Round(position.Y - this.startPoint.Y, 0);
       position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
-      double num3 = right + num1;
-      if (num3 < 0.0)
+      double newRight = right + dx;
+      if (newRight < 0.0)
         return;
       if (this.ratio != 0.0)
-        top += num1 / this.ratio;
-      if (top < 0.0 || !this.RefreshCropResize(left, top, num3, bottom))
+        top += dx / this.ratio;
+      if (top < 0.0 || !this.RefreshCropResize(left, top, newRight, bottom))
         return;
-      double num6 = this.brdCrop.BorderThickness.Left;
-      double num7 = this.brdCrop.BorderThickness.Right;
-      double num8 = this.brdCrop.BorderThickness.Top;
-      double num9 = this.brdCrop.BorderThickness.Bottom;
-      double num10 = num8 + num2;
-      if (num10 < 0.0)
+      double leftAfterX = this.brdCrop.BorderThickness.Left;
+      double rightAfterX = this.brdCrop.BorderThickness.Right;
+      double topAfterX = this.brdCrop.BorderThickness.Top;
+      double bottomAfterX = this.brdCrop.BorderThickness.Bottom;
+      double newTop = topAfterX + dy;
+      if (newTop < 0.0)
         return;
       if (this.ratio != 0.0)
-        num7 += num2 * this.ratio;
-      if (num7 < 0.0)
+        rightAfterX += dy * this.ratio;
+      if (rightAfterX < 0.0)
         return;
-      this.RefreshCropResize(num6, num10, Math.Max(num7, 0.0), num9);
+      this.RefreshCropResize(leftAfterX, newTop, Math.Max(rightAfterX, 0.0), bottomAfterX);
     }
 
     /// <summary>
@@ -782,22 +782,22 @@ namespace TorvoLin.Composer
       if (Mouse.Captured != sender)
         return;
       Point position = e.GetPosition(brInquadra);
-      double num1 = Math.Round(position.X - this.startPoint.X, 0);
+      double dx = Math.Round(position.X - this.startPoint.X, 0);
       position = e.GetPosition(brInquadra);
-      double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
+      double dy = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
       position = e.GetPosition(brInquadra);
       this.startPoint = position;
-      double num3 = this.brdCrop.BorderThickness.Left;
+      double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
-      double num4 = this.brdCrop.BorderThickness.Bottom + num2;
-      if (num4 < 0.0)
+      double newBottom = this.brdCrop.BorderThickness.Bottom + dy;
+      if (newBottom < 0.0)
         return;
       if (this.ratio != 0.0)
-        num3 += num2 * this.ratio;
-      if (num3 < 0.0)
+        left += dy * this.ratio;
+      if (left < 0.0)
         return;
-      this.RefreshCropResize(Math.Max(num3, 0.0), top, right, num4);
+      this.RefreshCropResize(Math.Max(left, 0.0), top, right, newBottom);
     }
 
     /// <summary>
@@ -809,34 +809,34 @@ namespace TorvoLin.Composer
       if (Mouse.Captured != sender)
         return;
       Point position = e.GetPosition(brInquadra);
-      double num1 = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
+      double dx = Math.Round(position.X - this.startPoint.X, 0) * -1.0;
       position = e.GetPosition(brInquadra);
-      double num2 = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
+      double dy = Math.Round(position.Y - this.startPoint.Y, 0) * -1.0;
       position = e.GetPosition(brInquadra);
       this.startPoint = position;
       double left = this.brdCrop.BorderThickness.Left;
       double right = this.brdCrop.BorderThickness.Right;
       double top = this.brdCrop.BorderThickness.Top;
       double bottom = this.brdCrop.BorderThickness.Bottom;
-      double num3 = right + num1;
-      if (num3 < 0.0)
+      double newRight = right + dx;
+      if (newRight < 0.0)
         return;
       if (this.ratio != 0.0)
-        bottom += num1 / this.ratio;
-      if (bottom < 0.0 || !this.RefreshCropResize(left, top, num3, bottom))
+        bottom += dx / this.ratio;
+      if (bottom < 0.0 || !this.RefreshCropResize(left, top, newRight, bottom))
         return;
-      double num6 = this.brdCrop.BorderThickness.Left;
-      double num7 = this.brdCrop.BorderThickness.Right;
-      double num8 = this.brdCrop.BorderThickness.Top;
-      double num9 = this.brdCrop.BorderThickness.Bottom;
-      double num10 = num9 + num2;
-      if (num10 < 0.0)
+      double leftAfterX = this.brdCrop.BorderThickness.Left;
+      double rightAfterX = this.brdCrop.BorderThickness.Right;
+      double topAfterX = this.brdCrop.BorderThickness.Top;
+      double bottomAfterX = this.brdCrop.BorderThickness.Bottom;
+      double newBottom = bottomAfterX + dy;
+      if (newBottom < 0.0)
         return;
       if (this.ratio != 0.0)
-        num7 += num2 * this.ratio;
-      if (num7 < 0.0)
+        rightAfterX += dy * this.ratio;
+      if (rightAfterX < 0.0)
         return;
-      this.RefreshCropResize(num6, num8, Math.Max(num7, 0.0), num10);
+      this.RefreshCropResize(leftAfterX, topAfterX, Math.Max(rightAfterX, 0.0), newBottom);
     }
 
     /// <summary>
@@ -865,12 +865,12 @@ namespace TorvoLin.Composer
       string nomeSfondo = ".PaginaSingola";
       this.brdCanvas.Width = CommonData.Utility.DimSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54);
       this.brdCanvas.Height = CommonData.Utility.DimSafe(this.Libro.Pagine[0].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54);
-      Size size1 = CommonData.Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height);
-      Size size2 = CommonData.Utility.SizeSafe(this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54);
+      Size firstPageSize = CommonData.Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height);
+      Size lastPageSize = CommonData.Utility.SizeSafe(this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Width * (double) this.DPIBase / 2.54, this.Libro.Pagine[this.Libro.Pagine.Count - 1].Modello.SuperficieCM.Height * (double) this.DPIBase / 2.54);
       this.mnmanager.LoadMiniatureVuote(this.Libro.Pagine.Count, (FrameworkElement) this.brdCanvas.Child, new string[1]
       {
         this.Libro.Pagine.Count.ToString() + nomeSfondo
-      }, size1, size2);
+      }, firstPageSize, lastPageSize);
       if (this.Manager != null)
         return;
       this.Manager = new GarbeRel.ElementManager(TipiComposizione.Composer);
@@ -897,22 +897,22 @@ namespace TorvoLin.Composer
       this.ls.Clear();
       if (this.Libro == null)
         ((Panel) this.brdCanvas.Child).Children.Clear();
-      double val1 = 132.28346456692913;
-      double val1_1 = 170.07874015748033;
-      double num1 = 75.59055118110236;
-      double num2 = 37.79527559055118;
+      double slotWidth = 132.28346456692913;
+      double slotHeight = 170.07874015748033;
+      double marginX = 75.59055118110236;
+      double marginY = 37.79527559055118;
       // Example: a 10 cm wide sheet is 377.95 DIP, so each column is 151.18 and a slot sits 9.45
       // in from its cell's left edge.
-      double num3 = (this.brdCanvas.ActualWidth - num1) / 2.0;
-      double num4 = (this.brdCanvas.ActualHeight - num2) / 3.0;
-      for (int index1 = 0; index1 < 3; ++index1)
+      double columnWidth = (this.brdCanvas.ActualWidth - marginX) / 2.0;
+      double rowHeight = (this.brdCanvas.ActualHeight - marginY) / 3.0;
+      for (int rowIndex = 0; rowIndex < 3; ++rowIndex)
       {
-        for (int index2 = 0; index2 < 2; ++index2)
+        for (int columnIndex = 0; columnIndex < 2; ++columnIndex)
         {
           // Every slot gets the same photo. The element start point is overwritten when the image
           // is loaded into the placeholder.
           this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath, new Point(100.0, 100.0), ZentazoElementType.Foto, ""));
-          this.Manager.AggiungiSegnaposto(new Point((num1 / 2.0 + index2 * num3 + (num3 - val1) / 2.0), (num2 / 2.0 + index1 * num4 + (num4 - val1_1) / 2.0)), CommonData.Utility.SizeSafe(val1, val1_1));
+          this.Manager.AggiungiSegnaposto(new Point((marginX / 2.0 + columnIndex * columnWidth + (columnWidth - slotWidth) / 2.0), (marginY / 2.0 + rowIndex * rowHeight + (rowHeight - slotHeight) / 2.0)), CommonData.Utility.SizeSafe(slotWidth, slotHeight));
         }
       }
       this.Manager.LoadImgToSegnaposto(false);
@@ -936,9 +936,9 @@ namespace TorvoLin.Composer
       this.ls.Clear();
       if (this.Manager.CountFoto(false).Count != 0)
         return;
-      for (int index1 = 0; index1 < this.Libro.Property.ElementoBloccato.MaxFoto; ++index1)
+      for (int fotoIndex = 0; fotoIndex < this.Libro.Property.ElementoBloccato.MaxFoto; ++fotoIndex)
       {
-        for (int index2 = 0; index2 < this.Libro.Property.ElementoBloccato.RepeatFoto; ++index2)
+        for (int repeatIndex = 0; repeatIndex < this.Libro.Property.ElementoBloccato.RepeatFoto; ++repeatIndex)
           this.ls.Add(this.Manager.AggiungiElemento(((ViewModel.FotosVM) this.DataContext).FotoPrint[0].FullPath, new Point(20.0, 20.0), ZentazoElementType.Foto, "", true));
       }
       this.Manager.LoadImgToSegnaposto(false);
@@ -952,49 +952,49 @@ namespace TorvoLin.Composer
     /// </summary>
     private string RotateAndSaveImage()
     {
-      string[] strArray = new FileInfo(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath).FullName.Split('\\');
-      int num = 90;
-      if (strArray.Length > 2)
+      string[] pathParts = new FileInfo(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath).FullName.Split('\\');
+      int angle = 90;
+      if (pathParts.Length > 2)
       {
-        for (int index = strArray.Length - 2; index < strArray.Length - 1; ++index)
+        for (int index = pathParts.Length - 2; index < pathParts.Length - 1; ++index)
         {
           int result = 0;
-          int.TryParse(strArray[index], out result);
-          num += result;
+          int.TryParse(pathParts[index], out result);
+          angle += result;
         }
       }
-      if (num >= 360)
-        num -= 360;
-      string path2 = Path.Combine(App.ActiveOrdine.DirectoryBase, "Service");
-      if (!Directory.Exists(path2))
-        Directory.CreateDirectory(path2);
-      string path1_1 = Path.Combine(path2, "FotoRuotate");
-      if (!Directory.Exists(path1_1))
-        Directory.CreateDirectory(path1_1);
-      string path = Path.Combine(path1_1, num.ToString());
-      if (!Directory.Exists(path))
-        Directory.CreateDirectory(path);
-      string str = Path.Combine(path, strArray[strArray.Length - 1]);
-      if (!File.Exists(str))
+      if (angle >= 360)
+        angle -= 360;
+      string serviceFolder = Path.Combine(App.ActiveOrdine.DirectoryBase, "Service");
+      if (!Directory.Exists(serviceFolder))
+        Directory.CreateDirectory(serviceFolder);
+      string rotatedFolder = Path.Combine(serviceFolder, "FotoRuotate");
+      if (!Directory.Exists(rotatedFolder))
+        Directory.CreateDirectory(rotatedFolder);
+      string angleFolder = Path.Combine(rotatedFolder, angle.ToString());
+      if (!Directory.Exists(angleFolder))
+        Directory.CreateDirectory(angleFolder);
+      string rotatedPath = Path.Combine(angleFolder, pathParts[pathParts.Length - 1]);
+      if (!File.Exists(rotatedPath))
       {
         using (System.Drawing.Image image = System.Drawing.Image.FromFile(((ViewModel.FotosVM) this.DataContext).SelectedPhoto.FullPath))
         {
           System.Drawing.Imaging.ImageFormat format = System.Drawing.Imaging.ImageFormat.Jpeg;
           // The saved format follows the extension so the copy stays readable under its name. Any
           // other extension is written as JPEG.
-          if (Path.GetExtension(str).ToLower() == ".png")
+          if (Path.GetExtension(rotatedPath).ToLower() == ".png")
             format = System.Drawing.Imaging.ImageFormat.Png;
-          if (Path.GetExtension(str).ToLower() == ".gif")
+          if (Path.GetExtension(rotatedPath).ToLower() == ".gif")
             format = System.Drawing.Imaging.ImageFormat.Gif;
-          if (Path.GetExtension(str).ToLower() == ".tif")
+          if (Path.GetExtension(rotatedPath).ToLower() == ".tif")
             format = System.Drawing.Imaging.ImageFormat.Tiff;
-          if (Path.GetExtension(str).ToLower() == ".tiff")
+          if (Path.GetExtension(rotatedPath).ToLower() == ".tiff")
             format = System.Drawing.Imaging.ImageFormat.Tiff;
           image.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
-          image.Save(str, format);
+          image.Save(rotatedPath, format);
         }
       }
-      return str;
+      return rotatedPath;
     }
 
     /// <summary>
