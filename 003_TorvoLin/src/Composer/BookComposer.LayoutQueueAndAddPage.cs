@@ -72,14 +72,14 @@ namespace TorvoLin.Composer
 								// Cover frame is the sheet size plus 0.5 cm on each axis,
 								// converted from centimetres to pixels at DPIBase. At 96 DPI a 30
 								// cm width gives (30 + 0.5) * 96 / 2.54 ≈ 1152.8 px.
-								double num = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
-								double num2 = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
-								double num3 = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
-								double num4 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
+								double frameWidth = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
+								double frameHeight = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
+								double surfaceWidth = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+								double surfaceHeight = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
 								// Centre the frame on the printable surface: the offset is half
 								// the difference between surface and frame, and it is negative
 								// when the frame is larger than the surface.
-								GarbeRel.ZentazoSegnaPosto haltoSegnaPosto = PManager.AggiungiSegnaposto(new System.Windows.Point((num3 - num) / 2.0, (num4 - num2) / 2.0), new System.Windows.Size(num, num2));
+								GarbeRel.ZentazoSegnaPosto haltoSegnaPosto = PManager.AggiungiSegnaposto(new System.Windows.Point((surfaceWidth - frameWidth) / 2.0, (surfaceHeight - frameHeight) / 2.0), new System.Windows.Size(frameWidth, frameHeight));
 								if (FrameBlackAndWhite)
 								{
 									haltoSegnaPosto.NomeEffect = "Monocromatico";
@@ -150,9 +150,9 @@ namespace TorvoLin.Composer
 				// When no layout matches, the next queued page is taken from the front of the list
 				// and processed instead. This indexes [0] without checking, so the queue must not
 				// be empty here.
-				int item = autocomposizioneToken.PageAutocomposizione[0];
+				int nextPage = autocomposizioneToken.PageAutocomposizione[0];
 				autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
-				Miniature.SelezionaMiniatura(item);
+				Miniature.SelezionaMiniatura(nextPage);
 				if (cbTemiAuto.IsChecked.Value)
 				{
 					SetPageAuto(true);
@@ -327,9 +327,9 @@ namespace TorvoLin.Composer
 							string text2 = textBox5.Text;
 							string str2 = "taskDisp_Completed devo andare avanti";
 							textBox5.Text = text2 + str2 + PageIndex.ToString() + "\n";
-							int item = autocomposizioneToken.PageAutocomposizione[0];
+							int nextPage = autocomposizioneToken.PageAutocomposizione[0];
 							autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
-							Miniature.SelezionaMiniatura(item);
+							Miniature.SelezionaMiniatura(nextPage);
 							if (cbTemiAuto.IsChecked.Value)
 							{
 								SetPageAuto(true);
@@ -470,26 +470,26 @@ namespace TorvoLin.Composer
 		{
 			try
 			{
-				int num = 1;
+				int pagesToAdd = 1;
 				if (showfronteretro)
 				{
-					num = 2;
+					pagesToAdd = 2;
 				}
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < pagesToAdd; i++)
 				{
 					lockMenuTab = true;
-					double num2 = Libro.pagineTotali;
+					double maxPages = Libro.pagineTotali;
 					if (Libro.Pagine[0] is Copertina || Libro.Pagine[0] is FaceOff)
 					{
-						num2 += 1.0;
+						maxPages += 1.0;
 					}
 					if (Libro.Pagine.Count > 1 && Libro.Pagine[1] is FaceOff)
 					{
-						num2 += 1.0;
+						maxPages += 1.0;
 					}
 					// Adding one more page would go over the limit, so the method stops. The
 					// message is shown only when Next is set.
-					if (Libro.Pagine.Count + 1 > num2)
+					if (Libro.Pagine.Count + 1 > maxPages)
 					{
 						AggiornaStatoIndicatori(imgok: false);
 						if (Next)
@@ -510,46 +510,46 @@ namespace TorvoLin.Composer
 						{
 							Index++;
 						}
-						int num3 = Index;
-						num3++;
+						int newIndex = Index;
+						newIndex++;
 						if (PManager != null)
 						{
 							PManager.Modified = true;
 							PManager.LastIDFinalize = -100;
 						}
-						if (num3 >= Libro.Pagine.Count)
+						if (newIndex >= Libro.Pagine.Count)
 						{
 							Libro.Pagine.Add(new CalroBex.LibriElement.Page());
 						}
 						else
 						{
-							Libro.Pagine.Insert(num3, new CalroBex.LibriElement.Page());
+							Libro.Pagine.Insert(newIndex, new CalroBex.LibriElement.Page());
 						}
 						// The new page copies the model of the first content page, past any cover
 						// and FaceOff, so every inner page shares its size.
-						int num4 = 0;
-						if (Libro.Pagine[num4] is Copertina)
+						int modelIndex = 0;
+						if (Libro.Pagine[modelIndex] is Copertina)
 						{
-							num4++;
+							modelIndex++;
 						}
-						if (Libro.Pagine[num4] is FaceOff)
+						if (Libro.Pagine[modelIndex] is FaceOff)
 						{
-							num4++;
+							modelIndex++;
 						}
-						Libro.Pagine[num3].Modello = Libro.Pagine[num4].Modello.Clone();
-						Libro.Pagine[num3].XAML = XamlCanvasVuoto;
-						Libro.Pagine[num3].IgnoraLogoCoverInfoAggiuntive = App.IsBrivobex;
-						Libro.Pagine[num3].PageStato = IStatoPage.Compositore;
-						Libro.Pagine[num3].NomePagina = Guid.NewGuid().ToString();
+						Libro.Pagine[newIndex].Modello = Libro.Pagine[modelIndex].Modello.Clone();
+						Libro.Pagine[newIndex].XAML = XamlCanvasVuoto;
+						Libro.Pagine[newIndex].IgnoraLogoCoverInfoAggiuntive = App.IsBrivobex;
+						Libro.Pagine[newIndex].PageStato = IStatoPage.Compositore;
+						Libro.Pagine[newIndex].NomePagina = Guid.NewGuid().ToString();
 						System.Windows.Controls.Canvas canvas = new System.Windows.Controls.Canvas();
 						canvas.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						canvas.ClipToBounds = true;
 						// Measuring and arranging are skipped when a NaN size is given, leaving
 						// the thumbnail canvas unsized.
-						if (!double.IsNaN((double)Libro.Pagine[num3].Modello.SuperficieCM.Width) && !double.IsNaN((double)Libro.Pagine[num3].Modello.SuperficieCM.Height))
+						if (!double.IsNaN((double)Libro.Pagine[newIndex].Modello.SuperficieCM.Width) && !double.IsNaN((double)Libro.Pagine[newIndex].Modello.SuperficieCM.Height))
 						{
-							canvas.Measure(Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54));
-							canvas.Arrange(new System.Windows.Rect(Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54)));
+							canvas.Measure(Utility.SizeSafe((double)Libro.Pagine[newIndex].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[newIndex].Modello.SuperficieCM.Height * DPIBase / 2.54));
+							canvas.Arrange(new System.Windows.Rect(Utility.SizeSafe((double)Libro.Pagine[newIndex].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[newIndex].Modello.SuperficieCM.Height * DPIBase / 2.54)));
 						}
 						MiniatureLibrary.Miniatura.ITipoMiniatura type = ITipoMiniatura.SecondaWithLockEffect;
 						// Gallery and no-divider orders show plain pages with no index, and book
@@ -563,7 +563,7 @@ namespace TorvoLin.Composer
 						{
 							type = ITipoMiniatura.SenzaLockEffect;
 						}
-						Miniature.InsertMiniatura(num3, canvas, type, Utility.SizeSafe((double)Libro.Pagine[num3].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[num3].Modello.SuperficieCM.Height * DPIBase / 2.54));
+						Miniature.InsertMiniatura(newIndex, canvas, type, Utility.SizeSafe((double)Libro.Pagine[newIndex].Modello.SuperficieCM.Width * DPIBase / 2.54, (double)Libro.Pagine[newIndex].Modello.SuperficieCM.Height * DPIBase / 2.54));
 						AggiornaStatoIndicatori(imgok: false);
 						brdFineLibro.Visibility = System.Windows.Visibility.Collapsed;
 						GoToPage(PageDirection.Avanti);
