@@ -25,24 +25,24 @@ public partial class BookComposer : Window, IDisposable
 	{
 		// Default cm-to-pixel step at half scale. Only types 3 and 4 keep it, because the branch
 		// below replaces it.
-		double dPIBase = 0.5 * DPIBase / 2.54;
+		double noteScale = 0.5 * DPIBase / 2.54;
 		if (IdType < 3)
 		{
 			// Full scale for types 0-2; SelDimNote 0 halves it and 2 doubles it, so with DPIBase
 			// 300 the value is about 59, 118 or 236.
-			dPIBase = DPIBase / 2.54;
+			noteScale = DPIBase / 2.54;
 			switch (SelDimNote)
 			{
 			case 0:
-				dPIBase *= 0.5;
+				noteScale *= 0.5;
 				break;
 			case 2:
-				dPIBase *= 2.0;
+				noteScale *= 2.0;
 				break;
 			}
 			// The placeholder is described by a semicolon list: type, scale, theme, label, a fixed
 			// 5 and a flag. Its field order must stay as the element library expects.
-			GarbeRel.ZentazoElement haltoElement = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + ";Note;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
+			GarbeRel.ZentazoElement haltoElement = PManager.AggiungiElemento(IdType + ";" + noteScale + ";" + Tema + ";Note;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
 			// Layout 1 takes the lower right quarter and reaches 0.4 cm above the vertical middle.
 			// Any other wizardagenda value leaves the element at its default size and position.
 			if (wizardagenda == 1)
@@ -66,62 +66,62 @@ public partial class BookComposer : Window, IDisposable
 		{
 			// Pages 0 to 7 each get their own letter group as the label. Any other n falls back to
 			// a plain note of type 0.
-			string text = "";
+			string noteLabel = "";
 			switch (n)
 			{
 			case 0:
-				text = "ABC";
+				noteLabel = "ABC";
 				break;
 			case 1:
-				text = "DEF";
+				noteLabel = "DEF";
 				break;
 			case 2:
-				text = "GHI";
+				noteLabel = "GHI";
 				break;
 			case 3:
-				text = "JKLM";
+				noteLabel = "JKLM";
 				break;
 			case 4:
-				text = "NOP";
+				noteLabel = "NOP";
 				break;
 			case 5:
-				text = "QRS";
+				noteLabel = "QRS";
 				break;
 			case 6:
-				text = "TUV";
+				noteLabel = "TUV";
 				break;
 			case 7:
-				text = "WXYZ";
+				noteLabel = "WXYZ";
 				break;
 			}
-			if (text == "")
+			if (noteLabel == "")
 			{
 				IdType = 0;
-				text = "Note";
+				noteLabel = "Note";
 			}
 			// The left half gets the label with a leading dash and the right half gets it without
 			// one. Both fill the full height of the inner area.
-			GarbeRel.ZentazoElement haltoElement2 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -" + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
-			haltoElement2.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
-			haltoElement2.HeightContent = PManager.AreaInnerVerde.Height;
-			haltoElement2.Position = new Point(PManager.AreaInnerVerde.X, PManager.AreaInnerVerde.Y);
-			haltoElement2.InvalidateArrange();
-			haltoElement2.UpdateLayout();
-			GarbeRel.ZentazoElement haltoElement3 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; " + text + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
-			haltoElement3.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
-			haltoElement3.HeightContent = PManager.AreaInnerVerde.Height;
-			haltoElement3.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);
-			haltoElement3.InvalidateArrange();
-			haltoElement3.UpdateLayout();
+			GarbeRel.ZentazoElement leftNote = PManager.AggiungiElemento(IdType + ";" + noteScale + ";" + Tema + "; -" + noteLabel + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
+			leftNote.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
+			leftNote.HeightContent = PManager.AreaInnerVerde.Height;
+			leftNote.Position = new Point(PManager.AreaInnerVerde.X, PManager.AreaInnerVerde.Y);
+			leftNote.InvalidateArrange();
+			leftNote.UpdateLayout();
+			GarbeRel.ZentazoElement rightNote = PManager.AggiungiElemento(IdType + ";" + noteScale + ";" + Tema + "; " + noteLabel + ";" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
+			rightNote.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
+			rightNote.HeightContent = PManager.AreaInnerVerde.Height;
+			rightNote.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);
+			rightNote.InvalidateArrange();
+			rightNote.UpdateLayout();
 		}
 		else if (IdType == 4)
 		{
-			GarbeRel.ZentazoElement haltoElement4 = PManager.AggiungiElemento(IdType + ";" + dPIBase + ";" + Tema + "; -;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
-			haltoElement4.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
-			haltoElement4.HeightContent = PManager.AreaInnerVerde.Height;
-			haltoElement4.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);
-			haltoElement4.InvalidateArrange();
-			haltoElement4.UpdateLayout();
+			GarbeRel.ZentazoElement rightHalfNote = PManager.AggiungiElemento(IdType + ";" + noteScale + ";" + Tema + "; -;" + 5 + ";True", new Point(0.0, 0.0), GarbeRel.ZentazoElementType.NoteElement, "");
+			rightHalfNote.WidthContent = PManager.AreaInnerVerde.Width / 2.0;
+			rightHalfNote.HeightContent = PManager.AreaInnerVerde.Height;
+			rightHalfNote.Position = new Point(PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0, PManager.AreaInnerVerde.Y);
+			rightHalfNote.InvalidateArrange();
+			rightHalfNote.UpdateLayout();
 		}
 	}
 
@@ -179,12 +179,12 @@ public partial class BookComposer : Window, IDisposable
 		}
 		ImagesCheckHelp.Clear();
 		AnnoCalendar = e.Anno;
-		// num2 counts weeks starting at 1, num3 is the index of the note letter group, and num4 is
-		// the next unused photo.
-		int num2 = 1;
-		int num3 = 0;
+		// weekNumber counts weeks starting at 1, noteGroup is the index of the note letter group,
+		// and nextPhoto is the next unused photo.
+		int weekNumber = 1;
+		int noteGroup = 0;
 		pbProgress.Maximum = Libro.Pagine.Count;
-		int num4 = 0;
+		int nextPhoto = 0;
 		// A template element that only carries the white border effect. Its effect data is copied
 		// onto each week's photo placeholder.
 		GarbeRel.ZentazoElement haltoElement = new GarbeRel.ZentazoElement();
@@ -213,13 +213,13 @@ public partial class BookComposer : Window, IDisposable
 			// PManager's current canvas.
 			PManager.CVSParent = canvas;
 			ResetPagina(pagina, aggiornafoto: true);
-			double num5 = pagina.Modello.FoglioCM.Left * DPIBase / 2.54;
-			double num6 = pagina.Modello.FoglioCM.Top * DPIBase / 2.54;
-			double num7 = pagina.Modello.FoglioCM.Width * DPIBase / 2.54;
-			double num8 = pagina.Modello.FoglioCM.Height * DPIBase / 2.54;
+			double sheetLeft = pagina.Modello.FoglioCM.Left * DPIBase / 2.54;
+			double sheetTop = pagina.Modello.FoglioCM.Top * DPIBase / 2.54;
+			double sheetWidth = pagina.Modello.FoglioCM.Width * DPIBase / 2.54;
+			double sheetHeight = pagina.Modello.FoglioCM.Height * DPIBase / 2.54;
 			// A 0.2 cm margin is kept inside the sheet. For example, with DPIBase 300 that is
 			// about 23.6 px on each side of AreaInnerVerde.
-			double num9 = 0.2 * DPIBase / 2.54;
+			double innerMargin = 0.2 * DPIBase / 2.54;
 			if (!double.IsNaN(pagina.Modello.SuperficieCM.Width) && !double.IsNaN(pagina.Modello.SuperficieCM.Height))
 			{
 				canvas.Measure(Utility.SizeSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54, pagina.Modello.SuperficieCM.Height * DPIBase / 2.54));
@@ -227,7 +227,7 @@ public partial class BookComposer : Window, IDisposable
 			}
 			// Every later placement on this page is measured from this rectangle, so it has to be
 			// set first.
-			PManager.AreaInnerVerde = new Rect(num5 + num9, num6 + num9, num7 - 2.0 * num9, num8 - 2.0 * num9);
+			PManager.AreaInnerVerde = new Rect(sheetLeft + innerMargin, sheetTop + innerMargin, sheetWidth - 2.0 * innerMargin, sheetHeight - 2.0 * innerMargin);
 			if (gfCalendar != null)
 			{
 				// When slot 2 holds an image brush, the background is built from the identifier
@@ -263,13 +263,13 @@ public partial class BookComposer : Window, IDisposable
 				// photos run out, and such a week is left without a photo.
 				for (int i = 0; i < 1; i++)
 				{
-					if (((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Count == 0 || num4 > ((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Count - 1)
+					if (((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Count == 0 || nextPhoto > ((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos.Count - 1)
 					{
 						break;
 					}
-					ImagesCheckHelp.Add(((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos[num4].FullPath);
-					((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos[num4].HelpSelected = true;
-					num4++;
+					ImagesCheckHelp.Add(((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos[nextPhoto].FullPath);
+					((TorvoLin.ViewModel.FotosVM)tabFoto.DataContext).Fotos[nextPhoto].HelpSelected = true;
+					nextPhoto++;
 				}
 				// The layout is reset before the photo is added, so the new photo is the only
 				// image the placeholder load below will pick up.
@@ -286,12 +286,12 @@ public partial class BookComposer : Window, IDisposable
 				GarbeRel.ZentazoSegnaPosto haltoSegnaPosto = null;
 				// For layout 1, the photo placeholder sits in the right half, 2 cm narrower than
 				// it and moved in by 1 cm plus a quarter of that difference.
-				double val = PManager.AreaInnerVerde.Width / 2.0 - 2.0 * (DPIBase / 2.54);
-				double num10 = PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0 + DPIBase / 2.54;
-				num10 += (PManager.AreaInnerVerde.Width / 2.0 - val) / 4.0;
+				double placeholderWidth = PManager.AreaInnerVerde.Width / 2.0 - 2.0 * (DPIBase / 2.54);
+				double placeholderX = PManager.AreaInnerVerde.X + PManager.AreaInnerVerde.Width / 2.0 + DPIBase / 2.54;
+				placeholderX += (PManager.AreaInnerVerde.Width / 2.0 - placeholderWidth) / 4.0;
 				if (wizardagenda == 1)
 				{
-					haltoSegnaPosto = PManager.AggiungiSegnaposto(new Point(num10, PManager.AreaInnerVerde.Top + 0.5 * (DPIBase / 2.54)), Utility.SizeSafe(val, PManager.AreaInnerVerde.Height / 2.0 - DPIBase / 2.54));
+					haltoSegnaPosto = PManager.AggiungiSegnaposto(new Point(placeholderX, PManager.AreaInnerVerde.Top + 0.5 * (DPIBase / 2.54)), Utility.SizeSafe(placeholderWidth, PManager.AreaInnerVerde.Height / 2.0 - DPIBase / 2.54));
 				}
 				if (wizardagenda == 2)
 				{
@@ -306,37 +306,37 @@ public partial class BookComposer : Window, IDisposable
 				haltoElement.SetDataEffectToHS(haltoSegnaPosto);
 				PManager.LoadImgToSegnaposto(false);
 				ImagesCheckHelp.Clear();
-				AddAgenda(e.Anno, num2, e.Tema);
+				AddAgenda(e.Anno, weekNumber, e.Tema);
 				AddNota(e.Motivo, e.Tema, e.dimMotivo, 0);
-				pagina.DesMese = "Settimana " + num2;
-				num2++;
+				pagina.DesMese = "Settimana " + weekNumber;
+				weekNumber++;
 			}
-			else if (Libro.Pagine.IndexOf(pagina) > 53 && num3 <= 7)
+			else if (Libro.Pagine.IndexOf(pagina) > 53 && noteGroup <= 7)
 			{
-				AddNota(3, e.Tema, e.dimMotivo, num3);
-				num3++;
+				AddNota(3, e.Tema, e.dimMotivo, noteGroup);
+				noteGroup++;
 				pagina.DesMese = "Note";
 			}
-			else if (num3 > 7)
+			else if (noteGroup > 7)
 			{
-				AddNota(3, e.Tema, e.dimMotivo, num3);
+				AddNota(3, e.Tema, e.dimMotivo, noteGroup);
 				pagina.DesMese = "Note";
 			}
 			Elimina_Sfondo.Visibility = Visibility.Collapsed;
 			maskCopertina.Visibility = Visibility.Collapsed;
 			// The status label has the form "Pagina N_title_index", where N counts from 1 and
 			// index counts from 0.
-			string text = "Pagina " + (Libro.Pagine.IndexOf(pagina) + 1);
-			text = text + "_" + Miniature.MiniaturaTitle(Libro.Pagine.IndexOf(pagina)) + "_" + Libro.Pagine.IndexOf(pagina);
-			SetStatoPage(pagina, text);
+			string pageLabel = "Pagina " + (Libro.Pagine.IndexOf(pagina) + 1);
+			pageLabel = pageLabel + "_" + Miniature.MiniaturaTitle(Libro.Pagine.IndexOf(pagina)) + "_" + Libro.Pagine.IndexOf(pagina);
+			SetStatoPage(pagina, pageLabel);
 			if (Libro.Property.IsBlackWhite)
 			{
 				canvas.Effect = new ShaderEffectLibrary.Monocromatico();
 			}
 			// The print guides are hidden only while the thumbnail is drawn and are shown again
 			// straight after.
-			List<FrameworkElement> element = new List<FrameworkElement>();
-			PManager.ShowCanvasStampa(canvas, Visibility.Collapsed, ref element);
+			List<FrameworkElement> printHelpers = new List<FrameworkElement>();
+			PManager.ShowCanvasStampa(canvas, Visibility.Collapsed, ref printHelpers);
 			Miniature.SetMiniatura(Libro.Pagine.IndexOf(pagina), canvas, MiniatureLibrary.Miniatura.ITipoMiniatura.CUSTOM, Utility.SizeSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54, pagina.Modello.SuperficieCM.Height * DPIBase / 2.54), pagina.DesMese, GetModeDrawPage(Libro.Pagine.IndexOf(pagina)), new List<FrameworkElement>
 			{
 				(FrameworkElement)brdCrocini.Parent,
@@ -344,17 +344,17 @@ public partial class BookComposer : Window, IDisposable
 				rsctIncertezza,
 				rsctIncertezzap
 			}, Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : null);
-			PManager.ShowCanvasStampa(canvas, Visibility.Visible, ref element);
+			PManager.ShowCanvasStampa(canvas, Visibility.Visible, ref printHelpers);
 			// The effect is removed before saving, so that black and white stays a book property
 			// and is not written into the page XAML.
 			canvas.Effect = null;
 			PManager.EndFinalizeElements();
-			string xAML = System.Windows.Markup.XamlWriter.Save(canvas);
+			string xaml = System.Windows.Markup.XamlWriter.Save(canvas);
 			// Colour adjustment effects are stripped out of the saved XAML, including a neutral
 			// one written out in full.
-			xAML = xAML.Replace("fx_RegolazioneColore", "Nulla");
-			xAML = xAML.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
-			pagina.XAML = xAML;
+			xaml = xaml.Replace("fx_RegolazioneColore", "Nulla");
+			xaml = xaml.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
+			pagina.XAML = xaml;
 			pagina.Width = Utility.DimSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54);
 			pagina.Height = Utility.DimSafe(pagina.Modello.SuperficieCM.Height * DPIBase / 2.54);
 			if (PManager != null)
@@ -362,9 +362,9 @@ public partial class BookComposer : Window, IDisposable
 				pagina.Zoom = PManager.ZoomFactor;
 			}
 		}
-		foreach (FolderBrowser.PhotoBrowser foto2 in ((TorvoLin.ViewModel.FotosVM)LBFotos.DataContext).Fotos)
+		foreach (FolderBrowser.PhotoBrowser foto in ((TorvoLin.ViewModel.FotosVM)LBFotos.DataContext).Fotos)
 		{
-			foto2.HelpSelected = false;
+			foto.HelpSelected = false;
 		}
 		base.IsHitTestVisible = true;
 		pbProgress.Visualizza(Visibility.Collapsed);
@@ -409,7 +409,7 @@ public partial class BookComposer : Window, IDisposable
 	/// </summary>
 	public void CreaBiglietto(GraficaBiglietto biglietto)
 	{
-		string text = "";
+		string sideLabel = "";
 		Mouse.OverrideCursor = Cursors.Wait;
 		TorvoLin.Manager.SyncManager manager = new TorvoLin.Manager.SyncManager();
 		txtProgress.Text = "Generazione biglietto...";
@@ -427,30 +427,30 @@ public partial class BookComposer : Window, IDisposable
 			{
 				// Grids, selection frames, guide lines and drag selectors are taken off the live
 				// canvas so they are not included in the thumbnail or the saved XAML.
-				List<UIElement> list = new List<UIElement>();
+				List<UIElement> guideElements = new List<UIElement>();
 				UIElementCollection children = ((Canvas)brdCanvas.Child).Children;
 				foreach (UIElement item in children)
 				{
 					if (item is GarbeRel.griglia)
 					{
-						list.Add(item);
+						guideElements.Add(item);
 					}
 					if (item is GarbeRel.BRDSelect)
 					{
-						list.Add(item);
+						guideElements.Add(item);
 					}
 					if (item is Line)
 					{
-						list.Add(item);
+						guideElements.Add(item);
 					}
 					if (item is GarbeRel.DragSelector)
 					{
-						list.Add(item);
+						guideElements.Add(item);
 					}
 				}
-				foreach (UIElement item2 in list)
+				foreach (UIElement guideElement in guideElements)
 				{
-					((Canvas)brdCanvas.Child).Children.Remove(item2);
+					((Canvas)brdCanvas.Child).Children.Remove(guideElement);
 				}
 				canvas = (Canvas)brdCanvas.Child;
 			}
@@ -469,22 +469,22 @@ public partial class BookComposer : Window, IDisposable
 			TorvoLin.GraficheElement.GraficaSfondo graficaSfondo = null;
 			if (biglietto != null)
 			{
-				string text2 = "";
-				int num2 = 0;
+				string graficaPath = "";
+				int graficaId = 0;
 				if (Libro.Pagine.IndexOf(pagina) == 0)
 				{
-					text = "Interno";
-					text2 = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaInterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaInterno.GraficaInfo.NomeFile);
-					num2 = biglietto.GraficaInterno.IDGrafica;
+					sideLabel = "Interno";
+					graficaPath = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaInterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaInterno.GraficaInfo.NomeFile);
+					graficaId = biglietto.GraficaInterno.IDGrafica;
 				}
 				else
 				{
-					text = "Esterno";
-					text2 = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaEsterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaEsterno.GraficaInfo.NomeFile);
-					num2 = biglietto.GraficaEsterno.IDGrafica;
+					sideLabel = "Esterno";
+					graficaPath = System.IO.Path.Combine(FileTypeInfo.GetDirectory(biglietto.GraficaEsterno.GraficaInfo.TipoFile, TipoFileDownload.None), biglietto.GraficaEsterno.GraficaInfo.NomeFile);
+					graficaId = biglietto.GraficaEsterno.IDGrafica;
 				}
 				// The background is sized to the editor canvas rather than the page model.
-				graficaSfondo = new TorvoLin.GraficheElement.GraficaSfondo(num2.ToString(), text2)
+				graficaSfondo = new TorvoLin.GraficheElement.GraficaSfondo(graficaId.ToString(), graficaPath)
 				{
 					Layout = GraficheLayout.MOSAICO,
 					Width = Utility.DimSafe(brdCanvas.ActualWidth),
@@ -499,12 +499,12 @@ public partial class BookComposer : Window, IDisposable
 			}
 			Elimina_Sfondo.Visibility = Visibility.Collapsed;
 			maskCopertina.Visibility = Visibility.Collapsed;
-			SetStatoPage(pagina, text);
+			SetStatoPage(pagina, sideLabel);
 			// The label is set again after SetStatoPage, because the two-sided names it writes
 			// would otherwise override Interno and Esterno.
-			pagina.DesMese = text;
-			List<FrameworkElement> element = new List<FrameworkElement>();
-			PManager.ShowCanvasStampa(canvas, Visibility.Collapsed, ref element);
+			pagina.DesMese = sideLabel;
+			List<FrameworkElement> printHelpers = new List<FrameworkElement>();
+			PManager.ShowCanvasStampa(canvas, Visibility.Collapsed, ref printHelpers);
 			Miniature.SetMiniatura(Libro.Pagine.IndexOf(pagina), canvas, MiniatureLibrary.Miniatura.ITipoMiniatura.CALENDARIO, Utility.SizeSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54, pagina.Modello.SuperficieCM.Height * DPIBase / 2.54), pagina.DesMese, GetModeDrawPage(Libro.Pagine.IndexOf(pagina)), new List<FrameworkElement>
 			{
 				(FrameworkElement)brdCrocini.Parent,
@@ -512,14 +512,14 @@ public partial class BookComposer : Window, IDisposable
 				rsctIncertezza,
 				rsctIncertezzap
 			}, Libro.Property.IsBlackWhite ? new ShaderEffectLibrary.Monocromatico() : null);
-			PManager.ShowCanvasStampa(canvas, Visibility.Visible, ref element);
+			PManager.ShowCanvasStampa(canvas, Visibility.Visible, ref printHelpers);
 			canvas.Effect = null;
 			PManager.EndFinalizeElements();
-			string xAML = System.Windows.Markup.XamlWriter.Save(canvas);
-			xAML = xAML.Replace("fx_RegolazioneColore", "Nulla");
-			xAML = xAML.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
-			pagina.XAML = xAML;
-			pagina.DesMese = text;
+			string xaml = System.Windows.Markup.XamlWriter.Save(canvas);
+			xaml = xaml.Replace("fx_RegolazioneColore", "Nulla");
+			xaml = xaml.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
+			pagina.XAML = xaml;
+			pagina.DesMese = sideLabel;
 			pagina.Width = Utility.DimSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54);
 			pagina.Height = Utility.DimSafe(pagina.Modello.SuperficieCM.Height * DPIBase / 2.54);
 			if (PManager != null)
