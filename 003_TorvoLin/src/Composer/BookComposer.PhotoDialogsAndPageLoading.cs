@@ -40,12 +40,12 @@ namespace TorvoLin.Composer
     {
         private void OpenFotoTesto(ZentazoElement he = null)
         {
-            wfototext d = new wfototext(he != null ? he.KeyFile : "");
-            d.Width = base.ActualWidth;
-            d.Height = base.ActualHeight;
-            d.DataContextFotos = tabFoto.DataContext; 
-            d.Owner = this;
-            d.ShowDialog();
+            wfototext dialog = new wfototext(he != null ? he.KeyFile : "");
+            dialog.Width = base.ActualWidth;
+            dialog.Height = base.ActualHeight;
+            dialog.DataContextFotos = tabFoto.DataContext; 
+            dialog.Owner = this;
+            dialog.ShowDialog();
             // Photos picked in the dialog are deselected whether or not a result came back.
             foreach (PhotoBrowser photo in ((FotosVM)Fotos.DataContext).Fotos)
             {
@@ -53,46 +53,46 @@ namespace TorvoLin.Composer
             }
             // A cancelled dialog leaves no canvas. The generate button is hidden and nothing is
             // written.
-            if (d.CVSResult == null)
+            if (dialog.CVSResult == null)
             {
                 bGenera.Visibility = Visibility.Collapsed;
                 return;
             }
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
             Canvas canvas = new Canvas();
-            canvas.Width = Utility.DimSafe(d.CVSResult.Width);
-            canvas.Height = Utility.DimSafe(d.CVSResult.Height);
-            canvas.Children.Add(d.CVSResult);
-            double num = 254;
-            System.Windows.Size size = Utility.SizeSafe(d.CVSResult.Width, d.CVSResult.Height);
-            System.Windows.Size oriSize = Utility.SizeSafe(d.CVSResult.Width, d.CVSResult.Height);
-            string text = System.IO.Path.Combine(OrdineLibro.DirectoryBase, "MFFile");
-            if (!Directory.Exists(text))
+            canvas.Width = Utility.DimSafe(dialog.CVSResult.Width);
+            canvas.Height = Utility.DimSafe(dialog.CVSResult.Height);
+            canvas.Children.Add(dialog.CVSResult);
+            double dpi = 254;
+            System.Windows.Size size = Utility.SizeSafe(dialog.CVSResult.Width, dialog.CVSResult.Height);
+            System.Windows.Size oriSize = Utility.SizeSafe(dialog.CVSResult.Width, dialog.CVSResult.Height);
+            string mfFolder = System.IO.Path.Combine(OrdineLibro.DirectoryBase, "MFFile");
+            if (!Directory.Exists(mfFolder))
             {
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(mfFolder);
             }
             // The name is the current PNG count plus one, followed by the current tick count. The
             // ticks keep it unique even when files have been deleted and the count repeats.
-            string text2 = (Directory.GetFiles(text, "*.png").Length + 1).ToString() + DateTime.Now.Ticks.ToString();
-            string showPath = System.IO.Path.Combine(text, text2 + ".tmb");
-            string text3 = System.IO.Path.Combine(text, text2 + ".png");
-            string[] array = new string[0];
+            string fileName = (Directory.GetFiles(mfFolder, "*.png").Length + 1).ToString() + DateTime.Now.Ticks.ToString();
+            string showPath = System.IO.Path.Combine(mfFolder, fileName + ".tmb");
+            string fullPath = System.IO.Path.Combine(mfFolder, fileName + ".png");
+            string[] keyParts = new string[0];
             if (he != null)
             {
                 // An existing text image has a KeyFile shaped "TM~<name>~<id>", as built below.
                 // Part [1] is the file name, so re-rendering writes over the same .png and .tmb
                 // instead of creating new ones.
-                array = he.KeyFile.Split('~');
-                text3 = text3.Replace(text2, array[1].Replace(".png", ""));
-                showPath = showPath.Replace(text2, array[1].Replace(".png", ""));
+                keyParts = he.KeyFile.Split('~');
+                fullPath = fullPath.Replace(fileName, keyParts[1].Replace(".png", ""));
+                showPath = showPath.Replace(fileName, keyParts[1].Replace(".png", ""));
             } 
             // The .tmb preview is rendered at 85% of the full size. For a 1000x400 canvas that is
             // 850x340.
-            DrawManager.CanvasToImageFile(showPath, canvas, size, Utility.SizeSafe(size.Width * 0.85, size.Height * 0.85), 0, DrawManager.PageArea.WhiteMatt, (int)num);
+            DrawManager.CanvasToImageFile(showPath, canvas, size, Utility.SizeSafe(size.Width * 0.85, size.Height * 0.85), 0, DrawManager.PageArea.WhiteMatt, (int)dpi);
             bool showAlert = true;
             // The full image keeps the original size. Only this second render shows alerts, so a
             // failure is reported once.
-            DrawManager.CanvasToImageFile(text3, canvas, size, oriSize, 0, DrawManager.PageArea.WhiteMatt, 254);
+            DrawManager.CanvasToImageFile(fullPath, canvas, size, oriSize, 0, DrawManager.PageArea.WhiteMatt, 254);
             if (he == null)
             {
                 int count = ((FotosVM)tabFoto.DataContext).Fotos.Count;
@@ -102,14 +102,14 @@ namespace TorvoLin.Composer
                     IsMultiFoto = true,
                     Loading = false,
                     DimThumb = 80,
-                    FullPath= text3,
+                    FullPath= fullPath,
                     ShowPath= showPath,
-                    KeyFile = "TM~" + text2 + "~" + d.TestoMagicID
+                    KeyFile = "TM~" + fileName + "~" + dialog.TestoMagicID
                 };
                 photoBrowser.IndexPhoto = count;
                 photoBrowser.Data = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
-                photoBrowser.PxWidth = Utility.DimSafe(d.CVSResult.Width);
-                photoBrowser.PxHeight = Utility.DimSafe(d.CVSResult.Height);
+                photoBrowser.PxWidth = Utility.DimSafe(dialog.CVSResult.Width);
+                photoBrowser.PxHeight = Utility.DimSafe(dialog.CVSResult.Height);
                 photoBrowser.IsMultiFoto = true;
                 photoBrowser.LoadFoto(UseSmallPhoto: false, UseCache: true, UpdateFolder: false);
                 ((FotosVM)tabFoto.DataContext).Fotos.Add(photoBrowser);
@@ -125,19 +125,19 @@ namespace TorvoLin.Composer
             else
             {
                 // The KeyFile is matched before it is rewritten with the new magic-text id.
-                PhotoBrowser photoBrowser2 = ((FotosVM)tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.KeyFile == he.KeyFile).FirstOrDefault();
-                if (photoBrowser2 != null)
+                PhotoBrowser matchingPhoto = ((FotosVM)tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.KeyFile == he.KeyFile).FirstOrDefault();
+                if (matchingPhoto != null)
                 {
-                    photoBrowser2.Data = new FileInfo(photoBrowser2.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
-                    photoBrowser2.KeyFile = array[0] + "~" + array[1] + "~" + d.TestoMagicID;
+                    matchingPhoto.Data = new FileInfo(matchingPhoto.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
+                    matchingPhoto.KeyFile = keyParts[0] + "~" + keyParts[1] + "~" + dialog.TestoMagicID;
                     foreach (PageBase pagina in Libro.Pagine)
                     {
-                        pagina.XAML = pagina.XAML.Replace(he.KeyFile, photoBrowser2.KeyFile);
+                        pagina.XAML = pagina.XAML.Replace(he.KeyFile, matchingPhoto.KeyFile);
                     }
-                    photoBrowser2.LoadFoto(UseSmallPhoto: false, UseCache: true, UpdateFolder: false);
+                    matchingPhoto.LoadFoto(UseSmallPhoto: false, UseCache: true, UpdateFolder: false);
                     // The element takes the new KeyFile only after the browser entry has it, so
                     // both keep matching each other.
-                    he.KeyFile = photoBrowser2.KeyFile;
+                    he.KeyFile = matchingPhoto.KeyFile;
                     he.DrawShowImage(true);
                     he.Modified = true;
                     he.RenderImage(true);
@@ -229,14 +229,14 @@ namespace TorvoLin.Composer
                 }
             }
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-            List<string> list = new List<string>
+            List<string> actionFiles = new List<string>
             {
                 (string)((object[])sender)[2]
             };
-            this.AddFotoToComposer(list, true, true, "");
+            this.AddFotoToComposer(actionFiles, true, true, "");
             // AddFotoToComposer must have added the file to the photo list by now, because the
             // result is used without a null check.
-            PhotoBrowser photoBrowser = ((FotosVM)this.tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == list[0]).FirstOrDefault<PhotoBrowser>();
+            PhotoBrowser photoBrowser = ((FotosVM)this.tabFoto.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == actionFiles[0]).FirstOrDefault<PhotoBrowser>();
             photoBrowser.SetUsed(1, this.Libro.NascondiFotoUsate);
             ZentazoElement zentazoElement = this.PManager.AggiungiMultiFoto(photoBrowser.FullPath, photoBrowser.FullPath, new System.Windows.Point(30.0, 30.0), CommonData.Utility.SizeSafe(photoBrowser.PxWidth, photoBrowser.PxHeight), photoBrowser.KeyFile);
             zentazoElement.TestoQRCode = photoBrowser.TestoQRCode;
@@ -254,7 +254,7 @@ namespace TorvoLin.Composer
             wmagiceffect.DataContextFotos = this.tabFoto.DataContext;
             wmagiceffect.ShowDialog();
             // Both renders use the composer's base DPI.
-            double num = this.DPIBase;
+            double dpi = this.DPIBase;
             if (wmagiceffect.CVSResult == null)
             {
                 return;
@@ -265,29 +265,29 @@ namespace TorvoLin.Composer
                 return;
             }
             System.Windows.Size size = CommonData.Utility.SizeSafe(wmagiceffect.CVSResult.Width, wmagiceffect.CVSResult.Height);
-            string text = System.IO.Path.Combine(OrdineLibro.DirectoryBase, "MFFile");
-            if (!Directory.Exists(text))
+            string mfFolder = System.IO.Path.Combine(OrdineLibro.DirectoryBase, "MFFile");
+            if (!Directory.Exists(mfFolder))
             {
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(mfFolder);
             }
-            string text2 = (Directory.GetFiles(text, "*.png").Length + 1).ToString() + DateTime.Now.Ticks.ToString();
-            string showPath = System.IO.Path.Combine(text, text2 + ".tmb");
-            string text3 = System.IO.Path.Combine(text, text2 + ".png");
+            string fileName = (Directory.GetFiles(mfFolder, "*.png").Length + 1).ToString() + DateTime.Now.Ticks.ToString();
+            string showPath = System.IO.Path.Combine(mfFolder, fileName + ".tmb");
+            string fullPath = System.IO.Path.Combine(mfFolder, fileName + ".png");
             // The preview always targets 800x600, whatever the canvas size. The full image below
             // keeps the canvas size.
-            DrawManager.CanvasToImageFile(showPath, wmagiceffect.CVSResult, size, CommonData.Utility.SizeSafe(800.0, 600.0), 0, DrawManager.PageArea.WhiteMatt, (int)num, true, false);
-            DrawManager.CanvasToImageFile(text3, wmagiceffect.CVSResult, size, size, 0, DrawManager.PageArea.WhiteMatt, (int)num, true, true);
-            int num2 = ((FotosVM)this.tabFoto.DataContext).Fotos.Count;
-            num2++;
+            DrawManager.CanvasToImageFile(showPath, wmagiceffect.CVSResult, size, CommonData.Utility.SizeSafe(800.0, 600.0), 0, DrawManager.PageArea.WhiteMatt, (int)dpi, true, false);
+            DrawManager.CanvasToImageFile(fullPath, wmagiceffect.CVSResult, size, size, 0, DrawManager.PageArea.WhiteMatt, (int)dpi, true, true);
+            int photoIndex = ((FotosVM)this.tabFoto.DataContext).Fotos.Count;
+            photoIndex++;
             PhotoBrowser photoBrowser = new PhotoBrowser
             {
                 IsMultiFoto = true,
                 Loading = false,
                 DimThumb = 80,
-                FullPath = text3,
+                FullPath = fullPath,
                 ShowPath = showPath
             };
-            photoBrowser.IndexPhoto = num2;
+            photoBrowser.IndexPhoto = photoIndex;
             photoBrowser.Data = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
             photoBrowser.PxWidth = CommonData.Utility.DimSafe(wmagiceffect.CVSResult.Width);
             photoBrowser.PxHeight = CommonData.Utility.DimSafe(wmagiceffect.CVSResult.Height);
@@ -341,17 +341,17 @@ namespace TorvoLin.Composer
             Canvas canvas = TorvoLin.LibriElement.PageBaseManager.LoadPage(this.Libro.Pagine[Index], true, syncManager);
             // Centimetres become pixels as cm * DPI / 2.54. A 20 cm wide surface at 300 DPI is
             // about 2362 px.
-            double num = (double)this.Libro.Pagine[Index].Modello.SuperficieCM.Width * this.DPIBase / 2.54;
-            double num2 = (double)this.Libro.Pagine[Index].Modello.SuperficieCM.Height * this.DPIBase / 2.54;
+            double width = (double)this.Libro.Pagine[Index].Modello.SuperficieCM.Width * this.DPIBase / 2.54;
+            double height = (double)this.Libro.Pagine[Index].Modello.SuperficieCM.Height * this.DPIBase / 2.54;
             // The placeholder is 5 x 7 inches at the base DPI: 1500 x 2100 px at 300 DPI.
             double segnapostoWidth = 5.0 * this.DPIBase;
             double segnapostoHeight = 7.0 * this.DPIBase;
             // Measure and Arrange run only with a valid size. Otherwise the canvas keeps no
             // layout.
-            if (!double.IsNaN(num) && !double.IsNaN(num2))
+            if (!double.IsNaN(width) && !double.IsNaN(height))
             {
-                canvas.Measure(CommonData.Utility.SizeSafe(num, num2));
-                canvas.Arrange(new System.Windows.Rect(CommonData.Utility.SizeSafe(num, num2)));
+                canvas.Measure(CommonData.Utility.SizeSafe(width, height));
+                canvas.Arrange(new System.Windows.Rect(CommonData.Utility.SizeSafe(width, height)));
             }
             ElementManager.CVSParent = canvas;
             ElementManager.ZoomFactor = this.PManager.ZoomFactor;
@@ -359,32 +359,32 @@ namespace TorvoLin.Composer
             {
                 // X centres the placeholder in the right half of the page. For a 2000 px page and
                 // a 500 px placeholder: 1000 + (1000 - 500) / 2 = 1250.
-                ElementManager.AggiungiSegnaposto(new System.Windows.Point(num / 2.0 + (num / 2.0 - segnapostoWidth) / 2.0, 30.0), CommonData.Utility.SizeSafe(segnapostoWidth, segnapostoHeight));
+                ElementManager.AggiungiSegnaposto(new System.Windows.Point(width / 2.0 + (width / 2.0 - segnapostoWidth) / 2.0, 30.0), CommonData.Utility.SizeSafe(segnapostoWidth, segnapostoHeight));
                 if (!this.chkSegnaposto.IsChecked.Value)
                 {
                     this.chkSegnaposto.IsChecked = new bool?(true);
                 }
                 // An empty page also gets a text box 3 cm from the left and 8 cm above the bottom,
                 // 12 x 3 cm in size.
-                ZentazoElement print = ElementManager.AggiungiElemento("", new System.Windows.Point(3.0 * this.DPIBase / 2.54, num2 - 8.0 * this.DPIBase / 2.54), ZentazoElementType.Text, "");
+                ZentazoElement print = ElementManager.AggiungiElemento("", new System.Windows.Point(3.0 * this.DPIBase / 2.54, height - 8.0 * this.DPIBase / 2.54), ZentazoElementType.Text, "");
                 print.WidthContent = 12.0 * this.DPIBase / 2.54;
                 print.HeightContent = 3.0 * this.DPIBase / 2.54;
             }
-            foreach (object obj in canvas.Children)
+            foreach (object child in canvas.Children)
             {
-                if (obj is GraficaSfondo)
+                if (child is GraficaSfondo)
                 {
-                    ((GraficaSfondo)obj).InitMenu(ElementManager.ZoomFactor);
+                    ((GraficaSfondo)child).InitMenu(ElementManager.ZoomFactor);
                     // With a book theme the background menu is disabled so the theme background
                     // stays as set.
                     if (this.TemaLibro != null)
                     {
-                        ((GraficaSfondo)obj).DisableMenu = true;
+                        ((GraficaSfondo)child).DisableMenu = true;
                     }
                 }
             }
             this.PManager.InitImage();
-            this.PManager.InitGriglia(num, num2);
+            this.PManager.InitGriglia(width, height);
             this.PManager.SincronizzaGrafiche(new SyncManager());
             return canvas;
         }
@@ -494,8 +494,8 @@ namespace TorvoLin.Composer
             }
             // Spine width in pixels, from cm as above. Spine text is added only at 37 px or more.
             // At 300 DPI a 0.5 cm spine gives about 59 px and qualifies.
-            double num2 = (double)this.Libro.Pagine[Index].Modello.DorsoWidth * this.DPIBase / 2.54;
-            if (num2 >= 37.0)
+            double dorsoWidth = (double)this.Libro.Pagine[Index].Modello.DorsoWidth * this.DPIBase / 2.54;
+            if (dorsoWidth >= 37.0)
             {
                 ZentazoElement zentazoElement = this.PManager.GetTestoDorso();
                 // Spine text is created only once. An existing one is left as it is.
@@ -508,8 +508,8 @@ namespace TorvoLin.Composer
                     double fontSize = (double)this.Libro.Pagine[this.PageIndex].Modello.FoglioCM.Height * this.DPIBase / 2.54 * 0.9;
                     // The start point offsets by (width - height) / 2, and the element is then
                     // turned -90 degrees, so the text runs along the spine.
-                    zentazoElement = this.PManager.AggiungiTextPath(ElementManager.TextInfoDefault, new System.Windows.Point((width - height) / 2.0, (height - 100.0) / 2.0), ZentazoElementType.DorsoText, 1.0, new System.Windows.Media.FontFamily("Arial"), fontSize, num2, new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), AlignmentX.Center);
-                    zentazoElement.ImpostaHW(fontSize, num2);
+                    zentazoElement = this.PManager.AggiungiTextPath(ElementManager.TextInfoDefault, new System.Windows.Point((width - height) / 2.0, (height - 100.0) / 2.0), ZentazoElementType.DorsoText, 1.0, new System.Windows.Media.FontFamily("Arial"), fontSize, dorsoWidth, new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), new SolidColorBrush(System.Windows.Media.Color.FromArgb(100, 0, 0, 0)), AlignmentX.Center);
+                    zentazoElement.ImpostaHW(fontSize, dorsoWidth);
                     zentazoElement.SetManager(this.PManager);
                     this.PManager.AlignElement(zentazoElement, ElementAlign.CentroVericale, new System.Windows.Point(0.0, 0.0));
                     zentazoElement.RuotaElement(-90.0);
@@ -538,11 +538,11 @@ namespace TorvoLin.Composer
                 if (this.tabTema.Visibility != Visibility.Visible)
                 {
                     // The GUID gives the placeholder a name that no other placeholder shares.
-                    string text = "SP_FQ_" + Guid.NewGuid().ToString("N");
+                    string segnapostoName = "SP_FQ_" + Guid.NewGuid().ToString("N");
                     this.AggiornaDimensioneCanvas(false);
                     // The placeholder covers the whole canvas, so the canvas size is refreshed
                     // just before.
-                    PManager.AggiungiSegnaposto(new System.Windows.Point(0.0, 0.0), CommonData.Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height), text, true);
+                    PManager.AggiungiSegnaposto(new System.Windows.Point(0.0, 0.0), CommonData.Utility.SizeSafe(this.brdCanvas.Width, this.brdCanvas.Height), segnapostoName, true);
                     if (!this.chkSegnaposto.IsChecked.Value)
                     {
                         this.chkSegnaposto.IsChecked = new bool?(true);
@@ -553,8 +553,8 @@ namespace TorvoLin.Composer
                     if (((FotosVM)this.tabFoto.DataContext).Fotos.Count == 1 && this.PManager.CountFoto(false).Count == 0)
                     {
                         ((FotosVM)this.tabFoto.DataContext).Fotos[0].SetUsed(1, this.Libro.NascondiFotoUsate);
-                        ZentazoElement zentazoElement2 = this.PManager.AggiungiElemento(((FotosVM)this.tabFoto.DataContext).Fotos[0].FullPath, new System.Windows.Point(20.0, 20.0), ZentazoElementType.FotoMask, ((FotosVM)this.tabFoto.DataContext).Fotos[0].KeyFile, true);
-                        zentazoElement2.TestoQRCode = ((FotosVM)this.tabFoto.DataContext).Fotos[0].TestoQRCode;
+                        ZentazoElement fotoElement = this.PManager.AggiungiElemento(((FotosVM)this.tabFoto.DataContext).Fotos[0].FullPath, new System.Windows.Point(20.0, 20.0), ZentazoElementType.FotoMask, ((FotosVM)this.tabFoto.DataContext).Fotos[0].KeyFile, true);
+                        fotoElement.TestoQRCode = ((FotosVM)this.tabFoto.DataContext).Fotos[0].TestoQRCode;
                         this.PManager.LoadImgToSegnaposto(false);
                     }
                 }
