@@ -105,7 +105,7 @@ namespace TorvoLin.Composer
                     cvs = PageBaseManager.LoadPage(pageBase, syncManager);
                 this.PManager.CVSParent = cvs;
                 this.ResetNonModificabileAllSfondi();
-                double num1 = 0.0;
+                double zIndexBase = 0.0;
                 // Page size in device units is centimetres times DPIBase divided by 2.54. For
                 // example, 21 cm at 96 DPI gives 21 * 96 / 2.54, about 793.7.
                 Size sizeSafe = Utility.SizeSafe(pageBase.Modello.SuperficieCM.Width * this.DPIBase / 2.54, pageBase.Modello.SuperficieCM.Height * this.DPIBase / 2.54);
@@ -131,25 +131,25 @@ namespace TorvoLin.Composer
                                 Box_Layout current = enumerator.Current;
                                 // This factor is 96 / 254, which turns tenths of a millimetre into
                                 // device units at 96 DPI. For example, 1000 becomes about 377.95.
-                                double num2 = 0.3779527559055118;
-                                ZentazoSegnaPosto r = this.PManager.AggiungiSegnaposto(new Point(current.XBox * num2, current.YBox * num2), new Size(current.WidthBox * num2, current.HeightBox * num2));
-                                // Frames take the Z order num1, text boxes get num1 + 1000, and
-                                // restored photos get num1 + 100, so text always stays above
-                                // photos and frames.
-                                Panel.SetZIndex(r, (int)num1);
+                                double tenthMmToPixel = 0.3779527559055118;
+                                ZentazoSegnaPosto segnaposto = this.PManager.AggiungiSegnaposto(new Point(current.XBox * tenthMmToPixel, current.YBox * tenthMmToPixel), new Size(current.WidthBox * tenthMmToPixel, current.HeightBox * tenthMmToPixel));
+                                // Frames take the Z order zIndexBase, text boxes get zIndexBase +
+                                // 1000, and restored photos get zIndexBase + 100, so text always
+                                // stays above photos and frames.
+                                Panel.SetZIndex(segnaposto, (int)zIndexBase);
                                 if (!string.IsNullOrEmpty(current.BlendImage))
                                 {
                                     GraficaWithImage graficaElements = App.ListinoGrafiche.GetGraficaElements(current.BlendImage);
                                     if (graficaElements != null)
                                     {
-                                        r.IdMaschera = graficaElements.IDGrafica;
-                                        r.PathMaschera = graficaElements.MascheraSilverPath;
+                                        segnaposto.IdMaschera = graficaElements.IDGrafica;
+                                        segnaposto.PathMaschera = graficaElements.MascheraSilverPath;
                                         // A non-empty mask path is used as is. Otherwise the
                                         // graphic path takes its place as the mask, but only when
                                         // GraficaInfo exists.
-                                        if (r.PathMaschera != "")
+                                        if (segnaposto.PathMaschera != "")
                                         {
-                                            if (!System.IO.File.Exists(r.PathMaschera))
+                                            if (!System.IO.File.Exists(segnaposto.PathMaschera))
                                             {
                                                 Image image = new Image();
                                                 Loader.SetDisplayOption(image, DisplayOptions.None);
@@ -166,8 +166,8 @@ namespace TorvoLin.Composer
                                         }
                                         else if (graficaElements.GraficaInfo != null)
                                         {
-                                            r.PathMaschera = graficaElements.GraficaSilverPath;
-                                            if (r.PathMaschera != "" && !System.IO.File.Exists(r.PathMaschera))
+                                            segnaposto.PathMaschera = graficaElements.GraficaSilverPath;
+                                            if (segnaposto.PathMaschera != "" && !System.IO.File.Exists(segnaposto.PathMaschera))
                                             {
                                                 Image image = new Image();
                                                 Loader.SetDisplayOption(image, DisplayOptions.None);
@@ -193,18 +193,18 @@ namespace TorvoLin.Composer
                                 // Font lookup runs from the strictest match to the loosest: an
                                 // embedded font containing the name, then the same name without
                                 // "script", then the fonts in the combo box, and last the first
-                                // font in the combo box. Because of that last step, font1 is never
+                                // font in the combo box. Because of that last step, font is never
                                 // null below.
-                                FontFamily font1 = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
-                                if (font1 == null)
-                                    font1 = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim())).FirstOrDefault<FontFamily>();
-                                if (font1 == null)
-                                    font1 = Enumerable.Where<FontFamily>(((FontsVM)this.FontCombo.DataContext).Fonts, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
-                                if (font1 == null)
-                                    font1 = ((FontsVM)this.FontCombo.DataContext).Fonts[0];
-                                ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font1);
-                                double num2 = 0.3779527559055118;
-                                double font2 = 200.0;
+                                FontFamily font = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
+                                if (font == null)
+                                    font = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim())).FirstOrDefault<FontFamily>();
+                                if (font == null)
+                                    font = Enumerable.Where<FontFamily>(((FontsVM)this.FontCombo.DataContext).Fonts, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
+                                if (font == null)
+                                    font = ((FontsVM)this.FontCombo.DataContext).Fonts[0];
+                                ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font);
+                                double tenthMmToPixel = 0.3779527559055118;
+                                double fontSize = 200.0;
                                 Brush foreground = new SolidColorBrush(Colors.Black);
                                 if (!string.IsNullOrEmpty(current.ColorText))
                                 {
@@ -219,24 +219,24 @@ namespace TorvoLin.Composer
                                     {
                                     }
                                 }
-                                ZentazoElement zentazoElement = this.PManager.AggiungiElemento("", new Point(current.XText * num2, current.YText * num2), ZentazoElementType.Testo, "");
-                                zentazoElement.WidthContent = current.WidthText * num2;
-                                zentazoElement.HeightContent = current.HeightText * num2;
-                                Panel.SetZIndex(zentazoElement, (int)num1 + 1000);
-                                if (font1 != null)
+                                ZentazoElement zentazoElement = this.PManager.AggiungiElemento("", new Point(current.XText * tenthMmToPixel, current.YText * tenthMmToPixel), ZentazoElementType.Testo, "");
+                                zentazoElement.WidthContent = current.WidthText * tenthMmToPixel;
+                                zentazoElement.HeightContent = current.HeightText * tenthMmToPixel;
+                                Panel.SetZIndex(zentazoElement, (int)zIndexBase + 1000);
+                                if (font != null)
                                 {
-                                    string text = "Testo";
+                                    string sampleText = "Testo";
                                     if (!string.IsNullOrEmpty(current.TextDefault))
-                                        text = current.TextDefault.Trim();
-                                    FormattedText formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1.Source), font2, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
+                                        sampleText = current.TextDefault.Trim();
+                                    FormattedText formattedText = new FormattedText(sampleText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font.Source), fontSize, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
                                     // Start at 200 and lower the size in steps of 0.25 until the
                                     // sample text fits the box scaled by ZoomFactor. The box size
                                     // is cut to a whole number first. Text that never fits would
                                     // keep lowering the size until it is zero or below.
                                     while ((formattedText.Height > (int)zentazoElement.HeightContent * (double)this.PManager.ZoomFactor || formattedText.Width > (int)zentazoElement.WidthContent * (double)this.PManager.ZoomFactor))
                                     {
-                                        font2 -= 0.25;
-                                        formattedText = new FormattedText(text, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font1, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal), font2, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
+                                        fontSize -= 0.25;
+                                        formattedText = new FormattedText(sampleText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(font, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal), fontSize, Brushes.Black, new NumberSubstitution(), TextFormattingMode.Display);
                                     }
                                     // Snap to the preset size just below the first preset that is
                                     // larger than the fitted size. If no preset is larger, the
@@ -245,34 +245,34 @@ namespace TorvoLin.Composer
                                     // the fitted size.
                                     for (int index = 0; index < ((List<double>)(this.FontSizeCombo).ItemsSource).Count; ++index)
                                     {
-                                        if (((List<double>)(this.FontSizeCombo).ItemsSource)[index] > font2)
+                                        if (((List<double>)(this.FontSizeCombo).ItemsSource)[index] > fontSize)
                                         {
-                                            font2 = ((List<double>)(this.FontSizeCombo).ItemsSource)[Math.Max(index - 1, 0)];
+                                            fontSize = ((List<double>)(this.FontSizeCombo).ItemsSource)[Math.Max(index - 1, 0)];
                                             break;
                                         }
                                     }
                                     // The size is divided by ZoomFactor because fitting was done
                                     // in zoomed units, while the document stores unzoomed sizes.
-                                    double num3 = font2 / this.PManager.ZoomFactor;
+                                    double documentFontSize = fontSize / this.PManager.ZoomFactor;
                                     zentazoElement.GetElementoTesto().Document.Blocks.Clear();
                                     BlockCollection blocks = zentazoElement.GetElementoTesto().Document.Blocks;
                                     Paragraph paragraph = new Paragraph(new Run()
                                     {
-                                        FontFamily = font1,
-                                        FontSize = num3,
+                                        FontFamily = font,
+                                        FontSize = documentFontSize,
                                         Foreground = foreground
                                     });
-                                    paragraph.FontSize = num3;
+                                    paragraph.FontSize = documentFontSize;
                                     paragraph.Foreground = foreground;
                                     blocks.Add(paragraph);
-                                    ElementManager.SetStoredFont(TextElement.FontSizeProperty, num3);
-                                    ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font1);
+                                    ElementManager.SetStoredFont(TextElement.FontSizeProperty, documentFontSize);
+                                    ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font);
                                     // The text is set to a single space, so the placeholder word
                                     // only guides sizing and is never shown. The actual texts are
                                     // filled in later.
                                     zentazoElement.GetTextSelection().Text = " ";
                                     zentazoElement.SetDimension(ElementManager.StoredFont.Size);
-                                    zentazoElement.UpdateText(TextBlock.FontFamilyProperty, font1);
+                                    zentazoElement.UpdateText(TextBlock.FontFamilyProperty, font);
                                     zentazoElement.UpdateText(TextBlock.FontSizeProperty, ElementManager.StoredFont.Size);
                                     zentazoElement.UpdateText(TextBlock.TextAlignmentProperty, TextAlignment.Center);
                                     zentazoElement.UpdateText(TextBlock.ForegroundProperty, foreground);
@@ -289,11 +289,11 @@ namespace TorvoLin.Composer
                 }
                 this.Elimina_Sfondo.Visibility = Visibility.Collapsed;
                 this.maskCopertina.Visibility = Visibility.Visible;
-                int index1 = 0;
-                // num1 is reset here but never increased, so every restored photo shares the Z
-                // order 100.
-                num1 = 0.0;
-                int num4 = this.PManager.CountSegnaposto();
+                int textIndex = 0;
+                // zIndexBase is reset here but never increased, so every restored photo shares
+                // the Z order 100.
+                zIndexBase = 0.0;
+                int freeFrames = this.PManager.CountSegnaposto();
                 using (List<string[]>.Enumerator enumerator = valoriSegnaposto.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -302,38 +302,38 @@ namespace TorvoLin.Composer
                         // Photos are put back only while there are free frames, counted from
                         // CountSegnaposto. Photos that are no longer in the photo list are skipped
                         // without using up a frame.
-                        if (current[0] == "foto" && num4 > 0)
+                        if (current[0] == "foto" && freeFrames > 0)
                         {
                             PhotoBrowser photoBrowser = Enumerable.Where<PhotoBrowser>(((FotosVM)this.tabFoto.DataContext).Fotos, x => x.FullPath == current[1]).FirstOrDefault<PhotoBrowser>();
                             if (photoBrowser != null)
                             {
                                 photoBrowser.SetUsed(1, this.Libro.NascondiFotoUsate);
-                                Panel.SetZIndex(this.PManager.AggiungiElemento(current[1], new Point(0.0, 0.0), ZentazoElementType.Foto, photoBrowser.KeyFile), (int)num1 + 100);
-                                --num4;
+                                Panel.SetZIndex(this.PManager.AggiungiElemento(current[1], new Point(0.0, 0.0), ZentazoElementType.Foto, photoBrowser.KeyFile), (int)zIndexBase + 100);
+                                --freeFrames;
                             }
                         }
                         else if (current[0] == "testo")
                         {
-                            // index1 moves forward for every kept text, including blank ones, so
+                            // textIndex moves forward for every kept text, including blank ones, so
                             // text number n always goes to text box number n. Extra texts are
                             // dropped.
-                            if (index1 < elOrdine.Count)
+                            if (textIndex < elOrdine.Count)
                             {
                                 if (current[1].Trim() != "")
-                                    elOrdine[index1].GetTextSelection().Text = current[1];
-                                elOrdine[index1].GetTextSelection().ApplyPropertyValue(Block.TextAlignmentProperty, TextAlignment.Center);
+                                    elOrdine[textIndex].GetTextSelection().Text = current[1];
+                                elOrdine[textIndex].GetTextSelection().ApplyPropertyValue(Block.TextAlignmentProperty, TextAlignment.Center);
                             }
-                            ++index1;
+                            ++textIndex;
                         }
                     }
                 }
                 this.PManager.LoadImgToSegnaposto(false);
-                List<FrameworkElement> frameworkElementList = new List<FrameworkElement>();
+                List<FrameworkElement> printHelpers = new List<FrameworkElement>();
                 this.pbProgressExt.PerformStep();
                 // Print-only elements are hidden while the thumbnail is drawn and shown again
                 // afterwards. The effect is cleared because SetMiniatura may leave the
                 // black-and-white effect applied to the canvas.
-                this.PManager.ShowCanvasStampa(cvs, Visibility.Collapsed, ref frameworkElementList);
+                this.PManager.ShowCanvasStampa(cvs, Visibility.Collapsed, ref printHelpers);
                 this.Miniature.SetMiniatura(this.Libro.Pagine.IndexOf(pageBase), cvs, MiniatureLibrary.Miniatura.ITipoMiniatura.TMPages_Book, sizeSafe, pageBase.DesMese, this.GetModeDrawPage(this.Libro.Pagine.IndexOf(pageBase)), new List<FrameworkElement>()
                 {
            (FrameworkElement) this.brdCrocini.Parent,
@@ -342,7 +342,7 @@ namespace TorvoLin.Composer
            this.rsctIncertezzap
                 }, this.Libro.Property.IsBlackWhite ? new Monocromatico() : (Effect)null);
 
-                this.PManager.ShowCanvasStampa(cvs, Visibility.Visible, ref frameworkElementList);
+                this.PManager.ShowCanvasStampa(cvs, Visibility.Visible, ref printHelpers);
                 cvs.Effect = null;
 
                 this.imgCurrentPage.Source = this.Miniature.MiniaturaImage(this.PageIndex);
