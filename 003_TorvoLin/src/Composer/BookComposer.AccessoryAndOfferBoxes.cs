@@ -55,9 +55,9 @@ namespace TorvoLin.Composer
 
             // Converts centimetres to inches, then to pixels. For example, a 30 cm wide page at
             // 300 DPI gives 30 / 2.54 * 300 ≈ 3543 px.
-            System.Windows.Size s = CommonData.Utility.SizeSafe((aPage.Modello.SuperficieCM.Width / 2.54) * DPI, (aPage.Modello.SuperficieCM.Height / 2.54) * DPI);
+            System.Windows.Size fullSize = CommonData.Utility.SizeSafe((aPage.Modello.SuperficieCM.Width / 2.54) * DPI, (aPage.Modello.SuperficieCM.Height / 2.54) * DPI);
 
-            System.Windows.Size s1 = CommonData.Utility.SizeSafe((aPage.Modello.SuperficieCM.Width / 2.54) * DPI, (aPage.Modello.SuperficieCM.Height / 2.54) * DPI);
+            System.Windows.Size reducedSize = CommonData.Utility.SizeSafe((aPage.Modello.SuperficieCM.Width / 2.54) * DPI, (aPage.Modello.SuperficieCM.Height / 2.54) * DPI);
 
 
             double W = 0;
@@ -67,7 +67,7 @@ namespace TorvoLin.Composer
             double.TryParse(xamlMaxWidth.Text, out W);
 
             if (W != 0)
-                s1 = CommonData.Utility.SizeSafe(W, (W / (aPage.Modello.SuperficieCM.Width / aPage.Modello.SuperficieCM.Height )));
+                reducedSize = CommonData.Utility.SizeSafe(W, (W / (aPage.Modello.SuperficieCM.Width / aPage.Modello.SuperficieCM.Height )));
 
 
             var canvas = TorvoLin.LibriElement.PageBaseManager.LoadPage(aPage,DPI, new TorvoLin.Manager.SyncManager());
@@ -91,11 +91,11 @@ namespace TorvoLin.Composer
                 // The full-size file must be written first, because the resize below reads it back
                 // from disk.
                 RenteTor.DrawManager.CanvasToImageFile(HaltoPath.CombinaPathTemp("silver_print") + "\\" + idPage.ToString().PadLeft(4, '0') + ".jpg",
-                                                      canvas,  s, s,0, DrawManager.PageArea.Full, DPI, false);
+                                                      canvas,  fullSize, fullSize,0, DrawManager.PageArea.Full, DPI, false);
                 if (W != 0)
                 {
 
-                    using (Bitmap bm = new Bitmap((int)s1.Width, (int)s1.Height))
+                    using (Bitmap bm = new Bitmap((int)reducedSize.Width, (int)reducedSize.Height))
                     {
                         using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bm))
                         {
@@ -103,9 +103,9 @@ namespace TorvoLin.Composer
                             {
                                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Bicubic;
                                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                                // Scales the whole full-size image (rectangle s) into the reduced
-                                // rectangle s1.
-                                g.DrawImage(i, new Rectangle(0, 0, (int)s1.Width, (int)s1.Height), new Rectangle(0, 0, (int)s.Width, (int)s.Height), System.Drawing.GraphicsUnit.Pixel);
+                                // Scales the whole full-size image (rectangle fullSize) into the reduced
+                                // rectangle reducedSize.
+                                g.DrawImage(i, new Rectangle(0, 0, (int)reducedSize.Width, (int)reducedSize.Height), new Rectangle(0, 0, (int)fullSize.Width, (int)fullSize.Height), System.Drawing.GraphicsUnit.Pixel);
                                 g.Dispose();
                                 i.Dispose();
                             }
@@ -117,13 +117,13 @@ namespace TorvoLin.Composer
                     }
 
                     RenteTor.DrawManager.CanvasToImageFile(HaltoPath.CombinaPathTemp("silver_print") + "\\" + W.ToString() + "\\" + idPage.ToString().PadLeft(4, '0') + ".png",
-                                                     canvas, s, s1, 0, DrawManager.PageArea.Full, DPI, true);
+                                                     canvas, fullSize, reducedSize, 0, DrawManager.PageArea.Full, DPI, true);
                 }
             }
             else
             {
                 RenteTor.DrawManager.CanvasToImageFile(HaltoPath.CombinaPathTemp("silver_print") + "\\" + idPage.ToString().PadLeft(4, '0') + ".jpg",
-                                                  canvas, s, s, 0, DrawManager.PageArea.Full, DPI, 0, false, false);
+                                                  canvas, fullSize, fullSize, 0, DrawManager.PageArea.Full, DPI, 0, false, false);
             }
 
             // The canvas is released before the next page is loaded, so only one page canvas

@@ -246,13 +246,13 @@ namespace TorvoLin.Composer
                         if (grf != null)
                         {
                             canvasPage.Children.Add(grf);
-                            string str = System.Windows.Markup.XamlWriter.Save(canvasPage);
+                            string xaml = System.Windows.Markup.XamlWriter.Save(canvasPage);
                             // These replacements strip the neutral colour-adjustment effect from
                             // the serialized XAML before storing it. The second one matches only
                             // that exact attribute order and these exact values.
-                            str = str.Replace("fx_RegolazioneColore", "Nulla");
-                            str = str.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
-                            pg.XAML = str;
+                            xaml = xaml.Replace("fx_RegolazioneColore", "Nulla");
+                            xaml = xaml.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
+                            pg.XAML = xaml;
                             pg.Width = CommonData.Utility.DimSafe(pg.Modello.SuperficieCM.Width * this.DPIBase / 2.54);
                             pg.Height = CommonData.Utility.DimSafe(pg.Modello.SuperficieCM.Height * this.DPIBase / 2.54);
                             if (this.PManager != null)
@@ -469,10 +469,10 @@ namespace TorvoLin.Composer
                             PManager.EndFinalizeElements();
                             // The page is saved back as XAML with the same clean-up used when
                             // applying backgrounds, so both paths store matching markup.
-                            string str = System.Windows.Markup.XamlWriter.Save(canvasPage);
-                            str = str.Replace("fx_RegolazioneColore", "Nulla");
-                            str = str.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
-                            pg.XAML = str;
+                            string xaml = System.Windows.Markup.XamlWriter.Save(canvasPage);
+                            xaml = xaml.Replace("fx_RegolazioneColore", "Nulla");
+                            xaml = xaml.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
+                            pg.XAML = xaml;
                             pg.Width = CommonData.Utility.DimSafe(pg.Modello.SuperficieCM.Width * this.DPIBase / 2.54);
                             pg.Height = CommonData.Utility.DimSafe(pg.Modello.SuperficieCM.Height * this.DPIBase / 2.54);
                             if (this.PManager != null)

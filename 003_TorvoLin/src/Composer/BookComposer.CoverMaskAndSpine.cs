@@ -320,15 +320,15 @@ namespace TorvoLin.Composer {
                         // locally. The image control is not displayed; the mask file becomes the
                         // overlay.
                         Image immagine = new Image();
-                        FileDownloadInfo f0 = new FileDownloadInfo();
-                        f0.NomeFile = Path.Combine(FileTypeInfo.GetDirectory(gi.GraficaInfo.TipoFile), gi.GraficaInfo.NomeFile);
-                        f0.TipoFile = SyncFileType.LocalFile;
+                        FileDownloadInfo graficaFile = new FileDownloadInfo();
+                        graficaFile.NomeFile = Path.Combine(FileTypeInfo.GetDirectory(gi.GraficaInfo.TipoFile), gi.GraficaInfo.NomeFile);
+                        graficaFile.TipoFile = SyncFileType.LocalFile;
                         immagine.SetDisplayOption(DisplayOptions.AutoDownloadFromUrl);
-                        if (!File.Exists(f0.NomeFile))
+                        if (!File.Exists(graficaFile.NomeFile))
                         {
                             lock (this)
                             {
-                                Loader.SetSource(immagine, f0);
+                                Loader.SetSource(immagine, graficaFile);
                             }
                         }
 

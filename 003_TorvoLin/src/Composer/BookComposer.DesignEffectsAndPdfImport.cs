@@ -589,13 +589,13 @@ namespace TorvoLin.Composer
 
 
             // Se viene inserito un singolo numero, si torna questo valore
-            int num = 0;
+            int singlePage = 0;
             // A plain positive number returns at once. Text such as "2-4" fails to parse, leaves
-            // num at 0 and goes on to the range parsing below.
-            int.TryParse(strToAnalyze.Trim(), out num);
-            if (num > 0)
+            // singlePage at 0 and goes on to the range parsing below.
+            int.TryParse(strToAnalyze.Trim(), out singlePage);
+            if (singlePage > 0)
             {
-                pages.Add(num);
+                pages.Add(singlePage);
                 return pages;
             }
 
@@ -623,14 +623,14 @@ namespace TorvoLin.Composer
                 if (st == "") continue;
                 if (st.Contains(','))
                 {
-                    string[] strings1 = st.Split(',');
-                    for (int i1 = 0; i1 < strings1.Length; i1++)
+                    string[] commaParts = st.Split(',');
+                    for (int i1 = 0; i1 < commaParts.Length; i1++)
                     {
-                        if (strings1[i1].Trim() == "") continue;
-                        if (strings1[i1].Contains('-'))
-                            getIntervallo(strings1[i1], ref pages);
-                        else if (!pages.Contains(Convert.ToInt32(strings1[i1])))
-                            pages.Add(Convert.ToInt32(strings1[i1]));
+                        if (commaParts[i1].Trim() == "") continue;
+                        if (commaParts[i1].Contains('-'))
+                            getIntervallo(commaParts[i1], ref pages);
+                        else if (!pages.Contains(Convert.ToInt32(commaParts[i1])))
+                            pages.Add(Convert.ToInt32(commaParts[i1]));
                     }
                 }
                 else if (st.Contains('-'))

@@ -360,10 +360,10 @@ namespace TorvoLin.Composer
             // compiled.
             if (wizardagenda > 0)
             {
-                List<GarbeRel.ZentazoElementType> list = new List<GarbeRel.ZentazoElementType>();
-                list.Add(GarbeRel.ZentazoElementType.PageNotes);
-                list.Add(GarbeRel.ZentazoElementType.Datario);
-                if (this.PManager.IsWizardCompiled(list))
+                List<GarbeRel.ZentazoElementType> wizardTypes = new List<GarbeRel.ZentazoElementType>();
+                wizardTypes.Add(GarbeRel.ZentazoElementType.PageNotes);
+                wizardTypes.Add(GarbeRel.ZentazoElementType.Datario);
+                if (this.PManager.IsWizardCompiled(wizardTypes))
                 {
                     System.Windows.MessageBox.Show("Funzione non attiva per questo prodotto");
                     return;

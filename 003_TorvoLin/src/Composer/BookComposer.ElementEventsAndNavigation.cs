@@ -62,17 +62,17 @@ namespace TorvoLin.Composer
         /// </summary>
         void PManager_OnRotateFotoExecute(List<DragInfoEventArgs> e)
         {
-            var f1 = e[0];
-            var f2 = e[1];
+            var outgoing = e[0];
+            var incoming = e[1];
 
             // Ho aggiornato lo stato di usato foto a false e faccio un rimuovi/aggiungi
             List<string> ls = new List<string>();
             // The outgoing photo's use count must drop before Used is tested below, or a photo
             // used only once would never leave the strip.
-            AggiornaStatoFoto(f1, -1);
+            AggiornaStatoFoto(outgoing, -1);
 
             // Se elimino la foto e non è piu presente nella top la elimino anche dalla barra delle foto
-            ls.Add(((string[])f1.Info[0])[0].ToString());
+            ls.Add(((string[])outgoing.Info[0])[0].ToString());
 
             // The strip entry is kept while it is still placed somewhere else in the book, which
             // is when Used stays above zero.
@@ -88,7 +88,7 @@ namespace TorvoLin.Composer
             // ls is rebuilt so that ls[0] now names the incoming photo; the lookups below depend
             // on this.
             ls = new List<string>();
-            ls.Add(((string[])f2.Info[0])[0].ToString());
+            ls.Add(((string[])incoming.Info[0])[0].ToString());
 
             // Se non è presente l'aggiungo
             if (((FotosVM)tabFoto.DataContext).Fotos.Where(x => x.FullPath == ls[0]).FirstOrDefault() == null)
@@ -112,7 +112,7 @@ namespace TorvoLin.Composer
             }
 
             // Lo "riuso" per averlo a true
-            AggiornaStatoFoto(f2, 1);
+            AggiornaStatoFoto(incoming, 1);
         }
 
         private void PManager_OnPersonalizzaCalendarioClick(ZentazoElement el, object option)

@@ -614,8 +614,8 @@ namespace TorvoLin.Composer
                             }
                             if (XMLLy.Name.ToLower() == "datario")
                             {
-                                string item1 = XMLLy.ReadElementContentAsString();
-                                newL.Datario = item1;
+                                string datario = XMLLy.ReadElementContentAsString();
+                                newL.Datario = datario;
                                 if (XMLLy.Name.ToLower() == "datario")
                                     continue;
                             }

@@ -33,23 +33,23 @@ namespace TorvoLin.Composer
 				return;
 			}
 			oldPageLoad = pageIndex.ToString();
-			string text = this.Libro.Property.ElementoBloccato.GraficheCategory;
-			if (text != null)
+			string graficheCategory = this.Libro.Property.ElementoBloccato.GraficheCategory;
+			if (graficheCategory != null)
 			{
 				try
 				{
 					// For the fairy-tale category with a code, the category is reset from the
 					// order's format and forced to per-page mode, so the path becomes category,
 					// code, "PAG" plus the page index.
-					if (text.Contains("Fiabe") && !string.IsNullOrEmpty(this.Libro.Property.ElementoBloccato.CodeFiaba))
+					if (graficheCategory.Contains("Fiabe") && !string.IsNullOrEmpty(this.Libro.Property.ElementoBloccato.CodeFiaba))
 					{
 						this.Libro.Property.ElementoBloccato.GraficheCategory = App.GetFormato(BookComposer.OrdineLibro).Property.ElementoBloccato.GraficheCategory;
-						text = this.Libro.Property.ElementoBloccato.GraficheCategory;
+						graficheCategory = this.Libro.Property.ElementoBloccato.GraficheCategory;
 						this.Libro.Property.ElementoBloccato.OnlyCopertina = false;
 						this.Libro.Property.ElementoBloccato.UsePageIndex = true;
-						text = string.Concat(new string[]
+						graficheCategory = string.Concat(new string[]
 						{
-							text,
+							graficheCategory,
 							NodoManager.Separatore,
 							this.Libro.Property.ElementoBloccato.CodeFiaba,
 							NodoManager.Separatore,
@@ -65,13 +65,13 @@ namespace TorvoLin.Composer
 			{
 				// With UsePageIndex the page number is appended directly to the category path, so
 				// each page gets its own graphics folder, e.g. page 3 reads "...PAG3".
-				text += pageIndex.ToString();
+				graficheCategory += pageIndex.ToString();
 			}
 			// Graphics are requested only in per-page mode, for the cover page (index 0), or when
 			// a fairy-tale code is set; otherwise the previously loaded set stays in place.
 			if (this.Libro.Property.ElementoBloccato.UsePageIndex || pageIndex == 0 || !string.IsNullOrEmpty(this.Libro.Property.ElementoBloccato.CodeFiaba))
 			{
-				App.graficheLockModel.SetDataImage("ModelsSilver" + NodoManager.Separatore + text, 0, 0);
+				App.graficheLockModel.SetDataImage("ModelsSilver" + NodoManager.Separatore + graficheCategory, 0, 0);
 			}
 			if (App.graficheLockModel.GraficheLockImage.Count > 1)
 			{
@@ -95,18 +95,18 @@ namespace TorvoLin.Composer
 			if (App.graficheLockModel.GraficheLockImage.Count > 0)
 			{
 				this.maskCopertina.Visibility = Visibility.Visible;
-				string text2 = this.Libro.Property.ElementoBloccato.SfondiCategory;
+				string sfondiCategory = this.Libro.Property.ElementoBloccato.SfondiCategory;
 				if (this.Libro.Property.ElementoBloccato.UseSfondiPageIndex)
 				{
-					text2 += pageIndex.ToString();
+					sfondiCategory += pageIndex.ToString();
 				}
 				if (this.Libro.Property.ElementoBloccato.SfondiCategoryDettaglio.Count > 0)
 				{
-					App.graficheLockModel.SetDataImageLock("ModelsSilver" + NodoManager.Separatore + text2, this.Libro.Property.ElementoBloccato.SfondiCategoryDettaglio);
+					App.graficheLockModel.SetDataImageLock("ModelsSilver" + NodoManager.Separatore + sfondiCategory, this.Libro.Property.ElementoBloccato.SfondiCategoryDettaglio);
 				}
 				else
 				{
-					App.graficheLockModel.SetDataImage("ModelsSilver" + NodoManager.Separatore + text2, 1, 0);
+					App.graficheLockModel.SetDataImage("ModelsSilver" + NodoManager.Separatore + sfondiCategory, 1, 0);
 				}
 				if (!this.Libro.IsLibroBloccoto)
 				{
@@ -168,24 +168,24 @@ namespace TorvoLin.Composer
 			if (nodoByFormato != null)
 			{
 				NodoValueFormatoInfo nodoValueFormatoInfo = (NodoValueFormatoInfo)nodoByFormato;
-				string text = this.Libro.Copertina.XAML;
+				string coverXaml = this.Libro.Copertina.XAML;
 				// When page 0 is the cover, its XAML is the one being edited, so it is used in
 				// place of the stored cover's XAML.
 				if (this.Libro.Pagine[0] is Copertina)
 				{
-					text = this.Libro.Pagine[0].XAML;
+					coverXaml = this.Libro.Pagine[0].XAML;
 				}
 				// The cover is rebuilt for the current format, then given the old XAML, which
 				// keeps the user's layout.
 				this.Libro.Copertina = LibroManager.CopertinaByNodo(NodoManager.GetCopertina(nodoValueFormatoInfo, BookComposer.OrdineLibro.Copertina));
 				// The colour adjustment effect is removed from the carried-over XAML.
-				text = text.Replace("fx_RegolazioneColore", "Nulla");
-				text = text.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
-				this.Libro.Copertina.XAML = text;
+				coverXaml = coverXaml.Replace("fx_RegolazioneColore", "Nulla");
+				coverXaml = coverXaml.Replace("<Grid.Effect><sel:RegolazioneColore Brightness=\"0\" Contrast=\"1\" Temperature=\"0\" Saturation=\"1\" /></Grid.Effect>", "");
+				this.Libro.Copertina.XAML = coverXaml;
 				this.DorsoWidth(0);
 				if (this.Libro.Pagine[0] is Copertina)
 				{
-					this.Libro.Pagine[0].XAML = text;
+					this.Libro.Pagine[0].XAML = coverXaml;
 					this.Libro.Pagine[0].Modello = this.Libro.Copertina.Modello;
 					if (this.Libro.Pagine[this.PageIndex] is Copertina)
 					{

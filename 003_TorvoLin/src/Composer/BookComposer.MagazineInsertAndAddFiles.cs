@@ -266,19 +266,19 @@ namespace TorvoLin.Composer
         /// </summary>
         private string GetTipoMiniatura()
         {
-            string str = ".PaginaDoppia";
+            string tipoMiniatura = ".PaginaDoppia";
 
             if (OrdineLibro.Info.DivisorePagine == IDivisorePagine.PaginaSingola ||
                 OrdineLibro.Info.DivisorePagine == IDivisorePagine.PaginaSingolaTagliata)
-                str=".PaginaSingola";
+                tipoMiniatura=".PaginaSingola";
 
             if (OrdineLibro.Info.DivisorePagine == IDivisorePagine.PaginaDoppiaDellaPiegaLinea)
-                str=".PaginaDoppiaLinea";
+                tipoMiniatura=".PaginaDoppiaLinea";
 
             if (Libro.IsCalendario)
-                str = ".Calendario";
+                tipoMiniatura = ".Calendario";
 
-            return str;
+            return tipoMiniatura;
         }
         /// <summary>
         /// Pages are tracked by NomePagina, not by index, and both pocket lists are changed the

@@ -87,13 +87,13 @@ namespace TorvoLin.Composer
                             // cm to pixels with DPIBase / 2.54, and centred on the cover surface.
                             // For example, at DPIBase 300 a 20 cm sheet gives (20 + 0.5) * 300 /
                             // 2.54 ≈ 2421 px. When the sheet plus margin is wider than the
-                            // surface, (r - w) / 2 is negative and the placeholder overhangs both
-                            // edges equally.
-                            double w = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
-                            double h = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
-                            double r = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
-                            double r1 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
+                            // surface, (surfaceWidth - frameWidth) / 2 is negative and the
+                            // placeholder overhangs both edges equally.
+                            double frameWidth = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
+                            double frameHeight = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
+                            double surfaceWidth = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                            double surfaceHeight = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
+                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((surfaceWidth - frameWidth) / 2), ((surfaceHeight - frameHeight) / 2)), new System.Windows.Size(frameWidth, frameHeight));
 
                             if (FrameBlackAndWhite)
                             {
@@ -162,11 +162,11 @@ namespace TorvoLin.Composer
                         }
                         else if (FrameWithLayout)
                         {
-                            double w = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
-                            double h = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
-                            double r = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
-                            double r1 = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((r - w) / 2), ((r1 - h) / 2)), new System.Windows.Size(w, h));
+                            double frameWidth = (Libro.Copertina.Modello.FoglioCM.Width + 0.5) * DPIBase / 2.54;
+                            double frameHeight = (Libro.Copertina.Modello.FoglioCM.Height + 0.5) * DPIBase / 2.54;
+                            double surfaceWidth = Libro.Copertina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                            double surfaceHeight = Libro.Copertina.Modello.SuperficieCM.Height * DPIBase / 2.54;
+                            ZentazoSegnaPosto fSeg1 = PManager.AggiungiSegnaposto(new Point(((surfaceWidth - frameWidth) / 2), ((surfaceHeight - frameHeight) / 2)), new System.Windows.Size(frameWidth, frameHeight));
                             if (FrameBlackAndWhite)
                             {
                                 fSeg1.NomeEffect = "Monocromatico";

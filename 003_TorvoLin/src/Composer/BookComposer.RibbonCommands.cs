@@ -241,19 +241,19 @@ namespace TorvoLin.Composer
 
         private void ValigiaCommandExecuted(object sender, RoutedEventArgs e)
         {
-            object obj = null;
+            object sceltaCopertine = null;
             // The cover and box chooser is found by type among the children of GrMainComponent;
             // nothing happens if it is not there.
             foreach (var item in GrMainComponent.Children)
             {
                 if (item is SceltaCopertine)
                 {
-                    obj = item;
+                    sceltaCopertine = item;
                     break;
                 }
             }
 
-            if (obj != null && obj is SceltaCopertine)
+            if (sceltaCopertine != null && sceltaCopertine is SceltaCopertine)
             {
                 ProductInfo pinfo = App.storeViewModel.GetFormato(App.ActiveOrdine.Info.IDFormato);
 
@@ -274,10 +274,10 @@ namespace TorvoLin.Composer
                     // OrdineLibro; ShowScatola then reads App.ActiveOrdine.NodoFormato.
                     if (App.ActiveOrdine.NodoFormato == null)
                         OrdineLibro.NodoFormato = App.Listino.GetNodoByFormato(FormatoCorrente);
-                    ((SceltaCopertine)obj).ShowScatola(App.ActiveOrdine.NodoFormato, ProvenienzaOrdine.Art);
+                    ((SceltaCopertine)sceltaCopertine).ShowScatola(App.ActiveOrdine.NodoFormato, ProvenienzaOrdine.Art);
 
-                    ((SceltaCopertine)obj).Visibility = Visibility.Visible;
-                    ((SceltaCopertine)obj).IsVisibleChanged += BookComposer_IsVisibleChanged;
+                    ((SceltaCopertine)sceltaCopertine).Visibility = Visibility.Visible;
+                    ((SceltaCopertine)sceltaCopertine).IsVisibleChanged += BookComposer_IsVisibleChanged;
                 }
             }
         }
@@ -290,22 +290,22 @@ namespace TorvoLin.Composer
         {
             GrMainComponent.Background = null; 
                 //reset gestione carte
-                object obj = null;
+                object cambioCarta = null;
             foreach (var item in GrMainComponent.Children)
             {
                 if (item is ucCambioCarta)
                 {
-                    obj = item;
+                    cambioCarta = item;
                     break;
                 }
             }
 
-            if (obj != null && obj is ucCambioCarta)
+            if (cambioCarta != null && cambioCarta is ucCambioCarta)
             {
               
-                ((ucCambioCarta)obj).Initialize();
-                ((ucCambioCarta)obj).Visibility = Visibility.Visible;
-                ((ucCambioCarta)obj).IsVisibleChanged += cc_IsVisibleChanged;
+                ((ucCambioCarta)cambioCarta).Initialize();
+                ((ucCambioCarta)cambioCarta).Visibility = Visibility.Visible;
+                ((ucCambioCarta)cambioCarta).IsVisibleChanged += cc_IsVisibleChanged;
             }
 
         }
@@ -610,17 +610,17 @@ namespace TorvoLin.Composer
                     }
                 }
             }
-            object obj = null;
+            object sceltaCopertine = null;
             foreach (var item in GrMainComponent.Children)
             {
                 if (item is SceltaCopertine)
                 {
-                    obj = item;
+                    sceltaCopertine = item;
                     break;
                 }
             }
 
-            if (obj != null && obj is SceltaCopertine)
+            if (sceltaCopertine != null && sceltaCopertine is SceltaCopertine)
             {
                 ProductInfo pinfo = App.storeViewModel.GetFormato(OrdineLibro.Info.IDFormato);
                 GrMainComponent.Background = Brushes.White;
@@ -643,9 +643,9 @@ namespace TorvoLin.Composer
                     if (OrdineLibro.Copertina != null)//se ordine non è nuovo
                         cambiocopertina = OrdineLibro.Copertina.DescEstesa;
 
-                    ((SceltaCopertine)obj).ShowCopertine(OrdineLibro.NodoFormato, ProvenienzaOrdine.Art);
-                    ((SceltaCopertine)obj).Visibility = Visibility.Visible;
-                    ((SceltaCopertine)obj).IsVisibleChanged += new DependencyPropertyChangedEventHandler(BookComposer_IsVisibleChanged);
+                    ((SceltaCopertine)sceltaCopertine).ShowCopertine(OrdineLibro.NodoFormato, ProvenienzaOrdine.Art);
+                    ((SceltaCopertine)sceltaCopertine).Visibility = Visibility.Visible;
+                    ((SceltaCopertine)sceltaCopertine).IsVisibleChanged += new DependencyPropertyChangedEventHandler(BookComposer_IsVisibleChanged);
                 }
             }
         }

@@ -66,17 +66,17 @@ namespace TorvoLin.Composer
         /// </summary>
         private void CRSF0_Checked(object sender, RoutedEventArgs e)
         {
-            int num = Convert.ToInt32(((RadioButton)sender).Tag);
+            int fotoCount = Convert.ToInt32(((RadioButton)sender).Tag);
             // Null check, since Checked can fire before the slider exists.
             if (CSLSF != null && !CSLSF.IsFocused)
-                CSLSF.Value = num * 10;
-            NumFotoCalendario = num;
+                CSLSF.Value = fotoCount * 10;
+            NumFotoCalendario = fotoCount;
             CTSF0.Opacity = 0.3;
             CTSF1.Opacity = 0.3;
             CTSF2.Opacity = 0.3;
             CTSF3.Opacity = 0.3;
             CTSF4.Opacity = 0.3;
-            object o = this.FindName("CTSF" + num);
+            object o = this.FindName("CTSF" + fotoCount);
             if (o != null)
                 ((FrameworkElement)o).Opacity = 1;
             // A count of 0 loads no layouts, but the calendar preview still refreshes.
@@ -93,9 +93,9 @@ namespace TorvoLin.Composer
         /// </summary>
         private void RSF0_Checked(object sender, RoutedEventArgs e)
         {
-            int num = Convert.ToInt32(((RadioButton)sender).Tag);
+            int fotoCount = Convert.ToInt32(((RadioButton)sender).Tag);
             if (!SLSF.IsFocused)
-                SLSF.Value = (num - 2) * 10;
+                SLSF.Value = (fotoCount - 2) * 10;
             // All labels are dimmed first so only the selected count's label stays at full
             // opacity.
             TSF0.Opacity = 0.3;
@@ -107,7 +107,7 @@ namespace TorvoLin.Composer
             TSF6.Opacity = 0.3;
             TSF7.Opacity = 0.3;
             TSF8.Opacity = 0.3;
-            object o = this.FindName("TSF" + (num - 2));
+            object o = this.FindName("TSF" + (fotoCount - 2));
             if (o != null)
                 ((FrameworkElement)o).Opacity = 1;
         }
@@ -248,7 +248,7 @@ namespace TorvoLin.Composer
                 Mouse.OverrideCursor = null;
                 return;
             }
-            int num = r.Next(lyModel.Layouts.Count);
+            int layoutIndex = r.Next(lyModel.Layouts.Count);
             List<int> idgSFondo = new List<int>();
             if (((FrameworkElement)sender).DataContext is Tema)
                 ((Tema)((FrameworkElement)sender).DataContext).NumComb = null;
@@ -289,7 +289,7 @@ namespace TorvoLin.Composer
                 usaBordoEsfondo = true;
             //fine creazione
             PManager.ResetLayOut(false, false);
-            string path = lyModel.Layouts[num].PathSource;
+            string path = lyModel.Layouts[layoutIndex].PathSource;
             LY lm = lyModel.lyManager.GetFromPath(path);
             // Checked before the page's Layout is changed, so a missing layout leaves the previous
             // path in place.
