@@ -409,17 +409,17 @@ namespace TorvoLin.Composer
             // and 3 runs the multi-photo crop.
             if (((FrameworkElement)sender).Tag.ToString() == "0")
             {
-                PhotoPrint p1 = (PhotoPrint)((FrameworkElement)sender).DataContext;
-                int numfoto = p1.Copie;
-                p1.Copie = numfoto + 1;
+                PhotoPrint photoPrint = (PhotoPrint)((FrameworkElement)sender).DataContext;
+                int numfoto = photoPrint.Copie;
+                photoPrint.Copie = numfoto + 1;
 
             }
             if (((FrameworkElement)sender).Tag.ToString() == "1")
             {
 
-                PhotoPrint p1 = (PhotoPrint)((FrameworkElement)sender).DataContext;
-                int numfoto = p1.Copie;
-                p1.Copie = numfoto - 1;
+                PhotoPrint photoPrint = (PhotoPrint)((FrameworkElement)sender).DataContext;
+                int numfoto = photoPrint.Copie;
+                photoPrint.Copie = numfoto - 1;
 
             }
             if (((FrameworkElement)sender).Tag.ToString() == "2")
@@ -440,8 +440,8 @@ namespace TorvoLin.Composer
                 List<System.Windows.Size> originalSizeList = new List<System.Windows.Size>();
 
                 List<string> pathList = new List<string>();
-                List<System.Windows.Rect> l1 = new List<System.Windows.Rect>();
-                List<System.Windows.Rect> l2 = new List<System.Windows.Rect>();
+                List<System.Windows.Rect> initialCrop = new List<System.Windows.Rect>();
+                List<System.Windows.Rect> crops = new List<System.Windows.Rect>();
 
 
                 foreach (PhotoPrint photo in ((FotosVM)this.DataContext).FotoPrint)
@@ -451,21 +451,21 @@ namespace TorvoLin.Composer
                         originalSizeList.Add(CommonData.Utility.SizeSafe(photo.WidthPXReali, photo.HeightPXReali));
 
                         pathList.Add(photo.FullPath);
-                        l1.Add(photo.RCrop);
+                        initialCrop.Add(photo.RCrop);
                     }
                 }
 
                 if (pathList.Count > 0)
                 {
-                        l2 = H5Main.CropFoto(originalSizeList, pathList, ((PhotoPrint)((FrameworkElement)sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((FotosVM)this.DataContext).FotoPrint.IndexOf(((PhotoPrint)((FrameworkElement)sender).DataContext)), l1, false);
+                        crops = H5Main.CropFoto(originalSizeList, pathList, ((PhotoPrint)((FrameworkElement)sender).DataContext).RapportoFormato, App.ActiveOrdine.NodoFormato.PixYellow, false, false, false, ((FotosVM)this.DataContext).FotoPrint.IndexOf(((PhotoPrint)((FrameworkElement)sender).DataContext)), initialCrop, false);
                    
                     // CropFoto's results are paired with FotoPrint by index. This pairing holds
                     // only while no photo was skipped by the existence and size filter above.
-                    for (int i = 0; i < l2.Count; i++)
+                    for (int i = 0; i < crops.Count; i++)
                     {
-                        if (((FotosVM)this.DataContext).FotoPrint[i].RCrop != l2[i])
+                        if (((FotosVM)this.DataContext).FotoPrint[i].RCrop != crops[i])
                         {
-                            ((FotosVM)this.DataContext).FotoPrint[i].RCrop = l2[i];
+                            ((FotosVM)this.DataContext).FotoPrint[i].RCrop = crops[i];
                             ((FotosVM)this.DataContext).FotoPrint[i].LoadImage();
 
                         }
@@ -526,8 +526,8 @@ namespace TorvoLin.Composer
                     serializer.Serialize(fWriter, brdCrop.BorderThickness);
                 }
 
-                string path11 = System.IO.Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
-                RenteTor.DrawManager.CanvasToImageFile(path11, (Canvas)brdCanvas.Child, CommonData.Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.Height), CommonData.Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.ActualHeight), 0, RenteTor.DrawManager.PageArea.Centro, 300, 0, false, false);
+                string sheetPath = System.IO.Path.Combine(App.ActiveOrdine.DirectoryBase, "ft001.jpg");
+                RenteTor.DrawManager.CanvasToImageFile(sheetPath, (Canvas)brdCanvas.Child, CommonData.Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.Height), CommonData.Utility.SizeSafe(brdCanvas.ActualWidth, brdCanvas.ActualHeight), 0, RenteTor.DrawManager.PageArea.Centro, 300, 0, false, false);
 
 
 
@@ -540,8 +540,8 @@ namespace TorvoLin.Composer
                             PixelResizeWidth = (brdCanvas.ActualWidth * 300 / 96),
                             PixelResizeHeight = (brdCanvas.ActualHeight * 300 / 96),
                             PixResize = App.ActiveOrdine.NodoFormato.PixResize,
-                            FileName = path11,
-                            FileShow = path11,
+                            FileName = sheetPath,
+                            FileShow = sheetPath,
                             AreaCrop = new System.Windows.Rect(0, 0, 1, 1),
                             NumCopie=numCopie
                         }
