@@ -279,7 +279,7 @@ namespace TorvoLin.Composer
         {
             var dataContext = (LoCreiamoNoiVM)DataContext;
 
-            int num = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
+            int fotoPresenti = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
           
 
             LoadFoto l = new LoadFoto(ls, false);
@@ -295,7 +295,7 @@ namespace TorvoLin.Composer
             // The cap compares against the photos already in the list, not documents. fine is then
             // cut to the room left for photos only. If fine comes out zero or negative, the loop
             // in AddFoto adds nothing and goes straight to the final pass.
-            if (Convert.ToInt32(txtNumMaxFoto.Text) < num + fine)
+            if (Convert.ToInt32(txtNumMaxFoto.Text) < fotoPresenti + fine)
             {
                 fine = Convert.ToInt32(txtNumMaxFoto.Text) - dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
                 if (fine > 1)
@@ -343,12 +343,12 @@ namespace TorvoLin.Composer
                     ((LoCreiamoNoiVM)DataContext).Foto.Add(photo);
                 }
                 var dataContext = (LoCreiamoNoiVM)DataContext;
-                int num = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
-                if (num < Convert.ToInt32(txtNumMinFoto.Text))
+                int fotoPresenti = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
+                if (fotoPresenti < Convert.ToInt32(txtNumMinFoto.Text))
                     txtFotoInserite.Foreground = new SolidColorBrush(Colors.Red);
                 else
                     txtFotoInserite.Foreground = new SolidColorBrush(Colors.Green);
-                txtFotoInserite.Text = " hai inserito: " + num.ToString() + " foto";
+                txtFotoInserite.Text = " hai inserito: " + fotoPresenti.ToString() + " foto";
                 AggiornaNumeroFoto();
                 // The progress is computed before inizio advances, so it shows the share already
                 // added before this batch. With 120 photos it reads 0%, 42%, 83%, and the
@@ -843,19 +843,19 @@ namespace TorvoLin.Composer
 
             if (IsLoaded)
             {
-                int num = 0;
-                int.TryParse(txtNumPag.Text, out num);
+                int numPagine = 0;
+                int.TryParse(txtNumPag.Text, out numPagine);
                 // The page count is clamped to [NumeroPagineOpzionali, NumeroPagineTotali]. Text
                 // that is empty or not a number becomes the minimum.
-                if (num == 0 || num < formatoProdotto.NumeroPagineOpzionali)
-                    num = formatoProdotto.NumeroPagineOpzionali;
-                if (num > formatoProdotto.NumeroPagineTotali)
-                    num = formatoProdotto.NumeroPagineTotali;
+                if (numPagine == 0 || numPagine < formatoProdotto.NumeroPagineOpzionali)
+                    numPagine = formatoProdotto.NumeroPagineOpzionali;
+                if (numPagine > formatoProdotto.NumeroPagineTotali)
+                    numPagine = formatoProdotto.NumeroPagineTotali;
                 // When the slider already holds this value, ValueChanged will not fire. The text
                 // is then restored from the stored page count so a clamped value still shows.
-                if (slNumPag.Value != num)
+                if (slNumPag.Value != numPagine)
                 {
-                    slNumPag.Value = num;
+                    slNumPag.Value = numPagine;
                 }
                 else
                     txtNumPag.Text = App.ActiveOrdine.InfoGeneraliGraphics.NumeroTotalePagine.ToString();
@@ -903,12 +903,12 @@ namespace TorvoLin.Composer
             if(MessageBox.Show("Elimino la foto selezionata", "Attenzione", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) return;
             ((LoCreiamoNoiVM)DataContext).Foto.Remove((PhotoLCN)((FrameworkElement)sender).DataContext);
             var dataContext = (LoCreiamoNoiVM)DataContext;
-            int num = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
-            if (num< Convert.ToInt32(txtNumMinFoto.Text))
+            int fotoPresenti = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
+            if (fotoPresenti< Convert.ToInt32(txtNumMinFoto.Text))
                 txtFotoInserite.Foreground = new SolidColorBrush(Colors.Red);
             else
                 txtFotoInserite.Foreground = new SolidColorBrush(Colors.Green);
-            txtFotoInserite.Text = " hai inserito: " + num.ToString() + " foto";
+            txtFotoInserite.Text = " hai inserito: " + fotoPresenti.ToString() + " foto";
         }
 
         private void lbTemi_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -1406,12 +1406,12 @@ namespace TorvoLin.Composer
 
                 }
                 var dataContext = (LoCreiamoNoiVM)DataContext;
-                int num = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
-                if (num< Convert.ToInt32(txtNumMinFoto.Text))
+                int fotoPresenti = dataContext.Foto.Where(x => x.TipologiaFile == TipoFileFoto.Foto).ToList().Count;
+                if (fotoPresenti< Convert.ToInt32(txtNumMinFoto.Text))
                     txtFotoInserite.Foreground = new SolidColorBrush(Colors.Red);
                 else
                     txtFotoInserite.Foreground = new SolidColorBrush(Colors.Green);
-                txtFotoInserite.Text = " hai inserito: " + num.ToString() + " foto";
+                txtFotoInserite.Text = " hai inserito: " + fotoPresenti.ToString() + " foto";
                 AggiornaNumeroFoto();
                 // As in AddFoto, the progress shown is the share done before this batch.
                 pgFoto.Text = ((double)(((double)inizio) / fine)).ToString("p0");
@@ -1575,18 +1575,18 @@ namespace TorvoLin.Composer
         {
             // If the selected theme is not in the list, IndexOf returns −1 and "next" selects the
             // first theme.
-            int num = App.storeViewModel.Temi.IndexOf(App.storeViewModel.SelectedTema);
-            if (num + 1 < App.storeViewModel.Temi.Count)
-                App.storeViewModel.SelectedTema = App.storeViewModel.Temi[num + 1];
+            int temaIndex = App.storeViewModel.Temi.IndexOf(App.storeViewModel.SelectedTema);
+            if (temaIndex + 1 < App.storeViewModel.Temi.Count)
+                App.storeViewModel.SelectedTema = App.storeViewModel.Temi[temaIndex + 1];
             lbTemi.ScrollIntoView(lbTemi.SelectedItem);
         }
 
         private void btnindietro_Click(object sender, RoutedEventArgs e)
         {
-            int num = App.storeViewModel.Temi.IndexOf(App.storeViewModel.SelectedTema);
+            int temaIndex = App.storeViewModel.Temi.IndexOf(App.storeViewModel.SelectedTema);
             // Going back stops at the first theme and does not wrap around.
-            if (num - 1 >= 0)
-                App.storeViewModel.SelectedTema = App.storeViewModel.Temi[num - 1];
+            if (temaIndex - 1 >= 0)
+                App.storeViewModel.SelectedTema = App.storeViewModel.Temi[temaIndex - 1];
             lbTemi.ScrollIntoView(lbTemi.SelectedItem);
         }
         private void MenuItemElimina_Click(object sender, RoutedEventArgs e)
