@@ -645,7 +645,7 @@ namespace TorvoLin.Composer
             string xamlTemplate = System.Windows.Markup.XamlWriter.Save(new Canvas() { Background = new SolidColorBrush(Colors.Transparent) });
             MeseCalendar = 1;
 
-            int f = 0;
+            int fotoIndex = 0;
             pbProgress.PerformStep();
 
             // Reads the style once, so every month in one save uses the same theme.
@@ -660,35 +660,35 @@ namespace TorvoLin.Composer
             // Pages map to photos like this. Page 0 (cover) uses photo 0. Each odd page (month
             // back) and the even page after it (month front, with calendar) share the same photo.
             // So pages 1 and 2 use photo 1, pages 3 and 4 use photo 2, and so on. The month list
-            // therefore needs at least (Pagine.Count + 1) / 2 entries, or FotoPrint[f] runs past
-            // the end.
-            foreach (PageBase i in Libro.Pagine)
+            // therefore needs at least (Pagine.Count + 1) / 2 entries, or FotoPrint[fotoIndex] runs
+            // past the end.
+            foreach (PageBase pagina in Libro.Pagine)
             {
-                ViewModel.PhotoPrint foto = ((FotosVM)DataContext).FotoPrint[f];
+                ViewModel.PhotoPrint foto = ((FotosVM)DataContext).FotoPrint[fotoIndex];
                 // Converts centimetres to WPF device-independent units at 96 per inch (cm * 96 /
                 // 2.54). For example, a 21 cm side gives 793.7 units. Every size and position on
                 // the page uses this unit.
-                double wDeskCalendar = i.Modello.SuperficieCM.Width * DPIBase / 2.54;
-                double hDeskCalendar = i.Modello.SuperficieCM.Height * DPIBase / 2.54;
+                double wDeskCalendar = pagina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                double hDeskCalendar = pagina.Modello.SuperficieCM.Height * DPIBase / 2.54;
 
                 // Each page restarts from an empty transparent canvas, so composing again replaces
                 // earlier content instead of adding to it.
-                i.XAML = xamlTemplate;
+                pagina.XAML = xamlTemplate;
 
-                Canvas elemento = LibriElement.PageBaseManager.LoadPage(i, sm);
+                Canvas elemento = LibriElement.PageBaseManager.LoadPage(pagina, sm);
                 em.CVSParent = elemento;
                 // Clears anything LoadPage rebuilt, so only the elements added below end up in the
                 // saved XAML.
                 em.EliminaAllElementi(true);
 
-                double width = i.Modello.SuperficieCM.Width * DPIBase / 2.54;
-                double height = i.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                if (!Double.IsNaN((double)i.Modello.SuperficieCM.Width))
+                double width = pagina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                double height = pagina.Modello.SuperficieCM.Height * DPIBase / 2.54;
+                if (!Double.IsNaN((double)pagina.Modello.SuperficieCM.Width))
                 {
-                    if (!Double.IsNaN((double)i.Modello.SuperficieCM.Height))
+                    if (!Double.IsNaN((double)pagina.Modello.SuperficieCM.Height))
                     {
-                        elemento.Measure(Utility.SizeSafe(i.Modello.SuperficieCM.Width * DPIBase / 2.54, i.Modello.SuperficieCM.Height * DPIBase / 2.54));
-                        elemento.Arrange(new Rect(Utility.SizeSafe(i.Modello.SuperficieCM.Width * DPIBase / 2.54, i.Modello.SuperficieCM.Height * DPIBase / 2.54)));
+                        elemento.Measure(Utility.SizeSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54, pagina.Modello.SuperficieCM.Height * DPIBase / 2.54));
+                        elemento.Arrange(new Rect(Utility.SizeSafe(pagina.Modello.SuperficieCM.Width * DPIBase / 2.54, pagina.Modello.SuperficieCM.Height * DPIBase / 2.54)));
                     }
                 }
 
@@ -721,7 +721,7 @@ namespace TorvoLin.Composer
                 // The cover and odd pages (month backs) show the photo alone. It is fitted into
                 // the page minus a 3 cm margin (1 cm for a multifoto) and centred. For example, on
                 // a 21 x 15 cm page the photo box is 18 x 12 cm, about 680 x 454 units.
-                if (Libro.Pagine.IndexOf(i) == 0 | Libro.Pagine.IndexOf(i) % 2 != 0)// se è la copertina o un numero dispari
+                if (Libro.Pagine.IndexOf(pagina) == 0 | Libro.Pagine.IndexOf(pagina) % 2 != 0)// se è la copertina o un numero dispari
                 {
                     double distH = 3;
                     double distW = 3;
@@ -761,12 +761,12 @@ namespace TorvoLin.Composer
                     }
                 }
 
-                // f advances only after an even page has been built. For page 0 this moves to
-                // photo 1. For page 2k it moves on to the next month's photo.
-                if (Libro.Pagine.IndexOf(i) % 2 == 0)
+                // fotoIndex advances only after an even page has been built. For page 0 this moves
+                // to photo 1. For page 2k it moves on to the next month's photo.
+                if (Libro.Pagine.IndexOf(pagina) % 2 == 0)
                 {
                     ///se è dispari vuol dire che è la seconda pagina e quindi si sposta più avanti nell'array
-                    f++;
+                    fotoIndex++;
                 }
 
                 ///aggiungo la foto della pagina
@@ -799,7 +799,7 @@ namespace TorvoLin.Composer
                 }
 
                 ///aggiungo il calendario
-                if (Libro.Pagine.IndexOf(i) > 0 && Libro.Pagine.IndexOf(i) % 2 == 0) ///ma aggiungo solo da il mese di gennaio
+                if (Libro.Pagine.IndexOf(pagina) > 0 && Libro.Pagine.IndexOf(pagina) % 2 == 0) ///ma aggiungo solo da il mese di gennaio
                 {
                     // The calendar element is described by a string of the form
                     // year;month;theme;2;1;True. For example, 2025, March, theme 7 gives
@@ -828,13 +828,13 @@ namespace TorvoLin.Composer
 
 
                 string xamlPage = System.Windows.Markup.XamlWriter.Save(elemento);
-                i.XAML = xamlPage;
-                i.PageStato = IStatoPage.CompilataVerificata;
-                i.Width = i.Modello.SuperficieCM.Width * DPIBase / 2.54;
-                i.Height = i.Modello.SuperficieCM.Height * DPIBase / 2.54;
-                i.PageStato = IStatoPage.CompilataVerificata;
+                pagina.XAML = xamlPage;
+                pagina.PageStato = IStatoPage.CompilataVerificata;
+                pagina.Width = pagina.Modello.SuperficieCM.Width * DPIBase / 2.54;
+                pagina.Height = pagina.Modello.SuperficieCM.Height * DPIBase / 2.54;
+                pagina.PageStato = IStatoPage.CompilataVerificata;
                 if (em != null)
-                    i.Zoom = em.ZoomFactor;
+                    pagina.Zoom = em.ZoomFactor;
 
                 pbProgress.PerformStep();
 
