@@ -204,8 +204,8 @@ namespace TorvoLin.Composer
                 Libro.Pagine[PageIndex].Layout = lyModel.SelectedLayout;
                 // Seleziona il layout applicato nell'elenco
                 var sl = (from x in lyModel.Layouts where x.PathSource == Libro.Pagine[PageIndex].Layout select x).FirstOrDefault();
-                foreach (var i in this.lyModel.Layouts)
-                    i.Selected = false;
+                foreach (var layout in this.lyModel.Layouts)
+                    layout.Selected = false;
                 if (sl != null)
                     sl.Selected = true;
                 Step = "14";
@@ -245,8 +245,8 @@ namespace TorvoLin.Composer
             // the list.
             Libro.Pagine[PageIndex].Layout = "";
 
-            foreach (var i in lyModel.Layouts)
-                i.Selected = false;
+            foreach (var layout in lyModel.Layouts)
+                layout.Selected = false;
         }
 
         private void btnLYOpen_Click(object sender, MouseButtonEventArgs e)
