@@ -31,10 +31,7 @@ namespace TorvoLin.Composer
 		{
 			lock (this)
 			{
-				System.Windows.Controls.TextBox textBox = xmalTextBox;
-				string text = textBox.Text;
-				string str = "caricalayoutsync ";
-				textBox.Text = text + str + PageIndex.ToString() + "\n";
+				xmalTextBox.Text += "caricalayoutsync " + PageIndex.ToString() + "\n";
 				LayOutManager layOutManager = new LayOutManager();
 				layOutManager.LoadDataFromPath(Path.GetDirectoryName(NomeFile));
 				// A non-empty photo path always switches on photo insertion, whatever value
@@ -65,8 +62,7 @@ namespace TorvoLin.Composer
 								EliminaAllSfondi();
 								PManager.EliminaAllElementi(true);
 							}
-							System.Windows.Controls.TextBox textBox2 = xmalTextBox;
-							textBox2.Text = textBox2.Text + "selLayout.CaricaGrafica " + PageIndex.ToString() + "\n";
+							xmalTextBox.Text += "selLayout.CaricaGrafica " + PageIndex.ToString() + "\n";
 							if (Libro.Pagine[PageIndex].Tipo == BaseType.Copertina && FrameWithLayout)
 							{
 								// Cover frame is the sheet size plus 0.5 cm on each axis,
@@ -133,20 +129,7 @@ namespace TorvoLin.Composer
 					}
 					return;
 				}
-				System.Windows.Controls.TextBox textBox3 = xmalTextBox;
-				System.Windows.Controls.TextBox textBox4 = textBox3;
-				string[] obj = new string[5]
-				{
-					textBox3.Text,
-					"sellayout == null ",
-					NomeFile,
-					null,
-					null
-				};
-				int num5 = 3;
-				obj[num5] = PageIndex.ToString();
-				obj[4] = "\n";
-				textBox4.Text = string.Concat(obj);
+				xmalTextBox.Text += "sellayout == null " + NomeFile + PageIndex.ToString() + "\n";
 				// When no layout matches, the next queued page is taken from the front of the list
 				// and processed instead. This indexes [0] without checking, so the queue must not
 				// be empty here.
@@ -188,10 +171,7 @@ namespace TorvoLin.Composer
 			{
 				lock (this)
 				{
-					System.Windows.Controls.TextBox textBox = xmalTextBox;
-					string text = textBox.Text;
-					string str = "taskDisp_Completed ";
-					textBox.Text = text + str + PageIndex.ToString() + "\n";
+					xmalTextBox.Text += "taskDisp_Completed " + PageIndex.ToString() + "\n";
 					// Drop the finished operation so the token only lists operations that are
 					// still pending.
 					autocomposizioneToken.MainDispatcherOperation.Remove((System.Windows.Threading.DispatcherOperation)sender);
@@ -246,28 +226,7 @@ namespace TorvoLin.Composer
 					// Runs after photos are placed into placeholders, so only photos still left
 					// without a frame are removed.
 					PManager.EliminaFotoSenzaSegnaposto();
-					System.Windows.Controls.TextBox textBox2 = xmalTextBox;
-					System.Windows.Controls.TextBox textBox3 = textBox2;
-					string[] obj = new string[8]
-					{
-						textBox2.Text,
-						"fatto tutto",
-						null,
-						null,
-						null,
-						null,
-						null,
-						null
-					};
-					int num = 2;
-					obj[num] = PageIndex.ToString();
-					obj[3] = " brdFotoLockHelp.IsVisible = ";
-					obj[4] = brdFotoLockHelp.IsVisible.ToString();
-					obj[5] = " cbTemiAuto.IsChecked = ";
-					int num2 = 6;
-					obj[num2] = cbTemiAuto.IsChecked.Value.ToString();
-					obj[7] = "\n";
-					textBox3.Text = string.Concat(obj);
+					xmalTextBox.Text += "fatto tutto" + PageIndex.ToString() + " brdFotoLockHelp.IsVisible = " + brdFotoLockHelp.IsVisible.ToString() + " cbTemiAuto.IsChecked = " + cbTemiAuto.IsChecked.Value.ToString() + "\n";
 					// A help panel that is visible or automatic themes that are checked mean a
 					// multi-page run is in progress, so progress advances by one step per finished
 					// page.
@@ -281,28 +240,7 @@ namespace TorvoLin.Composer
 						if (autocomposizioneToken.PageAutocomposizione.Count == 0)
 						{
 							ResetHelpFotoLock(passainanteprima: true);
-							textBox2 = xmalTextBox;
-							System.Windows.Controls.TextBox textBox4 = textBox2;
-							string[] obj2 = new string[8]
-							{
-								textBox2.Text,
-								"Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = ",
-								null,
-								null,
-								null,
-								null,
-								null,
-								null
-							};
-							int num3 = 2;
-							obj2[num3] = PageIndex.ToString();
-							obj2[3] = " brdFotoLockHelp.IsVisible = ";
-							obj2[4] = brdFotoLockHelp.IsVisible.ToString();
-							obj2[5] = " cbTemiAuto.IsChecked = ";
-							int num4 = 6;
-							obj2[num4] = cbTemiAuto.IsChecked.Value.ToString();
-							obj2[7] = "\n";
-							textBox4.Text = string.Concat(obj2);
+							xmalTextBox.Text += "Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = " + PageIndex.ToString() + " brdFotoLockHelp.IsVisible = " + brdFotoLockHelp.IsVisible.ToString() + " cbTemiAuto.IsChecked = " + cbTemiAuto.IsChecked.Value.ToString() + "\n";
 							autocomposizioneToken.LoadFotoInSegnaposto = false;
 							cbFotoInsLock.IsChecked = false;
 							cbTemiAuto.IsChecked = false;
@@ -323,10 +261,7 @@ namespace TorvoLin.Composer
 						}
 						else if (autocomposizioneToken.PageAutocomposizione.Count > 0)
 						{
-							System.Windows.Controls.TextBox textBox5 = xmalTextBox;
-							string text2 = textBox5.Text;
-							string str2 = "taskDisp_Completed devo andare avanti";
-							textBox5.Text = text2 + str2 + PageIndex.ToString() + "\n";
+							xmalTextBox.Text += "taskDisp_Completed devo andare avanti" + PageIndex.ToString() + "\n";
 							int nextPage = autocomposizioneToken.PageAutocomposizione[0];
 							autocomposizioneToken.PageAutocomposizione.RemoveAt(0);
 							Miniature.SelezionaMiniatura(nextPage);
@@ -341,28 +276,7 @@ namespace TorvoLin.Composer
 						}
 						else
 						{
-							textBox2 = xmalTextBox;
-							System.Windows.Controls.TextBox textBox6 = textBox2;
-							string[] obj3 = new string[8]
-							{
-								textBox2.Text,
-								"Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = ",
-								null,
-								null,
-								null,
-								null,
-								null,
-								null
-							};
-							int num5 = 2;
-							obj3[num5] = PageIndex.ToString();
-							obj3[3] = " brdFotoLockHelp.IsVisible = ";
-							obj3[4] = brdFotoLockHelp.IsVisible.ToString();
-							obj3[5] = " cbTemiAuto.IsChecked = ";
-							int num6 = 6;
-							obj3[num6] = cbTemiAuto.IsChecked.Value.ToString();
-							obj3[7] = "\n";
-							textBox6.Text = string.Concat(obj3);
+							xmalTextBox.Text += "Finito autocomposizioneToken.PageAutocomposizione.Count <= 0 - pageindex = " + PageIndex.ToString() + " brdFotoLockHelp.IsVisible = " + brdFotoLockHelp.IsVisible.ToString() + " cbTemiAuto.IsChecked = " + cbTemiAuto.IsChecked.Value.ToString() + "\n";
 							autocomposizioneToken.LoadFotoInSegnaposto = false;
 							cbFotoInsLock.IsChecked = false;
 							cbTemiAuto.IsChecked = false;
@@ -372,28 +286,7 @@ namespace TorvoLin.Composer
 					}
 					else
 					{
-						textBox2 = xmalTextBox;
-						System.Windows.Controls.TextBox textBox7 = textBox2;
-						string[] obj4 = new string[8]
-						{
-							textBox2.Text,
-							"Finito",
-							null,
-							null,
-							null,
-							null,
-							null,
-							null
-						};
-						int num7 = 2;
-						obj4[num7] = PageIndex.ToString();
-						obj4[3] = " brdFotoLockHelp.IsVisible = ";
-						obj4[4] = brdFotoLockHelp.IsVisible.ToString();
-						obj4[5] = " cbTemiAuto.IsChecked = ";
-						int num8 = 6;
-						obj4[num8] = cbTemiAuto.IsChecked.Value.ToString();
-						obj4[7] = "\n";
-						textBox7.Text = string.Concat(obj4);
+						xmalTextBox.Text += "Finito" + PageIndex.ToString() + " brdFotoLockHelp.IsVisible = " + brdFotoLockHelp.IsVisible.ToString() + " cbTemiAuto.IsChecked = " + cbTemiAuto.IsChecked.Value.ToString() + "\n";
 						autocomposizioneToken.LoadFotoInSegnaposto = false;
 						cbFotoInsLock.IsChecked = false;
 						cbTemiAuto.IsChecked = false;
