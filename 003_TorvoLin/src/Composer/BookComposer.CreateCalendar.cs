@@ -315,9 +315,8 @@ namespace TorvoLin.Composer
                         maskCopertina.Visibility = System.Windows.Visibility.Visible;
                         // The top graphic's id and name are copied onto the page so they are saved
                         // with it.
-                        PageBase tpag = pag;
-                        tpag.IDGraficaBRIVOBEXTop = OrdineLibro.Info.IDGraficaTop;
-                        tpag.NomeGraficaTop = OrdineLibro.Info.NomeGraficaTop;
+                        pag.IDGraficaBRIVOBEXTop = OrdineLibro.Info.IDGraficaTop;
+                        pag.NomeGraficaTop = OrdineLibro.Info.NomeGraficaTop;
                         e.InvalidateMeasure();
                         e.InvalidateArrange();
                         maskCopertina.InvalidateMeasure();
