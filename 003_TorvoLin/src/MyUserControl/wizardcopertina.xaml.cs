@@ -60,7 +60,7 @@ namespace TorvoLin.MyUserControl
 				Directory.CreateDirectory(copertina.MiniatureFolder);
 			}
 			copertina.txtPrezzoInfo.Text = (copertina.txtPrezzoTitolo.Text = "Prezzo " + copertina.Ordine.Info.Prezzo.ToString("C2"));
-			bool flag = true;
+			bool creaNuovaCopertina = true;
 			CopertinaFronte copertinaFronte = null;
 			CopertinaRetro copertinaRetro = null;
 			copertina.Fotos.DataContext = new FotosVM();
@@ -81,7 +81,7 @@ namespace TorvoLin.MyUserControl
 					copertina.bAttesa.Visibility = Visibility.Collapsed;
 					// From here on the cover counts as loaded. A failure in the logo or
 					// radio-button lines that follow no longer triggers the blank-cover fallback.
-					flag = false;
+					creaNuovaCopertina = false;
 					// The radio buttons are set in code before the control is loaded and focused.
 					// rb1_Checked ignores these changes, so the logo is not rebuilt during
 					// startup.
@@ -97,7 +97,7 @@ namespace TorvoLin.MyUserControl
 				{
 				}
 			}
-			if (flag)
+			if (creaNuovaCopertina)
 			{
 				copertina.stInfo.Visibility = Visibility.Visible;
 				// A new cover takes its models from a freshly created book. Only the first two
@@ -291,18 +291,18 @@ namespace TorvoLin.MyUserControl
 			// zoom factor is computed from the view.
 			this.bFronte.Child.Measure(CommonData.Utility.SizeSafe(this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Width * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Height * this.DPIBase / 2.54));
 			this.bFronte.Child.Arrange(new Rect(CommonData.Utility.SizeSafe(this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Width * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Height * this.DPIBase / 2.54)));
-			double num5 = this.Copertina.Pagine[this.idSelect].Width / this.view.ActualWidth;
+			double rapportoPaginaVista = this.Copertina.Pagine[this.idSelect].Width / this.view.ActualWidth;
 			// ZoomFactor is the on-screen size divided by the page size. Font sizes chosen in the
 			// toolbar are later divided by it, so text looks the chosen size on screen.
-			this.PManager.ZoomFactor = 1.0 / num5;
+			this.PManager.ZoomFactor = 1.0 / rapportoPaginaVista;
 			this.left = 4.0 * this.DPIBase / 2.54;
 			this.bottom = 5.0 * this.DPIBase / 2.54;
 			// On a host wider than 800 pixels, the splitter sits at 60% of the width minus 100. A
 			// width of 1300 gives (1300 - 100) * 0.6 = 720. Narrower hosts use a fixed 565.
 			if (Container.ActualWidth > 800.0)
 			{
-				double num6 = (Container.ActualWidth - 100.0) * 60.0 / 100.0;
-				this.sp1.SplitterDistance = new SplitterDistance(num6);
+				double posizioneSplitter = (Container.ActualWidth - 100.0) * 60.0 / 100.0;
+				this.sp1.SplitterDistance = new SplitterDistance(posizioneSplitter);
 			}
 			else
 			{
@@ -319,14 +319,14 @@ namespace TorvoLin.MyUserControl
 		private void OpenAddFoto()
 		{
 			FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
-			List<string> list = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
-			if (list.Count > 0)
+			List<string> fotoSelezionate = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
+			if (fotoSelezionate.Count > 0)
 			{
 				if (this.PManager != null)
 				{
 					this.PManager.Modified = true;
 				}
-				this.AddFotoToComposer(list, false, false, "");
+				this.AddFotoToComposer(fotoSelezionate, false, false, "");
 			}
 		}
 
@@ -340,10 +340,10 @@ namespace TorvoLin.MyUserControl
 			loadFoto.ShowDialog();
 			// IndexPhoto continues from the current photo count, so new photos are numbered after
 			// the existing ones.
-			int num = ((FotosVM)this.Fotos.DataContext).Fotos.Count;
+			int indiceFoto = ((FotosVM)this.Fotos.DataContext).Fotos.Count;
 			foreach (FotoElement fotoElement in loadFoto.FotoLoaded)
 			{
-				num++;
+				indiceFoto++;
 				PhotoBrowser photoBrowser;
 				try
 				{
@@ -369,8 +369,8 @@ namespace TorvoLin.MyUserControl
 						ShowPath = fotoElement.FullPath
 					};
 				}
-				photoBrowser.IndexPhoto = num;
-				string text = "";
+				photoBrowser.IndexPhoto = indiceFoto;
+				string dataFoto = "";
 				try
 				{
 					if (photoBrowser.FullPath != "")
@@ -386,55 +386,55 @@ namespace TorvoLin.MyUserControl
 								ExifTag exifTag = exifTagCollection[306];
 								if (exifTag != null)
 								{
-									text = exifTag.Value.ToString();
-									string[] array = text.Split(new char[]
+									dataFoto = exifTag.Value.ToString();
+									string[] partiData = dataFoto.Split(new char[]
 									{
 										':',
 										' '
 									});
-									int num2 = 0;
-									if (array.Length != 0)
+									int anno = 0;
+									if (partiData.Length != 0)
 									{
-										int.TryParse(array[0], out num2);
+										int.TryParse(partiData[0], out anno);
 									}
-									int num3 = 0;
-									if (array.Length > 1)
+									int mese = 0;
+									if (partiData.Length > 1)
 									{
-										int.TryParse(array[1], out num3);
+										int.TryParse(partiData[1], out mese);
 									}
-									int num4 = 0;
-									if (array.Length > 2)
+									int giorno = 0;
+									if (partiData.Length > 2)
 									{
-										int.TryParse(array[2], out num4);
+										int.TryParse(partiData[2], out giorno);
 									}
-									int num5 = 0;
-									if (array.Length > 3)
+									int ore = 0;
+									if (partiData.Length > 3)
 									{
-										int.TryParse(array[3], out num5);
+										int.TryParse(partiData[3], out ore);
 									}
-									int num6 = 0;
-									if (array.Length > 4)
+									int minuti = 0;
+									if (partiData.Length > 4)
 									{
-										int.TryParse(array[4], out num6);
+										int.TryParse(partiData[4], out minuti);
 									}
-									int num7 = 0;
-									if (array.Length > 5)
+									int secondi = 0;
+									if (partiData.Length > 5)
 									{
-										int.TryParse(array[5], out num7);
+										int.TryParse(partiData[5], out secondi);
 									}
 									// A date is built only when year, month and day are all
 									// positive. An out-of-range value throws, clears the text, and
 									// the file creation time is used instead.
-									if (num2 > 0 && num3 > 0 && num4 > 0)
+									if (anno > 0 && mese > 0 && giorno > 0)
 									{
 										try
 										{
-											DateTime dateTime = new DateTime(num2, num3, num4, num5, num6, num7);
-											text = dateTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
+											DateTime dateTime = new DateTime(anno, mese, giorno, ore, minuti, secondi);
+											dataFoto = dateTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
 										}
 										catch
 										{
-											text = "";
+											dataFoto = "";
 										}
 									}
 								}
@@ -442,21 +442,21 @@ namespace TorvoLin.MyUserControl
 						}
 						catch
 						{
-							text = "";
+							dataFoto = "";
 						}
 					}
 				}
 				catch
 				{
-					text = "";
+					dataFoto = "";
 				}
 				// Photos with no usable EXIF date show the file's creation time, in the same long
 				// format.
-				if (text == "")
+				if (dataFoto == "")
 				{
-					text = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
+					dataFoto = new FileInfo(photoBrowser.FullPath).CreationTime.ToString("dddd dd/MM/yyyy HH:mm:ss");
 				}
-				photoBrowser.Data = text;
+				photoBrowser.Data = dataFoto;
 				photoBrowser.LoadFoto(true, false, forcenothumb);
 				// The thumbnail is loaded before the duplicate check, so a duplicate still costs a
 				// load and is then dropped.
@@ -482,20 +482,20 @@ namespace TorvoLin.MyUserControl
 			}
 			Border border = (this.idSelect == 0) ? this.bFronte : this.bRetro;
 			border.Child = PageBaseManager.LoadPage(this.Copertina, xaml, this.idSelect, this.PManager, false);
-			double num = this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Width * this.DPIBase / 2.54;
-			double num2 = this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Height * this.DPIBase / 2.54;
-			border.Width = num;
-			border.Height = num2;
-			foreach (object obj in ((Panel)border.Child).Children)
+			double larghezza = this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Width * this.DPIBase / 2.54;
+			double altezza = this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Height * this.DPIBase / 2.54;
+			border.Width = larghezza;
+			border.Height = altezza;
+			foreach (object elemento in ((Panel)border.Child).Children)
 			{
-				if (obj is GraficaSfondo)
+				if (elemento is GraficaSfondo)
 				{
-					((GraficaSfondo)obj).InitMenu(this.PManager.ZoomFactor);
-					((GraficaSfondo)obj).DisableMenu = false;
+					((GraficaSfondo)elemento).InitMenu(this.PManager.ZoomFactor);
+					((GraficaSfondo)elemento).DisableMenu = false;
 				}
 			}
 			this.PManager.InitImage();
-			this.PManager.InitGriglia(num, num2);
+			this.PManager.InitGriglia(larghezza, altezza);
 			this.PManager.SincronizzaGrafiche(new SyncManager());
 			// LoadPage runs every time the side changes. Removing the handler before adding it
 			// keeps exactly one subscription.
@@ -511,18 +511,18 @@ namespace TorvoLin.MyUserControl
 		/// Sets the page state for saving. ErroreXAML is never overwritten by the default state,
 		/// but any element changed by the user forces ModificataDaUser.
 		/// </summary>
-		private void SetStatoPage(PageBase item, string despage)
+		private void SetStatoPage(PageBase pagina, string despage)
 		{
-			if (item.PageStato != IStatoPage.ErroreXAML)
+			if (pagina.PageStato != IStatoPage.ErroreXAML)
 			{
-				item.PageStato = IStatoPage.CoperturaCopertina;
+				pagina.PageStato = IStatoPage.CoperturaCopertina;
 			}
 			if (this.PManager.BeginFinalizeElements(despage, ((FotosVM)this.Fotos.DataContext).Fotos))
 			{
-				item.PageStato = IStatoPage.ModificataDaUser;
+				pagina.PageStato = IStatoPage.ModificataDaUser;
 			}
-			item.Width = CommonData.Utility.DimSafe(item.Modello.SuperficieCM.Width * this.DPIBase / 2.54);
-			item.Height = CommonData.Utility.DimSafe(item.Modello.SuperficieCM.Height * this.DPIBase / 2.54);
+			pagina.Width = CommonData.Utility.DimSafe(pagina.Modello.SuperficieCM.Width * this.DPIBase / 2.54);
+			pagina.Height = CommonData.Utility.DimSafe(pagina.Modello.SuperficieCM.Height * this.DPIBase / 2.54);
 		}
 
 		/// <summary>
@@ -550,33 +550,33 @@ namespace TorvoLin.MyUserControl
 				string despage = "Copertina " + (this.idSelect + 1).ToString();
 				this.PManager.CVSParent = (Canvas)border.Child;
 				this.SetStatoPage(this.Copertina.Pagine[this.idSelect], despage);
-				List<FrameworkElement> list = new List<FrameworkElement>();
+				List<FrameworkElement> elementiStampa = new List<FrameworkElement>();
 				// The print-only layer is shown just while the thumbnail is drawn and then hidden
 				// again. The thumbnail therefore matches print output, while the saved XAML does
 				// not include that layer as visible.
-				this.PManager.ShowCanvasStampa((Canvas)border.Child, Visibility.Visible, ref list);
+				this.PManager.ShowCanvasStampa((Canvas)border.Child, Visibility.Visible, ref elementiStampa);
 				this.Miniature.SetMiniatura(this.idSelect, (Canvas)border.Child, ITipoMiniatura.Modella, CommonData.Utility.SizeSafe(this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Width * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM.Height * this.DPIBase / 2.54), "", ModePage.Modifica, new List<FrameworkElement>(), null);
-				this.PManager.ShowCanvasStampa((Canvas)border.Child, Visibility.Collapsed, ref list);
+				this.PManager.ShowCanvasStampa((Canvas)border.Child, Visibility.Collapsed, ref elementiStampa);
 				this.PManager.EndFinalizeElements();
-				List<DragSelector> list2 = new List<DragSelector>();
-				foreach (object obj in ((Panel)border.Child).Children)
+				List<DragSelector> selettori = new List<DragSelector>();
+				foreach (object elemento in ((Panel)border.Child).Children)
 				{
-					if (obj is DragSelector)
+					if (elemento is DragSelector)
 					{
-						list2.Add((DragSelector)obj);
+						selettori.Add((DragSelector)elemento);
 					}
-					if (obj is GraficaSfondo)
+					if (elemento is GraficaSfondo)
 					{
-						((GraficaSfondo)obj).FinalizeGrafica();
+						((GraficaSfondo)elemento).FinalizeGrafica();
 						this.Copertina.Pagine[this.idSelect].PageStato = IStatoPage.ModificataDaUser;
 					}
 				}
 				// Selection handles are collected first and removed afterwards, because a Children
 				// collection cannot be changed while it is being enumerated. Removing them keeps
 				// them out of the saved XAML.
-				foreach (DragSelector element in list2)
+				foreach (DragSelector selettore in selettori)
 				{
-					((Canvas)border.Child).Children.Remove(element);
+					((Canvas)border.Child).Children.Remove(selettore);
 				}
 				string xaml = XamlWriter.Save((Canvas)border.Child);
 				border.Child = null;
@@ -646,8 +646,8 @@ namespace TorvoLin.MyUserControl
 				this.grColors.Visibility = Visibility.Collapsed;
 				if (this.Container.ActualWidth > 800.0)
 				{
-					double num = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
-					this.sp1.SplitterDistance = new SplitterDistance(num);
+					double posizioneSplitter = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
+					this.sp1.SplitterDistance = new SplitterDistance(posizioneSplitter);
 				}
 				else
 				{
@@ -675,8 +675,8 @@ namespace TorvoLin.MyUserControl
 				}
 				if (this.Container.ActualWidth > 800.0)
 				{
-					double num2 = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
-					this.sp1.SplitterDistance = new SplitterDistance(num2);
+					double posizioneSplitter = (this.Container.ActualWidth - 100.0) * 60.0 / 100.0;
+					this.sp1.SplitterDistance = new SplitterDistance(posizioneSplitter);
 				}
 				else
 				{
@@ -778,9 +778,9 @@ namespace TorvoLin.MyUserControl
 		private bool PaginaVuota()
 		{
 			bool result = true;
-			foreach (object obj in this.PManager.CVSParent.Children)
+			foreach (object elemento in this.PManager.CVSParent.Children)
 			{
-				if (obj is ZentazoElement || obj is GraficaSfondo)
+				if (elemento is ZentazoElement || elemento is GraficaSfondo)
 				{
 					result = false;
 					break;
@@ -806,36 +806,36 @@ namespace TorvoLin.MyUserControl
 			base.IsHitTestVisible = false;
 			this.pbProgress.Visualizza(Visibility.Visible);
 			this.pbProgress.Value = 0.0;
-			int num = ((FotosVM)this.Fotos.DataContext).Fotos.Count;
+			int numeroFoto = ((FotosVM)this.Fotos.DataContext).Fotos.Count;
 			// The bar counts one step per photo plus 10 for the first serialization. For 5 photos
 			// the maximum is 15.
-			this.pbProgress.Maximum = num + 10;
+			this.pbProgress.Maximum = numeroFoto + 10;
 			FotosManager.SerializeFoto(Path.Combine(this.Ordine.DirectoryBase, "listaFoto.xml"), (FotosVM)this.Fotos.DataContext, null);
 			this.pbProgress.PerformStep(10.0);
-			List<objSerialize> list = FotosManager.GetFoto(Path.Combine(this.Ordine.DirectoryBase, "listaFoto.xml"));
-			foreach (objSerialize item in list)
+			List<objSerialize> fotoSerializzate = FotosManager.GetFoto(Path.Combine(this.Ordine.DirectoryBase, "listaFoto.xml"));
+			foreach (objSerialize foto in fotoSerializzate)
 			{
-				if (item != null)
+				if (foto != null)
 				{
-					if (!File.Exists(item.FullPath))
+					if (!File.Exists(foto.FullPath))
 					{
 						base.IsHitTestVisible = true;
 						this.pbProgress.Visualizza(Visibility.Collapsed);
-						MessageBox.Show("Attenzione il file: " + item.FullPath + " è stato rinominato o spostato o eliminato, non posso continuare il salvataggio");
+						MessageBox.Show("Attenzione il file: " + foto.FullPath + " è stato rinominato o spostato o eliminato, non posso continuare il salvataggio");
 						return false;
 					}
 					this.pbProgress.PerformStep();
 					FileInfo fi = null;
-					if (item != null && !string.IsNullOrEmpty(item.FullPath))
+					if (foto != null && !string.IsNullOrEmpty(foto.FullPath))
 					{
-						fi = new FileInfo(item.FullPath);
+						fi = new FileInfo(foto.FullPath);
 					}
 					if (fi != null)
 					{
-						string text = "";
+						string percorsoRelativo = "";
 						try
 						{
-							string[] array = fi.FullName.Split(new char[]
+							string[] partiPercorso = fi.FullName.Split(new char[]
 							{
 								'\\'
 							});
@@ -843,21 +843,21 @@ namespace TorvoLin.MyUserControl
 							// C:\foto\a.jpg that is "foto", so the copy goes to
 							// DirectoryBase\foto\a.jpg. A file in a drive root has the drive as
 							// its parent, so D:\a.jpg goes to DirectoryBase\disco_D\a.jpg.
-							string text2 = array[array.Length - 2];
-							if (text2.Contains(":"))
+							string cartellaPadre = partiPercorso[partiPercorso.Length - 2];
+							if (cartellaPadre.Contains(":"))
 							{
-								text2 = "disco_" + text2.Split(new char[]
+								cartellaPadre = "disco_" + cartellaPadre.Split(new char[]
 								{
 									':'
 								})[0];
 							}
-							text = Path.Combine(text2, fi.Name);
+							percorsoRelativo = Path.Combine(cartellaPadre, fi.Name);
 						}
 						catch
 						{
 							try
 							{
-								text = Path.Combine(fi.FullName, "DirSilver");
+								percorsoRelativo = Path.Combine(fi.FullName, "DirSilver");
 							}
 							catch
 							{
@@ -866,7 +866,7 @@ namespace TorvoLin.MyUserControl
 						}
 						if (!fi.FullName.Contains(this.Ordine.DirectoryBase))
 						{
-							string text3 = Path.Combine(this.Ordine.DirectoryBase, text);
+							string percorsoCopia = Path.Combine(this.Ordine.DirectoryBase, percorsoRelativo);
 							// The replacement path starts empty. It is filled once the copy
 							// exists, either because it was already there or because it was just
 							// made.
@@ -875,12 +875,12 @@ namespace TorvoLin.MyUserControl
 								fi.FullName,
 								""
 							});
-							fi = new FileInfo(text3);
+							fi = new FileInfo(percorsoCopia);
 							if (fi.Exists)
 							{
-								this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][1] = text3;
+								this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][1] = percorsoCopia;
 							}
-							else if (!item.IsMultifoto)
+							else if (!foto.IsMultifoto)
 							{
 								try
 								{
@@ -890,16 +890,16 @@ namespace TorvoLin.MyUserControl
 									}
 									// The photo map is re-keyed to the new path, so data stored
 									// for the photo follows the copy.
-									if (ElementManager.FotoMaps.ContainsKey(item.FullPath))
+									if (ElementManager.FotoMaps.ContainsKey(foto.FullPath))
 									{
-										string value = ElementManager.FotoMaps[item.FullPath];
-										ElementManager.FotoMaps.Remove(item.FullPath);
-										ElementManager.FotoMaps.Add(text3, value);
+										string value = ElementManager.FotoMaps[foto.FullPath];
+										ElementManager.FotoMaps.Remove(foto.FullPath);
+										ElementManager.FotoMaps.Add(percorsoCopia, value);
 									}
 									try
 									{
-										File.Copy(item.FullPath, text3, true);
-										PhotoBrowser photoBrowser = ((FotosVM)this.Fotos.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == item.FullPath).FirstOrDefault<PhotoBrowser>();
+										File.Copy(foto.FullPath, percorsoCopia, true);
+										PhotoBrowser photoBrowser = ((FotosVM)this.Fotos.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == foto.FullPath).FirstOrDefault<PhotoBrowser>();
 										if (photoBrowser != null)
 										{
 											// The display path is moved only when it pointed at
@@ -907,24 +907,24 @@ namespace TorvoLin.MyUserControl
 											// kept. PathCliente keeps the first original location.
 											if (photoBrowser.ShowPath == photoBrowser.FullPath)
 											{
-												photoBrowser.ShowPath = text3;
+												photoBrowser.ShowPath = percorsoCopia;
 											}
 											if (string.IsNullOrEmpty(photoBrowser.PathCliente))
 											{
 												photoBrowser.PathCliente = photoBrowser.FullPath;
 											}
-											photoBrowser.FullPath = text3;
+											photoBrowser.FullPath = percorsoCopia;
 										}
-										if (item.ShowPath == item.FullPath)
+										if (foto.ShowPath == foto.FullPath)
 										{
-											item.ShowPath = text3;
+											foto.ShowPath = percorsoCopia;
 										}
-										item.FullPath = text3;
+										foto.FullPath = percorsoCopia;
 										// A pair whose old and new paths are the same is dropped,
 										// since replacing it would change nothing.
-										if (this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][0] != text3)
+										if (this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][0] != percorsoCopia)
 										{
-											this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][1] = text3;
+											this.lsPathDaSostituire[this.lsPathDaSostituire.Count - 1][1] = percorsoCopia;
 										}
 										else
 										{
@@ -947,7 +947,7 @@ namespace TorvoLin.MyUserControl
 			}
 			// The list is written again because the loop changed FullPath and ShowPath on its
 			// items.
-			FotosManager.SerializeFoto(Path.Combine(this.Ordine.DirectoryBase, "listaFoto.xml"), list);
+			FotosManager.SerializeFoto(Path.Combine(this.Ordine.DirectoryBase, "listaFoto.xml"), fotoSerializzate);
 			ElementManager.SerializeFotoMaps(Path.Combine(this.Ordine.DirectoryBase, "FotoMaps.xml"));
 			base.IsHitTestVisible = true;
 			this.pbProgress.Visualizza(Visibility.Collapsed);
@@ -980,7 +980,7 @@ namespace TorvoLin.MyUserControl
 				this.Ordine.HasFaceOffPers = false;
 				this.Ordine.VisibileInLista = false;
 				this.Ordine.Hidden = true;
-				List<string[]> list = new List<string[]>();
+				List<string[]> datiPagine = new List<string[]>();
 				foreach (PageBase pageBase in this.Copertina.Pagine)
 				{
 					// Each page gets a unique name the first time it is saved. Existing names are
@@ -991,15 +991,15 @@ namespace TorvoLin.MyUserControl
 					}
 					if (this.lsPathDaSostituire.Count > 0)
 					{
-						foreach (string[] array in this.lsPathDaSostituire)
+						foreach (string[] coppiaPercorsi in this.lsPathDaSostituire)
 						{
-							if (!string.IsNullOrEmpty(array[1]))
+							if (!string.IsNullOrEmpty(coppiaPercorsi[1]))
 							{
-								pageBase.XAML = pageBase.XAML.Replace(array[0], array[1]);
+								pageBase.XAML = pageBase.XAML.Replace(coppiaPercorsi[0], coppiaPercorsi[1]);
 							}
 						}
 					}
-					list.Add(new string[]
+					datiPagine.Add(new string[]
 					{
 						this.Copertina.Pagine.IndexOf(pageBase).ToString(),
 						pageBase.XAML,
@@ -1014,11 +1014,11 @@ namespace TorvoLin.MyUserControl
 				// before rev2 was saved. At most three revisions are kept.
 				for (int i = 3; i > 1; i--)
 				{
-					string text = this.Ordine.FileLibro.FileName.Replace(".xml", "") + "rev" + i.ToString() + ".xml";
-					string text2 = this.Ordine.FileLibro.FileName.Replace(".xml", "") + "rev" + (i - 1).ToString() + ".xml";
-					if (File.Exists(text2))
+					string fileRevisione = this.Ordine.FileLibro.FileName.Replace(".xml", "") + "rev" + i.ToString() + ".xml";
+					string fileRevisionePrecedente = this.Ordine.FileLibro.FileName.Replace(".xml", "") + "rev" + (i - 1).ToString() + ".xml";
+					if (File.Exists(fileRevisionePrecedente))
 					{
-						new FileInfo(text2).CopyTo(text, true);
+						new FileInfo(fileRevisionePrecedente).CopyTo(fileRevisione, true);
 					}
 				}
 				new FileInfo(this.Ordine.FileLibro.FileName).CopyTo(this.Ordine.FileLibro.FileName.Replace(".xml", "") + "rev1.xml", true);
@@ -1061,41 +1061,41 @@ namespace TorvoLin.MyUserControl
 			this.bRetroAreaRossa.Visibility = Visibility.Collapsed;
 			RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)this.stcCop.ActualWidth, (int)this.stcCop.ActualHeight, 96.0, 96.0, PixelFormats.Pbgra32);
 			renderTargetBitmap.Render(this.stcCop);
-			double num = this.stcCop.ActualWidth / this.stcCop.ActualHeight;
+			double rapportoAspetto = this.stcCop.ActualWidth / this.stcCop.ActualHeight;
 			Image image = new Image
 			{
 				Source = renderTargetBitmap,
 				Width = 800.0,
-				Height = 800.0 / num
+				Height = 800.0 / rapportoAspetto
 			};
 			Canvas canvas = new Canvas();
-			Border border = new Border
+			Border bordoSinistro = new Border
 			{
 				BorderBrush = new SolidColorBrush(Colors.DimGray),
 				BorderThickness = new Thickness(2.0)
 			};
 			// Two grey frames split the image into left and right halves of 400 units each. The
 			// right frame has no left edge, so the middle line is not drawn twice.
-			border.Width = CommonData.Utility.DimSafe(image.Width / 2.0);
-			border.Height = CommonData.Utility.DimSafe(image.Height);
-			border.InvalidateArrange();
-			border.UpdateLayout();
-			Border border2 = new Border
+			bordoSinistro.Width = CommonData.Utility.DimSafe(image.Width / 2.0);
+			bordoSinistro.Height = CommonData.Utility.DimSafe(image.Height);
+			bordoSinistro.InvalidateArrange();
+			bordoSinistro.UpdateLayout();
+			Border bordoDestro = new Border
 			{
 				BorderBrush = new SolidColorBrush(Colors.DimGray),
 				BorderThickness = new Thickness(0.0, 2.0, 2.0, 2.0)
 			};
-			border2.Width = CommonData.Utility.DimSafe(image.Width / 2.0);
-			border2.Height = CommonData.Utility.DimSafe(image.Height);
-			Canvas.SetLeft(border2, border2.Width);
-			border2.InvalidateArrange();
-			border2.UpdateLayout();
+			bordoDestro.Width = CommonData.Utility.DimSafe(image.Width / 2.0);
+			bordoDestro.Height = CommonData.Utility.DimSafe(image.Height);
+			Canvas.SetLeft(bordoDestro, bordoDestro.Width);
+			bordoDestro.InvalidateArrange();
+			bordoDestro.UpdateLayout();
 			canvas.Children.Add(image);
 			// The cover image is written before the frames are added, so only the two half-side
 			// images carry the frames.
 			DrawManager.CanvasToImageFile(this.Ordine.PathImmagineCopertina, canvas, CommonData.Utility.SizeSafe(image.Width, image.Height), CommonData.Utility.SizeSafe(image.Width, image.Height), 0, DrawManager.PageArea.Normale, (int)this.DPIBase, 0, false, false);
-			canvas.Children.Add(border);
-			canvas.Children.Add(border2);
+			canvas.Children.Add(bordoSinistro);
+			canvas.Children.Add(bordoDestro);
 			DrawManager.CanvasToImageFile(Path.Combine(this.MiniatureFolder, "COPA.jpg"), canvas, CommonData.Utility.SizeSafe(image.Width, image.Height), CommonData.Utility.SizeSafe(image.Width, image.Height), 0, DrawManager.PageArea.LatoDx, (int)this.DPIBase, 0, false, false);
 			DrawManager.CanvasToImageFile(Path.Combine(this.MiniatureFolder, "COPP.jpg"), canvas, CommonData.Utility.SizeSafe(image.Width, image.Height), CommonData.Utility.SizeSafe(image.Width, image.Height), 0, DrawManager.PageArea.LatoSx, (int)this.DPIBase, 0, false, false);
 			this.txtBordo.Visibility = Visibility.Visible;
@@ -1189,21 +1189,21 @@ namespace TorvoLin.MyUserControl
 				return;
 			}
 			Mouse.OverrideCursor = Cursors.Wait;
-			List<UIElement> list = new List<UIElement>();
+			List<UIElement> sfondiDaRimuovere = new List<UIElement>();
 			string path = Path.Combine(FileTypeInfo.GetDirectory(grafica.GraficaInfo.TipoFile, TipoFileDownload.File), grafica.GraficaInfo.NomeFile);
 			Canvas canvas = (this.idSelect == 0) ? ((Canvas)this.bFronte.Child) : ((Canvas)this.bRetro.Child);
-			foreach (object obj in canvas.Children)
+			foreach (object elemento in canvas.Children)
 			{
-				if (obj is GraficaSfondo)
+				if (elemento is GraficaSfondo)
 				{
-					list.Add((UIElement)obj);
+					sfondiDaRimuovere.Add((UIElement)elemento);
 				}
 			}
-			foreach (UIElement element in list)
+			foreach (UIElement sfondo in sfondiDaRimuovere)
 			{
-				canvas.Children.Remove(element);
+				canvas.Children.Remove(sfondo);
 			}
-			list.Clear();
+			sfondiDaRimuovere.Clear();
 			GraficaSfondo graficaSfondo = new GraficaSfondo(grafica.IDGrafica.ToString(), path)
 			{
 				Layout = GraficheLayout.Riempi,
@@ -1235,10 +1235,10 @@ namespace TorvoLin.MyUserControl
 			}
 			if (graficaWithImage != null)
 			{
-				int num = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.IndexOf(graficaWithImage);
-				if (num + 1 < ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.Count)
+				int indiceGrafica = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.IndexOf(graficaWithImage);
+				if (indiceGrafica + 1 < ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.Count)
 				{
-					graficaWithImage = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche[num + 1];
+					graficaWithImage = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche[indiceGrafica + 1];
 					this.LBgrafiche.ScrollIntoView(graficaWithImage);
 				}
 				this.LBgrafiche.SelectedItem = graficaWithImage;
@@ -1254,10 +1254,10 @@ namespace TorvoLin.MyUserControl
 			}
 			if (graficaWithImage != null)
 			{
-				int num = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.IndexOf(graficaWithImage);
-				if (num - 1 >= 0)
+				int indiceGrafica = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche.IndexOf(graficaWithImage);
+				if (indiceGrafica - 1 >= 0)
 				{
-					graficaWithImage = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche[num - 1];
+					graficaWithImage = ((GraficheModel)this.LBgrafiche.DataContext).CopertinaProGrafiche[indiceGrafica - 1];
 					this.LBgrafiche.ScrollIntoView(graficaWithImage);
 				}
 				this.LBgrafiche.SelectedItem = graficaWithImage;
@@ -1291,11 +1291,11 @@ namespace TorvoLin.MyUserControl
 				FotoModelProperty fotoModelProperty = FotoModelProperty.FotoModelPropertyFactory();
 				fotoModelProperty.NumFotoCount = 1;
 				fotoModelProperty.LockNumFotoCount = true;
-				List<string> list = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
-				if (list.Count > 0)
+				List<string> fotoSelezionate = MainExploraFoto.SelezionaFotoFromPC(App.h5Main, fotoModelProperty).ToList<string>();
+				if (fotoSelezionate.Count > 0)
 				{
 					this.ResetLogo();
-					((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo = list[0];
+					((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo = fotoSelezionate[0];
 				}
 				else
 				{
@@ -1314,17 +1314,17 @@ namespace TorvoLin.MyUserControl
 			{
 				return null;
 			}
-			List<ZentazoElement> list = new List<ZentazoElement>();
-			foreach (object obj in ((Canvas)this.bRetro.Child).Children)
+			List<ZentazoElement> loghi = new List<ZentazoElement>();
+			foreach (object elemento in ((Canvas)this.bRetro.Child).Children)
 			{
-				if (obj is ZentazoElement && ((ZentazoElement)obj).IsLogoPro)
+				if (elemento is ZentazoElement && ((ZentazoElement)elemento).IsLogoPro)
 				{
-					list.Add((ZentazoElement)obj);
+					loghi.Add((ZentazoElement)elemento);
 				}
 			}
-			if (list.Count > 0)
+			if (loghi.Count > 0)
 			{
-				return list[0];
+				return loghi[0];
 			}
 			return null;
 		}
@@ -1332,19 +1332,19 @@ namespace TorvoLin.MyUserControl
 		private void ResetLogo()
 		{
 			Mouse.OverrideCursor = Cursors.Wait;
-			List<ZentazoElement> list = new List<ZentazoElement>();
-			foreach (object obj in ((Canvas)this.bRetro.Child).Children)
+			List<ZentazoElement> loghi = new List<ZentazoElement>();
+			foreach (object elemento in ((Canvas)this.bRetro.Child).Children)
 			{
-				if (obj is ZentazoElement && ((ZentazoElement)obj).IsLogoPro)
+				if (elemento is ZentazoElement && ((ZentazoElement)elemento).IsLogoPro)
 				{
-					list.Add((ZentazoElement)obj);
+					loghi.Add((ZentazoElement)elemento);
 				}
 			}
-			foreach (ZentazoElement element in list)
+			foreach (ZentazoElement logo in loghi)
 			{
-				((Canvas)this.bRetro.Child).Children.Remove(element);
+				((Canvas)this.bRetro.Child).Children.Remove(logo);
 			}
-			list = new List<ZentazoElement>();
+			loghi = new List<ZentazoElement>();
 			Mouse.OverrideCursor = null;
 		}
 
@@ -1357,32 +1357,32 @@ namespace TorvoLin.MyUserControl
 		{
 			Mouse.OverrideCursor = Cursors.Wait;
 			this.imgLogo.Source = ImageManipulation.ImageFromString(((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo);
-			string text = Guid.NewGuid().ToString();
+			string keyLogo = Guid.NewGuid().ToString();
 			((CopertinaRetro)this.Copertina.Pagine[1]).IDPosLogo = (this.rb1.IsChecked.Value ? 1 : (this.rb2.IsChecked.Value ? 0 : 2));
-			ZentazoElement zentazoElement = this.PManager.AggiungiElemento(((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo, new Point(20.0, 20.0), ZentazoElementType.Image, text, false);
+			ZentazoElement zentazoElement = this.PManager.AggiungiElemento(((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo, new Point(20.0, 20.0), ZentazoElementType.Image, keyLogo, false);
 			zentazoElement.IsLogoPro = true;
 			Size dimensions = ImageHelper.GetDimensions(((CopertinaRetro)this.Copertina.Pagine[1]).PathLogo, 0);
-			double num = dimensions.Width / dimensions.Height;
-			double num2 = 2.0 * this.DPIBase / 2.54;
-			double widthContent = num2 * num;
+			double rapportoAspetto = dimensions.Width / dimensions.Height;
+			double heightContent = 2.0 * this.DPIBase / 2.54;
+			double widthContent = heightContent * rapportoAspetto;
 			zentazoElement.WidthContent = widthContent;
-			zentazoElement.HeightContent = num2;
+			zentazoElement.HeightContent = heightContent;
 			// The bottom of the logo sits 1 cm above the page height reduced by twice the
 			// green-area top offset. With a height of 800, Y = 40 and a logo 75.6 high, the top is
 			// 800 - 80 - 113.4 = 606.6.
-			double num3 = this.Copertina.Pagine[1].Height - this.PManager.AreaInnerVerde.Y * 2.0 - (num2 + this.DPIBase / 2.54);
+			double topLogo = this.Copertina.Pagine[1].Height - this.PManager.AreaInnerVerde.Y * 2.0 - (heightContent + this.DPIBase / 2.54);
 			if (((CopertinaRetro)this.Copertina.Pagine[1]).IDPosLogo == 0)
 			{
-				zentazoElement.Position = new Point((this.Copertina.Pagine[1].Width - widthContent) / 2.0, num3);
+				zentazoElement.Position = new Point((this.Copertina.Pagine[1].Width - widthContent) / 2.0, topLogo);
 			}
 			else if (((CopertinaRetro)this.Copertina.Pagine[1]).IDPosLogo == 1)
 			{
 				// Left and right placements keep 3 cm, about 113.4 units, from the page edge.
-				zentazoElement.Position = new Point(3.0 * this.DPIBase / 2.54, num3);
+				zentazoElement.Position = new Point(3.0 * this.DPIBase / 2.54, topLogo);
 			}
 			else
 			{
-				zentazoElement.Position = new Point(this.Copertina.Pagine[1].Width - widthContent - 3.0 * this.DPIBase / 2.54, num3);
+				zentazoElement.Position = new Point(this.Copertina.Pagine[1].Width - widthContent - 3.0 * this.DPIBase / 2.54, topLogo);
 			}
 			zentazoElement.LockElement = true;
 			Panel.SetZIndex(zentazoElement, 1073741833);
@@ -1419,7 +1419,7 @@ namespace TorvoLin.MyUserControl
 						}
 					}
 				}
-				List<ZentazoElement> list = new List<ZentazoElement>();
+				List<ZentazoElement> esclusioni = new List<ZentazoElement>();
 				ZentazoElement logo = this.GetLogo();
 				if (copLayout.SegnaPosti.Count > 0)
 				{
@@ -1427,9 +1427,9 @@ namespace TorvoLin.MyUserControl
 					// are redistributed.
 					if (logo != null)
 					{
-						list.Add(logo);
+						esclusioni.Add(logo);
 					}
-					this.PManager.LoadImgToSegnapostoEResetRotazione(list);
+					this.PManager.LoadImgToSegnapostoEResetRotazione(esclusioni);
 				}
 				// The selection is cleared so that picking the same layout again still fires the
 				// event.
@@ -1633,15 +1633,15 @@ namespace TorvoLin.MyUserControl
 			{
 				photoBrowser = (PhotoBrowser)this.Fotos.SelectedItem;
 			}
-			List<ZentazoElement> list = new List<ZentazoElement>();
+			List<ZentazoElement> esclusioni = new List<ZentazoElement>();
 			ZentazoElement logo = this.GetLogo();
 			if (logo != null)
 			{
-				list.Add(logo);
+				esclusioni.Add(logo);
 			}
 			// When the layout still has empty placeholders, not counting the logo, the photo is
 			// passed as invisible so that it can fill a placeholder.
-			bool invisibile = this.PManager.ContaSegnapostoVuoti(list) > 0;
+			bool invisibile = this.PManager.ContaSegnapostoVuoti(esclusioni) > 0;
 			if (photoBrowser == null)
 			{
 				return;
@@ -1677,11 +1677,11 @@ namespace TorvoLin.MyUserControl
 			zentazoElement.WidthContent = this.PManager.CVSParent.ActualWidth / 2.0;
 			zentazoElement.HeightContent = this.PManager.CVSParent.ActualHeight / 5.0;
 			zentazoElement.IsSelected = true;
-			foreach (object obj in this.FontCombo.Items)
+			foreach (object font in this.FontCombo.Items)
 			{
-				if (((FontFamily)obj).ToString() == new FontFamily("Arial").ToString())
+				if (((FontFamily)font).ToString() == new FontFamily("Arial").ToString())
 				{
-					this.FontCombo.SelectedItem = obj;
+					this.FontCombo.SelectedItem = font;
 					break;
 				}
 			}
@@ -1753,9 +1753,9 @@ namespace TorvoLin.MyUserControl
 				return;
 			}
 			ZentazoElement zentazoElement = this.PManager.SelectedElement[0];
-			int num = Convert.ToInt32(((FrameworkElement)sender).Tag);
+			int indiceStile = Convert.ToInt32(((FrameworkElement)sender).Tag);
 			TextMarkerStyle markerStyle = TextMarkerStyle.None;
-			switch (num)
+			switch (indiceStile)
 			{
 			case 0:
 				markerStyle = TextMarkerStyle.Decimal;
@@ -1791,9 +1791,9 @@ namespace TorvoLin.MyUserControl
 				return;
 			}
 			ZentazoElement zentazoElement = this.PManager.SelectedElement[0];
-			int num = Convert.ToInt32(((FrameworkElement)sender).Tag);
+			int indiceStile = Convert.ToInt32(((FrameworkElement)sender).Tag);
 			TextMarkerStyle markerStyle = TextMarkerStyle.None;
-			switch (num)
+			switch (indiceStile)
 			{
 			case 0:
 				markerStyle = TextMarkerStyle.Disc;
@@ -1857,7 +1857,7 @@ namespace TorvoLin.MyUserControl
 				{
 					return;
 				}
-				double num = (double)e.AddedItems[0];
+				double dimensione = (double)e.AddedItems[0];
 				if (this.PManager.SelectedElement.Count == 0)
 				{
 					return;
@@ -1867,21 +1867,21 @@ namespace TorvoLin.MyUserControl
 				{
 					// The list values are on-screen sizes, so they are divided by the zoom factor
 					// as in TextCommandExecuted.
-					zentazoElement.UpdateText(TextElement.FontSizeProperty, num / this.PManager.ZoomFactor);
+					zentazoElement.UpdateText(TextElement.FontSizeProperty, dimensione / this.PManager.ZoomFactor);
 				}
 			}
 		}
 
 		private void RepeatButton_Click(object sender, RoutedEventArgs e)
 		{
-			double num = 0.0;
+			double incremento = 0.0;
 			if (((FrameworkElement)sender).Tag.ToString() == "+")
 			{
-				num = 0.25;
+				incremento = 0.25;
 			}
 			else
 			{
-				num = -0.25;
+				incremento = -0.25;
 			}
 			if (this.PManager.SelectedElement == null)
 			{
@@ -1906,7 +1906,7 @@ namespace TorvoLin.MyUserControl
 					propertyValue = Convert.ToDouble(propertyValue) * this.PManager.ZoomFactor;
 					if (Convert.ToDouble(propertyValue) >= 0.0)
 					{
-						zentazoElement.UpdateText(TextElement.FontSizeProperty, (Convert.ToDouble(propertyValue) + num) / this.PManager.ZoomFactor);
+						zentazoElement.UpdateText(TextElement.FontSizeProperty, (Convert.ToDouble(propertyValue) + incremento) / this.PManager.ZoomFactor);
 					}
 				}
 			}
@@ -1914,7 +1914,7 @@ namespace TorvoLin.MyUserControl
 
 		private void BFontColor_Click(object sender, RoutedEventArgs e)
 		{
-			string text = "";
+			string coloreHex = "";
 			if (((Button)sender).Name == "BFontColor")
 			{
 				if (((Button)sender).Tag == null)
@@ -1926,9 +1926,9 @@ namespace TorvoLin.MyUserControl
 					((Button)sender).Tag = "FFFFFFFF";
 				}
 			}
-			text = ((Button)sender).Tag.ToString();
+			coloreHex = ((Button)sender).Tag.ToString();
 			// The colour buttons keep their colour as an AARRGGBB hex string in Tag.
-			this.ColorPicker.Color = this.StringToColor(text);
+			this.ColorPicker.Color = this.StringToColor(coloreHex);
 			this.popColor.PlacementTarget = (Button)sender;
 			this.popColor.IsOpen = true;
 		}
@@ -1961,22 +1961,22 @@ namespace TorvoLin.MyUserControl
 
 		private Brush SetColorTagFont(Button b)
 		{
-			string text = "";
+			string coloreHex = "";
 			if (b.Tag == null)
 			{
-				text = "FFFF0000";
+				coloreHex = "FFFF0000";
 			}
 			if (b.Name.ToLower().Contains("dorso"))
 			{
-				text = "FFFF0000";
+				coloreHex = "FFFF0000";
 			}
-			text = b.Tag.ToString();
+			coloreHex = b.Tag.ToString();
 			// A six-digit RRGGBB value gets a fully opaque alpha.
-			if (text.Length == 6)
+			if (coloreHex.Length == 6)
 			{
-				text = "FF" + text;
+				coloreHex = "FF" + coloreHex;
 			}
-			((Border)((StackPanel)b.Content).Children[1]).Background = new SolidColorBrush(this.StringToColor(text));
+			((Border)((StackPanel)b.Content).Children[1]).Background = new SolidColorBrush(this.StringToColor(coloreHex));
 			return ((Border)((StackPanel)b.Content).Children[1]).Background;
 		}
 
@@ -1986,15 +1986,15 @@ namespace TorvoLin.MyUserControl
 		/// </summary>
 		private Color StringToColor(string color)
 		{
-			byte[] array = new byte[4];
+			byte[] argb = new byte[4];
 			Color result;
 			try
 			{
-				array[0] = byte.Parse(color.Substring(0, 2), NumberStyles.HexNumber);
-				array[1] = byte.Parse(color.Substring(2, 2), NumberStyles.HexNumber);
-				array[2] = byte.Parse(color.Substring(4, 2), NumberStyles.HexNumber);
-				array[3] = byte.Parse(color.Substring(6, 2), NumberStyles.HexNumber);
-				result = Color.FromArgb(array[0], array[1], array[2], array[3]);
+				argb[0] = byte.Parse(color.Substring(0, 2), NumberStyles.HexNumber);
+				argb[1] = byte.Parse(color.Substring(2, 2), NumberStyles.HexNumber);
+				argb[2] = byte.Parse(color.Substring(4, 2), NumberStyles.HexNumber);
+				argb[3] = byte.Parse(color.Substring(6, 2), NumberStyles.HexNumber);
+				result = Color.FromArgb(argb[0], argb[1], argb[2], argb[3]);
 			}
 			catch
 			{
@@ -2056,22 +2056,22 @@ namespace TorvoLin.MyUserControl
 
 		private void Button_Click_3(object sender, RoutedEventArgs e)
 		{
-			ElementAlign[] array = new ElementAlign[Enum.GetValues(typeof(ElementAlign)).Length];
-			Enum.GetValues(typeof(ElementAlign)).CopyTo(array, 0);
+			ElementAlign[] allineamenti = new ElementAlign[Enum.GetValues(typeof(ElementAlign)).Length];
+			Enum.GetValues(typeof(ElementAlign)).CopyTo(allineamenti, 0);
 			System.Drawing.RectangleF foglioCM = this.Copertina.Pagine[this.idSelect].Modello.FoglioCM;
 			System.Drawing.SizeF superficieCM = this.Copertina.Pagine[this.idSelect].Modello.SuperficieCM;
 			Point point = new Point(0.0, 0.0);
 			// Right and left alignment are shifted by half the margin between the sheet and the
 			// surface on that side. A 1 cm left margin moves the element by about 18.9 units.
-			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Destra)
+			if (allineamenti[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Destra)
 			{
 				point = new Point(-((superficieCM.Width - foglioCM.Right) * this.DPIBase / 2.54) / 2.0, 0.0);
 			}
-			if (array[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Sinistra)
+			if (allineamenti[Convert.ToInt32(((FrameworkElement)sender).Tag)] == ElementAlign.Sinistra)
 			{
 				point = new Point(foglioCM.Left * this.DPIBase / 2.54 / 2.0, 0.0);
 			}
-			this.PManager.AlignElement(array[Convert.ToInt32(((FrameworkElement)sender).Tag)], point);
+			this.PManager.AlignElement(allineamenti[Convert.ToInt32(((FrameworkElement)sender).Tag)], point);
 		}
 
 		private void Size_Click(object sender, RoutedEventArgs e)
