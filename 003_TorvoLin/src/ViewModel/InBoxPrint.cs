@@ -176,15 +176,15 @@ namespace TorvoLin.ViewModel
             Pages = new List<objSerialize>();
             Cops = new List<objSerialize>();
 
-            foreach (var item in Pagine)
+            foreach (var pagina in Pagine)
             {
-                Pages.Add(new objSerialize(item.FullPath, item.ShowPath, 1, item.KeyFile));
+                Pages.Add(new objSerialize(pagina.FullPath, pagina.ShowPath, 1, pagina.KeyFile));
             }
-            foreach (var item in Copertina.Images)
+            foreach (var percorso in Copertina.Images)
             {
                 // Each cover entry takes its ShowPath from the page with the same FullPath. It
                 // gets a new Guid as its key on every save.
-                Cops.Add(new objSerialize(item, Pagine.Where(x => x.FullPath == item).Select(x => x.ShowPath).FirstOrDefault(), 1, Guid.NewGuid().ToString()));
+                Cops.Add(new objSerialize(percorso, Pagine.Where(x => x.FullPath == percorso).Select(x => x.ShowPath).FirstOrDefault(), 1, Guid.NewGuid().ToString()));
             }
 
             XmlSerializer xs = new XmlSerializer(typeof(InBoxPrint));
@@ -221,10 +221,10 @@ namespace TorvoLin.ViewModel
             // by index.
             if (p.Cops != null)
             {
-                foreach (var obj in p.Cops)
+                foreach (var cop in p.Cops)
                 {
-                    p.Copertina.Images.Add(obj.FullPath);
-                    p.Copertina.ImagesSource.Add((ImageSource)ConvertFotoCopertina(obj.ShowPath));
+                    p.Copertina.Images.Add(cop.FullPath);
+                    p.Copertina.ImagesSource.Add((ImageSource)ConvertFotoCopertina(cop.ShowPath));
                 }
             }
 
@@ -392,12 +392,12 @@ namespace TorvoLin.ViewModel
 
 
              //4 Foto
-             Image image1 = new Image();
-             Image image2 = new Image();
-             Image image3 = new Image();
+             Image fotoAltoDestra = new Image();
+             Image fotoBassoSinistra = new Image();
+             Image fotoBassoDestra = new Image();
              // Layout 4 splits the grid into 2 × 2 cells. Images[1] to [3] fill the top-right,
-             // bottom-left and bottom-right cells. image0 is given no row or column, so it lands
-             // in the top-left cell. In layout 3 the grid has no definitions, and image0 fills the
+             // bottom-left and bottom-right cells. fotoPrincipale is given no row or column, so it lands
+             // in the top-left cell. In layout 3 the grid has no definitions, and fotoPrincipale fills the
              // whole area.
              if (_Lays == 4)
              {
@@ -406,52 +406,52 @@ namespace TorvoLin.ViewModel
                  grid.RowDefinitions.Add(new RowDefinition());
                  grid.RowDefinitions.Add(new RowDefinition());
 
-                 BitmapImage biforo = new BitmapImage();
-                 BitmapImage biforo1 = new BitmapImage();
-                 BitmapImage biforo2 = new BitmapImage();
+                 BitmapImage bitmapAltoDestra = new BitmapImage();
+                 BitmapImage bitmapBassoSinistra = new BitmapImage();
+                 BitmapImage bitmapBassoDestra = new BitmapImage();
                  // If an image fails to load, the exception is swallowed and its cell is left
                  // blank, so one bad path does not stop the cover from rendering.
                  try
                  {
-                     biforo.BeginInit();
+                     bitmapAltoDestra.BeginInit();
 
-                     biforo.UriSource = new Uri(this.Copertina.Images[1]);
-                     biforo.CacheOption = BitmapCacheOption.OnLoad;
-                     biforo.EndInit();
+                     bitmapAltoDestra.UriSource = new Uri(this.Copertina.Images[1]);
+                     bitmapAltoDestra.CacheOption = BitmapCacheOption.OnLoad;
+                     bitmapAltoDestra.EndInit();
 
-                     if (biforo.CanFreeze)
-                         biforo.Freeze();
+                     if (bitmapAltoDestra.CanFreeze)
+                         bitmapAltoDestra.Freeze();
                  }
                  catch { }
 
 
 
 
-                 Grid.SetRow(image1, 0);
-                 Grid.SetColumn(image1, 1);
-                 image1.Source = biforo;
-                 image1.Stretch = Stretch.UniformToFill;
-                 grid.Children.Add(image1);
+                 Grid.SetRow(fotoAltoDestra, 0);
+                 Grid.SetColumn(fotoAltoDestra, 1);
+                 fotoAltoDestra.Source = bitmapAltoDestra;
+                 fotoAltoDestra.Stretch = Stretch.UniformToFill;
+                 grid.Children.Add(fotoAltoDestra);
 
              
 
                  try
                  {
-                     biforo1.BeginInit();
+                     bitmapBassoSinistra.BeginInit();
 
-                     biforo1.UriSource = new Uri(this.Copertina.Images[2]);
-                     biforo1.CacheOption = BitmapCacheOption.OnLoad;
-                     biforo1.EndInit();
+                     bitmapBassoSinistra.UriSource = new Uri(this.Copertina.Images[2]);
+                     bitmapBassoSinistra.CacheOption = BitmapCacheOption.OnLoad;
+                     bitmapBassoSinistra.EndInit();
 
-                     if (biforo1.CanFreeze)
-                         biforo1.Freeze();
+                     if (bitmapBassoSinistra.CanFreeze)
+                         bitmapBassoSinistra.Freeze();
                  }
                  catch { }
-                 Grid.SetRow(image2, 1);
-                 Grid.SetColumn(image2, 0);
-                 image2.Source = biforo1;
-                 image2.Stretch = Stretch.UniformToFill;
-                 grid.Children.Add(image2);
+                 Grid.SetRow(fotoBassoSinistra, 1);
+                 Grid.SetColumn(fotoBassoSinistra, 0);
+                 fotoBassoSinistra.Source = bitmapBassoSinistra;
+                 fotoBassoSinistra.Stretch = Stretch.UniformToFill;
+                 grid.Children.Add(fotoBassoSinistra);
 
 
         
@@ -459,37 +459,37 @@ namespace TorvoLin.ViewModel
 
                  try
                  {
-                     biforo2.BeginInit();
-                     biforo2.UriSource = new Uri(this.Copertina.Images[3]);
-                     biforo2.CacheOption = BitmapCacheOption.OnLoad;
-                     biforo2.EndInit();
+                     bitmapBassoDestra.BeginInit();
+                     bitmapBassoDestra.UriSource = new Uri(this.Copertina.Images[3]);
+                     bitmapBassoDestra.CacheOption = BitmapCacheOption.OnLoad;
+                     bitmapBassoDestra.EndInit();
 
-                     if (biforo2.CanFreeze)
-                         biforo2.Freeze();
+                     if (bitmapBassoDestra.CanFreeze)
+                         bitmapBassoDestra.Freeze();
                  }
                  catch { }
-                 Grid.SetRow(image3, 1);
-                 Grid.SetColumn(image3, 1);
-                 image3.Source = biforo2;
-                 image3.Stretch = Stretch.UniformToFill;
-                 grid.Children.Add(image3);
+                 Grid.SetRow(fotoBassoDestra, 1);
+                 Grid.SetColumn(fotoBassoDestra, 1);
+                 fotoBassoDestra.Source = bitmapBassoDestra;
+                 fotoBassoDestra.Stretch = Stretch.UniformToFill;
+                 grid.Children.Add(fotoBassoDestra);
              }
 
 
 
              // Images[0] is needed by both layouts. If it is missing, the catch below leaves the
              // main photo empty.
-             Image image0 = new Image();
-             BitmapImage biforo0 = new BitmapImage();
+             Image fotoPrincipale = new Image();
+             BitmapImage bitmapPrincipale = new BitmapImage();
              try
              {
-                 biforo0.BeginInit();
-                 biforo0.UriSource = new Uri(this.Copertina.Images[0]);
-                 biforo0.CacheOption = BitmapCacheOption.OnLoad;
-                 biforo0.EndInit();
+                 bitmapPrincipale.BeginInit();
+                 bitmapPrincipale.UriSource = new Uri(this.Copertina.Images[0]);
+                 bitmapPrincipale.CacheOption = BitmapCacheOption.OnLoad;
+                 bitmapPrincipale.EndInit();
 
-                 if (biforo0.CanFreeze)
-                     biforo0.Freeze();
+                 if (bitmapPrincipale.CanFreeze)
+                     bitmapPrincipale.Freeze();
              }
              catch { }
 
@@ -511,11 +511,11 @@ namespace TorvoLin.ViewModel
              tb.Text = txtIndex;
              bind.Child = tb;
 
-             image0.Source = biforo0;
-             image0.Stretch = Stretch.UniformToFill; 
-             grid.Children.Add(image0);
+             fotoPrincipale.Source = bitmapPrincipale;
+             fotoPrincipale.Stretch = Stretch.UniformToFill; 
+             grid.Children.Add(fotoPrincipale);
 
-             // The title is added after image0 so that it draws on top of the photo.
+             // The title is added after fotoPrincipale so that it draws on top of the photo.
              if (_Lays == 3)
                  grid.Children.Add(titolo);
 
