@@ -40,9 +40,9 @@ namespace TorvoLin.ViewModel
         {                        
             var nodi = App.ListinoGrafiche.GetChildNodes(downloadNode);            
             System.Collections.Generic.List<Nodo> nodiSyncable = new System.Collections.Generic.List<Nodo>();
-            foreach (var item in nodi)
+            foreach (var nodo in nodi)
             {
-                var elementonodo = item.Nodes.Find("GraficaDontCare", false);
+                var elementonodo = nodo.Nodes.Find("GraficaDontCare", false);
                 // Children without that node are skipped.
                 if(elementonodo.Length>0)
                     nodiSyncable.Add((Nodo)elementonodo[0]);                
@@ -69,8 +69,8 @@ namespace TorvoLin.ViewModel
                         nodiSyncable.RemoveAt(0);
                         if (nodiSyncable.Count > 0)
                         {
-                            NodoValueSinkable toDownload2 = (NodoValueSinkable)nodiSyncable[0];
-                            dwn.RequestAsync(toDownload2.FileName, (CommonData.SyncFileType)toDownload2.FileType);
+                            NodoValueSinkable prossimoDownload = (NodoValueSinkable)nodiSyncable[0];
+                            dwn.RequestAsync(prossimoDownload.FileName, (CommonData.SyncFileType)prossimoDownload.FileType);
                         }
                         else
                         {
@@ -109,30 +109,30 @@ namespace TorvoLin.ViewModel
 
             //elenco delle foglie, con all'interno id sfondo, id cornice, thumb
 
-            foreach (System.Windows.Forms.TreeNode item in nodiFoglia.Keys)
+            foreach (System.Windows.Forms.TreeNode nodoTema in nodiFoglia.Keys)
             {
-                var thumb = CommonData.NodoElements.ExtensionMethods.FindChildByName(item.Nodes, "Thumb");
+                var thumb = CommonData.NodoElements.ExtensionMethods.FindChildByName(nodoTema.Nodes, "Thumb");
                 //se presente il thumb, questo classifica un tema come tale
                 if(thumb!=null)
                 {
                     t = new Tema();
-                    t.Titolo = item.Text;
-                    foreach (System.Windows.Forms.TreeNode item2 in nodiFoglia[item])
+                    t.Titolo = nodoTema.Text;
+                    foreach (System.Windows.Forms.TreeNode nodoFiglio in nodiFoglia[nodoTema])
                     {
-                        if (item2.Text.ToLower() == "grafiche")
+                        if (nodoFiglio.Text.ToLower() == "grafiche")
                         {
-                            foreach (GraficaWithImage item3 in App.ListinoGrafiche.GetListaGrafiche(
-                                firstNode+ NodoManager.Separatore + item.Text + NodoManager.Separatore + item2.Text,""))                       
+                            foreach (GraficaWithImage grafica in App.ListinoGrafiche.GetListaGrafiche(
+                                firstNode+ NodoManager.Separatore + nodoTema.Text + NodoManager.Separatore + nodoFiglio.Text,""))                       
                             {
-                                t.GraficheSfondi.Add(item3);
+                                t.GraficheSfondi.Add(grafica);
                             }
                         }
-                        if (item2.Text.ToLower() == "cornici")
+                        if (nodoFiglio.Text.ToLower() == "cornici")
                         {
-                            foreach (GraficaWithImage item3 in App.ListinoGrafiche.GetListaGrafiche(
-                                firstNode + NodoManager.Separatore + item.Text + NodoManager.Separatore + item2.Text,""))
+                            foreach (GraficaWithImage grafica in App.ListinoGrafiche.GetListaGrafiche(
+                                firstNode + NodoManager.Separatore + nodoTema.Text + NodoManager.Separatore + nodoFiglio.Text,""))
                             {
-                                t.GraficheCornici.Add(item3);
+                                t.GraficheCornici.Add(grafica);
                             }
                         }
                     }
