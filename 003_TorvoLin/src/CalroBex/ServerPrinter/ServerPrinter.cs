@@ -97,8 +97,8 @@ namespace CalroBex.ServerPrinter
 
                 int end = Testo.IndexOf(Mark, start);
 
-                var str = Testo.Substring(start, end - start);
-                if (!listNew.Contains(str))
+                var elemento = Testo.Substring(start, end - start);
+                if (!listNew.Contains(elemento))
                 {
                     listNew.Add(Testo.Substring(start, end - start));
                 }
@@ -130,8 +130,8 @@ namespace CalroBex.ServerPrinter
 
                 int end = Testo.IndexOf(MarkEnd, start);
 
-                var str = Testo.Substring(start, end - start);
-                if (!listNew.Contains(str))
+                var elemento = Testo.Substring(start, end - start);
+                if (!listNew.Contains(elemento))
                 {
                     listNew.Add(Testo.Substring(start, end - start));
                 }
@@ -192,8 +192,8 @@ namespace CalroBex.ServerPrinter
         {
             foreach (var p in Libro.Pagine)
             {
-                List<String> list = GetElementiByMarker(p.XAML, Mark);
-                foreach (string s in list)
+                List<String> ids = GetElementiByMarker(p.XAML, Mark);
+                foreach (string s in ids)
                 {
                     string value = Mark + s + Mark;
                     p.XAML = p.XAML.Replace(value, function(Convert.ToInt32(s)));
@@ -204,8 +204,8 @@ namespace CalroBex.ServerPrinter
 
         public static void ReplaceIdFotoPath(ref string XAML, string Mark, GetPathPhotoFromID function, int Versione)
         {
-            List<String> list = GetElementiByMarker(XAML, Mark);
-            foreach (string s in list)
+            List<String> ids = GetElementiByMarker(XAML, Mark);
+            foreach (string s in ids)
             {
                 string value = Mark + s + Mark;
                 XAML = XAML.Replace(value, function(Convert.ToInt32(s)));
@@ -242,10 +242,10 @@ namespace CalroBex.ServerPrinter
                     string idgrafica = "";
                     for (int h = 0; h < items.Length; h++)
                     {
-                        string item = items[h];
-                        if (item.ToLower().Contains("pathgrafica"))
+                        string attributo = items[h];
+                        if (attributo.ToLower().Contains("pathgrafica"))
                         {
-                            pathgrafica = item.Split('=')[1].Replace("\"", "");
+                            pathgrafica = attributo.Split('=')[1].Replace("\"", "");
                             // A path already pointing at one of these network shares is left
                             // untouched, and its id is ignored.
                             if (pathgrafica.Contains(@"\\127.0.0.1"))
@@ -259,9 +259,9 @@ namespace CalroBex.ServerPrinter
                                 break;
                             }
                         }
-                        else if (item.ToLower().Contains("idgrafica"))
+                        else if (attributo.ToLower().Contains("idgrafica"))
                         {
-                            idgrafica = item.Split('=')[1].Replace("\"", "");
+                            idgrafica = attributo.Split('=')[1].Replace("\"", "");
                         }
                         if (idgrafica != "" && pathgrafica != "")
                         {
@@ -281,22 +281,22 @@ namespace CalroBex.ServerPrinter
                     }
                 }
 
-                List<String> list = GetElementiByMarker(Libro.Pagine[i].XAML, Mark);
-                foreach (string str in list)
+                List<String> ids = GetElementiByMarker(Libro.Pagine[i].XAML, Mark);
+                foreach (string id in ids)
                 {
-                    string value = Mark + str + Mark;
+                    string value = Mark + id + Mark;
                     // A real graphic id goes through the callback. ReplaceServer 1 or 2 then
                     // rewrites the host part of the returned path to the matching server.
-                    if (str != "0" && !str.StartsWith("-"))
+                    if (id != "0" && !id.StartsWith("-"))
                     {
-                        s = function(Convert.ToInt32(str));
+                        s = function(Convert.ToInt32(id));
                         if (ReplaceServer == 1)
                         {
-                            s = function(Convert.ToInt32(str)).Replace(@"127.0.0.1", @"192.168.7.13");
+                            s = function(Convert.ToInt32(id)).Replace(@"127.0.0.1", @"192.168.7.13");
                         }
                         else if (ReplaceServer == 2)
                         {
-                            s = function(Convert.ToInt32(str)).Replace(@"127.0.0.1", @"10.15.11.50");
+                            s = function(Convert.ToInt32(id)).Replace(@"127.0.0.1", @"10.15.11.50");
                         }
                     }
                     else
@@ -340,17 +340,17 @@ namespace CalroBex.ServerPrinter
         public static void ReplaceIdGraficaPath(ref string XAML, string Mark, GetPathGraficaFromID function, int ReplaceServer)
         {
             string s;
-            foreach (string str in GetElementiByMarker(XAML, Mark))
+            foreach (string id in GetElementiByMarker(XAML, Mark))
             {
-                string value = Mark + str + Mark;
-                s = function(Convert.ToInt32(str));
+                string value = Mark + id + Mark;
+                s = function(Convert.ToInt32(id));
                 if (ReplaceServer == 1)
                 {
-                    s = function(Convert.ToInt32(str)).Replace(@"127.0.0.1", @"192.168.7.13");
+                    s = function(Convert.ToInt32(id)).Replace(@"127.0.0.1", @"192.168.7.13");
                 }
                 else if (ReplaceServer == 2)
                 {
-                    s = function(Convert.ToInt32(str)).Replace(@"127.0.0.1", @"10.15.11.50");
+                    s = function(Convert.ToInt32(id)).Replace(@"127.0.0.1", @"10.15.11.50");
                 }
 
                 if (!System.IO.File.Exists(s))
@@ -480,56 +480,56 @@ namespace CalroBex.ServerPrinter
             Canvas Seconda = new Canvas();
             List<System.Windows.UIElement> ret = new List<UIElement>();
 
-            List<System.Windows.FrameworkElement> list = new List<System.Windows.FrameworkElement>();
+            List<System.Windows.FrameworkElement> elementi = new List<System.Windows.FrameworkElement>();
 
             // Children are copied out first because a WPF element can have only one parent, so
             // each must be detached from the spread before it goes into either half.
-            foreach (FrameworkElement item in ui.Children)
+            foreach (FrameworkElement elemento in ui.Children)
             {
-                list.Add(item);
+                elementi.Add(elemento);
             }
             ui.Children.RemoveRange(0, ui.Children.Count);
 
             Rect rt;
-            foreach (FrameworkElement item in list)
+            foreach (FrameworkElement elemento in elementi)
             {
-                rt = new Rect(Canvas.GetLeft(item), Canvas.GetTop(item), item.Width, item.Height);
+                rt = new Rect(Canvas.GetLeft(elemento), Canvas.GetTop(elemento), elemento.Width, elemento.Height);
 
                 // An unset Canvas.Left is NaN and would make every containment test fail, so it is
                 // treated as 0.
                 if (Double.IsNaN(rt.Left))
-                    rt = new Rect(0f, Canvas.GetTop(item), item.Width, item.Height);
+                    rt = new Rect(0f, Canvas.GetTop(elemento), elemento.Width, elemento.Height);
 
-                if (item.GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
+                if (elemento.GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
                 {
                     // PDF elements may have no explicit size, so their rendered bounds, rounded to
                     // whole units, stand in for it.
                     if (double.IsNaN(rt.Width))
-                        rt.Width = Math.Round(((ElementoPDF)item).Bounds.Width, 0);
+                        rt.Width = Math.Round(((ElementoPDF)elemento).Bounds.Width, 0);
                     if (double.IsNaN(rt.Height))
-                        rt.Height = Math.Round(((ElementoPDF)item).Bounds.Height, 0);
+                        rt.Height = Math.Round(((ElementoPDF)elemento).Bounds.Height, 0);
                 }
 
-                if (item.GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
+                if (elemento.GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
                 {
                     // Background graphics at X 0 whose width is within 10 units of a single page
                     // belong only to the left page.
                     if (rt.X == 0 && Math.Abs(rt.Width - rect.Width) < 10)
                     {
-                        Prima.Children.Add(item);
+                        Prima.Children.Add(elemento);
                     }
                     else if (rt.X == 0 && Math.Abs(rt.Width - rect.Width) > 10)
                     {
-                        Prima.Children.Add(item);
+                        Prima.Children.Add(elemento);
                         // Create a duplicate of the object.
-                        FrameworkElement item1 = (CommonData.CloneManager.XamlClone(item));
-                        Canvas.SetLeft(item1, rt.Left - rect.Width);
-                        Seconda.Children.Add(item1);
+                        FrameworkElement copia = (CommonData.CloneManager.XamlClone(elemento));
+                        Canvas.SetLeft(copia, rt.Left - rect.Width);
+                        Seconda.Children.Add(copia);
                     }
                     else
                     {
-                        Canvas.SetLeft(item, rt.Left - rect.Width);
-                        Seconda.Children.Add(item);
+                        Canvas.SetLeft(elemento, rt.Left - rect.Width);
+                        Seconda.Children.Add(elemento);
                     }
 
                 }
@@ -575,25 +575,25 @@ namespace CalroBex.ServerPrinter
                     // the left page is kept on the left and also cloned onto the right page, so
                     // the part crossing the fold prints on both halves.
                     if (rect.Contains(rtTemp))
-                        Prima.Children.Add(item);
+                        Prima.Children.Add(elemento);
                     else if (rect.Contains(rtTemp.TopLeft))
                     {
-                        Prima.Children.Add(item);
+                        Prima.Children.Add(elemento);
                         // The PDF child is cleared before cloning, so the XAML clone is made
                         // without the rendered page content.
-                        if (item.GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
-                            (((CalroBex.VisualElement.ElementoPDF)item)).Child = null;
+                        if (elemento.GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
+                            (((CalroBex.VisualElement.ElementoPDF)elemento)).Child = null;
 
                         // Create a duplicate of the object.
-                        FrameworkElement item1 = (CommonData.CloneManager.XamlClone(item));
+                        FrameworkElement copia = (CommonData.CloneManager.XamlClone(elemento));
 
-                        Canvas.SetLeft(item1, rt.Left - rect.Width);
-                        Seconda.Children.Add(item1);
+                        Canvas.SetLeft(copia, rt.Left - rect.Width);
+                        Seconda.Children.Add(copia);
                     }
                     else
                     {
-                        Canvas.SetLeft(item, rt.Left - rect.Width);
-                        Seconda.Children.Add(item);
+                        Canvas.SetLeft(elemento, rt.Left - rect.Width);
+                        Seconda.Children.Add(elemento);
                     }
                 }
             }
@@ -613,11 +613,11 @@ namespace CalroBex.ServerPrinter
                 if (ui.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
                 {
                     var RTB = (CalroBex.VisualElement.ElementoTesto)ui.Children[i];
-                    foreach (Block item in RTB.Document.Blocks)
+                    foreach (Block blocco in RTB.Document.Blocks)
                     {
-                        if (item is Paragraph)
+                        if (blocco is Paragraph)
                         {
-                            foreach (Inline ins in ((Paragraph)item).Inlines)
+                            foreach (Inline ins in ((Paragraph)blocco).Inlines)
                             {
                                 if (ins is Run)
                                 {
@@ -822,10 +822,10 @@ namespace CalroBex.ServerPrinter
                 // are visited.
                 listRemove.Add((FrameworkElement)ui.Children[i]);
             }
-            foreach (FrameworkElement item in listRemove)
+            foreach (FrameworkElement elemento in listRemove)
             {
-                ui.Children.Remove(item);
-                Pagina.Children.Add(item);
+                ui.Children.Remove(elemento);
+                Pagina.Children.Add(elemento);
             }
             return Pagina;
         }
@@ -1017,10 +1017,10 @@ namespace CalroBex.ServerPrinter
 
                 listRemove.Add((FrameworkElement)ui.Children[i]);
             }
-            foreach (FrameworkElement item in listRemove)
+            foreach (FrameworkElement elemento in listRemove)
             {
-                ui.Children.Remove(item);
-                Pagina.Children.Add(item);
+                ui.Children.Remove(elemento);
+                Pagina.Children.Add(elemento);
             }
             page1.Children.Add(Pagina);
             ((IAddChild)pageContent).AddChild(page1);
@@ -1032,19 +1032,19 @@ namespace CalroBex.ServerPrinter
         /// Builds one fixed page per canvas. Each page takes its size from dimensione in
         /// centimetres, overriding the canvas size set just before.
         /// </summary>
-        static FixedDocument CreateReport(List<UIElement> list, System.Drawing.SizeF dimensione)
+        static FixedDocument CreateReport(List<UIElement> canvasPagine, System.Drawing.SizeF dimensione)
         {
             FixedDocument report = new FixedDocument();
 
-            foreach (UIElement item in list)
+            foreach (UIElement canvasPagina in canvasPagine)
             {
-                ((Canvas)item).Margin = new Thickness(0);
+                ((Canvas)canvasPagina).Margin = new Thickness(0);
                 // Create the page content and add it to the report. Set properties on the FixedPage.
                 PageContent pageContent = new PageContent();
                 FixedPage page = new FixedPage();
 
-                page.Width = ((Canvas)item).Width;
-                page.Height = ((Canvas)item).Height;
+                page.Width = ((Canvas)canvasPagina).Width;
+                page.Height = ((Canvas)canvasPagina).Height;
 
                 //210mm / 25.4 * 96 = WidthPage in double.
                 page.Width = (dimensione.Width * 96) / 2.54;
@@ -1053,21 +1053,21 @@ namespace CalroBex.ServerPrinter
 
                 // The loop walks item.Children by live count, so reflection canvases added during
                 // the loop are visited as well.
-                for (int i = 0; i < ((Canvas)item).Children.Count; i++)
+                for (int i = 0; i < ((Canvas)canvasPagina).Children.Count; i++)
                 {
-                    if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
                     {
-                        ((CalroBex.VisualElement.WordBox)(((Canvas)item).Children[i])).TransformForPrint(new System.Windows.Size(((Canvas)item).Width, ((Canvas)item).Height));
+                        ((CalroBex.VisualElement.WordBox)(((Canvas)canvasPagina).Children[i])).TransformForPrint(new System.Windows.Size(((Canvas)canvasPagina).Width, ((Canvas)canvasPagina).Height));
                     }
 
-                    if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
                     {
-                        ((CalroBex.VisualElement.ElementoLock)(((Canvas)item).Children[i])).Background = new SolidColorBrush(Colors.Transparent);
+                        ((CalroBex.VisualElement.ElementoLock)(((Canvas)canvasPagina).Children[i])).Background = new SolidColorBrush(Colors.Transparent);
                     }
 
-                    if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
                     {
-                        var RTB = (CalroBex.VisualElement.ElementoTesto)((Canvas)item).Children[i];
+                        var RTB = (CalroBex.VisualElement.ElementoTesto)((Canvas)canvasPagina).Children[i];
                         TextRange tr = new TextRange(RTB.Document.ContentStart, RTB.Document.ContentEnd);
                         if (tr.Text.Trim() == "<Fai click ed inserisci il tuo testo>")
                             tr.Text = "";
@@ -1075,16 +1075,16 @@ namespace CalroBex.ServerPrinter
                             RTB.BorderBrush = new SolidColorBrush(Colors.Transparent);
                     }
 
-                    if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
                     {
-                        ((CalroBex.VisualElement.ElementoPDF)((Canvas)item).Children[i]).BorderThickness = new Thickness(0);
+                        ((CalroBex.VisualElement.ElementoPDF)((Canvas)canvasPagina).Children[i]).BorderThickness = new Thickness(0);
                     }
 
                     try
                     {
-                        if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
+                        if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
                         {
-                            Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                            Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                             var bi = new BitmapImage();
                             bi.BeginInit();
                             bi.UriSource = s;
@@ -1096,8 +1096,8 @@ namespace CalroBex.ServerPrinter
                             {
                                 bi.Freeze();
                             }
-                            ((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Stretch = Stretch.Uniform;
-                            ((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Source = bi;
+                            ((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Stretch = Stretch.Uniform;
+                            ((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Source = bi;
                         }
                     }
                     catch
@@ -1106,9 +1106,9 @@ namespace CalroBex.ServerPrinter
                         //Dialogo di errore
                     }
 
-                    if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
                     {
-                        Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(((Canvas)item).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                        Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(((Canvas)canvasPagina).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                         var bi = new BitmapImage();
                         bi.BeginInit();
                         bi.UriSource = s;
@@ -1119,13 +1119,13 @@ namespace CalroBex.ServerPrinter
                         {
                             bi.Freeze();
                         }
-                        ((CalroBex.VisualElement.ElementoContainer)(((Canvas)item).Children[i])).Source = bi;
+                        ((CalroBex.VisualElement.ElementoContainer)(((Canvas)canvasPagina).Children[i])).Source = bi;
                     }
 
 
-                    if (((Canvas)item).Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
+                    if (((Canvas)canvasPagina).Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
                     {
-                        TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)((Canvas)item).Children[i];
+                        TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)((Canvas)canvasPagina).Children[i];
                         ct.ClipToBounds = true;
                         if (ct.Reflection)
                         {
@@ -1138,7 +1138,7 @@ namespace CalroBex.ServerPrinter
                             cRef.Children.Add(br);
                             cRef.Background = new SolidColorBrush(Colors.White);
                             cRef.Effect = new ShaderEffectLibrary.Pioggia();
-                            ((Canvas)item).Children.Add(cRef);
+                            ((Canvas)canvasPagina).Children.Add(cRef);
                             Panel.SetZIndex(cRef, -1);
                             Canvas.SetTop(cRef, (br.Height / 2) - 12);
                         }
@@ -1146,7 +1146,7 @@ namespace CalroBex.ServerPrinter
                             ct.RemoveChild(1);
                     }
                 }
-                page.Children.Add((Canvas)item);
+                page.Children.Add((Canvas)canvasPagina);
 
                 ((IAddChild)pageContent).AddChild(page);
                 report.Pages.Add(pageContent);
@@ -1175,11 +1175,11 @@ namespace CalroBex.ServerPrinter
                 // The split width is the source format's full spread width WT, converted from
                 // centimetres to whole device units.
                 Rect rectTT = new Rect(0, 0, Math.Round(formatoOrigine.WT * 96 / 2.54), Math.Round(formatoOrigine.HT * 96 / 2.54));
-                List<System.Windows.UIElement> list = Uielemen2to1((Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(p.XAML, CalroBex.VisualElement.TypeShow.Miniature, p, IsServer), rectTT);
+                List<System.Windows.UIElement> canvasPagine = Uielemen2to1((Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(p.XAML, CalroBex.VisualElement.TypeShow.Miniature, p, IsServer), rectTT);
 
-                if (list != null)
+                if (canvasPagine != null)
                 {
-                    foreach (var item in list)
+                    foreach (var canvasPagina in canvasPagine)
                     {
 
                         PageContent pageContent = new PageContent();
@@ -1188,36 +1188,36 @@ namespace CalroBex.ServerPrinter
                         page.Width = Math.Round(formatoOrigine.WT * 96 / 2.54);
                         page.Height = Math.Round(formatoOrigine.HT * 96 / 2.54);
 
-                        ((Canvas)item).RenderTransformOrigin = new Point(0.5, 0.5);
-                        ((Canvas)item).RenderTransform = new ScaleTransform(Scalaw, Scalah);
+                        ((Canvas)canvasPagina).RenderTransformOrigin = new Point(0.5, 0.5);
+                        ((Canvas)canvasPagina).RenderTransform = new ScaleTransform(Scalaw, Scalah);
 
                         List<UIElement> listRemove = new List<UIElement>();
-                        for (int i = 0; i < ((Canvas)item).Children.Count; i++)
+                        for (int i = 0; i < ((Canvas)canvasPagina).Children.Count; i++)
                         {
 
                             // These image helper elements are never printed.
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.RectToImage))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.RectToImage))
                             {
-                                listRemove.Add(((Canvas)item).Children[i]);
+                                listRemove.Add(((Canvas)canvasPagina).Children[i]);
                             }
 
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.TxtImage))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.TxtImage))
                             {
-                                listRemove.Add(((Canvas)item).Children[i]);
-                            }
-
-
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
-                            {
-                                ((WordBox)(((Canvas)item).Children[i])).TransformForPrint(new System.Windows.Size(((Canvas)item).Width, ((Canvas)item).Height));
+                                listRemove.Add(((Canvas)canvasPagina).Children[i]);
                             }
 
 
-
-
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
                             {
-                                var RTB = (CalroBex.VisualElement.ElementoTesto)((Canvas)item).Children[i];
+                                ((WordBox)(((Canvas)canvasPagina).Children[i])).TransformForPrint(new System.Windows.Size(((Canvas)canvasPagina).Width, ((Canvas)canvasPagina).Height));
+                            }
+
+
+
+
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
+                            {
+                                var RTB = (CalroBex.VisualElement.ElementoTesto)((Canvas)canvasPagina).Children[i];
                                 TextRange tr = new TextRange(RTB.Document.ContentStart, RTB.Document.ContentEnd);
                                 if (tr.Text.Trim() == "<Fai click ed inserisci il tuo testo>")
                                     tr.Text = "";
@@ -1225,28 +1225,28 @@ namespace CalroBex.ServerPrinter
                                     RTB.BorderBrush = new SolidColorBrush(Colors.Transparent);
                             }
 
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
                             {
-                                ((CalroBex.VisualElement.ElementoLock)(((Canvas)item).Children[i])).Background = new SolidColorBrush(Colors.Transparent);
+                                ((CalroBex.VisualElement.ElementoLock)(((Canvas)canvasPagina).Children[i])).Background = new SolidColorBrush(Colors.Transparent);
                                 // Lock elements are made transparent. On the server they are also
                                 // removed.
                                 if (IsServer)
-                                    listRemove.Add(((Canvas)item).Children[i]);
+                                    listRemove.Add(((Canvas)canvasPagina).Children[i]);
                             }
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
                             {
-                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)item).Children[i])).Stato = ElementoPDF.IStato.Pagina;
-                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)item).Children[i])).Child = ((CalroBex.VisualElement.ElementoPDF)(((Canvas)item).Children[i])).GetFixedPage(IsServer);
+                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)canvasPagina).Children[i])).Stato = ElementoPDF.IStato.Pagina;
+                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)canvasPagina).Children[i])).Child = ((CalroBex.VisualElement.ElementoPDF)(((Canvas)canvasPagina).Children[i])).GetFixedPage(IsServer);
 
-                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)item).Children[i])).LogConversionePagina.ForEach((string x) => LogConversionePagina.Add(x));
-                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)item).Children[i])).BorderBrush = new SolidColorBrush(Colors.Transparent);
+                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)canvasPagina).Children[i])).LogConversionePagina.ForEach((string x) => LogConversionePagina.Add(x));
+                                ((CalroBex.VisualElement.ElementoPDF)(((Canvas)canvasPagina).Children[i])).BorderBrush = new SolidColorBrush(Colors.Transparent);
                             }
 
                             try
                             {
-                                if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
+                                if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
                                 {
-                                    Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                                    Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                                     var bi = new BitmapImage();
                                     bi.BeginInit();
                                     bi.UriSource = s;
@@ -1258,8 +1258,8 @@ namespace CalroBex.ServerPrinter
                                     {
                                         bi.Freeze();
                                     }
-                                    ((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Stretch = Stretch.Uniform;
-                                    ((CalroBex.VisualElement.ElementoImage)(((Canvas)item).Children[i])).Source = bi;
+                                    ((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Stretch = Stretch.Uniform;
+                                    ((CalroBex.VisualElement.ElementoImage)(((Canvas)canvasPagina).Children[i])).Source = bi;
                                 }
                             }
                             catch
@@ -1268,9 +1268,9 @@ namespace CalroBex.ServerPrinter
                                 //Dialogo di errore
                             }
 
-                            if (((Canvas)item).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
                             {
-                                Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(((Canvas)item).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                                Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(((Canvas)canvasPagina).Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                                 var bi = new BitmapImage();
                                 bi.BeginInit();
                                 bi.UriSource = s;
@@ -1281,13 +1281,13 @@ namespace CalroBex.ServerPrinter
                                 {
                                     bi.Freeze();
                                 }
-                                ((CalroBex.VisualElement.ElementoContainer)(((Canvas)item).Children[i])).Source = bi;
+                                ((CalroBex.VisualElement.ElementoContainer)(((Canvas)canvasPagina).Children[i])).Source = bi;
                             }
 
 
-                            if (((Canvas)item).Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
+                            if (((Canvas)canvasPagina).Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
                             {
-                                TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)((Canvas)item).Children[i];
+                                TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)((Canvas)canvasPagina).Children[i];
                                 ct.ClipToBounds = true;
                                 if (ct.Reflection)
                                 {
@@ -1300,7 +1300,7 @@ namespace CalroBex.ServerPrinter
                                     cRef.Children.Add(br);
                                     cRef.Background = new SolidColorBrush(Colors.White);
                                     cRef.Effect = new ShaderEffectLibrary.Pioggia();
-                                    ((Canvas)item).Children.Add(cRef);
+                                    ((Canvas)canvasPagina).Children.Add(cRef);
                                     Panel.SetZIndex(cRef, -1);
                                     Canvas.SetTop(cRef, (br.Height / 2) - 12);
                                 }
@@ -1312,13 +1312,13 @@ namespace CalroBex.ServerPrinter
                         // not shift the index of the next child.
                         foreach (UIElement r in listRemove)
                         {
-                            ((Canvas)item).Children.Remove(r);
+                            ((Canvas)canvasPagina).Children.Remove(r);
                         }
 
-                        ((Canvas)item).Width = rectTT.Width;
-                        ((Canvas)item).Height = rectTT.Height;
+                        ((Canvas)canvasPagina).Width = rectTT.Width;
+                        ((Canvas)canvasPagina).Height = rectTT.Height;
 
-                        page.Children.Add((Canvas)item);
+                        page.Children.Add((Canvas)canvasPagina);
 
                         ((IAddChild)pageContent).AddChild(page);
                         report.Pages.Add(pageContent);
@@ -1343,50 +1343,50 @@ namespace CalroBex.ServerPrinter
                 rectTT = new Rect(0, 0, Math.Round(formatoOrigine.WD * 96 / 2.54), Math.Round(formatoOrigine.HT * 96 / 2.54));
             }
 
-            List<System.Windows.UIElement> list;
+            List<System.Windows.UIElement> canvasPagine;
             if (twopage)
             {
-                list = Uielemen2to1((Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(page.XAML, CalroBex.VisualElement.TypeShow.Miniature, page, IsServer), rectTT);
+                canvasPagine = Uielemen2to1((Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(page.XAML, CalroBex.VisualElement.TypeShow.Miniature, page, IsServer), rectTT);
             }
             else
             {
-                list = new List<UIElement>() { (Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(page.XAML, CalroBex.VisualElement.TypeShow.Miniature, page, IsServer) };
+                canvasPagine = new List<UIElement>() { (Canvas)TorvoLin.LibriElement.PageBaseManager.UIFrormXamlString(page.XAML, CalroBex.VisualElement.TypeShow.Miniature, page, IsServer) };
             }
 
-            if (list == null)
-                return list;
-            foreach (Canvas item in list)
+            if (canvasPagine == null)
+                return canvasPagine;
+            foreach (Canvas canvasPagina in canvasPagine)
             {
-                item.RenderTransformOrigin = new Point(0.5, 0.5);
-                item.RenderTransform = new ScaleTransform(Scalaw, Scalah);
+                canvasPagina.RenderTransformOrigin = new Point(0.5, 0.5);
+                canvasPagina.RenderTransform = new ScaleTransform(Scalaw, Scalah);
 
                 List<UIElement> listRemove = new List<UIElement>();
-                for (int i = 0; i < item.Children.Count; i++)
+                for (int i = 0; i < canvasPagina.Children.Count; i++)
                 {
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.RectToImage))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.RectToImage))
                     {
-                        listRemove.Add(item.Children[i]);
+                        listRemove.Add(canvasPagina.Children[i]);
                     }
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.TxtImage))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.TxtImage))
                     {
-                        listRemove.Add(item.Children[i]);
+                        listRemove.Add(canvasPagina.Children[i]);
                     }
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.WordBox))
                     {
-                        ((WordBox)(item.Children[i])).TransformForPrint(new System.Windows.Size(item.Width, item.Height));
+                        ((WordBox)(canvasPagina.Children[i])).TransformForPrint(new System.Windows.Size(canvasPagina.Width, canvasPagina.Height));
                     }
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoTesto))
                     {
-                        var RTB = (CalroBex.VisualElement.ElementoTesto)item.Children[i];
+                        var RTB = (CalroBex.VisualElement.ElementoTesto)canvasPagina.Children[i];
 
-                        foreach (Block item1 in RTB.Document.Blocks)
+                        foreach (Block blocco in RTB.Document.Blocks)
                         {
-                            if (item1 is Paragraph)
+                            if (blocco is Paragraph)
                             {
-                                foreach (Inline ins in ((Paragraph)item1).Inlines)
+                                foreach (Inline ins in ((Paragraph)blocco).Inlines)
                                 {
                                     if (ins is Run)
                                     {
@@ -1404,27 +1404,27 @@ namespace CalroBex.ServerPrinter
                             RTB.BorderBrush = new SolidColorBrush(Colors.Transparent);
                     }
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoLock))
                     {
-                        ((CalroBex.VisualElement.ElementoLock)(item.Children[i])).Background = new SolidColorBrush(Colors.Transparent);
+                        ((CalroBex.VisualElement.ElementoLock)(canvasPagina.Children[i])).Background = new SolidColorBrush(Colors.Transparent);
 
                         if (IsServer)
-                            listRemove.Add(item.Children[i]);
+                            listRemove.Add(canvasPagina.Children[i]);
                     }
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoPDF))
                     {
-                        ((CalroBex.VisualElement.ElementoPDF)(item.Children[i])).Stato = ElementoPDF.IStato.Pagina;
-                        ((CalroBex.VisualElement.ElementoPDF)(item.Children[i])).Child = ((CalroBex.VisualElement.ElementoPDF)(item.Children[i])).GetFixedPage(IsServer);
+                        ((CalroBex.VisualElement.ElementoPDF)(canvasPagina.Children[i])).Stato = ElementoPDF.IStato.Pagina;
+                        ((CalroBex.VisualElement.ElementoPDF)(canvasPagina.Children[i])).Child = ((CalroBex.VisualElement.ElementoPDF)(canvasPagina.Children[i])).GetFixedPage(IsServer);
 
-                        ((CalroBex.VisualElement.ElementoPDF)(item.Children[i])).LogConversionePagina.ForEach((string x) => LogConversionePagina.Add(x));
-                        ((CalroBex.VisualElement.ElementoPDF)(item.Children[i])).BorderBrush = new SolidColorBrush(Colors.Transparent);
+                        ((CalroBex.VisualElement.ElementoPDF)(canvasPagina.Children[i])).LogConversionePagina.ForEach((string x) => LogConversionePagina.Add(x));
+                        ((CalroBex.VisualElement.ElementoPDF)(canvasPagina.Children[i])).BorderBrush = new SolidColorBrush(Colors.Transparent);
                     }
 
                     try
                     {
-                        if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
+                        if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoImage))
                         {
-                            Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(item.Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                            Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoImage)(canvasPagina.Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                             var bi = new BitmapImage();
                             bi.BeginInit();
                             bi.UriSource = s;
@@ -1436,8 +1436,8 @@ namespace CalroBex.ServerPrinter
                             {
                                 bi.Freeze();
                             }
-                            ((CalroBex.VisualElement.ElementoImage)(item.Children[i])).Stretch = Stretch.Uniform;
-                            ((CalroBex.VisualElement.ElementoImage)(item.Children[i])).Source = bi;
+                            ((CalroBex.VisualElement.ElementoImage)(canvasPagina.Children[i])).Stretch = Stretch.Uniform;
+                            ((CalroBex.VisualElement.ElementoImage)(canvasPagina.Children[i])).Source = bi;
                         }
                     }
                     catch
@@ -1447,9 +1447,9 @@ namespace CalroBex.ServerPrinter
                     }
 
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.ElementoContainer))
                     {
-                        Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(item.Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
+                        Uri s = new Uri(((BitmapImage)((CalroBex.VisualElement.ElementoContainer)(canvasPagina.Children[i])).Source).ToString(), UriKind.RelativeOrAbsolute);
                         var bi = new BitmapImage();
                         bi.BeginInit();
                         bi.UriSource = s;
@@ -1460,18 +1460,18 @@ namespace CalroBex.ServerPrinter
                         {
                             bi.Freeze();
                         }
-                        ((CalroBex.VisualElement.ElementoContainer)(item.Children[i])).Source = bi;
+                        ((CalroBex.VisualElement.ElementoContainer)(canvasPagina.Children[i])).Source = bi;
                     }
 
-                    if (item.Children[i].GetType() == typeof(CalroBex.VisualElement.GenericContainer))
+                    if (canvasPagina.Children[i].GetType() == typeof(CalroBex.VisualElement.GenericContainer))
                     {
-                        var ct = (CalroBex.VisualElement.GenericContainer)item.Children[i];
+                        var ct = (CalroBex.VisualElement.GenericContainer)canvasPagina.Children[i];
                         if (ct.Type == GenericContainerType.Text)
                         {
-                            ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(item.Children[i])).ContentElement).BorderBrush = new SolidColorBrush(Colors.Transparent);
-                            ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(item.Children[i])).ContentElement).BorderThickness = new Thickness(0);
+                            ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(canvasPagina.Children[i])).ContentElement).BorderBrush = new SolidColorBrush(Colors.Transparent);
+                            ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(canvasPagina.Children[i])).ContentElement).BorderThickness = new Thickness(0);
 
-                            var qr = ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(item.Children[i])).ContentElement).Document.Blocks.ToList();
+                            var qr = ((RichTextBox)((CalroBex.VisualElement.GenericContainer)(canvasPagina.Children[i])).ContentElement).Document.Blocks.ToList();
                             for (int e = 0; e < qr.Count; e++)
                             {
                                 if (qr[e] is Paragraph)
@@ -1494,9 +1494,9 @@ namespace CalroBex.ServerPrinter
                         }
                     }
 
-                    if (item.Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
+                    if (canvasPagina.Children[i].GetType() == typeof(TorvoLin.GraficheElement.GraficaSfondo))
                     {
-                        TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)item.Children[i];
+                        TorvoLin.GraficheElement.GraficaSfondo ct = (TorvoLin.GraficheElement.GraficaSfondo)canvasPagina.Children[i];
                         ct.ClipToBounds = true;
                         if (ct.Reflection)
                         {
@@ -1509,7 +1509,7 @@ namespace CalroBex.ServerPrinter
                             cRef.Children.Add(br);
                             cRef.Background = new SolidColorBrush(Colors.White);
                             cRef.Effect = new ShaderEffectLibrary.Pioggia();
-                            item.Children.Add(cRef);
+                            canvasPagina.Children.Add(cRef);
                             Panel.SetZIndex(cRef, -1);
                             Canvas.SetTop(cRef, (br.Height / 2) - 12);
                         }
@@ -1519,14 +1519,14 @@ namespace CalroBex.ServerPrinter
                 }
                 foreach (UIElement r in listRemove)
                 {
-                    item.Children.Remove(r);
+                    canvasPagina.Children.Remove(r);
                 }
 
-                item.Width = rectTT.Width;
-                item.Height = rectTT.Height;
+                canvasPagina.Width = rectTT.Width;
+                canvasPagina.Height = rectTT.Height;
             }
 
-            return list;
+            return canvasPagine;
         }
 
         #endregion
@@ -1855,9 +1855,9 @@ namespace CalroBex.ServerPrinter
         /// </summary>
         public static System.IO.Stream CreaXPSPagina(Boolean IsServer, PageBase Pagina)
         {
-            List<PageBase> list = new List<PageBase>();
-            list.Add(Pagina);
-            return (CreaXPSPagine(IsServer, list));
+            List<PageBase> pagine = new List<PageBase>();
+            pagine.Add(Pagina);
+            return (CreaXPSPagine(IsServer, pagine));
         }
 
         /// <summary>
@@ -1884,18 +1884,18 @@ namespace CalroBex.ServerPrinter
         public static void DrawJPGPagina(Boolean IsServer, PageBase Pagina, List<String> FileName)
         {
             CommonData.BookFormats.Formato f1 = CommonData.BookFormats.GetFormato(CalroBex.LibriElement.H5Formati.TorvoLinFormati, Pagina.Modello.SuperficieCM);
-            var list = TorvoLin.LibriElement.PageBaseManager.LoadPage(Pagina, new TorvoLin.Manager.SyncManager());
+            var canvasPagina = TorvoLin.LibriElement.PageBaseManager.LoadPage(Pagina, new TorvoLin.Manager.SyncManager());
             // The image area is twice the single-page width, to hold the whole spread. One file
             // name gets the whole spread, two get the left and right halves.
             Size s = new Size(f1.WTS * 2, f1.HTS);
             if (FileName.Count == 1)
             {
-                RenteTor.DrawManager.CanvasToImageFile(FileName[0], list, s, s, 0, RenteTor.DrawManager.PageArea.All);
+                RenteTor.DrawManager.CanvasToImageFile(FileName[0], canvasPagina, s, s, 0, RenteTor.DrawManager.PageArea.All);
             }
             else
             {
-                RenteTor.DrawManager.CanvasToImageFile(FileName[0], list, s, s, 0, RenteTor.DrawManager.PageArea.Left);
-                RenteTor.DrawManager.CanvasToImageFile(FileName[1], list, s, s, 0, RenteTor.DrawManager.PageArea.Right);
+                RenteTor.DrawManager.CanvasToImageFile(FileName[0], canvasPagina, s, s, 0, RenteTor.DrawManager.PageArea.Left);
+                RenteTor.DrawManager.CanvasToImageFile(FileName[1], canvasPagina, s, s, 0, RenteTor.DrawManager.PageArea.Right);
             }
         }
 
