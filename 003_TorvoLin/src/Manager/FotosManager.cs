@@ -100,16 +100,16 @@ namespace TorvoLin.Manager
                     string sFilepathGraf = "PathGrafica=\"" + foto.FullPath;
                     int uso = 0;
                     foto.ListaPagineOnSave.Clear();
-                    foreach (string[] strArray in xmlcount)
+                    foreach (string[] datiPagina in xmlcount)
                     {
                         int usoPagina = uso;
-                        int num1 = 0;
-                        while (num1 >= 0)
+                        int posImgBkg = 0;
+                        while (posImgBkg >= 0)
                         {
-                            if (!string.IsNullOrEmpty(strArray[1]) && !string.IsNullOrEmpty(sFilepathImgBkg))
+                            if (!string.IsNullOrEmpty(datiPagina[1]) && !string.IsNullOrEmpty(sFilepathImgBkg))
                             {
-                                num1 = strArray[1].IndexOf(sFilepathImgBkg, num1 + 1);
-                                if (num1 >= 0)
+                                posImgBkg = datiPagina[1].IndexOf(sFilepathImgBkg, posImgBkg + 1);
+                                if (posImgBkg >= 0)
                                     ++uso;
                             }
                             else
@@ -117,13 +117,13 @@ namespace TorvoLin.Manager
                                 break;
                             }
                         }
-                        int num2 = 0;
-                        while (num2 >= 0)
+                        int posGrafica = 0;
+                        while (posGrafica >= 0)
                         {
-                            if (!string.IsNullOrEmpty(strArray[1]) && !string.IsNullOrEmpty(sFilepathGraf))
+                            if (!string.IsNullOrEmpty(datiPagina[1]) && !string.IsNullOrEmpty(sFilepathGraf))
                             {
-                                num2 = strArray[1].IndexOf(sFilepathGraf, num2 + 1);
-                                if (num2 >= 0)
+                                posGrafica = datiPagina[1].IndexOf(sFilepathGraf, posGrafica + 1);
+                                if (posGrafica >= 0)
                                     ++uso;
                             }
                             else
@@ -136,8 +136,8 @@ namespace TorvoLin.Manager
                         {
                             foto.ListaPagineOnSave.Add(new PageContainer()
                             {
-                                Titolo = strArray[2],
-                                Index = Convert.ToInt32(strArray[0])
+                                Titolo = datiPagina[2],
+                                Index = Convert.ToInt32(datiPagina[0])
                             });
                         }
                     }
@@ -153,9 +153,9 @@ namespace TorvoLin.Manager
         {
        
             files.Clear();
-            foreach (objSerialize item in ls)
+            foreach (objSerialize foto in ls)
             {
-                files.Add(item);
+                files.Add(foto);
             }
 
             XmlSerializer ser = new XmlSerializer(typeof(List<objSerialize>));
@@ -224,9 +224,9 @@ namespace TorvoLin.Manager
             if (FileMancanti.Count > 0)
             {
                 string msgmanc = "";
-                foreach (var item in FileMancanti)
+                foreach (var fileMancante in FileMancanti)
                 {
-                    msgmanc += item + ";" + Environment.NewLine;
+                    msgmanc += fileMancante + ";" + Environment.NewLine;
                 }
                 Mouse.OverrideCursor = null;
                 resultdialog = wfilemancanti.openDialog(msgmanc);
@@ -607,9 +607,9 @@ namespace TorvoLin.Manager
                 if (FileMancanti.Count > 0)
                 {
                     string msgmanc = "";
-                    foreach (var item in FileMancanti)
+                    foreach (var fileMancante in FileMancanti)
                     {
-                        msgmanc += item + ";" + Environment.NewLine;
+                        msgmanc += fileMancante + ";" + Environment.NewLine;
                     }
                     MessageBox.Show("Attenzione le seguenti immagini sono state rinominate e/o spostate e/o eliminate" + Environment.NewLine + msgmanc + Environment.NewLine + "Per proseguire, rimetti i files nelle cartelle originarie, oppure inserisci tutti i files nella seguente cartella:" + Environment.NewLine +
                         CommonData.HaltoPath.HaltoFotoScioltePath);
