@@ -223,10 +223,10 @@ namespace TorvoLin.MyUserControl
 				txt1.Text = ord.OrdineScatolaDesignPro.Riga1;
 				txt2.Text = ord.OrdineScatolaDesignPro.Riga2;
 				txt3.Text = ord.OrdineScatolaDesignPro.Riga3;
-				DateTime result = default(DateTime);
-				if (DateTime.TryParse(ord.OrdineScatolaDesignPro.Data.Trim(), out result))
+				DateTime dataRicordo = default(DateTime);
+				if (DateTime.TryParse(ord.OrdineScatolaDesignPro.Data.Trim(), out dataRicordo))
 				{
-					d1.SelectedDate = result;
+					d1.SelectedDate = dataRicordo;
 				}
 				else
 				{
@@ -281,22 +281,22 @@ namespace TorvoLin.MyUserControl
 
 		private void CalcolaDimesioneFormato(string InsertoFormato)
 		{
-			double.TryParse(Formato.ToLower().Split('x')[0], out var result);
-			double.TryParse(Formato.ToLower().Split('x')[1], out var result2);
-			if (result > 90.0)
+			double.TryParse(Formato.ToLower().Split('x')[0], out var larghezzaFormato);
+			double.TryParse(Formato.ToLower().Split('x')[1], out var altezzaFormato);
+			if (larghezzaFormato > 90.0)
 			{
-				result /= 10.0;
-				result2 /= 10.0;
+				larghezzaFormato /= 10.0;
+				altezzaFormato /= 10.0;
 			}
-			double num = grFronte.ActualWidth / (result * 10.0);
-			((Grid)viewCopertina.Child).Height = ((Grid)viewCopertina.Child).ActualWidth / (result / result2);
+			double rapporto = grFronte.ActualWidth / (larghezzaFormato * 10.0);
+			((Grid)viewCopertina.Child).Height = ((Grid)viewCopertina.Child).ActualWidth / (larghezzaFormato / altezzaFormato);
 			if (((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo != null)
 			{
-				imgClip.Width = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Width * num;
-				imgClip.Height = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Height * num;
-				Canvas.SetLeft(imgClip, ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.X * num);
-				Canvas.SetTop(imgClip, ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Y * num);
-				AdattadimensioniRighe(num);
+				imgClip.Width = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Width * rapporto;
+				imgClip.Height = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Height * rapporto;
+				Canvas.SetLeft(imgClip, ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.X * rapporto);
+				Canvas.SetTop(imgClip, ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart.Y * rapporto);
+				AdattadimensioniRighe(rapporto);
 				stcRiga1.Visibility = ((((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga1 > -1000) ? Visibility.Visible : Visibility.Collapsed);
 				stcRiga2.Visibility = ((((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga2 > -1000) ? Visibility.Visible : Visibility.Collapsed);
 				stcRiga3.Visibility = ((((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga3 > -1000) ? Visibility.Visible : Visibility.Collapsed);
@@ -313,8 +313,8 @@ namespace TorvoLin.MyUserControl
 				{
 					txt4.Text = datavalue;
 				}
-				txbRiga3.FontSize = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga3 * num;
-				txbRiga4.FontSize = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeData * num;
+				txbRiga3.FontSize = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga3 * rapporto;
+				txbRiga4.FontSize = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeData * rapporto;
 				foreach (System.Windows.Media.FontFamily fontsCopertine in ((ScatoleDesign_ViewModel)base.DataContext).FontsCopertine)
 				{
 					if (fontsCopertine.ToString().Split('#')[1].Replace(" ", "") == ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontFamily.Replace(" ", ""))
@@ -562,71 +562,71 @@ namespace TorvoLin.MyUserControl
 
 		private void Aumenta_Click(object sender, RoutedEventArgs e)
 		{
-			int result;
-			int.TryParse(((Button)sender).Tag.ToString(), out result);
+			int incremento;
+			int.TryParse(((Button)sender).Tag.ToString(), out incremento);
 			if (cb1.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga1 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga1 += incremento;
 				txtYR1.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga1.ToString();
 			}
 			if (cb2.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga2 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga2 += incremento;
 				txtYR2.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga2.ToString();
 			}
 			if (cb3.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga3 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga3 += incremento;
 				txtYR3.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosRiga3.ToString();
 			}
 			if (cb4.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosData += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosData += incremento;
 				txtYR4.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.PosData.ToString();
 			}
 			if (cb5.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga1 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga1 += incremento;
 				txtFR1.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga1.ToString();
 			}
 			if (cb6.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga2 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga2 += incremento;
 				txtFR2.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga2.ToString();
 			}
 			if (cb7.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga3 += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga3 += incremento;
 				txtFR3.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeRiga3.ToString();
 			}
 			if (cb8.IsChecked.Value)
 			{
-				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeData += result;
+				((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeData += incremento;
 				txtFData.Text = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.FontSizeData.ToString();
 			}
 			Rect layoutClipart = ((ScatoleDesign_ViewModel)base.DataContext).SelectedClipArtRicordo.LayoutClipart;
-			double num = layoutClipart.Width / layoutClipart.Height;
+			double rapportoAspetto = layoutClipart.Width / layoutClipart.Height;
 			if (cb9.IsChecked.Value)
 			{
-				layoutClipart.X += result;
+				layoutClipart.X += incremento;
 				txtXClip.Text = layoutClipart.X.ToString();
 			}
 			if (cb10.IsChecked.Value)
 			{
-				layoutClipart.Y += result;
+				layoutClipart.Y += incremento;
 				txtYClip.Text = layoutClipart.Y.ToString();
 			}
 			if (cb11.IsChecked.Value)
 			{
-				layoutClipart.Width += result;
-				layoutClipart.Height += result / num;
+				layoutClipart.Width += incremento;
+				layoutClipart.Height += incremento / rapportoAspetto;
 				txtWClip.Text = layoutClipart.Width.ToString();
 				txtHClip.Text = layoutClipart.Height.ToString();
 			}
 			if (cb12.IsChecked.Value)
 			{
-				layoutClipart.Height += result;
-				layoutClipart.Width += result * num;
+				layoutClipart.Height += incremento;
+				layoutClipart.Width += incremento * rapportoAspetto;
 				txtWClip.Text = layoutClipart.Width.ToString();
 				txtHClip.Text = layoutClipart.Height.ToString();
 			}
