@@ -244,24 +244,24 @@ namespace TorvoLin
 		{
 			double height = sz.Height;
 			double width = sz.Width;
-			double num = 1.0;
+			double scala = 1.0;
 			if (width >= height)
 			{
-				num = 800.0 / width;
+				scala = 800.0 / width;
 			}
 			else
 			{
-				num = 600.0 / height;
+				scala = 600.0 / height;
 			}
-			double num2 = height * num;
+			double altezzaScalata = height * scala;
 			// Pixel sizes are truncated toward zero, so a fractional result loses up to one pixel.
-			RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)(width * num), (int)num2, 96.0, 96.0, PixelFormats.Default);
+			RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)(width * scala), (int)altezzaScalata, 96.0, 96.0, PixelFormats.Default);
 			DrawingVisual drawingVisual = new DrawingVisual();
 			using (DrawingContext drawingContext = drawingVisual.RenderOpen())
 			{
 				// The rectangle is given in unscaled units, so this transform makes it fill the
 				// scaled bitmap exactly.
-				drawingContext.PushTransform(new ScaleTransform(num, num));
+				drawingContext.PushTransform(new ScaleTransform(scala, scala));
 				drawingContext.DrawRectangle(new SolidColorBrush(Colors.White), null, new Rect(default(Point), Utility.SizeSafe(width, height)));
 			}
 			renderTargetBitmap.Render(drawingVisual);

@@ -240,21 +240,21 @@ namespace TorvoLin
 
             if (CopertineViewModel.SelectedCopertinaPro != null)
             {
-                int index = lbCopertine.Items.IndexOf(CopertineViewModel.SelectedCopertinaPro);
+                int indiceCopertina = lbCopertine.Items.IndexOf(CopertineViewModel.SelectedCopertinaPro);
                 // The color index is read before the cover list is reselected, because the cover
                 // handler sets lbColori.SelectedItem to null.
-                int index2 = lbColori.Items.IndexOf(CopertineViewModel.SelectedColoreCopertinaPro);
-                if (lbCopertine.SelectedIndex == index)
+                int indiceColore = lbColori.Items.IndexOf(CopertineViewModel.SelectedColoreCopertinaPro);
+                if (lbCopertine.SelectedIndex == indiceCopertina)
                 {
                     lbCopertine.SelectedIndex = -1;
-                    lbCopertine.SelectedIndex = index;
+                    lbCopertine.SelectedIndex = indiceCopertina;
                 }
                 // The stored color is reapplied only when it is in the list. The -1 step forces
                 // ColoreCopertinaPro_SelectionChanged to run even if the index has not changed.
-                if (index2 >= 0)
+                if (indiceColore >= 0)
                 {
                     lbColori.SelectedIndex = -1;
-                    lbColori.SelectedIndex = index2;
+                    lbColori.SelectedIndex = indiceColore;
                 }
 
             }

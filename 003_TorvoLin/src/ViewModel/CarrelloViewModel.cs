@@ -144,9 +144,9 @@ namespace TorvoLin.ViewModel
         /// </summary>
         public bool AggiungiOrdine(CalroBex.StoreElement.Ordine ord, bool single, bool showcarrello = true)
         {
-            var nodo1 = ord.GetNodoformato();
+            var nodoFormato = ord.GetNodoformato();
             App.LastPreventivo.ResetPreventivo(false);
-            if (nodo1 == null)
+            if (nodoFormato == null)
             {
                 System.Windows.MessageBox.Show("Il formato con cui è stato personalizzato questo libro non è più presente nel nostro litino", "Formato non trovato", System.Windows.MessageBoxButton.OK);
                 return false;
@@ -179,7 +179,7 @@ namespace TorvoLin.ViewModel
             }
 
 
-            var Tags = nodo1.Nodes.FindChildByName("Tags");
+            var Tags = nodoFormato.Nodes.FindChildByName("Tags");
             var forceadd = false;
             if (Tags != null && Tags is CalroBex.NodoValueString)
             {
@@ -412,10 +412,10 @@ namespace TorvoLin.ViewModel
             {
                 foreach (var nodo in ((CalroBex.Nodo)tino).Nodes)
                 {
-                    var node2 = ((CalroBex.Nodo)nodo).Nodes.FindChildByName("Formati");
-                    if (node2 != null)
+                    var nodoFormati = ((CalroBex.Nodo)nodo).Nodes.FindChildByName("Formati");
+                    if (nodoFormati != null)
                     {
-                        foreach (var f in node2.Nodes)
+                        foreach (var f in nodoFormati.Nodes)
                         {
                             if (f is CalroBex.NodoValueInt)
                             {

@@ -177,12 +177,12 @@ namespace CalroBex.LayoutElement
                         }
                     }
 
-                    foreach (SmartLayoutElement item1 in SmartLayoutList[categoria + "_" + codType[i]])
+                    foreach (SmartLayoutElement elementoSmart in SmartLayoutList[categoria + "_" + codType[i]])
                     {
                         // Each element is placed relative to the rectangle returned by the
                         // previous one; the first sees Rect.Empty.
-                        item1.PreviusElementRect = myRect;
-                        myRect = item1.CreaElemento(mngElement, DPIBase, Dorso);
+                        elementoSmart.PreviusElementRect = myRect;
+                        myRect = elementoSmart.CreaElemento(mngElement, DPIBase, Dorso);
                     }
 
                     // The whole built canvas is saved as a single XAML element spanning the
