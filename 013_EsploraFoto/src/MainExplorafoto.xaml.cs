@@ -225,15 +225,15 @@ namespace EsploraFoto
         void folder_Expanded(object sender, RoutedEventArgs e)
         {
             
-            TreeViewItem item = (TreeViewItem)sender;
+            TreeViewItem nodo = (TreeViewItem)sender;
             // First expansion: the placeholder is the only child, so the real subfolders are read
             // from disk now.
-            if (item.Items.Count == 1 && item.Items[0] == dummyNode)
+            if (nodo.Items.Count == 1 && nodo.Items[0] == dummyNode)
             {
-                item.Items.Clear();
+                nodo.Items.Clear();
                 try
                 {
-                    foreach (string s in System.IO.Directory.GetDirectories(item.Tag.ToString()).OrderBy(x => x))
+                    foreach (string s in System.IO.Directory.GetDirectories(nodo.Tag.ToString()).OrderBy(x => x))
                     {
                         DirectoryInfo di = new DirectoryInfo(s);
                         // Hidden folders are left out of the tree.
@@ -243,7 +243,7 @@ namespace EsploraFoto
                             {
                                 // A subfolder that fails (for example when counting images) is
                                 // skipped silently, so the rest still load.
-                                this.AddNodoDirectory(item, s, s.Substring(s.LastIndexOf("\\") + 1));
+                                this.AddNodoDirectory(nodo, s, s.Substring(s.LastIndexOf("\\") + 1));
                             }
                             catch (Exception)
                             {
@@ -253,9 +253,9 @@ namespace EsploraFoto
                 }
                 catch (Exception ex) { MessageBox.Show(ex.Message); }
             }
-            else if (item.Items.Count > 1 && item.Items[0] == dummyNode)
+            else if (nodo.Items.Count > 1 && nodo.Items[0] == dummyNode)
             {
-                item.Items.RemoveAt(0);
+                nodo.Items.RemoveAt(0);
             }
         }
 		
@@ -266,23 +266,23 @@ namespace EsploraFoto
                 return;
             DirectoryInfoTree Item = (DirectoryInfoTree)itemnodo.Header;
             this.SelectedImagePath = "";
-            string tmp = "";
-            string tmpbar = "";
+            string nomeNodo = "";
+            string separatore = "";
             // The display path is built by walking up to the root and joining node names with "\",
             // restarting the separator after a name that already contains one.
             while (true)
             {
-                tmp = Item.Name;
-                if (tmp.Contains("\\"))
-                    tmpbar = "";
-                this.SelectedImagePath = tmp + tmpbar + this.SelectedImagePath;
+                nomeNodo = Item.Name;
+                if (nomeNodo.Contains("\\"))
+                    separatore = "";
+                this.SelectedImagePath = nomeNodo + separatore + this.SelectedImagePath;
                 // The walk ends at the node directly under the TreeView, the Questo PC root.
                 if (itemnodo.Parent.GetType().Equals(typeof(TreeView)))
                 {
                     break;
                 }
                 itemnodo = (TreeViewItem)itemnodo.Parent;
-                tmpbar = "\\";
+                separatore = "\\";
             }
             // While the flag is set, the text stays as typed (for example a subfolder not yet in
             // the tree) instead of the matched node's path.
@@ -316,45 +316,45 @@ namespace EsploraFoto
             if ((FotoViewModel.Property.ImgType & ImagesType.Jpg) == ImagesType.Jpg)
             {
                 if (errore == false)
-                    foreach (string tmp in GetFiles(Path, ImagesType.Jpg, out errore))
+                    foreach (string file in GetFiles(Path, ImagesType.Jpg, out errore))
                     {
-                        AddImage(tmp);
+                        AddImage(file);
                     }
 
             }
             if ((FotoViewModel.Property.ImgType & ImagesType.Bmp) == ImagesType.Bmp)
             {
                 if (errore == false)
-                    foreach (string tmp in GetFiles(Path, ImagesType.Bmp, out errore))
+                    foreach (string file in GetFiles(Path, ImagesType.Bmp, out errore))
                     {
-                        AddImage(tmp);
+                        AddImage(file);
                     }
             }
 
             if ((FotoViewModel.Property.ImgType & ImagesType.Png) == ImagesType.Png)
             {
                 if (errore == false)
-                    foreach (string tmp in GetFiles(Path, ImagesType.Png, out errore))
+                    foreach (string file in GetFiles(Path, ImagesType.Png, out errore))
                     {
-                        AddImage(tmp);
+                        AddImage(file);
                     }
             }
 
             if ((FotoViewModel.Property.ImgType & ImagesType.Gif) == ImagesType.Gif)
             {
                 if (errore == false)
-                    foreach (string tmp in GetFiles(Path, ImagesType.Gif, out errore))
+                    foreach (string file in GetFiles(Path, ImagesType.Gif, out errore))
                     {
-                        AddImage(tmp);
+                        AddImage(file);
                     }
             }
 
             if ((FotoViewModel.Property.ImgType & ImagesType.Tif) == ImagesType.Tif)
             {
                 if (errore == false)
-                    foreach (string tmp in GetFiles(Path, ImagesType.Tif, out errore))
+                    foreach (string file in GetFiles(Path, ImagesType.Tif, out errore))
                     {
-                        AddImage(tmp);
+                        AddImage(file);
                     }
             }
             
@@ -547,12 +547,12 @@ namespace EsploraFoto
             FotoViewModel.NotShowMessaggioErrore = false;
             if (lsImage.SelectedItems.Count > 1)
                 FotoViewModel.NotShowMessaggioErrore = true;
-            foreach (FotoModel item in lsImage.SelectedItems)
+            foreach (FotoModel foto in lsImage.SelectedItems)
             {
                 // A photo that is already selected is always passed on, so it can be deselected
                 // even when the limit is reached.
-                if (FotoSelezionabile() || item.IsSelected)
-                        SelectedElemento(item);
+                if (FotoSelezionabile() || foto.IsSelected)
+                        SelectedElemento(foto);
             }
             lsImage.SelectedItems.Clear();
         }
@@ -616,23 +616,23 @@ namespace EsploraFoto
 		void Button_Click(object sender, RoutedEventArgs e){
             // Bulk add or remove always runs with messages suppressed.
             FotoViewModel.NotShowMessaggioErrore = true;
-            foreach (FotoModel item in ((FotoViewModel)this.lsImage.DataContext).Fotos)
+            foreach (FotoModel foto in ((FotoViewModel)this.lsImage.DataContext).Fotos)
             {
 
                 if (((FrameworkElement)sender).Tag.ToString() == "+")
                 {
-                    if (item.IsSelected)
+                    if (foto.IsSelected)
                         continue;
                 }
                 else
                 {
-                    if (!item.IsSelected)
+                    if (!foto.IsSelected)
                         continue;
                 }
                     // "+" adds unselected photos in list order until FotoSelezionabile fails. "-"
                     // deselects every selected photo with no limit check.
                     if (((FrameworkElement)sender).Tag.ToString() == "+" && FotoSelezionabile() || ((FrameworkElement)sender).Tag.ToString() == "-")
-                        SelectedElemento(item);
+                        SelectedElemento(foto);
                 
             }
 		}
@@ -686,29 +686,29 @@ namespace EsploraFoto
             {
                 PathFind= PathFind.Substring(0, PathFind.Length - 1);
             }
-            foreach (TreeViewItem item in Item.Items)
+            foreach (TreeViewItem nodo in Item.Items)
             {
-                if (item != null)
+                if (nodo != null)
                 {
-                    if (((DirectoryInfoTree)item.Header).Path.ToLower() == PathFind.ToLower())
-                        return item;
+                    if (((DirectoryInfoTree)nodo.Header).Path.ToLower() == PathFind.ToLower())
+                        return nodo;
                     // Nodes with an empty path (Questo PC, Raccolta) are always searched. Branches
                     // on a different drive root from the target are skipped.
-                    if (((DirectoryInfoTree)item.Header).Path != "")
-                        if (new DirectoryInfo(((DirectoryInfoTree)item.Header).Path).Root.FullName != dinfo.Root.FullName)
+                    if (((DirectoryInfoTree)nodo.Header).Path != "")
+                        if (new DirectoryInfo(((DirectoryInfoTree)nodo.Header).Path).Root.FullName != dinfo.Root.FullName)
                         {
                             continue;
                         }
-                    if (item.Items.Count > 0)
+                    if (nodo.Items.Count > 0)
                     {
-                        foreach (TreeViewItem item2 in item.Items)
+                        foreach (TreeViewItem nodoFiglio in nodo.Items)
                         {
-                            if (item2 != null)
+                            if (nodoFiglio != null)
                             {
-                                DirectoryInfoTree itm = (DirectoryInfoTree)item2.Header;
-                                if (((DirectoryInfoTree)item2.Header).Path.ToLower() == PathFind.ToLower())
-                                    return item2;
-                                TreeViewItem ti = TrovaNodo(item2, PathFind, false);
+                                DirectoryInfoTree itm = (DirectoryInfoTree)nodoFiglio.Header;
+                                if (((DirectoryInfoTree)nodoFiglio.Header).Path.ToLower() == PathFind.ToLower())
+                                    return nodoFiglio;
+                                TreeViewItem ti = TrovaNodo(nodoFiglio, PathFind, false);
                                 if (ti != null)
                                     return ti;
                             }
@@ -797,9 +797,9 @@ namespace EsploraFoto
         {
             // Every child of the preview grid is shown or hidden together: the image, the caption
             // and both arrows.
-            foreach (UIElement item in ((Grid)imgpreview.Parent).Children)
+            foreach (UIElement elemento in ((Grid)imgpreview.Parent).Children)
             {
-                ((FrameworkElement)item).Visibility = visibility;
+                ((FrameworkElement)elemento).Visibility = visibility;
             }
             
         }
@@ -863,9 +863,9 @@ namespace EsploraFoto
                 MessageBox.Show("Nessuna foto selezionata", "Attenzione", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
-            foreach (FotoModel item in ((FotoViewModel)this.lsImage.DataContext).FotoSelected)
+            foreach (FotoModel foto in ((FotoViewModel)this.lsImage.DataContext).FotoSelected)
             {
-                FotoSelected.Add(item.File.FullName);
+                FotoSelected.Add(foto.File.FullName);
             }
             // The clicked button's Tag tells the caller which confirm path was used. It is "1" for
             // the step1 button and null for the main Conferma.
@@ -927,26 +927,26 @@ namespace EsploraFoto
 
         private void AggiornaFoto(string output,string input)
         {
-            FotoModel item1 = ((FotoViewModel)this.lsImage.DataContext).Fotos.Where(x => x.PathFile == input).FirstOrDefault();
-            FotoModel item2 = ((FotoViewModel)this.lsImage.DataContext).FotoSelected.Where(x => x.PathFile == input).FirstOrDefault();
+            FotoModel fotoInLista = ((FotoViewModel)this.lsImage.DataContext).Fotos.Where(x => x.PathFile == input).FirstOrDefault();
+            FotoModel fotoSelezionata = ((FotoViewModel)this.lsImage.DataContext).FotoSelected.Where(x => x.PathFile == input).FirstOrDefault();
             // Only photos listed in the current folder are refreshed. The selected list is updated
             // only if the photo was also selected.
-            if (item1 != null)
+            if (fotoInLista != null)
             {                
-                item1 = ((FotoViewModel)this.lsImage.DataContext).InsertFoto(output, -1);
-                if (item2 != null)
+                fotoInLista = ((FotoViewModel)this.lsImage.DataContext).InsertFoto(output, -1);
+                if (fotoSelezionata != null)
                 {                    
-                    item2 = ((FotoViewModel)this.lsImage.DataContext).InsertFotoSelected(output, -1);
+                    fotoSelezionata = ((FotoViewModel)this.lsImage.DataContext).InsertFotoSelected(output, -1);
                 }
 
 
                 if (imgpreview.DataContext != null)
                 {
                     // Setting the context to null and back forces the preview MultiBinding to
-                    // re-run its converter and reload the changed file, even when item1 is the
+                    // re-run its converter and reload the changed file, even when fotoInLista is the
                     // same object.
                     imgpreview.DataContext = null;
-                    imgpreview.DataContext = item1;
+                    imgpreview.DataContext = fotoInLista;
                 }
                 
             }
