@@ -35,23 +35,23 @@ namespace RenteTor
             {
                 throw new ArgumentException("Cannot scale size from zero.");
             }
-            double? num = null;
-            double? num2 = null;
+            double? widthRatio = null;
+            double? heightRatio = null;
             if (maxWidth.HasValue)
             {
                 // A zero limit gives a zero ratio and so a zero size. Callers replace zero limits
                 // with the canvas size before calling.
-                num = new double?(maxWidth.Value / from.Width);
+                widthRatio = new double?(maxWidth.Value / from.Width);
             }
             if (maxHeight.HasValue)
             {
-                num2 = new double?(maxHeight.Value / from.Height);
+                heightRatio = new double?(maxHeight.Value / from.Height);
             }
             // When only one limit is given the other ratio falls back to it, so Min picks that
             // single ratio. When both are given the smaller wins and the aspect ratio is kept.
             // Example: 2000x1000 into 1000x1000 gives ratios 0.5 and 1, so the result is 1000x500.
-            double num3 = Math.Min(num ?? num2.Value, num2 ?? num.Value);
-            return new Size(from.Width * num3, from.Height * num3);
+            double ratio = Math.Min(widthRatio ?? heightRatio.Value, heightRatio ?? widthRatio.Value);
+            return new Size(from.Width * ratio, from.Height * ratio);
         }
 
         private static void SetZentazoElement(FrameworkElement elemento, int DPI, int version)
@@ -217,9 +217,9 @@ namespace RenteTor
                 MiaDBG = "for each item";
                 // Every child is cast to FrameworkElement. A child that is not one throws
                 // InvalidCastException here.
-                foreach (var item in visual.Children)
+                foreach (var child in visual.Children)
                 {
-                    FrameworkElement fe = (FrameworkElement)item;
+                    FrameworkElement fe = (FrameworkElement)child;
                     if (fe is ZentazoElement)
                     {
                         ZentazoElement h = (ZentazoElement)fe;
@@ -369,9 +369,9 @@ namespace RenteTor
                 // therefore does not use scaleFactorX/Y.
                 visual.RenderTransform = null;
                 MiaDBG = "for each item";
-                foreach (var item in visual.Children)
+                foreach (var child in visual.Children)
                 {
-                    FrameworkElement fe = (FrameworkElement)item;
+                    FrameworkElement fe = (FrameworkElement)child;
                     if (fe is ZentazoElement)
                     {
                         ZentazoElement h = (ZentazoElement)fe;
