@@ -405,25 +405,25 @@ namespace FolderBrowser
                     Trace.TraceInformation("11. Leggo i dischi");
                     // If GetDrives failed, dinfos is null. The loop then throws and the outer
                     // catch logs it, so the node ends up with no drives.
-                    foreach (DriveInfo item in dinfos)
+                    foreach (DriveInfo drive in dinfos)
                     {
-                        if (item.IsReady)
+                        if (drive.IsReady)
                         {
-                            string volumelabel = item.VolumeLabel;
+                            string volumelabel = drive.VolumeLabel;
                             // Drives without a label are shown by their name without the trailing
                             // backslash, so "D:\" shows as "D:".
                             if (volumelabel == "")
                             {
-                                volumelabel = item.Name.TrimEnd('\\');
+                                volumelabel = drive.Name.TrimEnd('\\');
                             }
                             Trace.TraceInformation("--- Disco " + volumelabel);
                             Folders.Add(new FolderViewModel
                             {
                                 Root = Root,
                                 FolderName = volumelabel,
-                                ImageCount = BrowserViewModel.GetNumImage(item.RootDirectory.FullName).ToString(),
-                                FolderPath = item.RootDirectory.FullName,
-                                FolderIcon = getIcoFromDrive(item),
+                                ImageCount = BrowserViewModel.GetNumImage(drive.RootDirectory.FullName).ToString(),
+                                FolderPath = drive.RootDirectory.FullName,
+                                FolderIcon = getIcoFromDrive(drive),
                                 FolderListBox = FolderListBox
                             });
                             // Only the first subfolder of the drive root is added, with count "0",
@@ -612,22 +612,22 @@ namespace FolderBrowser
                         Trace.TraceInformation("03. Scansione Driver");
                     }
                     //Creo Albero Logico
-                    foreach (DriveInfo item in dinfos)
+                    foreach (DriveInfo drive in dinfos)
                     {
-                        if (item.IsReady)
+                        if (drive.IsReady)
                         {
-                            string volumelabel = item.VolumeLabel;
+                            string volumelabel = drive.VolumeLabel;
                             if (volumelabel == "")
                             {
-                                volumelabel = item.Name.TrimEnd('\\');
+                                volumelabel = drive.Name.TrimEnd('\\');
                             }
                             Folders.Add(new FolderViewModel
                             {
                                 Root = Root,
-                                ImageCount = BrowserViewModel.GetNumImage(item.RootDirectory.FullName).ToString(),
-                                FolderPath = item.RootDirectory.FullName,
+                                ImageCount = BrowserViewModel.GetNumImage(drive.RootDirectory.FullName).ToString(),
+                                FolderPath = drive.RootDirectory.FullName,
                                 FolderName = volumelabel,
-                                FolderIcon = getIcoFromDrive(item),
+                                FolderIcon = getIcoFromDrive(drive),
                                 FolderListBox = FolderListBox
                             });
 
@@ -952,9 +952,9 @@ namespace FolderBrowser
         /// Maps the drive type to an icon. CD-ROM, network and removable drives get their own
         /// icons, and every other type, including unknown values, gets the fixed-disk icon.
         /// </summary>
-        private string getIcoFromDrive(DriveInfo item)
+        private string getIcoFromDrive(DriveInfo drive)
         {
-            switch (item.DriveType)
+            switch (drive.DriveType)
             {
                 case DriveType.CDRom:
                     return "/WPFFolderBrowser;component/Images/shell32_12.ico";
