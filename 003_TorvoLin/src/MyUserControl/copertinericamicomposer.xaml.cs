@@ -436,18 +436,18 @@ namespace TorvoLin.MyUserControl {
         /// </summary>
         private void CalcolaDimesioneFormato(string InsertoFormato)
         {
-            double d1 = 0;
-            double d2 = 0;
+            double larghezzaFormato = 0;
+            double altezzaFormato = 0;
             // A format without an "x" throws here on index 1; a non-numeric part parses as 0.
-            double.TryParse(Formato.ToLower().Split('x')[0], out d1);
-            double.TryParse(Formato.ToLower().Split('x')[1], out d2);
-            if (d1 > 90)
+            double.TryParse(Formato.ToLower().Split('x')[0], out larghezzaFormato);
+            double.TryParse(Formato.ToLower().Split('x')[1], out altezzaFormato);
+            if (larghezzaFormato > 90)
             {
-                d1 = d1 / 10;
-                d2 = d2 / 10;
+                larghezzaFormato = larghezzaFormato / 10;
+                altezzaFormato = altezzaFormato / 10;
             }
 
-            ((System.Windows.Controls.Grid)viewCopertina.Child).Height = ((System.Windows.Controls.Grid)viewCopertina.Child).ActualWidth / ((d1 * 2) / d2);
+            ((System.Windows.Controls.Grid)viewCopertina.Child).Height = ((System.Windows.Controls.Grid)viewCopertina.Child).ActualWidth / ((larghezzaFormato * 2) / altezzaFormato);
 
             ((System.Windows.Controls.Border)grFronte.Parent).BorderThickness = new System.Windows.Thickness(1 / GetScaleFactor());
             ((System.Windows.Controls.Border)grRetro.Parent).BorderThickness = new System.Windows.Thickness(1 / GetScaleFactor());
@@ -479,22 +479,22 @@ namespace TorvoLin.MyUserControl {
                 return;
             // A = larghezza di una rilegatura
 
-            double d1 = 0;
-            double.TryParse(Formato.ToLower().Split('x')[0], out d1);
-            if (d1 > 90)
-                d1 = d1 / 10;
+            double larghezzaFormato = 0;
+            double.TryParse(Formato.ToLower().Split('x')[0], out larghezzaFormato);
+            if (larghezzaFormato > 90)
+                larghezzaFormato = larghezzaFormato / 10;
 
             // B = altezza dei fogli
-            double d2 = 0;
-            double.TryParse(Formato.ToLower().Split('x')[1], out d2);
+            double altezzaFormato = 0;
+            double.TryParse(Formato.ToLower().Split('x')[1], out altezzaFormato);
 
             // C = larghezza dell'inserto
-            double ii1 = 0;
-            double.TryParse(InsertoFormato.ToLower().Split('x')[0], out ii1);
+            double larghezzaInserto = 0;
+            double.TryParse(InsertoFormato.ToLower().Split('x')[0], out larghezzaInserto);
 
             // D =  altezza dell'inserto
-            double ii2 = 0;
-            double.TryParse(InsertoFormato.ToLower().Split('x')[1], out ii2);
+            double altezzaInserto = 0;
+            double.TryParse(InsertoFormato.ToLower().Split('x')[1], out altezzaInserto);
         }
 
         /// <summary>
@@ -544,9 +544,9 @@ namespace TorvoLin.MyUserControl {
                 // 13 stay and the remaining 7 replace the second line's text.
                 if (txt1.Text.Length > txt1.MaxLength)
                 {
-                    string text = txt1.Text;
-                    txt1.Text = text.Substring(0, txt1.MaxLength);
-                    txt2.Text = text.Substring(txt1.MaxLength);
+                    string testoRiga1 = txt1.Text;
+                    txt1.Text = testoRiga1.Substring(0, txt1.MaxLength);
+                    txt2.Text = testoRiga1.Substring(txt1.MaxLength);
                 }
             }
             else if (((System.Windows.FrameworkElement)sender).Tag.ToString() == "L02")
@@ -555,9 +555,9 @@ namespace TorvoLin.MyUserControl {
                 L02.Visibility = System.Windows.Visibility.Visible;
                 if (txt1.Text.Length > txt1.MaxLength)
                 {
-                    string text = txt1.Text;
-                    txt1.Text = text.Substring(0, txt1.MaxLength);
-                    txt2.Text = text.Substring(txt1.MaxLength);
+                    string testoRiga1 = txt1.Text;
+                    txt1.Text = testoRiga1.Substring(0, txt1.MaxLength);
+                    txt2.Text = testoRiga1.Substring(txt1.MaxLength);
                 }
             }
             else if (((System.Windows.FrameworkElement)sender).Tag.ToString() == "L03")
@@ -569,9 +569,9 @@ namespace TorvoLin.MyUserControl {
                 L03.Visibility = System.Windows.Visibility.Visible;
                 if (txt1.Text.Length > txt1.MaxLength)
                 {
-                    string text = txt1.Text;
-                    txt1.Text = text.Substring(0, txt1.MaxLength);
-                    txt2.Text = text.Substring(txt1.MaxLength);
+                    string testoRiga1 = txt1.Text;
+                    txt1.Text = testoRiga1.Substring(0, txt1.MaxLength);
+                    txt2.Text = testoRiga1.Substring(txt1.MaxLength);
                 }
             }
             else if (((System.Windows.FrameworkElement)sender).Tag.ToString() == "L04")
