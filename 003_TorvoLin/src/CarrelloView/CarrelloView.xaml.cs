@@ -335,25 +335,25 @@ namespace TorvoLin.CarrelloView
             if (ord.Info.FormatoType != TipoFormato.Foto || ord.Info.FormatoType == TipoFormato.Foto && isFototessera)
             {
                 TextBox txt = sender as TextBox;
-                int num = 0; int.TryParse(txt.Text, out num);
+                int copie = 0; int.TryParse(txt.Text, out copie);
                 // Zero, negative or non-numeric input is ignored, so the stored count keeps its
                 // last valid value.
-                if (num>0)
+                if (copie>0)
                 {
                     if (ord.Info.FormatoType != TipoFormato.Foto)
                     {
-                        ord.NumeroCopie = num;
+                        ord.NumeroCopie = copie;
                     }
                     else
                     {
-                        ord.Files[0].NumCopie = num;
+                        ord.Files[0].NumCopie = copie;
                     }
                 }
-                if (num > 0 && ord.OrdineFriend != null)
+                if (copie > 0 && ord.OrdineFriend != null)
                 {
                     // Friends' copies follow the book copies in steps. Example: 3 book copies with
                     // CopieStep 2 give 6.
-                    ord.OrdineFriend.NumeroCopie = num * ord.OrdineFriend.Info.CopieStep;
+                    ord.OrdineFriend.NumeroCopie = copie * ord.OrdineFriend.Info.CopieStep;
                     ord.NotifyPropertyChanged("OrdineFriend");
                 }
                 ord.NotifyPropertyChanged("NumeroCopie");
@@ -668,10 +668,10 @@ namespace TorvoLin.CarrelloView
             if (p != null)
             {
                 TextBox txt = sender as TextBox;
-                int num = 0; int.TryParse(txt.Text, out num);
-                if (num > 0)
+                int copie = 0; int.TryParse(txt.Text, out copie);
+                if (copie > 0)
                 {
-                    p.Copie = num;
+                    p.Copie = copie;
                 }
             }
         }
@@ -2321,11 +2321,11 @@ namespace TorvoLin.CarrelloView
         private void ListCopieCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var ord = (sender as ComboBox).DataContext as Ordine;
-            int num = 0;
+            int copie = 0;
             if (ord != null)
             {
                 // A selected item that is not a number sets the copies to the format minimum.
-                ord.NumeroCopie = int.TryParse(((ComboBox)sender).Items[((ComboBox)sender).SelectedIndex].ToString(), out num) ? num : ord.GetNodoformato().NMinCopie;
+                ord.NumeroCopie = int.TryParse(((ComboBox)sender).Items[((ComboBox)sender).SelectedIndex].ToString(), out copie) ? copie : ord.GetNodoformato().NMinCopie;
                 ord.NotifyPropertyChanged("NumeroCopiePerCarrello");
             }
         }

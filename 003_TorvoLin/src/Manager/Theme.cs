@@ -75,10 +75,10 @@ namespace TorvoLin.Manager
       /// </summary>
       public int NumPageReal
       {
-          get { int num = NumPage;
+          get { int numeroPagine = NumPage;
               if (ListaPagine[0].Name.ToLower().Contains("copertina"))
-                  num -= 1;
-              return num;
+                  numeroPagine -= 1;
+              return numeroPagine;
           }
       }
 
@@ -133,12 +133,12 @@ namespace TorvoLin.Manager
         /// </summary>
         public int GetNumPage()
         {
-            int num = NumPage;
+            int numeroPagine = NumPage;
             if (ListaPagine[0].Name.ToLower().Contains("copertina"))
-                num -= 1;
+                numeroPagine -= 1;
             if (_PagineDoppie)
-                num *= 2;
-            return num;
+                numeroPagine *= 2;
+            return numeroPagine;
         }
 
     }

@@ -316,9 +316,9 @@ namespace TorvoLin.MyUserControl
 
                     if (mediaIndice >= tm.Count) mediaIndice = 0;
 
-                    int num = r.Next(10);
+                    int estrazione = r.Next(10);
                     //Aprovo 1 volta su 3 un incremento
-                    if ((num >= 1 && num <= 4) || njump == 4)
+                    if ((estrazione >= 1 && estrazione <= 4) || njump == 4)
                     {
                         // Changes come in pairs. The first draws a random offset and the second
                         // applies the opposite offset, so two pages together keep the average
@@ -330,7 +330,7 @@ namespace TorvoLin.MyUserControl
                             increment = r.Next(incr);
                             // Draws of 1 to 3 turn the offset negative. Only a draw of 4 gives a
                             // positive one.
-                            if (num == 1 || num <= 3) increment *= -1;
+                            if (estrazione == 1 || estrazione <= 3) increment *= -1;
                             increpages = numfotoaree + increment;
 
                             // A page can never drop below one box. The stored offset is clamped to
@@ -356,14 +356,14 @@ namespace TorvoLin.MyUserControl
                     // random offset. A positive or negative page is never also given extra boxes.
                     if (islimit > 0 && increpages == numfotoaree)
                     {
-                        num = r.Next(4);
+                        estrazione = r.Next(4);
                         int value = 0;
 
-                        if (num == 0)
+                        if (estrazione == 0)
                             value = 1;
-                        else if (num == 1)
+                        else if (estrazione == 1)
                             value = 2;
-                        else if (num == 2)
+                        else if (estrazione == 2)
                             value = 3;
 
                         // The strict ">" keeps at least one remainder photo for the final page. A

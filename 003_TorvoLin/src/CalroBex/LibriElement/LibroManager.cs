@@ -322,10 +322,10 @@ namespace CalroBex.LibriElement
                             {
                                 byte[] bytes = new byte[s.Length];
                                 s.Read(bytes, 0, bytes.Length);
-                                string text = System.Text.Encoding.UTF8.GetString(bytes);
-                                text = text.Replace("<HasFaceOffPers>false</HasFaceOffPers>", "");
-                                text = text.Replace("<HasFaceOffPers>true</HasFaceOffPers>", "");
-                                bytes = System.Text.Encoding.UTF8.GetBytes(text);
+                                string xmlLibro = System.Text.Encoding.UTF8.GetString(bytes);
+                                xmlLibro = xmlLibro.Replace("<HasFaceOffPers>false</HasFaceOffPers>", "");
+                                xmlLibro = xmlLibro.Replace("<HasFaceOffPers>true</HasFaceOffPers>", "");
+                                bytes = System.Text.Encoding.UTF8.GetBytes(xmlLibro);
                                 MemoryStream ms = new MemoryStream();
 
 

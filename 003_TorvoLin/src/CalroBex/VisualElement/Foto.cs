@@ -488,13 +488,13 @@ namespace CalroBex.VisualElement
 
         private void TxtImage_PreviewDrop(object sender, DragEventArgs e)
         {
-            string obj = (string)e.Data.GetData(DataFormats.StringFormat);
+            string datiDrop = (string)e.Data.GetData(DataFormats.StringFormat);
 
             // Layout payloads are dropped elsewhere; only photo paths are placed here.
-            if (obj == null || obj.Contains("py:Layout")) return;
+            if (datiDrop == null || datiDrop.Contains("py:Layout")) return;
 
             ObjectManager.SelectedElement = ObjectManager.AddElement(ObjectManager.Oggetti.Foto,
-                new object[] { obj,800,ObjectManager.QRisoluzione,ObjectManager.RRisoluzione },
+                new object[] { datiDrop,800,ObjectManager.QRisoluzione,ObjectManager.RRisoluzione },
                 ObjectManager.deleteFunction,
                 new Point(this.RctParent.X,
                 this.RctParent.Y)
@@ -610,9 +610,9 @@ namespace CalroBex.VisualElement
         /// </summary>
         private void RectToImage_PreviewDrop(object sender, DragEventArgs e)
         {
-            string obj = (string)e.Data.GetData(DataFormats.StringFormat);
+            string datiDrop = (string)e.Data.GetData(DataFormats.StringFormat);
 
-            if (obj == null || obj.Contains("py:Layout")) return;
+            if (datiDrop == null || datiDrop.Contains("py:Layout")) return;
 
             // A collapsed label means this placeholder already holds a photo, so the drop is
             // ignored.
@@ -626,7 +626,7 @@ namespace CalroBex.VisualElement
             }
 
             ObjectManager.SelectedElement = ObjectManager.AddElement(ObjectManager.Oggetti.Foto,
-                new object[] { obj, 800, ObjectManager.QRisoluzione, ObjectManager.RRisoluzione },
+                new object[] { datiDrop, 800, ObjectManager.QRisoluzione, ObjectManager.RRisoluzione },
                 ObjectManager.deleteFunction,
                 new Point(Canvas.GetLeft(this),
                 Canvas.GetTop(this))

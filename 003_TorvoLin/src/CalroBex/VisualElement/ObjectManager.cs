@@ -358,21 +358,21 @@ namespace CalroBex.VisualElement
                         // placeholder, because its Text is blank even when the box has content.
                         bool isStandard = true;
 
-                        foreach (System.Windows.Documents.Block obj in ((RichTextBox)_selecto.ContentElement).Document.Blocks)
+                        foreach (System.Windows.Documents.Block blocco in ((RichTextBox)_selecto.ContentElement).Document.Blocks)
                         {
-                            if (obj.GetType() == typeof(System.Windows.Documents.BlockUIContainer))
+                            if (blocco.GetType() == typeof(System.Windows.Documents.BlockUIContainer))
                             {
                                 isStandard = false;
                                 break;
                             }
-                            if (obj.GetType() == typeof(System.Windows.Documents.Table))
+                            if (blocco.GetType() == typeof(System.Windows.Documents.Table))
                             {
                                 isStandard = false;
                                 break;
                             }
-                            if (obj.GetType() == typeof(System.Windows.Documents.Paragraph))
+                            if (blocco.GetType() == typeof(System.Windows.Documents.Paragraph))
                             {
-                                foreach (Inline o in ((System.Windows.Documents.Paragraph)obj).Inlines)
+                                foreach (Inline o in ((System.Windows.Documents.Paragraph)blocco).Inlines)
                                 {
                                     if (o is System.Windows.Documents.InlineUIContainer)
                                     {
