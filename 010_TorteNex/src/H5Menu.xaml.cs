@@ -165,9 +165,9 @@ namespace TorteNex
 
         public void disattivaTuttiElementi()
         {
-            foreach (object obj in ((Panel)Content).Children)
+            foreach (object voce in ((Panel)Content).Children)
             {
-                 ((H5MItem)obj).Disattiva();
+                 ((H5MItem)voce).Disattiva();
             }
         }
 

@@ -242,11 +242,11 @@ namespace TorteNex
             GradientStopCollection gradientStops = new GradientStopCollection();
             // Stops follow canvas child order, not position; WPF sorts gradient stops by offset
             // when rendering.
-            foreach (object obj in ptEllipse.Children)
+            foreach (object child in ptEllipse.Children)
             {
-                if (obj is Ellipse)
+                if (child is Ellipse)
                 {
-                    Ellipse ellipse = (Ellipse)obj;
+                    Ellipse ellipse = (Ellipse)child;
                     double position = Canvas.GetLeft(ellipse);
                     // Arrotondiamo alla seconda cifra dopo la virgola// per risolvere i problemi di risoluzione dello schermo
                     position = Math.Round((position / 148), 2);

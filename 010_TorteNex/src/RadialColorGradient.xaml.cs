@@ -152,11 +152,11 @@ namespace TorteNex
         {
             GradientStopCollection myGradientStopCollection = new GradientStopCollection();
 
-            foreach (object obj in radptEllipse.Children)
+            foreach (object child in radptEllipse.Children)
             {
-                if (obj is Ellipse)
+                if (child is Ellipse)
                 {
-                    Ellipse el = (Ellipse)obj;
+                    Ellipse el = (Ellipse)child;
                     double offset = Canvas.GetLeft(el);
                     // The offset is the stop's left edge as a share of the canvas width, rounded
                     // to two places. For example, 115 / 230 gives 0.5, and the rightmost stop at

@@ -15,15 +15,15 @@ namespace MultiFotoFXLibrary.EffettiMF
         public static T XamlClone<T>(this T original) where T : class
         {
             if (original == null) return null;
-            object obj;
+            object clone;
             using (var memoryStream = new MemoryStream())
             {
                 XamlWriter.Save(original, memoryStream);
                 // The stream is rewound because XamlWriter leaves the position at the end.
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                obj = XamlReader.Load(memoryStream);
+                clone = XamlReader.Load(memoryStream);
             }
-            return obj as T;
+            return clone as T;
         }
     }
 
