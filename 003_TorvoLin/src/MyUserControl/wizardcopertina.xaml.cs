@@ -175,12 +175,11 @@ namespace TorvoLin.MyUserControl
 			ListBox lbgrafiche = copertina.LBgrafiche2;
 			ListBox lbgraf = copertina.LBgrafiche;
 			GraficheModel graficheModel = new GraficheModel();
-			GraficheModel graficheModel2 = graficheModel;
 			lbgraf.DataContext = graficheModel;
 			// All three lists share one GraficheModel instance. Backgrounds, layouts and spine
 			// colours therefore live in one model, and InitCopertina casts each DataContext back
 			// to it.
-			lbgrafiche.DataContext = (lbcopcol.DataContext = graficheModel2);
+			lbgrafiche.DataContext = (lbcopcol.DataContext = graficheModel);
 			copertina.fonts.Clear();
 			copertina.fonts.Add(new FontFamily("Times New Roman"));
 			// Fonts embedded under resources are added after the default family. Duplicates are
@@ -271,18 +270,14 @@ namespace TorvoLin.MyUserControl
 			this.FontSizeCombo.SelectedItem = this.FontSize;
 			this.lsEffFQ.DataContext = new EffettiVM(TagFxCategoria.FotoQuadro);
 			this.stcCop.IsHitTestVisible = true;
-			ElementManager pmanager = this.PManager;
-			ElementManager pmanager2 = this.PManager;
 			Rect rect = default(Rect);
 			rect.X = 0.0;
 			rect.Y = 0.0;
 			rect.Width = this.Copertina.Pagine[this.idSelect].Width;
 			rect.Height = this.Copertina.Pagine[this.idSelect].Height;
-			Rect areaInnerRossa = rect;
 			// Both areas are first set to the whole page. The red area is then overwritten just
 			// below with the model's red region.
-			pmanager2.AreaInnerRossa = areaInnerRossa;
-			pmanager.AreaInner = areaInnerRossa;
+			this.PManager.AreaInner = this.PManager.AreaInnerRossa = rect;
 			this.PManager.AreaInnerVerde = new Rect(this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.X * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Y * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Width * this.DPIBase / 2.54, this.Copertina.Pagine[this.idSelect].Modello.FoglioCM.Height * this.DPIBase / 2.54);
 			this.PManager.AreaInnerRossa = new Rect(this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.X * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Y * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Width * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI, this.Copertina.Pagine[this.idSelect].Modello.FoglioRedPx.Height * this.DPIBase / Copertina.Pagine[idSelect].Modello.DPI);
 			((GraficheModel)this.LBgrafiche2.DataContext).PopolaLayouts(this.PManager.AreaInner, new Rect((double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Left, (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Top, this.Copertina.Pagine[this.idSelect].Width - 2.0 * (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Left, this.Copertina.Pagine[this.idSelect].Height - 2.0 * (double)this.Copertina.Pagine[this.idSelect].Modello.FoglioPx.Top));
