@@ -104,7 +104,6 @@ namespace GarbeRel
 
 		private void TRotazione_DragCompleted(object sender, DragCompletedEventArgs e)
 		{
-			ZentazoElement item = this;
 			SetFristElement();
 			foreach (ZentazoElement element in Manager.SelectedElement)
 			{
@@ -114,7 +113,7 @@ namespace GarbeRel
 					element.GetSegnaposto().Angle = element.Angolo;
 					element.GetSegnaposto().ShowExternalBorder(Visibility.Visible);
 				}
-				item.TestTaglioMargini(element);
+				this.TestTaglioMargini(element);
 			}
 			ShowInfo(false);
 		}
@@ -152,16 +151,15 @@ namespace GarbeRel
 
 		private void T_DragCompleted(object sender, DragCompletedEventArgs e)
 		{
-			ZentazoElement item = this;
 			// With free resizing or an unlocked photo box, only the placeholder contents are
 			// copied back and the image is not reloaded.
 			if (ElementManager.NoRatio || (ElementManager.BoxFotoUnLock && GetSegnaposto() != null))
 			{
 				if (ElementManager.BoxFotoUnLock && GetSegnaposto() != null)
 				{
-					item.CopyFromSegnaPosto(GetSegnaposto(), false, "");
+					this.CopyFromSegnaPosto(GetSegnaposto(), false, "");
 				}
-				item.Effect = item.DropShadowEffect;
+				this.Effect = this.DropShadowEffect;
 				ShowInfo(false);
 			}
 			else
@@ -262,7 +260,7 @@ namespace GarbeRel
 							element.grid.Width = Utility.DimSafe(element.DesiredSize.Width);
 							element.grid.Height = Utility.DimSafe(element.DesiredSize.Height);
 						}
-						element.Effect = item.DropShadowEffect;
+						element.Effect = this.DropShadowEffect;
 					}
 					ShowInfo(false);
 				}
