@@ -538,9 +538,8 @@ namespace TorvoLin.Composer
                 // the top ruler and shows the previous page. A Sotto decoration hides the bottom
                 // ruler and shows the next page.
                 List<Decoration> L = Decorazioni.GetDecorationByIdPagina(this.PageIndex);
-                foreach (var d in L)
+                foreach (var item in L)
                 {
-                    var item = d;
                     PositionsDecors p = item.Position;
 
                     switch (p)
