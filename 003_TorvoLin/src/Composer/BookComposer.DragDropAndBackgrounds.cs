@@ -617,8 +617,7 @@ namespace TorvoLin.Composer
                                 var files = dati["py:GraficheHaltoImage"][0].ToString();
                                 // Halto images have no graphic id, so "-1" is passed in its place.
                                 string fileimgout = "-1";
-                                string fileimg = files;
-                                bk = new GraficheElement.GraficaSfondo(fileimgout, fileimg)
+                                bk = new GraficheElement.GraficaSfondo(fileimgout, files)
                                 {
                                     Layout = CommonData.GraficheLayout.Orizzontale,
                                     Width = CommonData.Utility.DimSafe(brdCanvas.ActualWidth),
