@@ -1883,8 +1883,6 @@ namespace TorvoLin.Composer
 
         string RotateAndSaveImage(string PathSource)
         {
-            string filename = PathSource;
-
             try
             {
                 // The image is copied into a Bitmap and the source disposed first, so the file is
@@ -1899,28 +1897,28 @@ namespace TorvoLin.Composer
                         // Anything else is saved as JPEG.
                         System.Drawing.Imaging.ImageFormat type = System.Drawing.Imaging.ImageFormat.Jpeg;
 
-                        if (System.IO.Path.GetExtension(filename).ToLower() == ".png")
+                        if (System.IO.Path.GetExtension(PathSource).ToLower() == ".png")
                         {
                             type = System.Drawing.Imaging.ImageFormat.Png;
                         }
 
-                        if (System.IO.Path.GetExtension(filename).ToLower() == ".gif")
+                        if (System.IO.Path.GetExtension(PathSource).ToLower() == ".gif")
                         {
                             type = System.Drawing.Imaging.ImageFormat.Gif;
                         }
 
-                        if (System.IO.Path.GetExtension(filename).ToLower() == ".tif")
+                        if (System.IO.Path.GetExtension(PathSource).ToLower() == ".tif")
                         {
                             type = System.Drawing.Imaging.ImageFormat.Tiff;
                         }
 
-                        if (System.IO.Path.GetExtension(filename).ToLower() == ".tiff")
+                        if (System.IO.Path.GetExtension(PathSource).ToLower() == ".tiff")
                         {
                             type = System.Drawing.Imaging.ImageFormat.Tiff;
                         }
 
                         img.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
-                        img.Save(filename, type);
+                        img.Save(PathSource, type);
                     }
                 }
             }
@@ -1931,7 +1929,7 @@ namespace TorvoLin.Composer
 
             // The source path is returned even when rotation failed, so the caller finds the same
             // desk entry.
-            return filename;
+            return PathSource;
         }
 
         private void TemaCalendario_SelectionChanged(object sender, SelectionChangedEventArgs e)
