@@ -416,7 +416,6 @@ TipologiaIniziali = 0;
         public string Serialize()
         {
             System.Xml.Serialization.XmlSerializer xsSubmit = new System.Xml.Serialization.XmlSerializer(typeof(Dedica));
-            var subReq = this;
 
             var sw = new StringBuilder();
           
@@ -425,7 +424,7 @@ TipologiaIniziali = 0;
             {
                 var ns = new System.Xml.Serialization.XmlSerializerNamespaces();
                 ns.Add("", "");
-                xsSubmit.Serialize(writer, subReq, ns);
+                xsSubmit.Serialize(writer, this, ns);
             }
             return sw.ToString(); // Your XML
         }
