@@ -14,8 +14,7 @@ namespace TorvoLin.Manager
                  TripleDESCryptoServiceProvider objDESCrypto = new TripleDESCryptoServiceProvider();
                  MD5CryptoServiceProvider objHashMD5 = new MD5CryptoServiceProvider();
                  byte[] byteHash, byteBuff;
-                 string strTempKey = strKey;
-                 byteHash = objHashMD5.ComputeHash(ASCIIEncoding.ASCII.GetBytes(strTempKey));
+                 byteHash = objHashMD5.ComputeHash(ASCIIEncoding.ASCII.GetBytes(strKey));
                  objDESCrypto.Key = byteHash;
                  objDESCrypto.Mode = CipherMode.ECB;
                  byteBuff = ASCIIEncoding.ASCII.GetBytes(strToEncrypt);
@@ -34,8 +33,7 @@ namespace TorvoLin.Manager
                  TripleDESCryptoServiceProvider objDESCrypto = new TripleDESCryptoServiceProvider();
                  MD5CryptoServiceProvider objHashMD5 = new MD5CryptoServiceProvider();
                  byte[] byteHash, byteBuff;
-                 string strTempKey = strKey;
-                 byteHash = objHashMD5.ComputeHash(ASCIIEncoding.ASCII.GetBytes(strTempKey));
+                 byteHash = objHashMD5.ComputeHash(ASCIIEncoding.ASCII.GetBytes(strKey));
                  objDESCrypto.Key = byteHash;
                  objDESCrypto.Mode = CipherMode.ECB;
                  byteBuff = Convert.FromBase64String(strEncrypted);
