@@ -1418,12 +1418,11 @@ namespace TorvoLin.Manager
                 {
                     if (!file.Contains(NodoManager.Separatore))
                     {
-                        String files = file;
-                        if (File.Exists(files))
+                        if (File.Exists(file))
                         {
                             ordine.Files.Add(new H5FileInfo
                                 {
-                                    FileName = files,
+                                    FileName = file,
                                     IDFoto = listaFile[file].GetIDFoto(),
                                     DoResize = listaFile[file].DoResize,
                                     IsMultifoto = listaFile[file].IsMultifoto,
