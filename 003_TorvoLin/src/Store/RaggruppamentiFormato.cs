@@ -45,7 +45,7 @@ namespace TorvoLin.Store
                 {
                     bool DoAdd = true;
                     Raggruppamento raggr = new Raggruppamento();
-                    foreach (Nodo nodoFiglio in ragr.Nodes)
+                    foreach (Nodo SottoNodo in ragr.Nodes)
                     {
                         // These checks read the family node, not the current child, so they give
                         // the same answer on every pass; when they hold, the loop stops and the
@@ -59,7 +59,6 @@ namespace TorvoLin.Store
                             break;
                         }
 
-                        Nodo SottoNodo = nodoFiglio;
                         if (SottoNodo.Name == "SkipSilver")
                         {
 
