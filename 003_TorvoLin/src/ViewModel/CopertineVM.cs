@@ -797,11 +797,10 @@ namespace TorvoLin.ViewModel
                     var formati = item.Nodes.FindChildByName("Formati");
                     foreach (NodoValueFormatoInfo NodoFormato in formati.Nodes)
                     {
-                        var nodoNameCheck = materialecop;
                         // The reversed code from GetFormatoInverso is a fallback. It is cleared
                         // whenever the direct code matched, so a format is matched by the reversed
                         // code only when the direct suffix did not match.
-                        var materialeCopCorretto = CopertineManager.GetFormatoInverso(nodoNameCheck);
+                        var materialeCopCorretto = CopertineManager.GetFormatoInverso(materialecop);
                         if (NodoFormato.Name.ToLower().EndsWith(materialecop.ToLower()) )
                         {
                             if (scatole.ToList().Where(x => x.IDFormato == NodoFormato.Formato).ToList().Count == 0)
