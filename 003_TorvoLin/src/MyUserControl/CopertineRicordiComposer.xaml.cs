@@ -846,8 +846,7 @@ namespace TorvoLin.MyUserControl
         {
             if (this.d1.SelectedDate.HasValue)
             {
-                string Data = this.txt4.Text = this.d1.SelectedDate.Value.ToShortDateString().Replace("/", ".");
-                this.datavalue = Data;
+                this.datavalue = this.txt4.Text = this.d1.SelectedDate.Value.ToShortDateString().Replace("/", ".");
             }
         }
 
