@@ -50,7 +50,7 @@ namespace TorvoLin.ViewModel
 					}
 				}
 
-				String auto = auto = " (Scelta consigliata ritaglia automatico)";
+				String auto = " (Scelta consigliata ritaglia automatico)";
 				// Share of mismatched photos for the message. For example, 3 of 12 pages gives
 				// 0.25, which "p0" shows as "25%".
 				double Perc = ((double)contaPresent) / InBoxSelezionato.Pagine.Count;
