@@ -248,7 +248,7 @@ namespace TorvoLin
 
             // The list is sorted by DisplayName and stored in the static property. ShowTop reads
             // its Count right after this call to size the control.
-            FormatiOrdinati = Enumerable.ToList<FormatoRaggruppato>(Enumerable.OrderBy<FormatoRaggruppato, string>(Formato.Gruppo.IDFormati, x => x.DisplayName));
+            FormatiOrdinati = Formato.Gruppo.IDFormati.OrderBy<FormatoRaggruppato, string>(x => x.DisplayName).ToList<FormatoRaggruppato>();
 
             
 

@@ -73,7 +73,7 @@ namespace TorvoLin.Composer
                 // ElementAt throws if PageIndex is outside the page list. The IndexOf check that
                 // follows only differs from PageIndex when the same page object occurs earlier in
                 // the list.
-                PageBase pageBase = Enumerable.ElementAt<PageBase>(Libro.Pagine, this.PageIndex);
+                PageBase pageBase = Libro.Pagine.ElementAt<PageBase>(this.PageIndex);
                 Canvas cvs;
                 if (this.Libro.Pagine.IndexOf(pageBase) == this.PageIndex)
                 {
@@ -195,11 +195,11 @@ namespace TorvoLin.Composer
                                 // "script", then the fonts in the combo box, and last the first
                                 // font in the combo box. Because of that last step, font is never
                                 // null below.
-                                FontFamily font = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
+                                FontFamily font = Utility.FontEmbedded.Where<FontFamily>(x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
                                 if (font == null)
-                                    font = Enumerable.Where<FontFamily>(Utility.FontEmbedded, x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim())).FirstOrDefault<FontFamily>();
+                                    font = Utility.FontEmbedded.Where<FontFamily>(x => x.Source.ToLower().Contains(current.FontText.ToLower().Replace("script", "").Trim())).FirstOrDefault<FontFamily>();
                                 if (font == null)
-                                    font = Enumerable.Where<FontFamily>(((FontsVM)this.FontCombo.DataContext).Fonts, x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
+                                    font = ((FontsVM)this.FontCombo.DataContext).Fonts.Where<FontFamily>(x => x.Source.ToLower().Contains(current.FontText.ToLower())).FirstOrDefault<FontFamily>();
                                 if (font == null)
                                     font = ((FontsVM)this.FontCombo.DataContext).Fonts[0];
                                 ElementManager.SetStoredFont(TextElement.FontFamilyProperty, font);
@@ -304,7 +304,7 @@ namespace TorvoLin.Composer
                         // without using up a frame.
                         if (current[0] == "foto" && freeFrames > 0)
                         {
-                            PhotoBrowser photoBrowser = Enumerable.Where<PhotoBrowser>(((FotosVM)this.tabFoto.DataContext).Fotos, x => x.FullPath == current[1]).FirstOrDefault<PhotoBrowser>();
+                            PhotoBrowser photoBrowser = ((FotosVM)this.tabFoto.DataContext).Fotos.Where<PhotoBrowser>(x => x.FullPath == current[1]).FirstOrDefault<PhotoBrowser>();
                             if (photoBrowser != null)
                             {
                                 photoBrowser.SetUsed(1, this.Libro.NascondiFotoUsate);
