@@ -448,8 +448,8 @@ namespace TorvoLin.Composer
                         // DPIBase, because a sheet holds two facing pages. For example, a 42 cm
                         // sheet at 300 DPI gives 21 × 300 / 2.54 ≈ 2480 px. The height uses the
                         // full sheet height.
-                        setup.halfWidth = (double)Libro.Pagine[count].Modello.FoglioCM.Width / 2 * DPIBase / 2.54;
-                        setup.halfHeight = (double)Libro.Pagine[count].Modello.FoglioCM.Height * DPIBase / 2.54;
+                        setup.pageWidth = (double)Libro.Pagine[count].Modello.FoglioCM.Width / 2 * DPIBase / 2.54;
+                        setup.pageHeight = (double)Libro.Pagine[count].Modello.FoglioCM.Height * DPIBase / 2.54;
 
                         pbPDF.Maximum = 10000;
 
@@ -469,8 +469,8 @@ namespace TorvoLin.Composer
 
                             if (!(pageImport.item is CalroBex.LibriElement.Copertina))
                             {
-                                Libro.Pagine[i].Width = (double)CommonData.Utility.DimSafe(pageImport.setup.halfWidth * 2);
-                                Libro.Pagine[i].Height = (double)CommonData.Utility.DimSafe(pageImport.setup.halfHeight);
+                                Libro.Pagine[i].Width = (double)CommonData.Utility.DimSafe(pageImport.setup.pageWidth * 2);
+                                Libro.Pagine[i].Height = (double)CommonData.Utility.DimSafe(pageImport.setup.pageHeight);
                                 listPage.Add(pageImport.item);
 
                                 //aggiunta della pagina per le tavole del catalogo

@@ -50,8 +50,8 @@ namespace TorvoLin.Composer
         private class PdfImportSetup
         {
             public BookComposer composer;
-            public double halfWidth;
-            public double halfHeight;
+            public double pageWidth;
+            public double pageHeight;
         }
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace TorvoLin.Composer
                         {
                             if (string.IsNullOrEmpty(pdf[k]))
                                 continue;
-                            ZentazoElement el = manager.AggiungiElemento(pdf[k], new Point(k * setup.halfWidth, 0), ZentazoElementType.Image, "");
-                            el.Resize(setup.halfWidth, setup.halfHeight);
+                            ZentazoElement el = manager.AggiungiElemento(pdf[k], new Point(k * setup.pageWidth, 0), ZentazoElementType.Image, "");
+                            el.Resize(setup.pageWidth, setup.pageHeight);
                         }
                         item.XAML = PageBaseManager.XamlFromUI(cvs);
                     }
