@@ -159,9 +159,6 @@ namespace TorvoLin
 			CalroBex.Nodo fogliosingolonode = App.Listino.Root.Nodes.FindChildByName("AccessoriLibriPro").Nodes.FindChildByName("ScrittaFolio0");
 			if (fogliosingolonode == null)
 				return;
-			// IDFoil is taken from the first child of the "ScrittaFolio0" node and is assigned
-			// before the checks below. If that node is missing, nothing is saved.
-			App.ActiveOrdine.AccessorioFoil.IDFoil = ((CalroBex.NodoValueFormatoInfo)fogliosingolonode.Nodes[0]).Formato;
 			//se le righe non sono popolate ed i valori nei combobox non sono impostati da messaggio di errore
 			if (this.riga1griffe.Text.Trim() == "")
 			{
@@ -187,6 +184,9 @@ namespace TorvoLin
 				MessageBox.Show("Inserire il colore della copertina");
 				return;
 			}
+			// IDFoil is taken from the first child of the "ScrittaFolio0" node and is assigned only
+			// once the checks above pass. If that node is missing, nothing is saved.
+			App.ActiveOrdine.AccessorioFoil.IDFoil = ((CalroBex.NodoValueFormatoInfo)fogliosingolonode.Nodes[0]).Formato;
 			// The same packing as the preview: filled lines move to the bottom slots. For example,
 			// lines "A", "B", "" are stored as "", "A", "B".
 			if (riga1griffe.Text != "" && riga2griffe.Text != "" && riga3griffe.Text != "")
