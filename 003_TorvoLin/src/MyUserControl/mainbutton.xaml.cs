@@ -311,12 +311,11 @@ namespace TorvoLin.MyUserControl
         }
 
         /// <summary>
-        /// Whitespace-only or empty titles leave the previous text unchanged. A null Title would
-        /// throw on Trim.
+        /// Null, whitespace-only or empty titles leave the previous text unchanged.
         /// </summary>
         private void OnTitleChanged(string text)
         {
-            if (text.Trim() == "")
+            if (text == null || text.Trim() == "")
             {
                 return;
             }
