@@ -169,8 +169,7 @@ namespace TorvoLin
 
         private double _angle;
         /// <summary>
-        /// Copy of Fill kept by OnFillChanged for ConstructPath; it stays null until Fill changes
-        /// from its default, so the ring can start unfilled.
+        /// Copy of Fill kept by OnFillChanged for ConstructPath; the constructor copies the default.
         /// </summary>
         private Brush RealFill;
         private double _centreX;
@@ -466,8 +465,8 @@ namespace TorvoLin
         }
 
         /// <summary>
-        /// InitializeComponent must run first so the named elements exist; the visibility handlers
-        /// are then applied to the default values, which raise no change callbacks.
+        /// InitializeComponent must run first so the named elements exist; the visibility and fill
+        /// handlers are then applied to the default values, which raise no change callbacks.
         /// </summary>
         public ProgressBarCircolare()
         {
@@ -476,6 +475,7 @@ namespace TorvoLin
             this.OnTimeIsVisibleChanged(TimeIsVisible);
             this.OnTimeBeginIsVisibleChanged(TimeBeginIsVisible);
             this.OnTimeEndIsVisibleChanged(TimeEndIsVisible);
+            this.OnFillChanged(Fill);
 
             // The XAML binds to this control's own properties (Percentuale, TimeStart, TimeEnd,
             // Foreground).
