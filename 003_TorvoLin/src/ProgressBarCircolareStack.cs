@@ -538,11 +538,12 @@ namespace TorvoLin
         {
             InitializeComponent();
 
-            // Change callbacks do not run for default values, so the initial visibility is applied
-            // here by hand.
+            // Change callbacks do not run for default values, so the initial visibility and fill are
+            // applied here by hand.
             OnTimeIsVisibleChanged(TimeIsVisible);
             OnTimeBeginIsVisibleChanged(TimeBeginIsVisible);
             OnTimeEndIsVisibleChanged(TimeEndIsVisible);
+            OnFillChanged(Fill);
             // Binding to this control lets the XAML read Radius, Angle, TimeStart and similar
             // properties. Those plain properties raise PropertyChanged for that reason.
             DataContext = this;
