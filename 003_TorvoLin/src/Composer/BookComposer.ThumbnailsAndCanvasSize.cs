@@ -263,22 +263,22 @@ namespace TorvoLin.Composer
         }
 
         /// <summary>
-        /// Runs on a timer thread. The menu item may only be changed on the UI thread, so the
-        /// result is posted through the Dispatcher. Paste is enabled when the clipboard holds text,
-        /// an image or XAML.
+        /// Runs on a timer thread. The clipboard and the menu item may only be used on the UI
+        /// thread, so the work is posted through the Dispatcher. Paste is enabled when the clipboard
+        /// holds text, an image or XAML.
         /// </summary>
         private void CheckRealTime_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            bool ActivePaste = Clipboard.ContainsText();
-
-            if (!ActivePaste)
-                ActivePaste = Clipboard.ContainsImage();
-
-            if (!ActivePaste)
-                ActivePaste = Clipboard.ContainsData(DataFormats.Xaml);
-
             this.Dispatcher.BeginInvoke(new Action(delegate ()
             {
+                bool ActivePaste = Clipboard.ContainsText();
+
+                if (!ActivePaste)
+                    ActivePaste = Clipboard.ContainsImage();
+
+                if (!ActivePaste)
+                    ActivePaste = Clipboard.ContainsData(DataFormats.Xaml);
+
                 this.m_paste.IsEnabled = ActivePaste;
             }));
         }
