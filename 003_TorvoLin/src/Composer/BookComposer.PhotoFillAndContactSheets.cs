@@ -194,9 +194,9 @@ namespace TorvoLin.Composer
                 }
                 else
                 {
-                    // Ordinary pages take two photos: one aligned left in the left half and one
-                    // aligned right on the full page; id is bumped between them and again at the
-                    // end of the loop.
+                    // Ordinary pages take two photos: one aligned left in the left half and, when
+                    // one remains, one aligned right on the full page; id is bumped between them
+                    // and again at the end of the loop.
                     ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
                     ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
@@ -205,11 +205,14 @@ namespace TorvoLin.Composer
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     
                     id++;
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
-                    ha.Adatta("half");
-                    ha.Allinea(ZentazoElementHAlign.Right, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
-                    ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
-                    ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
+                    if (id < ((FotosVM)tabFoto.DataContext).Fotos.Count)
+                    {
+                        ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                        ha.Adatta("half");
+                        ha.Allinea(ZentazoElementHAlign.Right, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                        ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
+                        ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
+                    }
                 }
 
                 string titolo = "Pagina " + (Libro.Pagine.IndexOf(item) + 1).ToString();
