@@ -355,7 +355,7 @@ namespace TorvoLin.Composer
                                 for (int j = 0; j < Libro.Property.ElementoBloccato.RepeatFoto; j++)
                                 {
                                     (tabFoto.DataContext as FotosVM).Fotos[i].SetUsed(1, Libro.NascondiFotoUsate);
-                                    PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[i].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[0].KeyFile, true).TestoQRCode = (tabFoto.DataContext as FotosVM).Fotos[i].TestoQRCode;
+                                    PManager.AggiungiElemento((tabFoto.DataContext as FotosVM).Fotos[i].FullPath, new Point(20, 20), ZentazoElementType.htPhoto, (tabFoto.DataContext as FotosVM).Fotos[i].KeyFile, true).TestoQRCode = (tabFoto.DataContext as FotosVM).Fotos[i].TestoQRCode;
                                 }
                             }
 
