@@ -182,12 +182,12 @@ namespace TorvoLin.Composer
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     
                     //inversione
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].KeyFile);
                     ha.Adatta("half");
                     ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 2].SetUsed(1, Libro.NascondiFotoUsate);
 
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].KeyFile);
                     ha.Adatta("half");
                     ha.Allinea(ZentazoElementHAlign.Right, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54)/2, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
                     ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].SetUsed(1, Libro.NascondiFotoUsate);
