@@ -43,8 +43,8 @@ namespace TorvoLin.ViewModel
         public int TipoTesto { get { return tipoTesto; } set { tipoTesto = value; if (tipoTesto == 1) { if (SelectedStileInserto != null) SetStyleInsertoProperty(SelectedStileInserto.Iniziali); } else if (tipoTesto == 2) { if (SelectedStileInserto != null) SetStyleInsertoProperty(SelectedStileInserto.Completo); } this.NotifyPropertyChanged("TipoTesto"); NotifyPropertyChanged("DesTipoTesto"); this.NotifyPropertyChanged("TestoInserto"); this.NotifyPropertyChanged("TestoInsertoLinea"); } }
 
         /// <summary>
-        /// Applies one style string, "format|font|max length" entries separated by ';', to the
-        /// current format, then trims the names and moves off a format the style hides.
+        /// Moves off a format the style hides, then applies one style string, "format|font|max
+        /// length" entries separated by ';', to the resulting format and trims the names.
         /// </summary>
         private void SetStyleInsertoProperty(String dataString)
         {
@@ -52,38 +52,6 @@ namespace TorvoLin.ViewModel
             SelectedStileInserto.ShowInserto9x9 = !dataString.Contains("9x9|-1");
             SelectedStileInserto.ShowInserto4x20 = !dataString.Contains("4x20|-1");
             SelectedStileInserto.ShowInserto7x17 = !dataString.Contains("7x17|-1");
-
-            // Reset first, so a style with no entry for the current format leaves MaxLength at 0,
-            // which means no trimming below.
-            this.MaxLength = 0;
-            if (dataString.Trim() == "")
-                return;
-
-            String[] data = dataString.Split(';');
-            foreach (var item in data)
-            {
-                var d = item.Split('|');
-                // A font of -1 marks the format as unavailable and is skipped; with duplicate
-                // entries for a format, the last valid one wins. An entry with fewer than three
-                // parts throws.
-                if (d[0] == this.Formato && Convert.ToInt32(d[1]) >= 0)
-                {
-                    this.FontID = Convert.ToInt32(d[1]);
-                    this.MaxLength = Convert.ToInt32(d[2]);
-                }
-            }
-
-            // Example: with 7x17|60|13, "Alessandro" (10 chars) stays whole, while a 15-char name
-            // is cut to its first 13.
-            if (this.maxLength > 0)
-            {
-                // The trim goes through the Nome1 and Nome2 setters, so the displayed text is
-                // refreshed as well.
-                if (Nome1.Length > this.maxLength)
-                    Nome1 = Nome1.Substring(0, this.maxLength);
-                if (Nome2.Length > this.maxLength)
-                    Nome2 = Nome2.Substring(0, this.maxLength);
-            }
 
             //Forzo il formato corretto
             if (Formato == "7x17")
@@ -117,6 +85,38 @@ namespace TorvoLin.ViewModel
                     else
                         this.Formato = "9x9";
                 }
+            }
+
+            // Reset first, so a style with no entry for the current format leaves MaxLength at 0,
+            // which means no trimming below.
+            this.MaxLength = 0;
+            if (dataString.Trim() == "")
+                return;
+
+            String[] data = dataString.Split(';');
+            foreach (var item in data)
+            {
+                var d = item.Split('|');
+                // A font of -1 marks the format as unavailable and is skipped; with duplicate
+                // entries for a format, the last valid one wins. An entry with fewer than three
+                // parts throws.
+                if (d[0] == this.Formato && Convert.ToInt32(d[1]) >= 0)
+                {
+                    this.FontID = Convert.ToInt32(d[1]);
+                    this.MaxLength = Convert.ToInt32(d[2]);
+                }
+            }
+
+            // Example: with 7x17|60|13, "Alessandro" (10 chars) stays whole, while a 15-char name
+            // is cut to its first 13.
+            if (this.maxLength > 0)
+            {
+                // The trim goes through the Nome1 and Nome2 setters, so the displayed text is
+                // refreshed as well.
+                if (Nome1.Length > this.maxLength)
+                    Nome1 = Nome1.Substring(0, this.maxLength);
+                if (Nome2.Length > this.maxLength)
+                    Nome2 = Nome2.Substring(0, this.maxLength);
             }
 
             //Stato correttamente il preview a seconda del tipo di testo
