@@ -74,7 +74,7 @@ namespace TorvoLin.Manager
         }
 
         /// <summary>
-        /// Loads the list into pdfvm with the stored paths and then tries to find moved files. It
+        /// Loads the list into pdfvm, each entry with its path repaired when the file was moved. It
         /// returns true only when some file could not be found.
         /// </summary>
         public static bool DeserializePDF(string FilePath, PDFVM pdfvm)
@@ -108,7 +108,6 @@ namespace TorvoLin.Manager
                 {
                     foreach (TorvoLin.ViewModel.objPDF o in objs)
                     {
-                        pdfvm.PDFs.Add(new ViewModel.objPDF(o.File, o.DirPDF));
                         string pdfPath = o.File;
                         string dirPDFPath = o.DirPDF;
                         if (File.Exists(pdfPath) == false)
@@ -142,10 +141,9 @@ namespace TorvoLin.Manager
                                 }
                             }
                         }
-                        // The repaired paths go only into the list that is written back; pdfvm
-                        // already holds the original paths added above.
                         o.File = pdfPath;
                         o.DirPDF = dirPDFPath;
+                        pdfvm.PDFs.Add(new ViewModel.objPDF(o.File, o.DirPDF));
 
                     }
                 }
