@@ -46,15 +46,15 @@ namespace TorvoLin
         {
             get
             {
-                // A5 is derived from A4 by halving every field: WT 21 gives 10.5, HT 29.7 gives
-                // 14.85, ML 50 gives 25.
+                // A5 is A4 folded in half: WT is half the A4 height, 14.85, and HT the A4 width,
+                // 21. The margins are the A4 margins halved: ML 50 gives 25.
                 _A5.ML = A4.ML / 2;
                 _A5.MR = A4.MR / 2;
                 _A5.MU = A4.MU / 2;
                 _A5.MD = A4.MD / 2;
-                _A5.WT = A4.WT / 2;
-                _A5.HT = A4.HT / 2;
-                _A5.WD = A4.WD / 2;
+                _A5.WT = A4.HT / 2;
+                _A5.HT = A4.WT;
+                _A5.WD = _A5.WT * 2;
 
                 return _A5;
             }
