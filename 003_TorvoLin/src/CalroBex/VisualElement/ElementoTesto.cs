@@ -188,7 +188,16 @@ namespace CalroBex.VisualElement
                                 else if (img.Source.ToString().Contains("http://"))
                                 {
                                     System.Net.WebClient wc = new System.Net.WebClient();
-                                    wc.DownloadFile(new Uri(img.Source.ToString()), fileimgname);
+                                    // Without the network the picture keeps its web source and is
+                                    // fetched again at the next change.
+                                    try
+                                    {
+                                        wc.DownloadFile(new Uri(img.Source.ToString()), fileimgname);
+                                    }
+                                    catch (System.Net.WebException)
+                                    {
+                                        continue;
+                                    }
                                 }
                                 BitmapImage bi = new BitmapImage();
                                 bi.BeginInit();
@@ -229,7 +238,14 @@ namespace CalroBex.VisualElement
                                         else if (imgpp.Source.ToString().Contains("http://"))
                                         {
                                             System.Net.WebClient wc = new System.Net.WebClient();
-                                            wc.DownloadFile(new Uri(imgpp.Source.ToString()), fileimgname);
+                                            try
+                                            {
+                                                wc.DownloadFile(new Uri(imgpp.Source.ToString()), fileimgname);
+                                            }
+                                            catch (System.Net.WebException)
+                                            {
+                                                continue;
+                                            }
                                         }
                                         BitmapImage bi = new BitmapImage();
                                         bi.BeginInit();
