@@ -124,5 +124,17 @@ namespace IxtaVo.Tests
             Assert.Equal(new[] { 501, 502 }, vendita.ListaIDFoto);
             Assert.Equal(2369, vendita.IDFormatoRiferimento);
         }
+
+        [Fact]
+        public async Task EffettuaVendita_RecordsTheSaleForThePassedUser()
+        {
+            int vendite = server.Store.Vendite.Count;
+            List<FileTransferInfo> files = new List<FileTransferInfo> { new FileTransferInfo { FileName = "c.jpg", IDFoto = 503 } };
+
+            new VendiManager().EffettuaVendita(files, Utenti.Anna());
+
+            await Attesa.Condizione(() => server.Store.Vendite.Count > vendite);
+            Assert.Equal(93, server.Store.Vendite.Last().IDUtente);
+        }
     }
 }

@@ -55,7 +55,7 @@ namespace IxtaVo.CliccaVendi
             v.ListaIDFoto = lstIDFoto.ToArray();
             v.IDFormatoRiferimento = 2369;
             v.Descrizione = "descrizione";
-            v.IDUtente = 92;
+            v.IDUtente = datiUtente.IDUtente;
 
             // Exceptions thrown here end up in RunWorkerCompleted's e.Error, which the
             // handler shows to the user.
