@@ -729,6 +729,8 @@ namespace GarbeRel
                                 fw.SnapsToDevicePixels = true;
                             p = fw.Parent;
                         }
+                        else
+                            p = LogicalTreeHelper.GetParent(p);
                     }
                     ElementoImage.Source = bmpSorg;
                     if (ElementoImage.Source == null)
