@@ -62,15 +62,12 @@ namespace GarbeRel
             double WidthPxRealix = WidthPxReali * 1;
             double HeightPxRealiX = HeightPxReali * 1;
 
-            // The stream is closed right after FromStream, while the Image is still in use.
-            // Reordering these steps needs care, because GDI+ may still read from the stream after
-            // loading.
+            // The stream stays open while the Image is in use, because GDI+ may still read from
+            // the stream after loading.
             using (FileStream albo = new FileStream(FileName, FileMode.Open, FileAccess.Read))
             {
                 using (System.Drawing.Image img = System.Drawing.Image.FromStream(albo))
                 {
-                    albo.Close();
-                    albo.Dispose();
                     double RatioPXX = 1;
                     double RatioPXY = 1;
 
