@@ -315,5 +315,19 @@ namespace CommonData.Tests
             var dorsi20 = nm.GetDorsoCopertineIEN("Dorsi", "20x20").Cast<DorsoIEN>().ToList();
             Assert.Equal("DL", Assert.Single(dorsi20).Nome);
         }
+
+        [Fact]
+        public void ASpineWithoutInsertStylesIsStillOffered()
+        {
+            var nm = Load(Document(Folder("Dorsi",
+                Folder("DorsoTela", Str("NomeCommerciale", "Dorso tela"), Str("Nome", "DT"), Str("Materia", "Tela"), Str("CodiceListino", "D3"), Str("Marca", "M"),
+                    Folder("FormatoDorso", Flt("Prezzo", 0, Flt("_30X30", 1.5))),
+                    Folder("ColoriMateriale", Folder("Rosso", Str("NomeCommerciale", "Rosso")))))));
+
+            var dorso = Assert.Single(nm.GetDorsoCopertineIEN("Dorsi", "30x30").Cast<DorsoIEN>());
+            Assert.Equal("DT", dorso.Nome);
+            Assert.Equal("Rosso", Assert.Single(dorso.Colori).NomeCommerciale);
+            Assert.Empty(dorso.StiliInsertoIEN);
+        }
     }
 }

@@ -220,10 +220,10 @@ namespace CalroBex
                                     }
                                 }
                             }
-                            // A spine is added only when it has a "ColoriMateriale" node. Spines
-                            // without one are dropped even though they passed the format test.
-                            result.Add(dors);
                         }
+                        // A spine is added only when it has a "ColoriMateriale" node. Spines
+                        // without one are dropped even though they passed the format test.
+                        result.Add(dors);
                     }
                     #endregion
                 }
