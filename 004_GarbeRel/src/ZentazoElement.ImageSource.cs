@@ -271,6 +271,8 @@ namespace GarbeRel
                         (parent as FrameworkElement).SnapsToDevicePixels = true;
                         parent = (parent as FrameworkElement).Parent;
                     }
+                    else
+                        parent = LogicalTreeHelper.GetParent(parent);
                     
                 }
                 ElementoImage.Source = img;
