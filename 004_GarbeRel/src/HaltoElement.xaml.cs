@@ -565,8 +565,7 @@ namespace GarbeRel
                 }
                 else if (WidthContent == 0 && !double.IsNaN(HeightContent) && !double.IsNaN(ratio))
                 {
-                    // WidthContent is 0 here, so this product stays 0.
-                    WidthContent *= ratio;
+                    WidthContent = HeightContent * ratio;
                 }
                 else
                 {
