@@ -567,9 +567,6 @@ namespace GarbeRel
                     da.From = e.Angle;
                     da.AccelerationRatio = .5;
                     da.To = nA;
-                    // This only changes the local parameter. The loop keeps using the original
-                    // request because nA is recomputed from Angolo before this line.
-                    Angolo = (int)nA;
                     Storyboard.SetTargetProperty(da, new PropertyPath("Angle"));
                     storyboard.Children.Add(da);
                     e.BeginStoryboard(storyboard);
