@@ -669,7 +669,7 @@ namespace EsploraFoto
             }
             else
             {                
-                txtDirectory.Text = ((FotoViewModel)this.lsImage.DataContext).ComandiNavigatore.GoBack();
+                txtDirectory.Text = ((FotoViewModel)this.lsImage.DataContext).ComandiNavigatore.GoNext();
             }
             this.RicercaFoto();
         }
