@@ -420,12 +420,11 @@ namespace TorvoLin.MyUserControl
         }
 
         /// <summary>
-        /// A null Notification would throw on Trim; the constructor sets "" so the value starts
-        /// non-null.
+        /// A null or blank Notification hides the badge.
         /// </summary>
         private void OnNotificationChanged(string text)
         {
-            if (text.Trim() == "")
+            if (text == null || text.Trim() == "")
             {
                 btNotification.Visibility = System.Windows.Visibility.Collapsed;
                 return;
@@ -466,7 +465,7 @@ namespace TorvoLin.MyUserControl
                 // visible.
                 if (this.ToolTipText == "")
                     this.ToolTip = null;
-                if (Notification.Trim() != "")
+                if (Notification != null && Notification.Trim() != "")
                 {
                     // One 250 ms animation from 0 to 1 drives opacity and both scale axes, so the
                     // badge fades and grows from its centre (RenderTransformOrigin 0.5,0.5).
