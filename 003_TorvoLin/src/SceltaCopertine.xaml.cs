@@ -992,8 +992,8 @@ namespace TorvoLin
             }
 
 
-            // Frames are written back only for the cart and the sequencer. Other origins create
-            // the order or return.
+            // Frames are written back for the cart, the sequencer and the CopertinaValigia origin.
+            // Other origins create the order or return.
             if (this.provenienzaOrdine == ProvenienzaOrdine.Carrello || provenienzaOrdine == ProvenienzaOrdine.QuadernoMagicoIndividuale)
             {
                 if (App.ActiveOrdine.InfoGeneraliGraphics != null)
@@ -1023,8 +1023,8 @@ namespace TorvoLin
             }
             else if (provenienzaOrdine == ProvenienzaOrdine.CopertinaValigia)
             {
-                App.ActiveOrdine.InfoGeneraliGraphics.IDValigia = CopertineViewModel.ValigiaSelezionata.Formato;
-                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreValigia = CopertineViewModel.SelectedIDColoreValigiaPro;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDCornice = CopertineViewModel.CorniceSelezionata.Formato;
+                App.ActiveOrdine.InfoGeneraliGraphics.IDColoreCornice = CopertineViewModel.SelectedIDColoreCornice;
                 App.h5Main.RefreshCopertinaValigiaLoCreamoNoi();
                 App.h5Main.HideSceltaCopertine();
             }
