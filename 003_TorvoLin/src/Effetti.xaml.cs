@@ -89,9 +89,9 @@ namespace TorvoLin
                     if (b.Effect != null)
                     {
                         // Keys come from ToString, which for effects without an override is the
-                        // type name, so two nested frames carrying the same effect type make Add
-                        // throw on the duplicate key.
-                        ListEff.Add(b.Effect.ToString(), b.Effect);
+                        // type name, so of two nested frames carrying the same effect type the
+                        // inner one's effect is kept.
+                        ListEff[b.Effect.ToString()] = b.Effect;
                     }
                     if (b.Child != null)
                     {
