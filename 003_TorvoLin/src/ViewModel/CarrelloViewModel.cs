@@ -566,6 +566,7 @@ namespace TorvoLin.ViewModel
                             }
                             else
                             {
+                                bool giaInviato = false;
                                 foreach (var carrelloU in App.ActiveCarrelliUpload.CarrelliUp)
                                 {
                                     var founded = carrelloU.Ordini.Where(x => x.DirectoryBase == App.CarrelloVM.ActiveCarrello.Ordini[j].DirectoryBase).FirstOrDefault();
@@ -573,11 +574,14 @@ namespace TorvoLin.ViewModel
                                     {
                                         if (App.CarrelloVM.ActiveCarrello.Ordini[j].Inviato)
                                         {
-                                            // This continue only skips to the next upload cart.
-                                            // The order is still grouped below.
-                                            continue;
+                                            // An order already sent is not grouped again.
+                                            giaInviato = true;
                                         }
                                     }
+                                }
+                                if (giaInviato)
+                                {
+                                    continue;
                                 }
                                 var tempCarrello = new CalroBex.StoreElement.Carrello();
                                 tempCarrello.IDCarrello = System.Guid.NewGuid().ToString().ToUpper();
