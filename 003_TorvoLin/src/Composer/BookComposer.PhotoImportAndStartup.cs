@@ -345,12 +345,11 @@ namespace TorvoLin.Composer
                     {
                         // Both limits must be non-zero. Each of the first MaxFoto photos is placed
                         // RepeatFoto times, e.g. MaxFoto 12 and RepeatFoto 2 adds 24 photo
-                        // elements. The list is indexed directly, so it must hold at least MaxFoto
-                        // photos.
+                        // elements. With fewer photos loaded, only those are placed.
                         if (Libro.Property.ElementoBloccato.MaxFoto != 0 && Libro.Property.ElementoBloccato.RepeatFoto != 0)
                         {
                             /* ciclo caricamento */
-                            for (int i = 0; i < Libro.Property.ElementoBloccato.MaxFoto; i++)
+                            for (int i = 0; i < Libro.Property.ElementoBloccato.MaxFoto && i < (tabFoto.DataContext as FotosVM).Fotos.Count; i++)
                             {
                                 for (int j = 0; j < Libro.Property.ElementoBloccato.RepeatFoto; j++)
                                 {
