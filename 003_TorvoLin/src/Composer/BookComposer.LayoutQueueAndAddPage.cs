@@ -257,6 +257,11 @@ namespace TorvoLin.Composer
 								ly_ombra.IsChecked = false;
 								ly_bordo.IsChecked = false;
 							}
+							if (autocomposizioneToken.DragPathFoto != "")
+							{
+								RefreshPagina(PageIndex);
+							}
+							autocomposizioneToken.DragPathFoto = "";
 							return;
 						}
 						else if (autocomposizioneToken.PageAutocomposizione.Count > 0)
@@ -297,8 +302,8 @@ namespace TorvoLin.Composer
 					{
 						RefreshPagina(PageIndex);
 					}
-					// Cleared on every path that reaches this point, so a dropped photo is applied
-					// to one page only. The early return above leaves it set.
+					// Cleared on every path, the early return above included, so a dropped photo is
+					// applied to one page only.
 					autocomposizioneToken.DragPathFoto = "";
 				}
 			}
