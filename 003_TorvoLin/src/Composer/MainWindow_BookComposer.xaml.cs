@@ -36,7 +36,8 @@ namespace TorvoLin.Composer
         /// <summary>
         /// Saves the order by copying every photo from outside the order folder into that folder,
         /// then copying the PDFs, rewriting the photo list and the photo map on the way. It returns
-        /// false when no order exists yet or when a listed photo or PDF is no longer on disk.
+        /// false when no order exists yet, when a listed photo or PDF is no longer on disk or when
+        /// a photo cannot be copied into the order folder.
         /// Returning early leaves the progress bar hidden and hit testing back on, but the wait
         /// cursor set below stays in place.
         /// </summary>
@@ -150,19 +151,19 @@ namespace TorvoLin.Composer
                                     {
                                         Directory.CreateDirectory(fiFile.DirectoryName);
                                     }
-                                    // The photo map key is moved from the old path to the new one
-                                    // before copying. This keeps the map pointing at the
-                                    // order-local copy, and the whole map is re-serialised after
-                                    // the loop.
-                                    if (ElementManager.FotoMaps.ContainsKey(el.FullPath))
-                                    {
-                                        string bild = ElementManager.FotoMaps[el.FullPath];
-                                        ElementManager.FotoMaps.Remove(el.FullPath);
-                                        ElementManager.FotoMaps.Add(appoggioPath, bild);
-                                    }
                                     try
                                     {
                                         File.Copy(el.FullPath, appoggioPath, true);
+                                        // The photo map key is moved from the old path to the new
+                                        // one once the copy exists. This keeps the map pointing at
+                                        // the order-local copy, and the whole map is re-serialised
+                                        // after the loop.
+                                        if (ElementManager.FotoMaps.ContainsKey(el.FullPath))
+                                        {
+                                            string bild = ElementManager.FotoMaps[el.FullPath];
+                                            ElementManager.FotoMaps.Remove(el.FullPath);
+                                            ElementManager.FotoMaps.Add(appoggioPath, bild);
+                                        }
                                         // Only the first view-model photo with the same path is
                                         // updated. Any duplicate with that path keeps pointing at
                                         // the original location.
@@ -205,11 +206,19 @@ namespace TorvoLin.Composer
                                     catch (Exception ex)
                                     {
                                         Trace.TraceError(ex.Message);
+                                        throw;
                                     }
                                 }
                                 catch (Exception ex)
                                 {
                                     Trace.TraceError(ex.Message);
+                                    // A photo that could not be copied stops the save; its pair
+                                    // with no new path is dropped so no page loses the photo.
+                                    lsPathDaSostituire.RemoveAt(lsPathDaSostituire.Count - 1);
+                                    IsHitTestVisible = true;
+                                    pbProgress.Visualizza(Visibility.Collapsed);
+                                    System.Windows.MessageBox.Show(ex.Message + "\nIl file potrebbe essere aperto chiuderlo e riprovare ");
+                                    return false;
                                 }
                             }
                         }
