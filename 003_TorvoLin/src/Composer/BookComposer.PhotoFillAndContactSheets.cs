@@ -167,25 +167,31 @@ namespace TorvoLin.Composer
 
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     // Within the cover branch id advances once; the second advance happens at the
-                    // bottom of the loop. If only one photo remains, Fotos[id] here is read past
-                    // the end.
+                    // bottom of the loop. The second photo is placed only when one remains.
                     id++;
 
-                    // The second photo starts where the first one's content ends, measured from
-                    // the middle of the spread.
-                    double tmpWidth = item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0 + ha.WidthContent;
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
-                    ha.Adatta("half");
-                   
-                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(tmpWidth, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
-                    ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
-                    ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
+                    if (id < ((FotosVM)tabFoto.DataContext).Fotos.Count)
+                    {
+                        // The second photo starts where the first one's content ends, measured from
+                        // the middle of the spread.
+                        double tmpWidth = item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0 + ha.WidthContent;
+                        ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
+                        ha.Adatta("half");
+                       
+                        ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(tmpWidth, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                        ((FotosVM)tabFoto.DataContext).Fotos[id].SetUsed(1, Libro.NascondiFotoUsate);
+                        ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
+                    }
                     
                     //inversione
-                    ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].KeyFile);
-                    ha.Adatta("half");
-                    ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
-                    ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 2].SetUsed(1, Libro.NascondiFotoUsate);
+                    // With a single photo in the list there is no Count-2 photo for the left half.
+                    if (((FotosVM)tabFoto.DataContext).Fotos.Count > 1)
+                    {
+                        ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count-2].KeyFile);
+                        ha.Adatta("half");
+                        ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54), item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
+                        ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 2].SetUsed(1, Libro.NascondiFotoUsate);
+                    }
 
                     ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[((FotosVM)tabFoto.DataContext).Fotos.Count - 1].KeyFile);
                     ha.Adatta("half");
