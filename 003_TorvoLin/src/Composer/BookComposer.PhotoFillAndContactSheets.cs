@@ -35,9 +35,12 @@ namespace TorvoLin.Composer
             this.IsHitTestVisible = false;
             this.pbProgress.Visualizza(Visibility.Visible);
             this.pbProgress.Value = 0;
-            // The last four entries of Fotos are held back from the two-per-page fill; on a
-            // Copertina the final two are placed on the cover by index Count-2 and Count-1.
+            // Four photos are left out of the page count for a Copertina: the two it takes at id
+            // and the final two, placed on the cover by index Count-2 and Count-1.
             int QtaFotoSelez = ((FotosVM)tabFoto.DataContext).Fotos.Count - 4;
+            // With a cover, ordinary pages stop before those final two, so they are not laid
+            // twice.
+            int fineFoto = ((FotosVM)tabFoto.DataContext).Fotos.Count - (Libro.Pagine.Exists(x => x is Copertina) ? 2 : 0);
             
 
             // Two photos per page, so integer division drops an odd leftover photo; 9 usable
@@ -86,9 +89,9 @@ namespace TorvoLin.Composer
 
                 this.pbProgress.PerformStep();
 
-                // Pages are still stepped once photos run out, but nothing is placed on them and
-                // their XAML is left as it was.
-                if (id >= ((FotosVM)tabFoto.DataContext).Fotos.Count)
+                // Pages are still stepped once photos run out (ordinary pages once they reach
+                // fineFoto), but nothing is placed on them and their XAML is left as it was.
+                if (id >= ((FotosVM)tabFoto.DataContext).Fotos.Count || (id >= fineFoto && !(item is Copertina) && !(item is FaceOff)))
                     continue;
 
                 if (item is FaceOff)
@@ -201,8 +204,8 @@ namespace TorvoLin.Composer
                 else
                 {
                     // Ordinary pages take two photos: one aligned left in the left half and, when
-                    // one remains, one aligned right on the full page; id is bumped between them
-                    // and again at the end of the loop.
+                    // one remains before fineFoto, one aligned right on the full page; id is bumped
+                    // between them and again at the end of the loop.
                     ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                     ha.Adatta("half");
                     ha.Allinea(ZentazoElementHAlign.Left, ZentazoElementVAlign.Top, new Rect(0, 0, item.Modello.SuperficieCM.Width * (DPIBase / 2.54) / 2.0, item.Modello.SuperficieCM.Height * (DPIBase / 2.54)));
@@ -211,7 +214,7 @@ namespace TorvoLin.Composer
                     ha.TestoQRCode = ((FotosVM)tabFoto.DataContext).Fotos[id].TestoQRCode;
                     
                     id++;
-                    if (id < ((FotosVM)tabFoto.DataContext).Fotos.Count)
+                    if (id < fineFoto)
                     {
                         ha = this.PManager.AggiungiElemento(((FotosVM)tabFoto.DataContext).Fotos[id].FullPath, new Point(50.0, 50.0), ZentazoElementType.ImageBackGround, ((FotosVM)tabFoto.DataContext).Fotos[id].KeyFile);
                         ha.Adatta("half");
