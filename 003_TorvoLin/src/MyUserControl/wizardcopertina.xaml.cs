@@ -783,8 +783,8 @@ namespace TorvoLin.MyUserControl
 		/// Copies every listed photo that lies outside the order folder into it. Each copy goes to
 		/// a subfolder named after the photo's parent folder, so photos with the same name in
 		/// different folders do not collide. The pairs of old and new paths are kept in
-		/// lsPathDaSostituire for rewriting the page XAML. If any listed file no longer exists, the
-		/// method stops and returns false.
+		/// lsPathDaSostituire for rewriting the page XAML. If any listed file no longer exists or
+		/// cannot be copied, the method stops and returns false.
 		/// </summary>
 		private bool SaveCompleto()
 		{
@@ -878,17 +878,17 @@ namespace TorvoLin.MyUserControl
 									{
 										Directory.CreateDirectory(fi.DirectoryName);
 									}
-									// The photo map is re-keyed to the new path, so data stored
-									// for the photo follows the copy.
-									if (ElementManager.FotoMaps.ContainsKey(foto.FullPath))
-									{
-										string value = ElementManager.FotoMaps[foto.FullPath];
-										ElementManager.FotoMaps.Remove(foto.FullPath);
-										ElementManager.FotoMaps.Add(percorsoCopia, value);
-									}
 									try
 									{
 										File.Copy(foto.FullPath, percorsoCopia, true);
+										// The photo map is re-keyed to the new path once the copy
+										// exists, so data stored for the photo follows the copy.
+										if (ElementManager.FotoMaps.ContainsKey(foto.FullPath))
+										{
+											string value = ElementManager.FotoMaps[foto.FullPath];
+											ElementManager.FotoMaps.Remove(foto.FullPath);
+											ElementManager.FotoMaps.Add(percorsoCopia, value);
+										}
 										PhotoBrowser photoBrowser = ((FotosVM)this.Fotos.DataContext).Fotos.Where((PhotoBrowser x) => x.FullPath == foto.FullPath).FirstOrDefault<PhotoBrowser>();
 										if (photoBrowser != null)
 										{
@@ -924,11 +924,17 @@ namespace TorvoLin.MyUserControl
 									catch (Exception ex)
 									{
 										Trace.TraceError(ex.Message);
+										throw;
 									}
 								}
 								catch (Exception ex2)
 								{
 									Trace.TraceError(ex2.Message);
+									// A photo that could not be copied stops the save.
+									base.IsHitTestVisible = true;
+									this.pbProgress.Visualizza(Visibility.Collapsed);
+									MessageBox.Show(ex2.Message + "\nIl file potrebbe essere aperto chiuderlo e riprovare ");
+									return false;
 								}
 							}
 						}
