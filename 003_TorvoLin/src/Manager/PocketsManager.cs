@@ -221,7 +221,7 @@ namespace TorvoLin.Manager
                 pkt.Copie = rpc.Copie;
                 pkt.Modificabile = rpc.Modificabile;
                 pkt.CopertinaPers = rpc.CopertinaPers;
-                pkt.Copie = rpc.Copie;
+                pkt.StepCopie = rpc.StepCopie;
                 foreach (string indice in rpc.IndiciPageBookMaster)
                     pkt.IndiciPageBookMaster.Add(indice);
 
@@ -250,7 +250,7 @@ namespace TorvoLin.Manager
                 myrpc.Copie = pocket.Copie;
                 myrpc.Modificabile = pocket.Modificabile;
                 myrpc.CopertinaPers = pocket.CopertinaPers;
-                myrpc.Copie = pocket.Copie;
+                myrpc.StepCopie = pocket.StepCopie;
                 foreach (string indice in pocket.IndiciPageBookMaster)
                     myrpc.IndiciPageBookMaster.Add(indice);
                 CurrenPockets.Add(myrpc);
@@ -273,14 +273,13 @@ namespace TorvoLin.Manager
             foreach (RenderPocket pocket in PocketFrom)
             {
                 Pocket myrpc = new Pocket();
-                // Like SyncPocketsOrdine, StepCopie and the cover path are not carried over to the
-                // book's Pocket.
+                // Like SyncPocketsOrdine, the cover path is not carried over to the book's Pocket.
                 myrpc.IdFormato = pocket.Formato.ItemInfo.IDFormato;
                 myrpc.XamlCopertina = pocket.XamlCopertina;
                 myrpc.Copie = pocket.Copie;
                 myrpc.Modificabile = pocket.Modificabile;
                 myrpc.CopertinaPers = pocket.CopertinaPers;
-                myrpc.Copie = pocket.Copie;
+                myrpc.StepCopie = pocket.StepCopie;
                 foreach (string indice in pocket.IndiciPageBookMaster)
                     myrpc.IndiciPageBookMaster.Add(indice);
                 libroPocket.Add(myrpc);
@@ -334,8 +333,7 @@ namespace TorvoLin.Manager
         }
 
         /// <summary>
-        /// Not included when syncing to the book, so only LoadPocketsFromLibro and AddPockets set
-        /// it.
+        /// Carried to and from the book's Pocket by the sync methods.
         /// </summary>
         public int StepCopie
         {
