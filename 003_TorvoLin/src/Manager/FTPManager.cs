@@ -228,11 +228,12 @@ namespace TorvoLin.Manager
             if (idfoto == 0)
             {
                 
-                // The SendData handler is added on every call and never removed, so repeated
-                // uploads raise progress events through each handler added so far.
+                // The SendData handler is added for this upload only and removed when it ends, so
+                // later uploads report through their own handler alone.
                 ftpClient.OnSendData += SendData;
                 if (ftpClient.UploadFile(PathSave_Folder + "/" + Path.GetFileName(filetoupload), sm, ref fileTransfered, out len))
                 {
+                    ftpClient.OnSendData -= SendData;
                     photo.PathSave_Folder = PathSave_Folder;
                     photo.PathSave_Root = PathSave_Root;
                     var esito = GetIDPhoto(photo);
@@ -249,6 +250,7 @@ namespace TorvoLin.Manager
                 }
                 else
                 {
+                    ftpClient.OnSendData -= SendData;
                     return -1;
                 }
 
