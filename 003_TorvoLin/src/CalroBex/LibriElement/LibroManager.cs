@@ -616,7 +616,7 @@ public class Salvataggi
         }
         finally
         {
-            newThread.Abort();
+            System.Threading.Thread.CurrentThread.Abort();
         }
     }
 
@@ -648,7 +648,7 @@ public class Salvataggi
         }
         finally
         {
-            newThread.Abort();
+            System.Threading.Thread.CurrentThread.Abort();
         }
     }
 
