@@ -288,14 +288,15 @@ namespace CalroBex.LayoutElement
 
                 #region ShapeType
                 // The square's side is the smaller of the two scaled sides. When neither a percent
-                // nor an absolute size is set, the default is 100% of the area.
+                // nor an absolute size is set, the default is 100% of the area. With only SizeWH
+                // set, which this method does not apply, the side is the area's smaller side.
                 if (ShapeType == ShapeTypes.Quadrato)
                 {
                     if (SizePercent.IsEmpty)
                         if (SizeWH.IsEmpty)
                             SizePercent = new System.Windows.Size(1D, 1D);
 
-                    targetRect.Width = targetRect.Height = Math.Min(targetRect.Width * SizePercent.Width, targetRect.Height * SizePercent.Height);
+                    targetRect.Width = targetRect.Height = SizePercent.IsEmpty ? Math.Min(targetRect.Width, targetRect.Height) : Math.Min(targetRect.Width * SizePercent.Width, targetRect.Height * SizePercent.Height);
                 }
                 else
                 {
