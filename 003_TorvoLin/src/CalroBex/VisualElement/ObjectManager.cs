@@ -678,7 +678,6 @@ namespace CalroBex.VisualElement
                                     ((TextBlock)((Grid)alignContainer.Child).Children[12]).Visibility = Visibility.Visible;
                                 }
                                 else ((TextBlock)((Grid)alignContainer.Child).Children[12]).Visibility = Visibility.Collapsed;
-                            }
                                 ((Grid)alignContainer.Child).Children[0].IsEnabled = selectedElements.Count > 1;
                                 ((Grid)alignContainer.Child).Children[1].IsEnabled = selectedElements.Count > 1;
                                 ((Grid)alignContainer.Child).Children[2].IsEnabled = selectedElements.Count > 1;
@@ -691,6 +690,7 @@ namespace CalroBex.VisualElement
                                 ((Grid)alignContainer.Child).Children[9].IsEnabled = selectedElements.Count <= 1;
                                 ((Grid)alignContainer.Child).Children[10].IsEnabled = selectedElements.Count <= 1;
                                 ((Grid)alignContainer.Child).Children[11].IsEnabled = selectedElements.Count <= 1;
+                            }
 
                             }
                             if (SelectedElement != null)
@@ -1373,7 +1373,6 @@ namespace CalroBex.VisualElement
                         ((TextBlock)((Grid)alignContainer.Child).Children[12]).Visibility = Visibility.Visible;
                     }
                     else ((TextBlock)((Grid)alignContainer.Child).Children[12]).Visibility = Visibility.Collapsed;
-                }
                     ((Grid)alignContainer.Child).Children[0].IsEnabled = selectedElements.Count > 1;
                     ((Grid)alignContainer.Child).Children[1].IsEnabled = selectedElements.Count > 1;
                     ((Grid)alignContainer.Child).Children[2].IsEnabled = selectedElements.Count > 1;
@@ -1386,6 +1385,7 @@ namespace CalroBex.VisualElement
                     ((Grid)alignContainer.Child).Children[9].IsEnabled = selectedElements.Count <= 1;
                     ((Grid)alignContainer.Child).Children[10].IsEnabled = selectedElements.Count <= 1;
                     ((Grid)alignContainer.Child).Children[11].IsEnabled = selectedElements.Count <= 1;
+                }
 
 
             }
