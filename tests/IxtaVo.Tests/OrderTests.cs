@@ -124,6 +124,24 @@ namespace IxtaVo.Tests
         }
 
         [Fact]
+        public async Task EffettuaOrdine_WithTheCustomCoverFileAfterThePages_TheCoverTakesTheNextParent()
+        {
+            OrdineInfo libro = Libro();
+            libro.Files.Add(new FileTransferInfo { FileName = "/tmp/libro/2369_coppers.xcpl", IDFoto = 5000, NumCopie = 2 });
+            libro.LibriPocket.Add(new CalroBex.LibriElement.Pocket { IdFormato = 2369, Copie = 1, IDCopertina = 2400 });
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 0);
+
+            OrdineWeb ordine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine);
+            Assert.Equal(44, ordine.Righe.Count(r => r.Parent == 10));
+            Assert.All(ordine.Righe.Where(r => r.Parent == 10), r => Assert.Equal(2369, r.IdFormato));
+            Assert.Equal(new[] { 2400 }, ordine.Righe.Where(r => r.Parent == 11).Select(r => r.IdFormato));
+            // The pocket's pages and its cover take the two slots after the book's initials.
+            Assert.Equal(new[] { 2369, 2400, 2401, 2402, 2369, 2400 }, ordine.Dettagli.Select(d => d.IDFormato));
+            Assert.Equal(new[] { 10, 11, 12, 13, 14, 15 }, ordine.Righe.Select(r => r.Parent ?? 0).Distinct());
+        }
+
+        [Fact]
         public async Task EffettuaOrdine_WhenTheServiceRefusesTheCart_ReportsError()
         {
             DatiUtente sbagliato = Utenti.Mario();

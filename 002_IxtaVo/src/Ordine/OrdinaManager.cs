@@ -133,10 +133,9 @@ namespace IxtaVo.Ordine
                             Carrello2Dett = new SolviMex.Carrello2Dett();
                             Carrello2Dett.Parent = Parent + parentAggiunge;
 
-                            // The page block moves the counter only when the last file in the list
-                            // is a page. If the last file is the .xcpl file, no slot is used here,
-                            // and the next block shares the pages' Parent.
-                            if (i == ordine.Files.Count - 1)
+                            // The page block moves the counter on its last page line, so .xcpl
+                            // files after the pages do not leave the next block on the pages' Parent.
+                            if (!ordine.Files.Skip(i + 1).Any(f => !f.FileName.ToLower().EndsWith(".xcpl")))
                             {
                                 parentAggiunge++;
                             }
@@ -573,7 +572,7 @@ namespace IxtaVo.Ordine
                                     Carrello2Dett = new SolviMex.Carrello2Dett();
                                     Carrello2Dett.Parent = Parent + parentAggiunge;
 
-                                    if (i == ordine.Files.Count - 1)
+                                    if (!ordine.Files.Skip(i + 1).Any(f => !f.FileName.ToLower().EndsWith(".xcpl")))
                                     {
                                         parentAggiunge++;
                                     }
