@@ -86,6 +86,30 @@ namespace IxtaVo
                         dd.ClientCredentials.UserName.UserName = "<service-user>";
                         dd.ClientCredentials.UserName.Password = "<service-password>";
 
+                        try
+                        {
+                            // Proxy settings are changed only when the proxy is skipped, before the
+                            // first call opens the channel. Any error while changing them is ignored.
+                            if (!useproxy)
+                            {
+
+                                if (dd.Endpoint.Binding is System.ServiceModel.WSHttpBindingBase)
+                                {
+                                    ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
+                                    ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
+                                }
+                                else if (dd.Endpoint.Binding is System.ServiceModel.BasicHttpBinding)
+                                {
+                                    ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
+                                    ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
+                                }
+
+                            }
+                        }
+                        catch
+                        {
+                        }
+
                         int pingv2 = dd.PingV2();
                         // A result below 1 counts as a failure and moves on to another server.
                         if (pingv2 < 1)
@@ -112,10 +136,29 @@ namespace IxtaVo
                 }
                 if (dd != null)
                 {
+                    //recupero e memorizzo versione
+                    CommonData.Utility.WCFVersion = dd.VersioneWCF();
+                }
+                return dd;
+            }
+            else
+            {
+                try
+                {
+                    SolviMex.WcfJalretixClient dd = new SolviMex.WcfJalretixClient(service);
+                    if (dd.Endpoint.Address.ToString().ToLower().Contains("tls12") || serv == "WSHttpBinding_IWcfJalretixx21" || service == "WSHttpBinding_IWcfJalretixx21")
+                    {
+                        ((System.ServiceModel.WSHttpBinding)dd.Endpoint.Binding).Security.Message.EstablishSecurityContext = false;
+                        ((System.ServiceModel.WSHttpBinding)dd.Endpoint.Binding).Security.Message.NegotiateServiceCredential = false;
+                    }
+
+                    dd.ClientCredentials.UserName.UserName = "<service-user>";
+                    dd.ClientCredentials.UserName.Password = "<service-password>";
+
                     try
                     {
-                        // Proxy settings are changed only when the proxy is skipped. Any error
-                        // while changing them is ignored.
+                        // Proxy settings are changed only when the proxy is skipped, before the
+                        // first call opens the channel. Any error while changing them is ignored.
                         if (!useproxy)
                         {
 
@@ -135,25 +178,6 @@ namespace IxtaVo
                     catch
                     {
                     }
-
-                    //recupero e memorizzo versione
-                    CommonData.Utility.WCFVersion = dd.VersioneWCF();
-                }
-                return dd;
-            }
-            else
-            {
-                try
-                {
-                    SolviMex.WcfJalretixClient dd = new SolviMex.WcfJalretixClient(service);
-                    if (dd.Endpoint.Address.ToString().ToLower().Contains("tls12") || serv == "WSHttpBinding_IWcfJalretixx21" || service == "WSHttpBinding_IWcfJalretixx21")
-                    {
-                        ((System.ServiceModel.WSHttpBinding)dd.Endpoint.Binding).Security.Message.EstablishSecurityContext = false;
-                        ((System.ServiceModel.WSHttpBinding)dd.Endpoint.Binding).Security.Message.NegotiateServiceCredential = false;
-                    }
-
-                    dd.ClientCredentials.UserName.UserName = "<service-user>";
-                    dd.ClientCredentials.UserName.Password = "<service-password>";
 
                     int pingv2 = dd.PingV2();
                     if (pingv2 < 1)
