@@ -142,6 +142,23 @@ namespace IxtaVo.Tests
         }
 
         [Fact]
+        public async Task EffettuaOrdine_EachPocketsCustomCoverTakesItsOwnFile()
+        {
+            OrdineInfo libro = Libro();
+            for (int k = 1; k <= 2; k++)
+            {
+                libro.Files.Add(new FileTransferInfo { FileName = "/tmp/libro/2369gen00" + k + "_coppers.xcpl", IDFoto = 6000 + k, NumCopie = 1 });
+                libro.LibriPocket.Add(new CalroBex.LibriElement.Pocket { IdFormato = 2369, Copie = 1, CopertinaPersonalizzataPocket = new CopertinaProPersonalizzata { IDFormato = 2500 } });
+            }
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 0);
+
+            OrdineWeb ordine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine);
+            Assert.Equal(new[] { "2369gen001_coppers.xcpl", "2369gen002_coppers.xcpl" }, ordine.Righe.Where(r => r.IdFormato == 2500).Select(r => r.NomeFile));
+            Assert.Equal(new[] { 6001, 6002 }, ordine.Righe.Where(r => r.IdFormato == 2500).Select(r => r.IdFoto));
+        }
+
+        [Fact]
         public async Task EffettuaOrdine_WhenTheServiceRefusesTheCart_ReportsError()
         {
             DatiUtente sbagliato = Utenti.Mario();

@@ -649,8 +649,9 @@ namespace IxtaVo.Ordine
                             carrello2Dett.Clear();
 
                             // A standard pocket cover takes precedence. The custom pocket cover is
-                            // used only when IDCopertina is not set, and then it takes the order's
-                            // first .xcpl file.
+                            // used only when IDCopertina is not set, and then it takes the pocket's
+                            // own .xcpl file, numbered from 1 by its place in the list (for example
+                            // "12gen002_coppers.xcpl" for the second pocket, format 12).
                             if (p.IDCopertina > 0)
                             {
                                 Carrello2Dett = new SolviMex.Carrello2Dett();
@@ -701,7 +702,7 @@ namespace IxtaVo.Ordine
                             }
                             else if (p.CopertinaPersonalizzataPocket != null)
                             {
-                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(".xcpl")).FirstOrDefault();
+                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(p.IdFormato + "gen" + (ordine.LibriPocket.IndexOf(p) + 1).ToString().PadLeft(3, '0') + "_coppers.xcpl")).FirstOrDefault();
 
                                 Carrello2Dett = new SolviMex.Carrello2Dett();
                                 Carrello2Dett.Parent = Parent + parentAggiunge;
