@@ -133,10 +133,9 @@ namespace IxtaVo.Ordine
                             Carrello2Dett = new SolviMex.Carrello2Dett();
                             Carrello2Dett.Parent = Parent + parentAggiunge;
 
-                            // The page block moves the counter only when the last file in the list
-                            // is a page. If the last file is the .xcpl file, no slot is used here,
-                            // and the next block shares the pages' Parent.
-                            if (i == ordine.Files.Count - 1)
+                            // The page block moves the counter on its last page line, so .xcpl
+                            // files after the pages do not leave the next block on the pages' Parent.
+                            if (!ordine.Files.Skip(i + 1).Any(f => !f.FileName.ToLower().EndsWith(".xcpl")))
                             {
                                 parentAggiunge++;
                             }
@@ -573,7 +572,7 @@ namespace IxtaVo.Ordine
                                     Carrello2Dett = new SolviMex.Carrello2Dett();
                                     Carrello2Dett.Parent = Parent + parentAggiunge;
 
-                                    if (i == ordine.Files.Count - 1)
+                                    if (!ordine.Files.Skip(i + 1).Any(f => !f.FileName.ToLower().EndsWith(".xcpl")))
                                     {
                                         parentAggiunge++;
                                     }
@@ -650,8 +649,9 @@ namespace IxtaVo.Ordine
                             carrello2Dett.Clear();
 
                             // A standard pocket cover takes precedence. The custom pocket cover is
-                            // used only when IDCopertina is not set, and then it takes the order's
-                            // first .xcpl file.
+                            // used only when IDCopertina is not set, and then it takes the pocket's
+                            // own .xcpl file, numbered from 1 by its place in the list (for example
+                            // "12gen002_coppers.xcpl" for the second pocket, format 12).
                             if (p.IDCopertina > 0)
                             {
                                 Carrello2Dett = new SolviMex.Carrello2Dett();
@@ -702,7 +702,7 @@ namespace IxtaVo.Ordine
                             }
                             else if (p.CopertinaPersonalizzataPocket != null)
                             {
-                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(".xcpl")).FirstOrDefault();
+                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(p.IdFormato + "gen" + (ordine.LibriPocket.IndexOf(p) + 1).ToString().PadLeft(3, '0') + "_coppers.xcpl")).FirstOrDefault();
 
                                 Carrello2Dett = new SolviMex.Carrello2Dett();
                                 Carrello2Dett.Parent = Parent + parentAggiunge;
