@@ -86,29 +86,7 @@ namespace IxtaVo
                         dd.ClientCredentials.UserName.UserName = "<service-user>";
                         dd.ClientCredentials.UserName.Password = "<service-password>";
 
-                        try
-                        {
-                            // Proxy settings are changed only when the proxy is skipped, before the
-                            // first call opens the channel. Any error while changing them is ignored.
-                            if (!useproxy)
-                            {
-
-                                if (dd.Endpoint.Binding is System.ServiceModel.WSHttpBindingBase)
-                                {
-                                    ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
-                                    ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
-                                }
-                                else if (dd.Endpoint.Binding is System.ServiceModel.BasicHttpBinding)
-                                {
-                                    ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
-                                    ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
-                                }
-
-                            }
-                        }
-                        catch
-                        {
-                        }
+                        ImpostaProxy(dd, useproxy);
 
                         int pingv2 = dd.PingV2();
                         // A result below 1 counts as a failure and moves on to another server.
@@ -155,29 +133,7 @@ namespace IxtaVo
                     dd.ClientCredentials.UserName.UserName = "<service-user>";
                     dd.ClientCredentials.UserName.Password = "<service-password>";
 
-                    try
-                    {
-                        // Proxy settings are changed only when the proxy is skipped, before the
-                        // first call opens the channel. Any error while changing them is ignored.
-                        if (!useproxy)
-                        {
-
-                            if (dd.Endpoint.Binding is System.ServiceModel.WSHttpBindingBase)
-                            {
-                                ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
-                                ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
-                            }
-                            else if (dd.Endpoint.Binding is System.ServiceModel.BasicHttpBinding)
-                            {
-                                ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
-                                ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
-                            }
-
-                        }
-                    }
-                    catch
-                    {
-                    }
+                    ImpostaProxy(dd, useproxy);
 
                     int pingv2 = dd.PingV2();
                     if (pingv2 < 1)
@@ -194,6 +150,36 @@ namespace IxtaVo
                     errore = ff.Message;
                 }
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Sets the client's binding to skip the proxy when useproxy is false.
+        /// </summary>
+        private static void ImpostaProxy(SolviMex.WcfJalretixClient dd, bool useproxy)
+        {
+            try
+            {
+                // Proxy settings are changed only when the proxy is skipped, before the
+                // first call opens the channel. Any error while changing them is ignored.
+                if (!useproxy)
+                {
+
+                    if (dd.Endpoint.Binding is System.ServiceModel.WSHttpBindingBase)
+                    {
+                        ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
+                        ((System.ServiceModel.WSHttpBindingBase)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
+                    }
+                    else if (dd.Endpoint.Binding is System.ServiceModel.BasicHttpBinding)
+                    {
+                        ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).BypassProxyOnLocal = !useproxy;
+                        ((System.ServiceModel.BasicHttpBinding)dd.Endpoint.Binding).UseDefaultWebProxy = useproxy;
+                    }
+
+                }
+            }
+            catch
+            {
             }
         }
     }
