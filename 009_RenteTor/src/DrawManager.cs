@@ -545,8 +545,8 @@ namespace RenteTor
                     double scaleFactor = 1;
 
 
-                    // A zero limit falls back to the image's own size, so that side is not
-                    // reduced.
+                    // A zero limit falls back to the image's own size, so that limit alone does
+                    // not reduce the image.
                     if (MaxSize.Width == 0)
                     {
                         MaxSize = new Size(actualWidth, MaxSize.Height);
@@ -557,18 +557,10 @@ namespace RenteTor
                     }
 
 
-                    // Only the limit on the longer side is applied, and the other limit is
-                    // ignored. Example: a 4000x3000 image with MaxSize 1000x500 scales by 0.25 to
-                    // 1000x750, which is taller than 500. A limit larger than the image enlarges
-                    // it.
-                    if (actualWidth >= actualHeight)
-                    {
-                        scaleFactor = MaxSize.Width / actualWidth;
-                    }
-                    else
-                    {
-                        scaleFactor = MaxSize.Height / actualHeight;
-                    }
+                    // The smaller of the two ratios is applied, so the image fits inside MaxSize
+                    // on both sides. Example: a 4000x3000 image with MaxSize 1000x500 scales by
+                    // 1/6 to 666.7x500. Limits larger than the image enlarge it.
+                    scaleFactor = Math.Min(MaxSize.Width / actualWidth, MaxSize.Height / actualHeight);
 
                     finalheight = actualHeight * scaleFactor;
                     finalwidth = actualWidth * scaleFactor;
