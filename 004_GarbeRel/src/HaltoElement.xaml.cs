@@ -321,11 +321,10 @@ namespace GarbeRel
                     string path = Path.Combine(ElementManager.PathActiveOrdine, Path.GetFileName(PathSource));
                     string pathShow = Path.Combine(ElementManager.PathActiveOrdine, Path.GetFileName(PathShow));
 
-                    if (TypeElement == ZentazoElementType.PDF)
+                    if (TypeElement == ZentazoElementType.PDF && PathSource.Contains("PDF"))
                     {
                         // For a PDF the path is taken from the "PDF" segment onward instead of the
-                        // bare file name. A path without "PDF" makes IndexOf return -1 and
-                        // Substring throw.
+                        // bare file name; a path without "PDF" keeps the bare file name.
                         path = Path.Combine(ElementManager.PathActiveOrdine, PathSource.Substring(PathSource.IndexOf("PDF")));
                     }
 
