@@ -1710,7 +1710,7 @@ namespace TorvoLin
 
         /// <summary>
         /// Clears the box and continues: new orders go on toward the frame or order creation, while
-        /// cart-like origins go back to the cart.
+        /// cart-like origins drop the box from the order too and go back where they came from.
         /// </summary>
         private void NessunaScatola()
         {
@@ -1721,7 +1721,7 @@ namespace TorvoLin
             }
             else
             {
-              App.h5Main.ShowCarrello();
+              ClickScatola();
             }
         }
 
