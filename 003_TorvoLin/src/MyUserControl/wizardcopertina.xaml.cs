@@ -65,10 +65,10 @@ namespace TorvoLin.MyUserControl
 			CopertinaRetro copertinaRetro = null;
 			copertina.Fotos.DataContext = new FotosVM();
 			copertina.bAttesa.Visibility = Visibility.Visible;
-			// An existing cover file is reopened only when the order already names one. Any
-			// exception while reading is swallowed. If it happens before the flag is cleared, the
-			// code below builds a fresh blank cover instead, so a broken file silently turns into
-			// an empty cover.
+			// An existing cover file is reopened only when the order already names one. A new
+			// order names a file not yet written, so the failed read falls through to the fresh
+			// blank cover below. A file that exists but cannot be loaded is reported and the
+			// wizard is not opened, so no blank cover is saved over it.
 			if (ord.FileLibro != null && !string.IsNullOrEmpty(ord.FileLibro.FileName))
 			{
 				try
@@ -95,6 +95,11 @@ namespace TorvoLin.MyUserControl
 				}
 				catch
 				{
+					if (creaNuovaCopertina && File.Exists(ord.FileLibro.FileName))
+					{
+						MessageBox.Show("Errore nel caricamento del progetto");
+						return null;
+					}
 				}
 			}
 			if (creaNuovaCopertina)
