@@ -1686,7 +1686,7 @@ namespace CalroBex.ServerPrinter
         #endregion
 
         /// <summary>
-        /// For ".wxml" files the pages are rendered but the method always returns null. Other files
+        /// For ".wxml" files the pages are rendered and all returned as body pages. Other files
         /// are read as books and split into cover and body.
         /// </summary>
         public static PagineLibro GetPagineLibro(String fileXML, CommonData.InfoFormato formatoDestinazione)
@@ -1732,7 +1732,7 @@ namespace CalroBex.ServerPrinter
                     sw.Flush();
                     sw.Close();
                 }
-                return null;
+                return LibroPagine;
             }
             else
             {
