@@ -1686,9 +1686,9 @@ namespace TorvoLin.Manager
                     ordine.DirectoryBase = dir;
                 }
                
-                // Uses the same name as the custom cover file. An order with both writes the box
-                // design over the cover file.
-                String file = Path.Combine(ordine.DirectoryBase, ordine.IDFormato + "_coppers.xcpl");
+                // Written as <IDFormato>scatola_coppers.xcpl, apart from the custom cover file, so an
+                // order with both keeps each file and queues each once.
+                String file = Path.Combine(ordine.DirectoryBase, ordine.IDFormato + "scatola_coppers.xcpl");
                 ordine.OrdineScatolaDesignPro.Serialize(file);
                 filesToUpload.Add(new H5FileInfo() { TipologiaFile = TipoFile.Photo, FileName = file, NumCopie = 1, TipoOrdine = TipoFormato.Accessorio, TipoInvio = tagTipoInvio.Nessuno });
                 ordine.Files.Add((H5FileInfo)filesToUpload[filesToUpload.Count - 1]);
