@@ -568,11 +568,12 @@ namespace TorvoLin.Composer
             // change Children during enumeration.
             List<GraficaSfondo> item = new List<GraficaSfondo>();
 
-            // This works on the live canvas on screen, not on PManager.CVSParent.
-            if (this.brdCanvas.Child == null)
+            // This works on PManager.CVSParent, the canvas of the page being edited, on screen or
+            // off screen, like PManager.EliminaAllElementi.
+            if (this.PManager.CVSParent == null)
                 return;
 
-            foreach (var q in (this.brdCanvas.Child as Canvas).Children)
+            foreach (var q in this.PManager.CVSParent.Children)
             {
                 if(q !=null)
                     if (q is GraficaSfondo)
