@@ -222,7 +222,8 @@ namespace TorvoLin.LibriElement
 
                     for (int i = 0; i < ltElImage.Count; i++)
                     {
-                        lguImage[i].Child = ltElImage[i];
+                        if (ltElImage[i] != null)
+                            lguImage[i].Child = ltElImage[i];
                     }
                 }
                 return ltElImage;
