@@ -190,7 +190,7 @@ namespace TorvoLin.LibriElement
 
                                 BitmapImage bi = (BitmapImage)img.Source;
                                 var fullFilePath = new Uri(bi.BaseUri, bi.UriSource);
-                                if (!File.Exists(fullFilePath.AbsolutePath))
+                                if (!File.Exists(fullFilePath.LocalPath))
                                 {
                                     var dirImagesPath = Path.Combine(HaltoPath.HaltoFolderBase, "images");
                                     if (!Directory.Exists(dirImagesPath))
