@@ -1473,11 +1473,14 @@ namespace TorvoLin.Composer
                 Storyboard sb = new Storyboard();
                 Storyboard.SetTarget(sb, scale);
                 Storyboard.SetTargetProperty(sb, new PropertyPath(ScaleTransform.ScaleXProperty));
-                Storyboard.SetTargetProperty(sb, new PropertyPath(ScaleTransform.ScaleYProperty));
-                sb.Children.Add(new DoubleAnimation(3, 100, new Duration(new TimeSpan(0, 0, 0, 1)))
+                sb.Children.Add(new DoubleAnimation(1, .9, new Duration(new TimeSpan(0, 0, 0, 1)))
                 {
                     EasingFunction = new PowerEase { EasingMode = EasingMode.EaseOut }
                 });
+                // The same shrink for ScaleY: a second target property set on sb would replace
+                // the first, so the copy carries its own.
+                sb.Children.Add(sb.Children[0].Clone());
+                Storyboard.SetTargetProperty(sb.Children[1], new PropertyPath(ScaleTransform.ScaleYProperty));
                 sb.Begin();
             }
         }
