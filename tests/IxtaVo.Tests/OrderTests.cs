@@ -159,6 +159,23 @@ namespace IxtaVo.Tests
         }
 
         [Fact]
+        public async Task EffettuaOrdine_TheBoxDesignLineTakesTheBoxFileNotTheCustomCover()
+        {
+            OrdineInfo libro = Libro();
+            libro.IDFormatoCopertinaPrersonalizzata = 2500;
+            libro.IDFormatoScatolaDesign = 2369;
+            libro.IDFInizialiScatola = 2600;
+            libro.Files.Add(new FileTransferInfo { FileName = "/tmp/libro/2369_coppers.xcpl", IDFoto = 5000, NumCopie = 1 });
+            libro.Files.Add(new FileTransferInfo { FileName = "/tmp/libro/2369scatola_coppers.xcpl", IDFoto = 5001, NumCopie = 1 });
+
+            Ordine.EsitoOrdine esito = await Ordina(new List<OrdineInfo> { libro }, Utenti.Mario(), 0);
+
+            OrdineWeb ordine = server.Store.Ordini.Single(o => o.IDOrdine == esito.IDOrdine);
+            Assert.Equal(new[] { "2369_coppers.xcpl" }, ordine.Righe.Where(r => r.IdFormato == 2500).Select(r => r.NomeFile));
+            Assert.Equal(new[] { "2369scatola_coppers.xcpl" }, ordine.Righe.Where(r => r.IdFormato == 2600).Select(r => r.NomeFile));
+        }
+
+        [Fact]
         public async Task EffettuaOrdine_WhenTheServiceRefusesTheCart_ReportsError()
         {
             DatiUtente sbagliato = Utenti.Mario();

@@ -770,7 +770,8 @@ namespace IxtaVo.Ordine
                     carrello2Dett.Clear();
 
                     // An accessory adds a line for the order's own format. With a design box set,
-                    // that line takes the .xcpl file as its photo. Initials for the box go in the
+                    // that line takes its <IDFormatoScatolaDesign>scatola_coppers.xcpl file as its
+                    // photo. Initials for the box go in the
                     // same call.
                     if (ordine.IsAccessorio)
                     {
@@ -787,7 +788,7 @@ namespace IxtaVo.Ordine
 
                         if (ordine.IDFormatoScatolaDesign > 0)
                         {
-                            fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(".xcpl")).FirstOrDefault();
+                            fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(ordine.IDFormatoScatolaDesign + "scatola_coppers.xcpl")).FirstOrDefault();
                             if(fileInfo != null)
                             {
                                 Carrello2Dett.IdFoto = fileInfo.IDFoto;
@@ -855,7 +856,7 @@ namespace IxtaVo.Ordine
                             Carrello2Dett.NomeFile = "";
                             if (ordine.IDFormatoScatolaDesign > 0)
                             {
-                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(".xcpl")).FirstOrDefault();
+                                fileInfo = ordine.Files.Where(x => x.FileName.ToLower().EndsWith(ordine.IDFormatoScatolaDesign + "scatola_coppers.xcpl")).FirstOrDefault();
                                 if (fileInfo != null)
                                 {
                                     Carrello2Dett.IdFoto = fileInfo.IDFoto;
