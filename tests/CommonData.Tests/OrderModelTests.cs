@@ -69,6 +69,37 @@ namespace CommonData.Tests
             Assert.Equal(5, ordine.Files.Count);
         }
 
+        [Fact]
+        public void APhotoBackupKeepsTwoPhotosOfTheSameNameFromDifferentFolders()
+        {
+            MonoPresentationCore.Ensure();
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            try
+            {
+                var ordine = new Ordine { TypeComposer = TipoComposer.Silver, DataCreazione = new DateTime(2024, 5, 1, 10, 30, 0) };
+                ordine.FormatoType = TipoFormato.Foto;
+                foreach (string cartella in new[] { "mare", "monti" })
+                {
+                    Directory.CreateDirectory(Path.Combine(dir, cartella));
+                    File.WriteAllText(Path.Combine(dir, cartella, "IMG_0001.jpg"), cartella);
+                    ordine.Files.Add(new H5FileInfo(Path.Combine(dir, cartella, "IMG_0001.jpg")) { TipologiaFile = TipoFile.Immagine });
+                }
+
+                ordine.BackupFotoBRIVOBEX("Rossi");
+                List<string> copie = ordine.getListaFileImmagini().Select(x => x.FileName).ToList();
+                Assert.Equal(new[] { "mare", "monti" }, copie.Select(File.ReadAllText));
+
+                // A second backup keeps the copies it made.
+                ordine.BackupFotoBRIVOBEX("Rossi");
+                Assert.Equal(copie, ordine.getListaFileImmagini().Select(x => x.FileName));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+            }
+        }
+
         private static T RoundTrip<T>(T value, string path)
         {
             var serializer = new XmlSerializer(typeof(T));

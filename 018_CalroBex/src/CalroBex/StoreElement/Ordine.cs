@@ -2166,7 +2166,7 @@ namespace CalroBex.StoreElement
         #region Backup
         /// <summary>
         /// Only photo orders are backed up. The folder name is the sanitised client name followed
-        /// by the creation date. Files already present there are not copied again. Each image entry
+        /// by the creation date. An entry already pointing at its copy is not copied again. Each image entry
         /// is pointed at the backup copy afterwards, so the order then refers to the copies.
         /// File.Copy throws if the source file is missing.
         /// </summary>
@@ -2183,8 +2183,12 @@ namespace CalroBex.StoreElement
                 foreach (var item in this.getListaFileImmagini())
                 {
                     string filename = Path.Combine(DirectoryBackup, Path.GetFileName(item.FileName));
-                    // An existing file with the same name is kept and reused, so two sources with
-                    // the same file name end up on one copy.
+                    // A file of the same name from another source gets a numbered name, so each
+                    // photo keeps its own copy; an entry already pointing at its copy keeps it.
+                    for (int n = 1; File.Exists(filename) && filename != item.FileName; n++)
+                    {
+                        filename = Path.Combine(DirectoryBackup, Path.GetFileNameWithoutExtension(item.FileName) + "_" + n + Path.GetExtension(item.FileName));
+                    }
                     if (!File.Exists(filename))
                     { 
                         File.Copy(item.FileName, filename);
