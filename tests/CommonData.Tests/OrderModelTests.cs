@@ -45,6 +45,15 @@ namespace CommonData.Tests
 
             // Computing again does not count anything twice.
             Assert.Equal(40, ordine.CalcolaImportoGenerale(), 6);
+
+            // A linked order the customer declined stays set but is no longer charged.
+            var scatola = new Ordine();
+            scatola.ImportoDettordine.ImportoNetto = 9;
+            ordine.OrdineScatola = scatola;
+            Assert.Equal(49, ordine.CalcolaImportoGenerale(), 6);
+            ordine.OrdineFriendInserito = false;
+            ordine.OrdineScatolaInserito = false;
+            Assert.Equal(36, ordine.CalcolaImportoGenerale(), 6);
         }
 
         [Fact]

@@ -276,29 +276,28 @@ namespace CalroBex.StoreElement
                 TotaleDettordine.Sconto += item.ImportoCopertina.Sconto;
             }
 
-            // Linked orders count only while their reference is set; the Inserito flag is not
-            // looked at here, so a linked order that is set but marked as not inserted is still
-            // added.
-            if (ordineInserto != null)
+            // Linked orders count only while their reference is set and their Inserito flag is
+            // not an explicit false (null counts as inserted, as in the quote and the upload).
+            if (ordineInserto != null && OrdineInsertoInserito != false)
             {
                 TotaleDettordine.ImportoNetto += ordineInserto.ImportoDettordine.ImportoNetto;
                 TotaleDettordine.Sconto += ordineInserto.ImportoDettordine.Sconto;
             }
 
 
-            if (ordineFriend != null)
+            if (ordineFriend != null && OrdineFriendInserito != false)
             {
                 TotaleDettordine.ImportoNetto += ordineFriend.ImportoDettordine.ImportoNetto;
                 TotaleDettordine.Sconto += ordineFriend.ImportoDettordine.Sconto;
             }
 
-            if (OrdineThankyou != null)
+            if (OrdineThankyou != null && OrdineThankyouInserito != false)
             {
                 TotaleDettordine.ImportoNetto += OrdineThankyou.ImportoDettordine.ImportoNetto;
                 TotaleDettordine.Sconto += OrdineThankyou.ImportoDettordine.Sconto;
             }
 
-            if (OrdineScatola != null)
+            if (OrdineScatola != null && OrdineScatolaInserito != false)
             {
                 TotaleDettordine.ImportoNetto += OrdineScatola.ImportoDettordine.ImportoNetto;
                 TotaleDettordine.Sconto += OrdineScatola.ImportoDettordine.Sconto;
