@@ -153,5 +153,13 @@ namespace CommonData.Tests
             Assert.Equal(14.85 / 21, zoom.ScalaX, 6);
             Assert.Equal(21 / 29.7, zoom.ScalaY, 6);
         }
+
+        [Fact]
+        public void AnOverrideMeasureInMillimetresGivesTheSheetAndSurfaceInCentimetres()
+        {
+            var misura = new CommonData.Libro.OverridePage("300;200|280;180");
+            Assert.Equal(new SizeF(30, 20), misura.SuperficieCM);
+            Assert.Equal(new RectangleF(1, 1, 28, 18), misura.FoglioCM);
+        }
     }
 }

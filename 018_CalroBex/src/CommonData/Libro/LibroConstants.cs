@@ -23,9 +23,8 @@ namespace CommonData.Libro
     {
         /// <summary>
         /// Misura is "w1;h1|w2;h2" with values in millimetres. The sheet is centred on the surface:
-        /// for "300;200|280;180" the surface is 30x20 cm and the offset is 1x1 cm. Width and height
-        /// are left undivided, still in mm. Values that fail to parse become 0, while missing parts
-        /// throw.
+        /// for "300;200|280;180" the surface is 30x20 cm and the sheet 28x18 cm at 1x1 cm. Values
+        /// that fail to parse become 0, while missing parts throw.
         /// </summary>
         public OverridePage(string Misura)
         {
@@ -37,7 +36,7 @@ namespace CommonData.Libro
             float.TryParse(spl[1].Split(';')[0], out w2);
             float.TryParse(spl[1].Split(';')[1], out h2);
             SuperficieCM = new SizeF(w1 / 10F, h1 / 10F);
-            FoglioCM = new RectangleF((w1 - w2) / 2F / 10F, (h1 - h2) / 2F / 10F, w2, h2);
+            FoglioCM = new RectangleF((w1 - w2) / 2F / 10F, (h1 - h2) / 2F / 10F, w2 / 10F, h2 / 10F);
         }
         public RectangleF FoglioCM { get; set; }
         public SizeF SuperficieCM { get; set; }
