@@ -174,6 +174,12 @@ namespace CommonData.Tests
             Assert.Equal(0.25f, calendario.ItemInfo.PrezzoPerPagina, 3);
             Assert.Equal(new List<string> { "Libri", "Quadrati" }, p.Tags);
             Assert.Equal("Root\\Libri\\Fotolibri\\Fotolibro20x20", p.FullPath);
+
+            // Agenda prints take a fixed tag list and are printed like a book.
+            var agende = Load(Document(Folder("Calendari", Formato("StampeAgenda", 202, 2, 9.9, Str("Tags", "StampeAgenda")))));
+            ProductInfo agenda = agende.GetRenderProduct(agende.GetNodoByFormato(202), false);
+            Assert.Equal(new List<string> { "Calendari", "DiarioAgenda", "StampeAgenda", "des_multipla" }, agenda.Tags);
+            Assert.True(agenda.ItemInfo.IsStampeComeLibro);
         }
 
         [Fact]

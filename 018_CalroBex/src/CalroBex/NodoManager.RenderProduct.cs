@@ -1330,7 +1330,7 @@ namespace CalroBex
             {
                 prodInfo.ItemInfo.HasGenitori = true;
             }
-            prodInfo.ItemInfo.IsStampeComeLibro = prodInfo.Tags.Contains("StampeAgende") ||
+            prodInfo.ItemInfo.IsStampeComeLibro = prodInfo.Tags.Contains("StampeAgenda") ||
                 nd.Nodes.FindChildByName("Stampelibro") != null ||
                 nd.Nodes.FindChildByName("BoxVintageFineArt") != null ||
                 nd.Nodes.FindChildByName("BoxVintage") != null;
