@@ -45,6 +45,15 @@ namespace CommonData.Tests
 
             // Computing again does not count anything twice.
             Assert.Equal(40, ordine.CalcolaImportoGenerale(), 6);
+
+            // A linked order the customer declined stays set but is no longer charged.
+            var scatola = new Ordine();
+            scatola.ImportoDettordine.ImportoNetto = 9;
+            ordine.OrdineScatola = scatola;
+            Assert.Equal(49, ordine.CalcolaImportoGenerale(), 6);
+            ordine.OrdineFriendInserito = false;
+            ordine.OrdineScatolaInserito = false;
+            Assert.Equal(36, ordine.CalcolaImportoGenerale(), 6);
         }
 
         [Fact]
@@ -67,6 +76,37 @@ namespace CommonData.Tests
             // A resend asks again: the thumbnail and cover go once.
             Assert.Equal(upload.Select(x => x.FileName), ordine.getListaFilePerUpload().Select(x => x.FileName));
             Assert.Equal(5, ordine.Files.Count);
+        }
+
+        [Fact]
+        public void APhotoBackupKeepsTwoPhotosOfTheSameNameFromDifferentFolders()
+        {
+            MonoPresentationCore.Ensure();
+            string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            try
+            {
+                var ordine = new Ordine { TypeComposer = TipoComposer.Silver, DataCreazione = new DateTime(2024, 5, 1, 10, 30, 0) };
+                ordine.FormatoType = TipoFormato.Foto;
+                foreach (string cartella in new[] { "mare", "monti" })
+                {
+                    Directory.CreateDirectory(Path.Combine(dir, cartella));
+                    File.WriteAllText(Path.Combine(dir, cartella, "IMG_0001.jpg"), cartella);
+                    ordine.Files.Add(new H5FileInfo(Path.Combine(dir, cartella, "IMG_0001.jpg")) { TipologiaFile = TipoFile.Immagine });
+                }
+
+                ordine.BackupFotoBRIVOBEX("Rossi");
+                List<string> copie = ordine.getListaFileImmagini().Select(x => x.FileName).ToList();
+                Assert.Equal(new[] { "mare", "monti" }, copie.Select(File.ReadAllText));
+
+                // A second backup keeps the copies it made.
+                ordine.BackupFotoBRIVOBEX("Rossi");
+                Assert.Equal(copie, ordine.getListaFileImmagini().Select(x => x.FileName));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+            }
         }
 
         private static T RoundTrip<T>(T value, string path)
