@@ -128,7 +128,7 @@ namespace TorvoLin.ViewModel
         }
 
         /// <summary>
-        /// The material must exist in materialiDorsi, otherwise line 365 throws; the setter
+        /// A material not in materialiDorsi leaves the selection unchanged; otherwise the setter
         /// rebuilds Dorso and selects its first colour.
         /// </summary>
         public void SetMaterialeDorso(string MaterialeDorso, string Marca)
