@@ -1709,20 +1709,14 @@ namespace TorvoLin
         }
 
         /// <summary>
-        /// Clears the box and continues: new orders go on toward the frame or order creation, while
-        /// cart-like origins drop the box from the order too and go back where they came from.
+        /// Clears the box and continues through ClickScatola: new orders go on toward the frame or
+        /// order creation, while cart-like origins drop the box from the order too and go back where
+        /// they came from.
         /// </summary>
         private void NessunaScatola()
         {
             ResetScatola();
-            if (!btnVaiCarrelloSca.IsVisible)
-            {
-                ProseguiConValigia();
-            }
-            else
-            {
-              ClickScatola();
-            }
+            ClickScatola();
         }
 
         private void ColoreScatolaPro_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
